@@ -1,0 +1,82 @@
+using UnityEngine;
+using System;
+using LITJson;
+using System.Security.Cryptography.X509Certificates;
+using System.Net.Security;
+
+#if UNITY_ANDROID
+using TELRELIN.Network.Protocols.GameClient.AndroidClient;
+#endif
+#if UNITY_IPHONE
+using TELRELIN.Network.Protocols.GameClient.IPhoneClient;
+#endif
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+	public class A2M_RefreshChallengeStarCount: ProtocolBase
+	{
+		public A2M_RefreshChallengeStarCount()
+		{
+			ID = ProtocolID.A2M_RefreshChallengeStarCount;
+		}
+		public override void DefaultPack(bool packID)
+		{
+			BinaryPacker p = new BinaryPacker();
+			if (packID)
+				p.PackU32((UInt32)ID);
+			PackMembers(ref p);
+			Data = p.GetBuffer();
+		}
+		public override void PackMembers(ref BinaryPacker packer)
+		{
+			base.PackMembers(ref packer);
+			packer.PackArray((ProtocolBase[])aDatas);
+		}
+		public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+		{
+			BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
+			if (unpackID)
+				ID = (ProtocolID)unpacker.GetU32();
+			UnpackMembers(ref unpacker);
+			UnpackedIndex = unpacker.Index;
+		}
+		public override void UnpackMembers( ref BinaryUnpacker Unpacker )
+		{
+			base.UnpackMembers(ref Unpacker);
+			aDatas=Unpacker.GetArray_ProtocolBase<ChallengeStarData>();
+		}
+
+		// Sniffer debuger
+		public override string DefaultToString()
+		{
+			string str = base.DefaultToString();
+			if (str != string.Empty)
+				str = "{" + str + "}," ;
+			else
+				str = "{}," ;
+			str += ProtocolBase.ArrayToString(aDatas) +",";
+			return str;
+			}
+		// Sniffer parser
+		public override bool DefaultParse(ref string p)
+		{
+			if (p == string.Empty)
+				return true;
+			if (p[0] == '{')
+			{
+				p = p.Substring(1);
+				if ( ! base.DefaultParse(ref p))
+					return false;
+				int tmp = p.IndexOf("},");
+				if (tmp >= 0)
+					p = p.Substring(tmp+2);
+			}
+			if ( ! ProtocolBase.ParseArray<ChallengeStarData>(ref p, out aDatas))
+				return false;
+
+		return true;
+		}
+
+		public ChallengeStarData[] aDatas=new ChallengeStarData[0];
+	}
+}

@@ -1,0 +1,92 @@
+using System;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+
+namespace TELRELIN.Network.Protocols.GameClient.GameServer
+{
+	/// <summary>
+	/// 设置副会长
+	/// </summary>
+	public class M2C_SetReserveLeader : ProtocolBase
+	{
+		public byte result;
+		/// <summary>
+		/// Empty by default so that an unset reply still has a list to pack and print.
+		/// </summary>
+		public MemberObj[] cMemberObjs = new MemberObj[0];
+		
+		public M2C_SetReserveLeader()
+		{
+			ID = ProtocolID.M2C_SetReserveLeader;
+		}
+		
+		public override void DefaultPack(bool packID)
+		{
+			BinaryPacker packer = new BinaryPacker();
+			if(packID)	packer.PackU32((uint)ID);
+			
+			PackMembers(ref packer);
+			
+			Data = packer.GetBuffer();
+		}
+		
+		/// <summary>
+		/// Layout is base members, then the member array, then the result byte. This is
+		/// A2M_SetReserveLeader without login_id, and UnpackMembers reads in the same order.
+		/// </summary>
+		public override void PackMembers(ref BinaryPacker packer)
+		{
+			base.PackMembers(ref packer);
+			packer.PackArray((TELRELIN.Network.Protocols.GameClient.GameServer.ProtocolBase[])cMemberObjs);
+			packer.Pack_byte(result);
+		}
+		public override void DefaultUnpack(byte[] UnpackData, bool unpackID)
+		{
+			BinaryUnpacker Unpacker = new BinaryUnpacker(UnpackData);
+			if(unpackID)	ID = (ProtocolID)Unpacker.GetU32();
+			
+			UnpackMembers(ref Unpacker);
+			
+			UnpackedIndex = Unpacker.Index;
+		}
+		
+		public override void UnpackMembers(ref BinaryUnpacker Unpacker)
+		{
+			base.UnpackMembers(ref Unpacker);
+			cMemberObjs = Unpacker.GetArray_ProtocolBase<MemberObj>();
+			result = Unpacker.Get_byte();
+		}
+		
+		public override string DefaultToString()
+		{
+			string pps = base.DefaultToString();
+			if(pps != string.Empty) 	pps = "{" + pps + "},";
+			else 						pps = "{},";
+			
+			// The array text is followed by its own comma so the result hex starts a fresh field.
+			pps += (ArrayToString(cMemberObjs) + ",");
+			pps += result.ToString("x") + ",";
+			return pps;
+		}
+		
+		public override bool DefaultParse(ref string p)
+		{
+			if(p == string.Empty)
+				return true;
+			
+			if(p[0] == '{')
+			{
+				p = p.Substring(1);
+				if(!base.DefaultParse(ref p))
+					return false;
+				
+				int Pos = p.IndexOf("},");
+				if(Pos >= 0)
+					p = p.Substring(Pos+2);
+			}
+			// Parse order matches DefaultToString: the array text first, then result in hex.
+			if(!ParseArray<MemberObj>(ref p, out cMemberObjs)) return false;
+			if(!ParseByte(ref p, ref result)) return false;
+			return true;
+		}
+	}
+}
