@@ -1,0 +1,65 @@
+// Stands in for the Unity engine: the game clock, advanced by PlayerLoopStandIn.RunFrame.
+namespace UnityEngine
+{
+	public static class Time
+	{
+		static float s_TimeScale = 1f;
+		static float s_FixedStart;
+		static bool s_InFixedStep;
+		static float s_DeltaTime;
+
+		public static float time { get; private set; }
+		public static float unscaledTime { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
+		public static float realtimeSinceStartup { get; private set; }
+		public static float timeSinceLevelLoad { get { return time; } }
+		public static int frameCount { get; private set; }
+		public static float fixedTime { get; private set; }
+		public static float fixedDeltaTime = 0.02f;
+		public static float maximumDeltaTime = 0.3333333f;
+
+		public static float deltaTime { get { return s_InFixedStep ? fixedDeltaTime : s_DeltaTime; } }
+
+		public static float timeScale
+		{
+			get { return s_TimeScale; }
+			set { s_TimeScale = value < 0f ? 0f : value; }
+		}
+
+		internal static void Advance(float dt)
+		{
+			if (dt < 0f) dt = 0f;
+			frameCount++;
+			unscaledDeltaTime = dt;
+			unscaledTime += dt;
+			realtimeSinceStartup += dt;
+			s_DeltaTime = dt * s_TimeScale;
+			time += s_DeltaTime;
+		}
+
+		// Fixed steps catch up with the clock, at most maximumDeltaTime behind.
+		internal static void BeginFixedSteps()
+		{
+			if (fixedTime < time - maximumDeltaTime) fixedTime = time - maximumDeltaTime;
+			s_FixedStart = fixedTime;
+		}
+
+		internal static bool NextFixedStep()
+		{
+			if (fixedDeltaTime <= 0f || fixedTime + fixedDeltaTime > time) return false;
+			fixedTime += fixedDeltaTime;
+			s_InFixedStep = true;
+			return true;
+		}
+
+		internal static void EndFixedSteps() { s_InFixedStep = false; }
+
+		internal static void ResetClock()
+		{
+			time = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = fixedTime = s_DeltaTime = 0f;
+			frameCount = 0;
+			s_TimeScale = 1f;
+			s_InFixedStep = false;
+		}
+	}
+}
