@@ -1,0 +1,129 @@
+// Stands in for the Unity engine's prefabs, which are engine data that is not written. A loaded
+// GameObject asset is a blank placeholder named after the asset; when a MonoBehaviour class of the
+// project has that name, the placeholder carries it, and each of its Inspector fields (public or
+// [SerializeField], not [HideInInspector], of GameObject or a Component type) holds a blank child
+// placeholder of that type, filled the same way further down. Arrays and lists stay empty.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Placeholders
+	{
+		const int MaxDepth = 3;
+		const int MaxObjects = 3000;
+
+		static readonly Dictionary<string, Type> s_Behaviours = new Dictionary<string, Type>();
+		static int s_AssemblyCount;
+
+		internal static Object CreateAsset(string assetName, Type type)
+		{
+			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go = CreateGameObject(assetName);
+				if (type == typeof(Object) || type == typeof(GameObject)) return go;
+				Component c = go.GetComponent(type);
+				if (c == null && !type.IsAbstract) c = go.AddComponent(type);
+				return c;
+			}
+			if (type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+			Object o = (Object)Activator.CreateInstance(type, true);
+			o.name = assetName;
+			return o;
+		}
+
+		static GameObject CreateGameObject(string assetName)
+		{
+			GameObject go = new GameObject(assetName, true);
+			Type behaviour = FindBehaviour(assetName);
+			if (behaviour != null)
+			{
+				int count = 0;
+				Fill(go.AddComponent(behaviour), 0, new List<Type> { behaviour }, ref count);
+			}
+			return go;
+		}
+
+		// The project's MonoBehaviour class of that name, in any loaded assembly.
+		static Type FindBehaviour(string name)
+		{
+			Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+			if (assemblies.Length != s_AssemblyCount)
+			{
+				s_Behaviours.Clear();
+				s_AssemblyCount = assemblies.Length;
+			}
+			Type found;
+			if (s_Behaviours.TryGetValue(name, out found)) return found;
+			foreach (Assembly a in assemblies)
+			{
+				if (a.IsDynamic || a == typeof(Object).Assembly) continue;
+				Type[] types;
+				try
+				{
+					types = a.GetTypes();
+				}
+				catch (ReflectionTypeLoadException e)
+				{
+					types = e.Types;
+				}
+				foreach (Type t in types)
+				{
+					if (t == null || t.Name != name || t.IsAbstract || t.IsGenericTypeDefinition || !typeof(MonoBehaviour).IsAssignableFrom(t)) continue;
+					if (found == null || (found.Namespace != null && t.Namespace == null)) found = t;
+				}
+			}
+			s_Behaviours[name] = found;
+			return found;
+		}
+
+		static void Fill(Component component, int depth, List<Type> path, ref int count)
+		{
+			foreach (FieldInfo f in Cloner.SerializedFields(component.GetType()))
+			{
+				Type ft = f.FieldType;
+				object value = f.GetValue(component);
+				if (ft.IsArray)
+				{
+					if (value == null) f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+					continue;
+				}
+				if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+				{
+					if (value == null) f.SetValue(component, Activator.CreateInstance(ft));
+					continue;
+				}
+				if (ft == typeof(string))
+				{
+					if (value == null) f.SetValue(component, "");
+					continue;
+				}
+				if (f.IsDefined(typeof(HideInInspector), false) || count >= MaxObjects) continue;
+				if (value is Object && (Object)value != null) continue;
+				bool isObject = ft == typeof(GameObject);
+				bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
+				if (!isObject && !isComponent) continue;
+
+				GameObject child = new GameObject(f.Name, true);
+				count++;
+				child.m_Transform.m_Parent = component.transform;
+				component.transform.m_Children.Add(child.m_Transform);
+				if (isObject)
+				{
+					f.SetValue(component, child);
+					continue;
+				}
+				Component c = child.AddComponent(ft);
+				f.SetValue(component, c);
+				if (depth + 1 < MaxDepth && !path.Contains(ft))
+				{
+					path.Add(ft);
+					Fill(c, depth + 1, path, ref count);
+					path.RemoveAt(path.Count - 1);
+				}
+			}
+		}
+	}
+}
