@@ -80,7 +80,7 @@ namespace UnityEngine
 		// engine's own bookkeeping.
 		internal static bool IsSerialized(FieldInfo f)
 		{
-			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
 			if (f.DeclaringType == typeof(Object) || f.DeclaringType == typeof(Component) || f.DeclaringType == typeof(Behaviour) || f.DeclaringType == typeof(MonoBehaviour)) return false;
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) return false;
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
@@ -144,11 +144,11 @@ namespace UnityEngine
 				copy = n;
 				return true;
 			}
-			if (!type.IsSerializable) return false;
+			if (!type.IsDefined(typeof(SerializableAttribute), false)) return false;
 			object obj = RuntimeHelpers.GetUninitializedObject(type);
 			foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
-				if (f.IsNotSerialized) continue;
+				if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 				object e;
 				f.SetValue(obj, CopyValue(f.GetValue(v), f.FieldType, map, depth + 1, out e) ? e : null);
 			}

@@ -126,6 +126,9 @@ namespace UnityEngine
 			if (!more)
 			{
 				Finish(c);
+				// A coroutine that waits on this one goes on at once, as in the engine.
+				foreach (Coroutine w in s_Coroutines.ToArray())
+					if (ReferenceEquals(w.child, c) && !w.done && !w.owner.m_Destroyed) Step(w);
 				return;
 			}
 			object y = c.routine.Current;
