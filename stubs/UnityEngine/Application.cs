@@ -44,6 +44,13 @@ namespace UnityEngine
 			}
 		}
 
+		// The scene that LoadLevel loaded last; the player's first scene is 0.
+		public static int loadedLevel { get; internal set; }
+
+		// At the end of the frame every object is destroyed and the scene is built anew by
+		// PlayerLoopStandIn.SceneLoader (which the player sets).
+		public static void LoadLevel(int index) { PlayerLoopStandIn.QueueLevelLoad(index); }
+
 		public static void Quit() { PlayerLoopStandIn.QuitRequested = true; }
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }

@@ -42,6 +42,8 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return m_Transform; } }
 
+		public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
+
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
 		public bool CompareTag(string t) { return m_Tag == t; }
 

@@ -83,8 +83,6 @@ namespace UnityEngine
 		// Destroys the object at once; the engine's objects override it.
 		internal virtual void DestroyNow() { m_Destroyed = true; }
 
-		public static void DontDestroyOnLoad(Object target) { }
-
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null, null); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)

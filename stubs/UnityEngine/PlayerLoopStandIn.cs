@@ -26,6 +26,13 @@ namespace UnityEngine
 		// Set by Application.Quit: the player stops running frames.
 		public static bool QuitRequested { get; internal set; }
 
+		// Builds the scene of that index; Application.LoadLevel calls it once the old scene is gone.
+		public static Action<int> SceneLoader;
+
+		static int s_LevelToLoad = -1;
+
+		internal static void QueueLevelLoad(int index) { s_LevelToLoad = index; }
+
 		// The live root objects of the scene.
 		public static List<GameObject> RootObjects
 		{
@@ -55,6 +62,7 @@ namespace UnityEngine
 			s_Coroutines.Clear();
 			s_Invokes.Clear();
 			s_Destroys.Clear();
+			s_LevelToLoad = -1;
 			Time.ResetClock();
 			QuitRequested = false;
 		}
@@ -84,6 +92,17 @@ namespace UnityEngine
 			CallAll("LateUpdate");
 			Resume(Coroutine.Wait.EndOfFrame);
 			RunDestroys();
+			if (s_LevelToLoad >= 0) LoadLevel();
+		}
+
+		static void LoadLevel()
+		{
+			int index = s_LevelToLoad;
+			s_LevelToLoad = -1;
+			foreach (GameObject go in s_Roots.ToArray()) Object.DestroyImmediate(go);
+			Application.loadedLevel = index;
+			if (SceneLoader != null) SceneLoader(index);
+			else Debug.LogError("Level " + index + " can't be loaded: no scene loader is set.");
 		}
 
 		static void CallAll(string message)
