@@ -14,7 +14,7 @@ namespace UnityEngine
 {
 	public class WWW : YieldInstruction, IDisposable, IYieldPending
 	{
-		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+		static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(60) };
 
 		readonly string m_Url;
 		volatile bool m_Done;
