@@ -84,17 +84,22 @@ namespace UnityEngine
 		public string name;
 		public float speed = 1f;
 		public float time;
-		public bool enabled;
 		public AnimationClip clip;
 		public WrapMode wrapMode;
 		public float length { get { return clip == null ? 0f : clip.length; } }
+
+		public float normalizedTime
+		{
+			get { return length > 0f ? time / length : 0f; }
+			set { time = value * length; }
+		}
 	}
 
+	// Clips are engine data that is not written: a clip asked for by name is there, blank.
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
 		public WrapMode wrapMode;
-		public bool playAutomatically = true;
 		[NonSerialized]
 		readonly List<AnimationState> m_States = new List<AnimationState>();
 		[NonSerialized]
@@ -102,19 +107,31 @@ namespace UnityEngine
 		[NonSerialized]
 		AnimationState m_Playing;
 
-		AnimationState StateFor(AnimationClip c)
+		AnimationState StateFor(string name, AnimationClip c)
 		{
-			foreach (AnimationState s in m_States) if (s.clip == c) return s;
-			AnimationState n = new AnimationState { clip = c, name = c.name, wrapMode = wrapMode };
+			foreach (AnimationState s in m_States) if (s.name == name) return s;
+			if (c == null)
+			{
+				c = new AnimationClip();
+				c.name = name;
+			}
+			AnimationState n = new AnimationState { clip = c, name = name, wrapMode = wrapMode };
 			m_States.Add(n);
 			return n;
 		}
 
+		public AnimationState this[string name] { get { return StateFor(name, null); } }
+
 		public bool Play()
 		{
 			if (clip == null) return false;
-			m_Playing = StateFor(clip);
-			m_Playing.enabled = true;
+			return Play(clip.name);
+		}
+
+		public bool Play(string animation)
+		{
+			m_Playing = StateFor(animation, clip != null && clip.name == animation ? clip : null);
+			m_Playing.time = 0f;
 			m_PlayStart = Time.time;
 			return true;
 		}
@@ -127,21 +144,19 @@ namespace UnityEngine
 				if (m_Playing == null || m_PlayStart < 0f) return false;
 				WrapMode w = m_Playing.wrapMode != WrapMode.Default ? m_Playing.wrapMode : wrapMode;
 				if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) return true;
-				return (Time.time - m_PlayStart) * Math.Abs(m_Playing.speed) < m_Playing.length;
+				return m_Playing.time + (Time.time - m_PlayStart) * Math.Abs(m_Playing.speed) < m_Playing.length;
 			}
-		}
-
-		public void Stop()
-		{
-			m_Playing = null;
-			m_PlayStart = -1f;
 		}
 
 		public IEnumerator GetEnumerator()
 		{
-			if (clip != null) StateFor(clip);
+			if (clip != null) StateFor(clip.name, clip);
 			return m_States.ToArray().GetEnumerator();
 		}
+	}
+
+	public class AudioListener : Behaviour
+	{
 	}
 
 	public class Animator : Behaviour

@@ -21,6 +21,9 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool runInBackground;
+
+		// The app's version, as the CDN paths of WWWResLoader name it.
+		public static string version { get { return "2.0.0"; } }
 		public static int targetFrameRate = -1;
 
 		// The player's own data folder: PlayerPrefs and the download cache live here.

@@ -281,6 +281,8 @@ namespace UnityEngine
 		public bool HasProperty(string name) { return m_Properties.ContainsKey(name); }
 		public Color GetColor(string name) { object v; return m_Properties.TryGetValue(name, out v) && v is Color ? (Color)v : Color.white; }
 		public void SetColor(string name, Color value) { m_Properties[name] = value; }
+		public void SetTexture(string name, Texture value) { m_Properties[name] = value; }
+		public void SetFloat(string name, float value) { m_Properties[name] = value; }
 		public void SetVector(string name, Vector4 value) { m_Properties[name] = value; }
 		public void SetMatrix(string name, Matrix4x4 value) { m_Properties[name] = value; }
 		public void SetTextureOffset(string name, Vector2 value) { m_Properties[name + "_ST.offset"] = value; }

@@ -86,7 +86,14 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 
-		public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
+		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+
+		public void Rotate(Vector3 axis, float angle, Space relativeTo)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
+			else rotation = q * rotation;
+		}
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
