@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TELRELIN.Object;
 
-using TELRELIN.Utility;
 
 namespace TELRELIN.GameData
 {
@@ -437,7 +435,7 @@ namespace TELRELIN.GameData
     {
         public uint uXID = 0;
         public int nLevel = 0;
-        public TELRELIN.Object.CTeamPos TeamPos;
+        public TELRELIN.GameData.CTeamPos TeamPos;
 
         // 战斗数!!!
         public int nHPMax;
@@ -495,7 +493,7 @@ namespace TELRELIN.GameData
             uAReinATK = 0;
             uAReinDEF = 0;
             uAReinCRIT = 0;
-            TeamPos = TELRELIN.Object.CTeamPos.None;
+            TeamPos = TELRELIN.GameData.CTeamPos.None;
 
             Init();
 
@@ -529,17 +527,17 @@ namespace TELRELIN.GameData
             // slot.
             if ((aDBHero.uFlag & 0x1) != 0)
             {
-                TeamPos = TELRELIN.Object.CTeamPos.Main_1;
+                TeamPos = TELRELIN.GameData.CTeamPos.Main_1;
             }
             else
             {
-                TeamPos = TELRELIN.Object.CTeamPos.None;
+                TeamPos = TELRELIN.GameData.CTeamPos.None;
             }
             
             Init();
         }
 
-        public ProtoHero(uint uInputXmlID, int nInputLevel,  uint uInputWeapon, uint uInputWReinHP, uint uInputWReinATK, uint uInputWReinDEF, uint uInputWReinCRIT, uint uInputArmor, uint uInputAReinHP, uint uInputAReinATK, uint uInputAReinDEF, uint uInputAReinCRIT, TELRELIN.Object.CTeamPos aTeamPos)
+        public ProtoHero(uint uInputXmlID, int nInputLevel,  uint uInputWeapon, uint uInputWReinHP, uint uInputWReinATK, uint uInputWReinDEF, uint uInputWReinCRIT, uint uInputArmor, uint uInputAReinHP, uint uInputAReinATK, uint uInputAReinDEF, uint uInputAReinCRIT, TELRELIN.GameData.CTeamPos aTeamPos)
         {
             uXID = uInputXmlID;
             XmlData = _HERODATA_.GetData(uXID);
@@ -562,7 +560,7 @@ namespace TELRELIN.GameData
             Init();
         }
 
-        public ProtoHero(uint uInputXmlID, int nInputLevel, TELRELIN.Object.CTeamPos aTeamPos)
+        public ProtoHero(uint uInputXmlID, int nInputLevel, TELRELIN.GameData.CTeamPos aTeamPos)
         {
             uXID = uInputXmlID;
             XmlData = _HERODATA_.GetData(uXID);

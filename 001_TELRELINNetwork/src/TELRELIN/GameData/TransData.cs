@@ -7,11 +7,7 @@ using UnityEngine;
 using TELRELIN.Network.Protocols;
 using TELRELIN.Network.Protocols.GameClient;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.GameClient.LobbyServer;
-using TELRELIN.Network.Protocols.GameClient.ServerList;
-using TELRELIN.Network.Protocols.GameClient.BattleSvr;
 
-using ProtoBuf;
 using TELRELIN.Battle;
 
 namespace TELRELIN.GameData

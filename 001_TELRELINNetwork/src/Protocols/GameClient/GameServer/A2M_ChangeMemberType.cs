@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Net.Sockets;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols;
-using TELRELIN.Database;
-using TELRELIN.Database.Tables;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {
@@ -16,7 +14,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
     {
         public A2M_ChangeMemberType()
         {
-            ID = global::TELRELIN.Network.Protocols.ProtocolID.A2M_ChangeMemberType;
+            ID = global::TELRELIN.Network.ProtocolID.A2M_ChangeMemberType;
         }
 
 
@@ -68,7 +66,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         	// The ID is present only if the sender packed it; both sides must agree on this flag.
         	if(unpackID == true) //是否需要协议ID
         	{
-        		ID = (Protocols.ProtocolID)Unpacker.GetU32();
+        		ID = (ProtocolID)Unpacker.GetU32();
         	}
 
             /*读取步骤 接口已实现*/

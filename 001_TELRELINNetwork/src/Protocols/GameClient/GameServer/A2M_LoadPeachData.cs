@@ -1,5 +1,4 @@
 using System;
-using Network.Protocols;
 
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using TELRELIN.Network.Protocols.Server.DataBase;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

@@ -39,7 +39,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			base.PackMembers(ref packer);
 			packer.Pack_int64(login_id);
 			// The cast views the same array as ProtocolBase[] and does not copy it.
-			packer.PackArray((TELRELIN.Network.Protocols.GameClient.GameServer.ProtocolBase[])cMemberObjs);
+			packer.PackArray((TELRELIN.Network.ProtocolBase[])cMemberObjs);
 			packer.Pack_byte(result);
 		}
 		public override void DefaultUnpack(byte[] UnpackData, bool unpackID)

@@ -42,7 +42,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			// The same false flag is passed to GetProtocolBase in UnpackMembers so both sides
 			// agree on the nested layout.
 			packer.PackProtocolBase(newGuildInfo, false);
-			packer.PackArray((TELRELIN.Network.Protocols.GameClient.GameServer.ProtocolBase[])cMemberObjs);
+			packer.PackArray((TELRELIN.Network.ProtocolBase[])cMemberObjs);
 			packer.Pack_byte(result);
 		}
 		public override void DefaultUnpack(byte[] UnpackData, bool unpackID)

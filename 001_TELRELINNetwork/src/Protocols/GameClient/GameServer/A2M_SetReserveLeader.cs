@@ -41,7 +41,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			packer.Pack_int64(login_id);
 			// This is an array covariance cast, so the same array is viewed as ProtocolBase[] and
 			// is not copied.
-			packer.PackArray((TELRELIN.Network.Protocols.GameClient.GameServer.ProtocolBase[])cMemberObjs);
+			packer.PackArray((TELRELIN.Network.ProtocolBase[])cMemberObjs);
 			packer.Pack_byte(result);
 		}
 		public override void DefaultUnpack(byte[] UnpackData, bool unpackID)

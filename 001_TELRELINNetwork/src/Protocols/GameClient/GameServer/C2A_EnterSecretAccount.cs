@@ -1,5 +1,4 @@
 using System;
-using ProtocolBuff;
 using  TELRELIN;
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

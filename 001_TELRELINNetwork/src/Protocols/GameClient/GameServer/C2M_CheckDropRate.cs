@@ -1,5 +1,4 @@
 using System;
-using TELRELIN.Network.Protocols.CommonData;
 using Ionic.Zlib;
 
 // 领取商店包时检测物品掉落比begin

@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Net.Sockets;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols;
-using TELRELIN.Database;
-using TELRELIN.Database.Tables;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {
@@ -15,7 +13,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
     {
         public C2M_EnablePlayMoneyTree()
         {
-            ID = global::TELRELIN.Network.Protocols.ProtocolID.C2M_EnablePlayMoneyTree;
+            ID = global::TELRELIN.Network.ProtocolID.C2M_EnablePlayMoneyTree;
         }
 
 
@@ -48,7 +46,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 
         	if(unpackID == true) //是否需要协议ID
         	{
-        		ID = (Protocols.ProtocolID)Unpacker.GetU32();
+        		ID = (ProtocolID)Unpacker.GetU32();
         	}
 
             /*读取步骤 接口已实现*/

@@ -1,5 +1,4 @@
 using System;
-using TELRELIN.Network.Protocols.CommonData;
 using Ionic.Zlib;
 
 // 领取累积充值礼包begin

@@ -1,14 +1,11 @@
 using UnityEngine;
 using System;
-using LITJson;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
 
 #if UNITY_ANDROID
-using TELRELIN.Network.Protocols.GameClient.AndroidClient;
 #endif
 #if UNITY_IPHONE
-using TELRELIN.Network.Protocols.GameClient.IPhoneClient;
 #endif
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer

@@ -1,5 +1,4 @@
 using System;
-using DORTANOR.FY.Protocol;
 
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer

@@ -1,5 +1,4 @@
 using System;
-using TELRELIN.Network.Protocols.CommonData;
 using Ionic.Zlib;
 
 // 累计充值活动(DB)begin

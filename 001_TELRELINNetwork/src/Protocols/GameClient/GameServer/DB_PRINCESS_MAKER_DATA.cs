@@ -1,7 +1,6 @@
 using System;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols;
-using TELRELIN.Util;
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {
 	/// <summary>

@@ -1,5 +1,4 @@
 using System;
-using TELRELIN.Network.Protocols.CommonData;
 using Ionic.Zlib;
 
 // 抽卡记录协议begin

@@ -1,8 +1,6 @@
 #pragma warning disable 1591 // do not complain about missing xmldoc
 #pragma warning disable 0649 // do not complain about private variables being never assigned
 using System;
-using TELRELIN.Network.Communication;
-using TELRELIN.Network.Utilities;
 using UnityEngine;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer

@@ -60,7 +60,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
             if (unpackID)
             {
-                ID = (TELRELIN.Network.Protocols.ProtocolID)unpacker.GetU32();
+                ID = (TELRELIN.Network.ProtocolID)unpacker.GetU32();
             }
             UnpackMembers(ref unpacker);
             // UnpackedIndex records how many bytes this message consumed, so a caller can find

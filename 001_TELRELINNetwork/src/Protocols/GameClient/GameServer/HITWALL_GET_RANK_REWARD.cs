@@ -37,7 +37,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
             if (unpackID)
             {
-                ID = (TELRELIN.Network.Protocols.ProtocolID)unpacker.GetU32();
+                ID = (TELRELIN.Network.ProtocolID)unpacker.GetU32();
             }
             UnpackMembers(ref unpacker);
             UnpackedIndex = unpacker.Index;
@@ -138,7 +138,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
             if (unpackID)
             {
-                ID = (TELRELIN.Network.Protocols.ProtocolID)unpacker.GetU32();
+                ID = (TELRELIN.Network.ProtocolID)unpacker.GetU32();
             }
             UnpackMembers(ref unpacker);
             UnpackedIndex = unpacker.Index;

@@ -37,7 +37,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
             if (unpackID)
             {
-                ID = (TELRELIN.Network.Protocols.ProtocolID)unpacker.GetU32();
+                ID = (TELRELIN.Network.ProtocolID)unpacker.GetU32();
             }
             UnpackMembers(ref unpacker);
             UnpackedIndex = unpacker.Index;
@@ -130,7 +130,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             BinaryUnpacker unpacker = new BinaryUnpacker(UnpackData);
             if (unpackID)
             {
-                ID = (TELRELIN.Network.Protocols.ProtocolID)unpacker.GetU32();
+                ID = (TELRELIN.Network.ProtocolID)unpacker.GetU32();
             }
             UnpackMembers(ref unpacker);
             UnpackedIndex = unpacker.Index;

@@ -1,5 +1,4 @@
 using System;
-using TELRELIN.Network.Protocols.GameClient.Common;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

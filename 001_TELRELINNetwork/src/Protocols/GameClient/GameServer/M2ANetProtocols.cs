@@ -1,5 +1,4 @@
 using System;
-using TELRELIN.Utility;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

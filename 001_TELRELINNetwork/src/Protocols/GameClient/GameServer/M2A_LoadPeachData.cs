@@ -1,5 +1,4 @@
 using System;
-using Network.Protocols;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 

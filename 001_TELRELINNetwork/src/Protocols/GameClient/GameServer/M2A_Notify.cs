@@ -1,5 +1,4 @@
 using TELRELIN.Network.Protocols;
-using TELRELIN.Network.Protocols.Base;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer

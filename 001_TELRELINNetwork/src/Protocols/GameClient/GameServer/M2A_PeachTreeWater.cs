@@ -1,7 +1,5 @@
 using System;
 using TELRELIN.Network;
-using ProtoBuf;
-using Network.Protocols;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

@@ -1,6 +1,5 @@
 using System;
 using TELRELIN.Network;
-using TELRELIN.BinaryFile;
 using UnityEngine;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer

@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Net.Sockets;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols;
-using TELRELIN.Database;
-using TELRELIN.Database.Tables;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {
@@ -16,7 +14,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
     {
         public M2C_ChangeMemberType()
         {
-            ID = global::TELRELIN.Network.Protocols.ProtocolID.M2C_ChangeMemberType;
+            ID = global::TELRELIN.Network.ProtocolID.M2C_ChangeMemberType;
         }
 
 
@@ -64,7 +62,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         	// are misaligned.
         	if(unpackID == true) //是否需要协议ID
         	{
-        		ID = (Protocols.ProtocolID)Unpacker.GetU32();
+        		ID = (ProtocolID)Unpacker.GetU32();
         	}
 
             /*读取步骤 接口已实现*/

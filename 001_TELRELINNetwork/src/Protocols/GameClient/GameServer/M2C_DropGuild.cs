@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Net.Sockets;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols;
-using TELRELIN.Database;
-using TELRELIN.Database.Tables;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {
@@ -16,7 +14,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
     {
         public M2C_DropGuild()
         {
-            ID = global::TELRELIN.Network.Protocols.ProtocolID.M2C_DropGuild;
+            ID = global::TELRELIN.Network.ProtocolID.M2C_DropGuild;
         }
 
 
@@ -60,7 +58,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         	// The unpackID flag must match the sender's packID flag.
         	if(unpackID == true) //是否需要协议ID
         	{
-        		ID = (Protocols.ProtocolID)Unpacker.GetU32();
+        		ID = (ProtocolID)Unpacker.GetU32();
         	}
 
             /*读取步骤 接口已实现*/

@@ -1,7 +1,4 @@
 using System;
-using Network;
-using ProtoBuf;
-using Network.Protocols;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

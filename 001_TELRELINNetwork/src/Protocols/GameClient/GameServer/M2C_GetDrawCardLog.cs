@@ -1,7 +1,4 @@
 using System;
-using Network;
-using ProtoBuf;
-using Network.Protocols;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Network.Protocols;

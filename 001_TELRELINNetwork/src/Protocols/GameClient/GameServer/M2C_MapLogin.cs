@@ -1,6 +1,5 @@
 using System;
 using TELRELIN.Network;
-using TELRELIN.Network.Protocols.Database;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

@@ -36,7 +36,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		public override void PackMembers(ref BinaryPacker packer)
 		{
 			base.PackMembers(ref packer);
-			packer.PackArray((TELRELIN.Network.Protocols.GameClient.GameServer.ProtocolBase[])cMemberObjs);
+			packer.PackArray((TELRELIN.Network.ProtocolBase[])cMemberObjs);
 			packer.Pack_byte(result);
 		}
 		public override void DefaultUnpack(byte[] UnpackData, bool unpackID)

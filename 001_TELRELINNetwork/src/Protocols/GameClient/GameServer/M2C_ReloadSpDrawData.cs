@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using Protocols;
 using TELRELIN.Network;
-using Timer;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

@@ -40,7 +40,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			base.PackMembers(ref packer);
 			// The false flag must match the one given to GetProtocolBase when unpacking.
 			packer.PackProtocolBase(newGuildInfo, false);
-			packer.PackArray((TELRELIN.Network.Protocols.GameClient.GameServer.ProtocolBase[])cMemberObjs);
+			packer.PackArray((TELRELIN.Network.ProtocolBase[])cMemberObjs);
 			packer.Pack_byte(result);
 		}
 		public override void DefaultUnpack(byte[] UnpackData, bool unpackID)

@@ -1,6 +1,3 @@
-using TELRELIN.Multilingual;
-using TELRELIN.Network.Protocol;
-using TELRELIN.Utils;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

@@ -1,5 +1,4 @@
 using System;
-using TELRELIN.Sanguo.Data;
 
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols;

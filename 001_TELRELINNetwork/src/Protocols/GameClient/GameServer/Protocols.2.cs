@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Security.Cryptography;
-using FYNetwork;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer
 {

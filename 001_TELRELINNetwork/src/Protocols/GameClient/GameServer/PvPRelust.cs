@@ -1,6 +1,4 @@
 using System;
-using Perpetual.Base;
-using Perpetual.Configs;
 using TELRELIN.Network.Protocols;
 
 namespace TELRELIN.Network.Protocols.GameClient.GameServer

@@ -112,7 +112,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         /*! 累充数据 */
         public TELRELIN.Network.Protocols.GameClient.GameServer.DB_ACC_CHARGE_DATA[] dbAccChargeDatas = new TELRELIN.Network.Protocols.GameClient.GameServer.DB_ACC_CHARGE_DATA[0];
         /*! 累充奖励数据 */
-        public TELRELIN.Network.Protocols.Structure.AccChargeGift[] accChargeGifts = new TELRELIN.Network.Protocols.Structure.AccChargeGift[0];
+        public TELRELIN.Network.Protocols.GameClient.GameServer.AccChargeGift[] accChargeGifts = new TELRELIN.Network.Protocols.GameClient.GameServer.AccChargeGift[0];
 
         public A2M_GetAccChargeGift()
         {
@@ -165,7 +165,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             this.nAccPoints = Unpacker.Get_int32();
             this.aPointsData = Unpacker.GetProtocolBase<M2C_PointsData>(false);
             this.dbAccChargeDatas = Unpacker.GetArray_ProtocolBase<TELRELIN.Network.Protocols.GameClient.GameServer.DB_ACC_CHARGE_DATA>();
-            this.accChargeGifts = Unpacker.GetArray_ProtocolBase<TELRELIN.Network.Protocols.Structure.AccChargeGift>();
+            this.accChargeGifts = Unpacker.GetArray_ProtocolBase<TELRELIN.Network.Protocols.GameClient.GameServer.AccChargeGift>();
         }
 
         public override string DefaultToString()
@@ -212,7 +212,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             // if this succeeds.
             if (!ParseProtocol<M2C_PointsData>(ref p, out this.aPointsData)) return false;
             if (!ParseArray<TELRELIN.Network.Protocols.GameClient.GameServer.DB_ACC_CHARGE_DATA>(ref p, out this.dbAccChargeDatas)) return false;
-            if (!ParseArray<TELRELIN.Network.Protocols.Structure.AccChargeGift>(ref p, out this.accChargeGifts)) return false;
+            if (!ParseArray<TELRELIN.Network.Protocols.GameClient.GameServer.AccChargeGift>(ref p, out this.accChargeGifts)) return false;
 
             return true;
         }
