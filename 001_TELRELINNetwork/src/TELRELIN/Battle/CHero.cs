@@ -810,7 +810,7 @@ namespace TELRELIN.Battle
             nSP = 0; // 0表示不可施放，1~Max-1為可施放，Max為可施放且為Max
             // The side is chosen by comparing m_cTeam with the player's team index, so m_cTeam
             // must be set before Init runs. Both limits are 10 for now.
-            nSPMax = (m_cTeam == BattleCalc.TeamIndex(isEnemy: false)) ? MAX_SP : MAX_SP_ENEMY;
+            nSPMax = (m_cTeam == BattleCalc.TeamIndex(false)) ? MAX_SP : MAX_SP_ENEMY;
         }
 
         /// <summary>
@@ -941,7 +941,7 @@ namespace TELRELIN.Battle
         public bool HaveBuffType(_BUFFDATA_.BuffType type)
         {
             // Passive buffs are checked before active ones, and m_EnemyPassBuffs is not checked at
-            // all. Every CHECKTYPE entry reached makes its own random draw, so calling this
+            // all. Every NEGATIVE_RESIST entry reached makes its own random draw, so calling this
             // consumes BattleCalc.aRandom even when the answer is false. Each entry's BuffData is
             // read without a null check.
             foreach (var aPassBuff in m_PassBuffs.Values)
@@ -952,7 +952,7 @@ namespace TELRELIN.Battle
                 }
                 else
                 {
-                    if (aPassBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.CHECKTYPE)
+                    if (aPassBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.NEGATIVE_RESIST)
                     {
                         if (aPassBuff.BuffData.fBuffScale >= Utility.GetRandomFloat(BattleCalc.aRandom, 0, 1))
                         {
@@ -970,7 +970,7 @@ namespace TELRELIN.Battle
                 }
                 else
                 {
-                    if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.CHECKTYPE)
+                    if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.NEGATIVE_RESIST)
                     {
                         if (aBuff.BuffData.fBuffScale >= Utility.GetRandomFloat(BattleCalc.aRandom, 0, 1))
                         {
@@ -984,14 +984,14 @@ namespace TELRELIN.Battle
         }
 
         /// <summary>
-        /// Only SYNCTYPE entries roll, each with its own draw against fBuffScale. The first success
+        /// Only STATE_SYNC entries roll, each with its own draw against fBuffScale. The first success
         /// ends the search, so the number of draws used depends on the order of the entries.
         /// </summary>
         public bool HaveSyncType()
         {
             foreach (var aPassBuff in m_PassBuffs.Values)
             {
-                if (aPassBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.SYNCTYPE)
+                if (aPassBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.STATE_SYNC)
                 {
                     if (aPassBuff.BuffData.fBuffScale >= Utility.GetRandomFloat(BattleCalc.aRandom, 0, 1))
                     {
@@ -1002,7 +1002,7 @@ namespace TELRELIN.Battle
 
             foreach (var aBuff in m_Buffs.Values)
             {
-                if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.SYNCTYPE)
+                if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.STATE_SYNC)
                 {
                     if (aBuff.BuffData.fBuffScale >= Utility.GetRandomFloat(BattleCalc.aRandom, 0, 1))
                     {
@@ -1039,7 +1039,7 @@ namespace TELRELIN.Battle
                 }
 
                 // 增加躲避機率
-                if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.EVASION)
+                if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.DAMAGE_OFFSET)
                 {
                     m_OffsetRates.Add(aBuff.uXid, aBuff.BuffAttr.fOffsetRate);
                 }
@@ -1081,7 +1081,7 @@ namespace TELRELIN.Battle
                 }
 
                 // 增加躲避機率
-                if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.EVASION)
+                if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.DAMAGE_OFFSET)
                 {
                     if (!m_OffsetRates.ContainsKey(aBuff.uXid))
                     {
@@ -1116,7 +1116,7 @@ namespace TELRELIN.Battle
                 }
 
                 // 增加躲避機率
-                if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.EVASION)
+                if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.DAMAGE_OFFSET)
                 {
                     if (!m_OffsetRates.ContainsKey(aBuff.uXid))
                     {
@@ -1341,7 +1341,7 @@ namespace TELRELIN.Battle
                 {
                     if (one != null && one.BuffData != null)
                     {
-                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.STONED)
+                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.STONE)
                             return true;
                     }
                 }
@@ -1349,7 +1349,7 @@ namespace TELRELIN.Battle
                 {
                     if (one != null && one.BuffData != null)
                     {
-                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.STONED)
+                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.STONE)
                             return true;
                     }
                 }
@@ -1357,7 +1357,7 @@ namespace TELRELIN.Battle
                 {
                     if (one != null && one.BuffData != null)
                     {
-                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.STONED)
+                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.STONE)
                             return true;
                     }
                 }
@@ -1440,7 +1440,7 @@ namespace TELRELIN.Battle
                 {
                     if (one != null && one.BuffData != null)
                     {
-                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.AVOID)
+                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.RESIST_DAMAGE)
                             return true;
                     }
                 }
@@ -1448,7 +1448,7 @@ namespace TELRELIN.Battle
                 {
                     if (one != null && one.BuffData != null)
                     {
-                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.AVOID)
+                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.RESIST_DAMAGE)
                             return true;
                     }
                 }
@@ -1456,7 +1456,7 @@ namespace TELRELIN.Battle
                 {
                     if (one != null && one.BuffData != null)
                     {
-                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.AVOID)
+                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.RESIST_DAMAGE)
                             return true;
                     }
                 }
@@ -1473,7 +1473,7 @@ namespace TELRELIN.Battle
                 {
                     if (one != null && one.BuffData != null)
                     {
-                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.REVENGE)
+                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.HIT_ME)
                             return true;
                     }
                 }
@@ -1481,7 +1481,7 @@ namespace TELRELIN.Battle
                 {
                     if (one != null && one.BuffData != null)
                     {
-                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.REVENGE)
+                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.HIT_ME)
                             return true;
                     }
                 }
@@ -1489,7 +1489,7 @@ namespace TELRELIN.Battle
                 {
                     if (one != null && one.BuffData != null)
                     {
-                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.REVENGE)
+                        if (one.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.HIT_ME)
                             return true;
                     }
                 }

@@ -640,13 +640,13 @@ namespace TELRELIN.GameData
                 fCritWithLevel = XmlData.fCRIT;
 
                 //!!!important生命=[[基础生命+（level-1)*英雄生命增长]*（1+英雄+武器+护甲生命增长百分比）+武器生命+护甲生命]*觉醒分支神圣套装效果1.0 或 深渊套装1.0然后向下取整
-                nHPMax = CalculationsData.GetHeroAttributeWithEquip((uint)GameData.AttributeType.HP, nHPMaxWithLevel, uWReinHP, uAReinHP, WeaponData.fHPRate, ArmorData.fHPRate, WeaponData.nHP, ArmorData.nHP, (bAwakeSet ? 1.0f : 1.0f), 0);
+                nHPMax = CalculationsData.GetHeroAttributeWithEquip((int)GameData.AttributeType.HP, nHPMaxWithLevel, uWReinHP, uAReinHP, WeaponData.fHPRate, ArmorData.fHPRate, WeaponData.nHP, ArmorData.nHP, (bAwakeSet ? 1.0f : 1.0f), 0);
 
                 //!!!important攻击=[[基础攻击+（level-1)*英雄攻击增长]*（1+英雄+武器+护甲攻击增长百分比）+武器攻击+护甲攻击]*觉醒分支神圣套装效果1.0 或 深渊套装1.0然后向下取整
-				nATK = CalculationsData.GetHeroAttributeWithEquip((uint)GameData.AttributeType.ATK, nAtkWithLevel, uWReinATK, uAReinATK, WeaponData.fATKRate, ArmorData.fATKRate, WeaponData.nATK, ArmorData.nATK, (bAwakeSet ? 1.0f : 1.0f), 0);
+				nATK = CalculationsData.GetHeroAttributeWithEquip((int)GameData.AttributeType.ATK, nAtkWithLevel, uWReinATK, uAReinATK, WeaponData.fATKRate, ArmorData.fATKRate, WeaponData.nATK, ArmorData.nATK, (bAwakeSet ? 1.0f : 1.0f), 0);
 
                 //!!!important防御=[[基础防御+（level-1)*英雄防御增长]*（1+英雄+武器+护甲防御增长百分比）+武器防御+护甲防御]*觉醒分支神圣套装效果1.0 或 深渊套装1.0然后向下取整
-                nDEF = CalculationsData.GetHeroAttributeWithEquip((uint)GameData.AttributeType.DEF, nDefWithLevel, uWReinDEF, uAReinDEF, WeaponData.fDEFRate, ArmorData.fDEFRate, WeaponData.nDEF, ArmorData.nDEF, (bAwakeSet ? 1.0f : 1.0f), 0);
+                nDEF = CalculationsData.GetHeroAttributeWithEquip((int)GameData.AttributeType.DEF, nDefWithLevel, uWReinDEF, uAReinDEF, WeaponData.fDEFRate, ArmorData.fDEFRate, WeaponData.nDEF, ArmorData.nDEF, (bAwakeSet ? 1.0f : 1.0f), 0);
 
                 //!!!important暴击=FLOOR((((基础暴击+(level-1)*英雄暴击增长)*暴击上限 + 暴击强化+武器暴击+护甲暴击) * (1 + 武器暴击增长百分比 + 护甲暴击增长百分比)) * 10000 + 0.5)/10000
                 fCRIT = CalculationsData.GetHeroAttributeWithEquip(fCritWithLevel, uWReinCRIT, uAReinCRIT, WeaponData.fCRIT, ArmorData.fCRIT, (bAwakeSet ? 1.0f : 1.0f), 0);

@@ -285,7 +285,7 @@ namespace TELRELIN.GameData
             foreach (DB_HERO_DATA item in totalHeros)
             {
                 ProtoHero temphero = new ProtoHero(item);
-                if (temphero.TeamPos != ProtoTypes.EM_HERO_TEAMPOS.TEAMPOS_NONE)
+                if (temphero.TeamPos != CTeamPos.None)
                 {
                     temp += temphero.XmlData.uCost;
                 }

@@ -20,7 +20,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		public override void PackMembers(ref BinaryPacker packer)
 		{
 			base.PackMembers(ref packer);
-			packer.PackArray<long>(this.HeroUniqIDs);
+			packer.PackArray(this.HeroUniqIDs);
 			packer.Pack_byte(this.cType);
 			packer.Pack_byte(this.cPartyNum);
 		}
@@ -74,7 +74,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			{
 				text += "{},";
 			}
-			text = text + ProtocolBase.ArrayToString<long>(this.HeroUniqIDs) + ",";
+			text = text + ProtocolBase.ArrayToString(this.HeroUniqIDs) + ",";
 			// Bytes are written in lowercase hex without a prefix, so cType 10 becomes "a".
 			// DefaultParse must read them back as hex.
 			text = text + this.cType.ToString("x") + ",";

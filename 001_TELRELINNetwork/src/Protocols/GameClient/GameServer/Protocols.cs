@@ -41,7 +41,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             // The wire order is the base members, tech IDs, four player heroes, four defender
             // heroes, then the seed. The unpacker reads purely by position, so any change here
             // must be made in UnpackMembers, DefaultToString and DefaultParse at the same time.
-            packer.PackArray<uint>(uPlayerTechDataIDs);
+            packer.PackArray(uPlayerTechDataIDs);
             packer.PackProtocolBase(cPlayerHeroBD, false);
             packer.PackProtocolBase(cPlayerHeroBU, false);
             packer.PackProtocolBase(cPlayerHeroFD, false);
@@ -123,7 +123,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                 int end = p.IndexOf("},");
                 if (end >= 0) p = p.Substring(end + 2);
             }
-            if (!ParseArray<uint>(ref p, out uPlayerTechDataIDs)) return false;
+            if (!ParseArray(ref p, out uPlayerTechDataIDs)) return false;
             if (!ParseProtocol<DB_HERO_DATA>(ref p, out cPlayerHeroBD)) return false;
             if (!ParseProtocol<DB_HERO_DATA>(ref p, out cPlayerHeroBU)) return false;
             if (!ParseProtocol<DB_HERO_DATA>(ref p, out cPlayerHeroFD)) return false;
@@ -196,7 +196,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             packer.Pack_string(sLevelString);
             packer.Pack_string(sConditionString);
             packer.Pack_string(sConditionValueString);
-            packer.PackArray<uint>(uPvPTeamHeroID);
+            packer.PackArray(uPvPTeamHeroID);
             // Nested messages are packed without their own protocol ID (false), so the reader must
             // already know the type at this position; GetProtocolBase is given the same type and
             // flag.
@@ -274,7 +274,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             if (!ParseString(ref p, ref sLevelString)) return false;
             if (!ParseString(ref p, ref sConditionString)) return false;
             if (!ParseString(ref p, ref sConditionValueString)) return false;
-            if (!ParseArray<uint>(ref p, out uPvPTeamHeroID)) return false;
+            if (!ParseArray(ref p, out uPvPTeamHeroID)) return false;
 
             if (!ParseProtocol<GuildInfo>(ref p, out BossFightGuildData)) return false;
             if (!ParseProtocol<CLIENT_FRIEND_DATA>(ref p, out PlayerData)) return false;
@@ -664,7 +664,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             packer.Pack_int64(lAccID);
             // The array is packed before lGetFlag even though it is declared last; the read order
             // in UnpackMembers follows this packing order, not the order of declaration.
-            packer.PackArray<uint>(uItemIDs);
+            packer.PackArray(uItemIDs);
             packer.Pack_int64(lGetFlag);
             packer.Pack_int64(lCloseTime);
             packer.Pack_int32(nBlessingPoint);
@@ -718,7 +718,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                 if (end >= 0) p = p.Substring(end + 2);
             }
             if (!ParseLong(ref p, ref lAccID)) return false;
-            if (!ParseArray<uint>(ref p, out uItemIDs)) return false;
+            if (!ParseArray(ref p, out uItemIDs)) return false;
             if (!ParseLong(ref p, ref lGetFlag)) return false;
             if (!ParseLong(ref p, ref lCloseTime)) return false;
             if (!ParseInt(ref p, ref nBlessingPoint)) return false;
