@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using TELRELIN.Debug.Loggers;
+using TELRELIN.Network;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using Xunit;
+
+namespace Oblefen.Tests
+{
+    /// <summary>
+    /// The network library: pack and unpack, text form, and sending over loopback.
+    /// </summary>
+    public class LibraryTests
+    {
+        static A2C_EntryWorld MakeEntryWorld(int announces, int textLength)
+        {
+            var p = new A2C_EntryWorld();
+            p.login_id = 0x123456789AL;
+            p.pIP = "127.0.0.1";
+            p.pAccount = "tester";
+            p.wPort = 19100;
+            p.pVerify = "v3rify";
+            p.id = -42;
+            var rnd = new Random(7);
+            p.m_Announces = new DB_Announces_DATA[announces];
+            for (int i = 0; i < announces; i++)
+            {
+                var a = new DB_Announces_DATA();
+                a.uID = (uint)(i + 1);
+                a.pTitle = "title" + i;
+                a.pContent = new string(Enumerable.Range(0, textLength).Select(k => (char)('a' + rnd.Next(26))).ToArray());
+                a.wPicture = (ushort)(100 + i);
+                a.lStartTime = 636000000000000000L + i;
+                a.lEndTime = 637000000000000000L + i;
+                a.pUrl = "http://127.0.0.1/" + i;
+                a.uFlag = DB_Announces_DATA.TOP | DB_Announces_DATA.MONDAY;
+                a.uMateriality = (uint)(i % 4);
+                p.m_Announces[i] = a;
+            }
+            var m = new DB_MARQUEE_DATA();
+            m.pContent = "marquee";
+            m.cType = (byte)DB_MARQUEE_DATA.MARQUEE_TYPE.IMPORTANT;
+            m.lCreateTime = 5;
+            p.m_Marquees = new[] { m };
+            return p;
+        }
+
+        static void AssertSameEntryWorld(A2C_EntryWorld want, A2C_EntryWorld got)
+        {
+            Assert.Equal(want.ID, got.ID);
+            Assert.Equal(want.login_id, got.login_id);
+            Assert.Equal(want.pIP, got.pIP);
+            Assert.Equal(want.pAccount, got.pAccount);
+            Assert.Equal(want.wPort, got.wPort);
+            Assert.Equal(want.pVerify, got.pVerify);
+            Assert.Equal(want.id, got.id);
+            Assert.Equal(want.m_Announces.Length, got.m_Announces.Length);
+            for (int i = 0; i < want.m_Announces.Length; i++)
+            {
+                var a = want.m_Announces[i];
+                var b = got.m_Announces[i];
+                Assert.Equal(a.uID, b.uID);
+                Assert.Equal(a.pTitle, b.pTitle);
+                Assert.Equal(a.pContent, b.pContent);
+                Assert.Equal(a.wPicture, b.wPicture);
+                Assert.Equal(a.lStartTime, b.lStartTime);
+                Assert.Equal(a.lEndTime, b.lEndTime);
+                Assert.Equal(a.pUrl, b.pUrl);
+                Assert.Equal(a.uFlag, b.uFlag);
+                Assert.Equal(a.uMateriality, b.uMateriality);
+            }
+            Assert.Equal(want.m_Marquees.Length, got.m_Marquees.Length);
+            for (int i = 0; i < want.m_Marquees.Length; i++)
+            {
+                Assert.Equal(want.m_Marquees[i].pContent, got.m_Marquees[i].pContent);
+                Assert.Equal(want.m_Marquees[i].cType, got.m_Marquees[i].cType);
+                Assert.Equal(want.m_Marquees[i].lCreateTime, got.m_Marquees[i].lCreateTime);
+            }
+        }
+
+        [Fact]
+        public void EntryWorldPackedWithIdUnpacksToTheSameFieldsAndConsumesTheWholeBuffer()
+        {
+            var sent = MakeEntryWorld(2, 12);
+            sent.DefaultPack(true);
+            byte[] data = sent.Data;
+
+            var got = new A2C_EntryWorld();
+            got.ID = 0;
+            got.DefaultUnpack(data, true);
+
+            AssertSameEntryWorld(sent, got);
+            Assert.Equal(data.Length, got.UnpackedIndex);
+            Assert.Equal(ProtocolID.A2C_EntryWorld, ProtocolBase.UnpackProtocolID(data));
+        }
+
+        [Fact]
+        public void NestedProtocolArraysSurvivePackAndUnpackWithoutId()
+        {
+            var sent = MakeEntryWorld(3, 40);
+            sent.DefaultPack(false);
+
+            var got = new A2C_EntryWorld();
+            got.DefaultUnpack(sent.Data, false);
+
+            AssertSameEntryWorld(sent, got);
+            Assert.Equal(sent.Data.Length, got.UnpackedIndex);
+        }
+
+        [Fact]
+        public void TextFormParsesBackToTheSameFields()
+        {
+            var sent = MakeEntryWorld(2, 8);
+            string text = sent.DefaultToString();
+
+            var got = new A2C_EntryWorld();
+            Assert.True(got.Parse(text));
+
+            AssertSameEntryWorld(sent, got);
+        }
+
+        class TestLog : ILogTarget
+        {
+            public void Notice(string message) { }
+            public void Warning(string message) { }
+            public void Error(string message) { }
+        }
+
+        class TestListener : Listener
+        {
+            public readonly List<TcpEndPoint> accepted = new List<TcpEndPoint>();
+
+            protected override TcpEndPoint CreateTcpEndPoint(TcpClient tcpClient, ulong id)
+            {
+                var endpoint = new TcpEndPoint(tcpClient, id);
+                accepted.Add(endpoint);
+                return endpoint;
+            }
+        }
+
+        static ushort FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return (ushort)port;
+        }
+
+        static void RunUntil(Func<bool> done, TcpEndPoint client, Listener listener)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(watch.ElapsedMilliseconds < 10000, "timed out");
+                client.Think();
+                listener.Think();
+                Thread.Sleep(5);
+            }
+        }
+
+        [Fact]
+        public void TcpEndPointSendsProtocolsOverLoopbackToTheListener()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            ushort port = FreePort();
+            var listener = new TestListener();
+            Assert.Equal(NetworkError.Success, listener.StartListen("127.0.0.1", port, string.Empty));
+            var received = new List<byte[]>();
+            listener.Accepted += (s, e) => e.Endpoint.BinaryReceived += (s2, b) =>
+            {
+                lock (received) { received.Add(b.binary.Take(b.size).ToArray()); }
+            };
+
+            var client = new TcpEndPoint();
+            var connected = new List<ConnectedResult>();
+            client.Connected += (s, e) => connected.Add(e.result);
+            try
+            {
+                Assert.Equal(NetworkError.Success, client.StartConnect("127.0.0.1", port, 5000));
+                RunUntil(() => connected.Count > 0 && listener.accepted.Count > 0, client, listener);
+                Assert.Equal(ConnectedResult.Success, connected[0]);
+
+                // A small protocol, then one whose packed form is larger than a frame's 64 KB
+                // length field (the frame is compressed, the length carries the high bits).
+                var small = MakeEntryWorld(1, 10);
+                var large = MakeEntryWorld(40, 3000);
+                Assert.Equal(NetworkError.Success, client.SendProtocol(small));
+                Assert.Equal(NetworkError.Success, client.SendProtocol(large));
+                Assert.True(large.Data.Length > 65536);
+
+                RunUntil(() => { lock (received) { return received.Count >= 2; } }, client, listener);
+
+                Assert.Equal(small.Data, received[0]);
+                Assert.Equal(large.Data, received[1]);
+                var got = new A2C_EntryWorld();
+                got.Unpack(received[1]);
+                AssertSameEntryWorld(large, got);
+            }
+            finally
+            {
+                // The listener is left open: Listener.Close stops the socket while an accept is
+                // pending, and the accept callback then re-arms on the stopped socket and throws.
+                client.Disconnect();
+                client.Think();
+            }
+        }
+    }
+}
