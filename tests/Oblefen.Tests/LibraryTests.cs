@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Xml;
 using TELRELIN.Debug.Loggers;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using Xunit;
@@ -122,6 +125,35 @@ namespace Oblefen.Tests
             Assert.True(got.Parse(text));
 
             AssertSameEntryWorld(sent, got);
+        }
+
+        [Fact]
+        public void GameDataTableLoadsFromXmlWithDefinesAliasesFlagsAndHexValues()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            string xml = "<buff_list>" +
+                "<DEFINE STUN=\"4\"/>" +
+                "<ALIAS bufftype=\"kind\"/>" +
+                "<debuff __name__=\"harmful\" bit=\"1\"/>" +
+                "<buff id=\"1\" name=\"Stun\" kind=\"STUN\" buffscale=\"0.5\" buffdur=\"0x10\" harmful=\"1\"/>" +
+                "<buff id=\"0\" name=\"no key\" bufftype=\"1\"/>" +
+                "<buff id=\"7\" name=\"Drain\" bufftype=\"3\" buffadd=\"-20\" buffdur=\"3\"/>" +
+                "</buff_list>";
+
+            _GAMEDATA_<_BUFFDATA_>.Load(_GAMEDATA_.LoadData(new XmlTextReader(new StringReader(xml))));
+
+            Assert.Equal(2, _BUFFDATA_.GetMaxCount());
+            Assert.Null(_BUFFDATA_.GetData(0));
+            var stun = _BUFFDATA_.GetData(1);
+            Assert.Equal("Stun", stun.pName);
+            Assert.Equal((byte)_BUFFDATA_.BuffType.DIZZY, stun.cBuffType);
+            Assert.Equal(0.5f, stun.fBuffScale);
+            Assert.Equal(16, stun.nBuffDur);
+            Assert.Equal(1, stun.cDebuff);
+            var drain = _BUFFDATA_.GetData(7);
+            Assert.Equal(-20f, drain.fBuffAdd);
+            Assert.True(_BUFFDATA_.IsResist(7));
+            Assert.False(_BUFFDATA_.IsHpRecovery(7));
         }
 
         class TestLog : ILogTarget
