@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Xml;
+using TELRELIN.Battle;
 using TELRELIN.Debug.Loggers;
 using TELRELIN.GameData;
 using TELRELIN.Network;
@@ -16,8 +17,11 @@ using Xunit;
 namespace Oblefen.Tests
 {
     /// <summary>
-    /// The network library: pack and unpack, text form, and sending over loopback.
+    /// The network library: pack and unpack, text form, sending over loopback, the game-data
+    /// tables and the battle calculation. The tables are static, so the tests that load them
+    /// share the "GameData" collection and do not run beside each other.
     /// </summary>
+    [Collection("GameData")]
     public class LibraryTests
     {
         static A2C_EntryWorld MakeEntryWorld(int announces, int textLength)
@@ -154,6 +158,67 @@ namespace Oblefen.Tests
             Assert.Equal(-20f, drain.fBuffAdd);
             Assert.True(_BUFFDATA_.IsResist(7));
             Assert.False(_BUFFDATA_.IsHpRecovery(7));
+        }
+
+        static void LoadTable(string xml, Action<List<System.Collections.Hashtable>> load)
+        {
+            load(_GAMEDATA_.LoadData(new XmlTextReader(new StringReader(xml))));
+        }
+
+        class RecordingBattle : BattleCalc
+        {
+            public int wins;
+            public int losses;
+            public override void BattleWin() { base.BattleWin(); wins++; }
+            public override void BattleLose() { base.BattleLose(); losses++; }
+        }
+
+        [Fact]
+        public void BattleNormalAttacksDealDefenceReducedDamageSwapTurnsAndEndInAWin()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            LoadTable("<l><herogroup id=\"1\" name=\"g\"/></l>", t => _GAMEDATA_<_HEROGROUPDATA_>.Load(t));
+            LoadTable("<l><hero id=\"1\" pic_id=\"1\" name=\"Hero\" attrib=\"1\" hp=\"500\" atk=\"1000\" def=\"0\" crit=\"0\" weapon=\"10\"/>" +
+                "<hero id=\"2\" pic_id=\"1\" name=\"Foe\" attrib=\"1\" hp=\"5000\" atk=\"100\" def=\"0\" crit=\"0\" weapon=\"10\"/></l>",
+                t => _GAMEDATA_<_HERODATA_>.Load(t));
+            LoadTable("<l><equip id=\"10\" name=\"blade\" nskill=\"100\"/></l>", t => _GAMEDATA_<_EQUIPDATA_>.Load(t));
+            LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/></l>", t => _GAMEDATA_<_SKILLDATA_>.Load(t));
+
+            byte right = BattleCalc.TeamIndex(false);
+            byte left = BattleCalc.TeamIndex(true);
+            var hero = new CHero(_HERODATA_.GetData(1), CTeamPos.Main_1, null, right);
+            var foe = new CHero(_HERODATA_.GetData(2), CTeamPos.Main_1, null, left);
+            var battle = new RecordingBattle();
+            Assert.Equal(0, battle.StartNewPvEBattle(1234, new[] { hero }, new[] { foe }));
+
+            // DEF is floored at 4, so at level 1 the cut is (1 - sqrt(12) / 4) * 0.75 = 0.1005:
+            // 1000 ATK deals 899, 100 ATK deals 89.
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(5000 - 899, foe.nHP);
+            Assert.Equal(1, hero.nSP);
+            Assert.Equal(1, foe.nSP);
+            Assert.Equal(left, battle.cActTeam);
+            Assert.False(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, left, CTeamPos.Main_1)));
+            Assert.Equal(500 - 89, hero.nHP);
+            Assert.Equal(right, battle.cActTeam);
+
+            int attacks = 1;
+            while (battle.wins == 0 && attacks < 20)
+            {
+                Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+                attacks++;
+                if (battle.wins == 0)
+                {
+                    Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, left, CTeamPos.Main_1)));
+                }
+            }
+            Assert.Equal(6, attacks);
+            Assert.Equal(1, battle.wins);
+            Assert.Equal(0, battle.losses);
+            Assert.Equal(0, foe.nHP);
+            Assert.Equal(500 - 5 * 89, hero.nHP);
         }
 
         class TestLog : ILogTarget
