@@ -1,0 +1,57 @@
+// Stand-in for NGUI's NGUITools: the helpers the game calls for showing objects, layers and colliders.
+using UnityEngine;
+
+public static class NGUITools
+{
+	public static void SetActive(GameObject go, bool state)
+	{
+		if (go != null) go.SetActive(state);
+	}
+
+	public static bool GetActive(GameObject go)
+	{
+		return go != null && go.activeInHierarchy;
+	}
+
+	// Puts the object and everything under it on the layer.
+	public static void SetLayer(GameObject go, int layer)
+	{
+		go.layer = layer;
+		Transform t = go.transform;
+		for (int i = 0; i < t.childCount; ++i) SetLayer(t.GetChild(i).gameObject, layer);
+	}
+
+	// Gives the object a box collider (so it can be touched) around the widgets it holds.
+	public static BoxCollider AddWidgetCollider(GameObject go)
+	{
+		if (go == null) return null;
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		if (box == null) box = go.AddComponent<BoxCollider>();
+		Vector3 min = Vector3.zero, max = Vector3.zero;
+		bool any = false;
+		foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>())
+		{
+			Vector3 size = w.transform.localScale;
+			UILabel label = w as UILabel;
+			if (label != null) size = Vector3.Scale(size, new Vector3(label.relativeSize.x, label.relativeSize.y, 1f));
+			Vector3 pos = (w.gameObject == go) ? Vector3.zero : go.transform.InverseTransformPoint(w.transform.position);
+			Vector3 lo = pos - new Vector3(size.x, size.y, 0f) * 0.5f, hi = pos + new Vector3(size.x, size.y, 0f) * 0.5f;
+			min = any ? Vector3.Min(min, lo) : lo;
+			max = any ? Vector3.Max(max, hi) : hi;
+			any = true;
+		}
+		box.center = (min + max) * 0.5f;
+		box.size = new Vector3(max.x - min.x, max.y - min.y, 0f);
+		return box;
+	}
+
+	internal static T FindInParents<T>(GameObject go) where T : Component
+	{
+		for (Transform t = go != null ? go.transform : null; t != null; t = t.parent)
+		{
+			T comp = t.GetComponent<T>();
+			if (comp != null) return comp;
+		}
+		return null;
+	}
+}

@@ -1,0 +1,86 @@
+// Stand-in for NGUI's UIInput, UISlider, UICheckbox and UITexture: they keep the value the game or the
+// player gives them.
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+	// The label that shows the text (or defaultText while the text is empty).
+	public UILabel label;
+	public string defaultText = string.Empty;
+	// The longest text taken; 0 = no limit.
+	public int maxChars = 0;
+	// Sent up the hierarchy when a text is cut to maxChars (empty = no message).
+	public string tipfunctionName = string.Empty;
+	// True while the input has the keyboard.
+	public bool selected;
+
+	[SerializeField] string mText = string.Empty;
+
+	public string text
+	{
+		get { return mText; }
+		set
+		{
+			string t = value ?? string.Empty;
+			bool cut = maxChars > 0 && t.Length > maxChars;
+			if (cut) t = t.Substring(0, maxChars);
+			mText = t;
+			if (label != null) label.text = (t.Length == 0) ? defaultText : t;
+			if (cut && !string.IsNullOrEmpty(tipfunctionName))
+				gameObject.SendMessageUpwards(tipfunctionName, null, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+}
+
+public class UISlider : MonoBehaviour
+{
+	[SerializeField] float mValue = 1f;
+	[SerializeField] int mSteps = 0;
+
+	// The value, 0 to 1; with more than one step it snaps to the nearest step.
+	public float sliderValue
+	{
+		get { return mValue; }
+		set { mValue = Snap(value); }
+	}
+
+	public int numberOfSteps
+	{
+		get { return mSteps; }
+		set
+		{
+			mSteps = value;
+			mValue = Snap(mValue);
+		}
+	}
+
+	float Snap(float v)
+	{
+		v = Mathf.Clamp01(v);
+		if (mSteps > 1) v = Mathf.Round(v * (mSteps - 1)) / (mSteps - 1);
+		return v;
+	}
+}
+
+public class UICheckbox : MonoBehaviour
+{
+	[SerializeField] bool mChecked = true;
+
+	public bool isChecked
+	{
+		get { return mChecked; }
+		set { mChecked = value; }
+	}
+
+	// A press flips it.
+	void OnClick()
+	{
+		isChecked = !isChecked;
+	}
+}
+
+public class UITexture : UIWidget
+{
+	public Texture mainTexture;
+	public Material material;
+}
