@@ -38,6 +38,12 @@ public class UIDraggablePanel : MonoBehaviour
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
+	// A draggable panel is a panel (NGUI requires one on its object).
+	void Awake()
+	{
+		if (GetComponent<UIPanel>() == null) gameObject.AddComponent<UIPanel>();
+	}
+
 	// Moves the content by the offset: the panel moves and its clip region moves back, so the region
 	// stays where it is on screen.
 	public void MoveAbsolute(Vector3 offset)

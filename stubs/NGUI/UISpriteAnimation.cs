@@ -17,13 +17,13 @@ public class UISpriteAnimation : MonoBehaviour
 	public EndCallBackValue mEndCallBackValue;
 	public int mValue;
 
-	[SerializeField] UISprite mSprite;
+	UISprite mSprite;
 	[SerializeField] int mFrame;
 	[SerializeField] float mDelta;
 
 	const int FrameCount = 1;
 
-	// The sprite that shows the frames (the one on this object when not set).
+	// The sprite on this object, which shows the frames.
 	public UISprite targetSprite
 	{
 		get
@@ -31,6 +31,12 @@ public class UISpriteAnimation : MonoBehaviour
 			if (mSprite == null) mSprite = GetComponent<UISprite>();
 			return mSprite;
 		}
+	}
+
+	// An animation goes with a sprite (NGUI requires one on its object).
+	void Awake()
+	{
+		if (GetComponent<UISprite>() == null) gameObject.AddComponent<UISprite>();
 	}
 
 	// Back to the first frame.
