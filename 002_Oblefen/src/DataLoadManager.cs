@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using TELRELIN.Utils;
 using System.Collections;
-using TELRELIN.Utils.Net;
 using UnityEngine;
 using TELRELIN.Debug;
 

@@ -5,18 +5,11 @@ using TELRELIN.Data;
 using TELRELIN.GameData;
 using Object = UnityEngine.Object;
 using TELRELIN;
-using FY.Configs;
-using AccountSystem = FY.Accounts.AccountSystem;
-using Console = FY.Console;
-using FY.GameConstants;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using TELRELIN.Tasks;
 using TELRELIN.Tasks.Base;
-using TELRELIN.Tasks.Impl;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Tasks.Connecting;
-using TELRELIN.Tasks.Factories;
 using TELRELIN.Network;
 
 // ゲーム中の共通設定

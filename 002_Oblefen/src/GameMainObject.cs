@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.SocketProtocol;
-using FY.Menu.Enumerators;
-using FY.Menu;
 using TELRELIN.Tasks;
 using TELRELIN.NetworkTasks;
 using Oblefen.Tasks;
@@ -124,8 +121,8 @@ public class GameMainObject : MonoBehaviour
         }
 
 
-        FY.Debug.Loggers.Logger.Instance.Initialize(new FY.Debug.Loggers.LogTargetUnity());
-        FY.Utility.Initialize();
+        TELRELIN.Debug.Loggers.Logger.Instance.Initialize(new TELRELIN.Debug.Loggers.LogTargetUnity());
+        TELRELIN.Utility.Initialize();
 
         Application.runInBackground = true;
 
@@ -388,7 +385,7 @@ public class GameMainObject : MonoBehaviour
         if (m_StartState == StartState.FirstSetup)
         {
             // Setup waits until connection data has at least one entry.
-            if (FY.GameData._GAMEDATA_<uint, FY.GameData._CONNECTION_>.GetMaxCount() > 0)
+            if (TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._CONNECTION_>.GetMaxCount() > 0)
             {
                 FirstSetup();
             }
@@ -445,11 +442,11 @@ public class GameMainObject : MonoBehaviour
 
         // Only version entries marked bFirstLoad are fetched at start-up. Each key is used as both
         // the resource name and the path.
-        FY.GameData._VERSION_.Load(FY.GameData._GAMEDATA_.LoadData(FY.GameData._GAMEDATA_.LoadVersion(WWWResLoader.m_VersionFolder + "/version")));
+        TELRELIN.GameData._VERSION_.Load(TELRELIN.GameData._GAMEDATA_.LoadData(TELRELIN.GameData._GAMEDATA_.LoadVersion(WWWResLoader.m_VersionFolder + "/version")));
 
-        foreach (string key in FY.GameData._GAMEDATA_<string, FY.GameData._VERSION_>.GetKeyArray().ToList())
+        foreach (string key in TELRELIN.GameData._GAMEDATA_<string, TELRELIN.GameData._VERSION_>.GetKeyArray().ToList())
         {
-            if (FY.GameData._GAMEDATA_<string, FY.GameData._VERSION_>.GetData(key).bFirstLoad)
+            if (TELRELIN.GameData._GAMEDATA_<string, TELRELIN.GameData._VERSION_>.GetData(key).bFirstLoad)
             {
                 _atlasList.Add(new WWWResLoader.WWWRes(key, key));
             }
@@ -491,7 +488,7 @@ public class GameMainObject : MonoBehaviour
 
             GData.soundManager.InitializeSound();
 
-            string SoundName = FY.GameData._STRINGDATA_.GetString(21);
+            string SoundName = TELRELIN.GameData._STRINGDATA_.GetString(21);
             // String 21 names the title music. If it is empty, the built-in track plays.
             if (SoundName == string.Empty)
             {
@@ -523,7 +520,7 @@ public class GameMainObject : MonoBehaviour
         GData.taskScheduler = new TaskScheduler(this);
         GData.taskScheduler.Awake();
 
-        GData.PlayerParams = new FY.Data.PlayerParams();
+        GData.PlayerParams = new TELRELIN.Data.PlayerParams();
         GData.PlayerParams.Initialize();
 
         m_StartState = StartState.FirstSetup;
@@ -629,7 +626,7 @@ public class GameMainObject : MonoBehaviour
             MainScreen.self.OpenDrawCardWnd(DrawCardWnd_New.OpenType.CloseWnd, true, 0);
             break;
         case "MAPLIST":
-            MapWnd2.m_MapPointData = FY.GameData._GAMEDATA_<uint, FY.GameData._MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == FY.GameData._MAPPOINTDATA_.MAP_TYPE.SP);
+            MapWnd2.m_MapPointData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == TELRELIN.GameData._MAPPOINTDATA_.MAP_TYPE.SP);
             MapWnd2.m_NowPage = 1;
             MainScreen.self.OpenMapWndInner(false, false, true);
             GeneralWnd<MapWnd2>.m_Self.ToNextArea();
@@ -671,14 +668,14 @@ public class GameMainObject : MonoBehaviour
 
     public void ExitGame()
     {
-        MainTask mainTask = (MainTask)GData.GetTask(FY.Tasks.Base.TaskType.MainTask);
+        MainTask mainTask = (MainTask)GData.GetTask(TELRELIN.Tasks.Base.TaskType.MainTask);
         // Nothing happens unless MainTask exists. The LJ channel asks for confirmation before
         // leaving.
         if (mainTask != null)
         {
             if(GData.GetChannels() == Channels.LJ)
             {
-                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0.0f, 0.0f, -1500.0f), FY.GameData._STRINGDATA_.GetString(185), ApplicationQuit, false);
+                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0.0f, 0.0f, -1500.0f), TELRELIN.GameData._STRINGDATA_.GetString(185), ApplicationQuit, false);
             }
             else
             {
@@ -812,7 +809,7 @@ public class GameMainObject : MonoBehaviour
         {
             // String 193 is formatted with that count. Yes sends every purchase, and No first
             // drops the other-account ones.
-            AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0.0f, 0.0f, -1300.0f), string.Format(FY.GameData._STRINGDATA_.GetString(193), number), AllCash, WithoutOtnerServer);
+            AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0.0f, 0.0f, -1300.0f), string.Format(TELRELIN.GameData._STRINGDATA_.GetString(193), number), AllCash, WithoutOtnerServer);
         }
         else
         {

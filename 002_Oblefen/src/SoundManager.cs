@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TELRELIN.Utils.Net;
 using UnityEngine;
 using TELRELIN.Utils;
 using TELRELIN.GameData;

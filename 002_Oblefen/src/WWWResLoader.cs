@@ -6,7 +6,6 @@ using System.Linq;
 using TELRELIN;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.Base;
 
 using TELRELIN.NetworkTasks;
 

@@ -14,7 +14,7 @@ namespace Oblefen.Tasks
 	/// means success and other codes show a note by string ID. The peach tree handlers are
 	/// different: their success code is 3.
 	/// </summary>
-	public class MainTask : Task
+	public partial class MainTask : Task
 	{
 		public void M2C_FireHeroFunc(M2C_FireHero recvparam)
 		{

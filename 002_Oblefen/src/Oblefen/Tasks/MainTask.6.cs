@@ -3,7 +3,6 @@ using System.Linq;
 using UnityEngine;
 
 using TELRELIN.Tasks.Base;
-using FY.DataStructs;
 using TELRELIN.GameData;
 using Network = TELRELIN.Network.Protocols;
 

@@ -3,7 +3,6 @@ namespace Oblefen.Tasks
     using UnityEngine;
     using TELRELIN.Network;
     using TELRELIN.NetworkTasks;
-    using GData;
     using TELRELIN.GameData;
 
     using TELRELIN.Network.Protocols.GameClient.GameServer;

@@ -1,20 +1,13 @@
-using LuaInterface;
 using System.Collections.Generic;
 using System.Text;
-using FY.Common.GameException;
 using TELRELIN.Network;
-using FY.Application;
 using TELRELIN.Battle;
 using UnityEngine;
 
-using Oblefen.GameData;
 using TELRELIN;
-using FY.AssetBundles;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using FY.Plugins;
 using TELRELIN.Tasks.Base;
 using CtlNetwork = TELRELIN.NetworkTasks.NetworkTask;
-using UI = TELRELIN.Tasks.UISystemTask;
 using TELRELIN.GameData;
 namespace Oblefen.Tasks
 {

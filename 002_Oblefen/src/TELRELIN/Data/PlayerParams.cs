@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TELRELIN.GameData;
-using TELRELIN.DataRecord;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 /////////////////////////////////////////////////////////////////////////////////////

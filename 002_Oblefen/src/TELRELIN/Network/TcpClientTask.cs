@@ -58,10 +58,10 @@ namespace TELRELIN.Network {
         public bool PostPacket(ProtocolBase protocolBase) {
             if (m_net != null) {
                 if (m_net.IsConnect()) {
-                    // The send result is cast to NetworkError, and anything other than None counts
+                    // The send result is cast to NetworkError, and anything other than Success counts
                     // as failure.
                     NetworkError result = (NetworkError)m_net.SendProtocol(protocolBase);
-                    if (result == NetworkError.None) {
+                    if (result == NetworkError.Success) {
                         return true;
                     }
                 }
@@ -81,10 +81,10 @@ namespace TELRELIN.Network {
                     break;
                 // A timeout starts a new attempt with the same address and timeout, so an
                 // unreachable server is retried with no limit.
-                case ConnectedResult.Timeout:    //连接超时,重连
+                case ConnectedResult.TimeOut:    //连接超时,重连
                     StartConnect();
                     break;
-                case ConnectedResult.Failed:
+                case ConnectedResult.Failure:
                     break;
             }
         }

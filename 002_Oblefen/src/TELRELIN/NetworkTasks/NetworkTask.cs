@@ -9,7 +9,6 @@ using Oblefen.Tasks;
 using TELRELIN.Tasks.Base;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.GameClient.AgentServer;
 
 namespace TELRELIN.NetworkTasks
 {
@@ -67,11 +66,11 @@ namespace TELRELIN.NetworkTasks
 			Debug.Log("OnConnect, result = " + e.result);
 			switch (e.result)
 			{
-				case ConnectedResult.Successful:
+				case ConnectedResult.Success:
 					ConnectStatus = ConnectStatus.Connected;
 					break;
 				
-				case ConnectedResult.Failed:
+				case ConnectedResult.Failure:
 				case ConnectedResult.TimeOut:
 					ConnectStatus = ConnectStatus.FailedConnect;
 					break;
