@@ -26,27 +26,27 @@ namespace Oblefen.Tasks
 					break;
 
 				case 2:
-					base.SendNote(0x155B, null);
+					SendNote(0x155B, null);
 					break;
 
 				case 1:
-					base.SendNote(0x1B77, null);
+					SendNote(0x1B77, null);
 					break;
 
 				case 4:
-					base.SendNote(0x155C, null);
+					SendNote(0x155C, null);
 					break;
 
 				case 5:
-					base.SendNote(0x1B7F, null);
+					SendNote(0x1B7F, null);
 					break;
 
 				case 3:
-					base.SendNote(0x1B7F, null);
+					SendNote(0x1B7F, null);
 					break;
 
 				default:
-					base.SendNote(0x1559, null);
+					SendNote(0x1559, null);
 					break;
 			}
 		}
@@ -70,7 +70,7 @@ namespace Oblefen.Tasks
 			}
 			else
 			{
-				base.SendNote(0x1559, null);
+				SendNote(0x1559, null);
 			}
 		}
 
@@ -94,27 +94,27 @@ namespace Oblefen.Tasks
 			}
 			else if (_msg.aResult == 4)
 			{
-				base.SendNote(0x1559, null);
+				SendNote(0x1559, null);
 			}
 			else if (_msg.aResult == 6)
 			{
-				base.SendNote(0x1560, null);
+				SendNote(0x1560, null);
 			}
 			else if (_msg.aResult == 1)
 			{
-				base.SendNote(0x1561, null);
+				SendNote(0x1561, null);
 			}
 			else if (_msg.aResult == 5)
 			{
-				base.SendNote(0x155B, null);
+				SendNote(0x155B, null);
 			}
 			else if (_msg.aResult == 2)
 			{
-				base.SendNote(0x1562, null);
+				SendNote(0x1562, null);
 			}
 			else if (_msg.aResult == 3)
 			{
-				base.SendNote(0x1563, null);
+				SendNote(0x1563, null);
 			}
 		}
 
@@ -132,11 +132,11 @@ namespace Oblefen.Tasks
 			}
 			else if (_msg.aResult == 1)
 			{
-				base.SendNote(0x1559, null);
+				SendNote(0x1559, null);
 			}
 			else if (_msg.aResult == 2)
 			{
-				base.SendNote(0x155B, null);
+				SendNote(0x155B, null);
 			}
 		}
 
@@ -194,15 +194,15 @@ namespace Oblefen.Tasks
 					break;
 
 				case 1:
-					base.SendNote(0x1460, null);
+					SendNote(0x1460, null);
 					break;
 
 				case 2:
-					base.SendNote(0x2391, null);
+					SendNote(0x2391, null);
 					break;
 
 				case 3:
-					base.SendNote(0x2390, null);
+					SendNote(0x2390, null);
 					break;
 			}
 		}
@@ -239,19 +239,19 @@ namespace Oblefen.Tasks
 					break;
 
 				case 1:
-					base.SendNote(0x1460, null);
+					SendNote(0x1460, null);
 					break;
 
 				case 3:
-					base.SendNote(0x1335, null);
+					SendNote(0x1335, null);
 					break;
 
 				case 7:
-					base.SendNote(0x1602, null);
+					SendNote(0x1602, null);
 					break;
 
 				case 5:
-					base.SendNote(0x1603, null);
+					SendNote(0x1603, null);
 					break;
 
 				case 4:
@@ -261,7 +261,7 @@ namespace Oblefen.Tasks
 					break;
 
 				case 6:
-					base.SendNote(0x12C7, null);
+					SendNote(0x12C7, null);
 					break;
 			}
 		}
@@ -305,23 +305,23 @@ namespace Oblefen.Tasks
 			}
 			else if (result.aResult == 1)
 			{
-				base.SendNote(0x1559, null);
+				SendNote(0x1559, null);
 			}
 			else if (result.aResult == 2)
 			{
-				base.SendNote(0x155B, null);
+				SendNote(0x155B, null);
 			}
 			else if (result.aResult == 3)
 			{
-				base.SendNote(0x155C, null);
+				SendNote(0x155C, null);
 			}
 			else if (result.aResult == 4)
 			{
-				base.SendNote(0x1575, null);
+				SendNote(0x1575, null);
 			}
 			else if (result.aResult == 5)
 			{
-				base.SendNote(0x1576, null);
+				SendNote(0x1576, null);
 			}
 		}
 
@@ -339,7 +339,7 @@ namespace Oblefen.Tasks
 			}
 			else
 			{
-				base.SendNote(0x1575, null);
+				SendNote(0x1575, null);
 			}
 		}
 
@@ -363,43 +363,43 @@ namespace Oblefen.Tasks
 					GeneralWnd<GuildWorkShopWnd>.m_Self.UpdateData();
 				}
 				// The success note is sent whether or not the workshop window is open.
-				base.SendNote(0x1B61, null);
+				SendNote(0x1B61, null);
 			}
 			else if (result.result == 7)
 			{
-				base.SendNote(0x1B63, null);
+				SendNote(0x1B63, null);
 			}
 			else if (result.result == 8)
 			{
-				base.SendNote(0x1B64, null);
+				SendNote(0x1B64, null);
 			}
 			else if (result.result == 1)
 			{
-				base.SendNote(0x1559, null);
+				SendNote(0x1559, null);
 			}
 			else if (result.result == 2)
 			{
-				base.SendNote(0x155B, null);
+				SendNote(0x155B, null);
 			}
 			else if (result.result == 6)
 			{
-				base.SendNote(0x14C1, null);
+				SendNote(0x14C1, null);
 			}
 			else if (result.result == 5)
 			{
-				base.SendNote(0x1B67, null);
+				SendNote(0x1B67, null);
 			}
 			else if (result.result == 9)
 			{
-				base.SendNote(0x1517, null);
+				SendNote(0x1517, null);
 			}
 			else if (result.result == 4)
 			{
-				base.SendNote(0x1B65, null);
+				SendNote(0x1B65, null);
 			}
 			else if (result.result == 3)
 			{
-				base.SendNote(0x1B66, null);
+				SendNote(0x1B66, null);
 			}
 		}
 
@@ -464,7 +464,7 @@ namespace Oblefen.Tasks
 				MainScreen.self.m_MailWnd.m_DeleteBtnPic.LoadAndSetIconExbyAtlas("BtnBlack", "ui_common01", true);
 				if (delete.canNotDelete)
 				{
-					base.SendNote(0x1601, null);
+					SendNote(0x1601, null);
 				}
 			}
 		}
@@ -490,7 +490,7 @@ namespace Oblefen.Tasks
 			// Result 2 shows a note and result 0 stores the report. Other values are ignored.
 			if (result.cResult == 2)
 			{
-				base.SendNote(0x2470, null);
+				SendNote(0x2470, null);
 			}
 			else if (result.cResult == 0)
 			{
@@ -577,19 +577,19 @@ namespace Oblefen.Tasks
 			}
 			else if (result.cResultType == 6)
 			{
-				base.SendNote(0x46C, null);
+				SendNote(0x46C, null);
 			}
 			else if (result.cResultType == 4)
 			{
-				base.SendNote(0x46B, null);
+				SendNote(0x46B, null);
 			}
 			else if (result.cResultType == 5)
 			{
-				base.SendNote(0x46A, null);
+				SendNote(0x46A, null);
 			}
 			else if (result.cResultType == 3)
 			{
-				base.SendNote(0x469, null);
+				SendNote(0x469, null);
 			}
 		}
 
@@ -629,11 +629,11 @@ namespace Oblefen.Tasks
 			}
 			else if (eatHero.cResultType == 7)
 			{
-				base.SendNote(0x491, null);
+				SendNote(0x491, null);
 			}
 			else if (eatHero.cResultType == 3)
 			{
-				base.SendNote(0x4BE, null);
+				SendNote(0x4BE, null);
 			}
 			else if (eatHero.cResultType == 4)
 			{
@@ -642,11 +642,11 @@ namespace Oblefen.Tasks
 			}
 			else if (eatHero.cResultType == 6)
 			{
-				base.SendNote(0x46E, null);
+				SendNote(0x46E, null);
 			}
 			else if (eatHero.cResultType == 5)
 			{
-				base.SendNote(0x46F, null);
+				SendNote(0x46F, null);
 			}
 		}
 
@@ -669,19 +669,19 @@ namespace Oblefen.Tasks
 			}
 			else if (result.cType == 4)
 			{
-				base.SendNote(0x472, null);
+				SendNote(0x472, null);
 			}
 			else if (result.cType == 2)
 			{
-				base.SendNote(0x473, null);
+				SendNote(0x473, null);
 			}
 			else if (result.cType == 1)
 			{
-				base.SendNote(0x4BE, null);
+				SendNote(0x4BE, null);
 			}
 			else if (result.cType == 3)
 			{
-				base.SendNote(0x469, null);
+				SendNote(0x469, null);
 			}
 		}
 
@@ -703,19 +703,19 @@ namespace Oblefen.Tasks
 			}
 			else if (result.cType == 4)
 			{
-				base.SendNote(0x472, null);
+				SendNote(0x472, null);
 			}
 			else if (result.cType == 2)
 			{
-				base.SendNote(0x473, null);
+				SendNote(0x473, null);
 			}
 			else if (result.cType == 1)
 			{
-				base.SendNote(0x4BE, null);
+				SendNote(0x4BE, null);
 			}
 			else if (result.cType == 3)
 			{
-				base.SendNote(0x469, null);
+				SendNote(0x469, null);
 			}
 		}
 	}

@@ -73,24 +73,24 @@ namespace Oblefen.Tasks
                         // is sent. The reward text comes from the static achievement table, not
                         // from the packet.
                         MainScreen.self.m_QuestWndList.m_QuestWnd.RemoveAchievementObj(achievement.AchievementData.XID);
-                        base.SendNote(_STRINGDATA_.GetString(0x13f6) + _GAMEDATA_<uint, _ACHIEVEMENT_>.GetData(achievement.AchievementData.XID).GetRewardString(), null);
+                        SendNote(_STRINGDATA_.GetString(0x13f6) + _GAMEDATA_<uint, _ACHIEVEMENT_>.GetData(achievement.AchievementData.XID).GetRewardString(), null);
                     }
                     return;
 
                 case M2C_FinishAchievement.RESULT.FAIL:
-                    base.SendNote(0x10d8, null);
+                    SendNote(0x10d8, null);
                     return;
 
                 case M2C_FinishAchievement.RESULT.NOT_FINISHED:
-                    base.SendNote(0x12c7, null);
+                    SendNote(0x12c7, null);
                     return;
 
                 case M2C_FinishAchievement.RESULT.ALREADY_REWARDED:
-                    base.SendNote(0x12c6, null);
+                    SendNote(0x12c6, null);
                     return;
 
                 case M2C_FinishAchievement.RESULT.ITEM_FULL:
-                    base.SendNote(0xbc1, null);
+                    SendNote(0xbc1, null);
                     return;
             }
         }
@@ -195,19 +195,19 @@ namespace Oblefen.Tasks
                     return;
                 }
                 case M2C_FinishQuest.RESULT.FAIL:
-                    base.SendNote(0x10d8, null);
+                    SendNote(0x10d8, null);
                     return;
 
                 case M2C_FinishQuest.RESULT.NOT_FINISHED:
-                    base.SendNote(0x12c7, null);
+                    SendNote(0x12c7, null);
                     return;
 
                 case M2C_FinishQuest.RESULT.ALREADY_REWARDED:
-                    base.SendNote(0x12c6, null);
+                    SendNote(0x12c6, null);
                     return;
 
                 case M2C_FinishQuest.RESULT.ITEM_FULL:
-                    base.SendNote(0xbc1, null);
+                    SendNote(0xbc1, null);
                     return;
 
                 // The quest set changed on the server, so local quest and event data are reloaded
@@ -352,11 +352,11 @@ namespace Oblefen.Tasks
                     return;
                 }
                 case M2C_RemoveAdvanture.RESULT.FAIL:
-                    base.SendNote(0x10e1, null);
+                    SendNote(0x10e1, null);
                     return;
 
                 case M2C_RemoveAdvanture.RESULT.NOT_FOUND:
-                    base.SendNote(0x10da, null);
+                    SendNote(0x10da, null);
                     return;
             }
         }
@@ -416,7 +416,7 @@ namespace Oblefen.Tasks
                     }
                     if (message != string.Empty)
                     {
-                        base.SendNote(message, null);
+                        SendNote(message, null);
                     }
                     if (MainScreen.self.m_AdvantureWnd != null)
                     {
@@ -425,11 +425,11 @@ namespace Oblefen.Tasks
                     return;
 
                 case M2C_FinishAdvanture.RESULT.FAIL:
-                    base.SendNote(0x10d8, null);
+                    SendNote(0x10d8, null);
                     return;
 
                 case M2C_FinishAdvanture.RESULT.NOT_FINISHED:
-                    base.SendNote(0x10d7, null);
+                    SendNote(0x10d7, null);
                     return;
 
                 // Lacking points leads to the point shop rather than an error note.
@@ -562,7 +562,7 @@ namespace Oblefen.Tasks
                     // empty slots send the player back to the map with a note.
                     if (emptyCount == 4)
                     {
-                        base.SendNote(0x2021, null);
+                        SendNote(0x2021, null);
                         MainScreen.self.OpenMapWnd(null);
                     }
                     else
@@ -590,19 +590,19 @@ namespace Oblefen.Tasks
                     {
                         GeneralWnd<PvPWnd>.m_Self.BuyBattleCount();
                     }
-                    base.SendNote(0x202a, null);
+                    SendNote(0x202a, null);
                     return;
 
                 case 1:
-                    base.SendNote(0x202b, null);
+                    SendNote(0x202b, null);
                     return;
 
                 case 2:
-                    base.SendNote(0x202c, null);
+                    SendNote(0x202c, null);
                     return;
 
                 case 3:
-                    base.SendNote(0x202d, null);
+                    SendNote(0x202d, null);
                     return;
 
                 case 4:

@@ -121,15 +121,15 @@ namespace Oblefen.Tasks {
 					return;
 
 				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.failed1:
-					base.SendNote(0x10d8);
+					SendNote(0x10d8);
 					return;
 
 				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.failed3:
-					base.SendNote(0x4bf);
+					SendNote(0x4bf);
 					return;
 
 				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.failed4:
-					base.SendNote(0x10dd);
+					SendNote(0x10dd);
 					return;
 
 				// failed2 sends the player to the charge screen instead of showing a notice.
@@ -138,17 +138,17 @@ namespace Oblefen.Tasks {
 					return;
 
 				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.OverLimit:
-					base.SendNote(0x4bd);
+					SendNote(0x4bd);
 					return;
 
 				// When no free draw is left, the draw window is reopened after the notice.
 				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.FreeTimeNone:
-					base.SendNote(0x519);
+					SendNote(0x519);
 					MainScreen.self.OpenDrawCardWnd(DrawCardWnd_New.OpenType.NotClose, true, 0);
 					return;
 
 				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.FreeTimeSoon:
-					base.SendNote(0x51a);
+					SendNote(0x51a);
 					return;
 			}
 		}
@@ -344,9 +344,9 @@ namespace Oblefen.Tasks {
 				MainScreen.self.RefreshPlayerInfo();
 				MainScreen.self.OpenMainWnd(null);
 			} else if (recvparam.cResult == 1) {
-				base.SendNote(8);
+				SendNote(8);
 			} else {
-				base.SendNote(0x1460);
+				SendNote(0x1460);
 			}
 		}
 
@@ -355,14 +355,14 @@ namespace Oblefen.Tasks {
 			recvparam.Unpack(protocol_base.Data);
 			// Result 1 to 3 show an error notice; only 0 applies the new name.
 			if (recvparam.result == 3) {
-				base.SendNote(0x148b);
+				SendNote(0x148b);
 			} else if (recvparam.result == 2) {
-				base.SendNote(0x1460);
+				SendNote(0x1460);
 			} else if (recvparam.result == 1) {
-				base.SendNote(8);
+				SendNote(8);
 			}
 			if (recvparam.result == 0) {
-				base.SendNote(0x1f4c);
+				SendNote(0x1f4c);
 				if (GData.CheckCountry_JP() || GData.CheckCountry_TW()) {
 					if (MainScreen.self.m_ChangeMainHeroWnd != null) {
 						UnityEngine.Object.Destroy(MainScreen.self.m_ChangeMainHeroWnd.m_InputNameWnd.gameObject);
@@ -400,7 +400,7 @@ namespace Oblefen.Tasks {
 					GeneralWnd<FriendWnd>.m_Self.m_ShareWnd.SetActive(false);
 				}
 				TELRELIN.Native.ShareViaLINE(TELRELIN.GameData._STRINGDATA_.GetString(0x1498));
-				base.SendNote(0x149a);
+				SendNote(0x149a);
 			}
 		}
 
@@ -420,7 +420,7 @@ namespace Oblefen.Tasks {
 					GeneralWnd<FriendWnd>.m_Self.m_ShareWnd.SetActive(false);
 				}
 				TELRELIN.Native.ShareViaTwitter(TELRELIN.GameData._STRINGDATA_.GetString(0x1498));
-				base.SendNote(0x149c);
+				SendNote(0x149c);
 			}
 		}
 
@@ -441,13 +441,13 @@ namespace Oblefen.Tasks {
 					GeneralWnd<GuildListWnd>.m_Self.CreateSuccess();
 				}
 			} else if (guild.aResult == 4) {
-				base.SendNote(0x1529);
+				SendNote(0x1529);
 			} else if (guild.aResult == 0) {
-				base.SendNote(0x152a);
+				SendNote(0x152a);
 			} else if (guild.aResult == 2) {
-				base.SendNote(0x152b);
+				SendNote(0x152b);
 			} else if (guild.aResult == 1) {
-				base.SendNote(0x152c);
+				SendNote(0x152c);
 			}
 		}
 
@@ -455,11 +455,11 @@ namespace Oblefen.Tasks {
 			TELRELIN.Network.Protocols.GameClient.GameServer.M2C_RenameGuild recvparam = new TELRELIN.Network.Protocols.GameClient.GameServer.M2C_RenameGuild();
 			recvparam.Unpack(protocol_base.Data);
 			if (recvparam.result == 1) {
-				base.SendNote(0x15e5);
+				SendNote(0x15e5);
 			} else if (recvparam.result == 3) {
-				base.SendNote(0x1f4b);
+				SendNote(0x1f4b);
 			} else if (recvparam.result == 0) {
-				base.SendNote(0x1f4c);
+				SendNote(0x1f4c);
 			}
 			if ((recvparam.result == 0) && (GData.PlayerParams.m_GuildInfo != null)) {
 				// Clears only bit 0 of the guild flag and keeps all the other bits.
@@ -509,7 +509,7 @@ namespace Oblefen.Tasks {
 					content = content + ((content != string.Empty) ? "\n" : string.Empty) + string.Format(TELRELIN.GameData._STRINGDATA_.GetString(0x1528), recvparam.pOldGuildName);
 				}
 				if (!string.IsNullOrEmpty(content)) {
-					base.SendNote(content, null);
+					SendNote(content, null);
 				}
 			} else if (recvparam.aResult == 6) {
 				BackKeys.self.PlayBack(null);
@@ -521,18 +521,18 @@ namespace Oblefen.Tasks {
 					str2 = str2 + string.Format(TELRELIN.GameData._STRINGDATA_.GetString(0x1518), recvparam.pNewGuildName);
 				}
 				if (!string.IsNullOrEmpty(str2)) {
-					base.SendNote(str2, new AlertWnd.OnCallBack(MainScreen.self.EnterGuildWnd));
+					SendNote(str2, new AlertWnd.OnCallBack(MainScreen.self.EnterGuildWnd));
 				}
 			} else if (recvparam.aResult == 3) {
-				base.SendNote(0x152d);
+				SendNote(0x152d);
 			} else if (recvparam.aResult == 1) {
-				base.SendNote(0x152e);
+				SendNote(0x152e);
 			} else if (recvparam.aResult == 4) {
-				base.SendNote(0x152f);
+				SendNote(0x152f);
 			} else if (recvparam.aResult == 2) {
-				base.SendNote(0x1530);
+				SendNote(0x1530);
 			} else if (recvparam.aResult == 5) {
-				base.SendNote(0x1531);
+				SendNote(0x1531);
 			}
 		}
 
@@ -549,7 +549,7 @@ namespace Oblefen.Tasks {
 				}
 			} else if (recvparam.aResult == 1) {
 				if (GeneralWnd<EventWnd>.m_Self != null) {
-					base.SendNote(0x1711);
+					SendNote(0x1711);
 				} else if (GeneralWnd<MainWnd>.m_Self != null) {
 					MainScreen.self.OpenGuildListBtn(BackKeys.BackBtnType.MAIN_WND);
 				}
@@ -570,11 +570,11 @@ namespace Oblefen.Tasks {
 					GeneralWnd<GuildMemberWnd>.m_Self.Init(recvparam.memberObjs, GuildMemberWnd.WNDTYPE.RECRUIT);
 				}
 			} else if (recvparam.aResult == 2) {
-				base.SendNote(0x1539);
+				SendNote(0x1539);
 			} else if (recvparam.aResult == 3) {
-				base.SendNote(0x1544);
+				SendNote(0x1544);
 			} else if (recvparam.aResult == 4) {
-				base.SendNote(0x1545);
+				SendNote(0x1545);
 			}
 		}
 	}
