@@ -1,6 +1,4 @@
 using UnityEngine;
-using Facebook;
-using Facebook.MiniJSON;
 using TELRELIN;
 
 /// <summary>

@@ -24,4 +24,4 @@ internal struct PropertyMetadata
     public bool       IsField;
     public Type       Type;
 }
-public delegate IJsonWrapper WrapperFactory ();
+public delegate LitJson.IJsonWrapper WrapperFactory ();
