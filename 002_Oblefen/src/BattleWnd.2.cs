@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using TELRELIN.GameData;
 using TELRELIN.Battle;
 using TELRELIN.Network;
-using FY.Common;
-using FY.Lang;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 public partial class BattleWnd : MonoBehaviour

@@ -5,7 +5,6 @@ using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Battle;
-using Burst;
 
 public partial class BattleWnd : MonoBehaviour 
 {

@@ -6,14 +6,11 @@ using System.Collections.Generic;
 using System.IO;
 using TELRELIN;
 using TELRELIN.GameData;
-using TELRELIN.GameData.Protocols;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Battle;
-using FY.AppConfig;
 using Oblefen.Tasks;
-using AssetBundles;
 using Effect.Function;
 
 public partial class BattleWnd : MonoBehaviour

@@ -4,7 +4,7 @@ using TELRELIN.Network.Protocols.GameClient;
 using TELRELIN.Battle;
 using TELRELIN.GameData;
 
-public class BattleWnd : MonoBehaviour
+public partial class BattleWnd : MonoBehaviour
 {
     /// <summary>
     /// Each stage type has a fixed byte value. Renumbering a member changes what every stored or

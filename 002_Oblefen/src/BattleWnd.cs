@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Oblefen;
-using Oblefen.Connection.UDP;
 using Oblefen.Tasks;
 using TELRELIN;
 using TELRELIN.Battle;
-using FY.ClassStructure;
 using TELRELIN.GameData;
-using FY.Net;
 using TELRELIN.Network.Protocols;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Tasks.Base;

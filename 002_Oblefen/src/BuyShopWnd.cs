@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.Constant;
 using Oblefen.Tasks;
 using TELRELIN.NetworkTasks;
 

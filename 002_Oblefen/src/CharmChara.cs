@@ -1,13 +1,9 @@
 using UnityEngine;
 using System;
 using Oblefen.Tasks;
-using WWWResLoader;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.GameData;
 using TELRELIN.NetworkTasks;
-using Oblefen.Resource;
-using Oblefen.Animator;
-using Oblefen.Pool;
 
 /// <summary>
 /// One character card in the charm shop carousel, built from the CharmCharaObj prefab and filled by

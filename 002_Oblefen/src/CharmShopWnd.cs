@@ -6,12 +6,7 @@ using System.Linq;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.GameData;
-using IFey;
 using Oblefen.Tasks;
-using Oblefen.Resource;
-using Oblefen.Animator;
-using WWWResLoader;
-using Oblefen.Pool;
 
 /// <summary>
 /// Charm currency shop with two blocks: a swipeable character carousel and an item grid. Only one

@@ -2,8 +2,6 @@ using UnityEngine;
 using TELRELIN.GameData;
 using System;
 using TELRELIN.NetworkTasks;
-using IFey;
-using WWWResLoader;
 
 /// <summary>
 /// Panel for one hero group in the combine flow, showing affinity stats and, when an item and hero

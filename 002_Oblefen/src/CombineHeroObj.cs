@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using TELRELIN.GameData;
-using FY.Net;
 
 
 //职业兑换武将

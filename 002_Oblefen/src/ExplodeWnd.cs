@@ -6,7 +6,6 @@ using System.Linq;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Network.Protocols.GameClient;
-using TELRELIN.Network.Protocols.LoginServer;
 using TELRELIN.Network;
 
 public class ExplodeWnd : GeneralWnd<ExplodeWnd>

@@ -1,7 +1,5 @@
 using UnityEngine;
 using TELRELIN.GameData;
-using TELRELIN.Puppet;
-using Network.Protocols.GameClient.Client;
 using System;
 using System.Linq;
 using System.Text;
@@ -348,7 +346,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
         // 初始化角色資訊
         SetData(FriendData.friendDbHeroData);
 
-        if (m_FriendData.dbFriendData.uStatus == FriendStatus.FD_FRIEND) // 好友
+        if (m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND) // 好友
         {
             m_SendFriendTicket.SetActive(true);
             UIEventListener.Get(m_SendFriendTicket).onClick = IsSendFriendTicket; // 贈送體力圖示
@@ -358,7 +356,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
             UIEventListener.Get(m_DeleteFriendBtn).onClick = IsDeleteFriend; // 刪除好友
             m_Btn2Labal.text = _STRINGDATA_.GetString(5214);
         }
-        else if (m_FriendData.dbFriendData.uStatus == FriendStatus.FD_INVITESOMEONE) // 收到的邀請
+        else if (m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.FAID_UNACCEPT) // 收到的邀請
         {
             m_SendFriendTicket.SetActive(true);
             UIEventListener.Get(m_SendFriendTicket).onClick = NoAgreeInvite; // 拒絕邀請
@@ -370,7 +368,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
             // Only the accept caption is recoloured, and nothing resets the colour later.
             m_Btn2Labal.color = Color.black;
         }
-        else if (m_FriendData.dbFriendData.uStatus == FriendStatus.FD_INVITEOTHER) // 送出的邀請
+        else if (m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.AID_UNACCEPT) // 送出的邀請
         {
             // The handler is bound before the button is shown, so the button is never active while
             // still wired to an old action.
@@ -453,11 +451,11 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
         // set target
         switch (data.cItemType)
         {
-            case (byte)ItemType.TEAM:
+            case 2:
                 buffData.cDebuff = 0;
                 target = _STRINGDATA_.GetString(4411);
                 break;
-            case (byte)ItemType.ENEMY:
+            case 1:
                 buffData.cDebuff = 1;
                 target = _STRINGDATA_.GetString(4413);
                 break;
@@ -529,7 +527,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
     void IsDeleteFriend(GameObject Obj)
     {
         // Only a current friend can be removed; the confirm box sends the request only on yes.
-        if (m_FriendData == null || m_FriendData.dbFriendData.uStatus != FriendStatus.FD_FRIEND) return;
+        if (m_FriendData == null || m_FriendData.dbFriendData.uStatus != DB_FRIEND_DATA.FRIEND) return;
 
         AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300)
             , _STRINGDATA_.GetString(5249)
@@ -686,7 +684,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
     void AgreeInvite(GameObject Obj)
     {
         //-- 好友上限檢查
-        if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == FriendStatus.FD_FRIEND) >= (20u + GData.PlayerParams.GetTechFriendLimitAdd()))
+        if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND) >= (20u + GData.PlayerParams.GetTechFriendLimitAdd()))
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(5218), null);
             return;
@@ -711,13 +709,13 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
         if (m_FriendData == null)
             return;
         // Any existing invite or friendship in either direction makes adding a no-op.
-        if (m_FriendData.dbFriendData.uStatus == FriendStatus.FD_INVITESOMEONE || //本來是對方邀請我 加好友也做不動
-        m_FriendData.dbFriendData.uStatus == FriendStatus.FD_INVITEOTHER || //本來是我邀請對方 加好友也做不動
-        m_FriendData.dbFriendData.uStatus == FriendStatus.FD_FRIEND) // 如果已經是好友則加入好友無效
+        if (m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.FAID_UNACCEPT || //本來是對方邀請我 加好友也做不動
+        m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.AID_UNACCEPT || //本來是我邀請對方 加好友也做不動
+        m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND) // 如果已經是好友則加入好友無效
             return;
 
         //-- 好友上限檢查
-        if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == FriendStatus.FD_FRIEND) >= (20u + GData.PlayerParams.GetTechFriendLimitAdd()))
+        if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND) >= (20u + GData.PlayerParams.GetTechFriendLimitAdd()))
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(5218), null);
             return;

@@ -82,7 +82,7 @@ public class FriendSelectWnd : GeneralWnd<FriendSelectWnd>
 		
 		foreach (CLIENT_FRIEND_DATA f in GData.PlayerParams.m_FriendDatas.Values)
 		{
-			if (f.dbFriendData.uStatus == (uint)FriendStatus.Online)
+			if (f.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND)
 			{
 				friendDatas.Add(f);
 			}

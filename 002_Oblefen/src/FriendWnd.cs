@@ -465,7 +465,7 @@ public class FriendWnd : GeneralWnd<FriendWnd>
                 }
                 // This can never count anything here, because the outer branch only runs in
                 // FIND_FRIEND and this test also requires CONFIRM_FRIEND.
-                if (friendata.Value.dbFriendData.uStatus == (byte)A2M_FriendData.FRIEND_STATUS.FRIEND_STATUS_REQUEST_FALL && m_WndType == WndType.CONFIRM_FRIEND)
+                if (friendata.Value.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FAID_UNACCEPT && m_WndType == WndType.CONFIRM_FRIEND)
                     iFriendRequestNum += 1;
             }
         }
@@ -478,7 +478,7 @@ public class FriendWnd : GeneralWnd<FriendWnd>
                 {
                     listSortedFriendDatas.Add(friendata.Value);
                     lSortedFriendInviteIDs.Add(friendata.Key);
-                    if (friendata.Value.dbFriendData.uStatus == (byte)A2M_FriendData.FRIEND_STATUS.FRIEND_STATUS_REQUEST_FALL && m_WndType == WndType.CONFIRM_FRIEND)
+                    if (friendata.Value.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FAID_UNACCEPT && m_WndType == WndType.CONFIRM_FRIEND)
                         iFriendRequestNum += 1;
                 }
             }
@@ -490,7 +490,7 @@ public class FriendWnd : GeneralWnd<FriendWnd>
                 {
                     listSortedFriendDatas.Add(friendata.Value);
                     lSortedFriendInviteIDs.Add(friendata.Key);
-                    if (friendata.Value.dbFriendData.uStatus == (byte)A2M_FriendData.FRIEND_STATUS.FRIEND_STATUS_REQUEST_FALL && m_WndType == WndType.CONFIRM_FRIEND)
+                    if (friendata.Value.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FAID_UNACCEPT && m_WndType == WndType.CONFIRM_FRIEND)
                         iFriendRequestNum += 1;
                 }
             }
@@ -563,13 +563,13 @@ public class FriendWnd : GeneralWnd<FriendWnd>
     /// <summary>
     /// Entries being removed are hidden in every tab. Otherwise the tab decides: the list shows
     /// confirmed relations, the check tab shows requests in either direction, and search shows
-    /// FRIEND_STATUS_RELATION_FALL only.
+    /// DB_FRIEND_DATA.RANDOM only.
     /// </summary>
     public bool bShowFriendObj(uint uStatus)
     {
         switch (uStatus)
         {
-            case (uint)A2M_FriendData.FRIEND_STATUS.FRIEND_STATUS_RELATION_REMOVING:
+            case (uint)DB_FRIEND_DATA.DIARY_RESET_DELETE:
                 return false;
             default:
                 break;
@@ -577,16 +577,16 @@ public class FriendWnd : GeneralWnd<FriendWnd>
         switch (m_WndType)
         {
             case WndType.FRIEND_MENU:
-                if (uStatus != (uint)A2M_FriendData.FRIEND_STATUS.FRIEND_STATUS_RELATION_TRUE)
+                if (uStatus != (uint)DB_FRIEND_DATA.FRIEND)
                     return false;
                 break;
             case WndType.CONFIRM_FRIEND:
-                if (uStatus != (uint)A2M_FriendData.FRIEND_STATUS.FRIEND_STATUS_REQUEST_FALL
-                    && uStatus != (uint)A2M_FriendData.FRIEND_STATUS.FRIEND_STATUS_REQUEST_RISE)
+                if (uStatus != (uint)DB_FRIEND_DATA.FAID_UNACCEPT
+                    && uStatus != (uint)DB_FRIEND_DATA.AID_UNACCEPT)
                     return false;
                 break;
             case WndType.FIND_FRIEND:
-                if (uStatus != (uint)A2M_FriendData.FRIEND_STATUS.FRIEND_STATUS_RELATION_FALL)
+                if (uStatus != (uint)DB_FRIEND_DATA.RANDOM)
                     return false;
                 break;
             default:
@@ -634,7 +634,7 @@ public class FriendWnd : GeneralWnd<FriendWnd>
         {
             // Only confirmed friends without the PUSHED flag count. When none remain, no request
             // is sent and a note is shown instead.
-            if (friendata.Value.dbFriendData.uStatus == (Byte)A2M_FriendData.FRIEND_STATUS.FRIEND_STATUS_RELATION_TRUE
+            if (friendata.Value.dbFriendData.uStatus == (Byte)DB_FRIEND_DATA.FRIEND
             && (friendata.Value.dbFriendData.uFlag & (uint)CLIENT_FRIEND_DATA.CLIENT_FRIEND_DATA_FLAG.PUSHED) == 0)
             {
                 UnpushInviteID.Add(friendata.Key);
@@ -674,7 +674,7 @@ public class FriendWnd : GeneralWnd<FriendWnd>
     {
         // The limit here is a fixed 20 plus the tech bonus, separate from GetFriendLimit used for
         // the count label.
-        if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == (Byte)A2M_FriendData.FRIEND_STATUS.FRIEND_STATUS_RELATION_TRUE) >= 20u + GData.PlayerParams.GetTechFriendLimitAdd())
+        if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == (Byte)DB_FRIEND_DATA.FRIEND) >= 20u + GData.PlayerParams.GetTechFriendLimitAdd())
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(5218u));
             return;

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using TELRELIN;
 using TELRELIN.GameData;
-using FY.Helper;
 using Newtonsoft.Json.Linq;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;

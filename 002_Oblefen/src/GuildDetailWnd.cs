@@ -2,8 +2,6 @@ using System.Linq;
 using TELRELIN;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using XmlConfig;
-using RepData;
 using UnityEngine;
 using TELRELIN.NetworkTasks;
 

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using TELRELIN;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using XmlConfig;
-using RepData;
 using UnityEngine;
 using TELRELIN.NetworkTasks;
 

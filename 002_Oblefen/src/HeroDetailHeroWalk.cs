@@ -1,6 +1,6 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 using TELRELIN;
+using TELRELIN.GameData;
 
 /// <summary>
 /// Drives the small hero figure in the detail panel as a state machine in Update. Each SET_ state
