@@ -528,7 +528,7 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
         #region PVE 的时候有主被动
         foreach (var heroObj in aPartyHeroObjs)
         {
-            if (heroObj.m_ActPos == CTeamPos.NULL)
+            if (heroObj.m_ActPos == CTeamPos.None)
             {
                 continue;
             }
@@ -543,10 +543,10 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
             // Front slots take PFSkill and back slots take PRSkill, whatever the row.
             switch (heroObj.m_ActPos)
             {
-                case CTeamPos.FRONT_UP: _skill = hero.PFSkill; break;
-                case CTeamPos.BACK_UP: _skill = hero.PRSkill; break;
-                case CTeamPos.FRONT_DOWN: _skill = hero.PFSkill; break;
-                case CTeamPos.BACK_DOWN: _skill = hero.PRSkill; break;
+                case CTeamPos.Main_1: _skill = hero.PFSkill; break;
+                case CTeamPos.Main_2: _skill = hero.PRSkill; break;
+                case CTeamPos.Main_3: _skill = hero.PFSkill; break;
+                case CTeamPos.Main_4: _skill = hero.PRSkill; break;
                 default: break;
             }
 
@@ -573,7 +573,7 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
                 {
                     foreach (var relaObj in aPartyHeroObjs)
                     {
-                        if (relaObj.m_ActPos == CTeamPos.NULL)
+                        if (relaObj.m_ActPos == CTeamPos.None)
                             continue;
                         switch (skill.SkillData.cTarget)
                         {
@@ -582,7 +582,7 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
                             case 2:
                                 break;
                             case 3:
-                                if (relaObj.m_ActPos == CTeamPos.FRONT_UP || relaObj.m_ActPos == CTeamPos.BACK_UP || relaObj.m_ActPos == CTeamPos.FRONT_DOWN || relaObj.m_ActPos == CTeamPos.BACK_DOWN)
+                                if (relaObj.m_ActPos == CTeamPos.Main_1 || relaObj.m_ActPos == CTeamPos.Main_2 || relaObj.m_ActPos == CTeamPos.Main_3 || relaObj.m_ActPos == CTeamPos.Main_4)
                                 {
                                     SetBuffPic(relaObj, skill);
                                 }
@@ -593,7 +593,7 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
                                 // Both the owner and its partner are lit. Because each placed hero
                                 // also runs this loop, a skill that both partners hold is applied
                                 // to them again.
-                                if (heroObj.m_ActPos == CTeamPos.FRONT_UP && relaObj.m_ActPos == CTeamPos.FRONT_DOWN || heroObj.m_ActPos == CTeamPos.BACK_UP && relaObj.m_ActPos == CTeamPos.BACK_DOWN || heroObj.m_ActPos == CTeamPos.FRONT_DOWN && relaObj.m_ActPos == CTeamPos.FRONT_UP || heroObj.m_ActPos == CTeamPos.BACK_DOWN && relaObj.m_ActPos == CTeamPos.BACK_UP)
+                                if (heroObj.m_ActPos == CTeamPos.Main_1 && relaObj.m_ActPos == CTeamPos.Main_3 || heroObj.m_ActPos == CTeamPos.Main_2 && relaObj.m_ActPos == CTeamPos.Main_4 || heroObj.m_ActPos == CTeamPos.Main_3 && relaObj.m_ActPos == CTeamPos.Main_1 || heroObj.m_ActPos == CTeamPos.Main_4 && relaObj.m_ActPos == CTeamPos.Main_2)
                                 {
                                     SetBuffPic(heroObj, skill);
                                     SetBuffPic(relaObj, skill);
@@ -602,7 +602,7 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
                             case 6:
                                 break;
                             case 7:
-                                if (heroObj.m_ActPos == CTeamPos.FRONT_UP && relaObj.m_ActPos == CTeamPos.BACK_UP || heroObj.m_ActPos == CTeamPos.BACK_UP && relaObj.m_ActPos == CTeamPos.FRONT_UP || heroObj.m_ActPos == CTeamPos.FRONT_DOWN && relaObj.m_ActPos == CTeamPos.BACK_DOWN || heroObj.m_ActPos == CTeamPos.BACK_DOWN && relaObj.m_ActPos == CTeamPos.FRONT_DOWN)
+                                if (heroObj.m_ActPos == CTeamPos.Main_1 && relaObj.m_ActPos == CTeamPos.Main_2 || heroObj.m_ActPos == CTeamPos.Main_2 && relaObj.m_ActPos == CTeamPos.Main_1 || heroObj.m_ActPos == CTeamPos.Main_3 && relaObj.m_ActPos == CTeamPos.Main_4 || heroObj.m_ActPos == CTeamPos.Main_4 && relaObj.m_ActPos == CTeamPos.Main_3)
                                 {
                                     SetBuffPic(heroObj, skill);
                                     SetBuffPic(relaObj, skill);

@@ -77,14 +77,14 @@ public class BattleParticleTester : MonoBehaviour {
 
 		// Slots 0 and 2 are left team, 1 and 3 right; each uses UP or DOWN on both the LEFT and
 		// RIGHT positions.
-		m_ParticleUI[0].m_ActPos = CTeamPos.LEFT_UP;
-		m_ParticleUI[1].m_ActPos = CTeamPos.LEFT_UP;
-		m_ParticleUI[2].m_ActPos = CTeamPos.LEFT_DOWN;
-		m_ParticleUI[3].m_ActPos = CTeamPos.LEFT_DOWN;
-		m_ParticleUI[0].m_ActPos2 = CTeamPos.RIGHT_UP;
-		m_ParticleUI[1].m_ActPos2 = CTeamPos.RIGHT_UP;
-		m_ParticleUI[2].m_ActPos2 = CTeamPos.RIGHT_DOWN;
-		m_ParticleUI[3].m_ActPos2 = CTeamPos.RIGHT_DOWN;
+		m_ParticleUI[0].m_ActPos = CTeamPos.Main_1;
+		m_ParticleUI[1].m_ActPos = CTeamPos.Main_1;
+		m_ParticleUI[2].m_ActPos = CTeamPos.Main_2;
+		m_ParticleUI[3].m_ActPos = CTeamPos.Main_2;
+		m_ParticleUI[0].m_ActPos2 = CTeamPos.Main_3;
+		m_ParticleUI[1].m_ActPos2 = CTeamPos.Main_3;
+		m_ParticleUI[2].m_ActPos2 = CTeamPos.Main_4;
+		m_ParticleUI[3].m_ActPos2 = CTeamPos.Main_4;
 		m_ParticleUI[0].bLeft = true;
 		m_ParticleUI[2].bLeft = true;
 		m_ParticleUI[1].bLeft = false;
@@ -725,10 +725,10 @@ public class BattleParticleTester : MonoBehaviour {
 					// Through hits both UP and DOWN of the chosen column, so the LEFT or RIGHT
 					// prefix picks the column.
 					switch (mCPos) {
-						case CTeamPos.LEFT_UP:
-						case CTeamPos.LEFT_DOWN:
-							CHero mlHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.LEFT_UP);
-							CHero mrHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.LEFT_DOWN);
+						case CTeamPos.Main_1:
+						case CTeamPos.Main_2:
+							CHero mlHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_1);
+							CHero mrHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_2);
 							if (mlHero1 == null) {
 								if (mrHero1 == null) {
 									return new CHero[0];
@@ -743,10 +743,10 @@ public class BattleParticleTester : MonoBehaviour {
 								}
 							}
 						
-						case CTeamPos.RIGHT_UP:
-						case CTeamPos.RIGHT_DOWN:
-							mlHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.RIGHT_UP);
-							mrHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.RIGHT_DOWN);
+						case CTeamPos.Main_3:
+						case CTeamPos.Main_4:
+							mlHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_3);
+							mrHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_4);
 							if (mlHero1 == null) {
 								if (mrHero1 == null) {
 									return new CHero[0];
@@ -768,11 +768,11 @@ public class BattleParticleTester : MonoBehaviour {
 				case _SKILLDATA_.Target.Sweep:
 					// Sweep keeps the last bFront match, or failing that the first match; then it
 					// hits both the LEFT and RIGHT slots of that row.
-					CTeamPos mCPos2 = CTeamPos.NULL;
+					CTeamPos mCPos2 = CTeamPos.None;
 					
 					foreach (CHero mHero in m_CTeams[t_cTargetTeam].m_Heros.Values) {
 						if (CanBeTarget(mHero, true, false, true) && mHero.bHitMe) {
-							if (mCPos2 == CTeamPos.NULL) {
+							if (mCPos2 == CTeamPos.None) {
 								mCPos2 = mHero.m_ActPos;
 							} else {
 								//如果目前挑到的敵人比原本敵人近，則挑新的
@@ -783,7 +783,7 @@ public class BattleParticleTester : MonoBehaviour {
 						}
 					}
 					
-					if (mCPos2 == CTeamPos.NULL) {
+					if (mCPos2 == CTeamPos.None) {
 						foreach (CHero mHero in m_CTeams[t_cTargetTeam].m_Heros.Values) {
 							if (CanBeTarget(mHero, true, false, true) && mHero.bFront) {
 								mCPos2 = mHero.m_ActPos;
@@ -792,10 +792,10 @@ public class BattleParticleTester : MonoBehaviour {
 						}
 					}
 					
-					if (mCPos2 == CTeamPos.NULL) {
+					if (mCPos2 == CTeamPos.None) {
 						foreach (CHero mHero in m_CTeams[t_cTargetTeam].m_Heros.Values) {
 							if (CanBeTarget(mHero, true, false, false)) {
-								if (mCPos2 == CTeamPos.NULL) {
+								if (mCPos2 == CTeamPos.None) {
 									mCPos2 = mHero.m_ActPos;
 								}
 								
@@ -807,16 +807,16 @@ public class BattleParticleTester : MonoBehaviour {
 						}
 					}
 					
-					if (mCPos2 == CTeamPos.NULL) {
+					if (mCPos2 == CTeamPos.None) {
 						return new CHero[0];
 					}
 					
 					// Sweep uses the UP or DOWN suffix to pick the row, the opposite of Through.
 					switch (mCPos2) {
-						case CTeamPos.LEFT_UP:
-						case CTeamPos.RIGHT_UP:
-							CHero mlHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.LEFT_UP);
-							CHero mrHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.RIGHT_UP);
+						case CTeamPos.Main_1:
+						case CTeamPos.Main_3:
+							CHero mlHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_1);
+							CHero mrHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_3);
 							if (mlHero2 == null) {
 								if (mrHero2 == null) {
 									return new CHero[0];
@@ -831,10 +831,10 @@ public class BattleParticleTester : MonoBehaviour {
 								}
 							}
 						
-						case CTeamPos.LEFT_DOWN:
-						case CTeamPos.RIGHT_DOWN:
-							mlHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.LEFT_DOWN);
-							mrHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.RIGHT_DOWN);
+						case CTeamPos.Main_2:
+						case CTeamPos.Main_4:
+							mlHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_2);
+							mrHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_4);
 							if (mlHero2 == null) {
 								if (mrHero2 == null) {
 									return new CHero[0];
@@ -858,10 +858,10 @@ public class BattleParticleTester : MonoBehaviour {
 				case _SKILLDATA_.Target.Random3:
 					
 					List<CTeamPos> mPosList = new List<CTeamPos>() {
-						CTeamPos.LEFT_UP,
-						CTeamPos.LEFT_DOWN,
-						CTeamPos.RIGHT_UP,
-						CTeamPos.RIGHT_DOWN,
+						CTeamPos.Main_1,
+						CTeamPos.Main_2,
+						CTeamPos.Main_3,
+						CTeamPos.Main_4,
 					};
 					
 					List<CTeamPos> mRPosList = new List<CTeamPos>();
@@ -921,28 +921,28 @@ public class BattleParticleTester : MonoBehaviour {
 		// Maps a slot to its distance order (1 nearest, 4 farthest) for the attacker's row. 0 for
 		// unknown slots sorts before every real slot.
 		switch (t_pos) {
-			case CTeamPos.LEFT_UP:
+			case CTeamPos.Main_1:
 				if (bUpRowFirst) {
 					return 1;
 				} else {
 					return 3;
 				}
 			
-			case CTeamPos.LEFT_DOWN:
+			case CTeamPos.Main_2:
 				if (bUpRowFirst) {
 					return 2;
 				} else {
 					return 4;
 				}
 			
-			case CTeamPos.RIGHT_UP:
+			case CTeamPos.Main_3:
 				if (bUpRowFirst) {
 					return 3;
 				} else {
 					return 1;
 				}
 			
-			case CTeamPos.RIGHT_DOWN:
+			case CTeamPos.Main_4:
 				if (bUpRowFirst) {
 					return 4;
 				} else {
@@ -961,28 +961,28 @@ public class BattleParticleTester : MonoBehaviour {
 		if (bUpRowFirst) {
 			switch (index) {
 				case 1:
-					return CTeamPos.LEFT_UP;
+					return CTeamPos.Main_1;
 				case 2:
-					return CTeamPos.LEFT_DOWN;
+					return CTeamPos.Main_2;
 				case 3:
-					return CTeamPos.RIGHT_UP;
+					return CTeamPos.Main_3;
 				case 4:
-					return CTeamPos.RIGHT_DOWN;
+					return CTeamPos.Main_4;
 				default:
-					return CTeamPos.NULL;
+					return CTeamPos.None;
 			}
 		} else {
 			switch (index) {
 				case 1:
-					return CTeamPos.RIGHT_UP;
+					return CTeamPos.Main_3;
 				case 2:
-					return CTeamPos.RIGHT_DOWN;
+					return CTeamPos.Main_4;
 				case 3:
-					return CTeamPos.LEFT_UP;
+					return CTeamPos.Main_1;
 				case 4:
-					return CTeamPos.LEFT_DOWN;
+					return CTeamPos.Main_2;
 				default:
-					return CTeamPos.NULL;
+					return CTeamPos.None;
 			}
 		}
 	}
@@ -1025,23 +1025,23 @@ public class BattleParticleTester : MonoBehaviour {
 		}
 		
 		switch (aActPos) {
-			case CTeamPos.LEFT_UP:
-				if (bActPos == CTeamPos.RIGHT_UP) {
+			case CTeamPos.Main_1:
+				if (bActPos == CTeamPos.Main_3) {
 					return true;
 				}
 				break;
-			case CTeamPos.LEFT_DOWN:
-				if (bActPos == CTeamPos.RIGHT_DOWN) {
+			case CTeamPos.Main_2:
+				if (bActPos == CTeamPos.Main_4) {
 					return true;
 				}
 				break;
-			case CTeamPos.RIGHT_UP:
-				if (bActPos == CTeamPos.LEFT_UP) {
+			case CTeamPos.Main_3:
+				if (bActPos == CTeamPos.Main_1) {
 					return true;
 				}
 				break;
-			case CTeamPos.RIGHT_DOWN:
-				if (bActPos == CTeamPos.LEFT_DOWN) {
+			case CTeamPos.Main_4:
+				if (bActPos == CTeamPos.Main_2) {
 					return true;
 				}
 				break;
@@ -1088,23 +1088,23 @@ public class BattleParticleTester : MonoBehaviour {
 		}
 		
 		switch (aActPos) {
-			case CTeamPos.LEFT_UP:
-				if (bActPos == CTeamPos.LEFT_DOWN) {
+			case CTeamPos.Main_1:
+				if (bActPos == CTeamPos.Main_2) {
 					return true;
 				}
 				break;
-			case CTeamPos.LEFT_DOWN:
-				if (bActPos == CTeamPos.LEFT_UP) {
+			case CTeamPos.Main_2:
+				if (bActPos == CTeamPos.Main_1) {
 					return true;
 				}
 				break;
-			case CTeamPos.RIGHT_UP:
-				if (bActPos == CTeamPos.RIGHT_DOWN) {
+			case CTeamPos.Main_3:
+				if (bActPos == CTeamPos.Main_4) {
 					return true;
 				}
 				break;
-			case CTeamPos.RIGHT_DOWN:
-				if (bActPos == CTeamPos.RIGHT_UP) {
+			case CTeamPos.Main_4:
+				if (bActPos == CTeamPos.Main_3) {
 					return true;
 				}
 				break;
@@ -1146,16 +1146,16 @@ public class BattleParticleTester : MonoBehaviour {
 			return false;
 		}
 		
-		if (TargetHero.m_ActPos == CTeamPos.NULL) {
+		if (TargetHero.m_ActPos == CTeamPos.None) {
 			return false;
 		}
 		
 		// Water slots can never be targeted.
-		if (TargetHero.m_ActPos == CTeamPos.WATER_UP) {
+		if (TargetHero.m_ActPos == CTeamPos.Sub_1) {
 			return false;
 		}
 		
-		if (TargetHero.m_ActPos == CTeamPos.WATER_DOWN) {
+		if (TargetHero.m_ActPos == CTeamPos.Sub_2) {
 			return false;
 		}
 		

@@ -105,7 +105,7 @@ public class BattleParticleUI : MonoBehaviour
 
             // At BACK no skill is read, so the name stays empty and the icon comes from the
             // defaults.
-            if (m_ActPos != CTeamPos.BACK)
+            if (m_ActPos != CTeamPos.Main_2)
             {
                 // Front positions read AFSkill and all others read ARSkill, the same split
                 // GetSkill makes, though GetSkill tests FRONT directly.
@@ -300,7 +300,7 @@ public class BattleParticleUI : MonoBehaviour
     /// </summary>
     public CSkill GetSkill()
     {
-        if (m_ActPos == CTeamPos.FRONT)
+        if (m_ActPos == CTeamPos.Main_1)
             return aHero.AFSkill;
 
         return aHero.ARSkill;

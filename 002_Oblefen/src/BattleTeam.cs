@@ -45,26 +45,26 @@ public class BattleTeam : MonoBehaviour {
         bLeft = t_bLeft;
 
         if (bLeft) {
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare1, new Vector3(-90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare2, new Vector3(-90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare3, new Vector3(-90f, -(105f * 1f), 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare4, new Vector3(-90f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Main_1, new Vector3(-90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_2, new Vector3(-90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_3, new Vector3(-90f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Main_4, new Vector3(-90f, -(105f * 1f), 0f));
             // Back row sits three 210-unit columns beyond the prepare row: -90 - 630 = -720 on the
             // left, and 90 + 630 = 720 on the right.
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition1, new Vector3(-90f - 3 * 210f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition2, new Vector3(-90f - 3 * 210f, -(105f * 1f), 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition3, new Vector3(-90f - 3 * 210f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_1, new Vector3(-90f - 3 * 210f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_2, new Vector3(-90f - 3 * 210f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Addendum_1, new Vector3(-90f - 3 * 210f, -(105f * 1f), 0f));
             // Reads m_BattleWnd.m_StageType, so t_BattleWnd must not be null on the left side.
             if (m_BattleWnd.m_StageType == BattleWnd.STAGETYPE.HIT_WALL_STAGE) {
                 MainScreen.self.SetWallParticle(transform, new Vector3(300f, 20f, -30f));
             }
         } else {
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare1, new Vector3(90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare2, new Vector3(90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare3, new Vector3(90f, -(105f * 1f), 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare4, new Vector3(90f, -(105f * 1f), 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition1, new Vector3(90f + 3 * 210f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition2, new Vector3(90f + 3 * 210f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Main_1, new Vector3(90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_2, new Vector3(90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_3, new Vector3(90f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Main_4, new Vector3(90f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_1, new Vector3(90f + 3 * 210f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_2, new Vector3(90f + 3 * 210f, -(105f * 1f), 0f));
         }
 
         // Added disabled so that it does not run until a caller sets it up and enables it.
@@ -80,20 +80,20 @@ public class BattleTeam : MonoBehaviour {
         bLeft = t_bLeft;
 
         if (bLeft) {
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare1, new Vector3(-90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare2, new Vector3(-90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare3, new Vector3(-90f, -105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare4, new Vector3(-90f, -105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition1, new Vector3(-90f - 3 * 210f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition2, new Vector3(-90f - 3 * 210f, -105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition3, new Vector3(-90f - 3 * 210f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_1, new Vector3(-90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_2, new Vector3(-90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_3, new Vector3(-90f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_4, new Vector3(-90f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_1, new Vector3(-90f - 3 * 210f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_2, new Vector3(-90f - 3 * 210f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Addendum_1, new Vector3(-90f - 3 * 210f, -105f * 1f, 0f));
         } else {
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare1, new Vector3(90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare2, new Vector3(90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare3, new Vector3(90f, -105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare4, new Vector3(90f, -105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition1, new Vector3(90f + 3 * 210f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition2, new Vector3(90f + 3 * 210f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_1, new Vector3(90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_2, new Vector3(90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_3, new Vector3(90f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_4, new Vector3(90f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_1, new Vector3(90f + 3 * 210f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_2, new Vector3(90f + 3 * 210f, -105f * 1f, 0f));
         }
 
         m_TweenPos = gameObject.AddComponent<TweenPosition>();

@@ -34,7 +34,7 @@ public class BattleUnitUI : MonoBehaviour
 	public bool				bInit = false;
 	public BattleWnd		m_BattleWnd = null;
 	public CTeamPos			m_ActPos;
-	public CTeamPos			m_TeamPos = CTeamPos._INVALIDE;
+	public CTeamPos			m_TeamPos = CTeamPos.None;
 	
 	public GameObject self;
 	public CHero aHero = null;
@@ -474,7 +474,7 @@ public class BattleUnitUI : MonoBehaviour
 		TELRELIN.GameData._SKILLDATA_.Target t_cTarget = TELRELIN.GameData._SKILLDATA_.Target.MYSELF;
 		TELRELIN.GameData._SKILLDATA_.ActType t_cActType = default(TELRELIN.GameData._SKILLDATA_.ActType);
 		// An invalid slot leaves the row label and skill name empty.
-		if(m_ActPos != CTeamPos._INVALIDE)
+		if(m_ActPos != CTeamPos.None)
 		{
 			if(TELRELIN.GameData.TransData.IsFront(m_ActPos) == true)
 			{

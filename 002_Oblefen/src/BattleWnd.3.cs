@@ -303,10 +303,10 @@ public partial class BattleWnd : MonoBehaviour
             }
 
             // 繞開支援位
-            if (battleUnit.m_ActPos != CTeamPos.RIGHT_BACK &&
-                battleUnit.m_ActPos != CTeamPos.RIGHT_FRONT &&
-                battleUnit.m_ActPos != CTeamPos.LEFT_FRONT &&
-                battleUnit.m_ActPos != CTeamPos.LEFT_BACK)
+            if (battleUnit.m_ActPos != CTeamPos.Main_4 &&
+                battleUnit.m_ActPos != CTeamPos.Main_3 &&
+                battleUnit.m_ActPos != CTeamPos.Main_1 &&
+                battleUnit.m_ActPos != CTeamPos.Main_2)
             {
                 continue;
             }

@@ -331,7 +331,7 @@ public partial class BattleWnd : MonoBehaviour
         {
             if (aHero.m_cTeam == BattleCalc.TeamIndex(false))
             {
-                if (aHero.m_ActPos == CTeamPos.ONE || aHero.m_ActPos == CTeamPos.TWO || aHero.m_ActPos == CTeamPos.THREE || aHero.m_ActPos == CTeamPos.FOUR)
+                if (aHero.m_ActPos == CTeamPos.Main_1 || aHero.m_ActPos == CTeamPos.Main_2 || aHero.m_ActPos == CTeamPos.Main_3 || aHero.m_ActPos == CTeamPos.Main_4)
                 {
                     BattleUnitUI aUnitUI = InitUnitUI(aHero.TeamPos, aHero.m_ActPos, true);
                     aUnitUI.transform.localPosition = m_vUnitUIPos[aHero.m_ActPos];
@@ -347,7 +347,7 @@ public partial class BattleWnd : MonoBehaviour
 
     /// <summary>
     /// Empties a team. For the enemy side, every status panel is destroyed and a fresh one is built
-    /// for each position except NON, EIGHT, NIGHE and TEN.
+    /// for each position except None.
     /// </summary>
     public void BattleTeamClear(byte t_cTeam)
     {
@@ -374,19 +374,7 @@ public partial class BattleWnd : MonoBehaviour
             m_BattleUnitUIs.Clear();
             foreach (CTeamPos eTeamPos in System.Enum.GetValues(typeof(CTeamPos)))
             {
-                if (eTeamPos == CTeamPos.NON)
-                {
-                    continue;
-                }
-                if (eTeamPos == CTeamPos.EIGHT)
-                {
-                    continue;
-                }
-                if (eTeamPos == CTeamPos.NIGHE)
-                {
-                    continue;
-                }
-                if (eTeamPos == CTeamPos.TEN)
+                if (eTeamPos == CTeamPos.None)
                 {
                     continue;
                 }
@@ -462,7 +450,7 @@ public partial class BattleWnd : MonoBehaviour
 
             if (ActHero.m_cTeam == BattleCalc.TeamIndex(false))
             {
-                if (ActHero.m_ActPos == CTeamPos.ONE || ActHero.m_ActPos == CTeamPos.TWO || ActHero.m_ActPos == CTeamPos.THREE || ActHero.m_ActPos == CTeamPos.FOUR)
+                if (ActHero.m_ActPos == CTeamPos.Main_1 || ActHero.m_ActPos == CTeamPos.Main_2 || ActHero.m_ActPos == CTeamPos.Main_3 || ActHero.m_ActPos == CTeamPos.Main_4)
                 {
                     BattleUnitUI aUnitUI = InitUnitUI(ActHero.TeamPos, ActHero.m_ActPos, false);
                     if (aUnitUI != null)

@@ -490,10 +490,10 @@ public partial class BattleWnd : MonoBehaviour
         if (t_cTeam == BattleCalc.TeamIndex(false))
         {
             if (
-                t_ActPos == TELRELIN.GameData.CTeamPos.LEFT  ||
-                t_ActPos == TELRELIN.GameData.CTeamPos.MID1  ||
-                t_ActPos == TELRELIN.GameData.CTeamPos.MID2  ||
-                t_ActPos == TELRELIN.GameData.CTeamPos.RIGHT
+                t_ActPos == TELRELIN.GameData.CTeamPos.Main_1  ||
+                t_ActPos == TELRELIN.GameData.CTeamPos.Main_2  ||
+                t_ActPos == TELRELIN.GameData.CTeamPos.Main_3  ||
+                t_ActPos == TELRELIN.GameData.CTeamPos.Main_4
                 )
             {
                 BattleUnitUI aBattleUnitUI = InitUnitUI(o_TeamPos, t_ActPos, true);
@@ -572,7 +572,7 @@ public partial class BattleWnd : MonoBehaviour
     }
     public void BattleUnitUIChangeHero(byte t_cTeam, TELRELIN.GameData.CTeamPos o_TeamPos, CHero SetHero)
     {
-        if (o_TeamPos == CTeamPos.none) return;
+        if (o_TeamPos == CTeamPos.None) return;
         if (SetHero == null) return;
         if (t_cTeam == BattleCalc.TeamIndex(false))
         {
@@ -599,7 +599,7 @@ public partial class BattleWnd : MonoBehaviour
         BattleUnitUI aTargetUI = dragged.GetComponent<BattleUnitUI>();
 
         // A drop is accepted only between two different, valid slots.
-        if (aSourceUI != null && aTargetUI != null && aTargetUI.m_ActPos != aSourceUI.m_ActPos && aTargetUI.m_ActPos != CTeamPos.none && aSourceUI.m_ActPos != CTeamPos.none)
+        if (aSourceUI != null && aTargetUI != null && aTargetUI.m_ActPos != aSourceUI.m_ActPos && aTargetUI.m_ActPos != CTeamPos.None && aSourceUI.m_ActPos != CTeamPos.None)
         {            
             // A dizzy, stoned or sleeping hero on either card blocks the swap.
             if (aSourceUI.aHero != null)
@@ -635,7 +635,7 @@ public partial class BattleWnd : MonoBehaviour
                         a_TempGoUnitUIActPos = aSourceUI.m_ActPos;
                         a_TempDraggedUnitUIActPos = aTargetUI.m_ActPos;
 
-                        CTeamPos TargetTeamPos = CTeamPos.none;
+                        CTeamPos TargetTeamPos = CTeamPos.None;
                         CTeamPos SourceTeamPos = aSourceUI.aHero.TeamPos;
                         // Map the card's slot back to a TeamPos by scanning the cards. If no card
                         // holds that slot, the request is dropped.
@@ -647,8 +647,8 @@ public partial class BattleWnd : MonoBehaviour
                                 break;
                             }
                         }
-                        if (TargetTeamPos == CTeamPos.none) return;
-                        SourceTeamPos = CTeamPos.none;
+                        if (TargetTeamPos == CTeamPos.None) return;
+                        SourceTeamPos = CTeamPos.None;
                         foreach(KeyValuePair<CTeamPos, BattleUnitUI> var in m_BattleUnitUIs)
                         {
                             if (var.Value.m_ActPos == aSourceUI.m_ActPos)
@@ -657,7 +657,7 @@ public partial class BattleWnd : MonoBehaviour
                                 break;
                             }
                         }
-                        if (SourceTeamPos == CTeamPos.none) return;
+                        if (SourceTeamPos == CTeamPos.None) return;
 
                         // The command carries the moving hero's TeamPos and its destination slot.
                         TeamCmd aCommand = new TeamCmd(BattleCmd.CMD_SWTICH, aSourceUI.aHero.m_cTeam, SourceTeamPos, aSourceUI.aHero.m_cTeam, aTargetUI.m_ActPos);
@@ -685,7 +685,7 @@ public partial class BattleWnd : MonoBehaviour
                         a_TempGoUnitUIActPos = aTargetUI.m_ActPos;
                         a_TempDraggedUnitUIActPos = aSourceUI.m_ActPos;
 
-                        CTeamPos TargetTeamPos = CTeamPos.none;
+                        CTeamPos TargetTeamPos = CTeamPos.None;
                         CTeamPos SourceTeamPos = aTargetUI.aHero.TeamPos;
                         foreach(KeyValuePair<CTeamPos, BattleUnitUI> var in m_BattleUnitUIs)
                         {
@@ -695,8 +695,8 @@ public partial class BattleWnd : MonoBehaviour
                                 break;
                             }
                         }
-                        if (TargetTeamPos == CTeamPos.none) return;
-                        SourceTeamPos = CTeamPos.none;
+                        if (TargetTeamPos == CTeamPos.None) return;
+                        SourceTeamPos = CTeamPos.None;
                         foreach(KeyValuePair<CTeamPos, BattleUnitUI> var in m_BattleUnitUIs)
                         {
                             if (var.Value.m_ActPos == aTargetUI.m_ActPos)
@@ -705,7 +705,7 @@ public partial class BattleWnd : MonoBehaviour
                                 break;
                             }
                         }
-                        if (SourceTeamPos == CTeamPos.none) return;
+                        if (SourceTeamPos == CTeamPos.None) return;
 
                         TeamCmd aCommand = new TeamCmd(BattleCmd.CMD_SWTICH, aTargetUI.aHero.m_cTeam, SourceTeamPos, aTargetUI.aHero.m_cTeam, aSourceUI.m_ActPos);
 

@@ -242,7 +242,7 @@ public partial class BattleWnd : MonoBehaviour
             // leaves a half-built map for that team in place.
             foreach (CTeamPos cTeamPos in Enum.GetValues(typeof(CTeamPos)))
             {
-                if(cTeamPos == CTeamPos.POS_INIT)
+                if(cTeamPos == CTeamPos.None)
                 {
                     continue;
                 }
@@ -257,7 +257,7 @@ public partial class BattleWnd : MonoBehaviour
         }
 
         //获得被替换实际站位的队伍位置，如果没有，则直接返回
-        CTeamPos t_ExchangeTeamPos = CTeamPos.POS_INIT;
+        CTeamPos t_ExchangeTeamPos = CTeamPos.None;
 
         // Team positions are looked up through the portrait UI, so both acting positions must be
         // held by a shown portrait or the swap is ignored.
@@ -270,12 +270,12 @@ public partial class BattleWnd : MonoBehaviour
             }
         }
 
-        if (t_ExchangeTeamPos == CTeamPos.POS_INIT)
+        if (t_ExchangeTeamPos == CTeamPos.None)
         {
             return;
         }
 
-        t_FromTeamPos = CTeamPos.POS_INIT;
+        t_FromTeamPos = CTeamPos.None;
 
         foreach (KeyValuePair<CTeamPos, BattleUnitUI> Pair in m_BattleUnitUIs)
         {
@@ -286,7 +286,7 @@ public partial class BattleWnd : MonoBehaviour
             }
         }
 
-        if (t_FromTeamPos == CTeamPos.POS_INIT)
+        if (t_FromTeamPos == CTeamPos.None)
         {
             return;
         }
@@ -354,12 +354,12 @@ public partial class BattleWnd : MonoBehaviour
             // 记录当前队伍
             foreach (KeyValuePair<CTeamPos, CTeamPos> aTempPair in aTeam.m_HeroActPos)
             {
-                if (aTempPair.Key == CTeamPos.POS_INIT)
+                if (aTempPair.Key == CTeamPos.None)
                 {
                     continue;
                 }
 
-                if (aTempPair.Key == CTeamPos.POS_SLAVE1 || aTempPair.Key == CTeamPos.POS_SLAVE2)
+                if (aTempPair.Key == CTeamPos.Sub_1 || aTempPair.Key == CTeamPos.Sub_2)
                 {
                     continue;
                 }
@@ -369,12 +369,12 @@ public partial class BattleWnd : MonoBehaviour
 
             foreach (KeyValuePair<CTeamPos, CTeamPos> aTempPair in Pair.Value)
             {
-                if (aTempPair.Key == CTeamPos.POS_INIT)
+                if (aTempPair.Key == CTeamPos.None)
                 {
                     continue;
                 }
 
-                if (aTempPair.Key == CTeamPos.POS_SLAVE1 || aTempPair.Key == CTeamPos.POS_SLAVE2)
+                if (aTempPair.Key == CTeamPos.Sub_1 || aTempPair.Key == CTeamPos.Sub_2)
                 {
                     continue;
                 }
@@ -387,12 +387,12 @@ public partial class BattleWnd : MonoBehaviour
             {
                 foreach (KeyValuePair<CTeamPos, CTeamPos> aTempPair in Pair.Value)
                 {
-                    if (aTempPair.Key == CTeamPos.POS_INIT)
+                    if (aTempPair.Key == CTeamPos.None)
                     {
                         continue;
                     }
 
-                    if (aTempPair.Key == CTeamPos.POS_SLAVE1 || aTempPair.Key == CTeamPos.POS_SLAVE2)
+                    if (aTempPair.Key == CTeamPos.Sub_1 || aTempPair.Key == CTeamPos.Sub_2)
                     {
                         continue;
                     }
@@ -446,7 +446,7 @@ public partial class BattleWnd : MonoBehaviour
         // 在这里尝试将头像位置还原成原样
         foreach (CTeamPos cTeamPos in Enum.GetValues(typeof(CTeamPos)))
         {
-            if (cTeamPos == CTeamPos.POS_INIT)
+            if (cTeamPos == CTeamPos.None)
             {
                 continue;
             }
@@ -454,7 +454,7 @@ public partial class BattleWnd : MonoBehaviour
             m_SwitchHeroActPos[BattleCalc.TeamIndex()][cTeamPos] = aTeam.m_HeroActPos[cTeamPos];
 
             // The two slave positions are written to the map but have no portrait to move.
-            if (cTeamPos == CTeamPos.POS_SLAVE1 || cTeamPos == CTeamPos.POS_SLAVE2)
+            if (cTeamPos == CTeamPos.Sub_1 || cTeamPos == CTeamPos.Sub_2)
             {
                 continue;
             }
@@ -823,7 +823,7 @@ public partial class BattleWnd : MonoBehaviour
         this.SetSpeedUp(GData.PlayerParams.GetVIPLevel() > 3 ? cSpeed : (cSpeed >= 2 ? (byte)0 : cSpeed));
 
         // Places the boss, as the right team's leader, at a fixed spot.
-        m_Teams[1].m_vUnitPos[CTeamPos.POS_LEADER] = new Vector3(-180, 55, 0);
+        m_Teams[1].m_vUnitPos[CTeamPos.Main_1] = new Vector3(-180, 55, 0);
 
         // 重新创建打BOSS用的数据
         foreach (CHeroVerify aHeroVerify in m_CHeroverifys)

@@ -566,7 +566,7 @@ public partial class BattleWnd : MonoBehaviour
             m_SwitchHeroActPos.Add(cIndex, new Dictionary<CTeamPos, CTeamPos>());
             foreach (CTeamPos aTeamPos in Enum.GetValues(typeof(CTeamPos)))
             {
-                if (aTeamPos == CTeamPos.TEAMPOS_INVALID)
+                if (aTeamPos == CTeamPos.None)
                 {
                     continue;
                 }
@@ -593,11 +593,9 @@ public partial class BattleWnd : MonoBehaviour
             }
             foreach (KeyValuePair<CTeamPos, CTeamPos> aTeamDic in aActDic.Value)
             {
-                // Pet, boss and invalid slots never produce swap commands. Every other mapped slot
+                // The empty slot never produces swap commands. Every other mapped slot
                 // yields one SWITCH command on its own team.
-                if (aTeamDic.Key == CTeamPos.TEAMPOS_INVALID
-                    || aTeamDic.Key == CTeamPos.TEAMPOS_PET
-                    || aTeamDic.Key == CTeamPos.TEAMPOS_BOSS)
+                if (aTeamDic.Key == CTeamPos.None)
                 {
                     continue;
                 }
@@ -720,10 +718,10 @@ public partial class BattleWnd : MonoBehaviour
         m_Teams.Add(BattleCalc.TeamIndex(aRBattleTeam.bLeft), aRBattleTeam);
 
         // 出场位置被编排为4个大格子中的1,2,3,4
-        m_vUnitUIPos.Add(CTeamPos.TEAMPOS_HERO1, new Vector3( 0, 10, 0));
-        m_vUnitUIPos.Add(CTeamPos.TEAMPOS_HERO2, new Vector3( 360, 10, 0));
-        m_vUnitUIPos.Add(CTeamPos.TEAMPOS_HERO3, new Vector3( 0, -170, 0));
-        m_vUnitUIPos.Add(CTeamPos.TEAMPOS_HERO4, new Vector3( 360, -170, 0));
+        m_vUnitUIPos.Add(CTeamPos.Main_1, new Vector3( 0, 10, 0));
+        m_vUnitUIPos.Add(CTeamPos.Main_2, new Vector3( 360, 10, 0));
+        m_vUnitUIPos.Add(CTeamPos.Main_3, new Vector3( 0, -170, 0));
+        m_vUnitUIPos.Add(CTeamPos.Main_4, new Vector3( 360, -170, 0));
 
         UIEventListener.Get(m_StartBtn).onClick += ClickOnStart;
         UIEventListener.Get(m_SkipBtn).onClick += ClickOnSkip;
@@ -736,19 +734,11 @@ public partial class BattleWnd : MonoBehaviour
         // slots get none.
         foreach (CTeamPos aTeamPos in Enum.GetValues(typeof(CTeamPos)))
         {
-            if (aTeamPos == CTeamPos.TEAMPOS_INVALID)
+            if (aTeamPos == CTeamPos.None)
             {
                 continue;
             }
-            if (aTeamPos == CTeamPos.TEAMPOS_PET)
-            {
-                continue;
-            }
-            if (aTeamPos == CTeamPos.TEAMPOS_BOSS)
-            {
-                continue;
-            }
-            if (aTeamPos == CTeamPos.TEAMPOS_AUX)
+            if (aTeamPos == CTeamPos.Addendum_1)
             {
                 continue;
             }
@@ -802,19 +792,11 @@ public partial class BattleWnd : MonoBehaviour
     /// <returns></returns>
     public BattleUnitUI InitUnitUI(CTeamPos aTeamPos, CTeamPos aActPos, bool bCreate)
     {
-        if (aActPos == CTeamPos.TEAMPOS_INVALID)
-        {
-            return null;
-        }
-        if (aActPos == CTeamPos.TEAMPOS_PET)
+        if (aActPos == CTeamPos.None)
         {
             return null;
         }
 
-        if (aActPos == CTeamPos.TEAMPOS_BOSS)
-        {
-            return null;
-        }
 
         BattleUnitUI aBattleUnitUI = null;
         //! 另外关于取出的目标单位UI是否是为空，原因未知，检查战斗中新建的新人部队的是否有错误

@@ -106,13 +106,13 @@ public class BeforeImmediateFightWnd : GeneralWnd<BeforeImmediateFightWnd>
         foreach (var hero in myHeros)
         {
             int idx = 0;
-            if (hero.TeamPos == CTeamPos.TP_1st)
+            if (hero.TeamPos == CTeamPos.Main_1)
                 idx = 0;
-            else if (hero.TeamPos == CTeamPos.TP_2nd)
+            else if (hero.TeamPos == CTeamPos.Main_2)
                 idx = 1;
-            else if (hero.TeamPos == CTeamPos.TP_3rd)
+            else if (hero.TeamPos == CTeamPos.Main_3)
                 idx = 2;
-            else if (hero.TeamPos == CTeamPos.TP_4th)
+            else if (hero.TeamPos == CTeamPos.Main_4)
                 idx = 3;
 
             // A zero unique id marks an empty slot. The slot is hidden and gets no portrait or
@@ -145,13 +145,13 @@ public class BeforeImmediateFightWnd : GeneralWnd<BeforeImmediateFightWnd>
         foreach (var hero in enemyHeros)
         {
             int idx = 0;
-            if (hero.TeamPos == CTeamPos.TP_1st)
+            if (hero.TeamPos == CTeamPos.Main_1)
                 idx = 0;
-            else if (hero.TeamPos == CTeamPos.TP_2nd)
+            else if (hero.TeamPos == CTeamPos.Main_2)
                 idx = 1;
-            else if (hero.TeamPos == CTeamPos.TP_3rd)
+            else if (hero.TeamPos == CTeamPos.Main_3)
                 idx = 2;
-            else if (hero.TeamPos == CTeamPos.TP_4th)
+            else if (hero.TeamPos == CTeamPos.Main_4)
                 idx = 3;
             if (hero.lUniqID == 0)
             {

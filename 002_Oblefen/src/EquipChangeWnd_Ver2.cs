@@ -331,7 +331,7 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
 
         GetEquipStat(equipType, out tempAtk, out tempDef, out tempHp, out tempCrit);
 
-        ProtoHero ProNude = new ProtoHero(m_HeroDBData.uXID, m_HeroDBData.nLevel, (byte)CTeamPos.TeamPos_S);
+        ProtoHero ProNude = new ProtoHero(m_HeroDBData.uXID, m_HeroDBData.nLevel, (byte)CTeamPos.None);
 
         if (isNowSide)  //현재 착용 장비 // Show Now Equipment //
         {

@@ -527,7 +527,7 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 	{
 		ProtoHero protoHero = new ProtoHero(m_HeroDBData);
 		// This is a leader-position copy at the same level, used for non-JP stats and for CRIT.
-		ProtoHero protoHero2 = new ProtoHero(m_HeroDBData.uXID, m_HeroDBData.nLevel, CTeamPos.POSITION_LEADER);
+		ProtoHero protoHero2 = new ProtoHero(m_HeroDBData.uXID, m_HeroDBData.nLevel, CTeamPos.Main_1);
 		if (UpdateType == Type.ALL)
 		{
 			_SPECIALNAMEDATA_ data = _GAMEDATA_<uint, _SPECIALNAMEDATA_>.GetData(m_HeroDBData.uSPNameXID);
@@ -560,7 +560,7 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 			{
 				// The next level is clamped to lvMax, so at the cap both expressions refer to
 				// lvMax.
-				ProtoHero protoHero3 = new ProtoHero(m_HeroDBData.uXID, (!(m_HeroDBData.nLevel + 1 < lvMax)) ? lvMax : (m_HeroDBData.nLevel + 1), CTeamPos.POSITION_LEADER);
+				ProtoHero protoHero3 = new ProtoHero(m_HeroDBData.uXID, (!(m_HeroDBData.nLevel + 1 < lvMax)) ? lvMax : (m_HeroDBData.nLevel + 1), CTeamPos.Main_1);
 				// num is the exp still needed and num2 is the span of the current level. For
 				// example, with thresholds 100 and 250 and lExp 190, num is 60 and num2 is 150,
 				// giving a bar of 1 - 60/150 = 0.6 and text "90/150".

@@ -157,7 +157,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 
 			m_HeroAfter = new ProtoHero(heroDBData.uXID, heroDBData.nLevel + 1 < levelmax ? heroDBData.nLevel + 1 : levelmax,
 				m_HeroBefore.uWeapon, m_HeroBefore.uWReinHP, m_HeroBefore.uWReinATK, m_HeroBefore.uWReinDEF, m_HeroBefore.uWReinCRIT,
-				m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.POS_PRIVATE);
+				m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.None);
 
 			// Exp still needed to reach the previewed level, e.g. 1200 needed at that level minus
 			// 900 held gives 300.
@@ -189,13 +189,13 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 				int levelmax = m_HeroBefore.XmlData.GetLvMax(m_HeroBefore.XmlData.cRank, m_HeroBefore.XmlData.cRankType, GData.PlayerParams.m_SelfData.nLevel);
 				m_HeroAfter = new ProtoHero(heroDBData.uXID, heroDBData.nLevel + 1 < levelmax ? heroDBData.nLevel + 1 : levelmax,
 						m_HeroBefore.uWeapon, m_HeroBefore.uWReinHP, m_HeroBefore.uWReinATK, m_HeroBefore.uWReinDEF, m_HeroBefore.uWReinCRIT,
-						m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.POS_PRIVATE);
+						m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.None);
 			}
 			else
 			{
 				m_HeroAfter = new ProtoHero(heroDBData.uXID, lv,
 						m_HeroBefore.uWeapon, m_HeroBefore.uWReinHP, m_HeroBefore.uWReinATK, m_HeroBefore.uWReinDEF, m_HeroBefore.uWReinCRIT,
-						m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.POS_PRIVATE);
+						m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.None);
 			}
 
 			exp = _EXPDATA_.g_HeroExp.GetExp(m_HeroAfter.nLevel) - heroDBData.lExp;

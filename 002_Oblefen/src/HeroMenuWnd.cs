@@ -336,13 +336,13 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 	/// </summary>
 	private int GetStatusPoint(ProtoHero PHeroNude, _EQUIPDATA_ Equipdata, EquipWndObj_Ver2.StatusType Type)
 	{
-		return Type switch
+		switch (Type)
 		{
-			EquipWndObj_Ver2.StatusType.ATTACK => CalculationsData.GetHeroAttributeWithEquip(1, PHeroNude.nAtkWithLevel, m_HeroDBData.uWReinATK, m_HeroDBData.uAReinATK, Equipdata.fATKRate, Equipdata.fATKRate, Equipdata.nATK, Equipdata.nATK, 0f, Equipdata.cType), 
-			EquipWndObj_Ver2.StatusType.DEFENCE => CalculationsData.GetHeroAttributeWithEquip(2, PHeroNude.nDefWithLevel, m_HeroDBData.uWReinDEF, m_HeroDBData.uAReinDEF, Equipdata.fDEFRate, Equipdata.fDEFRate, Equipdata.nDEF, Equipdata.nDEF, 0f, Equipdata.cType), 
-			EquipWndObj_Ver2.StatusType.HEALTH => CalculationsData.GetHeroAttributeWithEquip(3, PHeroNude.nHPMaxWithLevel, m_HeroDBData.uWReinHP, m_HeroDBData.uAReinHP, Equipdata.fHPRate, Equipdata.fHPRate, Equipdata.nHP, Equipdata.nHP, 0f, Equipdata.cType), 
-			_ => 0, 
-		};
+		case EquipWndObj_Ver2.StatusType.ATTACK: return CalculationsData.GetHeroAttributeWithEquip(1, PHeroNude.nAtkWithLevel, m_HeroDBData.uWReinATK, m_HeroDBData.uAReinATK, Equipdata.fATKRate, Equipdata.fATKRate, Equipdata.nATK, Equipdata.nATK, 0f, Equipdata.cType);
+		case EquipWndObj_Ver2.StatusType.DEFENCE: return CalculationsData.GetHeroAttributeWithEquip(2, PHeroNude.nDefWithLevel, m_HeroDBData.uWReinDEF, m_HeroDBData.uAReinDEF, Equipdata.fDEFRate, Equipdata.fDEFRate, Equipdata.nDEF, Equipdata.nDEF, 0f, Equipdata.cType);
+		case EquipWndObj_Ver2.StatusType.HEALTH: return CalculationsData.GetHeroAttributeWithEquip(3, PHeroNude.nHPMaxWithLevel, m_HeroDBData.uWReinHP, m_HeroDBData.uAReinHP, Equipdata.fHPRate, Equipdata.fHPRate, Equipdata.nHP, Equipdata.nHP, 0f, Equipdata.cType);
+		default: return 0;
+		}
 	}
 
 	private void SetHeroIcon(object obj)

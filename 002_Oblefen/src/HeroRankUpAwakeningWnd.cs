@@ -344,9 +344,9 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 		}
 
 		// Stats are compared at the same level, so the difference comes from the form alone.
-		ProtoHero HeroBefore = new ProtoHero(m_AwakeHeroDBData.uXID, m_AwakeHeroDBData.nLevel, CTeamPos.Null);
+		ProtoHero HeroBefore = new ProtoHero(m_AwakeHeroDBData.uXID, m_AwakeHeroDBData.nLevel, CTeamPos.None);
 		uint uCurHeroID = m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata ? protoHero.XmlData.uRankUp2 : protoHero.XmlData.uRankUp3;
-		ProtoHero HeroAfter = new ProtoHero(uCurHeroID, m_AwakeHeroDBData.nLevel, CTeamPos.Null);
+		ProtoHero HeroAfter = new ProtoHero(uCurHeroID, m_AwakeHeroDBData.nLevel, CTeamPos.None);
 
 		// Each job icon falls back to the current hero's own job when that form is absent.
 		string strJobBefore = _HERODATA_.GetJobString(_GAMEDATA_<uint, _HERODATA_>.GetData(protoHero.XmlData.uRankUp2 != 0 ? protoHero.XmlData.uRankUp2 : protoHero.uXID).cAttrib);

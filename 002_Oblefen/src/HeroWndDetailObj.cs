@@ -416,7 +416,7 @@ public class HeroWndDetailObj: MonoBehaviour
         int nSpATK = 0;
 
         // A fresh hero with the same uXID and level is used for the level-based base stats.
-        ProtoHero newHero = new ProtoHero(hero.uXID, hero.nLevel, CTeamPos.TEAM_POS_00);
+        ProtoHero newHero = new ProtoHero(hero.uXID, hero.nLevel, CTeamPos.None);
         _SPECIALNAMEDATA_ sPName = _GAMEDATA_<uint, _SPECIALNAMEDATA_>.GetData(m_HeroDBData.uSPNameXID);
         // A missing special-name record adds 0 to each stat.
         nSpHP = (sPName == null || sPName.iEffectHP == 0) ? 0 : sPName.iEffectHP;
