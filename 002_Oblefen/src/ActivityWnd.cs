@@ -248,49 +248,49 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
     {
         switch (questData.cFinType1)
 	        {
-            case (byte)_QUESTDATA_.FinType.FT_ProductReset:
+            case (byte)_QUESTDATA_.FinType.DRAW_CARD_TIMES:
                 return "ActIcon01";
-            case (byte)_QUESTDATA_.FinType.FT_RevPower:
+            case (byte)_QUESTDATA_.FinType.RECOVER_AP_TIMES:
                 return "ActIcon02";
-            case (byte)_QUESTDATA_.FinType.FT_Guild:
+            case (byte)_QUESTDATA_.FinType.GUILD_MISSION_TIME:
                 return "ActIcon03";
-            case (byte)_QUESTDATA_.FinType.FT_CampPot:
+            case (byte)_QUESTDATA_.FinType.MELTING_POT_TIMES:
                 return "ActIcon04";
-            case (byte)_QUESTDATA_.FinType.FT_Friend:
+            case (byte)_QUESTDATA_.FinType.PUSH_FRIEND_TIMES:
                 return "ActIcon05";
-            case (byte)_QUESTDATA_.FinType.FT_Advanture:
+            case (byte)_QUESTDATA_.FinType.ADVENTURE_TIMES:
                 return "ActIcon06";
-            case (byte)_QUESTDATA_.FinType.FT_Assign:
+            case (byte)_QUESTDATA_.FinType.HERO_LVUP_TIMES:
                 return "ActIcon07";
-            case (byte)_QUESTDATA_.FinType.FT_SPMap:
+            case (byte)_QUESTDATA_.FinType.MAP_EVENT_TIMES:
                 return "ActIcon08";
-            case (byte)_QUESTDATA_.FinType.FT_CompMain:
+            case (byte)_QUESTDATA_.FinType.MAP_PASS:
                 return "ActIcon09";
-            case (byte)_QUESTDATA_.FinType.FT_PVE_INF:
+            case (byte)_QUESTDATA_.FinType.PVE_TIME:
                 return "ActIcon11";
-            case (byte)_QUESTDATA_.FinType.FT_AcqPVE:
+            case (byte)_QUESTDATA_.FinType.PVP_TIME:
                 return "ActIcon12";
-            case (byte)_QUESTDATA_.FinType.FT_ExchMat:
+            case (byte)_QUESTDATA_.FinType.MONEY_TREE_TIMES:
                 return "ActIcon13";
-            case (byte)_QUESTDATA_.FinType.FT_Gacha50:
+            case (byte)_QUESTDATA_.FinType.RANK_UP_TIMES:
                 return "ActIcon14";
-            case (byte)_QUESTDATA_.FinType.FT_Gacha100:
+            case (byte)_QUESTDATA_.FinType.DRAW_CARD_POINT_TIMES:
                 return "ActIcon15";
-            case (byte)_QUESTDATA_.FinType.FT_GoRaidFindItem:
+            case (byte)_QUESTDATA_.FinType.ITEM_MELT_TIME:
                 return "ActIcon16";
-            case (byte)_QUESTDATA_.FinType.FT_ExchGachaTecket:
+            case (byte)_QUESTDATA_.FinType.EQUIP_CHANGE_TIME:
                 return "ActIcon17";
-            case (byte)_QUESTDATA_.FinType.FT_ExchCoin:
+            case (byte)_QUESTDATA_.FinType.HITWALL_TIME:
                 return "ActIcon18";
-            case (byte)_QUESTDATA_.FinType.FT_ItemFirstClear:
+            case (byte)_QUESTDATA_.FinType.POINT_COLLECTION_TIME:
                 return "ActIcon19";
-            case (byte)_QUESTDATA_.FinType.FT_Gacha50_3Star:
+            case (byte)_QUESTDATA_.FinType.MAP_TIMES:
                 return "ActIcon20";
-            case (byte)_QUESTDATA_.FinType.FT_MythGacha:
+            case (byte)_QUESTDATA_.FinType.BOSSFIGHT_TIME:
                 return "ActIcon21";
-            case (byte)_QUESTDATA_.FinType.FT_BlienLogIn:
+            case (byte)_QUESTDATA_.FinType.CASINO_SIGN_TIME:
                 return "ActIcon22";
-            case (byte)_QUESTDATA_.FinType.FT_GoCasino:
+            case (byte)_QUESTDATA_.FinType.CASINO_BET_TIME:
                 return "ActIcon23";
             default:
                 return "ActIcon10";
@@ -308,58 +308,58 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
             // Several finish types share one screen. Types not listed do nothing.
             switch (_questData.cFinType1)
             {
-                case (byte)_QUESTDATA_.FinType.FT_ProductReset:
+                case (byte)_QUESTDATA_.FinType.DRAW_CARD_TIMES:
                     OpenDrawCardWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_RevPower:
+                case (byte)_QUESTDATA_.FinType.RECOVER_AP_TIMES:
                     OpenRecoverApWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_Guild:
-                case (byte)_QUESTDATA_.FinType.FT_ExchMat:
+                case (byte)_QUESTDATA_.FinType.GUILD_MISSION_TIME:
+                case (byte)_QUESTDATA_.FinType.MONEY_TREE_TIMES:
                     OpenGuildWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_CampPot:
+                case (byte)_QUESTDATA_.FinType.MELTING_POT_TIMES:
                     OpenMeltingPotWnd(false, true);
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_Friend:
+                case (byte)_QUESTDATA_.FinType.PUSH_FRIEND_TIMES:
                     OpenFriendListWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_Advanture:
+                case (byte)_QUESTDATA_.FinType.ADVENTURE_TIMES:
                     OpenAdvantureWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_Gacha100:
-                case (byte)_QUESTDATA_.FinType.FT_Assign:
-                case (byte)_QUESTDATA_.FinType.FT_Gacha50:
-                case (byte)_QUESTDATA_.FinType.FT_ExchGachaTecket:
+                case (byte)_QUESTDATA_.FinType.DRAW_CARD_POINT_TIMES:
+                case (byte)_QUESTDATA_.FinType.HERO_LVUP_TIMES:
+                case (byte)_QUESTDATA_.FinType.RANK_UP_TIMES:
+                case (byte)_QUESTDATA_.FinType.EQUIP_CHANGE_TIME:
                     OpenHeroWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_SPMap:
+                case (byte)_QUESTDATA_.FinType.MAP_EVENT_TIMES:
                     OpenSPEventMapWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_CompMain:
-                case (byte)_QUESTDATA_.FinType.FT_Gacha50_3Star:
+                case (byte)_QUESTDATA_.FinType.MAP_PASS:
+                case (byte)_QUESTDATA_.FinType.MAP_TIMES:
                     OpenMainQuestMapWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_PVE_INF:
+                case (byte)_QUESTDATA_.FinType.PVE_TIME:
                     OpenPVEWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_AcqPVE:
+                case (byte)_QUESTDATA_.FinType.PVP_TIME:
                     OpenPVPWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_GoRaidFindItem:
+                case (byte)_QUESTDATA_.FinType.ITEM_MELT_TIME:
                     OpenItemMeltingPotWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_ExchCoin:
+                case (byte)_QUESTDATA_.FinType.HITWALL_TIME:
                     OpenHitWallWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_ItemFirstClear:
+                case (byte)_QUESTDATA_.FinType.POINT_COLLECTION_TIME:
                     OpenPointCollectionWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_MythGacha:
+                case (byte)_QUESTDATA_.FinType.BOSSFIGHT_TIME:
                     OpenBossWnd();
                     break;
-                case (byte)_QUESTDATA_.FinType.FT_BlienLogIn:
-                case (byte)_QUESTDATA_.FinType.FT_GoCasino:
+                case (byte)_QUESTDATA_.FinType.CASINO_SIGN_TIME:
+                case (byte)_QUESTDATA_.FinType.CASINO_BET_TIME:
                     OpenCasinoWnd();
                     break;
                 default:
@@ -402,13 +402,13 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
         MapWnd2.m_NowPage = 1;
         // The PVP tutorial (43) shows only the first time, at level 10 or more. The jump to the
         // next area happens only after that tutorial flag is set.
-        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_BTN_PVP) == false &&
+        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVP_SYSTEM_GUIDE) == false &&
             GData.PlayerParams.m_SelfData.nLevel >= 10 )
         {
             NewHandWnd.ShowNewHand(43);
         }
         MainScreen.self.OpenMapWndInner(false, false, true);
-        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_BTN_PVP))
+        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVP_SYSTEM_GUIDE))
         {
             GeneralWnd<MapWnd2>.m_Self.ToNextArea();
         }
@@ -428,13 +428,13 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
         MapWnd2.m_NowPage = 1;
         // The hero dungeon tutorial (52) shows only the first time, at level 5 or more. The area
         // jump waits for its flag.
-        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_BTN_HERO_DUNGEON) == false &&
+        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_FIRST) == false &&
             GData.PlayerParams.m_SelfData.nLevel >= 5)
         {
             NewHandWnd.ShowNewHand(52);
         }
         MainScreen.self.OpenMapWndInner(false, false, true);
-        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_BTN_HERO_DUNGEON))
+        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_FIRST))
         {
             GeneralWnd<MapWnd2>.m_Self.ToNextArea();
         }
@@ -446,7 +446,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
         MapWnd2.m_NowPage = 1;
         MainScreen.self.OpenMapWndInner(false, false, true);
         // The area jump depends on the summon tutorial flag.
-        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_BTN_SUMMON))
+        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD))
         {
             GeneralWnd<MapWnd2>.m_Self.ToNextArea();
         }

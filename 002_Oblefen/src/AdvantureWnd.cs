@@ -212,7 +212,7 @@ public class AdvantureWnd : MonoBehaviour
             MainScreen.self.ChangeTitleAndBg("mainscreen_bg", "ui01");
             GData.soundManager.PlayCharaTake();
 
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NHF_Advanture))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE))
             {
                 NewHandWnd.ShowNewHand(16, null);
             }

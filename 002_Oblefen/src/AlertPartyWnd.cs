@@ -640,7 +640,7 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
 
         foreach (var _temp in _buffs)
         {
-            if (_temp.cBuffType == (byte)_BUFFDATA_.BuffType.RECO_SOUL)
+            if (_temp.cBuffType == (byte)_BUFFDATA_.BuffType.SP_RECOVERY)
             {
               // fBuffAdd is truncated to int and added on every call, so one hero reached by the
               // same skill from several sources gets the sum. For example, two calls with 1.5 add

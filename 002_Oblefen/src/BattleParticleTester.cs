@@ -299,7 +299,7 @@ public class BattleParticleTester : MonoBehaviour {
 	public bool PSkillEnemyOne(CHero ActHero, CSkill ActSkill) {
 		CHero mTargetHero = null;
 		
-		CHero[] aHero = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.EnemyOne, ActHero.bUp);
+		CHero[] aHero = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.ENEMY_ONE, ActHero.bUp);
 		if (aHero.Length > 0) {
 			mTargetHero = aHero[0];
 		}
@@ -443,7 +443,7 @@ public class BattleParticleTester : MonoBehaviour {
 	/// <returns>是否有效</returns>
 	public bool PSkillEnemySweep(CHero ActHero, CSkill ActSkill) {
 		CHero[] mTargetHeros = new CHero[0];
-		mTargetHeros = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.Sweep, ActHero.bUp);
+		mTargetHeros = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.ENEMY_SWEEP, ActHero.bUp);
 		
 		if (mTargetHeros.Length > 0) {
 			List<CHero> mApHeros = new List<CHero>();
@@ -527,7 +527,7 @@ public class BattleParticleTester : MonoBehaviour {
 	/// <returns>是否有效</returns>
 	public bool PSkillEnemyThrough(CHero ActHero, CSkill ActSkill) {
 		CHero[] mTargetHeros = new CHero[0];
-		mTargetHeros = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.Through, ActHero.bUp);
+		mTargetHeros = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.ENEMY_THROUGH, ActHero.bUp);
 		
 		if (mTargetHeros.Length > 0) {
 			List<CHero> mApHeros = new List<CHero>();
@@ -663,15 +663,15 @@ public class BattleParticleTester : MonoBehaviour {
 		
 		if (m_Teams.ContainsKey(t_cTargetTeam)) {
 			switch (target) {
-				case _SKILLDATA_.Target.All:
+				case _SKILLDATA_.Target.ENEMY_ALL:
 					foreach (CHero mHero in m_CTeams[t_cTargetTeam].m_Heros.Values) {
 						if (CanBeTarget(mHero, true, false, false)) {
 							mData.Add(mData.Count + 1, mHero);
 						}
 					}
                     return mData.Values.ToArray();
-				case _SKILLDATA_.Target.EnemyOne:
-				case _SKILLDATA_.Target.Through:
+				case _SKILLDATA_.Target.ENEMY_ONE:
+				case _SKILLDATA_.Target.ENEMY_THROUGH:
 					// Sort indices are 1..4; 5 means nothing found yet. Three passes relax the
 					// filter in turn: hittable and not stoned, then any non-stoned, then any
 					// living hero, stoned or not.
@@ -718,7 +718,7 @@ public class BattleParticleTester : MonoBehaviour {
 					
 					// EnemyOne returns one slot; the lookup can give null if the hero left between
 					// the scan and now, and callers check for that.
-					if (target == _SKILLDATA_.Target.EnemyOne) {
+					if (target == _SKILLDATA_.Target.ENEMY_ONE) {
 						return new CHero[] { m_CTeams[t_cTargetTeam].GetHeroByActPos(mCPos) };
 					}
 					
@@ -765,7 +765,7 @@ public class BattleParticleTester : MonoBehaviour {
 							return new CHero[0];
 					}
 
-				case _SKILLDATA_.Target.Sweep:
+				case _SKILLDATA_.Target.ENEMY_SWEEP:
 					// Sweep keeps the last bFront match, or failing that the first match; then it
 					// hits both the LEFT and RIGHT slots of that row.
 					CTeamPos mCPos2 = CTeamPos.None;
@@ -853,9 +853,9 @@ public class BattleParticleTester : MonoBehaviour {
 							return new CHero[0];
 					}
 					
-				case _SKILLDATA_.Target.Random1:
-				case _SKILLDATA_.Target.Random2:
-				case _SKILLDATA_.Target.Random3:
+				case _SKILLDATA_.Target.ENEMY_RANDOM1:
+				case _SKILLDATA_.Target.ENEMY_RANDOM2:
+				case _SKILLDATA_.Target.ENEMY_RANDOM3:
 					
 					List<CTeamPos> mPosList = new List<CTeamPos>() {
 						CTeamPos.Main_1,
@@ -888,15 +888,15 @@ public class BattleParticleTester : MonoBehaviour {
 							mRS[mK++] = mRH;
 						}
 						
-						if (mK == 1 && target == _SKILLDATA_.Target.Random1) {
+						if (mK == 1 && target == _SKILLDATA_.Target.ENEMY_RANDOM1) {
 							return mRS;
 						}
 						
-						if (mK == 2 && target == _SKILLDATA_.Target.Random2) {
+						if (mK == 2 && target == _SKILLDATA_.Target.ENEMY_RANDOM2) {
 							return mRS;
 						}
 						
-						if (mK == 3 && target == _SKILLDATA_.Target.Random3) {
+						if (mK == 3 && target == _SKILLDATA_.Target.ENEMY_RANDOM3) {
 							return mRS;
 						}
 					}
@@ -1465,7 +1465,7 @@ public class BattleParticleTester : MonoBehaviour {
 		
 		if (mBuff.BuffData != null) {
 			//如果是濁暗狀態，由judge處理
-			if (mBuff.BuffData.cBuffType == (byte) _BUFFDATA_.BuffType.Judge) {
+			if (mBuff.BuffData.cBuffType == (byte) _BUFFDATA_.BuffType.ANTI_DEBUFF) {
 				if (mIsAct) {
 					bool mAntiBuffAct = false;
 					foreach (uint mBuffId in TargetHero.AntiDeBuff()) {
@@ -1486,23 +1486,23 @@ public class BattleParticleTester : MonoBehaviour {
 				switch ((_BUFFDATA_.BuffType)mBuff.BuffData.cBuffType) {
 					// A State buff is checked against the Atk type, not State, so a target with
 					// any Atk buff blocks new State buffs.
-					case _BUFFDATA_.BuffType.State:														//如果是異常狀態，檢查是否重複
-						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.Atk);
+					case _BUFFDATA_.BuffType.DIZZY:														//如果是異常狀態，檢查是否重複
+						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.ATK_ADD);
 						break;
-					case _BUFFDATA_.BuffType.Def:
-						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.Def);
+					case _BUFFDATA_.BuffType.DEF_ADD:
+						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.DEF_ADD);
 						break;
-					case _BUFFDATA_.BuffType.Crit:
-						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.Crit);
+					case _BUFFDATA_.BuffType.CRIT_PROB_ADD:
+						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.CRIT_PROB_ADD);
 						break;
-					case _BUFFDATA_.BuffType.Speed:
-						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.Speed);
+					case _BUFFDATA_.BuffType.SP_RECOVERY:
+						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.SP_RECOVERY);
 						break;
-					case _BUFFDATA_.BuffType.Debuff:													//如果是負面狀態，檢查是否為HP回復類（不可對對方判讀重複負面效果）
+					case _BUFFDATA_.BuffType.HP_RECOVERY:													//如果是負面狀態，檢查是否為HP回復類（不可對對方判讀重複負面效果）
 						// A Debuff that heals HP is exempt from the duplicate check; other debuffs
 						// are blocked by an AvatarDown buff.
 						if (_BUFFDATA_.IsHpRecovery(mBuff.BuffData.id) == false) {
-							mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.AvatarDown);
+							mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.NEGATIVE_RESIST);
 						}
 						break;
 				}

@@ -100,7 +100,7 @@ public class BattleParticleUI : MonoBehaviour
             // These defaults stay in place when no skill is found: empty name, SELF target and the
             // default act type, which still picks an icon below.
             string pSkillName = string.Empty;
-            _SKILLDATA_.Target nTargetType = _SKILLDATA_.Target.SELF;
+            _SKILLDATA_.Target nTargetType = _SKILLDATA_.Target.MYSELF;
             _SKILLDATA_.ActType nActType = default(_SKILLDATA_.ActType);
 
             // At BACK no skill is read, so the name stays empty and the icon comes from the
@@ -144,11 +144,11 @@ public class BattleParticleUI : MonoBehaviour
                 {
                     // Attack with a SELF target uses the buff icons, so an attack skill aimed at
                     // the own side shows like a buff.
-                    case _SKILLDATA_.ActType.Attack:
+                    case _SKILLDATA_.ActType.DMG:
 
                         switch  (nTargetType)
                         {
-                            case _SKILLDATA_.Target.ENEMY_SINGLE:
+                            case _SKILLDATA_.Target.ENEMY_ONE:
                                 m_SkillType.LoadAndSetIconExbyAtlas("one_atk", "ui_common01", true);
                                 break;
                             case _SKILLDATA_.Target.ENEMY_ALL:
@@ -160,19 +160,19 @@ public class BattleParticleUI : MonoBehaviour
                             case _SKILLDATA_.Target.ENEMY_THROUGH:
                                 m_SkillType.LoadAndSetIconExbyAtlas("through_atk", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF:
+                            case _SKILLDATA_.Target.MYSELF:
                                 m_SkillType.LoadAndSetIconExbyAtlas("my_buff", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_SINGLE:
+                            case _SKILLDATA_.Target.MY_ONE:
                                 m_SkillType.LoadAndSetIconExbyAtlas("one_buff", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_ALL:
+                            case _SKILLDATA_.Target.MY_ALL:
                                 m_SkillType.LoadAndSetIconExbyAtlas("all_buff", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_SWEEP:
+                            case _SKILLDATA_.Target.MY_SWEEP:
                                 m_SkillType.LoadAndSetIconExbyAtlas("sweep_buff", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_THROUGH:
+                            case _SKILLDATA_.Target.MY_THROUGH:
                                 m_SkillType.LoadAndSetIconExbyAtlas("through_buff", "ui_common01", true);
                                 break;
                             default:
@@ -183,25 +183,25 @@ public class BattleParticleUI : MonoBehaviour
                         break;
                     // Heal on an enemy target uses the enemy buff icons, the same as the default
                     // branch.
-                    case _SKILLDATA_.ActType.Heal:
+                    case _SKILLDATA_.ActType.RECOVERY:
                         switch (nTargetType)
                         {
-                            case _SKILLDATA_.Target.SELF:
+                            case _SKILLDATA_.Target.MYSELF:
                                 m_SkillType.LoadAndSetIconExbyAtlas("my_heal", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_SINGLE:
+                            case _SKILLDATA_.Target.MY_ONE:
                                 m_SkillType.LoadAndSetIconExbyAtlas("one_heal", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_ALL:
+                            case _SKILLDATA_.Target.MY_ALL:
                                 m_SkillType.LoadAndSetIconExbyAtlas("all_heal", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_SWEEP:
+                            case _SKILLDATA_.Target.MY_SWEEP:
                                 m_SkillType.LoadAndSetIconExbyAtlas("sweep_heal", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_THROUGH:
+                            case _SKILLDATA_.Target.MY_THROUGH:
                                 m_SkillType.LoadAndSetIconExbyAtlas("through_heal", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.ENEMY_SINGLE:
+                            case _SKILLDATA_.Target.ENEMY_ONE:
                                 m_SkillType.LoadAndSetIconExbyAtlas("enemy_buff", "ui_common01", true);
                                 break;
                             case _SKILLDATA_.Target.ENEMY_ALL:
@@ -223,22 +223,22 @@ public class BattleParticleUI : MonoBehaviour
                     default:
                         switch (nTargetType)
                         {
-                            case _SKILLDATA_.Target.SELF:
+                            case _SKILLDATA_.Target.MYSELF:
                                 m_SkillType.LoadAndSetIconExbyAtlas("my_buff", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_SINGLE:
+                            case _SKILLDATA_.Target.MY_ONE:
                                 m_SkillType.LoadAndSetIconExbyAtlas("one_buff", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_ALL:
+                            case _SKILLDATA_.Target.MY_ALL:
                                 m_SkillType.LoadAndSetIconExbyAtlas("all_buff", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_SWEEP:
+                            case _SKILLDATA_.Target.MY_SWEEP:
                                 m_SkillType.LoadAndSetIconExbyAtlas("sweep_buff", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.SELF_THROUGH:
+                            case _SKILLDATA_.Target.MY_THROUGH:
                                 m_SkillType.LoadAndSetIconExbyAtlas("through_buff", "ui_common01", true);
                                 break;
-                            case _SKILLDATA_.Target.ENEMY_SINGLE:
+                            case _SKILLDATA_.Target.ENEMY_ONE:
                                 m_SkillType.LoadAndSetIconExbyAtlas("enemy_buff", "ui_common01", true);
                                 break;
                             case _SKILLDATA_.Target.ENEMY_ALL:

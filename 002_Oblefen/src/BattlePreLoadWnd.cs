@@ -390,7 +390,7 @@ public class BattlePreLoadWnd : MonoBehaviour {
 
         // Auto-battle starts only after the first battle is done and the auto-fight setting is
         // above 0; it defaults to off.
-        if (GData.PlayerParams.CheckNewHandFlag(TELRELIN.Network.Protocols.GameClient.GameServer.PlayerDBData.NEW_HAND_FLAG.NHF_FIRSTBATTLE_FINISH) && PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_FIGHT.ToString(), 0.0f) > 0.0f)
+        if (GData.PlayerParams.CheckNewHandFlag(TELRELIN.Network.Protocols.GameClient.GameServer.PlayerDBData.NEW_HAND_FLAG.BATTLE) && PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_FIGHT.ToString(), 0.0f) > 0.0f)
         {
             MainScreen.self.m_BattleWnd.ClickOnStart(null);
         }
@@ -443,7 +443,7 @@ public class BattlePreLoadWnd : MonoBehaviour {
         m_TP_DoorBackR.Play(true);
         yield return new WaitForSeconds(OPEN_CLOSE_DOOR_TIME);
 
-        if (GData.PlayerParams.CheckNewHandFlag(TELRELIN.Network.Protocols.GameClient.GameServer.PlayerDBData.NEW_HAND_FLAG.NHF_FIRSTBATTLE_FINISH) && PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_FIGHT.ToString(), 0.0f) > 0.0f)
+        if (GData.PlayerParams.CheckNewHandFlag(TELRELIN.Network.Protocols.GameClient.GameServer.PlayerDBData.NEW_HAND_FLAG.BATTLE) && PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_FIGHT.ToString(), 0.0f) > 0.0f)
         {
             MainScreen.self.m_BattleWnd.ClickOnStart(null);
         }

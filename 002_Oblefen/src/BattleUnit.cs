@@ -425,13 +425,13 @@ public class BattleUnit : MonoBehaviour
         {
             switch ((_BUFFDATA_.BuffType)t_Data.cBuffType)
             {
-                case _BUFFDATA_.BuffType.BUFF_DIZZY:
-                case _BUFFDATA_.BuffType.BUFF_STONE:
-                case _BUFFDATA_.BuffType.BUFF_TRAP:
-                case _BUFFDATA_.BuffType.BUFF_SLEEP:
-                case _BUFFDATA_.BuffType.BUFF_ARMOR:
-                case _BUFFDATA_.BuffType.BUFF_LODESTONE:
-                case _BUFFDATA_.BuffType.BUFF_POISON:
+                case _BUFFDATA_.BuffType.RESIST_DIZZY:
+                case _BUFFDATA_.BuffType.RESIST_STONE:
+                case _BUFFDATA_.BuffType.RESIST_SILENT:
+                case _BUFFDATA_.BuffType.RESIST_SLEEP:
+                case _BUFFDATA_.BuffType.RESIST_DAMAGE:
+                case _BUFFDATA_.BuffType.HIT_ME:
+                case _BUFFDATA_.BuffType.RESIST_POISON:
                     // Only these seven types have status icons; other types have no icon to
                     // remove.
                     RemoveBuffPic((_BUFFDATA_.BuffType)t_Data.cBuffType);
@@ -475,13 +475,13 @@ public class BattleUnit : MonoBehaviour
 
             switch ((_BUFFDATA_.BuffType)t_Data.cBuffType)
             {
-                case _BUFFDATA_.BuffType.BUFF_DIZZY:
-                case _BUFFDATA_.BuffType.BUFF_STONE:
-                case _BUFFDATA_.BuffType.BUFF_TRAP:
-                case _BUFFDATA_.BuffType.BUFF_SLEEP:
-                case _BUFFDATA_.BuffType.BUFF_ARMOR:
-                case _BUFFDATA_.BuffType.BUFF_LODESTONE:
-                case _BUFFDATA_.BuffType.BUFF_POISON:
+                case _BUFFDATA_.BuffType.RESIST_DIZZY:
+                case _BUFFDATA_.BuffType.RESIST_STONE:
+                case _BUFFDATA_.BuffType.RESIST_SILENT:
+                case _BUFFDATA_.BuffType.RESIST_SLEEP:
+                case _BUFFDATA_.BuffType.RESIST_DAMAGE:
+                case _BUFFDATA_.BuffType.HIT_ME:
+                case _BUFFDATA_.BuffType.RESIST_POISON:
                     AddBuffPic((_BUFFDATA_.BuffType)t_Data.cBuffType);
                     break;
             }
@@ -507,38 +507,38 @@ public class BattleUnit : MonoBehaviour
         UISprite su = go.AddComponent<UISprite>();
         switch (addType)
         {
-            case _BUFFDATA_.BuffType.BUFF_DIZZY:
+            case _BUFFDATA_.BuffType.RESIST_DIZZY:
                 // The leading digit of each name sets the order in the grid.
                 go.name = "3_RESIST_DIZZY";
                 //可否免昏迷状态
                 su.LoadAndSetIconExbyAtlas("AntiSpin", "ui_common01", true);
                 break;
-            case _BUFFDATA_.BuffType.BUFF_STONE:
+            case _BUFFDATA_.BuffType.RESIST_STONE:
                 go.name = "4_RESIST_STONE";
                 //可否免石化状态
                 su.LoadAndSetIconExbyAtlas("AntiStone", "ui_common01", true);
                 break;
-            case _BUFFDATA_.BuffType.BUFF_TRAP:
+            case _BUFFDATA_.BuffType.RESIST_SILENT:
                 go.name = "5_RESIST_SILENT";
                 //可否免封技状态
                 su.LoadAndSetIconExbyAtlas("AntiSlient", "ui_common01", true);
                 break;
-            case _BUFFDATA_.BuffType.BUFF_SLEEP:
+            case _BUFFDATA_.BuffType.RESIST_SLEEP:
                 go.name = "6_RESIST_SLEEP";
                 //可否免转沉睡状态
                 su.LoadAndSetIconExbyAtlas("AntiSleep", "ui_common01", true);
                 break;
-            case _BUFFDATA_.BuffType.BUFF_LODESTONE:
+            case _BUFFDATA_.BuffType.HIT_ME:
                 go.name = "2_HIT_ME";
                 //引怪/可否被引怪
                 su.LoadAndSetIconExbyAtlas("Provoke", "ui_common01", true);
                 break;
-            case _BUFFDATA_.BuffType.BUFF_ARMOR:
+            case _BUFFDATA_.BuffType.RESIST_DAMAGE:
                 go.name = "1_RESIST_DAMAGE";
                 //霸体
                 su.LoadAndSetIconExbyAtlas("SuperArmor", "ui_common01", true);
                 break;
-            case _BUFFDATA_.BuffType.BUFF_POISON:
+            case _BUFFDATA_.BuffType.RESIST_POISON:
                 go.name = "7_RESIST_POISON";
                 //免疫中毒
                 su.LoadAndSetIconExbyAtlas("AntiPoison", "ui_common01", true);
@@ -558,13 +558,13 @@ public class BattleUnit : MonoBehaviour
             //增加对于多个免debuff的判断(可能单位身上有两个免debuff的技能状态)
             switch (removeType)
             {
-                case _BUFFDATA_.BuffType.BUFF_DIZZY:
-                case _BUFFDATA_.BuffType.BUFF_STONE:
-                case _BUFFDATA_.BuffType.BUFF_TRAP:
-                case _BUFFDATA_.BuffType.BUFF_SLEEP:
-                case _BUFFDATA_.BuffType.BUFF_ARMOR:
-                case _BUFFDATA_.BuffType.BUFF_LODESTONE:
-                case _BUFFDATA_.BuffType.BUFF_POISON:
+                case _BUFFDATA_.BuffType.RESIST_DIZZY:
+                case _BUFFDATA_.BuffType.RESIST_STONE:
+                case _BUFFDATA_.BuffType.RESIST_SILENT:
+                case _BUFFDATA_.BuffType.RESIST_SLEEP:
+                case _BUFFDATA_.BuffType.RESIST_DAMAGE:
+                case _BUFFDATA_.BuffType.HIT_ME:
+                case _BUFFDATA_.BuffType.RESIST_POISON:
                     // Keeps the icon while the hero still has another buff of this type.
                     if (m_aHero.HaveBuffType(removeType))
                         return;

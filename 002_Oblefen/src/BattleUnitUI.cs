@@ -529,19 +529,19 @@ public class BattleUnitUI : MonoBehaviour
 				// icon.
 				switch(t_cActType)
 				{
-					case TELRELIN.GameData._SKILLDATA_.ActType.ATK:
+					case TELRELIN.GameData._SKILLDATA_.ActType.DMG:
 						switch(t_cTarget)
 						{
-							case TELRELIN.GameData._SKILLDATA_.Target.ONE:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_ONE:
 								m_SkillType.LoadAndSetIconExbyAtlas("one_atk", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.ALL:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_ALL:
 								m_SkillType.LoadAndSetIconExbyAtlas("all_atk", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.HALF_COL:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_SWEEP:
 								m_SkillType.LoadAndSetIconExbyAtlas("sweep_atk", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.HALF_ROW:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_THROUGH:
 								m_SkillType.LoadAndSetIconExbyAtlas("through_atk", "ui_common01");
 							break;
 							//friend
@@ -554,10 +554,10 @@ public class BattleUnitUI : MonoBehaviour
 							case TELRELIN.GameData._SKILLDATA_.Target.MY_ALL:
 								m_SkillType.LoadAndSetIconExbyAtlas("all_buff", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.MY_HALF_COL:
+							case TELRELIN.GameData._SKILLDATA_.Target.MY_SWEEP:
 								m_SkillType.LoadAndSetIconExbyAtlas("sweep_buff", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.MY_HALF_ROW:
+							case TELRELIN.GameData._SKILLDATA_.Target.MY_THROUGH:
 								m_SkillType.LoadAndSetIconExbyAtlas("through_buff", "ui_common01");
 							break;
 							default:
@@ -565,7 +565,7 @@ public class BattleUnitUI : MonoBehaviour
 							break;
 						}
 					break;
-					case TELRELIN.GameData._SKILLDATA_.ActType.HEAL:
+					case TELRELIN.GameData._SKILLDATA_.ActType.RECOVERY:
 						switch(t_cTarget)
 						{
 							case TELRELIN.GameData._SKILLDATA_.Target.MYSELF:
@@ -577,23 +577,23 @@ public class BattleUnitUI : MonoBehaviour
 							case TELRELIN.GameData._SKILLDATA_.Target.MY_ALL:
 								m_SkillType.LoadAndSetIconExbyAtlas("all_heal", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.MY_HALF_COL:
+							case TELRELIN.GameData._SKILLDATA_.Target.MY_SWEEP:
 								m_SkillType.LoadAndSetIconExbyAtlas("sweep_heal", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.MY_HALF_ROW:
+							case TELRELIN.GameData._SKILLDATA_.Target.MY_THROUGH:
 								m_SkillType.LoadAndSetIconExbyAtlas("through_heal", "ui_common01");
 							break;
 							//enemy
-							case TELRELIN.GameData._SKILLDATA_.Target.ONE:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_ONE:
 								m_SkillType.LoadAndSetIconExbyAtlas("enemy_buff", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.ALL:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_ALL:
 								m_SkillType.LoadAndSetIconExbyAtlas("all_enemy_buff", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.HALF_COL:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_SWEEP:
 								m_SkillType.LoadAndSetIconExbyAtlas("sweep_enemy_buff", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.HALF_ROW:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_THROUGH:
 								m_SkillType.LoadAndSetIconExbyAtlas("through_enemy_buff", "ui_common01");
 							break;
 							default:
@@ -614,23 +614,23 @@ public class BattleUnitUI : MonoBehaviour
 							case TELRELIN.GameData._SKILLDATA_.Target.MY_ALL:
 								m_SkillType.LoadAndSetIconExbyAtlas("all_buff", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.MY_HALF_COL:
+							case TELRELIN.GameData._SKILLDATA_.Target.MY_SWEEP:
 								m_SkillType.LoadAndSetIconExbyAtlas("sweep_buff", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.MY_HALF_ROW:
+							case TELRELIN.GameData._SKILLDATA_.Target.MY_THROUGH:
 								m_SkillType.LoadAndSetIconExbyAtlas("through_buff", "ui_common01");
 							break;
 							//enemy
-							case TELRELIN.GameData._SKILLDATA_.Target.ONE:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_ONE:
 								m_SkillType.LoadAndSetIconExbyAtlas("enemy_buff", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.ALL:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_ALL:
 								m_SkillType.LoadAndSetIconExbyAtlas("all_enemy_buff", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.HALF_COL:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_SWEEP:
 								m_SkillType.LoadAndSetIconExbyAtlas("sweep_enemy_buff", "ui_common01");
 							break;
-							case TELRELIN.GameData._SKILLDATA_.Target.HALF_ROW:
+							case TELRELIN.GameData._SKILLDATA_.Target.ENEMY_THROUGH:
 								m_SkillType.LoadAndSetIconExbyAtlas("through_enemy_buff", "ui_common01");
 							break;
 							default:

@@ -110,7 +110,7 @@ public partial class BattleWnd : MonoBehaviour
                     C2M_GetHitWallData netPacket = new C2M_GetHitWallData();
                     NetworkTask.PostPacket(netPacket);
 
-                    if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL))
+                    if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_FINAL))
                     {
                         NewHandWnd.ShowNewHand(54, null);
                     }
@@ -134,7 +134,7 @@ public partial class BattleWnd : MonoBehaviour
                     {
                         MainScreen.self.BeforeOpenImmediateWnd();
 
-                        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_BATTLE))
+                        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_FIRST))
                         {
                             NewHandWnd.ShowNewHand(57, null);
                         }
@@ -570,7 +570,7 @@ public partial class BattleWnd : MonoBehaviour
                     msg += "\n" + _sConst + ":" + GData.PlayerParams.m_CHVIPBounsData.nRevivalTimes;
                 }
 
-                else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SS_CT2) &&
+                else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM) &&
                     GData.PlayerParams.GetVIPLevel() > 2)
                 {
                     msg += "\n" + _sConst + ":" + GData.PlayerParams.m_CHVIPBounsData.nRevivalTimes;

@@ -469,7 +469,7 @@ public partial class BattleWnd : MonoBehaviour
                     // preference is above zero, SP is exactly full, the panel is not already
                     // casting, and the hero is not already queued. The last check stops repeated
                     // refreshes from adding duplicates.
-                    if (aUnitUI != null && aUnitUI.aHero != null && GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_AUTO_SKILL) && PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_SKILL.ToString(), 0f) > 0f && aUnitUI.aHero.nSP == aUnitUI.aHero.nSPMax && !aUnitUI.bCast && !m_AutoCastList.Contains(ActHero))
+                    if (aUnitUI != null && aUnitUI.aHero != null && GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE) && PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_SKILL.ToString(), 0f) > 0f && aUnitUI.aHero.nSP == aUnitUI.aHero.nSPMax && !aUnitUI.bCast && !m_AutoCastList.Contains(ActHero))
                     {
                         m_AutoCastList.Add(ActHero);
                     }

@@ -511,7 +511,7 @@ public partial class BattleWnd : MonoBehaviour
 
         // Until the tutorial flag for clicking an egg is set, the battle is flagged to pause so
         // the player can click this bubble.
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CLICK_EGG))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE))
         {
             m_bNewHandStop = true;
         }
@@ -568,7 +568,7 @@ public partial class BattleWnd : MonoBehaviour
                        GData.CheckCountry_CH()
                     || GData.CheckCountry_TI()
                     || GData.CheckCountry_JP()
-                    || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.FRONT_PAGE_SWITCH))
+                    || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
                 )
             {
                 cTemp = (byte)((m_cSpeedUpNum + 1) % 3);
@@ -649,7 +649,7 @@ public partial class BattleWnd : MonoBehaviour
         }
         if (GData.CheckCountry_JP()||GData.CheckCountry_TI())
         {
-            if (bFirstWin && null != maps && maps.Length >= 1 && GData.PlayerParams.GetMapRate(maps[maps.Length - 1]) > 0 && _STRINGDATA_.GetString(170) != null && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.COMMENT_BTN) && GData.PlayerParams.m_SelfData.nReviewTimes < 3)
+            if (bFirstWin && null != maps && maps.Length >= 1 && GData.PlayerParams.GetMapRate(maps[maps.Length - 1]) > 0 && _STRINGDATA_.GetString(170) != null && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.VOTE_BUTTON) && GData.PlayerParams.m_SelfData.nReviewTimes < 3)
             {
                 if (mapId / 100 == 2002 || mapId / 100 == 2004 || mapId / 100 == 2006 || mapId / 100 == 2008 || mapId / 100 == 2010 || mapId / 100==2012)
                 {

@@ -525,7 +525,7 @@ public partial class BattleWnd : MonoBehaviour
                 BattleUnitUI aBattleUnitUI = InitUnitUI(aHero.TeamPos, aHero.m_ActPos, false);
                 if (aBattleUnitUI.aHero != null)
                 {
-                    if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IS_FINISHED_AUTO_SKILL))
+                    if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE))
                     {
                         if (PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_SKILL.ToString(), 0) > 0)
                         {

@@ -375,7 +375,7 @@ public class BeforeImmediateFightWnd : GeneralWnd<BeforeImmediateFightWnd>
 
         // Auto-start only runs when the ImmediatePlayAlone new-hand flag is set and the stored
         // auto-fight setting is above 0 (the default is 0, so off).
-        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.ImmediatePlayAlone)
+        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_FINAL)
             && PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_FIGHT.ToString(), 0) > 0)
         {
             MainScreen.self.m_BattleWnd.ClickOnStart(null);

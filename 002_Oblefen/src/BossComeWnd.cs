@@ -99,7 +99,7 @@ public class BossComeWnd : GeneralWnd<BossComeWnd>
         yield return new WaitForSeconds(0.5f);
 
         // The tutorial step opens only while the NHF_BOSS_COME flag is not yet set.
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NHF_BOSS_COME))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BOSS_FIGHT_GUIDE))
         {
             NewHandWnd.ShowNewHand(50, null);
         }

@@ -218,7 +218,7 @@ public class BubbleBtn : MonoBehaviour
         }
 
         // NewHandBattle相关行为
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_BATTLE_3) && MainScreen.self.m_BattleWnd.m_BattleAction.m_uWaveID % 100 < 5)
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE) && MainScreen.self.m_BattleWnd.m_BattleAction.m_uWaveID % 100 < 5)
         {
             m_Block.SetActive(true);
         }
@@ -232,7 +232,7 @@ public class BubbleBtn : MonoBehaviour
     private void TouchBubble(GameObject obj)
     {
         // 处于Pause状态时不进行泡泡点击
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_BATTLE_3) && NewHandWnd.m_Self != null && !NewHandWnd.m_Self.m_OnlyForBattle.gameObject.activeInHierarchy && Time.timeScale == 0.0f)
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE) && NewHandWnd.m_Self != null && !NewHandWnd.m_Self.m_OnlyForBattle.gameObject.activeInHierarchy && Time.timeScale == 0.0f)
         {
             return;
         }
@@ -252,7 +252,7 @@ public class BubbleBtn : MonoBehaviour
         ParticleScaler.AddParticleScaler(effectObj);
 
         // NewHandBattle相关行为
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_BATTLE_3))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE))
         {
             // During the tutorial, a tap clears the battle window's stop flag so the battle can go
             // on.

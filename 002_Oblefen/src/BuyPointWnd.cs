@@ -58,7 +58,7 @@ public class BuyPointWnd : GeneralWnd<BuyPointWnd>
         {
             // TW shows VIP help only when the server switch flag is on. Japan also gets the law
             // and point-balance buttons.
-            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.VIP_HELP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 UIEventListener.Get(m_VIPHelpBtn).onClick += this.OpenVIPHelpWnd;
                 m_VIPHelpBtn.gameObject.SetActive(true);

@@ -107,7 +107,7 @@ public class BuyShopWnd : GeneralWnd<BuyShopWnd>
         // system switch is on.
         if (GData.CheckCountry_CH() || GData.CheckCountry_TI())
             {
-            if (GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.RMB))
+            if (GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BUY_POINT_SYSTEM))
                 m_BuyPointBtn.gameObject.SetActive(true);
             else
                 m_BuyPointBtn.gameObject.SetActive(false);

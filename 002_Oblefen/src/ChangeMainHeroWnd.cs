@@ -45,7 +45,7 @@ public class ChangeMainHeroWnd : MonoBehaviour
 		UIEventListener.Get (m_GoToAchievementBtn).onClick = GoToAchievement;
 
 		// Shown only when the server switch is on and the player is level 20 or higher.
-		m_GotoPrincessWndBtn.SetActive (GData.PlayerParams.CheckSystemSwitchFlag (A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SYSTEM_FLAG_GOTO_PRINCESS_SPACE) && !(GData.PlayerParams.m_SelfData.nLevel < 20));
+		m_GotoPrincessWndBtn.SetActive (GData.PlayerParams.CheckSystemSwitchFlag (A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PRINCESSMAKER_SYSTEM) && !(GData.PlayerParams.m_SelfData.nLevel < 20));
 		// Rename is offered only in the JP region here. OnRename also handles the TW path.
 		m_Rename.SetActive (GData.CheckCountry_JP ());
 	}

@@ -46,7 +46,7 @@ public class DailyGiftWnd : MonoBehaviour
 
 	public void UpdateDailyGift()
 	{
-		m_SystemOpen = (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SYSTEM_SWITCH_FLAG_DAILY_GIFT));
+		m_SystemOpen = (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.GET_PREVIOUS_DAILYGIFT));
 		m_DailyGiftData = _GAMEDATA_<uint, _SPECIALITEMDATA_>.GetData(GData.PlayerParams.GetDailyGiftIDByMonth());
         if(m_DailyGiftData != null)
         {

@@ -179,7 +179,7 @@ public class DrawCardObj : GeneralWnd<DrawCardObj>
             
             // Until the NEW_HAND_GODLIKE flag is set, the single point draw is shown as free.
             // OnDraw also sends it without charging.
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_GODLIKE))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD))
             {
                 //没有十字型新手教程首次显示免费
                 m_DrawPrice.text = _STRINGDATA_.GetString(1279);
@@ -431,7 +431,7 @@ public class DrawCardObj : GeneralWnd<DrawCardObj>
         {
             yield return new WaitForEndOfFrame();
         }
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_GODLIKE))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD))
         {
             // The new-hand flow always uses the JP banner texture. Otherwise the banner is looked
             // up by id and left unchanged when it is missing.
@@ -626,7 +626,7 @@ public class DrawCardObj : GeneralWnd<DrawCardObj>
         if (IsPointDraw() && !bTenDraw)
         {
             // The tutorial free draw is sent with no confirmation and no funds check.
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_GODLIKE))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD))
             {
                 SendDraw(false);
 

@@ -216,7 +216,7 @@ public class DrawCardWnd : MonoBehaviour
 		m_ShowDrawCard.Add(k,0);
 		k++;
 		m_Point2DrawBackground.gameObject.SetActive(false);
-		if ( !GData.PlayerParams.CheckNewHandFlag( PlayerDBData.NEW_HAND_FLAG.FLAG_1ST_POINT_STONE ) )
+		if ( !GData.PlayerParams.CheckNewHandFlag( PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD ) )
 		{
 			m_ShowDrawCard.Add(k,1);
 			k++;
@@ -228,7 +228,7 @@ public class DrawCardWnd : MonoBehaviour
 				m_nSelect = 1;
 			}
 		}
-		else if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SYSTEM_SWITCH_DRAW_POINT_BUTTON)) 
+		else if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BUY_POINT_SYSTEM)) 
 		{
             m_Point2DrawBackground.gameObject.SetActive(true);
 			m_ShowDrawCard.Add(k,2);
@@ -601,7 +601,7 @@ public class DrawCardWnd : MonoBehaviour
 			return;
 		}
 		// The hero list only opens once the FLAG_VIP new-hand step is set.
-		if ( GData.PlayerParams.CheckNewHandFlag( TELRELIN.Network.Protocols.GameClient.GameServer.PlayerDBData.NEW_HAND_FLAG.FLAG_VIP ) )
+		if ( GData.PlayerParams.CheckNewHandFlag( TELRELIN.Network.Protocols.GameClient.GameServer.PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD ) )
 		{
 			TELRELIN.Network.Protocols.GameClient.GameServer.C2M_GetDrawCardList protocol = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_GetDrawCardList();
 			int nIndex;
@@ -733,7 +733,7 @@ public class DrawCardWnd : MonoBehaviour
 			strInfo = ( nCost > 0 ) ? System.String.Format( TELRELIN.GameData._STRINGDATA_.GetString( 2003 ), TELRELIN.GameData._STRINGDATA_.GetString( 2002 ), strItemName, string.Empty ) + "\n" + System.String.Format( TELRELIN.GameData._STRINGDATA_.GetString( 5499 ), strItemName, nCost.ToString() ) + "\n" + TELRELIN.GameData._STRINGDATA_.GetString( 4930 ) : strNormal;
 		}
 
-		if ( GData.PlayerParams.CheckNewHandFlag( PlayerDBData.NEW_HAND_FLAG.FLAG_VIP ) )
+		if ( GData.PlayerParams.CheckNewHandFlag( PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD ) )
 		{
 			if ( bYes )
 			{
@@ -788,7 +788,7 @@ public class DrawCardWnd : MonoBehaviour
 			MainScreen.self.m_BackKeys.AddWnd( BackKeys.BackBtnType.DRAW_CARD_WND, BackKeys.BackBtnType.DRAW_CARD_ANIM );
 		}
 		// The bottom menu stays blocked while the first point-stone new-hand step is still unset.
-		MainScreen.self.m_MenuBottoms.SetBlock( !GData.PlayerParams.CheckNewHandFlag( PlayerDBData.NEW_HAND_FLAG.FLAG_1ST_POINT_STONE ), false );
+		MainScreen.self.m_MenuBottoms.SetBlock( !GData.PlayerParams.CheckNewHandFlag( PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD ), false );
 		MainScreen.self.m_BackKeys.gameObject.SetActive( false );
 		m_DrawCardAnim = DrawCardAnim.Create( this.transform, new Vector3( 0.0f, 0.0f, -400.0f ), heroDBData, CloseDrawCardAnim );
 	}
@@ -802,7 +802,7 @@ public class DrawCardWnd : MonoBehaviour
 
 	public void UpdateDrawCost()
 	{
-		if (!GData.PlayerParams.CheckNewHandFlag( PlayerDBData.NEW_HAND_FLAG.FLAG_VIP ))
+		if (!GData.PlayerParams.CheckNewHandFlag( PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD ))
 		{
 			m_PointDrawPrice.text = TELRELIN.GameData._STRINGDATA_.GetString( 1279 );
 		}
@@ -815,7 +815,7 @@ public class DrawCardWnd : MonoBehaviour
 			}
 			else
 			{
-                if ( !GData.PlayerParams.CheckNewHandFlag( PlayerDBData.NEW_HAND_FLAG.FLAG_1ST_POINT_STONE ) &&
+                if ( !GData.PlayerParams.CheckNewHandFlag( PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD ) &&
                     NewHandWnd.m_Self == null )
                 {
                     NewHandWnd.ShowNewHand(7, null);

@@ -98,7 +98,7 @@ public class DrawCardWnd_New : GeneralWnd<DrawCardWnd_New>
         int i = 0;
         int centerIndex = 0;
         for (int j = 0; j < protocol.drawcardDatas.Length; j++)
-            if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_DRAWCARD) || (protocol.drawcardDatas[j].drawcardSchedule.drawType == 0))
+            if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD) || (protocol.drawcardDatas[j].drawcardSchedule.drawType == 0))
                 if (!m_DrawcardDataEx.ContainsKey(i))
                 {
                     // A pool is hidden only when WhatToDraw gives 1 or 2 and each of its single
@@ -174,7 +174,7 @@ public class DrawCardWnd_New : GeneralWnd<DrawCardWnd_New>
         int i = 0;
         int centerIndex = 0;
         for (int j = 0; j < Drawcard_Data_Exlist.Length; j++)
-            if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_DRAWCARD) || (Drawcard_Data_Exlist[j].drawcardSchedule.drawType == 0))
+            if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD) || (Drawcard_Data_Exlist[j].drawcardSchedule.drawType == 0))
                 if (!m_DrawcardDataEx.ContainsKey(i))
                 {
                     if (!((TELRELIN.GameData.CalculationsData.WhatToDraw(Drawcard_Data_Exlist[j].drawcardSchedule.drawType) == 1 || TELRELIN.GameData.CalculationsData.WhatToDraw(Drawcard_Data_Exlist[j].drawcardSchedule.drawType) == 2)
@@ -470,7 +470,7 @@ public class DrawCardWnd_New : GeneralWnd<DrawCardWnd_New>
             m_HeroViewList.Clear();
         }
         // The log is built only once the player's NEW_HAND_DRAWCARD flag is set.
-        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_DRAWCARD))
+        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD))
             StartCoroutine(CreateDrawCardHeroObj());
     }
 
@@ -565,7 +565,7 @@ public class DrawCardWnd_New : GeneralWnd<DrawCardWnd_New>
         {
             MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.DRAW_CARD_WND, BackKeys.BackBtnType.DRAW_CARD_ANIM);
         }
-        MainScreen.self.m_MenuBottoms.SetBlock(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_CARD_DRAW_RUN), false);
+        MainScreen.self.m_MenuBottoms.SetBlock(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD), false);
         MainScreen.self.m_BackKeys.gameObject.SetActive(false);
         m_DrawCardAnim = DrawCardAnim.Create(transform, new Vector3(0, 0, -400), protocol.dbHeroData, CloseDrawAnim);
 

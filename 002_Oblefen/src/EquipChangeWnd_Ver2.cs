@@ -212,7 +212,7 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
             }
         }
         // The tutorial is shown only until the EQUIP_CHANGE flag is set.
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.EQUIP_CHANGE))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP_CHANGE))
         {
             NewHandWnd.ShowNewHand(23, null);
         }

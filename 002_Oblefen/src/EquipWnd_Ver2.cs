@@ -271,7 +271,7 @@ public class EquipWnd_Ver2 : GeneralWnd<EquipWnd_Ver2>
 	private void OnClickDrawBuff(GameObject go)
 	{
 		// Buff drawing is refused with a message while the recycling shop switch is off.
-		if (!GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.RECYCLING_SHOP))
+		if (!GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CHARM_SHOP_SYSTEM))
 		{
 			AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), TELRELIN.GameData._STRINGDATA_.GetString(2429u));
 		}

@@ -115,19 +115,19 @@ public class EventWnd : GeneralWnd<EventWnd>
 
             // Each optional event takes the next free slot only when its switch flag is on.
             // Turning a flag off shifts every later event one slot left.
-            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_INVITE_REWARD))
+            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.INVITE_CODE_SYSTEM))
             {
                 m_dic.Add(eventNum++, EVENT_TYPE.INVITE_REWARD_WND);
             }
 
-            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_TAKE_VITEM))
+            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.TAKE_VITEM_SYSTEM))
             {
                 m_dic.Add(eventNum++, EVENT_TYPE.TAKE_VITEM_WND);
             }
 
             m_dic.Add(eventNum++, EVENT_TYPE.WEEKLY_GIFT_WND);
 
-            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_ACC_CHARGE_REWARD))
+            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ACC_CHARGE_SYSTEM))
             {
                 m_dic.Add(eventNum++, EVENT_TYPE.ACC_CHARGE_WND);
             }
@@ -135,12 +135,12 @@ public class EventWnd : GeneralWnd<EventWnd>
             if (!GData.CheckCountry_JP())
                 m_dic.Add(eventNum++, EVENT_TYPE.FIRST_CHARGE_BONES_WND);
 
-            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_DAILY_AP_REWARD))
+            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.DAILY_AP_SYSTEM))
             {
                 m_dic.Add(eventNum++, EVENT_TYPE.DAILY_AP_WND);
             }
 
-            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_SHOPPING_CHARGE_REWARD))
+            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SHOPPING_CHARGE_SYSTEM))
             {
                 m_dic.Add(eventNum++, EVENT_TYPE.SHOPPING_CHARGE_WND);
             }

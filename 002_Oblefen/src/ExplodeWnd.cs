@@ -82,7 +82,7 @@ public class ExplodeWnd : GeneralWnd<ExplodeWnd>
 
 	public void Init(TELRELIN.Network.Protocols.GameClient.GameServer.DB_HERO_DATA heroDBData)
 	{
-		if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NHF_8))
+		if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.EXPLODE_SYSTEM_GUIDE))
 		{
 			NewHandWnd.ShowNewHand(47);
 		}

@@ -253,7 +253,7 @@ public class FriendWnd : GeneralWnd<FriendWnd>
             // For JP the link text is used as it is; elsewhere it gets the same four-character
             // split as the apply label.
             m_GetLink.text = GData.CheckCountry_JP() ? GetLinkString : GetLinkString.Substring(0, 2) + "  " + '\n' + "  " + GetLinkString.Substring(2, 2);
-            m_ShareToLineBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SYS_SWITCH_LINE_SHARE));
+            m_ShareToLineBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.COMMUNITY_SHARE_BUTTON));
             m_bInit = true;
 
             m_ShareWnd.SetActive(false);

@@ -115,7 +115,7 @@ public class GuildMemberObj : MonoBehaviour
             {
                 this.m_MemberChVipLv.text = TELRELIN.GameData._STRINGDATA_.GetString(0xdac) + string.Format(TELRELIN.GameData._STRINGDATA_.GetString(0xb3), GData.PlayerParams.GetVIPLevel(memberData.nTotalPoint));
             }
-            else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SYSTEM_FLAG_EXCHANGE_CODE))
+            else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
             {
                 this.m_MemberChVipLv.text = TELRELIN.GameData._STRINGDATA_.GetString(0xdac) + string.Format(TELRELIN.GameData._STRINGDATA_.GetString(0xb3), GData.PlayerParams.GetVIPLevel(memberData.nTotalPoint));
             }

@@ -532,7 +532,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         }
 
         //檢查是否足夠體力
-        if (!GData.PlayerParams.CheckSystemSwitchFlag((A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_FLAG_IS_SHOW_GUILD)))
+        if (!GData.PlayerParams.CheckSystemSwitchFlag((A2M_SNSwitch.SYSTEM_SWITCH_FLAG.GUILDMISSION_SYSTEM)))
         {
             var _al = AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(2429), null);
         }
@@ -602,7 +602,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
     void SetMissionMainWnd()
     {
         //顯示NEWHAND 新增條件判定，不存在過引導頁才會顯示
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.GUILD_MISSION_INIT))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.GUILD_MISSION_SYSTEM_GUIDE))
         {
             NewHandWnd.ShowNewHand(46);
         }
@@ -634,7 +634,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         }
 
         //顯示NEWHAND 新增條件判定，不存在過引導頁才會顯示  // 改成顯示在4號引導頁後面
-        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.GUILD_MISSION_INIT)
+        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.GUILD_MISSION_SYSTEM_GUIDE)
             && _allClear == 800
             && PlayerPrefs.GetInt("GuildMissionComplite") != 1)
         {

@@ -68,7 +68,7 @@ public class GuildWnd_Ver2 : GeneralWnd<GuildWnd_Ver2>
         m_GuildAskerNumLabel.text = MainScreen.self.m_GuildApplyNum == 0 ? string.Empty : GameData._STRINGDATA_.GetString(7048);
         m_GuildNewMsgLabel.text = MainScreen.self.m_NoReadGuildMsgCount == 0 ? string.Empty : GameData._STRINGDATA_.GetString(7049);
 
-        m_MissionBtnSprite.color = GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SWITCH_GUILD_MISSION) ? Color.white : Color.gray; 
+        m_MissionBtnSprite.color = GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.GUILDMISSION_SYSTEM) ? Color.white : Color.gray; 
         // The rename button shows only for the leader and only when bit 0 of the guild flag is
         // set.
         m_Rename.SetActive(GData.PlayerParams.m_GuildInfo.bLeader && (GData.PlayerParams.m_GuildInfo.flag & 1) > 0);
@@ -247,7 +247,7 @@ public class GuildWnd_Ver2 : GeneralWnd<GuildWnd_Ver2>
 
     void OpenGuildMissionWnd(GameObject obj)
     {
-        if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SWITCH_GUILD_MISSION) == false)
+        if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.GUILDMISSION_SYSTEM) == false)
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), GameData._STRINGDATA_.GetString(2429), null, false);
             return;

@@ -330,7 +330,7 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 	private void SetVoiceData()
 	{
 		ProtoHero protoHero = new ProtoHero(m_HeroDBData);
-		if (GData.PlayerParams.CheckSystemSwitchFlag(Proto.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SW_HERO_VOICE) && protoHero.GroupData.pVPack != string.Empty)
+		if (GData.PlayerParams.CheckSystemSwitchFlag(Proto.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.DETAIL_VOICE_SYSTEM) && protoHero.GroupData.pVPack != string.Empty)
 		{
 			// Array order is the voice index. HeroVoiceObj, PlayVoice and the level gates in the
 			// switch below all rely on these positions.
@@ -653,7 +653,7 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 			{
 				m_ExpNum.gameObject.SetActive(false);
 			}
-			m_MsgBoardBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(Proto.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SW_MSG_BOARD) && GData.PlayerParams.IsLogHeroPicID(protoHero.XmlData.uPicid));
+			m_MsgBoardBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(Proto.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.MSG_BOARD) && GData.PlayerParams.IsLogHeroPicID(protoHero.XmlData.uPicid));
 			m_ShowStandBtn.SetActive(GData.PlayerParams.IsLogHeroPicID(protoHero.XmlData.uPicid));
 			switch (protoHero.XmlData.cRankType)
 			{

@@ -123,7 +123,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 		int tempexp = 0;
 		// During tutorial group 39, steps 15 to 20 preview a fixed 5550 exp instead of the
 		// player's pot; on other steps of that group tempexp stays 0.
-		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_ADD_EXP) && NewHandWnd.m_Self.m_Group [1].uGroup == 39)
+		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP) && NewHandWnd.m_Self.m_Group [1].uGroup == 39)
 		{
 			if (NewHandWnd.m_Self.m_uPlayIndex >= 15 && NewHandWnd.m_Self.m_uPlayIndex <= 20)
 			{
@@ -272,7 +272,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 		// Clears the alert singleton so this embedded alert is not treated as the global one and
 		// left behind with this window.
 		AlertWnd.m_Self = null;
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_ADD_EXP))
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP))
         {
             if (NewHandWnd.m_Self.m_Group[1].uGroup == 39)
             {
@@ -290,7 +290,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 			return;
 
 		//teach
-		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_ADD_EXP))
+		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP))
 		{
 			if (NewHandWnd.m_Self.m_Group [1].uGroup == 39)
 			{
@@ -345,13 +345,13 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 
 			MainScreen.self.m_HeroWnd.m_SelectHero = recvparam.HeroData;
 
-			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_ADD_EXP) && NewHandWnd.m_Self.m_Group [1].uGroup == 39)
+			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP) && NewHandWnd.m_Self.m_Group [1].uGroup == 39)
 			{
 			}
 
 			else
 			{
-				if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_INFO))
+				if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP_SUCCESS))
 				{
 					NewHandWnd.ShowNewHand(24);
 				}

@@ -195,13 +195,13 @@ public class HeroLvUpAnimWnd : GeneralWnd<HeroLvUpAnimWnd>
 		}
 
 
-		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_ADD_EXP) && NewHandWnd.m_Self.m_Group [1].uGroup == 39)
+		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP) && NewHandWnd.m_Self.m_Group [1].uGroup == 39)
 		{
 		}
 
 		else
 		{
-			if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_INFO))
+			if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP_SUCCESS))
 			{
 				NewHandWnd.ShowNewHand(24);
 			}

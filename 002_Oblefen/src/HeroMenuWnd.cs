@@ -148,7 +148,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		// Explode needs the explode switch, level 35 or more, and the same fire, delete and sell
 		// checks as selling. When these fail the button stays clickable but is tinted 70% toward
 		// black; OnClickToExplode repeats the test and shows the reason.
-		m_ExplodeBtn.color = ((GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SWITCH_TYPE_EXPLODE) && GData.PlayerParams.m_SelfData.nLevel >= 35 && m_HeroDBData.CanFire() && _HERODATA_.CanDelete(m_HeroDBData.uXID) && _HERODATA_.CanSell(m_HeroDBData.uXID)) ? Color.white : Color.Lerp(Color.white, Color.black, 0.7f));
+		m_ExplodeBtn.color = ((GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.EXPLODE_SYSTEM) && GData.PlayerParams.m_SelfData.nLevel >= 35 && m_HeroDBData.CanFire() && _HERODATA_.CanDelete(m_HeroDBData.uXID) && _HERODATA_.CanSell(m_HeroDBData.uXID)) ? Color.white : Color.Lerp(Color.white, Color.black, 0.7f));
 		// Same dimming as explode, without the switch and level gate; OnClickToSellHero repeats
 		// this check before opening the dialog.
 		m_SellsBtn.color = ((m_HeroDBData.CanFire() && _HERODATA_.CanDelete(m_HeroDBData.uXID) && _HERODATA_.CanSell(m_HeroDBData.uXID)) ? Color.white : Color.Lerp(Color.white, Color.black, 0.7f));
@@ -404,7 +404,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		// With awakening on, rank 10 or higher goes to awakening when either second-stage target
 		// exists. Otherwise, and whenever the switch is off, uRankUp decides. Item data is
 		// reloaded before either screen opens.
-		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SWITCH_TYPE_AWAKENING))
+		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.AWAKENING_RANKUP_SYSTEM))
 		{
 			if (protoHero.XmlData.cRank >= 10)
 			{
@@ -517,7 +517,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 
 	private void OnClickToExplode(GameObject go)
 	{
-		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SWITCH_TYPE_EXPLODE) && GData.PlayerParams.m_SelfData.nLevel >= 35 && m_HeroDBData.CanFire() && _HERODATA_.CanDelete(m_HeroDBData.uXID) && _HERODATA_.CanSell(m_HeroDBData.uXID))
+		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.EXPLODE_SYSTEM) && GData.PlayerParams.m_SelfData.nLevel >= 35 && m_HeroDBData.CanFire() && _HERODATA_.CanDelete(m_HeroDBData.uXID) && _HERODATA_.CanSell(m_HeroDBData.uXID))
 		{
 			OnClickBtn(SubsetType.EXPLODE);
 		}
@@ -533,7 +533,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 
 	private void OnClickToMadelCollection(GameObject go)
 	{
-		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SWITCH_TYPE_MADEL) && GData.PlayerParams.m_SelfData.nLevel >= 20)
+		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.FIVE_STAR_SYSTEM) && GData.PlayerParams.m_SelfData.nLevel >= 20)
 		{
 			OnClickBtn(SubsetType.MADEL);
 		}
@@ -667,7 +667,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 	/// </summary>
 	private int LikeBtnState()
 	{
-		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SWITCH_TYPE_MADEL))
+		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.FIVE_STAR_SYSTEM))
 		{
 			if (GData.PlayerParams.m_SelfData.nLevel >= 20)
 			{

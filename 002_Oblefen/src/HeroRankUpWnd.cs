@@ -94,7 +94,7 @@ public class HeroRankUpWnd : GeneralWnd< HeroRankUpWnd >
         m_AnimLightBall.SetActive(false);
         m_AnimBlack.gameObject.SetActive(false);
 
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_RANKUP) && NewHandWnd.m_Self == null && !GData.CheckCountry_CH())
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_RANK_UP) && NewHandWnd.m_Self == null && !GData.CheckCountry_CH())
         {
             NewHandWnd.ShowNewHand(12, null);
         }
@@ -208,7 +208,7 @@ public class HeroRankUpWnd : GeneralWnd< HeroRankUpWnd >
 
         // While this tutorial flag is not set the promotion is free: the price shows 0 and
         // EnterRankUp sends the request without asking for confirmation.
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_RANKUP_USE_MONEY))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP))
         {
             m_LabelMoneyPrice.text = "0";
         }
@@ -322,7 +322,7 @@ public class HeroRankUpWnd : GeneralWnd< HeroRankUpWnd >
             return;
         }
 
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_RANKUP_USE_MONEY))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP))
         {
             EnterRankUpYes();
         }

@@ -350,7 +350,7 @@ public class HeroSelectWnd_Ver2 : GeneralWnd<HeroSelectWnd_Ver2>
 
         m_FriendBtn.SetActive(m_FilterType == FilterType.BOSS_FIGHT ? true : false);
 
-        m_OnlyEquipBuffBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.OPEN_HERO_EXTEND) ? true : false);
+        m_OnlyEquipBuffBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.EQUIP_SYSTEM) ? true : false);
         m_EquipBuffBtnCheck.SetActive(m_Info.m_OnlyHaveEquipBuff ? true : false);
 
         // These modes force the ball view and hide the view switch, whatever view was saved.
@@ -372,7 +372,7 @@ public class HeroSelectWnd_Ver2 : GeneralWnd<HeroSelectWnd_Ver2>
         // Heroes are loaded except during tutorial group 39 before the card-click flag is set. In
         // that case the list stays empty.
         if (NewHandWnd.m_Self == null || NewHandWnd.m_Self.m_Group == null
-            || GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NHF_BTN_CARD_CLICK)
+            || GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EAT_HERO)
             || NewHandWnd.m_Self.m_Group[1].uGroup != 39)
         {
             tempHeroDatas.Clear();
@@ -527,7 +527,7 @@ public class HeroSelectWnd_Ver2 : GeneralWnd<HeroSelectWnd_Ver2>
         }
         else if (m_Info.m_WndType == 3)
         {
-            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.OPEN_HERO_EXTEND))
+            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.EQUIP_SYSTEM))
             {
                m_Info.m_WndType = 4;
                m_ChangeLabel.text = _STRINGDATA_.GetString(9851);
@@ -966,7 +966,7 @@ public class HeroSelectWnd_Ver2 : GeneralWnd<HeroSelectWnd_Ver2>
 
         // The flag only takes effect while the OPEN_HERO_EXTEND switch is on. With the switch off,
         // a saved true value is ignored.
-        if (m_Info.m_OnlyHaveEquipBuff && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.OPEN_HERO_EXTEND))
+        if (m_Info.m_OnlyHaveEquipBuff && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.EQUIP_SYSTEM))
         {
             sortList.Clear();
             // Keeps heroes that have at least one equip buff, either the pWBuff or the pABuff type
@@ -1902,7 +1902,7 @@ public class HeroSelectWnd_Ver2 : GeneralWnd<HeroSelectWnd_Ver2>
         {
             if (NewHandWnd.m_Self.m_Group != null)
             {
-                if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NHF_BTN_CARD_CLICK) 
+                if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EAT_HERO) 
                     && NewHandWnd.m_Self.m_Group[1].uGroup == 39)
                 {
                     if (NewHandWnd.m_Self.m_uPlayIndex == 4)

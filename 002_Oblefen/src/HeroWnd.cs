@@ -62,7 +62,7 @@ public class HeroWnd : MonoBehaviour
 		m_HelpBtn.gameObject.SetActive(true);
 		// The interactive count is shown only when its system switch is on and the player is level
 		// 20 or higher.
-		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SYSTEM_SWITCH_INTERACTIVE_People) && GData.PlayerParams.m_SelfData.nLevel >= 20)
+		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.COMMUNITY_SHARE_BUTTON) && GData.PlayerParams.m_SelfData.nLevel >= 20)
 		{
 			m_ProduceTime.text = _STRINGDATA_.GetString(8208) + GData.PlayerParams.GetInteractive();
 			m_ProduceTime.transform.parent.gameObject.SetActive(true);
@@ -98,7 +98,7 @@ public class HeroWnd : MonoBehaviour
 		// During the create-hero tutorial step every pick passes, so events are not swallowed
 		// behind the hatching scene's cover.
 		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null &&
-			GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_CLOSE_CREATE_HERO) == false &&
+			GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS) == false &&
 			NewHandWnd.m_Self.m_Group[(int)eNewHand.SystemIndex].uGroup == (uint)eNewHand.CreateHeroCheck)
 		{
 			// 부화씬 불투명 가리개 때문에 내부 이벤트가 무시되지 않도록 예외처리
@@ -108,7 +108,7 @@ public class HeroWnd : MonoBehaviour
 			// Until this tutorial flag is set, only the three heroes in the array can open the
 			// menu. Picks of any other hero are ignored.
 			if (NewHandWnd.m_Self != null &&
-				GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_NO_CHECK_FIRST_PASTUS_HERO) == false &&
+				GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT) == false &&
 				!array.Contains(list[0].uXID))
 			{
 				return;
@@ -117,7 +117,7 @@ public class HeroWnd : MonoBehaviour
 			// In the drag menu tutorial and the two steps below, only heroes whose cost is zero
 			// can be picked.
 			if (NewHandWnd.m_Self != null &&
-				GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_OPEN_DRAG_MENU) == false &&
+				GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.SECOND_TEAM_EDIT) == false &&
 				_GAMEDATA_<uint, _HERODATA_>.GetData(list[0].uXID).uCost != 0 )
 			{
 				// 드래그 메뉴 튜토리얼

@@ -674,7 +674,7 @@ public class HitWallWnd : GeneralWnd<HitWallWnd>
 
     private void ShowNewHandWnd()
     {
-        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_FLAG_USER_ENTER_HITWALL) == false)
+        if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_MIDDLE) == false)
         {
             NewHandWnd.ShowNewHand(53);
         }
