@@ -389,7 +389,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
         // The static map point and page are set before OpenMapWndInner so the map window opens on
         // them. Find leaves null when no point has that type.
         List<_MAPPOINTDATA_> allPoints = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();
-        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MT_SP_QUEST_MINIGAME);
+        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.EVENTSTAGE);
         MapWnd2.m_NowPage = 1;
         MainScreen.self.OpenMapWndInner(false, false, true);
         // ToNextArea runs after OpenMapWndInner because it goes through MapWnd2.m_Self.
@@ -398,7 +398,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
     void OpenPVPWnd()
     {
         List<_MAPPOINTDATA_> allPoints = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();
-        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MT_PVP_QUEST_MINIGAME);
+        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS);
         MapWnd2.m_NowPage = 1;
         // The PVP tutorial (43) shows only the first time, at level 10 or more. The jump to the
         // next area happens only after that tutorial flag is set.
@@ -416,7 +416,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
     void OpenPVEWnd()
     {
         List<_MAPPOINTDATA_> allPoints = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();
-        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MT_PVE_QUEST_MINIGAME);
+        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.SURVIVAL);
         MapWnd2.m_NowPage = 1;
         MainScreen.self.OpenMapWndInner(false, false, true);
         GeneralWnd<MapWnd2>.m_Self.ToNextArea();
@@ -424,7 +424,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
     void OpenHitWallWnd()
     {
         List<_MAPPOINTDATA_> allPoints = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();
-        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MT_HIT_THE_WALL_QUEST_MINIGAME);
+        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.HIT_WALL);
         MapWnd2.m_NowPage = 1;
         // The hero dungeon tutorial (52) shows only the first time, at level 5 or more. The area
         // jump waits for its flag.
@@ -442,7 +442,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
     void OpenPointCollectionWnd()
     {
         List<_MAPPOINTDATA_> allPoints = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();
-        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MT_ACCUMULATE_GC_EVENT);
+        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.POINT_COLLECTION);
         MapWnd2.m_NowPage = 1;
         MainScreen.self.OpenMapWndInner(false, false, true);
         // The area jump depends on the summon tutorial flag.
@@ -454,7 +454,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
     void OpenBossWnd()
     {
         List<_MAPPOINTDATA_> allPoints = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();
-        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MT_CHALLENGE_RAID_BOSS_MINIGAME);
+        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.BOSS);
         MapWnd2.m_NowPage = 1;
         MainScreen.self.OpenMapWndInner(false, false, true);
         GeneralWnd<MapWnd2>.m_Self.ToNextArea();
@@ -462,7 +462,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
     void OpenCasinoWnd()
     {
         List<_MAPPOINTDATA_> allPoints = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();
-        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MT_CHALLENGE_CASINO_MINIGAME);
+        MapWnd2.m_MapPointData = allPoints.Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.CASINO);
         MapWnd2.m_NowPage = 1;
         MainScreen.self.OpenMapWndInner(false, false, true);
         GeneralWnd<MapWnd2>.m_Self.ToNextArea();

@@ -157,7 +157,7 @@ public class AnnounceObj : MonoBehaviour
 		switch (m_AnnounceData.pUrl)
 		{
 			case "MAPLIST":
-				MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_STORY);
+				MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE);
 				MapWnd2.m_NowPage = 1;
 				MainScreen.self.OpenMapWndInner(false, false, true);
 				MapWnd2.m_Self.ToNextArea();

@@ -1510,7 +1510,7 @@ public class BattleParticleTester : MonoBehaviour {
 				if (mIsAlreadyStateBuff) {
 					// A blocked buff shows the bad-state text at the hit delay instead of adding
 					// anything.
-					ShowValText(fDelay, 0, BattleCalc.ValTextType.BadState, 0, TargetHero, false);
+					ShowValText(fDelay, 0, BattleCalc.ValTextType.RESIST, 0, TargetHero, false);
 				} else {
 					if (TargetHero.AddBuff(mBuff)) {
 						TargetHero.CalcBuffAttr();
@@ -1536,7 +1536,7 @@ public class BattleParticleTester : MonoBehaviour {
 	public void ShowValText(float fDelay, float fHitSec, BattleCalc.ValTextType cType, int nVal, CHero aHero, bool bCrit) {
 		// In this tester only a non-zero hit plays the hurt animation; heals, life steal, misses
 		// and state text show nothing.
-		if (cType == BattleCalc.ValTextType.Hit && nVal != 0) {
+		if (cType == BattleCalc.ValTextType.DMG && nVal != 0) {
 			StartCoroutine(UnitHurt(fDelay, aHero));
 		}
 	}
@@ -1637,16 +1637,16 @@ public class BattleParticleTester : MonoBehaviour {
 		}
 		
 		if (!TargetHero.bMiss) {
-			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.Hit, mLoseHP, TargetHero, mIsCrit);
+			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.DMG, mLoseHP, TargetHero, mIsCrit);
 			// Life steal uses the rolled damage even though this method never subtracts it from
 			// the target's HP. The result is capped at the attacker's max HP and is not floored,
 			// so a negative rate or add can lower it.
 			int mLifeTap = (int) (mLoseHP * ActHero.m_BuffAttr.fDmgToHPRate) + ActHero.m_BuffAttr.fDmgToHPAdd;
 			ActHero.nHP = ActHero.nHP + mLifeTap > ActHero.nHPMax ? ActHero.nHPMax : ActHero.nHP + mLifeTap;
-			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.LifeTap, mLifeTap, ActHero, false);
+			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.HP_RECOVER, mLifeTap, ActHero, false);
 		} else {
 			TargetHero.bMiss = false;
-			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.Hit, 0, TargetHero, false);
+			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.DMG, 0, TargetHero, false);
 		}
 		
 		// Clamp after damage so later checks that use nHP <= 0 as dead see 0, not a negative
@@ -1708,7 +1708,7 @@ public class BattleParticleTester : MonoBehaviour {
 			TargetHero.nHP = TargetHero.nHPMax;
 		}
 		
-		ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.Heal, mGetHp, TargetHero, mIsCrit);
+		ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.HP_RECOVER, mGetHp, TargetHero, mIsCrit);
 		
 		return true;
 	}

@@ -123,32 +123,32 @@ public class BattleTeam : MonoBehaviour {
         if (bLeft) {
             // Only the left side looks at m_UnitSize. For the PRE/POS sizes the position is a
             // fixed local point that ignores the slot and front offsets, keeping only nOffsetY.
-            if (aHero.m_UnitSize != CHero.UnitSize.SIZE_NIL) {
-                if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_PRE_1) {
+            if (aHero.m_UnitSize != CHero.UnitSize.NORMAL) {
+                if (aHero.m_UnitSize == CHero.UnitSize.SIZE_1) {
                     UnitObj.transform.localPosition = new Vector3(0, -aHero.GroupData.nOffsetY, 0);
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize);
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_PRE_2) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_2_SET1_TOP) {
                     UnitObj.transform.localPosition = new Vector3(0, 105 - aHero.GroupData.nOffsetY, 0);
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize); ;
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_PRE_3) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_2_SET1_BTM) {
                     UnitObj.transform.localPosition = new Vector3(0, -105 - aHero.GroupData.nOffsetY, 0);
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize); ;
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_RT_PRE_1) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_2_SET2_FRONT) {
                     UnitObj.transform.localPosition = new Vector3(90, -aHero.GroupData.nOffsetY, 0);
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize);
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_POS_1) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_2_SET2_BACK) {
                     UnitObj.transform.localPosition = new Vector3(-90, -aHero.GroupData.nOffsetY, 0);
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize);
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_1) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_1_SUB) {
                     UnitObj.transform.localPosition = vPos;
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize);
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_2) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_2_SUB) {
                     UnitObj.transform.localPosition = vPos;
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize);

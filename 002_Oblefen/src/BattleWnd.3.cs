@@ -186,14 +186,14 @@ public partial class BattleWnd : MonoBehaviour
                         uint[] maps = _MAPDATA_.GetAreaMaps(uMapID / 100);
                         
                         _AREADATA_ areaData = _GAMEDATA_<uint, _AREADATA_>.GetData(uMapID/100);
-                        if (areaData.type == _AREADATA_.Type.Temp)
+                        if (areaData.type == _AREADATA_.Type.EVENT)
                         {
                             // If no map point matches, m_MapPointData is null and the aBuildPlace
                             // read below fails.
                             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(
-                                x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.City);
+                                x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.EVENTSTAGE);
                         }
-                        else if (areaData.type == _AREADATA_.Type.Normal)
+                        else if (areaData.type == _AREADATA_.Type.NORMAL)
                         {
                             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(
                                 x => x.aMap.Contains(uMapID));
@@ -210,7 +210,7 @@ public partial class BattleWnd : MonoBehaviour
                             maps != null &&
                             maps.Length >= 1 &&
                             GData.PlayerParams.GetMapRate(maps[maps.Length - 1]) > 0 &&
-                            _GAMEDATA_<uint, _AREADATA_>.GetData(uMapID / 100).type != _AREADATA_.Type.Tower)
+                            _GAMEDATA_<uint, _AREADATA_>.GetData(uMapID / 100).type != _AREADATA_.Type.ACTIVITY)
                         {
                             MapWnd2.m_NowPage = 2;
                             MainScreen.self.OpenMapWndInner(false, false, false);

@@ -250,7 +250,7 @@ public partial class BattleWnd : MonoBehaviour
         StartCoroutine(ValTextEffect(fDelay, cType, nVal, aHero, bCrit));
         // Only a non-zero NORMAL value plays the hurt animation. Heals, fury changes and zero
         // damage do not.
-        if (cType == BattleCalc.ValTextType.NORMAL && nVal != 0)
+        if (cType == BattleCalc.ValTextType.DMG && nVal != 0)
         {
             StartCoroutine(UnitHurt(fDelay, aHero));
         }
@@ -288,11 +288,11 @@ public partial class BattleWnd : MonoBehaviour
 
         // Bars update when the number appears, not when it was scheduled. FURY refreshes only the
         // second bar, and every other type refreshes only the first.
-        UpdateHPSP(aHero, (cType != BattleCalc.ValTextType.FURY), (cType == BattleCalc.ValTextType.FURY));
+        UpdateHPSP(aHero, (cType != BattleCalc.ValTextType.SP_RECOVER), (cType == BattleCalc.ValTextType.SP_RECOVER));
         
         // A zero value shows nothing, except for NORMAL, where a particle effect is shown instead
         // of a number.
-        if (nVal == 0 && cType != BattleCalc.ValTextType.NORMAL) yield break;
+        if (nVal == 0 && cType != BattleCalc.ValTextType.DMG) yield break;
         if (!m_Teams.ContainsKey(aHero.m_cTeam)) yield break;
         BattleTeam aTeam = m_Teams[aHero.m_cTeam];
         if (!aTeam.m_Units.ContainsKey(aHero.TeamPos)) yield break;
@@ -300,11 +300,11 @@ public partial class BattleWnd : MonoBehaviour
 
         Vector3 vOriginPos = new Vector3(0, 0, 0) + m_TeamObj.transform.localPosition + aTeam.transform.localPosition + aUnit.transform.localPosition - m_ValObj.transform.localPosition;
         GameObject aValObj = null;
-        if (cType == BattleCalc.ValTextType.NORMAL && nVal == 0)
+        if (cType == BattleCalc.ValTextType.DMG && nVal == 0)
         {
             // FURY shifts 20 units and other types shift -10, with the sign flipped for
             // TeamIndex(true). The particle sits 130 units lower than a number would.
-            vOriginPos = new Vector3(vOriginPos.x + (((cType == BattleCalc.ValTextType.FURY) ? 20 : -10) * ((aHero.m_cTeam == BattleCalc.TeamIndex(true)) ? -1 : 1)), vOriginPos.y - 65 * 2, 0);
+            vOriginPos = new Vector3(vOriginPos.x + (((cType == BattleCalc.ValTextType.SP_RECOVER) ? 20 : -10) * ((aHero.m_cTeam == BattleCalc.TeamIndex(true)) ? -1 : 1)), vOriginPos.y - 65 * 2, 0);
             aValObj = GData.dataLoadManager.LoadParticleObject("5618");
             m_ValObjs.Add(aValObj);
             aValObj.transform.parent = m_ValObj.transform;
@@ -322,7 +322,7 @@ public partial class BattleWnd : MonoBehaviour
         }
         else
         {
-            vOriginPos = new Vector3(vOriginPos.x + (((cType == BattleCalc.ValTextType.FURY) ? 20 : -10) * ((aHero.m_cTeam == BattleCalc.TeamIndex(true)) ? -1 : 1)), vOriginPos.y, 0);
+            vOriginPos = new Vector3(vOriginPos.x + (((cType == BattleCalc.ValTextType.SP_RECOVER) ? 20 : -10) * ((aHero.m_cTeam == BattleCalc.TeamIndex(true)) ? -1 : 1)), vOriginPos.y, 0);
             aValObj = GData.dataLoadManager.LoadObject("ValueLabel", "ResGUI/BattleWnd/");
             m_ValObjs.Add(aValObj);
             aValObj.transform.parent = m_ValObj.transform;

@@ -620,13 +620,13 @@ public partial class BattleWnd : MonoBehaviour
 
     public static Vector3 GetUnitSizeVector3(CHero.UnitSize aUnitSize)
     {
-        if (aUnitSize == CHero.UnitSize.ENORMOUS || aUnitSize == CHero.UnitSize.MONSTER)
+        if (aUnitSize == CHero.UnitSize.SIZE_1 || aUnitSize == CHero.UnitSize.SIZE_1_SUB)
         {
             return new Vector3(VAL_CRIT_FONT_SCALE, VAL_CRIT_FONT_SCALE, 1f);
         }
-        else if (aUnitSize == CHero.UnitSize.MAX || aUnitSize == CHero.UnitSize.SMALL 
-            || aUnitSize == CHero.UnitSize.MEDIUM || aUnitSize == CHero.UnitSize.LARGE 
-            || aUnitSize == CHero.UnitSize.ODD)
+        else if (aUnitSize == CHero.UnitSize.SIZE_2_SET1_TOP || aUnitSize == CHero.UnitSize.SIZE_2_SET1_BTM 
+            || aUnitSize == CHero.UnitSize.SIZE_2_SET2_FRONT || aUnitSize == CHero.UnitSize.SIZE_2_SET2_BACK 
+            || aUnitSize == CHero.UnitSize.SIZE_2_SUB)
         {
             return new Vector3(1.2f, 1.2f, 1f);
         }
@@ -683,11 +683,11 @@ public partial class BattleWnd : MonoBehaviour
         if (result)
         {
             C2M_FBShare cShare = new C2M_FBShare();
-            if (_GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_BOSSGROUP)
+            if (_GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.BOSS)
             {
                 cShare.cShareType = 3;
             }
-            else if (_GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL_BOSSGROUP || _GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_MAIN_STORY)
+            else if (_GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.EVENT || _GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL)
             {
                 cShare.cShareType = 4;
             }
@@ -698,11 +698,11 @@ public partial class BattleWnd : MonoBehaviour
         else
         {
             C2M_FBShare cShare = new C2M_FBShare();
-            if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_BOSSGROUP)
+            if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.BOSS)
             {
                 cShare.cShareType = 3;
             }
-            else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL_BOSSGROUP || _GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_MAIN_STORY)
+            else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.EVENT || _GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL)
             {
                 cShare.cShareType = 4;
             }
@@ -723,13 +723,13 @@ public partial class BattleWnd : MonoBehaviour
     private void clickShareBtnYes()
     {
         string shareMsg = string.Empty;
-        if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_BOSSGROUP)
+        if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.BOSS)
         {
 
             shareMsg = string.Format(_STRINGDATA_.GetString(208), _GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).pName);
             FBImplement.m_self.FBShareMessage(_STRINGDATA_.GetString(207), shareMsg, FBShareCallBack);
         }
-        else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL_BOSSGROUP)
+        else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.EVENT)
         {
 
             shareMsg = string.Format(_STRINGDATA_.GetString(209), _GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).pName);
@@ -746,11 +746,11 @@ public partial class BattleWnd : MonoBehaviour
     private void clickShareBtnNo()
     {
         C2M_FBShare cShare = new C2M_FBShare();
-        if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_BOSSGROUP)
+        if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.BOSS)
         {
             cShare.cShareType = 3;
         }
-        else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL_BOSSGROUP||_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_MAIN_STORY)
+        else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.EVENT||_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL)
         {
             cShare.cShareType = 4;
         }

@@ -170,11 +170,11 @@ public class CasinoWnd : GeneralWnd<CasinoWnd>
     {
         // The status is checked again at click time, so the button opens the bet list only during
         // BET and the review list only during TOP8.
-        if (m_CasinoDatas[m_nSelectStage].getStatus(m_CasinoDatas[m_nSelectStage].cStatus) == DB_CASINO_SCHEDULE_DATA.Status.BET)
+        if (m_CasinoDatas[m_nSelectStage].getStatus(m_CasinoDatas[m_nSelectStage].cStatus) == DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET)
         {
             OpenBetArea(m_FighterDatas);
         }
-        else if (m_CasinoDatas[m_nSelectStage].getStatus(m_CasinoDatas[m_nSelectStage].cStatus) == DB_CASINO_SCHEDULE_DATA.Status.TOP8)
+        else if (m_CasinoDatas[m_nSelectStage].getStatus(m_CasinoDatas[m_nSelectStage].cStatus) == DB_CASINO_SCHEDULE_DATA.Status.GAMING)
         {
             OpenReviewArea(m_ReviewDatas);
             if (GeneralWnd<TopEightReviewWnd>.m_Self != null)
@@ -499,7 +499,7 @@ public class CasinoWnd : GeneralWnd<CasinoWnd>
         }
         switch (m_CasinoDatas[m_nSelectStage].getStatus(m_CasinoDatas[m_nSelectStage].cStatus))
         {
-            case DB_CASINO_SCHEDULE_DATA.Status.SING:
+            case DB_CASINO_SCHEDULE_DATA.Status.SIGN:
                 // Flag bit 8 appears to mark that a result is waiting. When it is set, the result
                 // is requested instead of opening the party editor.
                 if ((m_GamblerDatas[m_nSelectStage].cFlag & 8) != 0)
@@ -539,13 +539,13 @@ public class CasinoWnd : GeneralWnd<CasinoWnd>
 
                 }
                 break;
-            case DB_CASINO_SCHEDULE_DATA.Status.SING_END:
+            case DB_CASINO_SCHEDULE_DATA.Status.SORT_SELECT:
                 AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300f), _STRINGDATA_.GetString(10360), null);
                 break;
-            case DB_CASINO_SCHEDULE_DATA.Status.BET:
+            case DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET:
                 NetworkTask.PostPacket(new C2M_GetBetFighterData { casinoTimeData = m_CasinoDatas[m_nSelectStage] });
                 break;
-            case DB_CASINO_SCHEDULE_DATA.Status.TOP8:
+            case DB_CASINO_SCHEDULE_DATA.Status.GAMING:
                 NetworkTask.PostPacket(new C2M_GamblerGetReviewData { casinoTimeData = m_CasinoDatas[m_nSelectStage] });
                 MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.CASINO_WND, BackKeys.BackBtnType.CASINO_REVIEW);
                 break;
@@ -957,7 +957,7 @@ public class CasinoWnd : GeneralWnd<CasinoWnd>
         // For END1 the countdown runs only to the next sign-up start. If that hour has passed
         // today, one day is added (864000000000 ticks = 24 h). Example: now 21:xx, start 10 gives
         // tomorrow 10:00.
-        if (FightingStatus == DB_CASINO_SCHEDULE_DATA.Status.END1)
+        if (FightingStatus == DB_CASINO_SCHEDULE_DATA.Status.CLOSE)
         {
             if (now.Hour < m_FirstScheduleHours[0])
             {
@@ -999,7 +999,7 @@ public class CasinoWnd : GeneralWnd<CasinoWnd>
         // hours would mix both schedules.
         tempSortHours.Clear();
 
-        if (RestStatus == DB_CASINO_SCHEDULE_DATA.Status.END1)
+        if (RestStatus == DB_CASINO_SCHEDULE_DATA.Status.CLOSE)
         {
             if (now.Hour < m_SecondScheduleHours[0])
             {
@@ -1045,12 +1045,12 @@ public class CasinoWnd : GeneralWnd<CasinoWnd>
         if (m_CasinoDatas[nStatus] == null)
         {
             m_ArenaStatus[nStatus].text = _STRINGDATA_.GetString(10339);
-            return DB_CASINO_SCHEDULE_DATA.Status.END0;
+            return DB_CASINO_SCHEDULE_DATA.Status.CLOSE;
         }
 
         switch (m_CasinoDatas[nStatus].getStatus(m_CasinoDatas[nStatus].cStatus))
         { 
-            case DB_CASINO_SCHEDULE_DATA.Status.SING:
+            case DB_CASINO_SCHEDULE_DATA.Status.SIGN:
                 m_ArenaLimit[nStatus].text = _STRINGDATA_.GetString(10381);
                 if ( ( m_GamblerDatas[nStatus].cFlag & 0x8 ) != 0 )
                 {
@@ -1070,12 +1070,12 @@ public class CasinoWnd : GeneralWnd<CasinoWnd>
                     m_ArenaPics[nStatus].LoadAndSetIconExbyAtlas("Casino_MenuSignBtn", "ui23");
                 }
                 break;
-            case DB_CASINO_SCHEDULE_DATA.Status.SING_END:
+            case DB_CASINO_SCHEDULE_DATA.Status.SORT_SELECT:
                 m_ArenaLimit[nStatus].text = _STRINGDATA_.GetString(10382);
                 m_ArenaStatus[nStatus].text = _STRINGDATA_.GetString(10333);
                 m_ArenaPics[nStatus].LoadAndSetIconExbyAtlas("Casino_MenuPrimaryBtn", "ui23");
                 break;
-            case DB_CASINO_SCHEDULE_DATA.Status.BET:
+            case DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET:
                 m_ArenaLimit[nStatus].text = _STRINGDATA_.GetString(10383);
                 if (m_GamblerDatas[nStatus].lBetid == 0)
                 {
@@ -1087,12 +1087,12 @@ public class CasinoWnd : GeneralWnd<CasinoWnd>
                 }
                 m_ArenaPics[nStatus].LoadAndSetIconExbyAtlas("Casino_MenuBetBtn", "ui23");
                 break;
-            case DB_CASINO_SCHEDULE_DATA.Status.TOP8:
+            case DB_CASINO_SCHEDULE_DATA.Status.GAMING:
                 m_ArenaLimit[nStatus].text = _STRINGDATA_.GetString(10380);
                 m_ArenaStatus[nStatus].text = _STRINGDATA_.GetString(10336);
                 m_ArenaPics[nStatus].LoadAndSetIconExbyAtlas("Casino_Result", "ui23");
                 break;
-            case DB_CASINO_SCHEDULE_DATA.Status.END0:
+            case DB_CASINO_SCHEDULE_DATA.Status.CLOSE:
                 m_ArenaTime[nStatus].gameObject.SetActive(false);
                 m_ArenaTimePics[nStatus].gameObject.SetActive(false);
                 m_ArenaLimit[nStatus].text = _STRINGDATA_.GetString(10385);

@@ -716,62 +716,62 @@ public class ChallengeWnd : GeneralWnd<ChallengeWnd>
         TELRELIN.GameData._HERODATA_ heroData = null;
         switch ((TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement)quest)
         {
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.STAR:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.NormalCanGet:
                 label.text = TELRELIN.GameData._STRINGDATA_.GetString(10604);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.TURN:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.HeroLimitDie:
                 label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10605), times);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.ALIVE:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.AppointHeroWin:
                 heroGroup = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HEROGROUPDATA_>.GetData(times);
                 label.text = heroGroup != null ? TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroGroup.uHeroXID) != null ? String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10606), TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroGroup.uHeroXID).pName) : TELRELIN.GameData._STRINGDATA_.GetString(4312) : TELRELIN.GameData._STRINGDATA_.GetString(4312);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.NOATTACKED:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.SkillNotUseForMyTeam:
                 label.text = TELRELIN.GameData._STRINGDATA_.GetString(10607);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.NODIE:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.SkillNotUseForEnemy:
                 label.text = TELRELIN.GameData._STRINGDATA_.GetString(10608);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.DAMAGE:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.UseSkillLimitTimes:
                 label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10609), times);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.HEAL:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.BubbleUseLimitTimes:
                 label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10610), times);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.ATTACK:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.UseHeroLimitNum:
                 label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10611), times);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.DIE:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.EnemyAppointHeroNoDie:
                 heroData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(times);
                 label.text = heroData != null ? String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10612), heroData.pName) : TELRELIN.GameData._STRINGDATA_.GetString(4312);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.ATTACKED:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.EnemyAppointHeroNoDieAndHPBiggerThan50:
                 heroData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(times);
                 label.text = heroData != null ? String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10613), heroData.pName) : TELRELIN.GameData._STRINGDATA_.GetString(4312);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.HEALED:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.EnemyAppointHeroNoDieAndHPBiggerThan75:
                 heroData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(times);
                 label.text = heroData != null ? String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10614), heroData.pName) : TELRELIN.GameData._STRINGDATA_.GetString(4312);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.KILLS:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.LimitRoundKillAllEnemy:
                 label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10615), times);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.ATTACK_M:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.AppointHeroUnUse:
                 heroGroup = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HEROGROUPDATA_>.GetData(times);
                 label.text = heroGroup != null ? TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroGroup.uHeroXID) != null ? String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10631), TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroGroup.uHeroXID).pName) : TELRELIN.GameData._STRINGDATA_.GetString(4312) : TELRELIN.GameData._STRINGDATA_.GetString(4312);
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.ATTACK_A:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.AppointTypeWin:
                 label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10632), ((TELRELIN.GameData.Attrib)times).ToString());
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.ATTACK_R:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.AppointTypeUnUse:
                 label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10633), ((TELRELIN.GameData.Attrib)times).ToString());
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.DAMAGED_H:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.AppointGroupWin:
                 // The hero-type strings are laid out as consecutive ids starting at 1172, indexed
                 // by the achievement value.
                 label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10634), TELRELIN.GameData._STRINGDATA_.GetString(1172u + times));
                 break;
-            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.HEAL_H:
+            case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.AppointGroupUnUse:
                 label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10635), TELRELIN.GameData._STRINGDATA_.GetString(1172u + times));
                 break;
             default:

@@ -552,16 +552,16 @@ public class DrawCardWnd : MonoBehaviour
 			switch (nIndex)
 			{
 			case 0:
-				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_9_BLUE);
+				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_LINK);
 				break;
 			case 1:
-				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_5_YELLOW);
+				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT);
 				break;
 			case 2:
-				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_1_PURPLE);
+				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_MONEY);
 				break;
 			case 3:
-				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_3_PURPLE);
+				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT2);
 				break;
 			}
 		}
@@ -579,16 +579,16 @@ public class DrawCardWnd : MonoBehaviour
 			switch (nIndex)
 			{
 			case 0:
-				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_10_BLUE);
+				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_LINKx10);
 				break;
 			case 1:
-				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_6_YELLOW);
+				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINTx10);
 				break;
 			case 2:
-				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_2_PURPLE);
+				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_MONEYx10);
 				break;
 			case 3:
-				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_4_PURPLE);
+				OnDraw(TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT2x10);
 				break;
 			}
 		}
@@ -637,7 +637,7 @@ public class DrawCardWnd : MonoBehaviour
 
 		switch ( cType )
 		{
-		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_5_YELLOW:
+		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT:
 			strMessage = m_PointDrawPrice.text;
 			nTalk = 102;
 			strItemName = TELRELIN.GameData._ITEMDATA_.GetData( 1001 ).pName;
@@ -646,49 +646,49 @@ public class DrawCardWnd : MonoBehaviour
 			// above zero, the prompt offers to spend a ticket instead of currency.
 			nCost = (uint)( ( itemPoint == null ) ? 0 : itemPoint.uNum );
 			break;
-		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_6_YELLOW:
+		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINTx10:
 			strMessage = m_PointDraw10Price.text;
 			nTalk = 102;
 			strItemName = TELRELIN.GameData._ITEMDATA_.GetData( 1002 ).pName;
 			itemPoint = GData.PlayerParams.FindItem( 1002 );
 			nCost = (uint)( ( itemPoint == null ) ? 0 : itemPoint.uNum );
 			break;
-		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_1_PURPLE:
+		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_MONEY:
 			strMessage = m_MoneyDrawPrice.text;
 			nTalk = 101;
 			strItemName = TELRELIN.GameData._ITEMDATA_.GetData( 1004 ).pName;
 			itemPoint = GData.PlayerParams.FindItem( 1004 );
 			nCost = (uint)( ( itemPoint == null ) ? 0 : itemPoint.uNum );
 			break;
-		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_2_PURPLE:
+		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_MONEYx10:
 			strMessage = m_MoneyDraw10Price.text;
 			nTalk = 101;
 			strItemName = TELRELIN.GameData._ITEMDATA_.GetData( 1007 ).pName;
 			itemPoint = GData.PlayerParams.FindItem( 1007 );
 			nCost = (uint)( ( itemPoint == null ) ? 0 : itemPoint.uNum );
 			break;
-		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_9_BLUE:
+		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_LINK:
 			strMessage = m_LinkDrawPrice.text;
 			nTalk = 103;
 			strItemName = TELRELIN.GameData._ITEMDATA_.GetData( 1005 ).pName;
 			itemPoint = GData.PlayerParams.FindItem( 1005 );
 			nCost = (uint)( ( itemPoint == null ) ? 0 : itemPoint.uNum );
 			break;
-		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_10_BLUE:
+		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_LINKx10:
 			strMessage = m_LinkDraw10Price.text;
 			nTalk = 103;
 			strItemName = TELRELIN.GameData._ITEMDATA_.GetData( 1008 ).pName;
 			itemPoint = GData.PlayerParams.FindItem( 1008 );
 			nCost = (uint)( ( itemPoint == null ) ? 0 : itemPoint.uNum );
 			break;
-		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_3_PURPLE:
+		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT2:
 			strMessage = m_Point2DrawPrice.text;
 			nTalk = 102;
 			strItemName = TELRELIN.GameData._ITEMDATA_.GetData( 1001 ).pName;
 			itemPoint = GData.PlayerParams.FindItem( 1001 );
 			nCost = (uint)( ( itemPoint == null ) ? 0 : itemPoint.uNum );
 			break;
-		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_4_PURPLE:
+		case TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT2x10:
 			strMessage = m_Point2Draw10Price.text;
 			nTalk = 102;
 			strItemName = TELRELIN.GameData._ITEMDATA_.GetData( 1002 ).pName;
@@ -708,7 +708,7 @@ public class DrawCardWnd : MonoBehaviour
 		// For yellow draws in the CH region, a message is shown only when the player has a ticket.
 		// With no ticket, bYes is false, so the draw either goes straight through as a free draw
 		// or shows an alert.
-		if ( GData.CheckCountry_CH() && ( cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_5_YELLOW || cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_6_YELLOW ) )
+		if ( GData.CheckCountry_CH() && ( cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT || cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINTx10 ) )
 		{
 			if ( nCost > 0 )
 			{
@@ -743,7 +743,7 @@ public class DrawCardWnd : MonoBehaviour
 			{
 				// A free single yellow draw is sent without confirmation, but only once the
 				// free-draw time has passed.
-				if ( GData.PlayerParams.m_CHVIPBounsData.lFreeGetTime < GData.PlayerParams.GetServerTimeTicks() && cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_5_YELLOW )
+				if ( GData.PlayerParams.m_CHVIPBounsData.lFreeGetTime < GData.PlayerParams.GetServerTimeTicks() && cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT )
 				{
 					SendDraw();
 				}
@@ -757,7 +757,7 @@ public class DrawCardWnd : MonoBehaviour
 		{
 			// Before FLAG_VIP is set, only the single yellow draw does anything. It is sent
 			// without a prompt, and other draw types are ignored.
-			if ( cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_5_YELLOW )
+			if ( cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT )
 			{
 				SendDraw();
 				if ( GData.CheckCountry_JP() )
@@ -839,11 +839,11 @@ public class DrawCardWnd : MonoBehaviour
 	{
 		// Ten-hero types ask the roster check for 10 slots and every other type asks for 1, so a
 		// ten-draw is refused unless ten heroes fit.
-		int nHeroNum = ( m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_10_BLUE ||
-                         m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_2_PURPLE ||
-						 m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_6_YELLOW ||
-						 m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_8_PURPLE2 ||
-						 m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_4_PURPLE || m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.COLUME_7_PURPLE2 ) ? 10 : 1;
+		int nHeroNum = ( m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_LINKx10 ||
+                         m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_MONEYx10 ||
+						 m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINTx10 ||
+						 m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_MONEYx10ByItem ||
+						 m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT2x10 || m_cType == TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINTx10ByItem ) ? 10 : 1;
 		if ( GData.CheckCountry_CH() )
 		{
 			// With a full roster the request is not sent. CH also offers a store button, and other

@@ -491,7 +491,7 @@ public class EffectAttributes : MonoBehaviour
 			m_AddScale += m_AddChildScale;
 			m_AddChildScale = Vector3.zero;
 		}
-		if (m_AddScale != Vector3.one && (m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_KEEP_SIZE) != 0 &&
+		if (m_AddScale != Vector3.one && (m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_SCALEBYCAMERA) != 0 &&
 			GetComponent<Animation>() != null)
 		{
 			if (GetComponent<Animation>().isPlaying)
@@ -534,21 +534,21 @@ public class EffectAttributes : MonoBehaviour
 		}
 
 		//转向摄像机
-		if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BILLBORD) != 0)
+		if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_FACETO) != 0)
 		{
 			transform.localRotation = gameMainCamera.GetComponent<Camera>().transform.rotation;
 		}
 		//自身旋转
- 		if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_ROTATE) != 0)
+ 		if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_ROTATION) != 0)
 		{
 			//自旋 绕自己轴 
-			if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_SELF_ROTATE) != 0)
+			if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_WITHSELF) != 0)
 			{
 				transform.Rotate(m_ActionDatas.m_SelfAxis, m_ActionDatas.m_fSelfAngle * m_ActionDatas.m_fSelfRotationSpeed, Space.Self);
 			}
 
 			//绕目标
-			if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_TARGET_ROTATE) != 0)
+			if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_WITHTARGET) != 0)
 			{
 				if (m_ActionDatas.m_WatchAt != null)
 				{
@@ -569,29 +569,29 @@ public class EffectAttributes : MonoBehaviour
 			m_AddChildPosition = Vector3.zero;
 		}
 		//移动
-		if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_MOVE) != 0)
+		if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_MOVE) != 0)
 		{
 			//追踪
-			if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_TRACK) != 0 && m_ActionDatas.m_WatchAt != null)
+			if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_OBJECT) != 0 && m_ActionDatas.m_WatchAt != null)
 			{
 				// Lerp factor is speed × elapsed ÷ start-to-target distance. For example, speed 2,
 				// 1.5 s elapsed and distance 6 give 0.5, halfway. Lerp clamps at 1, so the effect
 				// stops on a moving target instead of overshooting.
 				transform.position = Vector3.Lerp(m_ActionDatas.m_MoveStart, m_ActionDatas.m_WatchAt.position + m_ActionDatas.m_PositionOffset,
                     m_ActionDatas.m_fMoveSpeed * (Time.realtimeSinceStartup - m_fNowTime) / Vector3.Distance(m_ActionDatas.m_MoveStart, m_ActionDatas.m_WatchAt.position + m_ActionDatas.m_PositionOffset));
-				if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_LOOKAT) != 0)
+				if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_LOOKINGAT) != 0)
 				{
 					transform.LookAt(m_ActionDatas.m_WatchAt.position + m_ActionDatas.m_PositionOffset);
 				}
 			}
 
             //直线飞行
-			else if((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_LINEFLY) != 0)
+			else if((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_DIR) != 0)
 			{
 				// Straight flight has no end point. Position grows linearly from m_MoveStart with
 				// real time since ResteTime.
 				transform.position = m_ActionDatas.m_MoveStart + m_ActionDatas.m_MoveDirect * m_ActionDatas.m_fMoveSpeed * (Time.realtimeSinceStartup - m_fNowTime);
-				if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_LOOKAT) != 0)
+				if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_LOOKINGAT) != 0)
 				{
 					transform.LookAt(transform.position + m_ActionDatas.m_MoveDirect);
 				}
@@ -671,10 +671,10 @@ public class EffectAttributes : MonoBehaviour
 	void FixedUpdate()
 	{
 		//定点飞行碰撞检测
-		if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_MOVE) != 0 && (m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_ROTATE) == 0)
+		if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_MOVE) != 0 && (m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_ROTATION) == 0)
 		{
 			//追踪的碰撞检测
-			if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_TRACK) != 0 && m_ActionDatas.m_WatchAt != null)
+			if ((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_OBJECT) != 0 && m_ActionDatas.m_WatchAt != null)
 			{
 				if (m_ActionDatas.m_fCollideRange != 0 && Vector3.Distance(transform.position, m_ActionDatas.m_WatchAt.position + m_ActionDatas.m_PositionOffset) <= m_ActionDatas.m_fCollideRange)
 				{
@@ -682,7 +682,7 @@ public class EffectAttributes : MonoBehaviour
 				}
 			}
 			//定点飞行的碰撞检测
-			else if((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_FIXEDFLY) != 0)
+			else if((m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_POS) != 0)
 			{
 				if (m_ActionDatas.m_fCollideRange != 0 && Vector3.Distance(transform.position, m_ActionDatas.m_MovePosition + m_ActionDatas.m_PositionOffset) <= m_ActionDatas.m_fCollideRange)
 				{
@@ -692,7 +692,7 @@ public class EffectAttributes : MonoBehaviour
 		}
 		// m_bCollide stays set once reached. With SP_DESTROYONREACH, the object is destroyed on
 		// arrival.
-		if (m_bCollide && gameObject != null && (m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_DESTROYONREACH) != 0)
+		if (m_bCollide && gameObject != null && (m_uBehaviourFlag & (uint)EFFECTBEHAVIOUR.SP_BEHAVIOUR_DESTROYSELF) != 0)
 		{
 			Destroy(gameObject);
 		}

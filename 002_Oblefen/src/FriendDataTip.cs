@@ -268,7 +268,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
    
             #region -- 技能 -
           //技能 一般
-            m_SkillDescs[0].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.SKILLDESCNORMAL );
+            m_SkillDescs[0].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.ACTIVE_FRONT );
             // Each skill block is stacked under the previous one: its top is the previous block's
             // y plus that block's content extent, less a 30 unit gap. A block must be filled
             // before the next is placed, since its extent is known only then.
@@ -277,20 +277,20 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
                                                                                 height,
                                                                                 m_SkillDescs[1].gameObject.transform.localPosition.z);
 
-            m_SkillDescs[1].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.SKILLDESCENHANCE );
+            m_SkillDescs[1].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.ACTIVE_BACK );
             height = m_SkillDescs[1].gameObject.transform.localPosition.y + m_SkillDescs[1].m_MaxPosY - space;
             m_SkillDescs[2].gameObject.transform.localPosition = new Vector3(m_SkillDescs[2].gameObject.transform.localPosition.x,
                                                                                 height,
                                                                                 m_SkillDescs[2].gameObject.transform.localPosition.z);
 
         //技能 一般進化
-            m_SkillDescs[2].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.SKILLDESCNORMALVI1 );
+            m_SkillDescs[2].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.PASSIVE_FRONT );
             height = m_SkillDescs[2].gameObject.transform.localPosition.y + m_SkillDescs[2].m_MaxPosY - space;
             m_SkillDescs[3].gameObject.transform.localPosition = new Vector3(m_SkillDescs[3].gameObject.transform.localPosition.x,
                                                                                 height,
                                                                                 m_SkillDescs[3].gameObject.transform.localPosition.z);
 
-            m_SkillDescs[3].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.SKILLDESCENHANCEVI1 );
+            m_SkillDescs[3].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.PASSIVE_BACK );
             height = m_SkillDescs[3].gameObject.transform.localPosition.y + m_SkillDescs[3].m_MaxPosY - space;
             m_SkillDescs[4].gameObject.transform.localPosition = new Vector3(m_SkillDescs[4].gameObject.transform.localPosition.x,
                                                                                 height,
@@ -299,9 +299,9 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
             // The last two skill rows use the CHero overload when there is no DB record; with
             // neither set they keep whatever they last showed.
             if (m_DBHeroData != null)
-                m_SkillDescs[4].SetSkillDesc(m_DBHeroData, PHero, SkillDesc.SKILLTYPE.SKILLDESCNORMALVI2);
+                m_SkillDescs[4].SetSkillDesc(m_DBHeroData, PHero, SkillDesc.SKILLTYPE.WEAPON_SKILL);
             else if (m_CHero != null)
-                m_SkillDescs[4].SetSkillDesc(m_CHero, SkillDesc.SKILLTYPE.SKILLDESCNORMALVI2);
+                m_SkillDescs[4].SetSkillDesc(m_CHero, SkillDesc.SKILLTYPE.WEAPON_SKILL);
 
             height = m_SkillDescs[4].gameObject.transform.localPosition.y + m_SkillDescs[4].m_MaxPosY - space;
             m_SkillDescs[5].gameObject.transform.localPosition = new Vector3(m_SkillDescs[5].gameObject.transform.localPosition.x,
@@ -309,9 +309,9 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
                                                                                 m_SkillDescs[5].gameObject.transform.localPosition.z);
 
             if (m_DBHeroData != null)
-                m_SkillDescs[5].SetSkillDesc(m_DBHeroData, PHero, SkillDesc.SKILLTYPE.SKILLDESCENHANCEVI2);
+                m_SkillDescs[5].SetSkillDesc(m_DBHeroData, PHero, SkillDesc.SKILLTYPE.ARMOR_SKILL);
             else if (m_CHero != null)
-                m_SkillDescs[5].SetSkillDesc(m_CHero, SkillDesc.SKILLTYPE.SKILLDESCENHANCEVI2);
+                m_SkillDescs[5].SetSkillDesc(m_CHero, SkillDesc.SKILLTYPE.ARMOR_SKILL);
             #endregion
         }
 

@@ -697,19 +697,19 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 			m_SkillDescs[0].SetSkillDesc(m_HeroDBData, protoHero);
 			num6 = m_SkillDescs[0].gameObject.transform.localPosition.y + m_SkillDescs[0].m_MaxPosY - num7;
 			m_SkillDescs[1].gameObject.transform.localPosition = new Vector3(m_SkillDescs[1].gameObject.transform.localPosition.x, num6, m_SkillDescs[1].gameObject.transform.localPosition.z);
-			m_SkillDescs[1].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.RAGE);
+			m_SkillDescs[1].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.ACTIVE_BACK);
 			num6 = m_SkillDescs[1].gameObject.transform.localPosition.y + m_SkillDescs[1].m_MaxPosY - num7;
 			m_SkillDescs[2].gameObject.transform.localPosition = new Vector3(m_SkillDescs[2].gameObject.transform.localPosition.x, num6, m_SkillDescs[2].gameObject.transform.localPosition.z);
-			m_SkillDescs[2].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.PASSIVE);
+			m_SkillDescs[2].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.PASSIVE_FRONT);
 			num6 = m_SkillDescs[2].gameObject.transform.localPosition.y + m_SkillDescs[2].m_MaxPosY - num7;
 			m_SkillDescs[3].gameObject.transform.localPosition = new Vector3(m_SkillDescs[3].gameObject.transform.localPosition.x, num6, m_SkillDescs[3].gameObject.transform.localPosition.z);
-			m_SkillDescs[3].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.PASSIVE2);
+			m_SkillDescs[3].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.PASSIVE_BACK);
 			num6 = m_SkillDescs[3].gameObject.transform.localPosition.y + m_SkillDescs[3].m_MaxPosY - num7;
 			m_SkillDescs[4].gameObject.transform.localPosition = new Vector3(m_SkillDescs[4].gameObject.transform.localPosition.x, num6, m_SkillDescs[4].gameObject.transform.localPosition.z);
-			m_SkillDescs[4].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.LEADER);
+			m_SkillDescs[4].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.WEAPON_SKILL);
 			num6 = m_SkillDescs[4].gameObject.transform.localPosition.y + m_SkillDescs[4].m_MaxPosY - num7;
 			m_SkillDescs[5].gameObject.transform.localPosition = new Vector3(m_SkillDescs[5].gameObject.transform.localPosition.x, num6, m_SkillDescs[5].gameObject.transform.localPosition.z);
-			m_SkillDescs[5].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.HIDDEN);
+			m_SkillDescs[5].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.ARMOR_SKILL);
 		}
 		if (UpdateType == Type.ALL || UpdateType == Type.PIC)
 		{
@@ -932,16 +932,16 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 		Proto.DB_HERO_DATA dB_HERO_DATA = null;
 		switch (m_NowType)
 		{
-		case _HERODATA_.RankType.rt_noraml:
+		case _HERODATA_.RankType.NORMAL:
 			// The fake hero is built from the rank the cycle moves to next, then m_NowType
 			// advances normal → awake → sucubus → normal. UpdateHero ignores a null fake hero, so
 			// only the fade runs.
 			dB_HERO_DATA = CreateFakeHero(data.uRankUp2);
 			break;
-		case _HERODATA_.RankType.rt_awake:
+		case _HERODATA_.RankType.NORMAL_AWAKENING:
 			dB_HERO_DATA = CreateFakeHero(data.uRankUp3);
 			break;
-		case _HERODATA_.RankType.rt_sucubus:
+		case _HERODATA_.RankType.MAGIC_AWAKENING:
 			dB_HERO_DATA = CreateFakeHero(m_HeroBaseID);
 			break;
 		}
@@ -949,14 +949,14 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 		UpdateHero(dB_HERO_DATA);
 		switch (m_NowType)
 		{
-		case _HERODATA_.RankType.rt_noraml:
-			m_NowType = _HERODATA_.RankType.rt_awake;
+		case _HERODATA_.RankType.NORMAL:
+			m_NowType = _HERODATA_.RankType.NORMAL_AWAKENING;
 			break;
-		case _HERODATA_.RankType.rt_awake:
-			m_NowType = _HERODATA_.RankType.rt_sucubus;
+		case _HERODATA_.RankType.NORMAL_AWAKENING:
+			m_NowType = _HERODATA_.RankType.MAGIC_AWAKENING;
 			break;
-		case _HERODATA_.RankType.rt_sucubus:
-			m_NowType = _HERODATA_.RankType.rt_noraml;
+		case _HERODATA_.RankType.MAGIC_AWAKENING:
+			m_NowType = _HERODATA_.RankType.NORMAL;
 			break;
 		}
 	}

@@ -42,7 +42,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 	/// <summary>
 	/// Static, so the last chosen mode carries over to the next time this window opens.
 	/// </summary>
-	public static C2M_LevelUpHero.HeroLeveUpType m_Type = C2M_LevelUpHero.HeroLeveUpType.HERO_ONCE_LVL_UP;
+	public static C2M_LevelUpHero.HeroLeveUpType m_Type = C2M_LevelUpHero.HeroLeveUpType.LEVELUP;
 
 	private Color Color_Normal = new Color(1, 0.90980393f, 0.50980395f);
 	private Color Color_Up = new Color(0.9764706f, 1, 0);
@@ -147,7 +147,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 
 		long exp = 0;
 
-		if (type == C2M_LevelUpHero.HeroLeveUpType.HERO_ONCE_LVL_UP)
+		if (type == C2M_LevelUpHero.HeroLeveUpType.LEVELUP)
 		{
             m_FlagForTeach = false;
            
@@ -171,7 +171,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
             // two modes face opposite ways.
             m_animate.transform.parent.localScale = new Vector3(Mathf.Abs(m_animate.transform.parent.localScale.x), m_animate.transform.parent.localScale.y, m_animate.transform.parent.localScale.z);
 		}
-		else if (type == C2M_LevelUpHero.HeroLeveUpType.HERO_MAX_LVL_UP)
+		else if (type == C2M_LevelUpHero.HeroLeveUpType.MAXLEVELUP)
 		{
             m_FlagForTeach = true;
             
@@ -283,7 +283,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 	private void ClickYes()
 	{
 		// HERO_NULL and missing hero data send nothing.
-		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.HERO_NULL)
+		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.NONE)
 			return;
 
         if (m_HeroDBData == null)
@@ -383,16 +383,16 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 	/// </summary>
 	private void SetTypeLevelUp(GameObject obj)
 	{
-		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.HERO_ONCE_LVL_UP)
+		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.LEVELUP)
 			return;
-        Init(m_HeroDBData, C2M_LevelUpHero.HeroLeveUpType.HERO_ONCE_LVL_UP);
+        Init(m_HeroDBData, C2M_LevelUpHero.HeroLeveUpType.LEVELUP);
 	}
 
 	private void SetTypeMaxLevelUp(GameObject obj)
 	{
-		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.HERO_MAX_LVL_UP)
+		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.MAXLEVELUP)
 			return;
-        Init(m_HeroDBData, C2M_LevelUpHero.HeroLeveUpType.HERO_MAX_LVL_UP);
+        Init(m_HeroDBData, C2M_LevelUpHero.HeroLeveUpType.MAXLEVELUP);
 	}
 
 	public void UpdateValue()

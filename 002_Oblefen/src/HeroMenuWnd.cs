@@ -621,7 +621,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		case SubsetType.MAX_LEVEL_UP:
 			// MAX_LEVEL_UP sets a static mode on HeroLevelUpWnd before opening; the LEVEL_UP case
 			// does not reset it.
-			HeroLevelUpWnd.m_Type = C2M_LevelUpHero.HeroLeveUpType.MAX_LEVEL_UP;
+			HeroLevelUpWnd.m_Type = C2M_LevelUpHero.HeroLeveUpType.MAXLEVELUP;
 			MainScreen.self.OpenHeroLevelUpWnd(m_HeroDBData);
 			MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.HERO_MENU_WND, BackKeys.BackBtnType.HERO_LEVEL_UP_WND);
 			break;

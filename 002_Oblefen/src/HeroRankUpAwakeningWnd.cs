@@ -53,7 +53,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 	public UILabel m_SpecialItemNeedNum;
 	public UILabel m_SpecialItemOwnNum;
 
-	C2M_AwakeningRankUp.AwakeningRankUpType m_SelectType = C2M_AwakeningRankUp.AwakeningRankUpType.bg;
+	C2M_AwakeningRankUp.AwakeningRankUpType m_SelectType = C2M_AwakeningRankUp.AwakeningRankUpType.NULL;
 	bool m_bItemLack = true;
 	/// <summary>
 	/// 进阶类型-英雄进阶ID
@@ -221,10 +221,10 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 
 			if (protoHero.XmlData.uRankUp2 != 0)
 			{
-				m_SelectType = C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata;
-				dAwakenHero.Add(C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata, protoHero.XmlData.uRankUp2);
-				dAwakenItems.Add(C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata, protoHero.XmlData.uRankUp2Items);
-				dAwakenItemsNum.Add(C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata, protoHero.XmlData.uRankUp2ItemNum);
+				m_SelectType = C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening;
+				dAwakenHero.Add(C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening, protoHero.XmlData.uRankUp2);
+				dAwakenItems.Add(C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening, protoHero.XmlData.uRankUp2Items);
+				dAwakenItemsNum.Add(C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening, protoHero.XmlData.uRankUp2ItemNum);
 			}
 
 			// This check runs after the uRankUp2 one, so a hero with both forms opens with cur
@@ -232,17 +232,17 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 			// m_SelectType.
 			if (protoHero.XmlData.uRankUp3 != 0)
 			{
-				m_SelectType = C2M_AwakeningRankUp.AwakeningRankUpType.cur;
-				dAwakenHero.Add(C2M_AwakeningRankUp.AwakeningRankUpType.cur, protoHero.XmlData.uRankUp3);
-				dAwakenItems.Add(C2M_AwakeningRankUp.AwakeningRankUpType.cur, protoHero.XmlData.uRankUp3Items);
-				dAwakenItemsNum.Add(C2M_AwakeningRankUp.AwakeningRankUpType.cur, protoHero.XmlData.uRankUp3ItemNum);
+				m_SelectType = C2M_AwakeningRankUp.AwakeningRankUpType.Magic_Awakening;
+				dAwakenHero.Add(C2M_AwakeningRankUp.AwakeningRankUpType.Magic_Awakening, protoHero.XmlData.uRankUp3);
+				dAwakenItems.Add(C2M_AwakeningRankUp.AwakeningRankUpType.Magic_Awakening, protoHero.XmlData.uRankUp3Items);
+				dAwakenItemsNum.Add(C2M_AwakeningRankUp.AwakeningRankUpType.Magic_Awakening, protoHero.XmlData.uRankUp3ItemNum);
 			}
 		}
 
 		// The special-item count sets m_bItemLack first. When the material list is active, the
 		// loop below overwrites it, so the flag reflects the special item only while m_UseSpecial
 		// is set.
-		if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata)
+		if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening)
 		{
 			_ITEMDATA_ spEquipmentData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(6177);
 			m_NeedSpecialIcon.LoadAndSetIconExbyItemIcon(spEquipmentData.pIcon, spEquipmentData.pPath);
@@ -260,7 +260,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 			m_SpecialItemNeedNum.text = _STRINGDATA_.GetString(8614);
 		}
 
-		if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.cur)
+		if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.Magic_Awakening)
 		{
 			_ITEMDATA_ spEquipmentData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(6178);
 			m_NeedSpecialIcon.LoadAndSetIconExbyItemIcon(spEquipmentData.pIcon, spEquipmentData.pPath);
@@ -345,7 +345,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 
 		// Stats are compared at the same level, so the difference comes from the form alone.
 		ProtoHero HeroBefore = new ProtoHero(m_AwakeHeroDBData.uXID, m_AwakeHeroDBData.nLevel, CTeamPos.None);
-		uint uCurHeroID = m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata ? protoHero.XmlData.uRankUp2 : protoHero.XmlData.uRankUp3;
+		uint uCurHeroID = m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening ? protoHero.XmlData.uRankUp2 : protoHero.XmlData.uRankUp3;
 		ProtoHero HeroAfter = new ProtoHero(uCurHeroID, m_AwakeHeroDBData.nLevel, CTeamPos.None);
 
 		// Each job icon falls back to the current hero's own job when that form is absent.
@@ -466,10 +466,10 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 		string strItem = string.Empty;
 		switch (m_SelectType)
 		{
-			case C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata:
+			case C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening:
 				strTitle = _STRINGDATA_.GetString(1501);
 				break;
-			case C2M_AwakeningRankUp.AwakeningRankUpType.cur:
+			case C2M_AwakeningRankUp.AwakeningRankUpType.Magic_Awakening:
 				strTitle = _STRINGDATA_.GetString(1502);
 				break;
 			default:
@@ -485,10 +485,10 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 		// message is shown.
 		switch (m_SelectType)
 		{
-			case C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata:
+			case C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening:
 				PCoupon = GData.PlayerParams.FindItem(1019);
 				break;
-			case C2M_AwakeningRankUp.AwakeningRankUpType.cur:
+			case C2M_AwakeningRankUp.AwakeningRankUpType.Magic_Awakening:
 				PCoupon = GData.PlayerParams.FindItem(1020);
 				break;
 			default:
@@ -559,12 +559,12 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 	{
 		// With neither form selected, an empty item record is shown.
 		_ITEMDATA_ HDT = new _ITEMDATA_();
-		if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata)
+		if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening)
 		{
 			HDT = _GAMEDATA_<uint, _ITEMDATA_>.GetData(6177);
 		}
 
-		if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.cur)
+		if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.Magic_Awakening)
 		{
 			HDT = _GAMEDATA_<uint, _ITEMDATA_>.GetData(6178);
 		}
@@ -614,7 +614,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 			HeroDetailWnd.DestroyWnd();
 		_HERODATA_ HDT = _GAMEDATA_<uint, _HERODATA_>.GetData(m_AwakeHeroDBData.uXID);
 		// The preview uses table data for the selected form, not the player's owned hero.
-		uint uHeroID = m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata ? HDT.uRankUp2 : HDT.uRankUp3;
+		uint uHeroID = m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening ? HDT.uRankUp2 : HDT.uRankUp3;
 		DB_HERO_DATA FakeHero = CreateFakeHero(uHeroID, m_AwakeHeroDBData.nLevel);
 		HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), FakeHero, true, true, false);
 	}
@@ -637,7 +637,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 
 			m_UseSpecial = true;
 
-			if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.awakeneddata)
+			if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.Normal_Awakening)
 			{
 				_ITEMDATA_ spEquipmentData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(6177);
 				m_NeedSpecialIcon.LoadAndSetIconExbyItemIcon(spEquipmentData.pIcon, spEquipmentData.pPath);
@@ -655,7 +655,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 				m_SpecialItemNeedNum.text = _STRINGDATA_.GetString(8614);
 			}
 
-			if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.cur)
+			if (m_SelectType == C2M_AwakeningRankUp.AwakeningRankUpType.Magic_Awakening)
 			{
 				_ITEMDATA_ spEquipmentData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(6178);
 				m_NeedSpecialIcon.LoadAndSetIconExbyItemIcon(spEquipmentData.pIcon, spEquipmentData.pPath);
