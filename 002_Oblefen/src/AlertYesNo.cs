@@ -1,5 +1,6 @@
 using UnityEngine;
 using TELRELIN;
+using GameData = TELRELIN.GameData;
 
 /// <summary>
 /// Confirm/cancel dialog with optional return button; every Create call loads a new instance.

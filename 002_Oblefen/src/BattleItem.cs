@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using TELRELIN;
+using TELRELIN.GameData;
 
 
 /// <summary>

@@ -5,6 +5,7 @@ using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Battle;
+using GameData = TELRELIN.GameData;
 
 public partial class BattleWnd : MonoBehaviour 
 {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using TELRELIN;
+using GameData = TELRELIN.GameData;
 
 /// <summary>
 /// Red count badge placed on a menu button. One badge per CountType is kept in g_CountObjList.

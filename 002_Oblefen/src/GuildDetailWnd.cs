@@ -1,5 +1,6 @@
 using System.Linq;
 using TELRELIN;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using UnityEngine;

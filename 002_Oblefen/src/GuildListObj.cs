@@ -1,6 +1,7 @@
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN;
+using TELRELIN.GameData;
 using TELRELIN.NetworkTasks;
 
 using UnityEngine;

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using TELRELIN;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using UnityEngine;

@@ -4,6 +4,7 @@ using UnityEngine;
 using TELRELIN;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
+using GameData = TELRELIN.GameData;
 
 /// <summary>
 /// Money-tree panel: a click asks for confirmation and sends a play request, and the server reply

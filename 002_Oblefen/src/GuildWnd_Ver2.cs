@@ -5,6 +5,7 @@ using TELRELIN;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using UnityEngine;
+using GameData = TELRELIN.GameData;
 
 
 /// <summary>

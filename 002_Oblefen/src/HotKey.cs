@@ -2,6 +2,7 @@ using TELRELIN;
 using System;
 using System.Text;
 using UnityEngine;
+using GameData = TELRELIN.GameData;
 
 /// <summary>
 /// 常用ui的btn
