@@ -110,7 +110,7 @@ public partial class BattleWnd : MonoBehaviour
                     C2M_GetHitWallData netPacket = new C2M_GetHitWallData();
                     NetworkTask.PostPacket(netPacket);
 
-                    if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL))
+                    if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_FINAL))
                     {
                         NewHandWnd.ShowNewHand(54, null);
                     }
@@ -134,7 +134,7 @@ public partial class BattleWnd : MonoBehaviour
                     {
                         MainScreen.self.BeforeOpenImmediateWnd();
 
-                        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_BATTLE))
+                        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_FIRST))
                         {
                             NewHandWnd.ShowNewHand(57, null);
                         }
@@ -186,14 +186,14 @@ public partial class BattleWnd : MonoBehaviour
                         uint[] maps = _MAPDATA_.GetAreaMaps(uMapID / 100);
                         
                         _AREADATA_ areaData = _GAMEDATA_<uint, _AREADATA_>.GetData(uMapID/100);
-                        if (areaData.type == _AREADATA_.Type.Temp)
+                        if (areaData.type == _AREADATA_.Type.EVENT)
                         {
                             // If no map point matches, m_MapPointData is null and the aBuildPlace
                             // read below fails.
                             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(
-                                x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.City);
+                                x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.EVENTSTAGE);
                         }
-                        else if (areaData.type == _AREADATA_.Type.Normal)
+                        else if (areaData.type == _AREADATA_.Type.NORMAL)
                         {
                             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(
                                 x => x.aMap.Contains(uMapID));
@@ -210,7 +210,7 @@ public partial class BattleWnd : MonoBehaviour
                             maps != null &&
                             maps.Length >= 1 &&
                             GData.PlayerParams.GetMapRate(maps[maps.Length - 1]) > 0 &&
-                            _GAMEDATA_<uint, _AREADATA_>.GetData(uMapID / 100).type != _AREADATA_.Type.Tower)
+                            _GAMEDATA_<uint, _AREADATA_>.GetData(uMapID / 100).type != _AREADATA_.Type.ACTIVITY)
                         {
                             MapWnd2.m_NowPage = 2;
                             MainScreen.self.OpenMapWndInner(false, false, false);
@@ -303,10 +303,10 @@ public partial class BattleWnd : MonoBehaviour
             }
 
             // 繞開支援位
-            if (battleUnit.m_ActPos != CTeamPos.RIGHT_BACK &&
-                battleUnit.m_ActPos != CTeamPos.RIGHT_FRONT &&
-                battleUnit.m_ActPos != CTeamPos.LEFT_FRONT &&
-                battleUnit.m_ActPos != CTeamPos.LEFT_BACK)
+            if (battleUnit.m_ActPos != CTeamPos.Main_4 &&
+                battleUnit.m_ActPos != CTeamPos.Main_3 &&
+                battleUnit.m_ActPos != CTeamPos.Main_1 &&
+                battleUnit.m_ActPos != CTeamPos.Main_2)
             {
                 continue;
             }
@@ -570,7 +570,7 @@ public partial class BattleWnd : MonoBehaviour
                     msg += "\n" + _sConst + ":" + GData.PlayerParams.m_CHVIPBounsData.nRevivalTimes;
                 }
 
-                else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SS_CT2) &&
+                else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM) &&
                     GData.PlayerParams.GetVIPLevel() > 2)
                 {
                     msg += "\n" + _sConst + ":" + GData.PlayerParams.m_CHVIPBounsData.nRevivalTimes;

@@ -250,7 +250,7 @@ public partial class BattleWnd : MonoBehaviour
         StartCoroutine(ValTextEffect(fDelay, cType, nVal, aHero, bCrit));
         // Only a non-zero NORMAL value plays the hurt animation. Heals, fury changes and zero
         // damage do not.
-        if (cType == BattleCalc.ValTextType.NORMAL && nVal != 0)
+        if (cType == BattleCalc.ValTextType.DMG && nVal != 0)
         {
             StartCoroutine(UnitHurt(fDelay, aHero));
         }
@@ -288,11 +288,11 @@ public partial class BattleWnd : MonoBehaviour
 
         // Bars update when the number appears, not when it was scheduled. FURY refreshes only the
         // second bar, and every other type refreshes only the first.
-        UpdateHPSP(aHero, (cType != BattleCalc.ValTextType.FURY), (cType == BattleCalc.ValTextType.FURY));
+        UpdateHPSP(aHero, (cType != BattleCalc.ValTextType.SP_RECOVER), (cType == BattleCalc.ValTextType.SP_RECOVER));
         
         // A zero value shows nothing, except for NORMAL, where a particle effect is shown instead
         // of a number.
-        if (nVal == 0 && cType != BattleCalc.ValTextType.NORMAL) yield break;
+        if (nVal == 0 && cType != BattleCalc.ValTextType.DMG) yield break;
         if (!m_Teams.ContainsKey(aHero.m_cTeam)) yield break;
         BattleTeam aTeam = m_Teams[aHero.m_cTeam];
         if (!aTeam.m_Units.ContainsKey(aHero.TeamPos)) yield break;
@@ -300,11 +300,11 @@ public partial class BattleWnd : MonoBehaviour
 
         Vector3 vOriginPos = new Vector3(0, 0, 0) + m_TeamObj.transform.localPosition + aTeam.transform.localPosition + aUnit.transform.localPosition - m_ValObj.transform.localPosition;
         GameObject aValObj = null;
-        if (cType == BattleCalc.ValTextType.NORMAL && nVal == 0)
+        if (cType == BattleCalc.ValTextType.DMG && nVal == 0)
         {
             // FURY shifts 20 units and other types shift -10, with the sign flipped for
             // TeamIndex(true). The particle sits 130 units lower than a number would.
-            vOriginPos = new Vector3(vOriginPos.x + (((cType == BattleCalc.ValTextType.FURY) ? 20 : -10) * ((aHero.m_cTeam == BattleCalc.TeamIndex(true)) ? -1 : 1)), vOriginPos.y - 65 * 2, 0);
+            vOriginPos = new Vector3(vOriginPos.x + (((cType == BattleCalc.ValTextType.SP_RECOVER) ? 20 : -10) * ((aHero.m_cTeam == BattleCalc.TeamIndex(true)) ? -1 : 1)), vOriginPos.y - 65 * 2, 0);
             aValObj = GData.dataLoadManager.LoadParticleObject("5618");
             m_ValObjs.Add(aValObj);
             aValObj.transform.parent = m_ValObj.transform;
@@ -322,7 +322,7 @@ public partial class BattleWnd : MonoBehaviour
         }
         else
         {
-            vOriginPos = new Vector3(vOriginPos.x + (((cType == BattleCalc.ValTextType.FURY) ? 20 : -10) * ((aHero.m_cTeam == BattleCalc.TeamIndex(true)) ? -1 : 1)), vOriginPos.y, 0);
+            vOriginPos = new Vector3(vOriginPos.x + (((cType == BattleCalc.ValTextType.SP_RECOVER) ? 20 : -10) * ((aHero.m_cTeam == BattleCalc.TeamIndex(true)) ? -1 : 1)), vOriginPos.y, 0);
             aValObj = GData.dataLoadManager.LoadObject("ValueLabel", "ResGUI/BattleWnd/");
             m_ValObjs.Add(aValObj);
             aValObj.transform.parent = m_ValObj.transform;
@@ -490,10 +490,10 @@ public partial class BattleWnd : MonoBehaviour
         if (t_cTeam == BattleCalc.TeamIndex(false))
         {
             if (
-                t_ActPos == TELRELIN.GameData.CTeamPos.LEFT  ||
-                t_ActPos == TELRELIN.GameData.CTeamPos.MID1  ||
-                t_ActPos == TELRELIN.GameData.CTeamPos.MID2  ||
-                t_ActPos == TELRELIN.GameData.CTeamPos.RIGHT
+                t_ActPos == TELRELIN.GameData.CTeamPos.Main_1  ||
+                t_ActPos == TELRELIN.GameData.CTeamPos.Main_2  ||
+                t_ActPos == TELRELIN.GameData.CTeamPos.Main_3  ||
+                t_ActPos == TELRELIN.GameData.CTeamPos.Main_4
                 )
             {
                 BattleUnitUI aBattleUnitUI = InitUnitUI(o_TeamPos, t_ActPos, true);
@@ -572,7 +572,7 @@ public partial class BattleWnd : MonoBehaviour
     }
     public void BattleUnitUIChangeHero(byte t_cTeam, TELRELIN.GameData.CTeamPos o_TeamPos, CHero SetHero)
     {
-        if (o_TeamPos == CTeamPos.none) return;
+        if (o_TeamPos == CTeamPos.None) return;
         if (SetHero == null) return;
         if (t_cTeam == BattleCalc.TeamIndex(false))
         {
@@ -599,7 +599,7 @@ public partial class BattleWnd : MonoBehaviour
         BattleUnitUI aTargetUI = dragged.GetComponent<BattleUnitUI>();
 
         // A drop is accepted only between two different, valid slots.
-        if (aSourceUI != null && aTargetUI != null && aTargetUI.m_ActPos != aSourceUI.m_ActPos && aTargetUI.m_ActPos != CTeamPos.none && aSourceUI.m_ActPos != CTeamPos.none)
+        if (aSourceUI != null && aTargetUI != null && aTargetUI.m_ActPos != aSourceUI.m_ActPos && aTargetUI.m_ActPos != CTeamPos.None && aSourceUI.m_ActPos != CTeamPos.None)
         {            
             // A dizzy, stoned or sleeping hero on either card blocks the swap.
             if (aSourceUI.aHero != null)
@@ -635,7 +635,7 @@ public partial class BattleWnd : MonoBehaviour
                         a_TempGoUnitUIActPos = aSourceUI.m_ActPos;
                         a_TempDraggedUnitUIActPos = aTargetUI.m_ActPos;
 
-                        CTeamPos TargetTeamPos = CTeamPos.none;
+                        CTeamPos TargetTeamPos = CTeamPos.None;
                         CTeamPos SourceTeamPos = aSourceUI.aHero.TeamPos;
                         // Map the card's slot back to a TeamPos by scanning the cards. If no card
                         // holds that slot, the request is dropped.
@@ -647,8 +647,8 @@ public partial class BattleWnd : MonoBehaviour
                                 break;
                             }
                         }
-                        if (TargetTeamPos == CTeamPos.none) return;
-                        SourceTeamPos = CTeamPos.none;
+                        if (TargetTeamPos == CTeamPos.None) return;
+                        SourceTeamPos = CTeamPos.None;
                         foreach(KeyValuePair<CTeamPos, BattleUnitUI> var in m_BattleUnitUIs)
                         {
                             if (var.Value.m_ActPos == aSourceUI.m_ActPos)
@@ -657,7 +657,7 @@ public partial class BattleWnd : MonoBehaviour
                                 break;
                             }
                         }
-                        if (SourceTeamPos == CTeamPos.none) return;
+                        if (SourceTeamPos == CTeamPos.None) return;
 
                         // The command carries the moving hero's TeamPos and its destination slot.
                         TeamCmd aCommand = new TeamCmd(BattleCmd.CMD_SWTICH, aSourceUI.aHero.m_cTeam, SourceTeamPos, aSourceUI.aHero.m_cTeam, aTargetUI.m_ActPos);
@@ -685,7 +685,7 @@ public partial class BattleWnd : MonoBehaviour
                         a_TempGoUnitUIActPos = aTargetUI.m_ActPos;
                         a_TempDraggedUnitUIActPos = aSourceUI.m_ActPos;
 
-                        CTeamPos TargetTeamPos = CTeamPos.none;
+                        CTeamPos TargetTeamPos = CTeamPos.None;
                         CTeamPos SourceTeamPos = aTargetUI.aHero.TeamPos;
                         foreach(KeyValuePair<CTeamPos, BattleUnitUI> var in m_BattleUnitUIs)
                         {
@@ -695,8 +695,8 @@ public partial class BattleWnd : MonoBehaviour
                                 break;
                             }
                         }
-                        if (TargetTeamPos == CTeamPos.none) return;
-                        SourceTeamPos = CTeamPos.none;
+                        if (TargetTeamPos == CTeamPos.None) return;
+                        SourceTeamPos = CTeamPos.None;
                         foreach(KeyValuePair<CTeamPos, BattleUnitUI> var in m_BattleUnitUIs)
                         {
                             if (var.Value.m_ActPos == aTargetUI.m_ActPos)
@@ -705,7 +705,7 @@ public partial class BattleWnd : MonoBehaviour
                                 break;
                             }
                         }
-                        if (SourceTeamPos == CTeamPos.none) return;
+                        if (SourceTeamPos == CTeamPos.None) return;
 
                         TeamCmd aCommand = new TeamCmd(BattleCmd.CMD_SWTICH, aTargetUI.aHero.m_cTeam, SourceTeamPos, aTargetUI.aHero.m_cTeam, aSourceUI.m_ActPos);
 
