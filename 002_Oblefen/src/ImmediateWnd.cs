@@ -6,12 +6,12 @@ using TELRELIN;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.GameData;
 using TELRELIN.Network;
-using TELRELIN.Network.NetIO;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Tasks;
 using TELRELIN.Tasks.Base;
 using TELRELIN.Battle;
 using Oblefen.Tasks;
+using GameData = TELRELIN.GameData;
 
 public class ImmediateWnd : GeneralWnd<ImmediateWnd> {
     

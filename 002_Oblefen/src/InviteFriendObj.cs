@@ -1,5 +1,3 @@
-using TELRELIN.Manager;
-using TELRELIN.Network.NetworkTasks.BattleMapRequest;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using UnityEngine;
 using TELRELIN.GameData;

@@ -7,7 +7,6 @@ using TELRELIN;
 using System.Linq;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network;
-using TELRELIN.Network.Protocols.GameServer;
 
 /// <summary>
 /// Window that shows the player's own invite code, lists invite quests and sends a friend's invite

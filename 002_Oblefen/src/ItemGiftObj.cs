@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using TELRELIN.GameData;
-using TELRELIN.GameData.ChipStruct;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 public class ItemGiftObj : MonoBehaviour {

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 
 using TELRELIN.GameData;
-using FY.Item;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 /// <summary>

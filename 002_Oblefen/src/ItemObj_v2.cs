@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using TELRELIN.GameData;
-using FY.Item;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 /// <summary>

@@ -3,24 +3,16 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using Oblefen.DataLoad;
 using Oblefen.Tasks;
-using TELRELIN.GameData.GameMath;
 using TELRELIN.GameData;
-using TELRELIN.GameData.TransData;
+using static TELRELIN.GameData.TransData;
 using TELRELIN.Battle;
-using AppBinding;
 using TELRELIN.Network;
 
 using TELRELIN.NetworkTasks;
-using TELRELIN.Network.Protocols.GameClient.AuthServer;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
-using CountryCode = TELRELIN.Network.Protocols.GameClient.GameServer.Country.CountryCode;
 
-using DB_GUILDBASE = TELRELIN.Network.Protocols.GameClient.GameServer.DB_GUILDBASE;
-using DB_GUILDPACKET = TELRELIN.Network.Protocols.GameClient.GameServer.DB_GUILDPACKET;
-using DB_GUILDMSG = TELRELIN.Network.Protocols.GameClient.GameServer.DB_GUILDMSG;
 using DB_GIFTBOX_DATA = TELRELIN.Network.Protocols.GameClient.GameServer.DB_GIFTBOX_DATA;
 
 using CHeroData = TELRELIN.Network.Protocols.GameClient.GameServer.CHeroData;

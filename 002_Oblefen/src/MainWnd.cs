@@ -1,5 +1,4 @@
 using TELRELIN.GameData;
-using TELRELIN.GameStructure;
 using TELRELIN.NetworkTasks;
 using System;
 using System.Collections;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameData = TELRELIN.GameData;
 
 /// <summary>
 /// One entry in the main window's list; its TYPE picks the icon and title and is passed back to the

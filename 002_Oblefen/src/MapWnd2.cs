@@ -4,13 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using TELRELIN;
 using TELRELIN.GameData;
-using TELRELIN.Language;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
-using TELRELIN.SoundManager;
 using TELRELIN.Tasks.Base;
-using TELRELIN.UserData;
 using Newtonsoft.Json;
 using Oblefen.Tasks;
 

@@ -6,6 +6,7 @@ using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using UnityEngine;
 using System.Linq;
+using GameData = TELRELIN.GameData;
 
 /// <summary>
 /// 菜单 页面

@@ -5,7 +5,6 @@ using System.Linq;
 using TELRELIN.GameData;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.HTTPServer;
 
 /// <summary>
 /// Window that shows newly obtained heroes one at a time. Taps advance to the next hero, and after

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Oblefen.GameTasks;
 using UnityEngine;
 using System.Xml.Serialization;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.GameClient.GameServer.FriendData;
 using TELRELIN.GameData;
 using Oblefen.Tasks;
 using TELRELIN.NetworkTasks;

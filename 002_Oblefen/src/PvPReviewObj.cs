@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text;
 using UnityEngine;
 using TELRELIN.GameData;
+using GameData = TELRELIN.GameData;
 
 
 

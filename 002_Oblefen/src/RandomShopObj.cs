@@ -2,8 +2,6 @@ using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using UnityEngine;
-using EnumNGUI;
-using TELRELIN.Util;
 
 /// <summary>
 /// One tile of the random shop: shows the offer's icon and, in TI, its prices; shows the sold-out

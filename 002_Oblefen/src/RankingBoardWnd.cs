@@ -8,8 +8,6 @@ using TELRELIN.GameData;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.GameClient.BattleServer;
-using TELRELIN.Network.Protocols.GameClient.AccountServer;
 
 /// <summary>
 /// Leaderboard window with three boards: player, guild and PvP. Player and guild rows share one

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using TELRELIN;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
+using GameData = TELRELIN.GameData;
 
 /// <summary>
 /// One shortcut button in the menu grid; m_Type decides the icon, the title, the action on click

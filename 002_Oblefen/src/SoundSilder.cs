@@ -1,6 +1,4 @@
 using TELRELIN.Network;
-using TELRELIN.Network.Protocols.GameClient.DBServer;
-using FY.Resolution;
 using UnityEngine;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using TELRELIN;
 using TELRELIN.GameData;
-using FY.GameDefine;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 

@@ -11,6 +11,7 @@ using UnityEngine;
 using Newtonsoft.Json;
 using TELRELIN;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
+using GameData = TELRELIN.GameData;
 
 public class TitleWnd : MonoBehaviour {
 

@@ -1,7 +1,5 @@
 using TELRELIN.Network;
-using TELRELIN.Network.Protocols.GameClient.DBServer;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using FY.Resolution;
 using System.Collections;
 using UnityEngine;
 

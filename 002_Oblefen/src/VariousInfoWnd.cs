@@ -1,8 +1,6 @@
 using TELRELIN.Network;
-using TELRELIN.Network.Protocols.GameClient.DBServer;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
-using FY.Resolution;
 using System.Collections.Generic;
 using UnityEngine;
 

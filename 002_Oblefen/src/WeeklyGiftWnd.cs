@@ -6,7 +6,6 @@ using System;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network;
-using TELRELIN.Network.Protocols.GameServer;
 using TELRELIN;
 
 /// <summary>

@@ -4,6 +4,7 @@ using TELRELIN.Network.Protocols.GameClient.GameServer;
 using System;
 using System.Linq;
 using UnityEngine;
+using GameData = TELRELIN.GameData;
 
 /// <summary>
 /// Detail panel for one technology: current and next effect, research cost and prerequisites, plus

@@ -16,7 +16,7 @@ public class WorkshopObj : MonoBehaviour {
 
     private bool m_bUnlearn;
 
-    private FY.GameData._WORKSHOPDATA_ m_WorkShopData;
+    private TELRELIN.GameData._WORKSHOPDATA_ m_WorkShopData;
 
 	void Start () {
         UIEventListener.Get(gameObject).onClick += OnClickEvt;
@@ -64,7 +64,7 @@ public class WorkshopObj : MonoBehaviour {
             return;
         }
 
-        FY.GameData._WORKSHOPDATA_ wsData = FY.GameData._GAMEDATA_<uint, FY.GameData._WORKSHOPDATA_>.GetData(techID);
+        TELRELIN.GameData._WORKSHOPDATA_ wsData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._WORKSHOPDATA_>.GetData(techID);
 
         if (wsData != null)
         {
@@ -74,14 +74,14 @@ public class WorkshopObj : MonoBehaviour {
         {
             // With no entry for techID, falls back to the first level of its group of 100, shown
             // as unlearned; e.g. 1203 / 100 * 100 + 1 = 1201.
-            UpdateData(FY.GameData._GAMEDATA_<uint, FY.GameData._WORKSHOPDATA_>.GetData(techID / 100 * 100 + 1), true);
+            UpdateData(TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._WORKSHOPDATA_>.GetData(techID / 100 * 100 + 1), true);
         }
     }
 
     /// <summary>
     /// A null entry leaves the card as it was.
     /// </summary>
-    public void UpdateData(FY.GameData._WORKSHOPDATA_ workShopData, bool bUnlearn)
+    public void UpdateData(TELRELIN.GameData._WORKSHOPDATA_ workShopData, bool bUnlearn)
     {
         if (workShopData == null)
         {
