@@ -58,7 +58,7 @@ public class TestObject : MonoBehaviour
     const int PACKET_M2C_DELETEHERO = -938094345;
     const int PACKET_M2C_ACCRESDATA = -1384252867;
 
-    public string m_AccountIP = "203.0.113.40";
+    public string m_AccountIP = "127.0.0.1";
     public string m_Prefix = "A_FYBOT";
 
     public GameObject m_IP;
@@ -236,9 +236,9 @@ public class TestObject : MonoBehaviour
         dummyClient.m_tcpEndPoint.Excepted += OnException;
         dummyClient.m_tcpEndPoint.Disconnected += OnDisconnectFromAcc;
 
-        // The account server port is fixed at 12002. The last argument is passed to StartConnect
-        // as 10000.
-        dummyClient.m_tcpEndPoint.StartConnect(this.m_AccountIP, 12002, 10000);
+        // The account server port is the setting OBLEFEN_GAME_PORT (default 19100). The last
+        // argument is passed to StartConnect as 10000.
+        dummyClient.m_tcpEndPoint.StartConnect(this.m_AccountIP, ushort.Parse(Environment.GetEnvironmentVariable("OBLEFEN_GAME_PORT") ?? "19100"), 10000);
         dummyClient.m_networkStatus = DummyClient.networkStatus.connectingToAcc;
     }
 
