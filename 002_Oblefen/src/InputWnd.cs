@@ -36,7 +36,7 @@ public class InputWnd : MonoBehaviour
 	/// Each call loads a new window; unlike GeneralWnd screens, several input windows can exist at
 	/// once.
 	/// </summary>
-	public static InputWnd Create(Transform parentTrans, Vector3 localPos, string pTitle, string pText, string pInput, OnCallBack tOnOKBack, OnCallBack tOnCancelBack, int nMaxChar = -1)
+	public static InputWnd Create(Transform parentTrans, Vector3 localPos, string pTitle, string pText, string pInput, OnCallBack tOnOKBack, OnCallBack tOnCancelBack = null, int nMaxChar = -1)
 	{
 	
 		InputWnd pInputWnd = (GData.dataLoadManager.LoadObject("InputWnd", "ResGUI/CommonWnd/")).GetComponent<InputWnd>();

@@ -45,22 +45,22 @@ public class InviteObj : MonoBehaviour
     {
         // The end mark and button collider are active only in STEP_BONUS, so only claimable rows
         // can be clicked.
-        m_Base.m_EndMark.SetActive(m_QuestDBData.cStep == (byte)EQuestStep.STEP_BONUS);
-        m_Base.m_GetRewardBtn.GetComponent<Collider>().enabled = m_QuestDBData.cStep == (byte)EQuestStep.STEP_BONUS;
+        m_Base.m_EndMark.SetActive(m_QuestDBData.cStep == DB_QUEST_DATA.STEP_COMPLETE);
+        m_Base.m_GetRewardBtn.GetComponent<Collider>().enabled = m_QuestDBData.cStep == DB_QUEST_DATA.STEP_COMPLETE;
         switch (m_QuestDBData.cStep)
         {
 
-            case (byte)EQuestStep.STEP_NONE:
+            case DB_QUEST_DATA.STEP_ACCEPT:
                 // The prefixes give name order claimable "00", not accepted "01", finished "02".
                 // Steps outside these three keep the previous name.
                 name = "01-ACCEPT" + m_QuestDBData.uQuestID;
                 break;
 
-            case (byte)EQuestStep.STEP_BONUS:
+            case DB_QUEST_DATA.STEP_COMPLETE:
                 name = "00-CanComplete" + m_QuestDBData.uQuestID;
                 break;
 
-            case (byte)EQuestStep.STEP_END:
+            case DB_QUEST_DATA.STEP_FINISH:
                 name = "02-Finish" + m_QuestDBData.uQuestID;
                 break;
         }

@@ -87,7 +87,7 @@ public class InviteRewardWnd : GeneralWnd<InviteRewardWnd>
         // Only quests in the INVITE type list that are not at step 2 get an entry.
         foreach (DB_QUEST_DATA i in GData.PlayerParams.m_QuestData.Values)
         {
-            if (!_QUESTDATA_.QuestTypeList[(byte)QuestType.INVITE].Contains(i.uQuestID))
+            if (!_QUESTDATA_.QuestTypeList[(byte)_QUESTDATA_.QuestType.INVITE_REWARD].Contains(i.uQuestID))
             {
                 continue;
             }
@@ -124,7 +124,7 @@ public class InviteRewardWnd : GeneralWnd<InviteRewardWnd>
     {
         if (QuestData != null)
         {
-            return QuestData.cType == (byte)QuestType.INVITE;
+            return QuestData.cType == (byte)_QUESTDATA_.QuestType.INVITE_REWARD;
         }
         return false;
     }

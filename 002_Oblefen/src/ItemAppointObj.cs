@@ -93,10 +93,10 @@ public class ItemAppointObj : GeneralWnd<ItemAppointObj>
 			return;
 					switch (data.cItemType)
 					{
-						case (byte)_EQUIP_TYPE_.EQUIP_TYPE_WEAPON:
+						case (byte)C2M_EquipItem.EQUIPTYPE.WEAPON:
 							target = _STRINGDATA_.GetString(4411);
 							break;
-						case (byte)_EQUIP_TYPE_.EQUIP_TYPE_ARMOR:
+						case (byte)C2M_EquipItem.EQUIPTYPE.ARMOR:
 							target = _STRINGDATA_.GetString(4413);
 							break;
 						default:

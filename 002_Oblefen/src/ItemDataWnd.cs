@@ -112,13 +112,13 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             case 2:
                 {
                     kValue.cDebuff = 0;
-                    target = GData.e_String.GetString(4411);
+                    target = _STRINGDATA_.GetString(4411);
                 }
                 break;
             case 1:
                 {
                     kValue.cDebuff = 1;
-                    target = GData.e_String.GetString(4413);
+                    target = _STRINGDATA_.GetString(4413);
                 }
                 break;
             default:
@@ -139,7 +139,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
         m_Slider.sliderValue = 1;
         m_Slider.numberOfSteps = (int)ItemDBData.uNum + 1;
         m_ItemDBData = ItemDBData;
-        m_ItemData = GData.e_Item.GetData(m_ItemDBData.uXID);
+        m_ItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_ItemDBData.uXID);
         m_Icon.LoadAndSetIconExbyItemIcon(m_ItemData.pIcon, m_ItemData.pPath);
         m_ItemName.text = m_ItemData.pName;
         m_PriceSingle.text = m_ItemData.nMoneyPrice.ToString();
@@ -164,9 +164,9 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             }
             else if (CheckGiftType(m_ItemData.cType))
             {
-                m_Comment.text = GData.e_String.GetString(1321);
+                m_Comment.text = _STRINGDATA_.GetString(1321);
                 if (m_ItemData.iGoodPoint != 0)
-                    m_LPLabel.text = string.Format(GData.e_String.GetString(1322), m_ItemData.iGoodPoint / 10f);
+                    m_LPLabel.text = string.Format(_STRINGDATA_.GetString(1322), m_ItemData.iGoodPoint / 10f);
                 else
                     m_LP.SetActive(false);
                 if (m_ItemData.iNumerical != 0)
@@ -192,7 +192,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
                     // The shown stat gain is a range of plus or minus one around iNumerical. A
                     // value of 5 is shown as 4 to 6.
                     const int value = 1;
-                    m_StatusLabel.text = string.Format(GData.e_String.GetString(1323), m_ItemData.iNumerical - value, m_ItemData.iNumerical + value);
+                    m_StatusLabel.text = string.Format(_STRINGDATA_.GetString(1323), m_ItemData.iNumerical - value, m_ItemData.iNumerical + value);
                 }
                 else
                     m_Status.SetActive(false);
@@ -213,10 +213,10 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             switch (m_EquipData.cType)
             {
                 case (byte)EQUIPTYPE.EQUIPTYPE_HELM:
-                    m_EquipType.text = GData.e_String.GetString(1241);
+                    m_EquipType.text = _STRINGDATA_.GetString(1241);
                     break;
                 case (byte)EQUIPTYPE.EQUIPTYPE_ACCE:
-                    m_EquipType.text = GData.e_String.GetString(1274);
+                    m_EquipType.text = _STRINGDATA_.GetString(1274);
                     break;
             }
             switch (m_EquipData.cAttrib)
@@ -281,16 +281,16 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
                     //查看該道具是否超過10個，如超過10個，則一次使用10個
                     if (m_ItemDBData.uNum < 10)
                     {
-                        m_AlluseNum.text = string.Format(GData.e_String.GetString(4937), m_ItemDBData.uNum);
+                        m_AlluseNum.text = string.Format(_STRINGDATA_.GetString(4937), m_ItemDBData.uNum);
                     }
                     else
                     {
-                        m_AlluseNum.text = string.Format(GData.e_String.GetString(4937), 10);
+                        m_AlluseNum.text = string.Format(_STRINGDATA_.GetString(4937), 10);
                     }
                 }
                 else
                 {
-                    m_AlluseNum.text = GData.e_String.GetString(4941);
+                    m_AlluseNum.text = _STRINGDATA_.GetString(4941);
                 }
                 
                 m_AlluseBtn.SetActive(true);
@@ -388,16 +388,16 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             //查看該道具是否超過10個，如超過10個，則一次使用10個
             if (m_ItemDBData.uNum < 10)
             {
-               m_AlluseNum.text = string.Format(GData.e_String.GetString(4937), m_ItemDBData.uNum);
+               m_AlluseNum.text = string.Format(_STRINGDATA_.GetString(4937), m_ItemDBData.uNum);
             }
             else
             {
-                m_AlluseNum.text = string.Format(GData.e_String.GetString(4937), 10);
+                m_AlluseNum.text = string.Format(_STRINGDATA_.GetString(4937), 10);
             }
         }
         else
         {
-            m_AlluseNum.text = GData.e_String.GetString(4941);
+            m_AlluseNum.text = _STRINGDATA_.GetString(4941);
         }
     }
 
@@ -406,7 +406,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
     /// </summary>
     void SetUseBtnType()
     {
-        m_UseBtnLabel.text = GData.e_String.GetString(4909);
+        m_UseBtnLabel.text = _STRINGDATA_.GetString(4909);
 
         // Usable items get the confirm look. Non-usable stackable items with a merge target turn
         // the button into a link to that target instead.
@@ -420,7 +420,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
         {
             m_UseBtn.GetComponent<BoxCollider>().enabled = true;
             UIEventListener.Get(m_UseBtn).onClick = ClickItemTipObj;
-            m_UseBtnLabel.text = GData.e_String.GetString(4940);
+            m_UseBtnLabel.text = _STRINGDATA_.GetString(4940);
         }
         else
         {
@@ -504,10 +504,10 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
                 if (GData.PlayerParams.IsItemFull())
                 {
                     //檢查
-                    _SPECIALITEMDATA_ sip = GData.e_SpecialItem.GetData((uint)m_ItemData.nSPVal);
+                    _SPECIALITEMDATA_ sip = _GAMEDATA_<uint, _SPECIALITEMDATA_>.GetData((uint)m_ItemData.nSPVal);
                     if (!CheckItemFullCanUse(sip))
                     {
-                        AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), GData.e_String.GetString(4917));
+                        AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(4917));
                         return;
                     }
                 }
@@ -521,8 +521,8 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             {
                 // With a full hero roster, the player is offered the melting pot instead of using
                 // the item.
-                AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), GData.e_String.GetString(4918),
-                                  null, OpenMeltingPotWnd, string.Empty, GData.e_String.GetString(1268), false, false, false, false);
+                AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(4918),
+                                  null, OpenMeltingPotWnd, string.Empty, _STRINGDATA_.GetString(1268), false, false, false, false);
                 return;
             }
             GData.soundManager.PlaySound("unit_sommon", "ResDATA/SOUND");
@@ -536,12 +536,12 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             // must confirm first.
             if (ap >= apLimit)
             {
-                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), GData.e_String.GetString(1222));
+                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(1222));
                 return;
             }
             else if (ap + m_ItemData.nSPVal > apLimit)
             {
-                AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), string.Format(GData.e_String.GetString(4920), new object[0]),
+                AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), string.Format(_STRINGDATA_.GetString(4920), new object[0]),
                                   SendUseItem, null, string.Empty, string.Empty, false, false, false, false);
                 return;
             }
@@ -549,10 +549,10 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
 
         if (m_ItemData.cType == 1)//礼包
         {
-            _SPECIALITEMDATA_ gdata = GData.e_SpecialItem.GetData((uint)m_ItemData.nSPVal);
+            _SPECIALITEMDATA_ gdata = _GAMEDATA_<uint, _SPECIALITEMDATA_>.GetData((uint)m_ItemData.nSPVal);
             if (gdata == null) return;
             if (gdata.nSPVal <= 0) return;
-            _ITEMDATA_ idata = GData.e_Item.GetData((uint)gdata.nSPVal);
+            _ITEMDATA_ idata = _GAMEDATA_<uint, _ITEMDATA_>.GetData((uint)gdata.nSPVal);
             if (idata == null) return;
             // Counts how many of each material the gift lists. Zero entries are skipped and
             // duplicates add up, so an id listed twice needs two held.
@@ -571,7 +571,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             {
                 if (GData.PlayerParams.GetItemNum(itr.Key) < itr.Value)
                 {
-                    AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), GData.e_String.GetString(4921));
+                    AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(4921));
                     return;
                 }
             }
@@ -585,7 +585,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             if ((m_ItemData.nSPVal == 202 && GData.PlayerParams.GetItemAddHeroLimit() >= sProduct.uShopProductLimit) ||
                 (m_ItemData.nSPVal == 212 && GData.PlayerParams.GetItemAddItemLimit() >= sProduct.uShopProductLimit))
             {
-                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), GData.e_String.GetString(3006));
+                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(3006));
                 return;
             }
         }
@@ -611,7 +611,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
         if (m_ItemData.uOpenKey != 0)
         {
             DB_ITEM_DATA PData = GData.PlayerParams.FindItem(m_ItemData.uOpenKey);
-            _ITEMDATA_ PItem = GData.e_Item.GetData(m_ItemData.uOpenKey);
+            _ITEMDATA_ PItem = _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_ItemData.uOpenKey);
             if (PData != null)
             {
                 ConfirmOpenWnd.Create(transform, new Vector3(0, 0, -300), PItem, PData.uNum, m_ItemData, PData.lUniqID, m_ItemDBData.lUniqID);
@@ -640,20 +640,20 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
         {
             if (m_ItemDBData.uNum < 10)
             {
-                tmpContent = string.Format(GData.e_String.GetString(4938), m_ItemDBData.uNum);
+                tmpContent = string.Format(_STRINGDATA_.GetString(4938), m_ItemDBData.uNum);
             }
             else
             {
-                tmpContent = string.Format(GData.e_String.GetString(4938), 10);
+                tmpContent = string.Format(_STRINGDATA_.GetString(4938), 10);
             }
         }
         else
         {
-            tmpContent = GData.e_String.GetString(4942);
+            tmpContent = _STRINGDATA_.GetString(4942);
         }
         if (GData.PlayerParams.IsItemFull((uint)m_nSellNum))
         {
-            tmpContent+="\n"+GData.e_String.GetString(493);
+            tmpContent+="\n"+_STRINGDATA_.GetString(493);
         }
 
         AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), tmpContent, SendAllItem, null, string.Empty, string.Empty, false, false, false, true);
@@ -674,11 +674,11 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
 
         if (m_ItemData.cType == 3)
         {
-            _SPECIALITEMDATA_ sip = GData.e_SpecialItem.GetData((uint)m_ItemData.nSPVal);
+            _SPECIALITEMDATA_ sip = _GAMEDATA_<uint, _SPECIALITEMDATA_>.GetData((uint)m_ItemData.nSPVal);
             if (GData.PlayerParams.IsItemFull() && !CheckItemFullCanUse(sip))
             {
                 //檢查
-                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), GData.e_String.GetString(4917));
+                AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(4917));
                 return;
             }
         }
@@ -725,7 +725,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
         // maximum.
         int injectExp =Convert.ToInt32(m_ItemData.iInjectExp * m_nSellNum * (1 + GData.PlayerParams.GetTechAdd((byte)TechManager.TechEffType.TECH_EFF_INCREASE_MELTING_POT_MAX)));
         int nowInjectExp = (GData.PlayerParams.m_SelfData.nMeltingPotExp + injectExp) > Convert.ToInt32(GData.PlayerParams.GetMaxMelitingPotExp()) ? Convert.ToInt32(GData.PlayerParams.GetMaxMelitingPotExp()) : (GData.PlayerParams.m_SelfData.nMeltingPotExp + injectExp);
-        string content = string.Format(GData.e_String.GetString(4933), new object[]{
+        string content = string.Format(_STRINGDATA_.GetString(4933), new object[]{
                 m_nSellNum, m_ItemData.pName, injectExp, GData.PlayerParams.m_SelfData.nMeltingPotExp, GData.PlayerParams.GetMaxMelitingPotExp(),nowInjectExp});
         AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), content, InjectionItem, null, string.Empty, string.Empty, false, false, false, true);
     }
@@ -746,7 +746,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
         if (m_ItemDBData == null) return;
         if ((long)m_ItemDBData.uNum < m_nSellNum) return;
 
-        AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), string.Format(GData.e_String.GetString(4912), m_nSellNum, m_ItemData.pName, m_nSellNum * m_ItemData.nMoneyPrice),
+        AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), string.Format(_STRINGDATA_.GetString(4912), m_nSellNum, m_ItemData.pName, m_nSellNum * m_ItemData.nMoneyPrice),
                                       SellItem, null, string.Empty, string.Empty, false, false, false, false);
     }
 
@@ -833,7 +833,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             }
         }
 
-        _ITEMDATA_ item = GData.e_Item.GetData((uint)nValue);
+        _ITEMDATA_ item = _GAMEDATA_<uint, _ITEMDATA_>.GetData((uint)nValue);
         if (item.uStackNum == 1)
         {
             var nleftValue = GData.PlayerParams.GetItemNum((uint)nValue);

@@ -251,7 +251,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>{
     //***********************************
     public void CloseWnd(GameObject obj)
     {
-        MainScreen.self.m_BackKeys.PlayBack();
+        MainScreen.self.m_BackKeys.PlayBackFunc();
     }
     /// <summary>
     /// Raid mode needs item 252 as tickets. With none, a note naming the item is shown and nothing

@@ -25,7 +25,7 @@ public class MainHero : MonoBehaviour
     public virtual void SetData(uint uID)
     {
         // Builds level 1 hero data in the lead slot for the given id.
-        m_PHero = new ProtoHero(uID, 1, CTeamPos.Lead);
+        m_PHero = new ProtoHero(uID, 1, CTeamPos.Main_1);
     }
 
     public static MainHero Create(Transform Parent, int i)

@@ -136,7 +136,7 @@ public class MsgBoardObj : MonoBehaviour {
 		C2M_MsgLike msg = new C2M_MsgLike ();
 		msg.type = m_DbMsgData.type;
 		msg.msgID = m_DbMsgData.msgID;
-		NetworkTasks.NetworkTask.PostPacket (msg);
+		TELRELIN.NetworkTasks.NetworkTask.PostPacket (msg);
 	}
 
 }

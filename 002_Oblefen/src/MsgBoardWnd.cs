@@ -39,7 +39,7 @@ public class MsgBoardWnd : GeneralWnd<MsgBoardWnd> {
 		C2M_GetMsgDatas sendParam= new C2M_GetMsgDatas();
 		sendParam.type = m_type;
 		
-		NetworkTasks.NetworkTask.PostPacket (sendParam);
+		TELRELIN.NetworkTasks.NetworkTask.PostPacket (sendParam);
 	}
 	
 	public void Init(M2C_UpdateMsgDatas recvparam)
@@ -231,7 +231,7 @@ public class MsgBoardWnd : GeneralWnd<MsgBoardWnd> {
 		sendParam.type = m_type;
 		sendParam.content = m_InputStr.text;
 		
-		NetworkTasks.NetworkTask.PostPacket (sendParam);
+		TELRELIN.NetworkTasks.NetworkTask.PostPacket (sendParam);
 		
 		GData.soundManager.PlayClickNext();
 	}

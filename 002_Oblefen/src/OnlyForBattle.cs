@@ -299,7 +299,7 @@ public class OnlyForBattle : MonoBehaviour {
 			case 6:
 				// Waits until the hero menu is visible and the selected hero's data has uCost
 				// equal to 0.
-				while(GeneralWnd<HeroMenuWnd>.m_Self == null || !GeneralWnd<HeroMenuWnd>.m_Self.gameObject.activeInHierarchy || GData._GAMEDATA_<uint, _HERODATA_>.GetData(MainScreen.self.m_HeroWnd.m_SelectHero.uXID).uCost != 0) {yield return null;}
+				while(GeneralWnd<HeroMenuWnd>.m_Self == null || !GeneralWnd<HeroMenuWnd>.m_Self.gameObject.activeInHierarchy || _GAMEDATA_<uint, _HERODATA_>.GetData(MainScreen.self.m_HeroWnd.m_SelectHero.uXID).uCost != 0) {yield return null;}
 				break;
 			case 7:
 				while(GeneralWnd<EquipWnd_Ver2>.m_Self == null || !GeneralWnd<EquipWnd_Ver2>.m_Self.gameObject.activeInHierarchy) { yield return null;}
@@ -354,7 +354,7 @@ public class OnlyForBattle : MonoBehaviour {
 		case _NEWHAND_.GROUP.LEVEL_UP:
 			switch(m_NewHandData.uOrder) {
 			case 2:
-				while(GeneralWnd<HeroMenuWnd>.m_Self == null || !GeneralWnd<HeroMenuWnd>.m_Self.gameObject.activeInHierarchy || GData._GAMEDATA_<uint, _HERODATA_>.GetData(MainScreen.self.m_HeroWnd.m_SelectHero.uXID).uCost != 0) {yield return null;}
+				while(GeneralWnd<HeroMenuWnd>.m_Self == null || !GeneralWnd<HeroMenuWnd>.m_Self.gameObject.activeInHierarchy || _GAMEDATA_<uint, _HERODATA_>.GetData(MainScreen.self.m_HeroWnd.m_SelectHero.uXID).uCost != 0) {yield return null;}
 				break;
 			case 3:
 				while(GeneralWnd<HeroLevelUpWnd>.m_Self == null || !GeneralWnd<HeroLevelUpWnd>.m_Self.gameObject.activeInHierarchy) { yield return null;}
@@ -364,7 +364,7 @@ public class OnlyForBattle : MonoBehaviour {
 		case _NEWHAND_.GROUP.RANK_UP:
 			switch(m_NewHandData.uOrder) {
 			case 2:
-				while(GeneralWnd<HeroMenuWnd>.m_Self == null || !GeneralWnd<HeroMenuWnd>.m_Self.gameObject.activeInHierarchy || GData._GAMEDATA_<uint, _HERODATA_>.GetData(MainScreen.self.m_HeroWnd.m_SelectHero.uXID).uCost != 0) {yield return null;}
+				while(GeneralWnd<HeroMenuWnd>.m_Self == null || !GeneralWnd<HeroMenuWnd>.m_Self.gameObject.activeInHierarchy || _GAMEDATA_<uint, _HERODATA_>.GetData(MainScreen.self.m_HeroWnd.m_SelectHero.uXID).uCost != 0) {yield return null;}
 				break;
 			case 3:
 				while(GeneralWnd<HeroRankUpWnd>.m_Self == null || !GeneralWnd<HeroRankUpWnd>.m_Self.gameObject.activeInHierarchy) { yield return null;}

@@ -337,7 +337,7 @@ public class PartyObj : MonoBehaviour
 		PartyHeroObj droptHeroObj = go.transform.parent.transform.parent.GetComponent<PartyHeroObj>();
 		PartyHeroObj dragHeroObj = dragged.transform.parent.transform.parent.GetComponent<PartyHeroObj>();
 		if (droptHeroObj != null && dragHeroObj != null && dragHeroObj.m_ActPos != droptHeroObj.m_ActPos &&
-			dragHeroObj.m_ActPos != CTeamPos.NONE && droptHeroObj.m_ActPos != CTeamPos.NONE)
+			dragHeroObj.m_ActPos != CTeamPos.None && droptHeroObj.m_ActPos != CTeamPos.None)
 		{
 			// 本次竞技场布阵不能让好友武将进入保底位置
 			bool blocked = (dragHeroObj.m_FriendMark.activeInHierarchy && (droptHeroObj.m_ActPos == CTeamPos.MNT2 || droptHeroObj.m_ActPos == CTeamPos.MNT))
@@ -681,7 +681,7 @@ public class PartyObj : MonoBehaviour
 			}
 			foreach (PartyHeroObj hobj1 in m_PartyHeroObjs)
 			{
-				if (hobj1.m_ActPos == CTeamPos.NONE || hobj1.m_HeroDBData == null)
+				if (hobj1.m_ActPos == CTeamPos.None || hobj1.m_HeroDBData == null)
 					continue;
 				
 				ProtoHero hero1 = new ProtoHero(hobj1.m_HeroDBData);
@@ -719,7 +719,7 @@ public class PartyObj : MonoBehaviour
 					{
 						foreach (PartyHeroObj objTarget in m_PartyHeroObjs)
 						{
-							if (objTarget.m_ActPos == CTeamPos.NONE)
+							if (objTarget.m_ActPos == CTeamPos.None)
 								continue;
 							switch (tSkill.SkillData.cTarget)
 							{
@@ -817,7 +817,7 @@ public class PartyObj : MonoBehaviour
 			}
 			foreach (PartyHeroObj hobj1 in m_PartyHeroObjs)
 			{
-				if (hobj1.m_ActPos == CTeamPos.NONE || hobj1.m_HeroDBData == null)
+				if (hobj1.m_ActPos == CTeamPos.None || hobj1.m_HeroDBData == null)
 					continue;
 
 				ProtoHero hero1 = new ProtoHero(hobj1.m_HeroDBData);
@@ -851,7 +851,7 @@ public class PartyObj : MonoBehaviour
 					{
 						foreach (PartyHeroObj objTarget in m_PartyHeroObjs)
 						{
-							if (objTarget.m_ActPos == CTeamPos.NONE)
+							if (objTarget.m_ActPos == CTeamPos.None)
 								continue;
 
 							switch (tSkill.SkillData.cTarget)

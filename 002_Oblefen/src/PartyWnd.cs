@@ -222,10 +222,10 @@ public class PartyWnd : GeneralWnd<PartyWnd>
             {
                 switch (heroObj.m_ActPos)
                 {
-                    case TELRELIN.GameData.CTeamPos.MAIN_1: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain1) chg = true; break;
-                    case TELRELIN.GameData.CTeamPos.MAIN_2: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain2) chg = true; break;
-                    case TELRELIN.GameData.CTeamPos.MAIN_3: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain3) chg = true; break;
-                    case TELRELIN.GameData.CTeamPos.MAIN_4: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain4) chg = true; break;
+                    case TELRELIN.GameData.CTeamPos.Main_1: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain1) chg = true; break;
+                    case TELRELIN.GameData.CTeamPos.Main_2: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain2) chg = true; break;
+                    case TELRELIN.GameData.CTeamPos.Main_3: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain3) chg = true; break;
+                    case TELRELIN.GameData.CTeamPos.Main_4: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain4) chg = true; break;
                     case TELRELIN.GameData.CTeamPos.SUB_1: if (majorid != GData.PlayerParams.m_Party[m_cParty].lSub1) chg = true; break;
                     case TELRELIN.GameData.CTeamPos.SUB_2: if (majorid != GData.PlayerParams.m_Party[m_cParty].lSub2) chg = true; break;
                 }
@@ -423,10 +423,10 @@ public class PartyWnd : GeneralWnd<PartyWnd>
             // position skill.
             switch (heroObj.m_ActPos)
             {
-                case CTeamPos.MAIN_1:
-                case CTeamPos.MAIN_3: skill = proto.PFSkill; break;
-                case CTeamPos.MAIN_2:
-                case CTeamPos.MAIN_4: skill = proto.PRSkill; break;
+                case CTeamPos.Main_1:
+                case CTeamPos.Main_3: skill = proto.PFSkill; break;
+                case CTeamPos.Main_2:
+                case CTeamPos.Main_4: skill = proto.PRSkill; break;
             }
 
             if (skill == null)
@@ -457,7 +457,7 @@ public class PartyWnd : GeneralWnd<PartyWnd>
                         {
                             case 3://EFFECT_TARGET.SELF_ALL
                                 // Only main slots receive party-wide buffs; subs are left out.
-                                if ((heroObj2.m_ActPos == CTeamPos.MAIN_1 || heroObj2.m_ActPos == CTeamPos.MAIN_2 || heroObj2.m_ActPos == CTeamPos.MAIN_3 || heroObj2.m_ActPos == CTeamPos.MAIN_4))
+                                if ((heroObj2.m_ActPos == CTeamPos.Main_1 || heroObj2.m_ActPos == CTeamPos.Main_2 || heroObj2.m_ActPos == CTeamPos.Main_3 || heroObj2.m_ActPos == CTeamPos.Main_4))
                                 {
                                     SetBuffPic(heroObj2, skill2);
                                 }
@@ -465,20 +465,20 @@ public class PartyWnd : GeneralWnd<PartyWnd>
                             case 5://EFFECT_TARGET.SELF_ROW
                                 // A row pairs Main1 with Main3 and Main2 with Main4. A column
                                 // (case 7) pairs Main1 with Main2 and Main3 with Main4.
-                                if ((heroObj.m_ActPos == CTeamPos.MAIN_1 && heroObj2.m_ActPos == CTeamPos.MAIN_3) ||
-                                    (heroObj.m_ActPos == CTeamPos.MAIN_2 && heroObj2.m_ActPos == CTeamPos.MAIN_4) ||
-                                    (heroObj.m_ActPos == CTeamPos.MAIN_3 && heroObj2.m_ActPos == CTeamPos.MAIN_1) ||
-                                    (heroObj.m_ActPos == CTeamPos.MAIN_4 && heroObj2.m_ActPos == CTeamPos.MAIN_2))
+                                if ((heroObj.m_ActPos == CTeamPos.Main_1 && heroObj2.m_ActPos == CTeamPos.Main_3) ||
+                                    (heroObj.m_ActPos == CTeamPos.Main_2 && heroObj2.m_ActPos == CTeamPos.Main_4) ||
+                                    (heroObj.m_ActPos == CTeamPos.Main_3 && heroObj2.m_ActPos == CTeamPos.Main_1) ||
+                                    (heroObj.m_ActPos == CTeamPos.Main_4 && heroObj2.m_ActPos == CTeamPos.Main_2))
                                 {
                                     SetBuffPic(heroObj, skill2);
                                     SetBuffPic(heroObj2, skill2);
                                 }
                                 break;
                             case 7://EFFECT_TARGET.SELF_COLUMN
-                                if ((heroObj.m_ActPos == CTeamPos.MAIN_1 && heroObj2.m_ActPos == CTeamPos.MAIN_2) ||
-                                    (heroObj.m_ActPos == CTeamPos.MAIN_2 && heroObj2.m_ActPos == CTeamPos.MAIN_1) ||
-                                    (heroObj.m_ActPos == CTeamPos.MAIN_3 && heroObj2.m_ActPos == CTeamPos.MAIN_4) ||
-                                    (heroObj.m_ActPos == CTeamPos.MAIN_4 && heroObj2.m_ActPos == CTeamPos.MAIN_3))
+                                if ((heroObj.m_ActPos == CTeamPos.Main_1 && heroObj2.m_ActPos == CTeamPos.Main_2) ||
+                                    (heroObj.m_ActPos == CTeamPos.Main_2 && heroObj2.m_ActPos == CTeamPos.Main_1) ||
+                                    (heroObj.m_ActPos == CTeamPos.Main_3 && heroObj2.m_ActPos == CTeamPos.Main_4) ||
+                                    (heroObj.m_ActPos == CTeamPos.Main_4 && heroObj2.m_ActPos == CTeamPos.Main_3))
                                 {
                                     SetBuffPic(heroObj, skill2);
                                     SetBuffPic(heroObj2, skill2);

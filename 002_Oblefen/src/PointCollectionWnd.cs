@@ -254,7 +254,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
 
     private void OnRankingBtn(GameObject obj)
     {
-        NetworkTasks.NetworkTask.PostPacket(new C2M_GetRanking { eType = 4 }); 
+        TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_GetRanking { eType = 4 }); 
     }
 
     private void OnShowAllBtn(GameObject obj)
@@ -490,7 +490,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
             return;
         }
 
-        NetworkTasks.NetworkTask.PostPacket(new C2M_GetPointCollectionAccItem { want_id = iGetValue });
+        TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_GetPointCollectionAccItem { want_id = iGetValue });
     }
 
     private void OnBattleHeroEditBtn(GameObject obj)
@@ -528,7 +528,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
             // reads these keys back and clears any hero that no longer exists.
             PlayerPrefs.SetString("PointCollection" + i, sendHeroUIDArray[i].ToString());
         }
-        NetworkTasks.NetworkTask.PostPacket(new C2M_GetPointCollectionDef { lHeroIDs = sendHeroUIDArray.ToArray() });
+        TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_GetPointCollectionDef { lHeroIDs = sendHeroUIDArray.ToArray() });
     }
 
     public void OnGetAPBtn(GameObject obj)
@@ -567,7 +567,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
         // least the price of shop product 9501.
         if ((db_itemData != null && db_itemData.uNum > 0) || (uint)GData.PlayerParams.GetPoints() >= useHalfHourPoint)
         {
-            NetworkTasks.NetworkTask.PostPacket(new C2M_BuyPointCollectionAP { });
+            TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_BuyPointCollectionAP { });
         }
         else
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(1216));
@@ -582,7 +582,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(9027));
             return;
         }
-        NetworkTasks.NetworkTask.PostPacket(new C2M_PointCollectionCreateBattle { selete_id = m_WhitchIChoose });
+        TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_PointCollectionCreateBattle { selete_id = m_WhitchIChoose });
     }
 
     private void OnOpenChangeBonusWnd(GameObject obj)
@@ -615,7 +615,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
         // if a claim is sent.
         if (m_ClearGetRewardSprite.color == Color.grey)
             return;
-        NetworkTasks.NetworkTask.PostPacket(new C2M_GetPointCollectionRankReward { });
+        TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_GetPointCollectionRankReward { });
     }
 
     private void OnDefBtn(GameObject go)

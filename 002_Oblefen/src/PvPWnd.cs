@@ -10,7 +10,7 @@ using TELRELIN.Network.Protocols;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using System.Linq;
 
-public  class PvPWnd : TELRELIN.GeneralWnd<PvPWnd>
+public  class PvPWnd : GeneralWnd<PvPWnd>
 {
    // 戦闘開始ボタンのエリア
    public GameObject m_PvPBtnArea;

@@ -160,7 +160,7 @@ public class ShoppingChargeObj : MonoBehaviour
             {
                 Network.Protocols.GameClient.GameServer.C2M_GetShoppingChargeGift p = new Network.Protocols.GameClient.GameServer.C2M_GetShoppingChargeGift();
                 p.nQuestID = m_AccShoppingCharge.id;
-                NetworkTasks.NetworkTask.PostPacket(p);
+                TELRELIN.NetworkTasks.NetworkTask.PostPacket(p);
 
                 // The button is hidden right away so a second tap cannot send the request again
                 // before the server answers.

@@ -67,7 +67,7 @@ public class WorkShopMenu : MonoBehaviour
 
         // Row IDs are tech * 100 + level. An unlearned tech sends its level-1 row (tech 12 sends
         // 1201); a learned one sends the next level (1203 sends 1204).
-        NetworkTasks.NetworkTask.PostPacket(new C2M_TechResearch()
+        TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_TechResearch()
         {
             uTechID = m_bUnlearn ? (m_WorkShopData.uTech * 100 + 1) : (m_WorkShopData.id + 1)
         });

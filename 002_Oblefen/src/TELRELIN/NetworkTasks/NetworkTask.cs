@@ -272,7 +272,7 @@ namespace TELRELIN.NetworkTasks
         /// Posts the packet, then watches the flag from a coroutine on MainScreen. MainScreen.self
         /// must exist, or the coroutine cannot start.
         /// </summary>
-        public static void PostPacket(ProtocolBase protocolBase, PostPacketCallBack callBack, object param)
+        public static void PostPacket(ProtocolBase protocolBase, PostPacketCallBack callBack, object param = null)
         {
             PostPacket(protocolBase);
             MainScreen.self.StartCoroutine(PoskPacketWithCallbackCo(callBack, param));
@@ -307,7 +307,7 @@ namespace TELRELIN.NetworkTasks
         /// Reconnects to the stored title server with a 3-second connect timeout. Once connected,
         /// it posts the packet with a callback.
         /// </summary>
-        public static IEnumerator ConnectingPostPacket( ProtocolBase protocolBase, PostPacketCallBack callBack, object param)
+        public static IEnumerator ConnectingPostPacket( ProtocolBase protocolBase, PostPacketCallBack callBack = null, object param = null)
         {            
             ShowConnectingObject(5.0f);
             GData.PostMessage(TaskType.NetworkTask, MessageHandle_Reconnect, new MessageObject_ConnectServer(TitleTask.m_pIP, TitleTask.m_wPort, 3.0f));
