@@ -130,7 +130,7 @@ public class ItemDetailObj : MonoBehaviour {
 
             // The description text depends on the item type. Each branch also decides whether the
             // LP and status rows are shown, so every branch has to set both of them.
-            if (m_ItemData.cType == (byte)_ITEMDATA_.ITEM_TYPE.IT_TASK_ITEM)
+            if (m_ItemData.cType == (byte)_ITEMDATA_.Type.SKILLBALL)
             {
                 string target = string.Empty;
                 _BUFFDATA_ buffData = ToPartBuffData(m_ItemDBData.aBuffdata, out target);
@@ -138,7 +138,7 @@ public class ItemDetailObj : MonoBehaviour {
                 m_LP.SetActive(false);
                 m_Status.SetActive(false);
             }
-            else if (m_ItemData.cType == (byte)_ITEMDATA_.ITEM_TYPE.IT_WEAPON)
+            else if (m_ItemData.cType == (byte)_ITEMDATA_.Type.EQUIP)
             {
 
                 _EQUIPDATA_ equipdata = _GAMEDATA_<uint, _EQUIPDATA_>.GetData((uint)m_ItemData.nSPVal);
@@ -193,19 +193,19 @@ public class ItemDetailObj : MonoBehaviour {
                     // keep whatever sprite the widget already had.
                     switch (m_ItemData.cType)
                     {
-                        case (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_INT:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_A:
                             m_StatusSprite.LoadAndSetIconExbyAtlas("INT","ui13",true);
                             break;
-                        case (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_EDU:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_B:
                             m_StatusSprite.LoadAndSetIconExbyAtlas("EDU", "ui13", true);
                             break;
-                        case (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_STR:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_C:
                             m_StatusSprite.LoadAndSetIconExbyAtlas("STR", "ui13", true);
                             break;
-                        case (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_DEX:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_D:
                             m_StatusSprite.LoadAndSetIconExbyAtlas("DEX", "ui13", true);
                             break;
-                        case (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_APP:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_E:
                             m_StatusSprite.LoadAndSetIconExbyAtlas("APP", "ui13", true);
                             break;
                         default:
@@ -243,7 +243,7 @@ public class ItemDetailObj : MonoBehaviour {
             {
                 // Only weapons, armour and the three medicine types show a rank. Every other type
                 // hides it.
-                if (m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_WEAPON
+                if (m_ItemData.cType != (byte)_ITEMDATA_.Type.EQUIP
                     && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_ARMOR
                     && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_MEDICINE
                     && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_MPMEDICINE
@@ -333,7 +333,7 @@ public class ItemDetailObj : MonoBehaviour {
             m_ItemNum.gameObject.SetActive(false);
             m_NumBg.gameObject.SetActive(false);
 
-            if (m_ItemData.cType == (byte)_ITEMDATA_.ITEM_TYPE.IT_TASK_ITEM)
+            if (m_ItemData.cType == (byte)_ITEMDATA_.Type.SKILLBALL)
             {
                 string target = string.Empty;
                 _BUFFDATA_ buffData = ToPartBuffData(m_ItemDBData.aBuffdata, out target);
@@ -341,7 +341,7 @@ public class ItemDetailObj : MonoBehaviour {
                 m_LP.SetActive(false);
                 m_Status.SetActive(false);
             }
-            else if (m_ItemData.cType == (byte)_ITEMDATA_.ITEM_TYPE.IT_WEAPON)
+            else if (m_ItemData.cType == (byte)_ITEMDATA_.Type.EQUIP)
             {
 
                 _EQUIPDATA_ equipdata = _GAMEDATA_<uint, _EQUIPDATA_>.GetData((uint)m_ItemData.nSPVal);
@@ -387,19 +387,19 @@ public class ItemDetailObj : MonoBehaviour {
                     m_Status.SetActive(true);
                     switch (m_ItemData.cType)
                     {
-                        case (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_INT:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_A:
                             m_StatusSprite.LoadAndSetIconExbyAtlas("INT", "ui13", true);
                             break;
-                        case (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_EDU:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_B:
                             m_StatusSprite.LoadAndSetIconExbyAtlas("EDU", "ui13", true);
                             break;
-                        case (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_STR:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_C:
                             m_StatusSprite.LoadAndSetIconExbyAtlas("STR", "ui13", true);
                             break;
-                        case (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_DEX:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_D:
                             m_StatusSprite.LoadAndSetIconExbyAtlas("DEX", "ui13", true);
                             break;
-                        case (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_APP:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_E:
                             m_StatusSprite.LoadAndSetIconExbyAtlas("APP", "ui13", true);
                             break;
                         default:
@@ -425,7 +425,7 @@ public class ItemDetailObj : MonoBehaviour {
 
             if (m_Star != null && m_ItemRank != null)
             {
-                if (m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_WEAPON
+                if (m_ItemData.cType != (byte)_ITEMDATA_.Type.EQUIP
                     && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_ARMOR
                     && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_MEDICINE
                     && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_MPMEDICINE
@@ -492,11 +492,11 @@ public class ItemDetailObj : MonoBehaviour {
     /// </summary>
     public bool CheckGiftType(byte type)
     {
-        return type == (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_INT
-            || type == (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_EDU
-            || type == (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_STR
-            || type == (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_DEX
-            || type == (byte)_ITEMDATA_.ITEM_TYPE.IT_NUMERICAL_APP;
+        return type == (byte)_ITEMDATA_.Type.HERO_GIFT_A
+            || type == (byte)_ITEMDATA_.Type.HERO_GIFT_B
+            || type == (byte)_ITEMDATA_.Type.HERO_GIFT_C
+            || type == (byte)_ITEMDATA_.Type.HERO_GIFT_D
+            || type == (byte)_ITEMDATA_.Type.HERO_GIFT_E;
     }
 
     /// <summary>

@@ -698,7 +698,7 @@ public class MainScreen : MonoBehaviour
         {
             NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(self.OpenMainWnd));
         }
-        else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_WORKSHOP_WND_NEXT) == false)
+        else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_WORKSHOP) == false)
         {
             NewHandWnd.ShowNewHand(8);
         }
@@ -937,7 +937,7 @@ public class MainScreen : MonoBehaviour
             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find((_MAPPOINTDATA_ x) => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.NORMAL);
             NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(self.OpenMapWndInner));
         }
-        else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_WORKSHOP_WND_NEXT) == false)
+        else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_WORKSHOP) == false)
         {
             NewHandWnd.ShowNewHand(8);
         }
@@ -2937,7 +2937,7 @@ public class MainScreen : MonoBehaviour
 
     public void CreateAndOpenCombineWnd(GameObject Obj)
     {
-        if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.COMBINE))
+        if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.COMBINE_SYSTEM))
         {
             CloseWnd(false, false);
             GeneralWnd<CombineWnd>.Create("CombineWnd", "ResGUI/CombineWnd/");
@@ -3000,7 +3000,7 @@ public class MainScreen : MonoBehaviour
 
     public void OpenGuildWnd()
     {
-        if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_GUILDWND_NEXT))
+        if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_GUILD_WND))
         {
             NewHandWnd.ShowNewHand(26);
         }
@@ -3062,7 +3062,7 @@ public class MainScreen : MonoBehaviour
 
     public void OpenGuildMoneyTree()
     {
-        if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_GUILD_MONEY_WND_NEXT))
+        if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_MONEY_TREE))
         {
             NewHandWnd.ShowNewHand(19);
         }
@@ -3450,31 +3450,31 @@ public class MainScreen : MonoBehaviour
     public void CheckLvUpNewHand()
     {
         int MainHeroLv = GData.PlayerParams.m_SelfData.nLevel;
-        if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_TWO) && MainHeroLv >= 2)
+        if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_2) && MainHeroLv >= 2)
         {
             NewHandWnd.ShowNewHand(29);
         }
-        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_FIVE) && MainHeroLv >= 5)
+        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_5) && MainHeroLv >= 5)
         {
             NewHandWnd.ShowNewHand(30);
         }
-        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_TEN) && MainHeroLv >= 10)
+        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_10) && MainHeroLv >= 10)
         {
             NewHandWnd.ShowNewHand(31);
         }
-        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_TWENTY) && MainHeroLv >= 20)
+        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_20) && MainHeroLv >= 20)
         {
             NewHandWnd.ShowNewHand(32);
         }
-        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_THIRTY) && MainHeroLv >= 30)
+        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_30) && MainHeroLv >= 30)
         {
             NewHandWnd.ShowNewHand(33);
         }
-        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_FOURTY) && MainHeroLv >= 40)
+        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_40) && MainHeroLv >= 40)
         {
             NewHandWnd.ShowNewHand(34);
         }
-        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_FIFTY) && MainHeroLv >= 50)
+        else if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_50) && MainHeroLv >= 50)
         {
             NewHandWnd.ShowNewHand(35);
         }
@@ -3495,30 +3495,30 @@ public class MainScreen : MonoBehaviour
             C2M_ModifyFlag Proto = new C2M_ModifyFlag();
 
             {
-                if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_QUEST_THREE) &&
-                    GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_THREE) &&
-                    GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_RANK_UP_THREE))
+                if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_QUEST) &&
+                    GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_LEVEL_UP) &&
+                    GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_RANK_UP))
                 {
                     return;
                 }
 
                 if (3 <= rQuestN
-                    && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_QUEST_THREE))
+                    && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_QUEST))
                 {
-                    Proto.add = (long)PlayerDBData.NEW_HAND_FLAG.NH_QUEST_THREE;
-                    GData.PlayerParams.m_SelfData.lFlag |= (long)PlayerDBData.NEW_HAND_FLAG.NH_QUEST_THREE;
+                    Proto.add = (long)PlayerDBData.NEW_HAND_FLAG.NEW_HAND_QUEST;
+                    GData.PlayerParams.m_SelfData.lFlag |= (long)PlayerDBData.NEW_HAND_FLAG.NEW_HAND_QUEST;
                 }
                 if (3 <= rLvUpN
-                    && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_THREE))
+                    && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_LEVEL_UP))
                 {
-                    Proto.add = (long)PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_THREE;
-                    GData.PlayerParams.m_SelfData.lFlag |= (long)PlayerDBData.NEW_HAND_FLAG.NH_LEVEL_UP_THREE;
+                    Proto.add = (long)PlayerDBData.NEW_HAND_FLAG.NEW_HAND_LEVEL_UP;
+                    GData.PlayerParams.m_SelfData.lFlag |= (long)PlayerDBData.NEW_HAND_FLAG.NEW_HAND_LEVEL_UP;
                 }
                 if (3 <= rRankUpN
-                    && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_RANK_UP_THREE))
+                    && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_RANK_UP))
                 {
-                    Proto.add = (long)PlayerDBData.NEW_HAND_FLAG.NH_RANK_UP_THREE;
-                    GData.PlayerParams.m_SelfData.lFlag |= (long)PlayerDBData.NEW_HAND_FLAG.NH_RANK_UP_THREE;
+                    Proto.add = (long)PlayerDBData.NEW_HAND_FLAG.NEW_HAND_RANK_UP;
+                    GData.PlayerParams.m_SelfData.lFlag |= (long)PlayerDBData.NEW_HAND_FLAG.NEW_HAND_RANK_UP;
                 }
                 NetworkTask.PostPacket(Proto);
             }

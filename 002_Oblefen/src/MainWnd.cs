@@ -82,7 +82,7 @@ private void Init()
 // The boss button needs all four conditions: the schedule has not ended, the server switch is on,
 // the fight is open, and the boss is still alive.
 if (GData.PlayerParams.GetServerTimeTicks() < GData.PlayerParams.m_DBBossSchedule.lEndTime
-&& GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BOSS_FIGHT_NS_SWITCH)
+&& GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BOSS_FIGHT_SYSTEM)
 && GData.PlayerParams.m_DBBossFightData.bISOpen == 1
 && GData.PlayerParams.GetServerTimeTicks() < GData.PlayerParams.m_DBBossFightData.lBossSurvivalTime)
 {
@@ -431,7 +431,7 @@ MainScreen.self.OpenTeamEditWnd();
 
 return true;
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MAP_ADVENTUREOPENWND)))
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE)))
 {
 MapWnd2.m_NowPage = 1;
 MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_MAIN));
@@ -439,7 +439,7 @@ MainScreen.self.OpenMapWndInner(false, false, true);
 MapWnd2.m_Self.ToNextArea();
 return true;
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.SHOW_MAIN_WND)))
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MAIN_WND)))
 {
 Init();
 NewHandWnd.ShowNewHand(6, MainScreen.self.OpenMainWnd);
@@ -482,7 +482,7 @@ NewHandWnd.ShowNewHand(17);
 return true;
 
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FRIEND_REQUEST_VIEW)) &&
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_ADD_FRIEND)) &&
 GData.PlayerParams.GetUnacceptFriendCount() > 0 && !GData.CheckCountry_TI())
 {
 Init();
@@ -754,13 +754,13 @@ if (mapPointDataImmediate != null)
 {
 MapWnd2.m_MapPointData = mapPointDataImmediate;
 MapWnd2.m_NowPage = 1;
-if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATEWND) && GData.PlayerParams.m_SelfData.nLevel >= 10 &&
+if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_FIRST) && GData.PlayerParams.m_SelfData.nLevel >= 10 &&
 GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.IMMEDIATE_PVP_BATTLE_SWITCH))
 {
 NewHandWnd.ShowNewHand(55);
 }
 MainScreen.self.OpenMapWndInner(false, false, true);
-if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATEWND))
+if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_FIRST))
 {
 MapWnd2.m_Self.ToNextArea();
 }
@@ -832,12 +832,12 @@ if (mapPointDataWallhit != null && mapPointDataWallhit.id != 0)
 {
 MapWnd2.m_MapPointData = mapPointDataWallhit;
 MapWnd2.m_NowPage = 1;
-if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MAP_WALLHITWND) && GData.PlayerParams.m_SelfData.nLevel >= 5)
+if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_FIRST) && GData.PlayerParams.m_SelfData.nLevel >= 5)
 {
 NewHandWnd.ShowNewHand(52);
 }
 MainScreen.self.OpenMapWndInner(false, false, true);
-if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MAP_WALLHITWND))
+if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_FIRST))
 {
 MapWnd2.m_Self.ToNextArea();
 }
@@ -969,7 +969,7 @@ yield break;
 private int LikeBtnState()
 {
 
-if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.MAINWND_PRINCESS_LIKE))
+if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PRINCESSMAKER_SYSTEM))
 {
 if (GData.PlayerParams.m_SelfData.nLevel >= 20)
 {

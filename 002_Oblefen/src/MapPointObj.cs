@@ -136,7 +136,7 @@ public class MapPointObj: MonoBehaviour
 		
         // The alternate position is used only when the server switch is on and aFallBuildPlace is
         // not empty; otherwise aBuildPlace applies as in Create.
-        if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ENABLE_FALL_BUILD_PLACE)
+        if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.TAKAMAGAHARA_FALL)
             && (aMapPointData.aFallBuildPlace.Length != 0))
         {
             MapPoint.transform.localPosition = new Vector3(aMapPointData.aFallBuildPlace[0], aMapPointData.aFallBuildPlace[1], -5);

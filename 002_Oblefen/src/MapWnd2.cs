@@ -399,19 +399,19 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				// 30, point collection 10, YellowFlower and HitWall 5. notNewHand is true while
 				// the Town_Open tutorial flag is unset, so all of these are hidden during the
 				// tutorial.
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVP) == false || GData.PlayerParams.m_SelfData.nLevel < 10)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVP_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.PVE:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVE) == false || GData.PlayerParams.m_SelfData.nLevel < 30)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVE_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 30)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.POINT_COLLECTION:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PointCollection) == false || GData.PlayerParams.m_SelfData.nLevel < 10 || GData.PlayerParams.CheckPointCollectionOpen() == true)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.POINT_COLLECTION_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10 || GData.PlayerParams.CheckPointCollectionOpen() == true)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.METTERING_POT:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ACTIVTY) == false)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ACTIVITY_POINTS_SYSTEM) == false)
 					continue;
 		
 				var act = GData.PlayerParams.m_ActivityDatas.Find(n => n.act_id == Convert.ToInt32(data.pMapPointDesc));
@@ -424,11 +424,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.HitWall:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.HITWALL) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckHitWallOpen() == true)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.HITWALL_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckHitWallOpen() == true)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.CASINO:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.Casino) == false)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CASINO_SYSTEM) == false)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.CHALLENGE:
@@ -437,11 +437,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.PEACH_TREE:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PEACH_TREE) == false)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PEACH_TREE_SYSTEM) == false)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.IMMEDIATE:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.Immediate) == false || GData.PlayerParams.CheckImmediateOpen() == true)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.IMMEDIATE_BATTLE_SYSTEM) == false || GData.PlayerParams.CheckImmediateOpen() == true)
 					continue;
 				break;
 
@@ -713,19 +713,19 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			switch (data.cMapType) 
 			{
 			case _MAPPOINTDATA_.MAP_TYPE.PvP:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVP) == false || GData.PlayerParams.m_SelfData.nLevel < 10)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVP_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.PVE:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVE) == false || GData.PlayerParams.m_SelfData.nLevel < 30)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVE_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 30)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.POINT_COLLECTION:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PointCollection) == false || GData.PlayerParams.m_SelfData.nLevel < 10 || GData.PlayerParams.CheckPointCollectionOpen() == true)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.POINT_COLLECTION_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10 || GData.PlayerParams.CheckPointCollectionOpen() == true)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.METTERING_POT:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ACTIVTY) == false)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ACTIVITY_POINTS_SYSTEM) == false)
 					continue;
 		
 				var act = GData.PlayerParams.m_ActivityDatas.Find(n => n.act_id == Convert.ToInt32(data.pMapPointDesc));
@@ -738,11 +738,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.HitWall:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.HITWALL) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckHitWallOpen() == true)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.HITWALL_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckHitWallOpen() == true)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.CASINO:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.Casino) == false)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CASINO_SYSTEM) == false)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.CHALLENGE:
@@ -751,11 +751,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.PEACH_TREE:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PEACH_TREE) == false)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PEACH_TREE_SYSTEM) == false)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.IMMEDIATE:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.Immediate) == false || GData.PlayerParams.CheckImmediateOpen() == true)
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.IMMEDIATE_BATTLE_SYSTEM) == false || GData.PlayerParams.CheckImmediateOpen() == true)
 					continue;
 				break;
 
@@ -2242,7 +2242,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 
 			if(notNewHand == true &&
 			   GData.PlayerParams.m_SelfData.nLevel >= 5 &&
-			   GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.HITWALL) ==  true &&
+			   GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.HITWALL_SYSTEM) ==  true &&
 			   GData.PlayerParams.CheckHitWallOpen() == false)
 			{
 				NewHandWnd.ShowNewHand(52);
@@ -2254,7 +2254,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			}
 			else if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Monster_Fall) && 
 			        GData.PlayerParams.m_SelfData.nLevel >= 10 && 
-					GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.Immediate) == true &&
+					GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.IMMEDIATE_BATTLE_SYSTEM) == true &&
 					GData.PlayerParams.CheckImmediateOpen() == false)
 			{
 				NewHandWnd.ShowNewHand(55);

@@ -69,7 +69,7 @@ public class MenuInfo : GeneralWnd<MenuInfo>
             types.Add(SmallHexAgonObj.TYPE.MACHINECHANGE);
             types.Add(SmallHexAgonObj.TYPE.USERULE);
             types.Add(SmallHexAgonObj.TYPE.WEBINFO);
-            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.FLAG_VOTE_COLLECT))
+            if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.VOTE_BUTTON))
             {
                 types.Add(SmallHexAgonObj.TYPE.VOTE);
             }

@@ -634,7 +634,7 @@ public class NewHandWnd : MonoBehaviour
                     case 7:
                         // With sharing switched off, the index goes to step 8, so step 7 (the
                         // sharing hint) is never shown.
-                        if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.FACEBOOK_SHARE))
+                        if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.COMMUNITY_SHARE_BUTTON))
                         {
                             m_uPlayIndex = 8;
                         }

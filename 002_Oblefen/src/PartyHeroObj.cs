@@ -342,7 +342,7 @@ public class PartyHeroObj : MonoBehaviour
         // out.
         pSprite1.color = Color.Lerp(Color.white, Color.black, 0.7f);
 
-        m_BuffPicDic.Add(_BUFFDATA_.BuffType.RES_YAN, objBuff1);
+        m_BuffPicDic.Add(_BUFFDATA_.BuffType.RESIST_DIZZY, objBuff1);
 
         GameObject objBuff2 = new GameObject();
         objBuff2.transform.parent = m_HeroBuffArea.transform;
@@ -351,7 +351,7 @@ public class PartyHeroObj : MonoBehaviour
         UISprite pSprite2 = objBuff2.AddComponent<UISprite>();
         pSprite2.LoadAndSetIconExbyAtlas("AntiStone", "ui_common01");
         pSprite2.color = Color.Lerp(Color.white, Color.black, 0.7f);
-        m_BuffPicDic.Add(_BUFFDATA_.BuffType.RES_STONE, objBuff2);
+        m_BuffPicDic.Add(_BUFFDATA_.BuffType.RESIST_STONE, objBuff2);
 
         GameObject objBuff3 = new GameObject();
         objBuff3.transform.parent = m_HeroBuffArea.transform;
@@ -360,7 +360,7 @@ public class PartyHeroObj : MonoBehaviour
         UISprite pSprite3 = objBuff3.AddComponent<UISprite>();
         pSprite3.LoadAndSetIconExbyAtlas("AntiSlient", "ui_common01");
         pSprite3.color = Color.Lerp(Color.white, Color.black, 0.7f);
-        m_BuffPicDic.Add(_BUFFDATA_.BuffType.RES_CHENMO, objBuff3);
+        m_BuffPicDic.Add(_BUFFDATA_.BuffType.RESIST_SILENT, objBuff3);
 
         GameObject objBuff4 = new GameObject();
         objBuff4.transform.parent = m_HeroBuffArea.transform;
@@ -369,7 +369,7 @@ public class PartyHeroObj : MonoBehaviour
         UISprite pSprite4 = objBuff4.AddComponent<UISprite>();
         pSprite4.LoadAndSetIconExbyAtlas("AntiSleep", "ui_common01");
         pSprite4.color = Color.Lerp(Color.white, Color.black, 0.7f);
-        m_BuffPicDic.Add(_BUFFDATA_.BuffType.RES_SLEEP, objBuff4);
+        m_BuffPicDic.Add(_BUFFDATA_.BuffType.RESIST_SLEEP, objBuff4);
 
         GameObject objBuff5 = new GameObject();
         objBuff5.transform.parent = m_HeroBuffArea.transform;
@@ -378,7 +378,7 @@ public class PartyHeroObj : MonoBehaviour
         UISprite pSprite5 = objBuff5.AddComponent<UISprite>();
         pSprite5.LoadAndSetIconExbyAtlas("AntiPoison", "ui_common01");
         pSprite5.color = Color.Lerp(Color.white, Color.black, 0.7f);
-        m_BuffPicDic.Add(_BUFFDATA_.BuffType.RES_POSION, objBuff5);
+        m_BuffPicDic.Add(_BUFFDATA_.BuffType.RESIST_POISON, objBuff5);
 
         // Children are added at the origin, and the grid then lays them out. The names with
         // numeric prefixes, 3_ to 7_, fix the order when the grid sorts by name.

@@ -212,7 +212,7 @@ public class PartyObj : MonoBehaviour
 
 		// Until the player has entered the PVP window, the friend mark moves from slot 0 to slot
 		// 3. Both slots must exist, so at least four slot objects are needed.
-		if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_FLAG_ENTER_PVP_WND))
+		if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVP_SYSTEM_GUIDE))
 		{
 			m_PartyHeroObjs[0].m_FriendMark.SetActive(false);
 			m_PartyHeroObjs[3].m_FriendMark.SetActive(true);

@@ -184,7 +184,7 @@ public class PvEWnd : GeneralWnd<PvEWnd>
     /// </summary>
     void InitShow()
     {
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVE_NEW_HAND))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVE_SYSTEM_GUIDE))
         {
             NewHandWnd.ShowNewHand(_DATA_NEWBIE_.EHand.ON_INTO_PVE, null);
         }

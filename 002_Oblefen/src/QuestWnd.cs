@@ -761,12 +761,12 @@ public class QuestWnd : GeneralWnd<QuestWnd>
                 // 뉴비 테이블 획득포인트 업적으로 체크
                 if (m_WndType == WndType.ACHIEVEMENT)
                 {
-                    if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.ACHIEVEMENT) == false)
+                    if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_ACHIEVEMENT) == false)
                         NewHandWnd.ShowNewHand(21);
                 }
                 else if (m_WndType != WndType.BKEVENT)
                 {
-                    if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.QUEST) == false && GData.CheckCountry_CH() == false)
+                    if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_QUEST) == false && GData.CheckCountry_CH() == false)
                         NewHandWnd.ShowNewHand(20);
                 }
                 // 소리설정

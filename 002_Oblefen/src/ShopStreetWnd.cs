@@ -25,8 +25,8 @@ public class ShopStreetWnd : GeneralWnd<ShopStreetWnd>
 		UIEventListener.Get(m_CasinoShopBtn).onClick   += MainScreen.self.GetCasinoShopData;
 
 		// 開發者模式才需要開啟此功能
-		m_BuyPointBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_BUTTON_BUYPIONT));
-		m_CharmShopBtn.SetActive(GData.CheckCountry_CH()||(!GData.CheckCountry_CH() && GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_BUTTON_CHARMSHOP))); 
+		m_BuyPointBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BUY_POINT_SYSTEM));
+		m_CharmShopBtn.SetActive(GData.CheckCountry_CH()||(!GData.CheckCountry_CH() && GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CHARM_SHOP_SYSTEM))); 
 		//Level 10開啟PVP商店
 		m_PVPShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_BUTTON_BUYPIONT_1)&&GData.PlayerParams.m_SelfData.nLevel >= 10); 
 		//Level 30開啟PVE商店

@@ -480,70 +480,70 @@ public class SkillDesc : MonoBehaviour {
 			BuffPic.gameObject.SetActive(true);
 			switch(BuffData.cBuffType)
 			{
-				case (byte)_BUFFDATA_.Type.INJURYCURRENT:
+				case (byte)_BUFFDATA_.BuffType.HP_RECOVERY:
 					BuffPic.LoadAndSetIconExbyAtlas("HP_Recovery","ui23",true);		//HP持續回復
 					break;
-				case (byte)_BUFFDATA_.Type.MPADDCURRENT:
+				case (byte)_BUFFDATA_.BuffType.SP_RECOVERY:
 					BuffPic.LoadAndSetIconExbyAtlas("My_SpRecovery","ui23",true);		//SP持續回復
 					break;
 				case (byte)_BUFFDATA_.Type.HPBUFF:
 					BuffPic.LoadAndSetIconExbyAtlas("My_HpBuff","ui23",true);		//HPBUFF
 					break;
-				case (byte)_BUFFDATA_.Type.DEFBUFF:
+				case (byte)_BUFFDATA_.BuffType.DEF_ADD:
 					BuffPic.LoadAndSetIconExbyAtlas("MY_DefBuff","ui23",true);		//攻擊防禦BUFF
 					break;
 				case (byte)_BUFFDATA_.Type.DOWN:
 					BuffPic.LoadAndSetIconExbyAtlas("My_DeBuff","ui23",true);		//降低屬性
 					break;
-				case (byte)_BUFFDATA_.Type.GUARD_DIZZY:
+				case (byte)_BUFFDATA_.BuffType.RESIST_DIZZY:
 					BuffPic.LoadAndSetIconExbyAtlas("Resist_Dizzy","ui23",true);	//抵抗眩暈
 					break;
-				case (byte)_BUFFDATA_.Type.GUARD_STTONE:
+				case (byte)_BUFFDATA_.BuffType.RESIST_STONE:
 					BuffPic.LoadAndSetIconExbyAtlas("Resist_Stone","ui23",true);	//抵抗石化
 					break;
-				case (byte)_BUFFDATA_.Type.GUARD_SILENT:
+				case (byte)_BUFFDATA_.BuffType.RESIST_SILENT:
 					BuffPic.LoadAndSetIconExbyAtlas("Resist_Silent","ui23",true);	//抵抗沉默
 					break;
-				case (byte)_BUFFDATA_.Type.GUARD_SLEEP:
+				case (byte)_BUFFDATA_.BuffType.RESIST_SLEEP:
 					BuffPic.LoadAndSetIconExbyAtlas("Resist_Sleep","ui23",true);	//抵抗睡眠
 					break;
-				case (byte)_BUFFDATA_.Type.GUARD_DEMAGE:
+				case (byte)_BUFFDATA_.BuffType.RESIST_DAMAGE:
 					BuffPic.LoadAndSetIconExbyAtlas("Resist_Demage","ui23",true);	//抵抗法術
 					break;
-				case (byte)_BUFFDATA_.Type.HITME:
+				case (byte)_BUFFDATA_.BuffType.HIT_ME:
 					BuffPic.LoadAndSetIconExbyAtlas("My_HitMe","ui23",true);		//吸引攻擊
 					break;
-				case (byte)_BUFFDATA_.Type.PROB:
+				case (byte)_BUFFDATA_.BuffType.CRIT_PROB_ADD:
 					BuffPic.LoadAndSetIconExbyAtlas("My_CritProb","ui23",true);		//提昇爆擊機率
 					break;
-				case (byte)_BUFFDATA_.Type.RESIST_POISON:
+				case (byte)_BUFFDATA_.BuffType.RESIST_POISON:
 					BuffPic.LoadAndSetIconExbyAtlas("Resist_Poison","ui23",true);	//抵抗毒
 					break;
-				case (byte)_BUFFDATA_.Type.RECOVERY_2NO:
+				case (byte)_BUFFDATA_.BuffType.DAMAGE_TURN_HP:
 					BuffPic.LoadAndSetIconExbyAtlas("Demage_TurnHP","ui23",true);	//再生
 					break;
-				case (byte)_BUFFDATA_.Type.ESCAPE:
+				case (byte)_BUFFDATA_.BuffType.ESCAPE:
 					BuffPic.LoadAndSetIconExbyAtlas("My_Escape","ui23",true);		//逃跑
 					break;
-				case (byte)_BUFFDATA_.Type.DECREASE_INJURY:
+				case (byte)_BUFFDATA_.BuffType.DAMAGE_OFFSET:
 					BuffPic.LoadAndSetIconExbyAtlas("Damage_Offset","ui23",true);	//抵銷
 					break;
-				case (byte)_BUFFDATA_.Type.NEGATIVERESIST:
+				case (byte)_BUFFDATA_.BuffType.NEGATIVE_RESIST:
 					BuffPic.LoadAndSetIconExbyAtlas("Negative_Resist","ui23",true);	//削弱敵方抵抗
 					break;
-				case (byte)_BUFFDATA_.Type.SYNC:
+				case (byte)_BUFFDATA_.BuffType.STATE_SYNC:
 					BuffPic.LoadAndSetIconExbyAtlas("State_Sync","ui23",true);		//同步
 					break;
-				case (byte)_BUFFDATA_.Type.DIZZY:
+				case (byte)_BUFFDATA_.BuffType.DIZZY:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_Dizzy","ui23",true);	//眩暈
 					break;
-				case (byte)_BUFFDATA_.Type.STTONE:
+				case (byte)_BUFFDATA_.BuffType.STONE:
 					BuffPic.LoadAndSetIconExbyAtlas("Stone","ui23",true);			//石化
 					break;
-				case (byte)_BUFFDATA_.Type.SILENT:
+				case (byte)_BUFFDATA_.BuffType.SILENT:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_Silent","ui23",true);	//沉默
 					break;
-				case (byte)_BUFFDATA_.Type.SLEEP:
+				case (byte)_BUFFDATA_.BuffType.SLEEP:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_Sleep","ui23",true);	//睡眠
 					break;
 				default:
@@ -572,40 +572,40 @@ public class SkillDesc : MonoBehaviour {
 			BuffPic.gameObject.SetActive(true);
 			switch(BuffData.cBuffType)
 			{
-				case (byte)_BUFFDATA_.Type.INJURYCURRENT:
+				case (byte)_BUFFDATA_.BuffType.HP_RECOVERY:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_Poison","ui23",true);
 					break;
-				case (byte)_BUFFDATA_.Type.MPADDCURRENT:
+				case (byte)_BUFFDATA_.BuffType.SP_RECOVERY:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_SpRecovery","ui23",true);		//SP持續回復
 					break;
 				case (byte)_BUFFDATA_.Type.HPBUFF:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_AtkBuff","ui23",true);		//HPBUFF
 					break;
-				case (byte)_BUFFDATA_.Type.DEFBUFF:
+				case (byte)_BUFFDATA_.BuffType.DEF_ADD:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_DefBuff","ui23",true);		//攻擊防禦BUFF
 					break;
-				case (byte)_BUFFDATA_.Type.DIZZY:
+				case (byte)_BUFFDATA_.BuffType.DIZZY:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_Dizzy","ui23",true);	//眩暈
 					break;
-				case (byte)_BUFFDATA_.Type.STTONE:
+				case (byte)_BUFFDATA_.BuffType.STONE:
 					BuffPic.LoadAndSetIconExbyAtlas("Stone","ui23",true);			//石化
 					break;
-				case (byte)_BUFFDATA_.Type.SILENT:
+				case (byte)_BUFFDATA_.BuffType.SILENT:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_Silent","ui23",true);	//沉默
 					break;
-				case (byte)_BUFFDATA_.Type.SLEEP:
+				case (byte)_BUFFDATA_.BuffType.SLEEP:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_Sleep","ui23",true);	//睡眠
 					break;
-				case (byte)_BUFFDATA_.Type.PROB:
+				case (byte)_BUFFDATA_.BuffType.CRIT_PROB_ADD:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_CritProb","ui23",true);		//降低爆擊機率
 					break;
-				case (byte)_BUFFDATA_.Type.RECOVERY_2NO:
+				case (byte)_BUFFDATA_.BuffType.DAMAGE_TURN_HP:
 					BuffPic.LoadAndSetIconExbyAtlas("Demage_TurnHP","ui23",true);	//再生
 					break;
-				case (byte)_BUFFDATA_.Type.ESCAPE:
+				case (byte)_BUFFDATA_.BuffType.ESCAPE:
 					BuffPic.LoadAndSetIconExbyAtlas("Escape_Down","ui23",true);		//降低逃跑率
 					break;
-				case (byte)_BUFFDATA_.Type.HITME:
+				case (byte)_BUFFDATA_.BuffType.HIT_ME:
 					BuffPic.LoadAndSetIconExbyAtlas("Hit_Me_E","ui23",true);		//吸引攻擊
 					break;
 				default:
