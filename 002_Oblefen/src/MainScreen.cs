@@ -853,7 +853,7 @@ public class MainScreen : MonoBehaviour
         // The first PVP map point in data order is the target used for PVP areas.
         foreach( _MAPPOINTDATA_ mData in mapList )
         {
-            if (mData.cMapType == _MAPPOINTDATA_.MAP_TYPE.PVP)
+            if (mData.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS)
             {
                 pvpMapPointID = mData.id;
                 break;
@@ -892,7 +892,7 @@ public class MainScreen : MonoBehaviour
 
         MapWnd2.m_LastMapID = uMapID;
 
-        MapWnd2.m_NowMapType = mpData != null && mpData.cMapType == _MAPPOINTDATA_.MAP_TYPE.PVP ? MapWnd2.MapType.PVP : MapWnd2.MapType.Normal;
+        MapWnd2.m_NowMapType = mpData != null && mpData.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS ? MapWnd2.MapType.PVP : MapWnd2.MapType.Normal;
         bool bLockPos = true;
         
         OpenMapWndInner(bLockPos, MapWnd2.m_DropItemMap != null && MapWnd2.m_DropItemXid != 0, true);
@@ -934,7 +934,7 @@ public class MainScreen : MonoBehaviour
         if (GData.PlayerParams. CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_EDIT_WND_NEXT) == false)
         {
             MapWnd2.m_NowPage = 2;
-            MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find((_MAPPOINTDATA_ x) => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.NORMAL);
+            MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find((_MAPPOINTDATA_ x) => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE);
             NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(self.OpenMapWndInner));
         }
         else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_WORKSHOP) == false)

@@ -434,7 +434,7 @@ return true;
 else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE)))
 {
 MapWnd2.m_NowPage = 1;
-MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_MAIN));
+MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAINSTAGE));
 MainScreen.self.OpenMapWndInner(false, false, true);
 MapWnd2.m_Self.ToNextArea();
 return true;
@@ -697,7 +697,7 @@ if (GData.PlayerParams.m_SelfData.nLevel < 10)
 MainScreen.SendNote(String.Format(_STRINGDATA_.GetString(5705u), "10"));
 break;
 }
-MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_PVP));
+MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.VERSUS));
 MapWnd2.m_NowPage = 1;
 
 // For a player who has not finished the PvP tutorial, the tutorial is shown and ToNextArea is
@@ -724,7 +724,7 @@ MainScreen.self.OpenMapWndInner(false, false, true);
 MapWnd2.m_Self.ToNextArea();
 break;
 case "PEACHTREE":
-_MAPPOINTDATA_ mapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_PEACHTREE));
+_MAPPOINTDATA_ mapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.PEACH_TREE));
 if (mapPointData != null)
 {
 MapWnd2.m_MapPointData = mapPointData;
@@ -739,7 +739,7 @@ if (GData.PlayerParams.m_SelfData.nLevel < 15)
 MainScreen.SendNote(String.Format(_STRINGDATA_.GetString(5705u), "15"));
 break;
 }
-_MAPPOINTDATA_ mapPointDataChallenge = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_CHALLENGEMODE));
+_MAPPOINTDATA_ mapPointDataChallenge = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.CHALLENGE));
 if (mapPointDataChallenge != null)
 {
 MapWnd2.m_MapPointData = mapPointDataChallenge;
@@ -749,7 +749,7 @@ MapWnd2.m_Self.ToNextArea();
 }
 break;
 case "IMMEDIATE":
-_MAPPOINTDATA_ mapPointDataImmediate = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_IMMEDIATEMATCH));
+_MAPPOINTDATA_ mapPointDataImmediate = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.IMMEDIATE));
 if (mapPointDataImmediate != null)
 {
 MapWnd2.m_MapPointData = mapPointDataImmediate;
@@ -767,7 +767,7 @@ MapWnd2.m_Self.ToNextArea();
 }
 break;
 case "CASINO":
-_MAPPOINTDATA_ mapPointDataCasino = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_CASINO));
+_MAPPOINTDATA_ mapPointDataCasino = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.CASINO));
 if (mapPointDataCasino != null)
 {
 MapWnd2.m_MapPointData = mapPointDataCasino;
@@ -812,7 +812,7 @@ if (GData.PlayerParams.m_SelfData.nLevel < 10)
 AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(9335u));
 return;
 }
-_MAPPOINTDATA_ mapPointDataBoss = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_BOSS));
+_MAPPOINTDATA_ mapPointDataBoss = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.BOSS));
 if (mapPointDataBoss != null)
 {
 MapWnd2.m_MapPointData = mapPointDataBoss;
@@ -827,7 +827,7 @@ if (GData.PlayerParams.m_SelfData.nLevel < 5)
 MainScreen.SendNote(String.Format(_STRINGDATA_.GetString(5705u), "5"));
 break;
 }
-_MAPPOINTDATA_ mapPointDataWallhit = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_WALLHIT));
+_MAPPOINTDATA_ mapPointDataWallhit = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.HIT_WALL));
 if (mapPointDataWallhit != null && mapPointDataWallhit.id != 0)
 {
 MapWnd2.m_MapPointData = mapPointDataWallhit;

@@ -106,14 +106,14 @@ public class MapPointObj: MonoBehaviour
 
         // The counter marks a pending boss fight while it is open, or an unclaimed duel reward
         // (any reward above 0).
-        if(aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.BOSS_FIGHT)
+        if(aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.BOSS)
         {
             if(GData.PlayerParams.m_DBBossFightData.bISOpen== 1)
             {
                 MapPoint.m_CountObj.SetActive(true);
             }
         }
-        else if (aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.PVP_BATTLE)
+        else if (aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS)
         {
             if (GData.PlayerParams.m_MyPvPBattleData.iPvPReward > 0)
             {
@@ -205,7 +205,7 @@ public class MapPointObj: MonoBehaviour
 		}
 		MapPoint.m_MapPointStatusPic.gameObject.SetActive(true);
 
-        if (aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.BOSS_FIGHT)
+        if (aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.BOSS)
         {
             if (GData.PlayerParams.m_DBBossFightData.bISOpen == 1)
             {

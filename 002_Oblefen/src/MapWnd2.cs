@@ -394,7 +394,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			Color colorOut = Color.white;
 				
 			switch (data.cMapType) {
-			case _MAPPOINTDATA_.MAP_TYPE.PvP:
+			case _MAPPOINTDATA_.MAP_TYPE.VERSUS:
 				// Each special point needs its system switch on and a minimum level: PvP 10, PvE
 				// 30, point collection 10, YellowFlower and HitWall 5. notNewHand is true while
 				// the Town_Open tutorial flag is unset, so all of these are hidden during the
@@ -423,7 +423,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.YellowFlower) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckBossFightOpen() == true)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.HitWall:
+			case _MAPPOINTDATA_.MAP_TYPE.HIT_WALL:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.HITWALL_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckHitWallOpen() == true)
 					continue;
 				break;
@@ -448,7 +448,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			// Only during the tutorial. The tutorial point's position and picture are chosen from
 			// cSex values 1, 2 and 3, and any other value keeps the table data. This writes into
 			// the shared table row, so the change persists for later reads.
-			case _MAPPOINTDATA_.MAP_TYPE.NEW_HAND:
+			case _MAPPOINTDATA_.MAP_TYPE.NEWHAND:
 				if (notNewHand == false)
 					continue;
 
@@ -471,7 +471,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				preBranch = 1;
 				break;
 
-			case _MAPPOINTDATA_.MAP_TYPE.CHAPTER:
+			case _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE:
 				if (notNewHand == true)
 				continue;
 				
@@ -518,7 +518,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 					preBranch = 2;
 
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.SPEvent:
+			case _MAPPOINTDATA_.MAP_TYPE.EVENTSTAGE:
 				if (notNewHand == true)
 					continue;
 
@@ -535,7 +535,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			// Chapter-type points belong to one chapter map and are only built for m_NowChaputer.
 			// Chapter points are also listed in the old main grid, named 50000 - id so that grid
 			// sorts them.
-			if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.CHAPTER || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.NEW_HAND || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER) {
+			if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.NEWHAND || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER) {
 				if (data.cChaputer != m_NowChaputer)
 					continue;
 				MapPointObj tempMapPointObj = MapPointObj.SmallCreate(m_MapPointArea, data, status, colorIn, colorOut, preBranch, preCheck);
@@ -549,7 +549,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick += GoFromMapPoint;
 				if (preAreaID > 0 && preArea == 0 && 
 				    GData.CheckCountry_JP() == true && 
-				    data.cMapType != _MAPPOINTDATA_.MAP_TYPE.NEW_HAND) 
+				    data.cMapType != _MAPPOINTDATA_.MAP_TYPE.NEWHAND) 
 				{
 					tempMapPointObj.m_MapPointPic.color = Color.Lerp(Color.black, Color.gray, 0.5f);
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick = null;
@@ -560,7 +560,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				
 				m_MapPointObjs.Add(tempMapPointObj);
 				
-				if(data.cMapType == _MAPPOINTDATA_.MAP_TYPE.CHAPTER)
+				if(data.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE)
 				{
 					MapPointObj tempMapPointObj2 = MapPointObj.Create(m_OldMainMapPointGrid.gameObject.transform, data, string.Empty, colorIn, colorOut, preBranch);
 					tempMapPointObj2.name = (50000 - data.id).ToString();
@@ -590,7 +590,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 					if(NewHandWnd.m_Self != null )
 					{
 						if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 43 && 
-						   tempMapPointObj2.m_MapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.PvP)
+						   tempMapPointObj2.m_MapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS)
 						{
 							NewHandWnd.AddTouchBox(tempMapPointObj2.transform, 
 							                       new Vector3(-90, 60, -100) , new Vector3(180, 150, 1));
@@ -712,7 +712,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				
 			switch (data.cMapType) 
 			{
-			case _MAPPOINTDATA_.MAP_TYPE.PvP:
+			case _MAPPOINTDATA_.MAP_TYPE.VERSUS:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVP_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10)
 					continue;
 				break;
@@ -737,7 +737,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.YellowFlower) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckBossFightOpen() == true)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.HitWall:
+			case _MAPPOINTDATA_.MAP_TYPE.HIT_WALL:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.HITWALL_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckHitWallOpen() == true)
 					continue;
 				break;
@@ -759,7 +759,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 					continue;
 				break;
 
-			case _MAPPOINTDATA_.MAP_TYPE.CHAPTER:
+			case _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE:
 				if (notNewHand == true)
 					continue;
 
@@ -801,7 +801,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 
 				break;
 
-			case _MAPPOINTDATA_.MAP_TYPE.NEW_HAND:
+			case _MAPPOINTDATA_.MAP_TYPE.NEWHAND:
 				if (notNewHand == false)
 					continue;
 
@@ -830,8 +830,8 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				break;
 			}
 			
-			if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.CHAPTER || 
-			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.NEW_HAND || 
+			if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE || 
+			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.NEWHAND || 
 			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || 
 			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER) 
 			{
@@ -846,7 +846,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick += GoFromMapPoint;
 				if (preAreaID > 0 && preArea == 0 && 
 				    GData.CheckCountry_JP() == true && 
-				    data.cMapType != _MAPPOINTDATA_.MAP_TYPE.NEW_HAND) 
+				    data.cMapType != _MAPPOINTDATA_.MAP_TYPE.NEWHAND) 
 				{
 					tempMapPointObj.m_MapPointPic.color = Color.Lerp(Color.black, Color.gray, 0.5f);
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick = null;
@@ -857,7 +857,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				
 				m_MapPointObjs.Add(tempMapPointObj);
 				
-				if(data.cMapType == _MAPPOINTDATA_.MAP_TYPE.CHAPTER)
+				if(data.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE)
 				{
 					MapPointObj tempMapPointObj2 = MapPointObj.Create(m_OldMainMapPointGrid.gameObject.transform, data, string.Empty, colorIn, colorOut, preBranch);
 					tempMapPointObj2.name = (50000 - data.id).ToString();
@@ -916,7 +916,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 
 		if(NewHandWnd.m_Self != null)
 		{
-			if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 43 && mapPoint.m_MapPointData.cMapType != _MAPPOINTDATA_.MAP_TYPE.PvP)
+			if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 43 && mapPoint.m_MapPointData.cMapType != _MAPPOINTDATA_.MAP_TYPE.VERSUS)
 				return;
 		}
 
@@ -938,7 +938,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		
 		if(NewHandWnd.m_Self != null)
 		{
-			if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 43 && mapPoint.m_MapPointData.cMapType != _MAPPOINTDATA_.MAP_TYPE.PvP)
+			if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 43 && mapPoint.m_MapPointData.cMapType != _MAPPOINTDATA_.MAP_TYPE.VERSUS)
 				return;
 		}
 
@@ -956,7 +956,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		
 		// Only chapter points move the hero marker and are remembered per chapter, so the next
 		// SetBackGround restores them.
-		if (m_MapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.CHAPTER) {
+		if (m_MapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE) {
 			MainScreen.m_MapPointPos = new Vector2(m_MapPointData.aBuildPlace[0], m_MapPointData.aBuildPlace[1]);
       		switch(m_NowChaputer) {
       		case _MAPPOINTDATA_.Chaputer.CH1:
@@ -976,7 +976,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Town_Open);
 
 		switch (m_MapPointData.cMapType) {
-		case _MAPPOINTDATA_.MAP_TYPE.SPEvent:
+		case _MAPPOINTDATA_.MAP_TYPE.EVENTSTAGE:
 			if(MainScreen.self.CheckPartyCost() == false)
 				return;
 			if(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Bingo)==false)
@@ -1016,7 +1016,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             case _MAPPOINTDATA_.MAP_TYPE.CASINO:
 		    	NetworkTask.PostPacket (new C2M_GetCasinoGamblerData ());
 		    	break;
-		case _MAPPOINTDATA_.MAP_TYPE.PvP:
+		case _MAPPOINTDATA_.MAP_TYPE.VERSUS:
 	    	if (GData.PlayerParams.m_SelfData.nLevel < 10) {
 				MainScreen.SendNote(string.Format(_STRINGDATA_.GetString(5705), "10"));
 	    	} else {
@@ -1045,7 +1045,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				NetworkTask.PostPacket(send3);
 			}
 			break;
-		case _MAPPOINTDATA_.MAP_TYPE.CHAPTER:
+		case _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE:
 
 			if( MainScreen.self.CheckPartyCost() == false)
 				return;
@@ -1058,7 +1058,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			areaData = _AREADATA_.GetAreaData(_AREADATA_.Type.Main, true, m_MapPointData.id);
 			SetMapArea(areaData);
 			break;
-		case _MAPPOINTDATA_.MAP_TYPE.NEW_HAND:
+		case _MAPPOINTDATA_.MAP_TYPE.NEWHAND:
 			if (notNewHand)
 				NewHandWnd.ShowNewHand(4, null);
 			
@@ -1072,7 +1072,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			else
 				NetworkTask.PostPacket(new C2M_GetPointCollection());
 			break;
-		case _MAPPOINTDATA_.MAP_TYPE.HitWall:
+		case _MAPPOINTDATA_.MAP_TYPE.HIT_WALL:
 			if (GData.PlayerParams.m_SelfData.nLevel < 5)
 				MainScreen.SendNote(string.Format(_STRINGDATA_.GetString(5705), "5"));
 			else
@@ -1608,7 +1608,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			return;
 		
 		// Banner clicks always describe the area with the SPEvent map point.
-		m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.SPEvent);
+		m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.EVENTSTAGE);
 
 		
 		GoToSetStageAreaCallBack(new object[]{areaID});
@@ -2318,7 +2318,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		// big (1) second-chapter map.
 		if (m_MapPointData != null)
 		{
-			if (m_MapPointData.cMapType != _MAPPOINTDATA_.MAP_TYPE.CHAPTER)
+			if (m_MapPointData.cMapType != _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE)
 			{
 				m_Info.m_ChaputerType = 1;
 			}
