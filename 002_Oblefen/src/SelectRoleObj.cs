@@ -68,8 +68,8 @@ public class SelectRoleObj : MonoBehaviour
 
         // Both table lookups index by the player's hero ids. The picture id is stored in the
         // sprite's name so SetPicActive can find the offset again after the asynchronous load.
-        _HERODATA_ hdata = _HERODATA_._DATA_[m_MergePlayer.uMainHeroXID];
-        _HEROGROUPDATA_ gdata = _HEROGROUPDATA_._DATA_[hdata.uPicid];
+        _HERODATA_ hdata = _GAMEDATA_<uint, _HERODATA_>.GetData(m_MergePlayer.uMainHeroXID);
+        _HEROGROUPDATA_ gdata = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(hdata.uPicid);
         m_HeroFace.name = hdata.uPicid.ToString();
         // Gives y = -(nOffsetY + 94) at z = 200 while loading. SetPicActive later moves it to z =
         // -3.
@@ -87,7 +87,7 @@ public class SelectRoleObj : MonoBehaviour
             return;
         }
         // The sprite name must hold a picture id that parses as a uint, as InitObj sets it.
-        _HEROGROUPDATA_ gdata = _HEROGROUPDATA_._DATA_[System.Convert.ToUInt32(sp.gameObject.name)];
+        _HEROGROUPDATA_ gdata = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(System.Convert.ToUInt32(sp.gameObject.name));
         sp.gameObject.transform.localPosition = new Vector3(0, -gdata.nOffsetY - 94, -3);
     }
 }

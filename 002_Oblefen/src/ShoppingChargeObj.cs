@@ -4,6 +4,7 @@ using UnityEngine;
 using TELRELIN;
 using Network = TELRELIN.Network;
 using NetworkTasks = TELRELIN.NetworkTasks;
+using TELRELIN.GameData;
 
 /// <summary>
 /// One row of shopping points rewards: the points needed, up to MAX_GIFT_NUM gift slots, and a

@@ -3,6 +3,7 @@ using System.Text;
 using UnityEngine;
 using TELRELIN;
 using Network = TELRELIN.Network;
+using TELRELIN.GameData;
 
 /// <summary>
 /// Window that lists every shopping points reward tier as a ShoppingChargeObj row.

@@ -284,7 +284,7 @@ public class TestObject : MonoBehaviour
     public void OnConnectedToMap(object sender, ConnectedEventArgs e)
     {
         TcpEndPoint endPoint = (TcpEndPoint)sender;
-        if (e.result == ConnectedResult.connected)
+        if (e.result == ConnectedResult.Success)
         {
             SendC2M_RequestMapLogin(endPoint.ID);
         }

@@ -98,7 +98,7 @@ public class TestScript : MonoBehaviour
         string t_string2 = "22";
 
         Debug.Log("bool:" + BitConverter.GetBytes(bt).Length);
-        Debug.Log("byte:" + BitConverter.GetBytes(b).Length);
+        Debug.Log("byte:" + BitConverter.GetBytes((short)b).Length);
         Debug.Log("short:" + BitConverter.GetBytes(st).Length);
         Debug.Log("int:" + BitConverter.GetBytes(it).Length);
         Debug.Log("long:" + BitConverter.GetBytes(lt).Length);

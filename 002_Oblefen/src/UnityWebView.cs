@@ -20,7 +20,7 @@ public class UnityWebView : GeneralWnd<UnityWebView>
         m_DontOpenSprite.SetActive(false);
     }
 
-    public void ActivateWebView(string url, bool mode)
+    public void ActivateWebView(string url, bool mode = false)
     {                
         WebMediator.Install(); 
         // Query string carries the player's account, role and server; accounts starting with "fb_"
