@@ -52,10 +52,8 @@ namespace TELRELIN.Network
 
 		private readonly object SyncObj = new object(); // do lock for sending index.
 
-		/// <summary>
-		/// The client argument is not stored; the socket is created later in Think when connecting.
-		/// </summary>
 		public TcpEndPointBase(TcpClient dstclient){
+			m_socket		= dstclient;
 			m_readstate		= READSTATE.IDLE;
 			m_socketstate	= SOCKSETSTATE.SOCKET_CONNECT;
 			

@@ -1,0 +1,227 @@
+// Stands in for the game's servers: the agent server (C2A), the map server (C2M) and the real-time
+// battle server (C2B) on 127.0.0.1, on three ports in a row, built on the library's own Listener,
+// TcpEndPoint and message classes.
+using System;
+using System.Net.Sockets;
+using System.Threading;
+using TELRELIN.Network;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+
+namespace GameServerStandIn
+{
+	public class GameServer
+	{
+		public const string Host = "127.0.0.1";
+
+		public readonly PlayerStore Players = new PlayerStore();
+		public int AgentPort;
+		public int MapPort;
+		public int BattlePort;
+		// The version the map login reports: the one the file server last handed out.
+		public string Version = string.Empty;
+
+		ServerListener m_Agent;
+		ServerListener m_Map;
+		ServerListener m_Battle;
+		Thread m_Thread;
+		volatile bool m_Running;
+
+		class ServerListener : Listener
+		{
+			protected override TcpEndPoint CreateTcpEndPoint(TcpClient tcpClient, ulong id)
+			{
+				return new TcpEndPoint(tcpClient, id);
+			}
+		}
+
+		public void Start(int port)
+		{
+			AgentPort = port;
+			MapPort = port + 1;
+			BattlePort = port + 2;
+			m_Agent = Listen("agent", AgentPort);
+			m_Map = Listen("map", MapPort);
+			m_Battle = Listen("battle", BattlePort);
+			m_Running = true;
+			m_Thread = new Thread(Run);
+			m_Thread.IsBackground = true;
+			m_Thread.Start();
+			Log("server", "listening on " + Host + ":" + AgentPort + " (agent), " + MapPort + " (map), " + BattlePort + " (battle)");
+		}
+
+		public void Stop()
+		{
+			m_Running = false;
+			if (m_Thread != null)
+				m_Thread.Join();
+			foreach (ServerListener listener in new ServerListener[] { m_Agent, m_Map, m_Battle })
+			{
+				if (listener == null)
+					continue;
+				listener.Close();
+				foreach (TcpEndPoint endpoint in listener.GetEndPointList())
+				{
+					endpoint.Disconnect();
+					endpoint.Think();
+				}
+			}
+		}
+
+		ServerListener Listen(string name, int port)
+		{
+			ServerListener listener = new ServerListener();
+			listener.Accepted += (sender, e) =>
+			{
+				Log(name, "client connected");
+				e.Endpoint.BinaryReceived += (s, r) => Received(name, r.remoteEndPoint, r.binary);
+				e.Endpoint.Disconnected += (s, d) => Log(name, "client disconnected");
+			};
+			if (listener.StartListen(Host, (ushort)port, string.Empty) != NetworkError.Success)
+				throw new InvalidOperationException("cannot listen on " + Host + ":" + port);
+			return listener;
+		}
+
+		void Run()
+		{
+			while (m_Running)
+			{
+				m_Agent.Think();
+				m_Map.Think();
+				m_Battle.Think();
+				Thread.Sleep(5);
+			}
+		}
+
+		void Received(string server, TcpEndPoint endpoint, byte[] data)
+		{
+			ProtocolBase request = Replies.Unpack(data);
+			if (request == null)
+			{
+				Log(server, "<- unknown protocol " + (uint)ProtocolBase.UnpackProtocolID(data));
+				return;
+			}
+			Log(server, "<- " + request.GetType().Name);
+			ProtocolBase reply;
+			try
+			{
+				reply = Answer(endpoint, request);
+			}
+			catch (Exception e)
+			{
+				Log(server, "!! " + request.GetType().Name + ": " + e.Message);
+				return;
+			}
+			if (reply == null)
+				return;
+			endpoint.SendProtocol(reply);
+			Log(server, "-> " + reply.GetType().Name);
+		}
+
+		ProtocolBase Answer(TcpEndPoint endpoint, ProtocolBase request)
+		{
+			Player player = endpoint.PrivateObject as Player;
+			switch (request.ID)
+			{
+			case ProtocolID.C2A_BSGameLogin:
+				{
+					// The channel's account check passes.
+					A2C_BSGameLogin reply = new A2C_BSGameLogin();
+					reply.msg = "0";
+					return reply;
+				}
+			case ProtocolID.C2A_Login:
+				{
+					C2A_Login req = (C2A_Login)request;
+					player = Players.Login(req.pAccount);
+					endpoint.PrivateObject = player;
+					return EntryWorld(player);
+				}
+			case ProtocolID.C2A_ChooseMergePlayer:
+				{
+					C2A_ChooseMergePlayer req = (C2A_ChooseMergePlayer)request;
+					player = Players.Find(req.login_id) ?? Players.Login(req.pAccount);
+					endpoint.PrivateObject = player;
+					return EntryWorld(player);
+				}
+			case ProtocolID.CMD_Disconnect:
+				endpoint.Disconnect();
+				return null;
+			case ProtocolID.C2M_MapLogin:
+				{
+					C2M_MapLogin req = (C2M_MapLogin)request;
+					player = Players.Find(req.login_id);
+					M2C_MapLogin reply = new M2C_MapLogin();
+					reply.is_succeeded = player != null && player.Verify == req.pVerify;
+					reply.SelfData = reply.is_succeeded ? player.SelfData() : new M2C_SelfData();
+					reply.version = Version;
+					reply.UnloginDay = -1;
+					if (reply.is_succeeded)
+						endpoint.PrivateObject = player;
+					return reply;
+				}
+			case ProtocolID.C2M_CreateRole:
+				{
+					C2M_CreateRole req = (C2M_CreateRole)request;
+					M2C_CreateRole reply = new M2C_CreateRole();
+					if (player == null || string.IsNullOrEmpty(req.pName))
+						reply.cResult = 1;
+					else if (Players.NameTaken(req.pName, player))
+						reply.cResult = 2;
+					else
+					{
+						// The hero the client's role window offers for each cSex.
+						uint hero = req.cSex == 1 ? 1003u : req.cSex == 2 ? 1001u : 1002u;
+						player.CreateRole(req.pName, req.cSex, hero, Players.NextID());
+						reply.SelfData = player.SelfData();
+						reply.UpdateData = player.MainWndData();
+					}
+					return reply;
+				}
+			case ProtocolID.C2M_LoadMainWndData:
+				return player != null ? player.MainWndData() : new M2C_LoadMainWndData();
+			case ProtocolID.C2M_Rename:
+				{
+					C2M_Rename req = (C2M_Rename)request;
+					M2C_Rename reply = new M2C_Rename();
+					reply.new_name = req.new_name;
+					if (player == null || string.IsNullOrEmpty(req.new_name))
+						reply.result = 1;
+					else if (Players.NameTaken(req.new_name, player))
+						reply.result = 2;
+					else
+						player.Name = req.new_name;
+					return reply;
+				}
+			case ProtocolID.C2M_BServer_Login:
+				{
+					M2C_BServer_Login reply = new M2C_BServer_Login();
+					reply.pbattleIP = Host;
+					reply.wbattlePort = (ushort)BattlePort;
+					return reply;
+				}
+			}
+			ProtocolBase generic = Replies.For(request, player);
+			if (generic == null)
+				Log("server", "no reply for " + request.GetType().Name);
+			return generic;
+		}
+
+		// Hands on the map server's address with the login id and the check word for C2M_MapLogin.
+		A2C_EntryWorld EntryWorld(Player player)
+		{
+			A2C_EntryWorld reply = new A2C_EntryWorld();
+			reply.login_id = player.LoginID;
+			reply.id = player.LoginID;
+			reply.pAccount = player.Account;
+			reply.pIP = Host;
+			reply.wPort = (ushort)MapPort;
+			reply.pVerify = player.Verify;
+			return reply;
+		}
+
+		public static void Log(string server, string text)
+		{
+			Console.WriteLine("[" + server + "] " + text);
+		}
+	}
+}

@@ -1,0 +1,135 @@
+// Stands in for the game's server: the small in-memory player that the stand-in's replies come from.
+using System;
+using System.Collections.Generic;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+
+namespace GameServerStandIn
+{
+	public class Player
+	{
+		public long LoginID;
+		public string Account = string.Empty;
+		public string Verify = string.Empty;
+		public string Name = string.Empty;
+		public string Message = string.Empty;
+		public byte Sex;
+		public int Level = 1;
+		public long Exp;
+		public int Money = 1000;
+		public int FreePoints = 100;
+		public long Flag;
+		public long CreatedTicks = DateTime.Now.Ticks;
+		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
+		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
+		public DB_PARTY Party = new DB_PARTY();
+
+		public M2C_SelfData SelfData()
+		{
+			M2C_SelfData data = new M2C_SelfData();
+			data.login_id = LoginID;
+			data.nLevel = Level;
+			data.lExp = Exp;
+			data.pName = Name;
+			data.cSex = Sex;
+			data.lFlag = Flag;
+			data.pMessage = Message;
+			data.nMoney = Money;
+			data.nFreePoints = FreePoints;
+			data.nTotalFreePoints = FreePoints;
+			data.pAccount = Account;
+			data.lServerTimeTicks = DateTime.Now.Ticks;
+			// The stamina bar counts up from this moment, so a new player starts with it full.
+			data.lLastAPTime = CreatedTicks - TimeSpan.TicksPerDay;
+			return data;
+		}
+
+		public M2C_LoadMainWndData MainWndData()
+		{
+			M2C_LoadMainWndData data = new M2C_LoadMainWndData();
+			data.HeroDats = Heroes.ToArray();
+			data.ItemDatas = Items.ToArray();
+			data.Party = Heroes.Count > 0 ? new DB_PARTY[] { Party } : new DB_PARTY[0];
+			List<uint> pics = new List<uint>();
+			foreach (DB_HERO_DATA hero in Heroes)
+			{
+				if (!pics.Contains(hero.uXID))
+					pics.Add(hero.uXID);
+			}
+			data.uHeroPicIDs = pics.ToArray();
+			return data;
+		}
+
+		// The role's first hero, its main hero and the leader of its party.
+		public void CreateRole(string name, byte sex, uint heroXID, long heroUniqID)
+		{
+			Name = name;
+			Sex = sex;
+			DB_HERO_DATA hero = new DB_HERO_DATA();
+			hero.lUniqID = heroUniqID;
+			hero.uXID = heroXID;
+			hero.nLevel = 1;
+			hero.lAccID = LoginID;
+			hero.uFlag = DB_HERO_DATA.FLAG_MAIN_HERO;
+			hero.cParty = 1;
+			Heroes.Add(hero);
+			Party.lAID = LoginID;
+			Party.cNum = 1;
+			Party.lMain1 = heroUniqID;
+		}
+	}
+
+	public class PlayerStore
+	{
+		readonly Dictionary<long, Player> m_ByLoginID = new Dictionary<long, Player>();
+		readonly Dictionary<string, Player> m_ByAccount = new Dictionary<string, Player>();
+		long m_NextID = 10001;
+		readonly Random m_Random = new Random();
+
+		public long NextID()
+		{
+			lock (this)
+				return m_NextID++;
+		}
+
+		// An empty account is a new one: it gets a name of its own, which the client keeps.
+		public Player Login(string account)
+		{
+			lock (this)
+			{
+				Player player;
+				if (string.IsNullOrEmpty(account) || !m_ByAccount.TryGetValue(account, out player))
+				{
+					player = new Player();
+					player.LoginID = m_NextID++;
+					player.Account = string.IsNullOrEmpty(account) ? "guest" + player.LoginID : account;
+					m_ByAccount[player.Account] = player;
+					m_ByLoginID[player.LoginID] = player;
+				}
+				player.Verify = m_Random.Next(100000, 999999).ToString();
+				return player;
+			}
+		}
+
+		public Player Find(long loginID)
+		{
+			lock (this)
+			{
+				Player player;
+				return m_ByLoginID.TryGetValue(loginID, out player) ? player : null;
+			}
+		}
+
+		public bool NameTaken(string name, Player self)
+		{
+			lock (this)
+			{
+				foreach (Player player in m_ByLoginID.Values)
+				{
+					if (player != self && player.Name == name)
+						return true;
+				}
+				return false;
+			}
+		}
+	}
+}
