@@ -89,6 +89,9 @@ namespace TELRELIN.Network
                 }
                 catch (Exception e)
                 {
+                    // A closed listener ends its accept loop here.
+                    if (e is ObjectDisposedException)
+                        return;
                     Logger.Instance.Error(e.ToString());
                     // The accept is re-armed even after a failed EndAccept; otherwise the listener
                     // would stop taking connections.

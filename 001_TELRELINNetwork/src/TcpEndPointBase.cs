@@ -52,6 +52,9 @@ namespace TELRELIN.Network
 
 		private readonly object SyncObj = new object(); // do lock for sending index.
 
+		/// <summary>
+		/// An accepted client is kept as the socket; a connecting endpoint makes its own in Think.
+		/// </summary>
 		public TcpEndPointBase(TcpClient dstclient){
 			m_socket		= dstclient;
 			m_readstate		= READSTATE.IDLE;

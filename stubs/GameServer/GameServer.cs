@@ -4,6 +4,7 @@
 using System;
 using System.Net.Sockets;
 using System.Threading;
+using TELRELIN.Debug.Loggers;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -34,8 +35,17 @@ namespace GameServerStandIn
 			}
 		}
 
+		// The library's own log lines (listen, accept, socket errors) go to standard output.
+		class ConsoleLogTarget : ILogTarget
+		{
+			public void Notice(string message) { Log("lib", message); }
+			public void Warning(string message) { Log("lib", message); }
+			public void Error(string message) { Log("lib", message); }
+		}
+
 		public void Start(int port)
 		{
+			Logger.Instance.Initialize(new ConsoleLogTarget());
 			AgentPort = port;
 			MapPort = port + 1;
 			BattlePort = port + 2;
@@ -113,8 +123,18 @@ namespace GameServerStandIn
 			}
 			if (reply == null)
 				return;
-			endpoint.SendProtocol(reply);
-			Log(server, "-> " + reply.GetType().Name);
+			// A reply that cannot be packed is not sent, so that the link stays up.
+			try
+			{
+				reply.Pack();
+			}
+			catch (Exception e)
+			{
+				Log(server, "!! cannot pack " + reply.GetType().Name + ": " + e.Message);
+				return;
+			}
+			NetworkError sent = endpoint.SendProtocol(reply);
+			Log(server, "-> " + reply.GetType().Name + (sent == NetworkError.Success ? string.Empty : " (not sent: " + sent + ")"));
 		}
 
 		ProtocolBase Answer(TcpEndPoint endpoint, ProtocolBase request)
