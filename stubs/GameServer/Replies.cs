@@ -12,7 +12,13 @@ namespace GameServerStandIn
 	public static class Replies
 	{
 		static readonly Dictionary<ProtocolID, Type> s_ById = new Dictionary<ProtocolID, Type>();
-		static readonly Dictionary<string, Type> s_ByName = new Dictionary<string, Type>();
+		static readonly Dictionary<string, Type> s_ByName = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+		// Requests whose reply is named otherwise, as the client's handlers take them.
+		static readonly Dictionary<string, string> s_Renamed = new Dictionary<string, string>
+		{
+			{ "C2M_LevelUpHero", "M2C_UpdataLevelUp" },
+			{ "C2M_AddNewFriendByBattle", "M2C_AddNewFriend" },
+		};
 
 		static Replies()
 		{
@@ -58,14 +64,18 @@ namespace GameServerStandIn
 			return protocol;
 		}
 
-		// C2M_X is answered with M2C_X, C2A_X with A2C_X and C2B_X with B2C_X, where that class is.
+		// C2M_X is answered with M2C_X (or M2C_XResult), C2A_X with A2C_X and C2B_X with B2C_X,
+		// where that class is.
 		public static ProtocolBase For(ProtocolBase request, Player player)
 		{
 			string name = request.GetType().Name;
 			if (name.Length < 5 || !name.StartsWith("C2"))
 				return null;
+			string reply;
+			if (!s_Renamed.TryGetValue(name, out reply))
+				reply = name.Substring(2, 1) + "2C" + name.Substring(3);
 			Type type;
-			if (!s_ByName.TryGetValue(name.Substring(2, 1) + "2C" + name.Substring(3), out type))
+			if (!s_ByName.TryGetValue(reply, out type) && !s_ByName.TryGetValue(reply + "Result", out type))
 				return null;
 			return Create(type, player);
 		}
