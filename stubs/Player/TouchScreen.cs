@@ -1,0 +1,120 @@
+// Stands in for the Unity player's display and touch screen: finds the active objects by name or
+// path, presses them as NGUI does (listener onClick and the OnClick message), types into UIInput,
+// and prints the active objects as a tree with each label's text and each sprite's name.
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+public static class TouchScreen
+{
+	public static GameObject Find(string nameOrPath)
+	{
+		string[] parts = nameOrPath.Split('/');
+		foreach (GameObject root in PlayerLoopStandIn.RootObjects)
+		{
+			GameObject found = Find(root.transform, parts);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
+
+	private static GameObject Find(Transform t, string[] parts)
+	{
+		if (!t.gameObject.activeSelf)
+		{
+			return null;
+		}
+		if (Matches(t, parts))
+		{
+			return t.gameObject;
+		}
+		for (int i = 0; i < t.childCount; i++)
+		{
+			GameObject found = Find(t.GetChild(i), parts);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
+
+	// The last part names the object, the parts before it its nearest parents.
+	private static bool Matches(Transform t, string[] parts)
+	{
+		for (int i = parts.Length - 1; i >= 0; i--)
+		{
+			if (t == null || t.name != parts[i])
+			{
+				return false;
+			}
+			t = t.parent;
+		}
+		return true;
+	}
+
+	public static bool Click(string nameOrPath)
+	{
+		GameObject go = Find(nameOrPath);
+		if (go == null)
+		{
+			return false;
+		}
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener != null && listener.onClick != null)
+		{
+			listener.onClick(go);
+		}
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	public static bool Input(string nameOrPath, string text)
+	{
+		GameObject go = Find(nameOrPath);
+		UIInput input = go == null ? null : go.GetComponent<UIInput>();
+		if (input == null)
+		{
+			return false;
+		}
+		input.text = text;
+		return true;
+	}
+
+	public static string Print()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (GameObject root in PlayerLoopStandIn.RootObjects)
+		{
+			Print(sb, root.transform, 0);
+		}
+		return sb.ToString();
+	}
+
+	private static void Print(StringBuilder sb, Transform t, int depth)
+	{
+		if (!t.gameObject.activeSelf)
+		{
+			return;
+		}
+		sb.Append(' ', depth * 2).Append(t.name);
+		UILabel label = t.GetComponent<UILabel>();
+		if (label != null)
+		{
+			sb.Append(" [label \"").Append(label.text).Append("\"]");
+		}
+		UISprite sprite = t.GetComponent<UISprite>();
+		if (sprite != null)
+		{
+			sb.Append(" [sprite ").Append(sprite.spriteName).Append("]");
+		}
+		sb.Append('\n');
+		for (int i = 0; i < t.childCount; i++)
+		{
+			Print(sb, t.GetChild(i), depth + 1);
+		}
+	}
+}
