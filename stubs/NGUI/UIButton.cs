@@ -4,8 +4,13 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-	// The object whose look follows the button's state.
+	// The object whose look follows the button's state (this one when none is given).
 	public GameObject tweenTarget;
+
+	void Awake()
+	{
+		if (tweenTarget == null) tweenTarget = gameObject;
+	}
 
 	// A button takes presses while it is enabled and its collider is on.
 	public bool isEnabled
@@ -31,6 +36,13 @@ public class UIImageButton : MonoBehaviour
 	public string normalSprite = string.Empty;
 	public string hoverSprite = string.Empty;
 	public string pressedSprite = string.Empty;
+
+	// The button is drawn by a sprite: the one under it when none is given, else its own.
+	void Awake()
+	{
+		if (target == null) target = GetComponentInChildren<UISprite>();
+		if (target == null) target = gameObject.AddComponent<UISprite>();
+	}
 }
 
 public class UIButtonScale : MonoBehaviour

@@ -1,15 +1,19 @@
-// Stand-in for NGUI's UIFont and its bitmap-font data: wraps text into lines. Every character is
-// taken as one unit (the font's height) wide, as the glyph sizes are engine data that isn't written.
+// Stand-in for NGUI's UIFont and its bitmap-font data: wraps text into lines. The glyph sizes are
+// engine data that isn't written, so there is one font, every character one unit (the font's height)
+// wide.
+using System;
 using System.Text;
 using UnityEngine;
 
+[Serializable]
 public class BMFont
 {
 	// The height of the font's characters in pixels (the line height the game's labels use).
 	public int charSize = 30;
 }
 
-public class UIFont : MonoBehaviour
+[Serializable]
+public class UIFont
 {
 	public enum SymbolStyle
 	{

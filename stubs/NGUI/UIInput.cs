@@ -16,6 +16,13 @@ public class UIInput : MonoBehaviour
 
 	[SerializeField] string mText = string.Empty;
 
+	// An input shows its text in a label: the one under it when none is given.
+	void Awake()
+	{
+		if (label == null) label = GetComponentInChildren<UILabel>();
+		if (label == null) label = gameObject.AddComponent<UILabel>();
+	}
+
 	public string text
 	{
 		get { return mText; }

@@ -5,7 +5,7 @@ using UnityEngine;
 public class UILabel : UIWidget
 {
 	[SerializeField] string mText = string.Empty;
-	[SerializeField] UIFont mFont;
+	[SerializeField] UIFont mFont = new UIFont();
 	[SerializeField] int mLineWidth;
 
 	public Color effectColor = Color.black;

@@ -20,6 +20,7 @@ namespace UnityEngine
 		}
 
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+		public Collider collider { get { return m_GameObject.collider; } }
 		public bool CompareTag(string t) { return m_GameObject.CompareTag(t); }
 
 		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
