@@ -19,10 +19,10 @@ namespace UnityEngine
 
 	public struct Keyframe
 	{
-		public float time;
-		public float value;
-		public float inTangent;
-		public float outTangent;
+		internal float time;
+		internal float value;
+		internal float inTangent;
+		internal float outTangent;
 
 		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
 
@@ -38,18 +38,12 @@ namespace UnityEngine
 	[Serializable]
 	public class AnimationCurve
 	{
-		Keyframe[] m_Keys;
+		readonly Keyframe[] m_Keys;
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			m_Keys = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();
 			Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
-		}
-
-		public Keyframe[] keys
-		{
-			get { return (Keyframe[])m_Keys.Clone(); }
-			set { m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); }
 		}
 
 		public int length { get { return m_Keys.Length; } }
@@ -75,18 +69,17 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		public float length;
-		public WrapMode wrapMode;
+		internal float length;
 	}
 
 	public class AnimationState
 	{
 		public string name;
 		public float speed = 1f;
-		public float time;
-		public AnimationClip clip;
-		public WrapMode wrapMode;
-		public float length { get { return clip == null ? 0f : clip.length; } }
+		internal float time;
+		internal AnimationClip clip;
+		internal WrapMode wrapMode;
+		float length { get { return clip == null ? 0f : clip.length; } }
 
 		public float normalizedTime
 		{
@@ -144,7 +137,7 @@ namespace UnityEngine
 				if (m_Playing == null || m_PlayStart < 0f) return false;
 				WrapMode w = m_Playing.wrapMode != WrapMode.Default ? m_Playing.wrapMode : wrapMode;
 				if (w == WrapMode.Loop || w == WrapMode.PingPong || w == WrapMode.ClampForever) return true;
-				return m_Playing.time + (Time.time - m_PlayStart) * Math.Abs(m_Playing.speed) < m_Playing.length;
+				return m_Playing.time + (Time.time - m_PlayStart) * Math.Abs(m_Playing.speed) < m_Playing.clip.length;
 			}
 		}
 
@@ -169,30 +162,20 @@ namespace UnityEngine
 		public bool loop = true;
 		[NonSerialized]
 		float m_PlayStart = -1f;
-		[NonSerialized]
-		float m_StopTime;
 
 		// The time into the current cycle.
 		public float time
 		{
 			get
 			{
-				if (m_PlayStart < 0f) return m_StopTime;
+				if (m_PlayStart < 0f) return 0f;
 				float t = Time.time - m_PlayStart;
 				return loop ? (duration > 0f ? t % duration : 0f) : Math.Min(t, duration);
 			}
 			set { m_PlayStart = Time.time - value; }
 		}
 
-		public bool isPlaying { get { return m_PlayStart >= 0f && (loop || Time.time - m_PlayStart < duration); } }
-
 		public void Play() { m_PlayStart = Time.time; }
-
-		public void Stop()
-		{
-			m_StopTime = time;
-			m_PlayStart = -1f;
-		}
 	}
 
 	public struct Particle
@@ -219,7 +202,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length;
+		internal float length;
 	}
 
 	public class AudioSource : Behaviour
@@ -227,7 +210,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1f;
-		public bool mute;
 		[NonSerialized]
 		float m_PlayStart = -1f;
 

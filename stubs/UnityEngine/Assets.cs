@@ -19,8 +19,6 @@ namespace UnityEngine
 			m_Bytes = bytes;
 		}
 
-		public byte[] bytes { get { return m_Bytes; } }
-
 		public string text { get { return AssetFiles.DecodeText(m_Bytes); } }
 
 		public override string ToString() { return text; }
@@ -31,7 +29,6 @@ namespace UnityEngine
 		internal bool m_Done = true;
 
 		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Done ? 1f : 0f; } }
 
 		bool IYieldPending.IsDone { get { return m_Done; } }
 	}

@@ -19,32 +19,14 @@ namespace UnityEngine
 			set { if (m_GameObject == null) base.name = value; else m_GameObject.name = value; }
 		}
 
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
-		public bool CompareTag(string t) { return m_GameObject.CompareTag(t); }
-
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return m_GameObject.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return m_GameObject.GetComponentsInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 
-		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName) { m_GameObject.SendMessageUpwards(methodName); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessageUpwards(methodName, value, options); }
 
 		// The object has become active in the hierarchy (or the component was added to an active one).
 		internal virtual void OnActivated() { }
@@ -94,8 +76,6 @@ namespace UnityEngine
 		internal bool m_Started;
 		internal bool m_OnEnableDone;
 
-		public bool useGUILayout = true;
-
 		internal override void OnActivated()
 		{
 			if (!m_Awoken)
@@ -123,7 +103,6 @@ namespace UnityEngine
 		{
 			OnEnabledLost();
 			PlayerLoopStandIn.StopCoroutines(this, null);
-			CancelInvoke();
 		}
 
 		internal override void OnDestroyed()
@@ -131,7 +110,6 @@ namespace UnityEngine
 			if (m_Destroyed) return;
 			OnEnabledLost();
 			PlayerLoopStandIn.StopCoroutines(this, null);
-			CancelInvoke();
 			if (m_Awoken) Messages.Call(this, "OnDestroy");
 			m_Destroyed = true;
 			PlayerLoopStandIn.Unregister(this);
@@ -163,16 +141,7 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { PlayerLoopStandIn.StopCoroutines(this, methodName); }
-		public void StopCoroutine(IEnumerator routine) { PlayerLoopStandIn.StopCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { PlayerLoopStandIn.StopCoroutine(this, routine); }
 		public void StopAllCoroutines() { PlayerLoopStandIn.StopCoroutines(this, null); }
-
-		public void Invoke(string methodName, float time) { PlayerLoopStandIn.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoopStandIn.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { PlayerLoopStandIn.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { PlayerLoopStandIn.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return PlayerLoopStandIn.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -11,26 +11,23 @@ namespace UnityEngine
 		// The game is laid out for a 720x1280 portrait screen.
 		public static int width { get; private set; } = 720;
 		public static int height { get; private set; } = 1280;
-		public static bool fullScreen;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
 
 		public static void SetResolution(int w, int h, bool full)
 		{
 			width = w;
 			height = h;
-			fullScreen = full;
 		}
 	}
 
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
+		internal const int SystemSetting = -2;
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		K = 107,
 		Menu = 319
@@ -47,7 +44,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;

@@ -25,11 +25,6 @@ namespace UnityEngine
 
 		public GameObject(string name) : this(name, false) { PlayerLoopStandIn.AddRoot(this); }
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		internal GameObject(string name, bool asset)
 		{
 			this.name = name;
@@ -45,7 +40,6 @@ namespace UnityEngine
 		public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
 
 		public string tag { get { return m_Tag; } set { m_Tag = value; } }
-		public bool CompareTag(string t) { return m_Tag == t; }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -59,8 +53,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
 		public void SetActive(bool value)
 		{
@@ -98,7 +90,7 @@ namespace UnityEngine
 
 		internal bool LivesInScene { get { return !m_IsAsset && !m_Destroyed; } }
 
-		public Component AddComponent(Type componentType)
+		internal Component AddComponent(Type componentType)
 		{
 			if (componentType == typeof(Transform)) return m_Transform;
 			Component c = (Component)Activator.CreateInstance(componentType, true);
@@ -110,7 +102,7 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in m_Components)
 				if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
@@ -119,30 +111,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_Components)
-				if (!c.m_Destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> r = new List<Component>();
-			foreach (Component c in m_Components)
-				if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
-			return r.ToArray();
-		}
-
-		public T[] GetComponents<T>()
-		{
-			List<T> r = new List<T>();
-			foreach (Component c in m_Components)
-				if (!c.m_Destroyed && c is T) r.Add((T)(object)c);
-			return r.ToArray();
-		}
-
-		public Component GetComponentInChildren(Type type)
+		internal Component GetComponentInChildren(Type type)
 		{
 			List<Component> r = new List<Component>();
 			Collect(type, false, r, true);
@@ -150,15 +119,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-
-		public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> r = new List<Component>();
-			Collect(type, includeInactive, r, false);
-			return r.ToArray();
-		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
@@ -169,17 +129,6 @@ namespace UnityEngine
 			T[] a = new T[r.Count];
 			for (int i = 0; i < a.Length; i++) a[i] = (T)(object)r[i];
 			return a;
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				if (!t.m_GameObject.activeInHierarchy) continue;
-				Component c = t.m_GameObject.GetComponent(typeof(T));
-				if (c != null) return (T)(object)c;
-			}
-			return default(T);
 		}
 
 		// This object and its descendants, depth first (inactive ones only when asked).
@@ -216,7 +165,6 @@ namespace UnityEngine
 				if (!child.m_Destroyed) child.m_GameObject.CollectActive(type, into);
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
@@ -226,28 +174,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver && !m_Destroyed)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool received = Broadcast(methodName, parameter);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
-		bool Broadcast(string methodName, object parameter)
-		{
-			if (m_Destroyed || !activeInHierarchy) return false;
-			bool received = Messages.SendToObject(this, methodName, parameter);
-			foreach (Transform child in m_Transform.m_Children.ToArray())
-				if (!child.m_Destroyed && child.m_GameObject.Broadcast(methodName, parameter)) received = true;
-			return received;
-		}
-
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
 
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
@@ -295,22 +221,6 @@ namespace UnityEngine
 				if (g != null) return g;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> r = new List<GameObject>();
-			foreach (Object o in FindObjectsOfType(typeof(GameObject)))
-				if (((GameObject)o).m_Tag == tag) r.Add((GameObject)o);
-			return r.ToArray();
 		}
 
 		internal override void DestroyNow()

@@ -5,19 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum HideFlags
-	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
-		HideAndDontSave = 61
-	}
-
 	public class Object
 	{
 		static int s_NextId;
@@ -25,15 +12,11 @@ namespace UnityEngine
 		string m_Name;
 		internal bool m_Destroyed;
 
-		public HideFlags hideFlags;
-
 		public virtual string name
 		{
 			get { return m_Name; }
 			set { m_Name = value; }
 		}
-
-		public int GetInstanceID() { return m_InstanceId; }
 
 		// True while the object lives; a destroyed object (or a missing one) compares equal to null.
 		static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed; }
@@ -90,32 +73,20 @@ namespace UnityEngine
 			return Cloner.Clone(original, position, rotation, null);
 		}
 
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, null, null, parent); }
-
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null, null, null); }
 
-		public static Object FindObjectOfType(Type type)
+		public static T FindObjectOfType<T>() where T : Object
 		{
-			foreach (Object o in FindObjectsOfType(type)) return o;
+			foreach (Object o in FindObjectsOfType(typeof(T))) return (T)o;
 			return null;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-
 		// Active objects of the scene (not loaded assets) whose class is the type or derives from it.
-		public static Object[] FindObjectsOfType(Type type)
+		internal static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject root in PlayerLoopStandIn.RootObjects) root.CollectActive(type, found);
 			return found.ToArray();
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			Object[] all = FindObjectsOfType(typeof(T));
-			T[] r = new T[all.Length];
-			for (int i = 0; i < all.Length; i++) r[i] = (T)all[i];
-			return r;
 		}
 	}
 }

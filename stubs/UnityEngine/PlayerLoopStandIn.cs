@@ -1,6 +1,6 @@
 // Stands in for the Unity engine's player loop. Not an engine type: the player and the tests drive
-// frames through it. A frame runs Start of new behaviours, FixedUpdate, Update, invokes and
-// coroutines, LateUpdate, end-of-frame coroutines and the destroys that are due.
+// frames through it. A frame runs Start of new behaviours, FixedUpdate, Update, coroutines,
+// LateUpdate, end-of-frame coroutines and the destroys that are due.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,16 +12,7 @@ namespace UnityEngine
 		static readonly List<GameObject> s_Roots = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-		static readonly List<Invocation> s_Invokes = new List<Invocation>();
 		static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
-
-		sealed class Invocation
-		{
-			public MonoBehaviour target;
-			public string method;
-			public float due;
-			public float repeat;
-		}
 
 		// Set by Application.Quit: the player stops running frames.
 		public static bool QuitRequested { get; internal set; }
@@ -60,7 +51,6 @@ namespace UnityEngine
 			s_Roots.Clear();
 			s_Behaviours.Clear();
 			s_Coroutines.Clear();
-			s_Invokes.Clear();
 			s_Destroys.Clear();
 			s_LevelToLoad = -1;
 			Time.ResetClock();
@@ -87,7 +77,6 @@ namespace UnityEngine
 			Time.EndFixedSteps();
 
 			CallAll("Update");
-			RunInvokes();
 			Resume(Coroutine.Wait.Frame);
 			CallAll("LateUpdate");
 			Resume(Coroutine.Wait.EndOfFrame);
@@ -218,48 +207,9 @@ namespace UnityEngine
 				if (ReferenceEquals(c.owner, owner) && (methodName == null || c.methodName == methodName)) Finish(c);
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in s_Coroutines.ToArray())
-				if (ReferenceEquals(c.owner, owner) && ReferenceEquals(c.routine, routine)) Finish(c);
-		}
-
 		internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine)
 		{
 			if (routine != null && ReferenceEquals(routine.owner, owner)) Finish(routine);
-		}
-
-		// Invoke and InvokeRepeating
-
-		internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
-		{
-			s_Invokes.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour target, string method)
-		{
-			s_Invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return s_Invokes.Exists(i => ReferenceEquals(i.target, target) && i.method == method);
-		}
-
-		static void RunInvokes()
-		{
-			foreach (Invocation i in s_Invokes.ToArray())
-			{
-				if (i.due > Time.time || !s_Invokes.Contains(i)) continue;
-				if (i.target.m_Destroyed)
-				{
-					s_Invokes.Remove(i);
-					continue;
-				}
-				if (i.repeat > 0f) i.due += i.repeat;
-				else s_Invokes.Remove(i);
-				if (i.target.isActiveAndEnabled || i.repeat <= 0f) Messages.Invoke(i.target, i.method, null, false);
-			}
 		}
 	}
 

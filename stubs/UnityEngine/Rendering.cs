@@ -7,9 +7,9 @@ namespace UnityEngine
 {
 	public struct Matrix4x4
 	{
-		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
+		float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
 
-		public float this[int row, int column]
+		internal float this[int row, int column]
 		{
 			get
 			{
@@ -35,7 +35,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 identity
+		internal static Matrix4x4 identity
 		{
 			get
 			{
@@ -45,7 +45,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+		internal static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Matrix4x4 r = identity;
 			Vector3 x = q * new Vector3(s.x, 0f, 0f), y = q * new Vector3(0f, s.y, 0f), z = q * new Vector3(0f, 0f, s.z);
@@ -100,15 +100,6 @@ namespace UnityEngine
 				return r;
 			}
 		}
-
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			float x = this[0, 0] * v.x + this[0, 1] * v.y + this[0, 2] * v.z + this[0, 3];
-			float y = this[1, 0] * v.x + this[1, 1] * v.y + this[1, 2] * v.z + this[1, 3];
-			float z = this[2, 0] * v.x + this[2, 1] * v.y + this[2, 2] * v.z + this[2, 3];
-			float w = this[3, 0] * v.x + this[3, 1] * v.y + this[3, 2] * v.z + this[3, 3];
-			return w != 0f && w != 1f ? new Vector3(x / w, y / w, z / w) : new Vector3(x, y, z);
-		}
 	}
 
 	public struct Ray
@@ -116,34 +107,30 @@ namespace UnityEngine
 		Vector3 m_Origin;
 		Vector3 m_Direction;
 
-		public Ray(Vector3 origin, Vector3 direction)
+		internal Ray(Vector3 origin, Vector3 direction)
 		{
 			m_Origin = origin;
 			m_Direction = direction.normalized;
 		}
 
-		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+		internal Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+		internal Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+		internal Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
 	}
 
 	public struct RaycastHit
 	{
-		public Vector3 point;
-		public float distance;
-		public Collider collider;
+		internal Vector3 point;
+		internal float distance;
+		internal Collider collider;
 	}
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
+		internal bool orthographic = true;
 		public float orthographicSize = 1f;
-		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
+		internal float fieldOfView = 60f;
+		internal float nearClipPlane = 0.3f;
 
 		// The first enabled camera tagged MainCamera.
 		public static Camera main
@@ -151,7 +138,7 @@ namespace UnityEngine
 			get
 			{
 				foreach (Object o in FindObjectsOfType(typeof(Camera)))
-					if (((Camera)o).CompareTag("MainCamera")) return (Camera)o;
+					if (((Camera)o).gameObject.tag == "MainCamera") return (Camera)o;
 				return null;
 			}
 		}
@@ -159,7 +146,7 @@ namespace UnityEngine
 		// Nothing renders here, so no camera is rendering: the main one stands for it.
 		public static Camera current { get { return main; } }
 
-		public float aspect { get { return (float)Screen.width / Screen.height; } }
+		float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public Matrix4x4 worldToCameraMatrix
 		{
@@ -176,17 +163,9 @@ namespace UnityEngine
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
 			Vector2 n = new Vector2(p.x / Screen.width * 2f - 1f, p.y / Screen.height * 2f - 1f);
-			float halfH = orthographic ? orthographicSize : p.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float halfH = orthographic ? orthographicSize : p.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			Vector3 local = new Vector3(n.x * halfH * aspect, n.y * halfH, p.z);
 			return transform.position + transform.rotation * local;
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 w)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-			float halfH = orthographic ? orthographicSize : local.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			if (halfH == 0f) return new Vector3(0f, 0f, local.z);
-			return new Vector3((local.x / (halfH * aspect) + 1f) * 0.5f * Screen.width, (local.y / halfH + 1f) * 0.5f * Screen.height, local.z);
 		}
 
 		public Ray ScreenPointToRay(Vector3 p)
@@ -227,7 +206,7 @@ namespace UnityEngine
 		}
 
 		// Keeps the image and takes its size from a PNG or JPEG header.
-		public bool LoadImage(byte[] data)
+		internal bool LoadImage(byte[] data)
 		{
 			if (data == null || data.Length < 24) return false;
 			if (data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
@@ -265,22 +244,16 @@ namespace UnityEngine
 
 		public Shader shader;
 
-		public Material(Shader shader) { this.shader = shader; }
+		internal Material(Shader shader) { this.shader = shader; }
 
-		public Material(Material source)
+		internal Material(Material source)
 		{
 			shader = source.shader;
 			CopyPropertiesFromMaterial(source);
 		}
 
-		internal Material() { }
-
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { object t; return m_Properties.TryGetValue("_MainTex", out t) ? t as Texture : null; } set { m_Properties["_MainTex"] = value; } }
-
 		public bool HasProperty(string name) { return m_Properties.ContainsKey(name); }
 		public Color GetColor(string name) { object v; return m_Properties.TryGetValue(name, out v) && v is Color ? (Color)v : Color.white; }
-		public void SetColor(string name, Color value) { m_Properties[name] = value; }
 		public void SetTexture(string name, Texture value) { m_Properties[name] = value; }
 		public void SetFloat(string name, float value) { m_Properties[name] = value; }
 		public void SetVector(string name, Vector4 value) { m_Properties[name] = value; }
@@ -368,7 +341,6 @@ namespace UnityEngine
 	{
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = Vector3.one;
-		public bool isTrigger;
 
 		// The slab test in the box's own space.
 		internal override bool Hit(Ray ray, out float distance)
@@ -402,26 +374,15 @@ namespace UnityEngine
 	{
 		static readonly HashSet<int> s_Ignored = new HashSet<int>();
 
-		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+		public static void IgnoreLayerCollision(int layer1, int layer2)
 		{
-			int a = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
-			if (ignore) s_Ignored.Add(a);
-			else s_Ignored.Remove(a);
-		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-		{
-			return s_Ignored.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
+			s_Ignored.Add(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2));
 		}
 	}
 
-	public struct LayerMask
+	public static class LayerMask
 	{
 		static readonly List<string> s_Names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-
-		public int value;
 
 		// The engine's built-in layers keep their numbers; the project's own layers (set in its
 		// editor settings, which are not written) get the free numbers from 8 on, in the order asked.
@@ -434,10 +395,5 @@ namespace UnityEngine
 			s_Names.Add(layerName);
 			return s_Names.Count - 1;
 		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < s_Names.Count ? s_Names[layer] : ""; }
-
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}
 }

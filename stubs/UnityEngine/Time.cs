@@ -4,19 +4,16 @@ namespace UnityEngine
 	public static class Time
 	{
 		static float s_TimeScale = 1f;
-		static float s_FixedStart;
 		static bool s_InFixedStep;
 		static float s_DeltaTime;
 
 		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float timeSinceLevelLoad { get { return time; } }
-		public static int frameCount { get; private set; }
+		internal static int frameCount { get; private set; }
 		public static float fixedTime { get; private set; }
-		public static float fixedDeltaTime = 0.02f;
-		public static float maximumDeltaTime = 0.3333333f;
+		const float fixedDeltaTime = 0.02f;
+		const float maximumDeltaTime = 0.3333333f;
 
 		public static float deltaTime { get { return s_InFixedStep ? fixedDeltaTime : s_DeltaTime; } }
 
@@ -31,7 +28,6 @@ namespace UnityEngine
 			if (dt < 0f) dt = 0f;
 			frameCount++;
 			unscaledDeltaTime = dt;
-			unscaledTime += dt;
 			realtimeSinceStartup += dt;
 			s_DeltaTime = dt * s_TimeScale;
 			time += s_DeltaTime;
@@ -41,12 +37,11 @@ namespace UnityEngine
 		internal static void BeginFixedSteps()
 		{
 			if (fixedTime < time - maximumDeltaTime) fixedTime = time - maximumDeltaTime;
-			s_FixedStart = fixedTime;
 		}
 
 		internal static bool NextFixedStep()
 		{
-			if (fixedDeltaTime <= 0f || fixedTime + fixedDeltaTime > time) return false;
+			if (fixedTime + fixedDeltaTime > time) return false;
 			fixedTime += fixedDeltaTime;
 			s_InFixedStep = true;
 			return true;
@@ -56,7 +51,7 @@ namespace UnityEngine
 
 		internal static void ResetClock()
 		{
-			time = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = fixedTime = s_DeltaTime = 0f;
+			time = unscaledDeltaTime = realtimeSinceStartup = fixedTime = s_DeltaTime = 0f;
 			frameCount = 0;
 			s_TimeScale = 1f;
 			s_InFixedStep = false;
