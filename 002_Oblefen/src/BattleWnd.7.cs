@@ -6,14 +6,11 @@ using System.Collections.Generic;
 using System.IO;
 using TELRELIN;
 using TELRELIN.GameData;
-using TELRELIN.GameData.Protocols;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Battle;
-using FY.AppConfig;
 using Oblefen.Tasks;
-using AssetBundles;
 using Effect.Function;
 
 public partial class BattleWnd : MonoBehaviour
@@ -245,7 +242,7 @@ public partial class BattleWnd : MonoBehaviour
             // leaves a half-built map for that team in place.
             foreach (CTeamPos cTeamPos in Enum.GetValues(typeof(CTeamPos)))
             {
-                if(cTeamPos == CTeamPos.POS_INIT)
+                if(cTeamPos == CTeamPos.None)
                 {
                     continue;
                 }
@@ -260,7 +257,7 @@ public partial class BattleWnd : MonoBehaviour
         }
 
         //获得被替换实际站位的队伍位置，如果没有，则直接返回
-        CTeamPos t_ExchangeTeamPos = CTeamPos.POS_INIT;
+        CTeamPos t_ExchangeTeamPos = CTeamPos.None;
 
         // Team positions are looked up through the portrait UI, so both acting positions must be
         // held by a shown portrait or the swap is ignored.
@@ -273,12 +270,12 @@ public partial class BattleWnd : MonoBehaviour
             }
         }
 
-        if (t_ExchangeTeamPos == CTeamPos.POS_INIT)
+        if (t_ExchangeTeamPos == CTeamPos.None)
         {
             return;
         }
 
-        t_FromTeamPos = CTeamPos.POS_INIT;
+        t_FromTeamPos = CTeamPos.None;
 
         foreach (KeyValuePair<CTeamPos, BattleUnitUI> Pair in m_BattleUnitUIs)
         {
@@ -289,7 +286,7 @@ public partial class BattleWnd : MonoBehaviour
             }
         }
 
-        if (t_FromTeamPos == CTeamPos.POS_INIT)
+        if (t_FromTeamPos == CTeamPos.None)
         {
             return;
         }
@@ -357,12 +354,12 @@ public partial class BattleWnd : MonoBehaviour
             // 记录当前队伍
             foreach (KeyValuePair<CTeamPos, CTeamPos> aTempPair in aTeam.m_HeroActPos)
             {
-                if (aTempPair.Key == CTeamPos.POS_INIT)
+                if (aTempPair.Key == CTeamPos.None)
                 {
                     continue;
                 }
 
-                if (aTempPair.Key == CTeamPos.POS_SLAVE1 || aTempPair.Key == CTeamPos.POS_SLAVE2)
+                if (aTempPair.Key == CTeamPos.Sub_1 || aTempPair.Key == CTeamPos.Sub_2)
                 {
                     continue;
                 }
@@ -372,12 +369,12 @@ public partial class BattleWnd : MonoBehaviour
 
             foreach (KeyValuePair<CTeamPos, CTeamPos> aTempPair in Pair.Value)
             {
-                if (aTempPair.Key == CTeamPos.POS_INIT)
+                if (aTempPair.Key == CTeamPos.None)
                 {
                     continue;
                 }
 
-                if (aTempPair.Key == CTeamPos.POS_SLAVE1 || aTempPair.Key == CTeamPos.POS_SLAVE2)
+                if (aTempPair.Key == CTeamPos.Sub_1 || aTempPair.Key == CTeamPos.Sub_2)
                 {
                     continue;
                 }
@@ -390,12 +387,12 @@ public partial class BattleWnd : MonoBehaviour
             {
                 foreach (KeyValuePair<CTeamPos, CTeamPos> aTempPair in Pair.Value)
                 {
-                    if (aTempPair.Key == CTeamPos.POS_INIT)
+                    if (aTempPair.Key == CTeamPos.None)
                     {
                         continue;
                     }
 
-                    if (aTempPair.Key == CTeamPos.POS_SLAVE1 || aTempPair.Key == CTeamPos.POS_SLAVE2)
+                    if (aTempPair.Key == CTeamPos.Sub_1 || aTempPair.Key == CTeamPos.Sub_2)
                     {
                         continue;
                     }
@@ -449,7 +446,7 @@ public partial class BattleWnd : MonoBehaviour
         // 在这里尝试将头像位置还原成原样
         foreach (CTeamPos cTeamPos in Enum.GetValues(typeof(CTeamPos)))
         {
-            if (cTeamPos == CTeamPos.POS_INIT)
+            if (cTeamPos == CTeamPos.None)
             {
                 continue;
             }
@@ -457,7 +454,7 @@ public partial class BattleWnd : MonoBehaviour
             m_SwitchHeroActPos[BattleCalc.TeamIndex()][cTeamPos] = aTeam.m_HeroActPos[cTeamPos];
 
             // The two slave positions are written to the map but have no portrait to move.
-            if (cTeamPos == CTeamPos.POS_SLAVE1 || cTeamPos == CTeamPos.POS_SLAVE2)
+            if (cTeamPos == CTeamPos.Sub_1 || cTeamPos == CTeamPos.Sub_2)
             {
                 continue;
             }
@@ -514,7 +511,7 @@ public partial class BattleWnd : MonoBehaviour
 
         // Until the tutorial flag for clicking an egg is set, the battle is flagged to pause so
         // the player can click this bubble.
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CLICK_EGG))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE))
         {
             m_bNewHandStop = true;
         }
@@ -571,7 +568,7 @@ public partial class BattleWnd : MonoBehaviour
                        GData.CheckCountry_CH()
                     || GData.CheckCountry_TI()
                     || GData.CheckCountry_JP()
-                    || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.FRONT_PAGE_SWITCH))
+                    || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
                 )
             {
                 cTemp = (byte)((m_cSpeedUpNum + 1) % 3);
@@ -623,13 +620,13 @@ public partial class BattleWnd : MonoBehaviour
 
     public static Vector3 GetUnitSizeVector3(CHero.UnitSize aUnitSize)
     {
-        if (aUnitSize == CHero.UnitSize.ENORMOUS || aUnitSize == CHero.UnitSize.MONSTER)
+        if (aUnitSize == CHero.UnitSize.SIZE_1 || aUnitSize == CHero.UnitSize.SIZE_1_SUB)
         {
             return new Vector3(VAL_CRIT_FONT_SCALE, VAL_CRIT_FONT_SCALE, 1f);
         }
-        else if (aUnitSize == CHero.UnitSize.MAX || aUnitSize == CHero.UnitSize.SMALL 
-            || aUnitSize == CHero.UnitSize.MEDIUM || aUnitSize == CHero.UnitSize.LARGE 
-            || aUnitSize == CHero.UnitSize.ODD)
+        else if (aUnitSize == CHero.UnitSize.SIZE_2_SET1_TOP || aUnitSize == CHero.UnitSize.SIZE_2_SET1_BTM 
+            || aUnitSize == CHero.UnitSize.SIZE_2_SET2_FRONT || aUnitSize == CHero.UnitSize.SIZE_2_SET2_BACK 
+            || aUnitSize == CHero.UnitSize.SIZE_2_SUB)
         {
             return new Vector3(1.2f, 1.2f, 1f);
         }
@@ -652,7 +649,7 @@ public partial class BattleWnd : MonoBehaviour
         }
         if (GData.CheckCountry_JP()||GData.CheckCountry_TI())
         {
-            if (bFirstWin && null != maps && maps.Length >= 1 && GData.PlayerParams.GetMapRate(maps[maps.Length - 1]) > 0 && _STRINGDATA_.GetString(170) != null && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.COMMENT_BTN) && GData.PlayerParams.m_SelfData.nReviewTimes < 3)
+            if (bFirstWin && null != maps && maps.Length >= 1 && GData.PlayerParams.GetMapRate(maps[maps.Length - 1]) > 0 && _STRINGDATA_.GetString(170) != null && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.VOTE_BUTTON) && GData.PlayerParams.m_SelfData.nReviewTimes < 3)
             {
                 if (mapId / 100 == 2002 || mapId / 100 == 2004 || mapId / 100 == 2006 || mapId / 100 == 2008 || mapId / 100 == 2010 || mapId / 100==2012)
                 {
@@ -686,11 +683,11 @@ public partial class BattleWnd : MonoBehaviour
         if (result)
         {
             C2M_FBShare cShare = new C2M_FBShare();
-            if (_GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_BOSSGROUP)
+            if (_GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.BOSS)
             {
                 cShare.cShareType = 3;
             }
-            else if (_GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL_BOSSGROUP || _GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_MAIN_STORY)
+            else if (_GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.EVENT || _GAMEDATA_<uint, _AREADATA_>.GetData(MainScreen.self.m_BattleWnd.m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL)
             {
                 cShare.cShareType = 4;
             }
@@ -701,11 +698,11 @@ public partial class BattleWnd : MonoBehaviour
         else
         {
             C2M_FBShare cShare = new C2M_FBShare();
-            if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_BOSSGROUP)
+            if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.BOSS)
             {
                 cShare.cShareType = 3;
             }
-            else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL_BOSSGROUP || _GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_MAIN_STORY)
+            else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.EVENT || _GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL)
             {
                 cShare.cShareType = 4;
             }
@@ -726,13 +723,13 @@ public partial class BattleWnd : MonoBehaviour
     private void clickShareBtnYes()
     {
         string shareMsg = string.Empty;
-        if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_BOSSGROUP)
+        if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.BOSS)
         {
 
             shareMsg = string.Format(_STRINGDATA_.GetString(208), _GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).pName);
             FBImplement.m_self.FBShareMessage(_STRINGDATA_.GetString(207), shareMsg, FBShareCallBack);
         }
-        else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL_BOSSGROUP)
+        else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.EVENT)
         {
 
             shareMsg = string.Format(_STRINGDATA_.GetString(209), _GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).pName);
@@ -749,11 +746,11 @@ public partial class BattleWnd : MonoBehaviour
     private void clickShareBtnNo()
     {
         C2M_FBShare cShare = new C2M_FBShare();
-        if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_BOSSGROUP)
+        if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.BOSS)
         {
             cShare.cShareType = 3;
         }
-        else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL_BOSSGROUP||_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.HARD_MAIN_STORY)
+        else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.EVENT||_GAMEDATA_<uint, _AREADATA_>.GetData(m_BattleAction.m_uMapID / 100).type == _AREADATA_.Type.NORMAL)
         {
             cShare.cShareType = 4;
         }
@@ -826,7 +823,7 @@ public partial class BattleWnd : MonoBehaviour
         this.SetSpeedUp(GData.PlayerParams.GetVIPLevel() > 3 ? cSpeed : (cSpeed >= 2 ? (byte)0 : cSpeed));
 
         // Places the boss, as the right team's leader, at a fixed spot.
-        m_Teams[1].m_vUnitPos[CTeamPos.POS_LEADER] = new Vector3(-180, 55, 0);
+        m_Teams[1].m_vUnitPos[CTeamPos.Main_1] = new Vector3(-180, 55, 0);
 
         // 重新创建打BOSS用的数据
         foreach (CHeroVerify aHeroVerify in m_CHeroverifys)

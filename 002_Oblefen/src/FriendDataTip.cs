@@ -1,7 +1,5 @@
 using UnityEngine;
 using TELRELIN.GameData;
-using TELRELIN.Puppet;
-using Network.Protocols.GameClient.Client;
 using System;
 using System.Linq;
 using System.Text;
@@ -270,7 +268,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
    
             #region -- 技能 -
           //技能 一般
-            m_SkillDescs[0].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.SKILLDESCNORMAL );
+            m_SkillDescs[0].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.ACTIVE_FRONT );
             // Each skill block is stacked under the previous one: its top is the previous block's
             // y plus that block's content extent, less a 30 unit gap. A block must be filled
             // before the next is placed, since its extent is known only then.
@@ -279,20 +277,20 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
                                                                                 height,
                                                                                 m_SkillDescs[1].gameObject.transform.localPosition.z);
 
-            m_SkillDescs[1].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.SKILLDESCENHANCE );
+            m_SkillDescs[1].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.ACTIVE_BACK );
             height = m_SkillDescs[1].gameObject.transform.localPosition.y + m_SkillDescs[1].m_MaxPosY - space;
             m_SkillDescs[2].gameObject.transform.localPosition = new Vector3(m_SkillDescs[2].gameObject.transform.localPosition.x,
                                                                                 height,
                                                                                 m_SkillDescs[2].gameObject.transform.localPosition.z);
 
         //技能 一般進化
-            m_SkillDescs[2].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.SKILLDESCNORMALVI1 );
+            m_SkillDescs[2].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.PASSIVE_FRONT );
             height = m_SkillDescs[2].gameObject.transform.localPosition.y + m_SkillDescs[2].m_MaxPosY - space;
             m_SkillDescs[3].gameObject.transform.localPosition = new Vector3(m_SkillDescs[3].gameObject.transform.localPosition.x,
                                                                                 height,
                                                                                 m_SkillDescs[3].gameObject.transform.localPosition.z);
 
-            m_SkillDescs[3].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.SKILLDESCENHANCEVI1 );
+            m_SkillDescs[3].SetSkillDesc( m_DBHeroData , PHero , SkillDesc.SKILLTYPE.PASSIVE_BACK );
             height = m_SkillDescs[3].gameObject.transform.localPosition.y + m_SkillDescs[3].m_MaxPosY - space;
             m_SkillDescs[4].gameObject.transform.localPosition = new Vector3(m_SkillDescs[4].gameObject.transform.localPosition.x,
                                                                                 height,
@@ -301,9 +299,9 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
             // The last two skill rows use the CHero overload when there is no DB record; with
             // neither set they keep whatever they last showed.
             if (m_DBHeroData != null)
-                m_SkillDescs[4].SetSkillDesc(m_DBHeroData, PHero, SkillDesc.SKILLTYPE.SKILLDESCNORMALVI2);
+                m_SkillDescs[4].SetSkillDesc(m_DBHeroData, PHero, SkillDesc.SKILLTYPE.WEAPON_SKILL);
             else if (m_CHero != null)
-                m_SkillDescs[4].SetSkillDesc(m_CHero, SkillDesc.SKILLTYPE.SKILLDESCNORMALVI2);
+                m_SkillDescs[4].SetSkillDesc(m_CHero, SkillDesc.SKILLTYPE.WEAPON_SKILL);
 
             height = m_SkillDescs[4].gameObject.transform.localPosition.y + m_SkillDescs[4].m_MaxPosY - space;
             m_SkillDescs[5].gameObject.transform.localPosition = new Vector3(m_SkillDescs[5].gameObject.transform.localPosition.x,
@@ -311,9 +309,9 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
                                                                                 m_SkillDescs[5].gameObject.transform.localPosition.z);
 
             if (m_DBHeroData != null)
-                m_SkillDescs[5].SetSkillDesc(m_DBHeroData, PHero, SkillDesc.SKILLTYPE.SKILLDESCENHANCEVI2);
+                m_SkillDescs[5].SetSkillDesc(m_DBHeroData, PHero, SkillDesc.SKILLTYPE.ARMOR_SKILL);
             else if (m_CHero != null)
-                m_SkillDescs[5].SetSkillDesc(m_CHero, SkillDesc.SKILLTYPE.SKILLDESCENHANCEVI2);
+                m_SkillDescs[5].SetSkillDesc(m_CHero, SkillDesc.SKILLTYPE.ARMOR_SKILL);
             #endregion
         }
 
@@ -348,7 +346,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
         // 初始化角色資訊
         SetData(FriendData.friendDbHeroData);
 
-        if (m_FriendData.dbFriendData.uStatus == FriendStatus.FD_FRIEND) // 好友
+        if (m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND) // 好友
         {
             m_SendFriendTicket.SetActive(true);
             UIEventListener.Get(m_SendFriendTicket).onClick = IsSendFriendTicket; // 贈送體力圖示
@@ -358,7 +356,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
             UIEventListener.Get(m_DeleteFriendBtn).onClick = IsDeleteFriend; // 刪除好友
             m_Btn2Labal.text = _STRINGDATA_.GetString(5214);
         }
-        else if (m_FriendData.dbFriendData.uStatus == FriendStatus.FD_INVITESOMEONE) // 收到的邀請
+        else if (m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.FAID_UNACCEPT) // 收到的邀請
         {
             m_SendFriendTicket.SetActive(true);
             UIEventListener.Get(m_SendFriendTicket).onClick = NoAgreeInvite; // 拒絕邀請
@@ -370,7 +368,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
             // Only the accept caption is recoloured, and nothing resets the colour later.
             m_Btn2Labal.color = Color.black;
         }
-        else if (m_FriendData.dbFriendData.uStatus == FriendStatus.FD_INVITEOTHER) // 送出的邀請
+        else if (m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.AID_UNACCEPT) // 送出的邀請
         {
             // The handler is bound before the button is shown, so the button is never active while
             // still wired to an old action.
@@ -453,11 +451,11 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
         // set target
         switch (data.cItemType)
         {
-            case (byte)ItemType.TEAM:
+            case 2:
                 buffData.cDebuff = 0;
                 target = _STRINGDATA_.GetString(4411);
                 break;
-            case (byte)ItemType.ENEMY:
+            case 1:
                 buffData.cDebuff = 1;
                 target = _STRINGDATA_.GetString(4413);
                 break;
@@ -529,7 +527,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
     void IsDeleteFriend(GameObject Obj)
     {
         // Only a current friend can be removed; the confirm box sends the request only on yes.
-        if (m_FriendData == null || m_FriendData.dbFriendData.uStatus != FriendStatus.FD_FRIEND) return;
+        if (m_FriendData == null || m_FriendData.dbFriendData.uStatus != DB_FRIEND_DATA.FRIEND) return;
 
         AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1300)
             , _STRINGDATA_.GetString(5249)
@@ -686,7 +684,7 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
     void AgreeInvite(GameObject Obj)
     {
         //-- 好友上限檢查
-        if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == FriendStatus.FD_FRIEND) >= (20u + GData.PlayerParams.GetTechFriendLimitAdd()))
+        if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND) >= (20u + GData.PlayerParams.GetTechFriendLimitAdd()))
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(5218), null);
             return;
@@ -711,13 +709,13 @@ public class FriendDataTip : GeneralWnd<FriendDataTip>
         if (m_FriendData == null)
             return;
         // Any existing invite or friendship in either direction makes adding a no-op.
-        if (m_FriendData.dbFriendData.uStatus == FriendStatus.FD_INVITESOMEONE || //本來是對方邀請我 加好友也做不動
-        m_FriendData.dbFriendData.uStatus == FriendStatus.FD_INVITEOTHER || //本來是我邀請對方 加好友也做不動
-        m_FriendData.dbFriendData.uStatus == FriendStatus.FD_FRIEND) // 如果已經是好友則加入好友無效
+        if (m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.FAID_UNACCEPT || //本來是對方邀請我 加好友也做不動
+        m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.AID_UNACCEPT || //本來是我邀請對方 加好友也做不動
+        m_FriendData.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND) // 如果已經是好友則加入好友無效
             return;
 
         //-- 好友上限檢查
-        if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == FriendStatus.FD_FRIEND) >= (20u + GData.PlayerParams.GetTechFriendLimitAdd()))
+        if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND) >= (20u + GData.PlayerParams.GetTechFriendLimitAdd()))
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(5218), null);
             return;

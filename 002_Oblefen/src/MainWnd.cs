@@ -1,5 +1,4 @@
 using TELRELIN.GameData;
-using TELRELIN.GameStructure;
 using TELRELIN.NetworkTasks;
 using System;
 using System.Collections;
@@ -83,7 +82,7 @@ private void Init()
 // The boss button needs all four conditions: the schedule has not ended, the server switch is on,
 // the fight is open, and the boss is still alive.
 if (GData.PlayerParams.GetServerTimeTicks() < GData.PlayerParams.m_DBBossSchedule.lEndTime
-&& GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BOSS_FIGHT_NS_SWITCH)
+&& GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BOSS_FIGHT_SYSTEM)
 && GData.PlayerParams.m_DBBossFightData.bISOpen == 1
 && GData.PlayerParams.GetServerTimeTicks() < GData.PlayerParams.m_DBBossFightData.lBossSurvivalTime)
 {
@@ -432,15 +431,15 @@ MainScreen.self.OpenTeamEditWnd();
 
 return true;
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MAP_ADVENTUREOPENWND)))
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE)))
 {
 MapWnd2.m_NowPage = 1;
-MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_MAIN));
+MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAINSTAGE));
 MainScreen.self.OpenMapWndInner(false, false, true);
 MapWnd2.m_Self.ToNextArea();
 return true;
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.SHOW_MAIN_WND)))
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MAIN_WND)))
 {
 Init();
 NewHandWnd.ShowNewHand(6, MainScreen.self.OpenMainWnd);
@@ -483,7 +482,7 @@ NewHandWnd.ShowNewHand(17);
 return true;
 
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FRIEND_REQUEST_VIEW)) &&
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_ADD_FRIEND)) &&
 GData.PlayerParams.GetUnacceptFriendCount() > 0 && !GData.CheckCountry_TI())
 {
 Init();
@@ -698,7 +697,7 @@ if (GData.PlayerParams.m_SelfData.nLevel < 10)
 MainScreen.SendNote(String.Format(_STRINGDATA_.GetString(5705u), "10"));
 break;
 }
-MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_PVP));
+MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.VERSUS));
 MapWnd2.m_NowPage = 1;
 
 // For a player who has not finished the PvP tutorial, the tutorial is shown and ToNextArea is
@@ -725,7 +724,7 @@ MainScreen.self.OpenMapWndInner(false, false, true);
 MapWnd2.m_Self.ToNextArea();
 break;
 case "PEACHTREE":
-_MAPPOINTDATA_ mapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_PEACHTREE));
+_MAPPOINTDATA_ mapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.PEACH_TREE));
 if (mapPointData != null)
 {
 MapWnd2.m_MapPointData = mapPointData;
@@ -740,7 +739,7 @@ if (GData.PlayerParams.m_SelfData.nLevel < 15)
 MainScreen.SendNote(String.Format(_STRINGDATA_.GetString(5705u), "15"));
 break;
 }
-_MAPPOINTDATA_ mapPointDataChallenge = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_CHALLENGEMODE));
+_MAPPOINTDATA_ mapPointDataChallenge = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.CHALLENGE));
 if (mapPointDataChallenge != null)
 {
 MapWnd2.m_MapPointData = mapPointDataChallenge;
@@ -750,25 +749,25 @@ MapWnd2.m_Self.ToNextArea();
 }
 break;
 case "IMMEDIATE":
-_MAPPOINTDATA_ mapPointDataImmediate = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_IMMEDIATEMATCH));
+_MAPPOINTDATA_ mapPointDataImmediate = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.IMMEDIATE));
 if (mapPointDataImmediate != null)
 {
 MapWnd2.m_MapPointData = mapPointDataImmediate;
 MapWnd2.m_NowPage = 1;
-if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATEWND) && GData.PlayerParams.m_SelfData.nLevel >= 10 &&
+if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_FIRST) && GData.PlayerParams.m_SelfData.nLevel >= 10 &&
 GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.IMMEDIATE_PVP_BATTLE_SWITCH))
 {
 NewHandWnd.ShowNewHand(55);
 }
 MainScreen.self.OpenMapWndInner(false, false, true);
-if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATEWND))
+if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_FIRST))
 {
 MapWnd2.m_Self.ToNextArea();
 }
 }
 break;
 case "CASINO":
-_MAPPOINTDATA_ mapPointDataCasino = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_CASINO));
+_MAPPOINTDATA_ mapPointDataCasino = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.CASINO));
 if (mapPointDataCasino != null)
 {
 MapWnd2.m_MapPointData = mapPointDataCasino;
@@ -813,7 +812,7 @@ if (GData.PlayerParams.m_SelfData.nLevel < 10)
 AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(9335u));
 return;
 }
-_MAPPOINTDATA_ mapPointDataBoss = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_BOSS));
+_MAPPOINTDATA_ mapPointDataBoss = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.BOSS));
 if (mapPointDataBoss != null)
 {
 MapWnd2.m_MapPointData = mapPointDataBoss;
@@ -828,17 +827,17 @@ if (GData.PlayerParams.m_SelfData.nLevel < 5)
 MainScreen.SendNote(String.Format(_STRINGDATA_.GetString(5705u), "5"));
 break;
 }
-_MAPPOINTDATA_ mapPointDataWallhit = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_WALLHIT));
+_MAPPOINTDATA_ mapPointDataWallhit = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.HIT_WALL));
 if (mapPointDataWallhit != null && mapPointDataWallhit.id != 0)
 {
 MapWnd2.m_MapPointData = mapPointDataWallhit;
 MapWnd2.m_NowPage = 1;
-if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MAP_WALLHITWND) && GData.PlayerParams.m_SelfData.nLevel >= 5)
+if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_FIRST) && GData.PlayerParams.m_SelfData.nLevel >= 5)
 {
 NewHandWnd.ShowNewHand(52);
 }
 MainScreen.self.OpenMapWndInner(false, false, true);
-if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MAP_WALLHITWND))
+if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_FIRST))
 {
 MapWnd2.m_Self.ToNextArea();
 }
@@ -970,7 +969,7 @@ yield break;
 private int LikeBtnState()
 {
 
-if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.MAINWND_PRINCESS_LIKE))
+if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PRINCESSMAKER_SYSTEM))
 {
 if (GData.PlayerParams.m_SelfData.nLevel >= 20)
 {

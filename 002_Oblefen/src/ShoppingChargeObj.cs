@@ -4,6 +4,7 @@ using UnityEngine;
 using TELRELIN;
 using Network = TELRELIN.Network;
 using NetworkTasks = TELRELIN.NetworkTasks;
+using TELRELIN.GameData;
 
 /// <summary>
 /// One row of shopping points rewards: the points needed, up to MAX_GIFT_NUM gift slots, and a
@@ -160,7 +161,7 @@ public class ShoppingChargeObj : MonoBehaviour
             {
                 Network.Protocols.GameClient.GameServer.C2M_GetShoppingChargeGift p = new Network.Protocols.GameClient.GameServer.C2M_GetShoppingChargeGift();
                 p.nQuestID = m_AccShoppingCharge.id;
-                NetworkTasks.NetworkTask.PostPacket(p);
+                TELRELIN.NetworkTasks.NetworkTask.PostPacket(p);
 
                 // The button is hidden right away so a second tap cannot send the request again
                 // before the server answers.

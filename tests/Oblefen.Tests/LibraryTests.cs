@@ -1,0 +1,311 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Xml;
+using TELRELIN.Battle;
+using TELRELIN.Debug.Loggers;
+using TELRELIN.GameData;
+using TELRELIN.Network;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using Xunit;
+
+namespace Oblefen.Tests
+{
+    /// <summary>
+    /// The network library: pack and unpack, text form, sending over loopback, the game-data
+    /// tables and the battle calculation. The tables are static, so the tests that load them
+    /// share the "GameData" collection and do not run beside each other.
+    /// </summary>
+    [Collection("GameData")]
+    public class LibraryTests
+    {
+        static A2C_EntryWorld MakeEntryWorld(int announces, int textLength)
+        {
+            var p = new A2C_EntryWorld();
+            p.login_id = 0x123456789AL;
+            p.pIP = "127.0.0.1";
+            p.pAccount = "tester";
+            p.wPort = 19100;
+            p.pVerify = "v3rify";
+            p.id = -42;
+            var rnd = new Random(7);
+            p.m_Announces = new DB_Announces_DATA[announces];
+            for (int i = 0; i < announces; i++)
+            {
+                var a = new DB_Announces_DATA();
+                a.uID = (uint)(i + 1);
+                a.pTitle = "title" + i;
+                a.pContent = new string(Enumerable.Range(0, textLength).Select(k => (char)('a' + rnd.Next(26))).ToArray());
+                a.wPicture = (ushort)(100 + i);
+                a.lStartTime = 636000000000000000L + i;
+                a.lEndTime = 637000000000000000L + i;
+                a.pUrl = "http://127.0.0.1/" + i;
+                a.uFlag = DB_Announces_DATA.TOP | DB_Announces_DATA.MONDAY;
+                a.uMateriality = (uint)(i % 4);
+                p.m_Announces[i] = a;
+            }
+            var m = new DB_MARQUEE_DATA();
+            m.pContent = "marquee";
+            m.cType = (byte)DB_MARQUEE_DATA.MARQUEE_TYPE.IMPORTANT;
+            m.lCreateTime = 5;
+            p.m_Marquees = new[] { m };
+            return p;
+        }
+
+        static void AssertSameEntryWorld(A2C_EntryWorld want, A2C_EntryWorld got)
+        {
+            Assert.Equal(want.ID, got.ID);
+            Assert.Equal(want.login_id, got.login_id);
+            Assert.Equal(want.pIP, got.pIP);
+            Assert.Equal(want.pAccount, got.pAccount);
+            Assert.Equal(want.wPort, got.wPort);
+            Assert.Equal(want.pVerify, got.pVerify);
+            Assert.Equal(want.id, got.id);
+            Assert.Equal(want.m_Announces.Length, got.m_Announces.Length);
+            for (int i = 0; i < want.m_Announces.Length; i++)
+            {
+                var a = want.m_Announces[i];
+                var b = got.m_Announces[i];
+                Assert.Equal(a.uID, b.uID);
+                Assert.Equal(a.pTitle, b.pTitle);
+                Assert.Equal(a.pContent, b.pContent);
+                Assert.Equal(a.wPicture, b.wPicture);
+                Assert.Equal(a.lStartTime, b.lStartTime);
+                Assert.Equal(a.lEndTime, b.lEndTime);
+                Assert.Equal(a.pUrl, b.pUrl);
+                Assert.Equal(a.uFlag, b.uFlag);
+                Assert.Equal(a.uMateriality, b.uMateriality);
+            }
+            Assert.Equal(want.m_Marquees.Length, got.m_Marquees.Length);
+            for (int i = 0; i < want.m_Marquees.Length; i++)
+            {
+                Assert.Equal(want.m_Marquees[i].pContent, got.m_Marquees[i].pContent);
+                Assert.Equal(want.m_Marquees[i].cType, got.m_Marquees[i].cType);
+                Assert.Equal(want.m_Marquees[i].lCreateTime, got.m_Marquees[i].lCreateTime);
+            }
+        }
+
+        [Fact]
+        public void EntryWorldPackedWithIdUnpacksToTheSameFieldsAndConsumesTheWholeBuffer()
+        {
+            var sent = MakeEntryWorld(2, 12);
+            sent.DefaultPack(true);
+            byte[] data = sent.Data;
+
+            var got = new A2C_EntryWorld();
+            got.ID = 0;
+            got.DefaultUnpack(data, true);
+
+            AssertSameEntryWorld(sent, got);
+            Assert.Equal(data.Length, got.UnpackedIndex);
+            Assert.Equal(ProtocolID.A2C_EntryWorld, ProtocolBase.UnpackProtocolID(data));
+        }
+
+        [Fact]
+        public void NestedProtocolArraysSurvivePackAndUnpackWithoutId()
+        {
+            var sent = MakeEntryWorld(3, 40);
+            sent.DefaultPack(false);
+
+            var got = new A2C_EntryWorld();
+            got.DefaultUnpack(sent.Data, false);
+
+            AssertSameEntryWorld(sent, got);
+            Assert.Equal(sent.Data.Length, got.UnpackedIndex);
+        }
+
+        [Fact]
+        public void TextFormParsesBackToTheSameFields()
+        {
+            var sent = MakeEntryWorld(2, 8);
+            string text = sent.DefaultToString();
+
+            var got = new A2C_EntryWorld();
+            Assert.True(got.Parse(text));
+
+            AssertSameEntryWorld(sent, got);
+        }
+
+        [Fact]
+        public void GameDataTableLoadsFromXmlWithDefinesAliasesFlagsAndHexValues()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            string xml = "<buff_list>" +
+                "<DEFINE STUN=\"4\"/>" +
+                "<ALIAS bufftype=\"kind\"/>" +
+                "<debuff __name__=\"harmful\" bit=\"1\"/>" +
+                "<buff id=\"1\" name=\"Stun\" kind=\"STUN\" buffscale=\"0.5\" buffdur=\"0x10\" harmful=\"1\"/>" +
+                "<buff id=\"0\" name=\"no key\" bufftype=\"1\"/>" +
+                "<buff id=\"7\" name=\"Drain\" bufftype=\"3\" buffadd=\"-20\" buffdur=\"3\"/>" +
+                "</buff_list>";
+
+            _GAMEDATA_<_BUFFDATA_>.Load(_GAMEDATA_.LoadData(new XmlTextReader(new StringReader(xml))));
+
+            Assert.Equal(2, _BUFFDATA_.GetMaxCount());
+            Assert.Null(_BUFFDATA_.GetData(0));
+            var stun = _BUFFDATA_.GetData(1);
+            Assert.Equal("Stun", stun.pName);
+            Assert.Equal((byte)_BUFFDATA_.BuffType.DIZZY, stun.cBuffType);
+            Assert.Equal(0.5f, stun.fBuffScale);
+            Assert.Equal(16, stun.nBuffDur);
+            Assert.Equal(1, stun.cDebuff);
+            var drain = _BUFFDATA_.GetData(7);
+            Assert.Equal(-20f, drain.fBuffAdd);
+            Assert.True(_BUFFDATA_.IsResist(7));
+            Assert.False(_BUFFDATA_.IsHpRecovery(7));
+        }
+
+        static void LoadTable(string xml, Action<List<System.Collections.Hashtable>> load)
+        {
+            load(_GAMEDATA_.LoadData(new XmlTextReader(new StringReader(xml))));
+        }
+
+        class RecordingBattle : BattleCalc
+        {
+            public int wins;
+            public int losses;
+            public override void BattleWin() { base.BattleWin(); wins++; }
+            public override void BattleLose() { base.BattleLose(); losses++; }
+        }
+
+        [Fact]
+        public void BattleNormalAttacksDealDefenceReducedDamageSwapTurnsAndEndInAWin()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            LoadTable("<l><herogroup id=\"1\" name=\"g\"/></l>", t => _GAMEDATA_<_HEROGROUPDATA_>.Load(t));
+            LoadTable("<l><hero id=\"1\" pic_id=\"1\" name=\"Hero\" attrib=\"1\" hp=\"500\" atk=\"1000\" def=\"0\" crit=\"0\" weapon=\"10\"/>" +
+                "<hero id=\"2\" pic_id=\"1\" name=\"Foe\" attrib=\"1\" hp=\"5000\" atk=\"100\" def=\"0\" crit=\"0\" weapon=\"10\"/></l>",
+                t => _GAMEDATA_<_HERODATA_>.Load(t));
+            LoadTable("<l><equip id=\"10\" name=\"blade\" nskill=\"100\"/></l>", t => _GAMEDATA_<_EQUIPDATA_>.Load(t));
+            LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/></l>", t => _GAMEDATA_<_SKILLDATA_>.Load(t));
+
+            byte right = BattleCalc.TeamIndex(false);
+            byte left = BattleCalc.TeamIndex(true);
+            var hero = new CHero(_HERODATA_.GetData(1), CTeamPos.Main_1, null, right);
+            var foe = new CHero(_HERODATA_.GetData(2), CTeamPos.Main_1, null, left);
+            var battle = new RecordingBattle();
+            Assert.Equal(0, battle.StartNewPvEBattle(1234, new[] { hero }, new[] { foe }));
+
+            // DEF is floored at 4, so at level 1 the cut is (1 - sqrt(12) / 4) * 0.75 = 0.1005:
+            // 1000 ATK deals 899, 100 ATK deals 89.
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(5000 - 899, foe.nHP);
+            Assert.Equal(1, hero.nSP);
+            Assert.Equal(1, foe.nSP);
+            Assert.Equal(left, battle.cActTeam);
+            Assert.False(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, left, CTeamPos.Main_1)));
+            Assert.Equal(500 - 89, hero.nHP);
+            Assert.Equal(right, battle.cActTeam);
+
+            int attacks = 1;
+            while (battle.wins == 0 && attacks < 20)
+            {
+                Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+                attacks++;
+                if (battle.wins == 0)
+                {
+                    Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, left, CTeamPos.Main_1)));
+                }
+            }
+            Assert.Equal(6, attacks);
+            Assert.Equal(1, battle.wins);
+            Assert.Equal(0, battle.losses);
+            Assert.Equal(0, foe.nHP);
+            Assert.Equal(500 - 5 * 89, hero.nHP);
+        }
+
+        class TestLog : ILogTarget
+        {
+            public void Notice(string message) { }
+            public void Warning(string message) { }
+            public void Error(string message) { }
+        }
+
+        class TestListener : Listener
+        {
+            public readonly List<TcpEndPoint> accepted = new List<TcpEndPoint>();
+
+            protected override TcpEndPoint CreateTcpEndPoint(TcpClient tcpClient, ulong id)
+            {
+                var endpoint = new TcpEndPoint(tcpClient, id);
+                accepted.Add(endpoint);
+                return endpoint;
+            }
+        }
+
+        static ushort FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return (ushort)port;
+        }
+
+        static void RunUntil(Func<bool> done, TcpEndPoint client, Listener listener)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(watch.ElapsedMilliseconds < 10000, "timed out");
+                client.Think();
+                listener.Think();
+                Thread.Sleep(5);
+            }
+        }
+
+        [Fact]
+        public void TcpEndPointSendsProtocolsOverLoopbackToTheListener()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            ushort port = FreePort();
+            var listener = new TestListener();
+            Assert.Equal(NetworkError.Success, listener.StartListen("127.0.0.1", port, string.Empty));
+            var received = new List<byte[]>();
+            listener.Accepted += (s, e) => e.Endpoint.BinaryReceived += (s2, b) =>
+            {
+                lock (received) { received.Add(b.binary.Take(b.size).ToArray()); }
+            };
+
+            var client = new TcpEndPoint();
+            var connected = new List<ConnectedResult>();
+            client.Connected += (s, e) => connected.Add(e.result);
+            try
+            {
+                Assert.Equal(NetworkError.Success, client.StartConnect("127.0.0.1", port, 5000));
+                RunUntil(() => connected.Count > 0 && listener.accepted.Count > 0, client, listener);
+                Assert.Equal(ConnectedResult.Success, connected[0]);
+
+                // A small protocol, then one whose packed form is larger than a frame's 64 KB
+                // length field (the frame is compressed, the length carries the high bits).
+                var small = MakeEntryWorld(1, 10);
+                var large = MakeEntryWorld(40, 3000);
+                Assert.Equal(NetworkError.Success, client.SendProtocol(small));
+                Assert.Equal(NetworkError.Success, client.SendProtocol(large));
+                Assert.True(large.Data.Length > 65536);
+
+                RunUntil(() => { lock (received) { return received.Count >= 2; } }, client, listener);
+
+                Assert.Equal(small.Data, received[0]);
+                Assert.Equal(large.Data, received[1]);
+                var got = new A2C_EntryWorld();
+                got.Unpack(received[1]);
+                AssertSameEntryWorld(large, got);
+            }
+            finally
+            {
+                // The listener is left open: Listener.Close stops the socket while an accept is
+                // pending, and the accept callback then re-arms on the stopped socket and throws.
+                client.Disconnect();
+                client.Think();
+            }
+        }
+    }
+}
