@@ -2,7 +2,8 @@
 // GameObject asset is a blank placeholder named after the asset; when a MonoBehaviour class of the
 // project has that name, the placeholder carries it, and each of its Inspector fields (public or
 // [SerializeField], not [HideInInspector], of GameObject or a Component type) holds a blank child
-// placeholder of that type, filled the same way further down. Arrays and lists stay empty.
+// placeholder of that type, filled the same way further down when its class is the project's
+// (the stand-ins' own classes keep their defaults). Arrays and lists stay empty.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,6 +15,11 @@ namespace UnityEngine
 	{
 		const int MaxDepth = 3;
 		const int MaxObjects = 3000;
+
+		// The stand-ins' assemblies: their classes are the engine's side, not the project's.
+		static readonly string[] s_StandIns = { "UnityEngine", "NGUI", "Sdk" };
+
+		static bool IsProjects(Type t) { return Array.IndexOf(s_StandIns, t.Assembly.GetName().Name) < 0; }
 
 		static readonly Dictionary<string, Type> s_Behaviours = new Dictionary<string, Type>();
 		static int s_AssemblyCount;
@@ -59,7 +65,7 @@ namespace UnityEngine
 			if (s_Behaviours.TryGetValue(name, out found)) return found;
 			foreach (Assembly a in assemblies)
 			{
-				if (a.IsDynamic || a == typeof(Object).Assembly) continue;
+				if (a.IsDynamic || Array.IndexOf(s_StandIns, a.GetName().Name) >= 0) continue;
 				Type[] types;
 				try
 				{
@@ -117,7 +123,7 @@ namespace UnityEngine
 				}
 				Component c = child.AddComponent(ft);
 				f.SetValue(component, c);
-				if (depth + 1 < MaxDepth && !path.Contains(ft))
+				if (depth + 1 < MaxDepth && !path.Contains(ft) && IsProjects(ft))
 				{
 					path.Add(ft);
 					Fill(c, depth + 1, path, ref count);
