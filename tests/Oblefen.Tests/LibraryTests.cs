@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Xml;
 using TELRELIN.Battle;
@@ -106,29 +107,118 @@ namespace Oblefen.Tests
             Assert.Equal(ProtocolID.A2C_EntryWorld, ProtocolBase.UnpackProtocolID(data));
         }
 
-        [Fact]
-        public void NestedProtocolArraysSurvivePackAndUnpackWithoutId()
+        // Every protocol class of the library, each field filled with a value of its type
+        // (nested protocols and arrays of them included, two elements an array, three levels).
+        static IEnumerable<ProtocolBase> EveryProtocolFilled()
         {
-            var sent = MakeEntryWorld(3, 40);
-            sent.DefaultPack(false);
+            int n = 0;
+            Func<Type, int, object> sample = null;
+            Func<Type, int, ProtocolBase> make = (t, depth) =>
+            {
+                var p = (ProtocolBase)Activator.CreateInstance(t);
+                foreach (var f in t.GetFields(BindingFlags.Public | BindingFlags.Instance))
+                {
+                    object v = sample(f.FieldType, depth);
+                    if (v != null) f.SetValue(p, v);
+                }
+                return p;
+            };
+            sample = (t, depth) =>
+            {
+                n++;
+                if (t == typeof(string)) return "s" + n;
+                if (t == typeof(bool)) return n % 2 == 0;
+                if (t.IsEnum) return Enum.GetValues(t).GetValue(n % Enum.GetValues(t).Length);
+                if (t.IsPrimitive) return Convert.ChangeType(n % 100 + 1.5, t);
+                if (t.IsArray)
+                {
+                    var a = Array.CreateInstance(t.GetElementType(), depth < 3 ? 2 : 0);
+                    for (int i = 0; i < a.Length; i++) a.SetValue(sample(t.GetElementType(), depth + 1), i);
+                    return a;
+                }
+                if (typeof(ProtocolBase).IsAssignableFrom(t)) return make(t, depth + 1);
+                return null;
+            };
+            return typeof(ProtocolBase).Assembly.GetTypes()
+                .Where(t => t.IsSubclassOf(typeof(ProtocolBase)) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null)
+                .OrderBy(t => t.FullName)
+                .Select(t => make(t, 0));
+        }
 
-            var got = new A2C_EntryWorld();
-            got.DefaultUnpack(sent.Data, false);
-
-            AssertSameEntryWorld(sent, got);
-            Assert.Equal(sent.Data.Length, got.UnpackedIndex);
+        // Names the first field (path) whose value differs, or null.
+        static string FirstDifference(object a, object b, string path)
+        {
+            if (a == null || b == null) return (a == null && b == null) ? null : path;
+            if (a is Array)
+            {
+                var x = (Array)a; var y = (Array)b;
+                if (x.Length != y.Length) return path + ".Length";
+                for (int i = 0; i < x.Length; i++)
+                {
+                    string d = FirstDifference(x.GetValue(i), y.GetValue(i), path + "[" + i + "]");
+                    if (d != null) return d;
+                }
+                return null;
+            }
+            if (a is ProtocolBase)
+            {
+                if (((ProtocolBase)a).ID != ((ProtocolBase)b).ID) return path + ".ID";
+                foreach (var f in a.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.Name != "Data"))
+                {
+                    string d = FirstDifference(f.GetValue(a), f.GetValue(b), path + "." + f.Name);
+                    if (d != null) return d;
+                }
+                return null;
+            }
+            return a.Equals(b) ? null : path;
         }
 
         [Fact]
-        public void TextFormParsesBackToTheSameFields()
+        public void EveryProtocolWithNestedProtocolArraysSurvivesPackAndUnpack()
         {
-            var sent = MakeEntryWorld(2, 8);
-            string text = sent.DefaultToString();
+            var failed = new List<string>();
+            int count = 0;
+            foreach (var sent in EveryProtocolFilled())
+            {
+                count++;
+                string d;
+                try
+                {
+                    sent.DefaultPack(true);
+                    var got = (ProtocolBase)Activator.CreateInstance(sent.GetType());
+                    got.DefaultUnpack(sent.Data, true);
+                    d = FirstDifference(sent, got, sent.GetType().Name);
+                    if (d == null && got.UnpackedIndex != sent.Data.Length) d = sent.GetType().Name + ".UnpackedIndex";
+                }
+                catch (Exception e)
+                {
+                    d = sent.GetType().Name + ": " + e.GetType().Name;
+                }
+                if (d != null) failed.Add(d);
+            }
+            Assert.True(count > 500);
+            Assert.Empty(failed);
+        }
 
-            var got = new A2C_EntryWorld();
-            Assert.True(got.Parse(text));
-
-            AssertSameEntryWorld(sent, got);
+        [Fact]
+        public void EveryProtocolsTextFormParsesBackToTheSameFields()
+        {
+            var failed = new List<string>();
+            foreach (var sent in EveryProtocolFilled())
+            {
+                string d;
+                try
+                {
+                    var got = (ProtocolBase)Activator.CreateInstance(sent.GetType());
+                    d = got.Parse(sent.DefaultToString()) ? FirstDifference(sent, got, sent.GetType().Name) : sent.GetType().Name + ": Parse";
+                }
+                catch (Exception e)
+                {
+                    d = sent.GetType().Name + ": " + e.GetType().Name;
+                }
+                if (d != null) failed.Add(d);
+            }
+            Assert.Empty(failed);
         }
 
         [Fact]

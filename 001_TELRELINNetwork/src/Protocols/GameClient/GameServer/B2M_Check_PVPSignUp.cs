@@ -24,7 +24,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		}
 		public override void DefaultPack(bool packID)
 		{
-			BinaryPacker binaryPacker = default(BinaryPacker);
+			BinaryPacker binaryPacker = new BinaryPacker();
 			if (packID)
 			{
 				binaryPacker.PackU32((uint)this.ID);
