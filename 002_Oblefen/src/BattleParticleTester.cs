@@ -77,14 +77,14 @@ public class BattleParticleTester : MonoBehaviour {
 
 		// Slots 0 and 2 are left team, 1 and 3 right; each uses UP or DOWN on both the LEFT and
 		// RIGHT positions.
-		m_ParticleUI[0].m_ActPos = CTeamPos.LEFT_UP;
-		m_ParticleUI[1].m_ActPos = CTeamPos.LEFT_UP;
-		m_ParticleUI[2].m_ActPos = CTeamPos.LEFT_DOWN;
-		m_ParticleUI[3].m_ActPos = CTeamPos.LEFT_DOWN;
-		m_ParticleUI[0].m_ActPos2 = CTeamPos.RIGHT_UP;
-		m_ParticleUI[1].m_ActPos2 = CTeamPos.RIGHT_UP;
-		m_ParticleUI[2].m_ActPos2 = CTeamPos.RIGHT_DOWN;
-		m_ParticleUI[3].m_ActPos2 = CTeamPos.RIGHT_DOWN;
+		m_ParticleUI[0].m_ActPos = CTeamPos.Main_1;
+		m_ParticleUI[1].m_ActPos = CTeamPos.Main_1;
+		m_ParticleUI[2].m_ActPos = CTeamPos.Main_2;
+		m_ParticleUI[3].m_ActPos = CTeamPos.Main_2;
+		m_ParticleUI[0].m_ActPos2 = CTeamPos.Main_3;
+		m_ParticleUI[1].m_ActPos2 = CTeamPos.Main_3;
+		m_ParticleUI[2].m_ActPos2 = CTeamPos.Main_4;
+		m_ParticleUI[3].m_ActPos2 = CTeamPos.Main_4;
 		m_ParticleUI[0].bLeft = true;
 		m_ParticleUI[2].bLeft = true;
 		m_ParticleUI[1].bLeft = false;
@@ -299,7 +299,7 @@ public class BattleParticleTester : MonoBehaviour {
 	public bool PSkillEnemyOne(CHero ActHero, CSkill ActSkill) {
 		CHero mTargetHero = null;
 		
-		CHero[] aHero = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.EnemyOne, ActHero.bUp);
+		CHero[] aHero = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.ENEMY_ONE, ActHero.bUp);
 		if (aHero.Length > 0) {
 			mTargetHero = aHero[0];
 		}
@@ -443,7 +443,7 @@ public class BattleParticleTester : MonoBehaviour {
 	/// <returns>是否有效</returns>
 	public bool PSkillEnemySweep(CHero ActHero, CSkill ActSkill) {
 		CHero[] mTargetHeros = new CHero[0];
-		mTargetHeros = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.Sweep, ActHero.bUp);
+		mTargetHeros = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.ENEMY_SWEEP, ActHero.bUp);
 		
 		if (mTargetHeros.Length > 0) {
 			List<CHero> mApHeros = new List<CHero>();
@@ -527,7 +527,7 @@ public class BattleParticleTester : MonoBehaviour {
 	/// <returns>是否有效</returns>
 	public bool PSkillEnemyThrough(CHero ActHero, CSkill ActSkill) {
 		CHero[] mTargetHeros = new CHero[0];
-		mTargetHeros = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.Through, ActHero.bUp);
+		mTargetHeros = SearchTargetBySkill(cTargetTeam, _SKILLDATA_.Target.ENEMY_THROUGH, ActHero.bUp);
 		
 		if (mTargetHeros.Length > 0) {
 			List<CHero> mApHeros = new List<CHero>();
@@ -663,15 +663,15 @@ public class BattleParticleTester : MonoBehaviour {
 		
 		if (m_Teams.ContainsKey(t_cTargetTeam)) {
 			switch (target) {
-				case _SKILLDATA_.Target.All:
+				case _SKILLDATA_.Target.ENEMY_ALL:
 					foreach (CHero mHero in m_CTeams[t_cTargetTeam].m_Heros.Values) {
 						if (CanBeTarget(mHero, true, false, false)) {
 							mData.Add(mData.Count + 1, mHero);
 						}
 					}
                     return mData.Values.ToArray();
-				case _SKILLDATA_.Target.EnemyOne:
-				case _SKILLDATA_.Target.Through:
+				case _SKILLDATA_.Target.ENEMY_ONE:
+				case _SKILLDATA_.Target.ENEMY_THROUGH:
 					// Sort indices are 1..4; 5 means nothing found yet. Three passes relax the
 					// filter in turn: hittable and not stoned, then any non-stoned, then any
 					// living hero, stoned or not.
@@ -718,17 +718,17 @@ public class BattleParticleTester : MonoBehaviour {
 					
 					// EnemyOne returns one slot; the lookup can give null if the hero left between
 					// the scan and now, and callers check for that.
-					if (target == _SKILLDATA_.Target.EnemyOne) {
+					if (target == _SKILLDATA_.Target.ENEMY_ONE) {
 						return new CHero[] { m_CTeams[t_cTargetTeam].GetHeroByActPos(mCPos) };
 					}
 					
 					// Through hits both UP and DOWN of the chosen column, so the LEFT or RIGHT
 					// prefix picks the column.
 					switch (mCPos) {
-						case CTeamPos.LEFT_UP:
-						case CTeamPos.LEFT_DOWN:
-							CHero mlHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.LEFT_UP);
-							CHero mrHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.LEFT_DOWN);
+						case CTeamPos.Main_1:
+						case CTeamPos.Main_2:
+							CHero mlHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_1);
+							CHero mrHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_2);
 							if (mlHero1 == null) {
 								if (mrHero1 == null) {
 									return new CHero[0];
@@ -743,10 +743,10 @@ public class BattleParticleTester : MonoBehaviour {
 								}
 							}
 						
-						case CTeamPos.RIGHT_UP:
-						case CTeamPos.RIGHT_DOWN:
-							mlHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.RIGHT_UP);
-							mrHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.RIGHT_DOWN);
+						case CTeamPos.Main_3:
+						case CTeamPos.Main_4:
+							mlHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_3);
+							mrHero1 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_4);
 							if (mlHero1 == null) {
 								if (mrHero1 == null) {
 									return new CHero[0];
@@ -765,14 +765,14 @@ public class BattleParticleTester : MonoBehaviour {
 							return new CHero[0];
 					}
 
-				case _SKILLDATA_.Target.Sweep:
+				case _SKILLDATA_.Target.ENEMY_SWEEP:
 					// Sweep keeps the last bFront match, or failing that the first match; then it
 					// hits both the LEFT and RIGHT slots of that row.
-					CTeamPos mCPos2 = CTeamPos.NULL;
+					CTeamPos mCPos2 = CTeamPos.None;
 					
 					foreach (CHero mHero in m_CTeams[t_cTargetTeam].m_Heros.Values) {
 						if (CanBeTarget(mHero, true, false, true) && mHero.bHitMe) {
-							if (mCPos2 == CTeamPos.NULL) {
+							if (mCPos2 == CTeamPos.None) {
 								mCPos2 = mHero.m_ActPos;
 							} else {
 								//如果目前挑到的敵人比原本敵人近，則挑新的
@@ -783,7 +783,7 @@ public class BattleParticleTester : MonoBehaviour {
 						}
 					}
 					
-					if (mCPos2 == CTeamPos.NULL) {
+					if (mCPos2 == CTeamPos.None) {
 						foreach (CHero mHero in m_CTeams[t_cTargetTeam].m_Heros.Values) {
 							if (CanBeTarget(mHero, true, false, true) && mHero.bFront) {
 								mCPos2 = mHero.m_ActPos;
@@ -792,10 +792,10 @@ public class BattleParticleTester : MonoBehaviour {
 						}
 					}
 					
-					if (mCPos2 == CTeamPos.NULL) {
+					if (mCPos2 == CTeamPos.None) {
 						foreach (CHero mHero in m_CTeams[t_cTargetTeam].m_Heros.Values) {
 							if (CanBeTarget(mHero, true, false, false)) {
-								if (mCPos2 == CTeamPos.NULL) {
+								if (mCPos2 == CTeamPos.None) {
 									mCPos2 = mHero.m_ActPos;
 								}
 								
@@ -807,16 +807,16 @@ public class BattleParticleTester : MonoBehaviour {
 						}
 					}
 					
-					if (mCPos2 == CTeamPos.NULL) {
+					if (mCPos2 == CTeamPos.None) {
 						return new CHero[0];
 					}
 					
 					// Sweep uses the UP or DOWN suffix to pick the row, the opposite of Through.
 					switch (mCPos2) {
-						case CTeamPos.LEFT_UP:
-						case CTeamPos.RIGHT_UP:
-							CHero mlHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.LEFT_UP);
-							CHero mrHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.RIGHT_UP);
+						case CTeamPos.Main_1:
+						case CTeamPos.Main_3:
+							CHero mlHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_1);
+							CHero mrHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_3);
 							if (mlHero2 == null) {
 								if (mrHero2 == null) {
 									return new CHero[0];
@@ -831,10 +831,10 @@ public class BattleParticleTester : MonoBehaviour {
 								}
 							}
 						
-						case CTeamPos.LEFT_DOWN:
-						case CTeamPos.RIGHT_DOWN:
-							mlHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.LEFT_DOWN);
-							mrHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.RIGHT_DOWN);
+						case CTeamPos.Main_2:
+						case CTeamPos.Main_4:
+							mlHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_2);
+							mrHero2 = m_CTeams[t_cTargetTeam].GetHeroByActPos(CTeamPos.Main_4);
 							if (mlHero2 == null) {
 								if (mrHero2 == null) {
 									return new CHero[0];
@@ -853,15 +853,15 @@ public class BattleParticleTester : MonoBehaviour {
 							return new CHero[0];
 					}
 					
-				case _SKILLDATA_.Target.Random1:
-				case _SKILLDATA_.Target.Random2:
-				case _SKILLDATA_.Target.Random3:
+				case _SKILLDATA_.Target.ENEMY_RANDOM1:
+				case _SKILLDATA_.Target.ENEMY_RANDOM2:
+				case _SKILLDATA_.Target.ENEMY_RANDOM3:
 					
 					List<CTeamPos> mPosList = new List<CTeamPos>() {
-						CTeamPos.LEFT_UP,
-						CTeamPos.LEFT_DOWN,
-						CTeamPos.RIGHT_UP,
-						CTeamPos.RIGHT_DOWN,
+						CTeamPos.Main_1,
+						CTeamPos.Main_2,
+						CTeamPos.Main_3,
+						CTeamPos.Main_4,
 					};
 					
 					List<CTeamPos> mRPosList = new List<CTeamPos>();
@@ -888,15 +888,15 @@ public class BattleParticleTester : MonoBehaviour {
 							mRS[mK++] = mRH;
 						}
 						
-						if (mK == 1 && target == _SKILLDATA_.Target.Random1) {
+						if (mK == 1 && target == _SKILLDATA_.Target.ENEMY_RANDOM1) {
 							return mRS;
 						}
 						
-						if (mK == 2 && target == _SKILLDATA_.Target.Random2) {
+						if (mK == 2 && target == _SKILLDATA_.Target.ENEMY_RANDOM2) {
 							return mRS;
 						}
 						
-						if (mK == 3 && target == _SKILLDATA_.Target.Random3) {
+						if (mK == 3 && target == _SKILLDATA_.Target.ENEMY_RANDOM3) {
 							return mRS;
 						}
 					}
@@ -921,28 +921,28 @@ public class BattleParticleTester : MonoBehaviour {
 		// Maps a slot to its distance order (1 nearest, 4 farthest) for the attacker's row. 0 for
 		// unknown slots sorts before every real slot.
 		switch (t_pos) {
-			case CTeamPos.LEFT_UP:
+			case CTeamPos.Main_1:
 				if (bUpRowFirst) {
 					return 1;
 				} else {
 					return 3;
 				}
 			
-			case CTeamPos.LEFT_DOWN:
+			case CTeamPos.Main_2:
 				if (bUpRowFirst) {
 					return 2;
 				} else {
 					return 4;
 				}
 			
-			case CTeamPos.RIGHT_UP:
+			case CTeamPos.Main_3:
 				if (bUpRowFirst) {
 					return 3;
 				} else {
 					return 1;
 				}
 			
-			case CTeamPos.RIGHT_DOWN:
+			case CTeamPos.Main_4:
 				if (bUpRowFirst) {
 					return 4;
 				} else {
@@ -961,28 +961,28 @@ public class BattleParticleTester : MonoBehaviour {
 		if (bUpRowFirst) {
 			switch (index) {
 				case 1:
-					return CTeamPos.LEFT_UP;
+					return CTeamPos.Main_1;
 				case 2:
-					return CTeamPos.LEFT_DOWN;
+					return CTeamPos.Main_2;
 				case 3:
-					return CTeamPos.RIGHT_UP;
+					return CTeamPos.Main_3;
 				case 4:
-					return CTeamPos.RIGHT_DOWN;
+					return CTeamPos.Main_4;
 				default:
-					return CTeamPos.NULL;
+					return CTeamPos.None;
 			}
 		} else {
 			switch (index) {
 				case 1:
-					return CTeamPos.RIGHT_UP;
+					return CTeamPos.Main_3;
 				case 2:
-					return CTeamPos.RIGHT_DOWN;
+					return CTeamPos.Main_4;
 				case 3:
-					return CTeamPos.LEFT_UP;
+					return CTeamPos.Main_1;
 				case 4:
-					return CTeamPos.LEFT_DOWN;
+					return CTeamPos.Main_2;
 				default:
-					return CTeamPos.NULL;
+					return CTeamPos.None;
 			}
 		}
 	}
@@ -1025,23 +1025,23 @@ public class BattleParticleTester : MonoBehaviour {
 		}
 		
 		switch (aActPos) {
-			case CTeamPos.LEFT_UP:
-				if (bActPos == CTeamPos.RIGHT_UP) {
+			case CTeamPos.Main_1:
+				if (bActPos == CTeamPos.Main_3) {
 					return true;
 				}
 				break;
-			case CTeamPos.LEFT_DOWN:
-				if (bActPos == CTeamPos.RIGHT_DOWN) {
+			case CTeamPos.Main_2:
+				if (bActPos == CTeamPos.Main_4) {
 					return true;
 				}
 				break;
-			case CTeamPos.RIGHT_UP:
-				if (bActPos == CTeamPos.LEFT_UP) {
+			case CTeamPos.Main_3:
+				if (bActPos == CTeamPos.Main_1) {
 					return true;
 				}
 				break;
-			case CTeamPos.RIGHT_DOWN:
-				if (bActPos == CTeamPos.LEFT_DOWN) {
+			case CTeamPos.Main_4:
+				if (bActPos == CTeamPos.Main_2) {
 					return true;
 				}
 				break;
@@ -1088,23 +1088,23 @@ public class BattleParticleTester : MonoBehaviour {
 		}
 		
 		switch (aActPos) {
-			case CTeamPos.LEFT_UP:
-				if (bActPos == CTeamPos.LEFT_DOWN) {
+			case CTeamPos.Main_1:
+				if (bActPos == CTeamPos.Main_2) {
 					return true;
 				}
 				break;
-			case CTeamPos.LEFT_DOWN:
-				if (bActPos == CTeamPos.LEFT_UP) {
+			case CTeamPos.Main_2:
+				if (bActPos == CTeamPos.Main_1) {
 					return true;
 				}
 				break;
-			case CTeamPos.RIGHT_UP:
-				if (bActPos == CTeamPos.RIGHT_DOWN) {
+			case CTeamPos.Main_3:
+				if (bActPos == CTeamPos.Main_4) {
 					return true;
 				}
 				break;
-			case CTeamPos.RIGHT_DOWN:
-				if (bActPos == CTeamPos.RIGHT_UP) {
+			case CTeamPos.Main_4:
+				if (bActPos == CTeamPos.Main_3) {
 					return true;
 				}
 				break;
@@ -1146,16 +1146,16 @@ public class BattleParticleTester : MonoBehaviour {
 			return false;
 		}
 		
-		if (TargetHero.m_ActPos == CTeamPos.NULL) {
+		if (TargetHero.m_ActPos == CTeamPos.None) {
 			return false;
 		}
 		
 		// Water slots can never be targeted.
-		if (TargetHero.m_ActPos == CTeamPos.WATER_UP) {
+		if (TargetHero.m_ActPos == CTeamPos.Sub_1) {
 			return false;
 		}
 		
-		if (TargetHero.m_ActPos == CTeamPos.WATER_DOWN) {
+		if (TargetHero.m_ActPos == CTeamPos.Sub_2) {
 			return false;
 		}
 		
@@ -1465,7 +1465,7 @@ public class BattleParticleTester : MonoBehaviour {
 		
 		if (mBuff.BuffData != null) {
 			//如果是濁暗狀態，由judge處理
-			if (mBuff.BuffData.cBuffType == (byte) _BUFFDATA_.BuffType.Judge) {
+			if (mBuff.BuffData.cBuffType == (byte) _BUFFDATA_.BuffType.ANTI_DEBUFF) {
 				if (mIsAct) {
 					bool mAntiBuffAct = false;
 					foreach (uint mBuffId in TargetHero.AntiDeBuff()) {
@@ -1486,23 +1486,23 @@ public class BattleParticleTester : MonoBehaviour {
 				switch ((_BUFFDATA_.BuffType)mBuff.BuffData.cBuffType) {
 					// A State buff is checked against the Atk type, not State, so a target with
 					// any Atk buff blocks new State buffs.
-					case _BUFFDATA_.BuffType.State:														//如果是異常狀態，檢查是否重複
-						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.Atk);
+					case _BUFFDATA_.BuffType.DIZZY:														//如果是異常狀態，檢查是否重複
+						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.ATK_ADD);
 						break;
-					case _BUFFDATA_.BuffType.Def:
-						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.Def);
+					case _BUFFDATA_.BuffType.DEF_ADD:
+						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.DEF_ADD);
 						break;
-					case _BUFFDATA_.BuffType.Crit:
-						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.Crit);
+					case _BUFFDATA_.BuffType.CRIT_PROB_ADD:
+						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.CRIT_PROB_ADD);
 						break;
-					case _BUFFDATA_.BuffType.Speed:
-						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.Speed);
+					case _BUFFDATA_.BuffType.SP_RECOVERY:
+						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.SP_RECOVERY);
 						break;
-					case _BUFFDATA_.BuffType.Debuff:													//如果是負面狀態，檢查是否為HP回復類（不可對對方判讀重複負面效果）
+					case _BUFFDATA_.BuffType.HP_RECOVERY:													//如果是負面狀態，檢查是否為HP回復類（不可對對方判讀重複負面效果）
 						// A Debuff that heals HP is exempt from the duplicate check; other debuffs
 						// are blocked by an AvatarDown buff.
 						if (_BUFFDATA_.IsHpRecovery(mBuff.BuffData.id) == false) {
-							mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.AvatarDown);
+							mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.NEGATIVE_RESIST);
 						}
 						break;
 				}
@@ -1510,7 +1510,7 @@ public class BattleParticleTester : MonoBehaviour {
 				if (mIsAlreadyStateBuff) {
 					// A blocked buff shows the bad-state text at the hit delay instead of adding
 					// anything.
-					ShowValText(fDelay, 0, BattleCalc.ValTextType.BadState, 0, TargetHero, false);
+					ShowValText(fDelay, 0, BattleCalc.ValTextType.RESIST, 0, TargetHero, false);
 				} else {
 					if (TargetHero.AddBuff(mBuff)) {
 						TargetHero.CalcBuffAttr();
@@ -1536,7 +1536,7 @@ public class BattleParticleTester : MonoBehaviour {
 	public void ShowValText(float fDelay, float fHitSec, BattleCalc.ValTextType cType, int nVal, CHero aHero, bool bCrit) {
 		// In this tester only a non-zero hit plays the hurt animation; heals, life steal, misses
 		// and state text show nothing.
-		if (cType == BattleCalc.ValTextType.Hit && nVal != 0) {
+		if (cType == BattleCalc.ValTextType.DMG && nVal != 0) {
 			StartCoroutine(UnitHurt(fDelay, aHero));
 		}
 	}
@@ -1637,16 +1637,16 @@ public class BattleParticleTester : MonoBehaviour {
 		}
 		
 		if (!TargetHero.bMiss) {
-			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.Hit, mLoseHP, TargetHero, mIsCrit);
+			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.DMG, mLoseHP, TargetHero, mIsCrit);
 			// Life steal uses the rolled damage even though this method never subtracts it from
 			// the target's HP. The result is capped at the attacker's max HP and is not floored,
 			// so a negative rate or add can lower it.
 			int mLifeTap = (int) (mLoseHP * ActHero.m_BuffAttr.fDmgToHPRate) + ActHero.m_BuffAttr.fDmgToHPAdd;
 			ActHero.nHP = ActHero.nHP + mLifeTap > ActHero.nHPMax ? ActHero.nHPMax : ActHero.nHP + mLifeTap;
-			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.LifeTap, mLifeTap, ActHero, false);
+			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.HP_RECOVER, mLifeTap, ActHero, false);
 		} else {
 			TargetHero.bMiss = false;
-			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.Hit, 0, TargetHero, false);
+			ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.DMG, 0, TargetHero, false);
 		}
 		
 		// Clamp after damage so later checks that use nHP <= 0 as dead see 0, not a negative
@@ -1708,7 +1708,7 @@ public class BattleParticleTester : MonoBehaviour {
 			TargetHero.nHP = TargetHero.nHPMax;
 		}
 		
-		ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.Heal, mGetHp, TargetHero, mIsCrit);
+		ShowValText(fDelay, fHitSec, BattleCalc.ValTextType.HP_RECOVER, mGetHp, TargetHero, mIsCrit);
 		
 		return true;
 	}

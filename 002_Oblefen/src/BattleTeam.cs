@@ -45,26 +45,26 @@ public class BattleTeam : MonoBehaviour {
         bLeft = t_bLeft;
 
         if (bLeft) {
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare1, new Vector3(-90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare2, new Vector3(-90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare3, new Vector3(-90f, -(105f * 1f), 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare4, new Vector3(-90f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Main_1, new Vector3(-90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_2, new Vector3(-90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_3, new Vector3(-90f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Main_4, new Vector3(-90f, -(105f * 1f), 0f));
             // Back row sits three 210-unit columns beyond the prepare row: -90 - 630 = -720 on the
             // left, and 90 + 630 = 720 on the right.
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition1, new Vector3(-90f - 3 * 210f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition2, new Vector3(-90f - 3 * 210f, -(105f * 1f), 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition3, new Vector3(-90f - 3 * 210f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_1, new Vector3(-90f - 3 * 210f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_2, new Vector3(-90f - 3 * 210f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Addendum_1, new Vector3(-90f - 3 * 210f, -(105f * 1f), 0f));
             // Reads m_BattleWnd.m_StageType, so t_BattleWnd must not be null on the left side.
             if (m_BattleWnd.m_StageType == BattleWnd.STAGETYPE.HIT_WALL_STAGE) {
                 MainScreen.self.SetWallParticle(transform, new Vector3(300f, 20f, -30f));
             }
         } else {
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare1, new Vector3(90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare2, new Vector3(90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare3, new Vector3(90f, -(105f * 1f), 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare4, new Vector3(90f, -(105f * 1f), 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition1, new Vector3(90f + 3 * 210f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition2, new Vector3(90f + 3 * 210f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Main_1, new Vector3(90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_2, new Vector3(90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_3, new Vector3(90f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Main_4, new Vector3(90f, -(105f * 1f), 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_1, new Vector3(90f + 3 * 210f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_2, new Vector3(90f + 3 * 210f, -(105f * 1f), 0f));
         }
 
         // Added disabled so that it does not run until a caller sets it up and enables it.
@@ -80,20 +80,20 @@ public class BattleTeam : MonoBehaviour {
         bLeft = t_bLeft;
 
         if (bLeft) {
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare1, new Vector3(-90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare2, new Vector3(-90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare3, new Vector3(-90f, -105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare4, new Vector3(-90f, -105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition1, new Vector3(-90f - 3 * 210f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition2, new Vector3(-90f - 3 * 210f, -105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition3, new Vector3(-90f - 3 * 210f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_1, new Vector3(-90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_2, new Vector3(-90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_3, new Vector3(-90f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_4, new Vector3(-90f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_1, new Vector3(-90f - 3 * 210f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_2, new Vector3(-90f - 3 * 210f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Addendum_1, new Vector3(-90f - 3 * 210f, -105f * 1f, 0f));
         } else {
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare1, new Vector3(90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare2, new Vector3(90f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare3, new Vector3(90f, -105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPrepare4, new Vector3(90f, -105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition1, new Vector3(90f + 3 * 210f, 105f * 1f, 0f));
-            m_vUnitPos.Add(CTeamPos.T_LeftPosition2, new Vector3(90f + 3 * 210f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_1, new Vector3(90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_2, new Vector3(90f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_3, new Vector3(90f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Main_4, new Vector3(90f, -105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_1, new Vector3(90f + 3 * 210f, 105f * 1f, 0f));
+            m_vUnitPos.Add(CTeamPos.Sub_2, new Vector3(90f + 3 * 210f, -105f * 1f, 0f));
         }
 
         m_TweenPos = gameObject.AddComponent<TweenPosition>();
@@ -123,32 +123,32 @@ public class BattleTeam : MonoBehaviour {
         if (bLeft) {
             // Only the left side looks at m_UnitSize. For the PRE/POS sizes the position is a
             // fixed local point that ignores the slot and front offsets, keeping only nOffsetY.
-            if (aHero.m_UnitSize != CHero.UnitSize.SIZE_NIL) {
-                if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_PRE_1) {
+            if (aHero.m_UnitSize != CHero.UnitSize.NORMAL) {
+                if (aHero.m_UnitSize == CHero.UnitSize.SIZE_1) {
                     UnitObj.transform.localPosition = new Vector3(0, -aHero.GroupData.nOffsetY, 0);
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize);
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_PRE_2) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_2_SET1_TOP) {
                     UnitObj.transform.localPosition = new Vector3(0, 105 - aHero.GroupData.nOffsetY, 0);
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize); ;
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_PRE_3) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_2_SET1_BTM) {
                     UnitObj.transform.localPosition = new Vector3(0, -105 - aHero.GroupData.nOffsetY, 0);
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize); ;
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_RT_PRE_1) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_2_SET2_FRONT) {
                     UnitObj.transform.localPosition = new Vector3(90, -aHero.GroupData.nOffsetY, 0);
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize);
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_POS_1) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_2_SET2_BACK) {
                     UnitObj.transform.localPosition = new Vector3(-90, -aHero.GroupData.nOffsetY, 0);
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize);
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_1) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_1_SUB) {
                     UnitObj.transform.localPosition = vPos;
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize);
-                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_LT_2) {
+                } else if (aHero.m_UnitSize == CHero.UnitSize.SIZE_2_SUB) {
                     UnitObj.transform.localPosition = vPos;
                     UnitObj.transform.localEulerAngles = Vector3.zero;
                     UnitObj.transform.localScale = BattleWnd.GetUnitSizeVector3(aHero.m_UnitSize);

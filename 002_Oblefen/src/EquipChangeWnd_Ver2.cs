@@ -212,7 +212,7 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
             }
         }
         // The tutorial is shown only until the EQUIP_CHANGE flag is set.
-        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.EQUIP_CHANGE))
+        if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP_CHANGE))
         {
             NewHandWnd.ShowNewHand(23, null);
         }
@@ -331,7 +331,7 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
 
         GetEquipStat(equipType, out tempAtk, out tempDef, out tempHp, out tempCrit);
 
-        ProtoHero ProNude = new ProtoHero(m_HeroDBData.uXID, m_HeroDBData.nLevel, (byte)CTeamPos.TeamPos_S);
+        ProtoHero ProNude = new ProtoHero(m_HeroDBData.uXID, m_HeroDBData.nLevel, (byte)CTeamPos.None);
 
         if (isNowSide)  //현재 착용 장비 // Show Now Equipment //
         {

@@ -42,7 +42,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 	/// <summary>
 	/// Static, so the last chosen mode carries over to the next time this window opens.
 	/// </summary>
-	public static C2M_LevelUpHero.HeroLeveUpType m_Type = C2M_LevelUpHero.HeroLeveUpType.HERO_ONCE_LVL_UP;
+	public static C2M_LevelUpHero.HeroLeveUpType m_Type = C2M_LevelUpHero.HeroLeveUpType.LEVELUP;
 
 	private Color Color_Normal = new Color(1, 0.90980393f, 0.50980395f);
 	private Color Color_Up = new Color(0.9764706f, 1, 0);
@@ -123,7 +123,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 		int tempexp = 0;
 		// During tutorial group 39, steps 15 to 20 preview a fixed 5550 exp instead of the
 		// player's pot; on other steps of that group tempexp stays 0.
-		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_ADD_EXP) && NewHandWnd.m_Self.m_Group [1].uGroup == 39)
+		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP) && NewHandWnd.m_Self.m_Group [1].uGroup == 39)
 		{
 			if (NewHandWnd.m_Self.m_uPlayIndex >= 15 && NewHandWnd.m_Self.m_uPlayIndex <= 20)
 			{
@@ -147,7 +147,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 
 		long exp = 0;
 
-		if (type == C2M_LevelUpHero.HeroLeveUpType.HERO_ONCE_LVL_UP)
+		if (type == C2M_LevelUpHero.HeroLeveUpType.LEVELUP)
 		{
             m_FlagForTeach = false;
            
@@ -157,7 +157,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 
 			m_HeroAfter = new ProtoHero(heroDBData.uXID, heroDBData.nLevel + 1 < levelmax ? heroDBData.nLevel + 1 : levelmax,
 				m_HeroBefore.uWeapon, m_HeroBefore.uWReinHP, m_HeroBefore.uWReinATK, m_HeroBefore.uWReinDEF, m_HeroBefore.uWReinCRIT,
-				m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.POS_PRIVATE);
+				m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.None);
 
 			// Exp still needed to reach the previewed level, e.g. 1200 needed at that level minus
 			// 900 held gives 300.
@@ -171,7 +171,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
             // two modes face opposite ways.
             m_animate.transform.parent.localScale = new Vector3(Mathf.Abs(m_animate.transform.parent.localScale.x), m_animate.transform.parent.localScale.y, m_animate.transform.parent.localScale.z);
 		}
-		else if (type == C2M_LevelUpHero.HeroLeveUpType.HERO_MAX_LVL_UP)
+		else if (type == C2M_LevelUpHero.HeroLeveUpType.MAXLEVELUP)
 		{
             m_FlagForTeach = true;
             
@@ -189,13 +189,13 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 				int levelmax = m_HeroBefore.XmlData.GetLvMax(m_HeroBefore.XmlData.cRank, m_HeroBefore.XmlData.cRankType, GData.PlayerParams.m_SelfData.nLevel);
 				m_HeroAfter = new ProtoHero(heroDBData.uXID, heroDBData.nLevel + 1 < levelmax ? heroDBData.nLevel + 1 : levelmax,
 						m_HeroBefore.uWeapon, m_HeroBefore.uWReinHP, m_HeroBefore.uWReinATK, m_HeroBefore.uWReinDEF, m_HeroBefore.uWReinCRIT,
-						m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.POS_PRIVATE);
+						m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.None);
 			}
 			else
 			{
 				m_HeroAfter = new ProtoHero(heroDBData.uXID, lv,
 						m_HeroBefore.uWeapon, m_HeroBefore.uWReinHP, m_HeroBefore.uWReinATK, m_HeroBefore.uWReinDEF, m_HeroBefore.uWReinCRIT,
-						m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.POS_PRIVATE);
+						m_HeroBefore.uArmor, m_HeroBefore.uAReinHP, m_HeroBefore.uAReinATK, m_HeroBefore.uAReinDEF, m_HeroBefore.uAReinCRIT, CTeamPos.None);
 			}
 
 			exp = _EXPDATA_.g_HeroExp.GetExp(m_HeroAfter.nLevel) - heroDBData.lExp;
@@ -272,7 +272,7 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 		// Clears the alert singleton so this embedded alert is not treated as the global one and
 		// left behind with this window.
 		AlertWnd.m_Self = null;
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_ADD_EXP))
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP))
         {
             if (NewHandWnd.m_Self.m_Group[1].uGroup == 39)
             {
@@ -283,14 +283,14 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 	private void ClickYes()
 	{
 		// HERO_NULL and missing hero data send nothing.
-		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.HERO_NULL)
+		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.NONE)
 			return;
 
         if (m_HeroDBData == null)
 			return;
 
 		//teach
-		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_ADD_EXP))
+		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP))
 		{
 			if (NewHandWnd.m_Self.m_Group [1].uGroup == 39)
 			{
@@ -345,13 +345,13 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 
 			MainScreen.self.m_HeroWnd.m_SelectHero = recvparam.HeroData;
 
-			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_ADD_EXP) && NewHandWnd.m_Self.m_Group [1].uGroup == 39)
+			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP) && NewHandWnd.m_Self.m_Group [1].uGroup == 39)
 			{
 			}
 
 			else
 			{
-				if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HERO_INFO))
+				if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_HERO_LV_UP_SUCCESS))
 				{
 					NewHandWnd.ShowNewHand(24);
 				}
@@ -383,16 +383,16 @@ public class HeroLevelUpWnd : GeneralWnd<HeroLevelUpWnd>
 	/// </summary>
 	private void SetTypeLevelUp(GameObject obj)
 	{
-		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.HERO_ONCE_LVL_UP)
+		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.LEVELUP)
 			return;
-        Init(m_HeroDBData, C2M_LevelUpHero.HeroLeveUpType.HERO_ONCE_LVL_UP);
+        Init(m_HeroDBData, C2M_LevelUpHero.HeroLeveUpType.LEVELUP);
 	}
 
 	private void SetTypeMaxLevelUp(GameObject obj)
 	{
-		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.HERO_MAX_LVL_UP)
+		if (m_Type == C2M_LevelUpHero.HeroLeveUpType.MAXLEVELUP)
 			return;
-        Init(m_HeroDBData, C2M_LevelUpHero.HeroLeveUpType.HERO_MAX_LVL_UP);
+        Init(m_HeroDBData, C2M_LevelUpHero.HeroLeveUpType.MAXLEVELUP);
 	}
 
 	public void UpdateValue()

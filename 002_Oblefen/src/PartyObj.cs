@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using Oblefen.GameTasks;
 using UnityEngine;
 using System.Xml.Serialization;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using TELRELIN.Network.Protocols.GameClient.GameServer.FriendData;
 using TELRELIN.GameData;
 using Oblefen.Tasks;
 using TELRELIN.NetworkTasks;
@@ -214,7 +212,7 @@ public class PartyObj : MonoBehaviour
 
 		// Until the player has entered the PVP window, the friend mark moves from slot 0 to slot
 		// 3. Both slots must exist, so at least four slot objects are needed.
-		if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_FLAG_ENTER_PVP_WND))
+		if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVP_SYSTEM_GUIDE))
 		{
 			m_PartyHeroObjs[0].m_FriendMark.SetActive(false);
 			m_PartyHeroObjs[3].m_FriendMark.SetActive(true);
@@ -339,7 +337,7 @@ public class PartyObj : MonoBehaviour
 		PartyHeroObj droptHeroObj = go.transform.parent.transform.parent.GetComponent<PartyHeroObj>();
 		PartyHeroObj dragHeroObj = dragged.transform.parent.transform.parent.GetComponent<PartyHeroObj>();
 		if (droptHeroObj != null && dragHeroObj != null && dragHeroObj.m_ActPos != droptHeroObj.m_ActPos &&
-			dragHeroObj.m_ActPos != CTeamPos.NONE && droptHeroObj.m_ActPos != CTeamPos.NONE)
+			dragHeroObj.m_ActPos != CTeamPos.None && droptHeroObj.m_ActPos != CTeamPos.None)
 		{
 			// 本次竞技场布阵不能让好友武将进入保底位置
 			bool blocked = (dragHeroObj.m_FriendMark.activeInHierarchy && (droptHeroObj.m_ActPos == CTeamPos.MNT2 || droptHeroObj.m_ActPos == CTeamPos.MNT))
@@ -683,7 +681,7 @@ public class PartyObj : MonoBehaviour
 			}
 			foreach (PartyHeroObj hobj1 in m_PartyHeroObjs)
 			{
-				if (hobj1.m_ActPos == CTeamPos.NONE || hobj1.m_HeroDBData == null)
+				if (hobj1.m_ActPos == CTeamPos.None || hobj1.m_HeroDBData == null)
 					continue;
 				
 				ProtoHero hero1 = new ProtoHero(hobj1.m_HeroDBData);
@@ -721,7 +719,7 @@ public class PartyObj : MonoBehaviour
 					{
 						foreach (PartyHeroObj objTarget in m_PartyHeroObjs)
 						{
-							if (objTarget.m_ActPos == CTeamPos.NONE)
+							if (objTarget.m_ActPos == CTeamPos.None)
 								continue;
 							switch (tSkill.SkillData.cTarget)
 							{
@@ -819,7 +817,7 @@ public class PartyObj : MonoBehaviour
 			}
 			foreach (PartyHeroObj hobj1 in m_PartyHeroObjs)
 			{
-				if (hobj1.m_ActPos == CTeamPos.NONE || hobj1.m_HeroDBData == null)
+				if (hobj1.m_ActPos == CTeamPos.None || hobj1.m_HeroDBData == null)
 					continue;
 
 				ProtoHero hero1 = new ProtoHero(hobj1.m_HeroDBData);
@@ -853,7 +851,7 @@ public class PartyObj : MonoBehaviour
 					{
 						foreach (PartyHeroObj objTarget in m_PartyHeroObjs)
 						{
-							if (objTarget.m_ActPos == CTeamPos.NONE)
+							if (objTarget.m_ActPos == CTeamPos.None)
 								continue;
 
 							switch (tSkill.SkillData.cTarget)
