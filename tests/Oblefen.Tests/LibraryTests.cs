@@ -391,10 +391,9 @@ namespace Oblefen.Tests
             }
             finally
             {
-                // The listener is left open: Listener.Close stops the socket while an accept is
-                // pending, and the accept callback then re-arms on the stopped socket and throws.
                 client.Disconnect();
                 client.Think();
+                listener.Close();
             }
         }
     }
