@@ -373,18 +373,21 @@ namespace Oblefen.Tests
                 RunUntil(() => connected.Count > 0 && listener.accepted.Count > 0, client, listener);
                 Assert.Equal(ConnectedResult.Success, connected[0]);
 
-                // A small protocol, then one whose packed form is larger than a frame's 64 KB
-                // length field (the frame is compressed, the length carries the high bits).
+                // A small protocol, one whose compressed frame is larger than the 64 KB a frame's
+                // length field holds below its high bits, and a small one again after it.
                 var small = MakeEntryWorld(1, 10);
                 var large = MakeEntryWorld(40, 3000);
+                var last = MakeEntryWorld(2, 5);
                 Assert.Equal(NetworkError.Success, client.SendProtocol(small));
                 Assert.Equal(NetworkError.Success, client.SendProtocol(large));
-                Assert.True(large.Data.Length > 65536);
+                Assert.Equal(NetworkError.Success, client.SendProtocol(last));
+                Assert.True(Ionic.Zlib.ZlibStream.CompressBuffer(large.Data).Length > 65536);
 
-                RunUntil(() => { lock (received) { return received.Count >= 2; } }, client, listener);
+                RunUntil(() => { lock (received) { return received.Count >= 3; } }, client, listener);
 
                 Assert.Equal(small.Data, received[0]);
                 Assert.Equal(large.Data, received[1]);
+                Assert.Equal(last.Data, received[2]);
                 var got = new A2C_EntryWorld();
                 got.Unpack(received[1]);
                 AssertSameEntryWorld(large, got);
