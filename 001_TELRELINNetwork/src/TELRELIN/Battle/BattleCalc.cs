@@ -6004,6 +6004,17 @@ namespace TELRELIN.Battle
             DISCONNECTION = 6
         }
 
+        /// <summary>
+        /// Outcome of a recorded match (a casino review's cResult): none while it is still being
+        /// fought, else the side that won, the attacker (A) or the defender (B).
+        /// </summary>
+        public enum Victory : byte
+        {
+            None = 0,
+            CampA = 1,
+            CampB = 2
+        }
+
         public enum BattleType : byte
         {
             NULL = 0,
