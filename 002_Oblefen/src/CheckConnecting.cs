@@ -86,7 +86,7 @@ public class CheckConnecting : MonoBehaviour
         // Blocks the calling thread for three seconds; on the main thread this freezes the game
         // for that long.
         System.Threading.Thread.Sleep(3000);
-        TELRELIN.DebugWnd.ShowLog("request.error:" + request.error);
+        DebugWnd.ShowLog("request.error:" + request.error);
         return request.isDone && string.IsNullOrEmpty(request.error);        
     }
 }

@@ -262,7 +262,7 @@ public class GameMainObject : MonoBehaviour
         }
 
         // The version file has to finish loading before GetAtlas reads it from m_VersionFolder.
-        yield return StartCoroutine(WWWResLoader.LoadingVersion());
+        yield return StartCoroutine(WWWResLoader.LoadingVersion(null, null));
 
         GetAtlas(null);
     }
@@ -277,7 +277,7 @@ public class GameMainObject : MonoBehaviour
             }
             else
             {
-                m_CheckConnecting = CheckConnecting.Create(CheckConnecting.TestTarget.BAIDU, GetAtlas);
+                m_CheckConnecting = CheckConnecting.Create(CheckConnecting.TestTarget.BAIDU, GetAtlas, null);
                 m_StartState = StartState.WaitConn;
             }
             return;

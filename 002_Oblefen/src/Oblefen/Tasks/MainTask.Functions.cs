@@ -3,6 +3,7 @@ namespace Oblefen.Tasks
     using UnityEngine;
     using TELRELIN.Network;
     using TELRELIN.NetworkTasks;
+    using static GData;
     using TELRELIN.GameData;
 
     using TELRELIN.Network.Protocols.GameClient.GameServer;

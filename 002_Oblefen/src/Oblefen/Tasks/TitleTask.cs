@@ -160,7 +160,7 @@ namespace Oblefen.Tasks
 					ProtocolBase protocol = (ProtocolBase) msg.Param;
 					switch (protocol.ID)
 					{
-					case M2C_MapLogin.ProtocolID:
+					case ProtocolID.M2C_MapLogin:
 						{
 							M2C_MapLogin ptcMapLogin = new M2C_MapLogin();
 							ptcMapLogin.Unpack(protocol.Data);
@@ -168,21 +168,21 @@ namespace Oblefen.Tasks
 						}
 						break;
 
-					case TELRELIN.Network.Protocols.GameClient.GameServer.A2C_MergePlayerSelect.ProtocolID:
+					case ProtocolID.A2C_MergePlayerSelect:
 						{
 							A2C_MergePlayerSelect ptcSelect = new A2C_MergePlayerSelect();
 							ptcSelect.Unpack(protocol.Data);
 							A2C_MergePlayerSelect(ptcSelect);
 						}
 						break;
-					case TELRELIN.Network.Protocols.GameClient.GameServer.A2C_EntryWorld.ProtocolID:
+					case ProtocolID.A2C_EntryWorld:
 						{
 							A2C_EntryWorld ptcEntryWorld = new A2C_EntryWorld();
 							ptcEntryWorld.Unpack(protocol.Data);
 							A2C_EntryWorld(ptcEntryWorld);
 						}
 						break;
-					case TELRELIN.Network.Protocols.GameClient.GameServer.A2C_Login.ProtocolID:
+					case ProtocolID.A2C_Login:
 						{
 							A2C_Login ptcLogin = new A2C_Login();
 							ptcLogin.Unpack(protocol.Data);
@@ -190,7 +190,7 @@ namespace Oblefen.Tasks
 						}
 						break;
 
-					case TELRELIN.Network.Protocols.GameClient.GameServer.A2C_BSGameLogin.ProtocolID:
+					case ProtocolID.A2C_BSGameLogin:
 						{
 							TELRELIN.Network.Protocols.GameClient.GameServer.A2C_BSGameLogin ptcLogin = new A2C_BSGameLogin();
 							ptcLogin.Unpack(protocol.Data);
@@ -198,7 +198,7 @@ namespace Oblefen.Tasks
 						}
 						break;
 
-					case TELRELIN.Network.Protocols.GameClient.GameServer.A2C_EnterSecretAccount.ProtocolID:
+					case ProtocolID.A2C_EnterSecretAccount:
 						{
 							A2C_EnterSecretAccount ptcSA = new A2C_EnterSecretAccount();
 							ptcSA.Unpack(protocol.Data);
@@ -206,7 +206,7 @@ namespace Oblefen.Tasks
 						}
 						break;
 						
-					case TELRELIN.Network.Protocols.GameClient.GameServer.A2C_RegisterAccount.ProtocolID:
+					case ProtocolID.A2C_RegisterAccount:
 						{
 							A2C_RegisterAccount ptc = new A2C_RegisterAccount();
 							ptc.Unpack(protocol.Data);
@@ -214,7 +214,7 @@ namespace Oblefen.Tasks
 						}
 						break;
 						
-					case TELRELIN.Network.Protocols.GameClient.GameServer.A2C_InputContinueCode.ProtocolID:
+					case ProtocolID.A2C_InputContinueCode:
 						{
 							A2C_InputContinueCode ptc = new A2C_InputContinueCode();
 							ptc.Unpack(protocol.Data);
@@ -224,7 +224,7 @@ namespace Oblefen.Tasks
 						}
 						break;
 						
-					case A2C_CheckContinueCode.ProtocolID:
+					case ProtocolID.A2C_CheckContinueCode:
 						{
 							// When the user closes this alert, a normal C2A_Login is sent using
 							// the account saved by the transfer.

@@ -12,6 +12,8 @@ using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 namespace TELRELIN.NetworkTasks
 {
+	using Debug = UnityEngine.Debug;
+
 	//////////////////////////////////////////////////////////////////////////
 	//CHNetworkTask
 
@@ -438,7 +440,7 @@ namespace TELRELIN.NetworkTasks
                 {
                     MainScreen.self.m_BattleWnd.m_Repatch = true;
                 }
-				else if (GData._VERSION_.g_Version != string.Empty && GData._VERSION_.g_Version != aprotocol.version)
+				else if (TELRELIN.GameData._VERSION_.g_Version != string.Empty && TELRELIN.GameData._VERSION_.g_Version != aprotocol.version)
                 {
                     //更新patch     
                     ReloadPatch(aprotocol);
