@@ -284,9 +284,9 @@ static public class GData
         _HERODATA_ herodata_ = _HERODATA_.GetData(HeroXID);
         switch (herodata_.cAttrib)
         {
-            case 1: nCheckArrtib = DB_HERO_DATA.ATTRIB_FLAG.STR; break;
-            case 2: nCheckArrtib = DB_HERO_DATA.ATTRIB_FLAG.INT; break;
-            case 3: nCheckArrtib = DB_HERO_DATA.ATTRIB_FLAG.VIT; break;
+            case 1: nCheckArrtib = DB_HERO_DATA.ATTRIB_FLAG.R_TYPE; break;
+            case 2: nCheckArrtib = DB_HERO_DATA.ATTRIB_FLAG.G_TYPE; break;
+            case 3: nCheckArrtib = DB_HERO_DATA.ATTRIB_FLAG.B_TYPE; break;
         }
         return DB_HERO_DATA.CheckAttribFlag(nCheckArrtib, lCheckArrtib);
     }
@@ -305,11 +305,11 @@ static public class GData
         // A cGroup outside 1 to 5 leaves the flag at 0.
         switch (herogroupdata_.cGroup)
         {
-            case 2: nCheckArrtib = DB_HERO_DATA.GROUP_FLAG.R; break;
-            case 3: nCheckArrtib = DB_HERO_DATA.GROUP_FLAG.S; break;
-            case 1: nCheckArrtib = DB_HERO_DATA.GROUP_FLAG.V; break;
-            case 4: nCheckArrtib = DB_HERO_DATA.GROUP_FLAG.Q; break;
-            case 5: nCheckArrtib = DB_HERO_DATA.GROUP_FLAG.W; break;
+            case 2: nCheckArrtib = DB_HERO_DATA.GROUP_FLAG.JAPAN_TYPE; break;
+            case 3: nCheckArrtib = DB_HERO_DATA.GROUP_FLAG.INDIA_TYPE; break;
+            case 1: nCheckArrtib = DB_HERO_DATA.GROUP_FLAG.CHINA_TYPE; break;
+            case 4: nCheckArrtib = DB_HERO_DATA.GROUP_FLAG.BEAST_TYPE; break;
+            case 5: nCheckArrtib = DB_HERO_DATA.GROUP_FLAG.OTHER_TYPE; break;
         }
 
         return DB_HERO_DATA.CheckGroupFlag(nCheckArrtib, lCheckArrtib);

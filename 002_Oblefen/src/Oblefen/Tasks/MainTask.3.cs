@@ -58,7 +58,7 @@ namespace Oblefen.Tasks
             achievement.Unpack(protocol.Data);
             switch (achievement.GetAndSetResult)
             {
-                case M2C_FinishAchievement.RESULT.SUCCESS:
+                case M2C_FinishAchievement.RESULT.OK:
                     GData.PlayerParams.SetAccResData(achievement.accResData);
                     this.ReFreshUIData();
                     GData.PlayerParams.UpdateAchievement(achievement.AchievementData);
@@ -77,19 +77,19 @@ namespace Oblefen.Tasks
                     }
                     return;
 
-                case M2C_FinishAchievement.RESULT.FAIL:
+                case M2C_FinishAchievement.RESULT.DATA_ERROR:
                     SendNote(0x10d8, null);
                     return;
 
-                case M2C_FinishAchievement.RESULT.NOT_FINISHED:
+                case M2C_FinishAchievement.RESULT.NO_ACHIEVEMENT_POINT:
                     SendNote(0x12c7, null);
                     return;
 
-                case M2C_FinishAchievement.RESULT.ALREADY_REWARDED:
+                case M2C_FinishAchievement.RESULT.HAS_FINISH:
                     SendNote(0x12c6, null);
                     return;
 
-                case M2C_FinishAchievement.RESULT.ITEM_FULL:
+                case M2C_FinishAchievement.RESULT.ITEM_LIMIT:
                     SendNote(0xbc1, null);
                     return;
             }
@@ -101,7 +101,7 @@ namespace Oblefen.Tasks
             quest.Unpack(protocol.Data);
             switch (quest.GetAndSetResult)
             {
-                case M2C_FinishQuest.RESULT.SUCCESS:
+                case M2C_FinishQuest.RESULT.OK:
                 {
                     // The level is captured before SetAccResDataAndReturnIsLvUp applies the
                     // reward. LvUpTip can then compare the old and new levels. Moving this line
@@ -194,26 +194,26 @@ namespace Oblefen.Tasks
                     }
                     return;
                 }
-                case M2C_FinishQuest.RESULT.FAIL:
+                case M2C_FinishQuest.RESULT.DATA_ERROR:
                     SendNote(0x10d8, null);
                     return;
 
-                case M2C_FinishQuest.RESULT.NOT_FINISHED:
+                case M2C_FinishQuest.RESULT.UNACCOMPLISH:
                     SendNote(0x12c7, null);
                     return;
 
-                case M2C_FinishQuest.RESULT.ALREADY_REWARDED:
+                case M2C_FinishQuest.RESULT.HAS_FINISH:
                     SendNote(0x12c6, null);
                     return;
 
-                case M2C_FinishQuest.RESULT.ITEM_FULL:
+                case M2C_FinishQuest.RESULT.ITEM_LIMIT:
                     SendNote(0xbc1, null);
                     return;
 
                 // The quest set changed on the server, so local quest and event data are reloaded
                 // and the quest list is reopened. It is registered with the back key so back
                 // returns to the main window.
-                case M2C_FinishQuest.RESULT.QUEST_CHANGED:
+                case M2C_FinishQuest.RESULT.UPDATE:
                     GData.PlayerParams.LoadQuestData(quest.UpdateQuestData);
                     GData.PlayerParams.LoadBKEvent(quest.BKEventData);
                     MainScreen.self.OpenQuestListWnd();
@@ -221,7 +221,7 @@ namespace Oblefen.Tasks
                     return;
 
                 // This only reloads the data and leaves the current screen as it is.
-                case M2C_FinishQuest.RESULT.QUEST_UPDATED:
+                case M2C_FinishQuest.RESULT.UPDATE_DATA_ONLY:
                     GData.PlayerParams.LoadQuestData(quest.UpdateQuestData);
                     GData.PlayerParams.LoadBKEvent(quest.BKEventData);
                     return;
@@ -335,7 +335,7 @@ namespace Oblefen.Tasks
             advanture.Unpack(protocol.Data);
             switch (advanture.GetAndSetResult)
             {
-                case M2C_RemoveAdvanture.RESULT.SUCCESS:
+                case M2C_RemoveAdvanture.RESULT.OK:
                 {
                     GData.PlayerParams.UpdateHeroData(new DB_HERO_DATA[] { advanture.HeroDBData });
                     // cIndex is used both as the key in m_AdvantureDatas and as the index into
@@ -351,11 +351,11 @@ namespace Oblefen.Tasks
                     }
                     return;
                 }
-                case M2C_RemoveAdvanture.RESULT.FAIL:
+                case M2C_RemoveAdvanture.RESULT.HERO_ERROR:
                     SendNote(0x10e1, null);
                     return;
 
-                case M2C_RemoveAdvanture.RESULT.NOT_FOUND:
+                case M2C_RemoveAdvanture.RESULT.NO_ADVANTURE:
                     SendNote(0x10da, null);
                     return;
             }
@@ -367,7 +367,7 @@ namespace Oblefen.Tasks
             advanture.Unpack(protocol.Data);
             switch (advanture.GetAndSetResult)
             {
-                case M2C_FinishAdvanture.RESULT.SUCCESS:
+                case M2C_FinishAdvanture.RESULT.OK:
                     GData.PlayerParams.UpdateHeroData(advanture.HeroDatas);
                     GData.PlayerParams.SetAccResData(advanture.accResData);
                     GData.PlayerParams.SetPointsData(advanture.pointsData);
@@ -424,16 +424,16 @@ namespace Oblefen.Tasks
                     }
                     return;
 
-                case M2C_FinishAdvanture.RESULT.FAIL:
+                case M2C_FinishAdvanture.RESULT.DATA_ERROR:
                     SendNote(0x10d8, null);
                     return;
 
-                case M2C_FinishAdvanture.RESULT.NOT_FINISHED:
+                case M2C_FinishAdvanture.RESULT.UNFINISH:
                     SendNote(0x10d7, null);
                     return;
 
                 // Lacking points leads to the point shop rather than an error note.
-                case M2C_FinishAdvanture.RESULT.NOT_ENOUGH_POINTS:
+                case M2C_FinishAdvanture.RESULT.NOPOINT:
                     this.GoToChargePoint();
                     return;
             }

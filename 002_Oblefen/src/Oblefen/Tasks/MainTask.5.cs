@@ -60,7 +60,7 @@ namespace Oblefen.Tasks
 		
 		public void M2C_RaidsFunc(M2C_Raids recvparam)
 		{
-			if (recvparam.GetAndSetResult == M2C_Raids.RESULT.SUCCESS)
+			if (recvparam.GetAndSetResult == M2C_Raids.RESULT.OK)
 			{
 				GData.PlayerParams.SetAccResData(recvparam.accResData);
 				foreach(DB_ITEM_DATA data in recvparam.addRewardItems)

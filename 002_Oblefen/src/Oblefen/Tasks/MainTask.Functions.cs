@@ -26,8 +26,8 @@ namespace Oblefen.Tasks
             switch (response.GetAndSetResult)
             {
                 // 成功
-                case M2C_DeleteFriend.RESULT.SUCCESS:
-                case M2C_DeleteFriend.RESULT.SUCCESS_AND_PRESENT:
+                case M2C_DeleteFriend.RESULT.OK:
+                case M2C_DeleteFriend.RESULT.WAIT_CONFIRM:
                     // The friend window takes priority; the ranking board is refreshed only when
                     // the friend window is closed. If neither is open, no note is shown.
                     if (MainScreen.self.m_FriendWnd != null)
@@ -52,15 +52,15 @@ namespace Oblefen.Tasks
                     }
                     break;
                 // 沒有朋友
-                case M2C_DeleteFriend.RESULT.NO_FRIEND:
+                case M2C_DeleteFriend.RESULT.NOFRIEND:
                     SendNote(5216, null);   //no friend
                     break;
                 // 已解除朋友關係
-                case M2C_DeleteFriend.RESULT.ALREADY_NO_FRIEND:
+                case M2C_DeleteFriend.RESULT.IS_READY:
                     SendNote(5222, null);   // 解除好友關係
                     break;
                 // 對方要求解除好友關係
-                case M2C_DeleteFriend.RESULT.ANOTHER_DELETE:
+                case M2C_DeleteFriend.RESULT.DATA_ERROR:
                     SendNote(5223, null);   //對方要求解除好友關係
                     break;
             }
@@ -126,7 +126,7 @@ namespace Oblefen.Tasks
             switch (response.GetAndSetResult)
             {
                 // 成功
-                case M2C_ChangeMainHero.RESULT.SUCCESS:
+                case M2C_ChangeMainHero.RESULT.OK:
                     if (MainScreen.self.m_ChangeMainHeroWnd != null)
                     {
                         MainScreen.self.m_ChangeMainHeroWnd.UpdateDate();   // 宴會調出角色 換主使者
@@ -136,15 +136,15 @@ namespace Oblefen.Tasks
                     MainScreen.self.StartCoroutine(MainScreen.self.SetMainHeroPic());   // 換主使者
                     break;
                 // 找不到主角
-                case M2C_ChangeMainHero.RESULT.NO_MAIN_PLAYER:
+                case M2C_ChangeMainHero.RESULT.NO_HERO:
                     SendNote(5216);
                     break;
                 // 無法變更為相同的主角
-                case M2C_ChangeMainHero.RESULT.DIF_MAIN_PLAYER:
+                case M2C_ChangeMainHero.RESULT.NO_OLD_MAIN:
                     SendNote(1409);
                     break;
                 // 活動不給選角
-                case M2C_ChangeMainHero.RESULT.INACTIVE:
+                case M2C_ChangeMainHero.RESULT.DATA_ERROR:
                     SendNote(1409);
                     break;
             }
@@ -178,7 +178,7 @@ namespace Oblefen.Tasks
             // no local data.
             switch (response.GetAndSetResult)
             {
-                case M2C_UseItem.RESULT.SUCCESS:
+                case M2C_UseItem.RESULT.OK:
                     PlayerParams.SetAccResData(response.aAccResData);
                     // The item count has to be compared before LoadItemData replaces the list,
                     // because afterwards both sides would match.
@@ -315,22 +315,22 @@ namespace Oblefen.Tasks
                         SendNote(response.pComment);
                     }
                     break;
-                case M2C_UseItem.RESULT.NO_ITEM_ID: // 錯誤
+                case M2C_UseItem.RESULT.DATA_ERROR: // 錯誤
                     SendNote(5323);
                     break;
-                case M2C_UseItem.RESULT.NOT_ENOUGH_ITEM: // 道具物品數目不足
+                case M2C_UseItem.RESULT.USE_LIMIT: // 道具物品數目不足
                     SendNote(4916);
                     break;
-                case M2C_UseItem.RESULT.ITEM_LOCKED:       // "物品被鎖定無法使用"
+                case M2C_UseItem.RESULT.UN_OPEN:       // "物品被鎖定無法使用"
                     SendNote(4917);
                     break;
-                case M2C_UseItem.RESULT.ITEM_CANNOT_USE:
+                case M2C_UseItem.RESULT.CAN_NOT_USE:
                     SendNote(4918);
                     break;
-                case M2C_UseItem.RESULT.HERO_MAX:     // 無法解鎖更多英雄(已達上限)
+                case M2C_UseItem.RESULT.DAY_LIMIT:     // 無法解鎖更多英雄(已達上限)
                     SendNote(1219);
                     break;
-                case M2C_UseItem.RESULT.ITEM_MAX:     // 無法解鎖更多道具欄(已達上限)
+                case M2C_UseItem.RESULT.FULL_AP:     // 無法解鎖更多道具欄(已達上限)
                     SendNote(1220);
                     break;
                 case M2C_UseItem.RESULT.ITEM_FULL:   // 道具欄位滿了
@@ -471,7 +471,7 @@ namespace Oblefen.Tasks
             ReFreshUIData();
             switch (response.GetAndSetResult)
             {
-                case M2C_SellItem.RESULT.SUCCESS:
+                case M2C_SellItem.RESULT.OK:
                     if (GeneralWnd<ItemMenu>.m_Self != null && GeneralWnd<ItemDataWnd>.m_Self != null)
                     {
                         GeneralWnd<ItemMenu>.m_Self.CreateItemObjs(isNewItem);
@@ -487,7 +487,7 @@ namespace Oblefen.Tasks
                     }
                     SendNote(4913);
                     break;
-                case M2C_SellItem.RESULT.NO_ITEM:
+                case M2C_SellItem.RESULT.DATA_ERROR:
                     SendNote(5216);   //no item
                     break;
             }
@@ -520,7 +520,7 @@ namespace Oblefen.Tasks
             switch (response.GetAndSetResult)
             {
                 // 成功
-                case M2C_FriendTicket.RESULT.SUCCESS:
+                case M2C_FriendTicket.RESULT.OK:
                     if (MainScreen.self.m_FriendWnd != null)
                     {
                         MainScreen.self.m_FriendWnd.UpdateFriendList();
@@ -530,26 +530,26 @@ namespace Oblefen.Tasks
                     SendNote(string.Format(_STRINGDATA_.GetString(5253), afterLink - beforeLink)); //透過解除好友關係獲得 xx P    
                     break;
                 // Err_NoFriend
-                case M2C_FriendTicket.RESULT.ERR_NOFRIEND:
+                case M2C_FriendTicket.RESULT.NOT_FRIEND:
                     SendNote(5216); //no friend
                     break;
                 // Err_NoItem1
-                case M2C_FriendTicket.RESULT.ERR_NOITEM1:
+                case M2C_FriendTicket.RESULT.NO_TICKET:
                     // The note is the base string followed by the name of item 2001, joined by
                     // plain concatenation rather than by the {0} placeholder.
                     SendNote(_STRINGDATA_.GetString(5252) + _GAMEDATA_<uint, _ITEMDATA_>.GetData(2001).pName);    //你現在持有的{0}已達上限 
                     break;
                 // Err_NoItem2
-                case M2C_FriendTicket.RESULT.ERR_NOITEM2:
+                case M2C_FriendTicket.RESULT.NO_BIG_TICKET:
                     // Same as the case above, but with item 2002.
                     SendNote(_STRINGDATA_.GetString(5252) + _GAMEDATA_<uint, _ITEMDATA_>.GetData(2002).pName); //你現在持有的{0}已達上限
                     break;
                 // Err_Exceed
-                case M2C_FriendTicket.RESULT.ERR_EXCEED:
+                case M2C_FriendTicket.RESULT.DATA_ERROR:
                     SendNote(5246);
                     break;
                 // Err_FreetimeLimit
-                case M2C_FriendTicket.RESULT.ERR_FREETIME_LIMIT:
+                case M2C_FriendTicket.RESULT.NO_FOUND:
                     SendNote(5254);    //本日已無法再進行交換P。
                     break;
             }
@@ -573,7 +573,7 @@ namespace Oblefen.Tasks
             switch (response.GetAndSetResult)
             {
                 // 成功
-                case M2C_PushFriend.RESULT.SUCCESS:
+                case M2C_PushFriend.RESULT.OK:
                     if (MainScreen.self.m_FriendWnd != null)
                     {
                         MainScreen.self.m_FriendWnd.UpdateFriendList();
@@ -583,15 +583,15 @@ namespace Oblefen.Tasks
                     MainScreen.self.m_bUpdateQuestData = true;
                     break;
                 // no friend
-                case M2C_PushFriend.RESULT.NO_FRIEND:
+                case M2C_PushFriend.RESULT.DATA_ERROR:
                     SendNote(5216);   //no friend
                     break;
                 // 已成為朋友
-                case M2C_PushFriend.RESULT.ALREADY_IS_FRIEND:
+                case M2C_PushFriend.RESULT.PUSH:
                     SendNote(5205);   //已成為朋友
                     break;
                 // 好有申請中
-                case M2C_PushFriend.RESULT.ALREADY_APPLY:   
+                case M2C_PushFriend.RESULT.OK_NOAP:   
                     if (MainScreen.self.m_FriendWnd != null)
                     {
                         MainScreen.self.m_FriendWnd.UpdateFriendList();
@@ -617,9 +617,9 @@ namespace Oblefen.Tasks
             PlayerParams.LoadFriendData(response.FriendDatas);
             switch (response.GetAndSetResult)
             {
-                case M2C_AddNewFriend.RESULT.SUCCESS:
+                case M2C_AddNewFriend.RESULT.OK:
                 // A request that is already pending is handled in the same way as a fresh success.
-                case M2C_AddNewFriend.RESULT.ALREADY_APPLY:
+                case M2C_AddNewFriend.RESULT.IS_READY:
                     if (MainScreen.self.m_FriendWnd != null)
                     {
                         GeneralWnd<FriendDataTip>.DestroyWnd(); // 加好友的時候，被封鎖時，包括加好友成功，點按鈕後，顯示的訊息要砍掉
@@ -657,7 +657,7 @@ namespace Oblefen.Tasks
                         }
                     }
                     break;
-                case M2C_AddNewFriend.RESULT.ERR_1:
+                case M2C_AddNewFriend.RESULT.FRIEND_LIMIT:
                     // Each error below follows the same pattern: the friend window's input line
                     // first, then the battle report, then a plain note.
                     if (MainScreen.self.m_FriendWnd != null)
@@ -680,7 +680,7 @@ namespace Oblefen.Tasks
                         SendNote(5245);   // 對方拒絕好友申請
                     }
                     break;
-                case M2C_AddNewFriend.RESULT.ERR_2:
+                case M2C_AddNewFriend.RESULT.INVITE_LIMLT:
                     if (MainScreen.self.m_FriendWnd != null)
                     {
                         MainScreen.self.m_FriendWnd.SetInputStatus(4312);   // 對方已封鎖此功能
@@ -722,7 +722,7 @@ namespace Oblefen.Tasks
                         SendNote(5246);   // 已是好友關係
                     }
                     break;
-                case M2C_AddNewFriend.RESULT.ERR_4:
+                case M2C_AddNewFriend.RESULT.FIND_NO:
                     if (MainScreen.self.m_FriendWnd != null)
                     {
                         MainScreen.self.m_FriendWnd.SetInputStatus(5217);   //找不到有此ID的人

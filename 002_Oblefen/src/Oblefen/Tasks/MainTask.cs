@@ -106,7 +106,7 @@ namespace Oblefen.Tasks {
 			TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard dcard = new TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard();
 			dcard.Unpack(protocol.Data);
 			switch (dcard.GetAndSetResult) {
-				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.success:
+				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.OK:
 					GData.PlayerParams.UpdateHeroData(dcard.dbHeroData);
 					// The draw-count refresh runs before the draw result is passed on, and both
 					// run only while the draw window is open. Hero data is updated even when it is
@@ -120,34 +120,34 @@ namespace Oblefen.Tasks {
 					MainScreen.self.m_bUpdateQuestData = true;
 					return;
 
-				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.failed1:
+				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.DATA_ERROR:
 					SendNote(0x10d8);
 					return;
 
-				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.failed3:
+				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.NO_LINK:
 					SendNote(0x4bf);
 					return;
 
-				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.failed4:
+				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.NO_MONEY:
 					SendNote(0x10dd);
 					return;
 
 				// failed2 sends the player to the charge screen instead of showing a notice.
-				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.failed2:
+				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.NO_POINT:
 					this.GoToChargePoint();
 					return;
 
-				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.OverLimit:
+				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.HERO_LIMIT:
 					SendNote(0x4bd);
 					return;
 
 				// When no free draw is left, the draw window is reopened after the notice.
-				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.FreeTimeNone:
+				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.DATA_REFRESH:
 					SendNote(0x519);
 					MainScreen.self.OpenDrawCardWnd(DrawCardWnd_New.OpenType.NotClose, true, 0);
 					return;
 
-				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.FreeTimeSoon:
+				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.DRAW_LIMIT:
 					SendNote(0x51a);
 					return;
 			}

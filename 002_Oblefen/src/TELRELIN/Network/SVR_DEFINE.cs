@@ -52,4 +52,32 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             return lLoginID;
         }
     }
+
+    /// <summary>
+    /// uFlag bits of a hero on the PvP team, one for each of its four places (the same four bits
+    /// DB_HERO_DATA.IsPvPTeam tests).
+    /// </summary>
+    public enum EHeroFlag : uint
+    {
+        HERO_FLAG_BATTLE_FU = 128,
+        HERO_FLAG_BATTLE_BU = 256,
+        HERO_FLAG_BATTLE_MU = 512,
+        HERO_FLAG_BATTLE_BACK = 1024,
+    }
+
+    /// <summary>
+    /// M2C_StartPvPBattle.result, an int; the failures in the order of their notes (8221 to 8226,
+    /// then 8250).
+    /// </summary>
+    public static class E_PVP_BATTLE_RESULT
+    {
+        public const int SUCCESS = 0;
+        public const int CHANGE_HERO = 1;
+        public const int REFRESH_DEFENDER = 2;
+        public const int NOT_HAVE_FAMILIAR = 3;
+        public const int NO_MORE_LIMIT = 4;
+        public const int ATTACK_SELF = 5;
+        public const int INVALID_DATA = 6;
+        public const int ROUND_VALUE_FULL = 7;
+    }
 }
