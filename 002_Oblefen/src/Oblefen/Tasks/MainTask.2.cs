@@ -416,9 +416,9 @@ namespace Oblefen.Tasks
 				foreach (uint typesId in _WORKSHOPDATA_.MaxTechLv.Keys.ToArray<uint>())
 				{
 					_WORKSHOPDATA_ shopData = _GAMEDATA_<uint, _WORKSHOPDATA_>.GetData(typesId);
-					// Money-tree techs are kept; every other workshop type is cleared and rebuilt
+					// Personal techs are kept; every guild tech is cleared and rebuilt
 					// from the server's guild tech list.
-					if ((shopData != null) && (shopData.ShopType != _WORKSHOPDATA_.SHOP_TYPE.GD_WORKSHOP_TYPE_TECH_MONEYTREE))
+					if ((shopData != null) && (shopData.ShopType != _WORKSHOPDATA_.SHOP_TYPE.PERSONAL))
 					{
 						uint techId = 0;
 						// Removes the highest-level tech of this type until none is left, when

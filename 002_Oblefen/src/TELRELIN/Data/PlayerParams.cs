@@ -285,7 +285,7 @@ namespace TELRELIN.Data
             // + 15 = 67 before VIP.
             int DefaultItemLimit = GData.CheckCountry_JP() ? 50 : 30;
 
-            int ItemLimit = DefaultItemLimit + (int)GetTechAdd((byte)WorkShopData.WORKSHOP_TYPE.ITEM_SLOT);
+            int ItemLimit = DefaultItemLimit + (int)GetTechAdd((byte)_WORKSHOPDATA_.Type.ITEM_SLOT_UP);
 
             foreach (var shop in m_ShopDatas.Values)
             {
@@ -352,9 +352,9 @@ namespace TELRELIN.Data
 
                 if (workData == null) continue;
 
-                // Only research of the ADVENTURE shop type consumes tech points; IDs missing from
+                // Only personal research consumes tech points; IDs missing from
                 // game data are skipped.
-                if (workData.ShopType == _WORKSHOPDATA_.SHOP_TYPE.ADVENTURE)
+                if (workData.ShopType == _WORKSHOPDATA_.SHOP_TYPE.PERSONAL)
                 {
                     usedTechPoint += workData.uNeedTechPoint;
                 }
@@ -431,7 +431,7 @@ namespace TELRELIN.Data
                 DefaultHeroLimit = 30;
             }
 
-            int HeroLimit = DefaultHeroLimit + (int)GetTechAdd((byte)WorkShopData.WORKSHOP_TYPE.HERO_SLOT);
+            int HeroLimit = DefaultHeroLimit + (int)GetTechAdd((byte)_WORKSHOPDATA_.Type.HERO_SLOT_UP);
 
             foreach (var Shop in m_ShopDatas.Values)
             {
@@ -583,33 +583,33 @@ namespace TELRELIN.Data
         {
             TechBonus bonus = _WORKSHOPDATA_.GetTechBonus(uTechIDs);
 
-            switch ((WorkShopData.WORKSHOP_TYPE)cType)
+            switch ((_WORKSHOPDATA_.Type)cType)
             {
-                case WorkShopData.WORKSHOP_TYPE.HERO_HP:
+                case _WORKSHOPDATA_.Type.HERO_HP_UP:
                     return bonus.fHeroHpScale;
-                case WorkShopData.WORKSHOP_TYPE.HERO_ATK:
+                case _WORKSHOPDATA_.Type.HERO_ATK_UP:
                     return bonus.fHeroAtkScale;
-                case WorkShopData.WORKSHOP_TYPE.HERO_DEF:
+                case _WORKSHOPDATA_.Type.HERO_DEF_UP:
                     return bonus.fHeroDefScale;
-                case WorkShopData.WORKSHOP_TYPE.AP_UP:
+                case _WORKSHOPDATA_.Type.AP_MAX_UP:
                     return bonus.fApMaxAdd;
-                case WorkShopData.WORKSHOP_TYPE.ADVENTURE_GETEXP:
+                case _WORKSHOPDATA_.Type.XP_REWARD_UP:
                     return bonus.fXPRewardScale;
-                case WorkShopData.WORKSHOP_TYPE.MELTING_POT:
+                case _WORKSHOPDATA_.Type.MELTING_POT_MAX_UP:
                     return bonus.fMeltingPotMaxAdd;
-                case WorkShopData.WORKSHOP_TYPE.ADVENTURE_SLOT:
+                case _WORKSHOPDATA_.Type.ADVENTURE_SLOT_UP:
                     return bonus.fAdventureSlotAdd;
-                case WorkShopData.WORKSHOP_TYPE.FRIEND_LIMIT:
+                case _WORKSHOPDATA_.Type.FRIEND_LIMIT_UP:
                     return bonus.fFriendLimitAdd;
-                case WorkShopData.WORKSHOP_TYPE.MELTING_POT_CHANGE_EXP:
+                case _WORKSHOPDATA_.Type.MELTING_POT_CHANGE_EXP_UP:
                     return bonus.fMeltingPotChangeExpAdd;
-                case WorkShopData.WORKSHOP_TYPE.MAIN_STORY_BATTLE_DROP_ITEM_PROB:
+                case _WORKSHOPDATA_.Type.MAIN_STORY_BATTLE_DROP_ITEM_PROB_UP:
                     return bonus.fMainStoryBattleDropItemProbAdd;
-                case WorkShopData.WORKSHOP_TYPE.HERO_SLOT:
+                case _WORKSHOPDATA_.Type.HERO_SLOT_UP:
                     return bonus.fHeroSlotAdd;
-                case WorkShopData.WORKSHOP_TYPE.ITEM_SLOT:
+                case _WORKSHOPDATA_.Type.ITEM_SLOT_UP:
                     return bonus.fPackSlotAdd;
-                case WorkShopData.WORKSHOP_TYPE.COST_LIMIT:
+                case _WORKSHOPDATA_.Type.COST_LIMIT_UP:
                     return bonus.fCostLimitAdd;
             }
 
@@ -785,7 +785,7 @@ namespace TELRELIN.Data
         {
             // Adventure slots are 1 plus the tech bonus rounded to the nearest integer;
             // Convert.ToInt32 rounds halves to even, so 1.5 gives +2 and 2.5 gives +2.
-            return (byte)(1 + Convert.ToInt32(GetTechAdd((byte)WorkShopData.WORKSHOP_TYPE.ADVENTURE_SLOT)));
+            return (byte)(1 + Convert.ToInt32(GetTechAdd((byte)_WORKSHOPDATA_.Type.ADVENTURE_SLOT_UP)));
         }
 
         public int GetAdvantureFinishCount()
@@ -1055,7 +1055,7 @@ namespace TELRELIN.Data
         public int GetCompleteBKEventCount()
         {
             // Counts events whose client state is FINISH.
-            return GData.PlayerParams.m_BKEvents.Values.ToList().FindAll(r => r.cState == (byte)BKEvent.STATE_CLIENT.FINISH).Count;
+            return GData.PlayerParams.m_BKEvents.Values.ToList().FindAll(r => r.cState == (byte)BKEventClient.STATE.FINISH).Count;
         }
 
         public DB_PARTY GetPartyByNum(byte cPartyNum)
@@ -1425,7 +1425,7 @@ namespace TELRELIN.Data
                     return false;
                 }
 
-                if (workShopData.cType != (byte)RecordManager.WORKSHOP_TYPE.ADVENTURE_GETEXP)//發財樹的類型
+                if (workShopData.cType != (byte)_WORKSHOPDATA_.Type.XP_REWARD_UP)//發財樹的類型
                 {
                     return false;
                 }
@@ -1787,15 +1787,15 @@ namespace TELRELIN.Data
                 _ITEMDATA_ itemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(item.uXID);
                 if (itemData != null)
                 {
-                    if (itemData.cType == (byte)ItemData.TYPE.ITEM_DURATION ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_ARMOR ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_SOUL ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_EXP ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_PACK ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_PACK_RANDOM ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_POINT ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_PACK_EQUIP ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_PACK_FATE_POINT
+                    if (itemData.cType == (byte)_ITEMDATA_.Type.AP ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.SHOP ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.MERC_BOX ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.ALCHEMY ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.ITEM_BOX ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.RANDOM_SKILLBALL_BOX ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.POINT ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.APPOINT_ITEM_BOX ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.APPOINT_HERO_BOX
                         )
                     {
                         return true;
@@ -2022,13 +2022,13 @@ namespace TELRELIN.Data
                     _QUESTDATA_ questData = _GAMEDATA_<uint, _QUESTDATA_>.GetData(data.uQuestID);
                     if (questData != null)
                     {
-                        if (questData.cType == (byte)QuestData.TYPE.MAIN ||
-                            questData.cType == (byte)QuestData.TYPE.MINOR ||
-                            questData.cType == (byte)QuestData.TYPE.PERSONAL ||
-                            questData.cType == (byte)QuestData.TYPE.DAILY ||
-                            questData.cType == (byte)QuestData.TYPE.NUM ||
-                            questData.cType == (byte)QuestData.TYPE.CASINO || 
-                            questData.cType == (byte)QuestData.TYPE.ACTION_POINT)
+                        if (questData.cType == (byte)_QUESTDATA_.QuestType.MAIN ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.SUB ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.CHALLENGE ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.DIARY_REGULAR ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.DIARY_RANDOM ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.EVENT || 
+                            questData.cType == (byte)_QUESTDATA_.QuestType.DAILY_AP)
                         {
                             ++Ret;
                         }
@@ -2057,12 +2057,12 @@ namespace TELRELIN.Data
                     _QUESTDATA_ questData = _GAMEDATA_<uint, _QUESTDATA_>.GetData(data.uQuestID);
                     if (questData != null)
                     {
-                        if (questData.cType == (byte)QuestData.TYPE.MAIN ||
-                            questData.cType == (byte)QuestData.TYPE.MINOR ||
-                            questData.cType == (byte)QuestData.TYPE.PERSONAL ||
-                            questData.cType == (byte)QuestData.TYPE.DAILY ||
-                            questData.cType == (byte)QuestData.TYPE.NUM  || 
-                            questData.cType == (byte)QuestData.TYPE.CASINO)
+                        if (questData.cType == (byte)_QUESTDATA_.QuestType.MAIN ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.SUB ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.CHALLENGE ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.DIARY_REGULAR ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.DIARY_RANDOM  || 
+                            questData.cType == (byte)_QUESTDATA_.QuestType.EVENT)
                         {
                             return true;
                         }
