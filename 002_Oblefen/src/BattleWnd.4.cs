@@ -5,7 +5,7 @@ using TELRELIN;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Battle;
-using Burst;
+using GameData = TELRELIN.GameData;
 
 public partial class BattleWnd : MonoBehaviour 
 {
@@ -332,7 +332,7 @@ public partial class BattleWnd : MonoBehaviour
         {
             if (aHero.m_cTeam == BattleCalc.TeamIndex(false))
             {
-                if (aHero.m_ActPos == CTeamPos.ONE || aHero.m_ActPos == CTeamPos.TWO || aHero.m_ActPos == CTeamPos.THREE || aHero.m_ActPos == CTeamPos.FOUR)
+                if (aHero.m_ActPos == CTeamPos.Main_1 || aHero.m_ActPos == CTeamPos.Main_2 || aHero.m_ActPos == CTeamPos.Main_3 || aHero.m_ActPos == CTeamPos.Main_4)
                 {
                     BattleUnitUI aUnitUI = InitUnitUI(aHero.TeamPos, aHero.m_ActPos, true);
                     aUnitUI.transform.localPosition = m_vUnitUIPos[aHero.m_ActPos];
@@ -348,7 +348,7 @@ public partial class BattleWnd : MonoBehaviour
 
     /// <summary>
     /// Empties a team. For the enemy side, every status panel is destroyed and a fresh one is built
-    /// for each position except NON, EIGHT, NIGHE and TEN.
+    /// for each position except None.
     /// </summary>
     public void BattleTeamClear(byte t_cTeam)
     {
@@ -375,19 +375,7 @@ public partial class BattleWnd : MonoBehaviour
             m_BattleUnitUIs.Clear();
             foreach (CTeamPos eTeamPos in System.Enum.GetValues(typeof(CTeamPos)))
             {
-                if (eTeamPos == CTeamPos.NON)
-                {
-                    continue;
-                }
-                if (eTeamPos == CTeamPos.EIGHT)
-                {
-                    continue;
-                }
-                if (eTeamPos == CTeamPos.NIGHE)
-                {
-                    continue;
-                }
-                if (eTeamPos == CTeamPos.TEN)
+                if (eTeamPos == CTeamPos.None)
                 {
                     continue;
                 }
@@ -463,7 +451,7 @@ public partial class BattleWnd : MonoBehaviour
 
             if (ActHero.m_cTeam == BattleCalc.TeamIndex(false))
             {
-                if (ActHero.m_ActPos == CTeamPos.ONE || ActHero.m_ActPos == CTeamPos.TWO || ActHero.m_ActPos == CTeamPos.THREE || ActHero.m_ActPos == CTeamPos.FOUR)
+                if (ActHero.m_ActPos == CTeamPos.Main_1 || ActHero.m_ActPos == CTeamPos.Main_2 || ActHero.m_ActPos == CTeamPos.Main_3 || ActHero.m_ActPos == CTeamPos.Main_4)
                 {
                     BattleUnitUI aUnitUI = InitUnitUI(ActHero.TeamPos, ActHero.m_ActPos, false);
                     if (aUnitUI != null)
@@ -482,7 +470,7 @@ public partial class BattleWnd : MonoBehaviour
                     // preference is above zero, SP is exactly full, the panel is not already
                     // casting, and the hero is not already queued. The last check stops repeated
                     // refreshes from adding duplicates.
-                    if (aUnitUI != null && aUnitUI.aHero != null && GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NEW_HAND_AUTO_SKILL) && PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_SKILL.ToString(), 0f) > 0f && aUnitUI.aHero.nSP == aUnitUI.aHero.nSPMax && !aUnitUI.bCast && !m_AutoCastList.Contains(ActHero))
+                    if (aUnitUI != null && aUnitUI.aHero != null && GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE) && PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_SKILL.ToString(), 0f) > 0f && aUnitUI.aHero.nSP == aUnitUI.aHero.nSPMax && !aUnitUI.bCast && !m_AutoCastList.Contains(ActHero))
                     {
                         m_AutoCastList.Add(ActHero);
                     }

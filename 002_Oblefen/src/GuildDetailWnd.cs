@@ -1,9 +1,8 @@
 using System.Linq;
 using TELRELIN;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using XmlConfig;
-using RepData;
 using UnityEngine;
 using TELRELIN.NetworkTasks;
 

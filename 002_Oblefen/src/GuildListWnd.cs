@@ -2,10 +2,9 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using TELRELIN;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using XmlConfig;
-using RepData;
 using UnityEngine;
 using TELRELIN.NetworkTasks;
 
