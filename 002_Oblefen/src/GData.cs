@@ -367,6 +367,8 @@ static public class GData
     static public bool g_bPromotionCamera = false;
 
     static public bool g_NeedUnload = false;
+
+    static public GlobalSetting m_GlobalSetting = new GlobalSetting();
     #endregion
 
     static public bool IsSelfDebugMode

@@ -452,7 +452,7 @@ public class GameMainObject : MonoBehaviour
             }
         }
 
-        GData.wwwResLoader.LoadRes(_atlasList.ToArray(), true, AfterGetAtlas);
+        GData.wwwResLoader.LoadRes(_atlasList.ToArray(), true, AfterGetAtlas, null);
     }
 
     private void AfterGetAtlas(object obj)
@@ -626,7 +626,7 @@ public class GameMainObject : MonoBehaviour
             MainScreen.self.OpenDrawCardWnd(DrawCardWnd_New.OpenType.CloseWnd, true, 0);
             break;
         case "MAPLIST":
-            MapWnd2.m_MapPointData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == TELRELIN.GameData._MAPPOINTDATA_.MAP_TYPE.SP);
+            MapWnd2.m_MapPointData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._MAPPOINTDATA_>.GetDataList().ToList().Find(x => x.cMapType == TELRELIN.GameData._MAPPOINTDATA_.MAP_TYPE.EVENTSTAGE);
             MapWnd2.m_NowPage = 1;
             MainScreen.self.OpenMapWndInner(false, false, true);
             GeneralWnd<MapWnd2>.m_Self.ToNextArea();

@@ -550,7 +550,7 @@ public class SoundManager : MonoBehaviour
         }
         // Falls back to the plain key folder when no version data is found for the suffixed folder
         // and the flag is set.
-        if (_GAMEDATA_<string, TELRELIN.GameData._VERSION_>.GetData(t_path) == null && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SFLG_VOICE_CH))
+        if (_GAMEDATA_<string, TELRELIN.GameData._VERSION_>.GetData(t_path) == null && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CHANGE_VOICE_SYSTEM))
             t_path = VOICE_PATH +"/"+ t_KeyFolder;
         if (VoicePlayer != null)
         {

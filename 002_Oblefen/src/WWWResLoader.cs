@@ -228,7 +228,7 @@ public class WWWResLoader : MonoBehaviour
                     WWW_PIC_URL = "https://stg-cdn.game.example/";
                     WWW_FRONTSTART_URL = "https://stg-cs.game.example/";
 
-                    m_Connection = new WWW(WWW_FRONTSTART_URL + "getconnection.php?channel=NULL&version=" + (uint)ALL_DEFINE.COUNTRY_VERSION.VERSION_JP);
+                    m_Connection = new WWW(WWW_FRONTSTART_URL + "getconnection.php?channel=NULL&version=" + (uint)ALL_DEFINE.COUNTRY_VERSION.JP);
                     m_Agreement = new WWW(WWW_FRONTSTART_URL + "agreement.txt");
                 }
                 else
@@ -237,7 +237,7 @@ public class WWWResLoader : MonoBehaviour
                     WWW_PIC_URL = "https://prd-cdn.game.example/";
                     WWW_FRONTSTART_URL = "https://prd-cs.game.example/";
 
-                    m_Connection = new WWW(WWW_FRONTSTART_URL + "getconnection.php?channel=NULL&version=" + (uint)ALL_DEFINE.COUNTRY_VERSION.VERSION_JP);
+                    m_Connection = new WWW(WWW_FRONTSTART_URL + "getconnection.php?channel=NULL&version=" + (uint)ALL_DEFINE.COUNTRY_VERSION.JP);
                     m_Agreement = new WWW(WWW_FRONTSTART_URL + "agreement.txt");
                 }
                 break;
@@ -248,7 +248,7 @@ public class WWWResLoader : MonoBehaviour
                     WWW_PIC_URL = "https://dev-origin02.game.example/";
                     WWW_FRONTSTART_URL = "https://dev-cs02.game.example/";
 
-                    m_Connection = new WWW(WWW_FRONTSTART_URL + "getconnection.php?channel=NULL&version=" + (uint)ALL_DEFINE.COUNTRY_VERSION.VERSION_JP);
+                    m_Connection = new WWW(WWW_FRONTSTART_URL + "getconnection.php?channel=NULL&version=" + (uint)ALL_DEFINE.COUNTRY_VERSION.JP);
                     m_Agreement = new WWW(WWW_FRONTSTART_URL + "agreement.txt");
                 }
                 else
@@ -257,7 +257,7 @@ public class WWWResLoader : MonoBehaviour
                     WWW_PIC_URL = "https://dev-origin.game.example/";
                     WWW_FRONTSTART_URL = "https://dev-cs.game.example/";
 
-                    m_Connection = new WWW(WWW_FRONTSTART_URL + "getconnection.php?channel=NULL&version=" + (uint)ALL_DEFINE.COUNTRY_VERSION.VERSION_JP);
+                    m_Connection = new WWW(WWW_FRONTSTART_URL + "getconnection.php?channel=NULL&version=" + (uint)ALL_DEFINE.COUNTRY_VERSION.JP);
                     m_Agreement = new WWW(WWW_FRONTSTART_URL + "agreement.txt");
                 }
                 break;
@@ -1308,7 +1308,7 @@ public class WWWResLoader : MonoBehaviour
                 }
 
                 uint crc = 0;
-                long lSize = _VERSION_.GetSpace(t_wwwres.name, _VERSION_.VERS_TYPE.RES);
+                long lSize = _VERSION_.GetSpace(t_wwwres.name, _VERSION_.VERS_TYPE.ANDROID);
                 ResObj t_resobj = new ResObj(t_wwwres.url, t_wwwres.name, ver.nVers, crc, ver.bCanBeUnload);
 
                 // Packs already tracked in LoadResList (loaded or in progress) are left out of the

@@ -615,10 +615,10 @@ namespace Oblefen.Tasks
 				this.ReFreshUIData();
 				// With the feed-hero guide flag unset and guide group index 1 equal to 0x27, no
 				// new guide is shown here. m_Group needs at least two entries for this test.
-				if (((NewHandWnd.m_Self != null) && (NewHandWnd.m_Self.m_Group != null)) && (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.GUIDADISNEW_eatHero) && (NewHandWnd.m_Self.m_Group[1].uGroup == 0x27)))
+				if (((NewHandWnd.m_Self != null) && (NewHandWnd.m_Self.m_Group != null)) && (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EAT_HERO) && (NewHandWnd.m_Self.m_Group[1].uGroup == 0x27)))
 				{
 				}
-				else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.GUIDQUEST_mainPage))
+				else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_QUEST))
 				{
 					NewHandWnd.ShowNewHand(0x19, null);
 				}

@@ -266,7 +266,7 @@ namespace Oblefen.Tasks
         public void IsQuestNewHand()
         {
             // The quest guide is shown only until its flag has been set.
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.QUEST_GUIDE))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_FINISH_QUEST))
             {
                 NewHandWnd.ShowNewHand(0x1c, null);
             }
@@ -274,7 +274,7 @@ namespace Oblefen.Tasks
 
         private void IsQuestNewHandEndDoLvUpNewHand()
         {
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.QUEST_GUIDE))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_FINISH_QUEST))
             {
                 // When the quest guide is still due, the level guides wait until it ends.
                 // Otherwise they run at once.
@@ -292,31 +292,31 @@ namespace Oblefen.Tasks
             // Only one level guide is shown per call, checked from the lowest level up. For
             // example, a level 12 player with no flags set sees the level 2 guide first. Later
             // calls reach the higher guides once the lower flags are set.
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV2_GUIDE) && (nLevel >= 2))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_2) && (nLevel >= 2))
             {
                 NewHandWnd.ShowNewHand(0x1d, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV5_GUIDE) && (nLevel >= 5))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_5) && (nLevel >= 5))
             {
                 NewHandWnd.ShowNewHand(30, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV10_GUIDE) && (nLevel >= 10))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_10) && (nLevel >= 10))
             {
                 NewHandWnd.ShowNewHand(0x1f, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV20_GUIDE) && (nLevel >= 20))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_20) && (nLevel >= 20))
             {
                 NewHandWnd.ShowNewHand(0x20, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV30_GUIDE) && (nLevel >= 30))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_30) && (nLevel >= 30))
             {
                 NewHandWnd.ShowNewHand(0x21, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV40_GUIDE) && (nLevel >= 40))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_40) && (nLevel >= 40))
             {
                 NewHandWnd.ShowNewHand(0x22, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV50_GUIDE) && (nLevel >= 50))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_50) && (nLevel >= 50))
             {
                 NewHandWnd.ShowNewHand(0x23, null);
             }

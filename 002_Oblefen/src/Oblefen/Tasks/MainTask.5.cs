@@ -115,7 +115,7 @@ namespace Oblefen.Tasks
 					GeneralWnd<DrawCardWnd_New>.m_Self.UpdatenPointDrawTimes();
 				}
 			}
-			else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.MONEY_TREE_VIP_BONUS) && GeneralWnd<GuildMoneyTreeWnd>.m_Self != null)
+			else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM) && GeneralWnd<GuildMoneyTreeWnd>.m_Self != null)
 			{
 				GeneralWnd<GuildMoneyTreeWnd>.m_Self.m_RemainTimes.text = string.Format(_STRINGDATA_.GetString(5496), GData.PlayerParams.m_CHVIPBounsData.nMoneyTreeTimes);
 			}
@@ -570,7 +570,7 @@ namespace Oblefen.Tasks
 				GData.PlayerParams.m_ReloadItem = true;	
 
 				// 刷新物品
-				MainScreen.self.m_BackKeys.PlayBack();
+				MainScreen.self.m_BackKeys.PlayBack(null);
 				GeneralWnd<ItemDataWnd>.DestroyWnd();
 				GeneralWnd<ItemMenu>.m_Self.UpdateItemObjList(true);
 				

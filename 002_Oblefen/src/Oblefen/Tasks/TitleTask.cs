@@ -1002,13 +1002,13 @@ namespace Oblefen.Tasks
 			// listed fall back to a generic login error.
 			switch ((TELRELIN.Network.Protocols.GameClient.GameServer.C2A_Login.TYPE)protocol.uAct)
 			{
-			case TELRELIN.Network.Protocols.GameClient.GameServer.C2A_Login.TYPE.NEED_UPDATE:
+			case TELRELIN.Network.Protocols.GameClient.GameServer.C2A_Login.TYPE.FAIL_VERSION_CODE:
 				AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1550f), _STRINGDATA_.GetString(28), UpdateApp, false);
 				break;
-			case TELRELIN.Network.Protocols.GameClient.GameServer.C2A_Login.TYPE.MAINTAIN:
+			case TELRELIN.Network.Protocols.GameClient.GameServer.C2A_Login.TYPE.MAINTENANCE:
 				AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1550f), _STRINGDATA_.GetString(31), OpenMaintanURL, false);
 				break;
-			case TELRELIN.Network.Protocols.GameClient.GameServer.C2A_Login.TYPE.OVERLOAD:
+			case TELRELIN.Network.Protocols.GameClient.GameServer.C2A_Login.TYPE.CANT_CREATE_ACCOUNT:
 				AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1550f), _STRINGDATA_.GetString(58), null, false);
 				break;
 			default:

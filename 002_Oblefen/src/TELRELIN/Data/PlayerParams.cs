@@ -136,7 +136,7 @@ namespace TELRELIN.Data
             // VIP levels exist only in CH, TI, JP, and in TW when the NEW_VIP switch is on.
             // Everywhere else the level is always 0, so every VIP table lookup falls to its
             // level-0 value.
-            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 return _EXPDATA_.g_VIPNeedPoint.FindLevel(nTotalPoint);
             }
@@ -146,7 +146,7 @@ namespace TELRELIN.Data
 
         public int GetNeedNextVIPLevelPoint()
         {
-            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 // Points still needed for the next VIP level, or 0 at max level. For example,
                 // needing 1000 for the next level while holding 750 gives 250.
@@ -295,7 +295,7 @@ namespace TELRELIN.Data
                 }
             }
             //VIP等級開
-            if (GData.CheckCountry_CH() || GData.CheckCountry_JP() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_JP() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 return ItemLimit + (int)_EXPDATA_.g_VIPItemSoltPlus.GetExp(GetVIPLevel());
             }
@@ -442,7 +442,7 @@ namespace TELRELIN.Data
             }
 
             //VIP等級開
-            if (GData.CheckCountry_JP() || GData.CheckCountry_CH() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_JP() || GData.CheckCountry_CH() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 return HeroLimit + (int)_EXPDATA_.g_VIPHeroSoltPlus.GetExp(GetVIPLevel());
             }
@@ -527,7 +527,7 @@ namespace TELRELIN.Data
             // on top.
             Limit = (int)_EXPDATA_.g_PartyCostPoint.GetExp(GData.PlayerParams.m_SelfData.nLevel) + GetTechCostMaxAdd();
 
-            if (GData.CheckCountry_JP() || GData.CheckCountry_CH() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_JP() || GData.CheckCountry_CH() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 return Limit + (int)_EXPDATA_.g_VIPCostPlus.GetExp(GetVIPLevel());
             }
@@ -1229,11 +1229,11 @@ namespace TELRELIN.Data
                 long key = SVR_DEFINE.LoginID2InviteID(aFriendData.dbFriendData.lFAid);
                 // DELETED removes the friend; REJECTED changes nothing. Any other status moves the
                 // entry out of the random suggestions and upserts it into the friend list.
-                if (aFriendData.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.Flag.DELETED)
+                if (aFriendData.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.DIARY_RESET_DELETE)
                 {
                     m_FriendDatas.Remove(key);
                 }
-                else if (aFriendData.dbFriendData.uStatus != (byte)DB_FRIEND_DATA.Flag.REJECTED)
+                else if (aFriendData.dbFriendData.uStatus != (byte)DB_FRIEND_DATA.RANDOM)
                 {
                     m_RandomFriendDatas.Remove(key);
                     if (m_FriendDatas.ContainsKey(key))
@@ -1620,7 +1620,7 @@ namespace TELRELIN.Data
         public int GetFriendNum()
         {
             // Counts only CONFIRMED friends; pending requests are excluded.
-            return m_FriendDatas.Values.ToList().Count(r => r.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.Flag.CONFIRMED);
+            return m_FriendDatas.Values.ToList().Count(r => r.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FRIEND);
         }
 
         public void LoadLogHero(DB_LOG_HERO[] t_LogHeros)
@@ -1832,7 +1832,7 @@ namespace TELRELIN.Data
             {
                 ret = 80 + GetTechAPMaxAdd();
             }
-            else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP))
+            else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
             {
                 ret = 20 + GetTechAPMaxAdd();
             }
@@ -1873,7 +1873,7 @@ namespace TELRELIN.Data
             foreach (var data in m_FriendDatas)
             {
                 // A friend counts when confirmed and the POINATION bit of uFlag is not yet set.
-                if (data.Value.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.Flag.CONFIRMED && ((data.Value.dbFriendData.uFlag & (byte)DB_FRIEND_DATA.SendFlag.POINATION) == 0))
+                if (data.Value.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FRIEND && ((data.Value.dbFriendData.uFlag & (byte)DB_FRIEND_DATA.PUSH) == 0))
                 {
                     Ret++;
                 }
@@ -2017,7 +2017,7 @@ namespace TELRELIN.Data
 
             foreach (var data in GData.PlayerParams.m_QuestData.Values)
             {
-                if (data != null && data.cStep == (byte)DB_QUEST_DATA.Step.START)
+                if (data != null && data.cStep == (byte)DB_QUEST_DATA.STEP_COMPLETE)
                 {
                     _QUESTDATA_ questData = _GAMEDATA_<uint, _QUESTDATA_>.GetData(data.uQuestID);
                     if (questData != null)
@@ -2051,7 +2051,7 @@ namespace TELRELIN.Data
         {
             foreach (var data in GData.PlayerParams.m_QuestData.Values)
             {
-                if (data != null && data.cStep == (byte)DB_QUEST_DATA.Step.START)
+                if (data != null && data.cStep == (byte)DB_QUEST_DATA.STEP_COMPLETE)
                 {
 
                     _QUESTDATA_ questData = _GAMEDATA_<uint, _QUESTDATA_>.GetData(data.uQuestID);
@@ -2074,7 +2074,7 @@ namespace TELRELIN.Data
             {
                 // Checks four consecutive quest IDs starting at 80011;
                 // GetActivityQuestCompleteCount counts the same range.
-                if (GData.PlayerParams.m_QuestData.ContainsKey(i + 80011) && GData.PlayerParams.m_QuestData[i + 80011].cStep == (byte)DB_QUEST_DATA.Step.START)
+                if (GData.PlayerParams.m_QuestData.ContainsKey(i + 80011) && GData.PlayerParams.m_QuestData[i + 80011].cStep == (byte)DB_QUEST_DATA.STEP_COMPLETE)
                 {
                     return true;
                 }
@@ -2119,7 +2119,7 @@ namespace TELRELIN.Data
 
             for (uint i = 0; i < 4; i++)
             {
-                if (GData.PlayerParams.m_QuestData.ContainsKey(i + 80011) && GData.PlayerParams.m_QuestData[i + 80011].cStep == (byte)DB_QUEST_DATA.Step.START)
+                if (GData.PlayerParams.m_QuestData.ContainsKey(i + 80011) && GData.PlayerParams.m_QuestData[i + 80011].cStep == (byte)DB_QUEST_DATA.STEP_COMPLETE)
                 {
                     ++Ret;
                 }
@@ -2134,7 +2134,7 @@ namespace TELRELIN.Data
 
             foreach (var data in GData.PlayerParams.m_FriendDatas.Values)
             {
-                if (data.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.Flag.REQUEST)
+                if (data.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FAID_UNACCEPT)
                 {
                     ++Ret;
                 }
@@ -2164,7 +2164,7 @@ namespace TELRELIN.Data
 
             if (GData.CheckCountry_TW())
             {
-                if (GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP))
+                if (GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
                 {
                     return m_SelfData.GetAPForVIP(now, max, 3);
                 }
@@ -2269,7 +2269,7 @@ namespace TELRELIN.Data
                     int time = 0;
                     if (GData.CheckCountry_TW())
                     {
-                        if (GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP))
+                        if (GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
                         {
                             // The delay is in minutes before the *60 below. TW at VIP above 4 with
                             // NEW_VIP counts 1.5 minutes per missing AP, everyone else 3. With max
@@ -2303,12 +2303,12 @@ namespace TELRELIN.Data
             // Without the GIVE_FRIEND_FLOWER_STATUS switch there are no interactions at all.
             // Otherwise the allowance is the VIP table in VIP regions or 10 elsewhere, minus those
             // already used.
-            if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.GIVE_FRIEND_FLOWER_STATUS))
+            if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PEACH_TREE_SYSTEM))
             {
                 return 0;
             }
             int ret;
-            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 ret = (int)_EXPDATA_.g_VIPInteractivePlus.GetExp(GetVIPLevel());
             }
@@ -2323,7 +2323,7 @@ namespace TELRELIN.Data
         public int GetGuildBattleTime()
         {
             int ret;
-            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 // Guild battle allowance is the VIP table in VIP regions or 3 elsewhere, minus the
                 // battles already used.
@@ -2351,7 +2351,7 @@ namespace TELRELIN.Data
 
             foreach (CLIENT_FRIEND_DATA data in GData.PlayerParams.m_FriendDatas.Values)
             {
-                if (data.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.Flag.REQUEST)
+                if (data.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FAID_UNACCEPT)
                 {
                     ++iUnaccept;
                 }
