@@ -710,17 +710,17 @@ namespace TELRELIN.Data
             switch ((DB_SHOP_ITEM_DATA.Currency)CurrencyType)
             {
                 case DB_SHOP_ITEM_DATA.Currency.POINTS:
-                case DB_SHOP_ITEM_DATA.Currency.POINTS_N:
+                case DB_SHOP_ITEM_DATA.Currency.BLESSINGPOINT:
                     return GetPoints() / BuyPrice;
-                case DB_SHOP_ITEM_DATA.Currency.GOLD:
+                case DB_SHOP_ITEM_DATA.Currency.MONEYS:
                     return m_SelfData.nMoney / BuyPrice;
                 case DB_SHOP_ITEM_DATA.Currency.CHARMS:
                     return m_SelfData.nCharms / BuyPrice;
-                case DB_SHOP_ITEM_DATA.Currency.PVPCOIN:
+                case DB_SHOP_ITEM_DATA.Currency.PVPPOINTS:
                     return m_MyPvPBattleData.iPvPPoint / BuyPrice;
-                case DB_SHOP_ITEM_DATA.Currency.PVECOIN:
+                case DB_SHOP_ITEM_DATA.Currency.PVEPOINTS:
                     return m_MyPvEBattleData.iPvEPoint / BuyPrice;
-                case DB_SHOP_ITEM_DATA.Currency.CASINOCOIN:
+                case DB_SHOP_ITEM_DATA.Currency.CASINOCOINS:
                     return m_SelfData.nCasinoCoin / BuyPrice;
                 default:
                     return 99;
@@ -1481,7 +1481,7 @@ namespace TELRELIN.Data
             List<uint> MapList = m_MapDatas.Keys.ToList().FindAll(r =>
             {
                 _AREADATA_ area = _GAMEDATA_<uint, _AREADATA_>.GetData(r / 100);
-                if (area != null && area.type == _AREADATA_.Type.mem)
+                if (area != null && area.type == _AREADATA_.Type.NORMAL)
                 {
                     return true;
                 }
@@ -2195,23 +2195,23 @@ namespace TELRELIN.Data
                 return -1;
             }
 
-            // Picks the multiplier in this order. An open MAIN set applies to mem areas. An open
-            // SPECIAL set applies to sp areas. Otherwise an open AREA set must match this exact
-            // area. With no match the base cost is used.
+            // Picks the multiplier in this order. An open all-main-stage set applies to normal areas. An
+            // open all-event-stage set applies to event areas. Otherwise an open stage set must match
+            // this exact area. With no match the base cost is used.
             ServerSet SpServerSet = MainScreen.self.m_ServerSet.ToList().
-                Find(r => r.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && r.uType == (byte)ServerSet.Type.MAIN);
+                Find(r => r.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && r.uType == (byte)ServerSet.Type.ALL_MAIN_STAGE_AP);
 
-            ServerSet spServerSet = MainScreen.self.m_ServerSet.ToList().FindAll(r => r.uType == (byte)ServerSet.Type.SPECIAL).
-                Find(r => r.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && r.uType == (byte)ServerSet.Type.SPECIAL);
+            ServerSet spServerSet = MainScreen.self.m_ServerSet.ToList().FindAll(r => r.uType == (byte)ServerSet.Type.ALL_EVENT_STAGE_AP).
+                Find(r => r.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && r.uType == (byte)ServerSet.Type.ALL_EVENT_STAGE_AP);
 
             ServerSet Target = null;
 
     
-            if (Area.type == _AREADATA_.Type.mem && SpServerSet != null)
+            if (Area.type == _AREADATA_.Type.NORMAL && SpServerSet != null)
             {
                 Target = SpServerSet;
             }
-            else if (Area.type == _AREADATA_.Type.sp && spServerSet != null)
+            else if (Area.type == _AREADATA_.Type.EVENT && spServerSet != null)
             {
                 Target = spServerSet;
             }
@@ -2219,7 +2219,7 @@ namespace TELRELIN.Data
             {
                 Target = MainScreen.self.m_ServerSet.ToList().Find(r =>
                 {
-                    if (r.uType != (byte)ServerSet.Type.AREA)
+                    if (r.uType != (byte)ServerSet.Type.STAGE_AP)
                     {
                         return false;
                     }

@@ -649,7 +649,7 @@ namespace TELRELIN.NetworkTasks
 				if (maintask != null)
 					maintask.M2C_LockHeroResultFunc(protocolBase);
 				break;
-			case ProtocolID.M2C_FirstChargeBonus:
+			case ProtocolID.M2C_GetFirstChargeBonus:
                 if (maintask != null)
 					maintask.M2C_GetFirstChargeBonus(protocolBase);
 				break;
@@ -830,7 +830,7 @@ namespace TELRELIN.NetworkTasks
                 if (maintask != null)
                     maintask.M2C_CreateGuild(protocolBase);
                 break;
-            case ProtocolID._M2C_RenameGuild:   //Rename公會名稱
+            case ProtocolID.M2C_RenameGuild:   //Rename公會名稱
                 if (maintask != null)
                     maintask._M2C_RenameGuild(protocolBase);
                 break;
@@ -892,7 +892,7 @@ namespace TELRELIN.NetworkTasks
                 if (maintask != null)
                     maintask.M2C_GetDrawcardScheduleFunc(UnpackPacket<M2C_GetDrawcardSchedule>(protocolBase));
                 break;
-            case ProtocolID.M2C_DailyGiftFull:  //每日禮物: 滿事件
+            case ProtocolID.M2C_GetDailyGift:  //每日禮物: 滿事件
                 if (maintask != null)
                     maintask.M2C_GetDailyGift(protocolBase);
                 break;
@@ -1075,7 +1075,7 @@ namespace TELRELIN.NetworkTasks
                     maintask.M2C_GetActivityPointBox(protocolBase);
                 break;
             //工會技能研究
-            case ProtocolID.M2C_Tech_Reset:
+            case ProtocolID.M2C_TechReset:
                 if(maintask != null)
                     maintask.M2C_TechReset(protocolBase);
                 break;
@@ -1354,7 +1354,7 @@ namespace TELRELIN.NetworkTasks
                 break;
             // A server-side disconnect tears down both the title and main tasks before the
             // disconnect action runs.
-            case ProtocolID.net_prt_disconnect:
+            case ProtocolID.PRT_Disconnect:
                 Debug.Log("net_prt_disconnect");
                 if (titletask != null)
                     GData.ReleaseTask(titletask);
