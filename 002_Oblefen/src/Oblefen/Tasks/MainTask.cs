@@ -273,7 +273,7 @@ namespace Oblefen.Tasks {
 					TELRELIN.Network.Protocols.GameClient.GameServer.M2C_BossCreateBattle boss = new TELRELIN.Network.Protocols.GameClient.GameServer.M2C_BossCreateBattle();
 					if (boss.Parse(recvpara.sNotFinishedBattle)) {
 						boss.Pack();
-						this.M2C_BossCreateBattleF(boss);
+						this.M2C_BossCreateBattleFunc(boss);
 					}
 					break;
 
@@ -281,7 +281,7 @@ namespace Oblefen.Tasks {
 					TELRELIN.Network.Protocols.GameClient.GameServer.M2C_HitWallCreateBattle wall = new TELRELIN.Network.Protocols.GameClient.GameServer.M2C_HitWallCreateBattle();
 					if (wall.Parse(recvpara.sNotFinishedBattle)) {
 						wall.Pack();
-						this.M2C_HitWallCreateBattleReCreate(wall);
+						this.M2C_HitWallCreateBattleFunc(wall);
 					}
 					break;
 			}
