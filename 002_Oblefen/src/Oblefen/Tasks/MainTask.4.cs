@@ -256,7 +256,7 @@ namespace Oblefen.Tasks
 
                 // The badge count is set to -2 while a PvP reward is still unclaimed, and to 0
                 // once it is claimed. The value is read from the data stored just above.
-                CountObj.ShowCountObj(CountObj.CountType.PLUS_NUMBER, GData.PlayerParams.m_MyPvPBattleData.iPvPReward > 0 ? -2 : 0);
+                CountObj.ShowCountObj(CountObj.CountType.PVP_GET_REWARD, GData.PlayerParams.m_MyPvPBattleData.iPvPReward > 0 ? -2 : 0);
             }
             else
             {

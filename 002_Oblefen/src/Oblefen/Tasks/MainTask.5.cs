@@ -725,7 +725,7 @@ namespace Oblefen.Tasks
 
 					// The second argument depends on ShowHintForMenuInfoBtn and is -2 when it
 					// returns true, 0 otherwise.
-					CountObj.ShowCountObj(CountObj.CountType.PARTY, GData.PlayerParams.ShowHintForMenuInfoBtn() ? -2 : 0);
+					CountObj.ShowCountObj(CountObj.CountType.MENU_INFO, GData.PlayerParams.ShowHintForMenuInfoBtn() ? -2 : 0);
 					
                     if (data != null)
                     {

@@ -553,7 +553,7 @@ namespace Oblefen.Tasks
 
                     // The count marker gets -2 while interaction uses remain and 0 when none are
                     // left. It is also refreshed after code 4.
-                    CountObj.ShowCountObj(CountObj.CountType.Count_Princess, GData.PlayerParams.GetInteractive() > 0 ? -2 : 0);
+                    CountObj.ShowCountObj(CountObj.CountType.MAINWND_LIKE, GData.PlayerParams.GetInteractive() > 0 ? -2 : 0);
                     GData.PlayerParams.CheckHeroFullTip();
                     break;
                 case 3:
@@ -576,7 +576,7 @@ namespace Oblefen.Tasks
                             GeneralWnd<PrincessWnd>.m_Self.SetBuyInteractive();
                         }
                     }
-                    CountObj.ShowCountObj(CountObj.CountType.Count_Princess, GData.PlayerParams.GetInteractive() > 0 ? -2 : 0);
+                    CountObj.ShowCountObj(CountObj.CountType.MAINWND_LIKE, GData.PlayerParams.GetInteractive() > 0 ? -2 : 0);
                     GData.PlayerParams.CheckHeroFullTip();
                     break;
                 case 5:
@@ -727,7 +727,7 @@ namespace Oblefen.Tasks
                     {
                         GeneralWnd<InteractiveWnd>.m_Self.m_ProduceTime.text = _STRINGDATA_.GetString(8208) + GData.PlayerParams.GetInteractive();
                     }
-                    CountObj.ShowCountObj(CountObj.CountType.Count_Princess, GData.PlayerParams.GetInteractive() > 0 ? -2 : 0);
+                    CountObj.ShowCountObj(CountObj.CountType.MAINWND_LIKE, GData.PlayerParams.GetInteractive() > 0 ? -2 : 0);
                     GData.PlayerParams.CheckHeroFullTip();
                     break;
                 case 1:

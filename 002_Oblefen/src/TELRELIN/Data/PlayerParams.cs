@@ -1217,7 +1217,7 @@ namespace TELRELIN.Data
 
             // After the friend list reloads, the menu info badge is refreshed because pending
             // requests are one of its triggers.
-            CountObj.ShowCountObj(CountObj.CountType.MENUWND_INFORMATION, GData.PlayerParams.ShowHintForMenuInfoBtn() ? CountObj.ANIMATION_CIRCLE_COUNT : 0);
+            CountObj.ShowCountObj(CountObj.CountType.MENU_INFO, GData.PlayerParams.ShowHintForMenuInfoBtn() ? -2 : 0);
         }
 
         public void UpdaFriendData(CLIENT_FRIEND_DATA aFriendData)
@@ -1354,7 +1354,7 @@ namespace TELRELIN.Data
             // badges are refreshed.
             CheckHeroFullTip();
             CheckItemFullTip();
-            CountObj.ShowCountObj(CountObj.CountType.MENUWND_INFORMATION, GData.PlayerParams.ShowHintForMenuInfoBtn() ? CountObj.ANIMATION_CIRCLE_COUNT : 0);
+            CountObj.ShowCountObj(CountObj.CountType.MENU_INFO, GData.PlayerParams.ShowHintForMenuInfoBtn() ? -2 : 0);
         }
 
         public void LoadGTechData(DB_TECH_GUILD_DATA[] GTechData)
@@ -2458,14 +2458,14 @@ namespace TELRELIN.Data
         {
             // The exclamation for a full roster wins over the circle. The circle shows only when
             // interactions remain and the player has reached the VIP interaction level.
-            CountObj.ShowCountObj(CountObj.CountType.MAINWND_HERO, IsHeroFull() ? CountObj.ANIMATION_EXCLAMATION_COUNT : GetInteractive() > 0 && m_SelfData.nLevel >= (int)LevelLimit.VIP_INTERACTIVE ? CountObj.ANIMATION_CIRCLE_COUNT : 0);
+            CountObj.ShowCountObj(CountObj.CountType.MENU_HERO, IsHeroFull() ? -1 : GetInteractive() > 0 && m_SelfData.nLevel >= (int)LevelLimit.VIP_INTERACTIVE ? -2 : 0);
         }
 
         public void CheckItemFullTip()
         {
             // The exclamation for a full bag wins over the circle, which follows the main-window
             // hint.
-            CountObj.ShowCountObj(CountObj.CountType.MAINWND_ITEM, IsItemFull() ? CountObj.ANIMATION_EXCLAMATION_COUNT : ShowHintForMainWndBtn() ? CountObj.ANIMATION_CIRCLE_COUNT : 0);
+            CountObj.ShowCountObj(CountObj.CountType.MAINWND_ITEM, IsItemFull() ? -1 : ShowHintForMainWndBtn() ? -2 : 0);
         }
 
         public string GetGroupCharaPic(uint uHeroID, bool bIsAwakePic = false) 
