@@ -32,6 +32,8 @@ namespace TELRELIN.Network.Protocols
 		{
 			TW = 0,
 			JP = 1,
+			// The client names its packs after this member (ests.VERSION_CN.<pack>.unity3d).
+			VERSION_CN = 2,
 		}
 
 		public enum CHAT_TYPE : Byte
