@@ -136,7 +136,7 @@ namespace TELRELIN.Data
             // VIP levels exist only in CH, TI, JP, and in TW when the NEW_VIP switch is on.
             // Everywhere else the level is always 0, so every VIP table lookup falls to its
             // level-0 value.
-            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 return _EXPDATA_.g_VIPNeedPoint.FindLevel(nTotalPoint);
             }
@@ -146,7 +146,7 @@ namespace TELRELIN.Data
 
         public int GetNeedNextVIPLevelPoint()
         {
-            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 // Points still needed for the next VIP level, or 0 at max level. For example,
                 // needing 1000 for the next level while holding 750 gives 250.
@@ -285,7 +285,7 @@ namespace TELRELIN.Data
             // + 15 = 67 before VIP.
             int DefaultItemLimit = GData.CheckCountry_JP() ? 50 : 30;
 
-            int ItemLimit = DefaultItemLimit + (int)GetTechAdd((byte)WorkShopData.WORKSHOP_TYPE.ITEM_SLOT);
+            int ItemLimit = DefaultItemLimit + (int)GetTechAdd((byte)_WORKSHOPDATA_.Type.ITEM_SLOT_UP);
 
             foreach (var shop in m_ShopDatas.Values)
             {
@@ -295,7 +295,7 @@ namespace TELRELIN.Data
                 }
             }
             //VIP等級開
-            if (GData.CheckCountry_CH() || GData.CheckCountry_JP() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_JP() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 return ItemLimit + (int)_EXPDATA_.g_VIPItemSoltPlus.GetExp(GetVIPLevel());
             }
@@ -352,9 +352,9 @@ namespace TELRELIN.Data
 
                 if (workData == null) continue;
 
-                // Only research of the ADVENTURE shop type consumes tech points; IDs missing from
+                // Only personal research consumes tech points; IDs missing from
                 // game data are skipped.
-                if (workData.ShopType == _WORKSHOPDATA_.SHOP_TYPE.ADVENTURE)
+                if (workData.ShopType == _WORKSHOPDATA_.SHOP_TYPE.PERSONAL)
                 {
                     usedTechPoint += workData.uNeedTechPoint;
                 }
@@ -431,7 +431,7 @@ namespace TELRELIN.Data
                 DefaultHeroLimit = 30;
             }
 
-            int HeroLimit = DefaultHeroLimit + (int)GetTechAdd((byte)WorkShopData.WORKSHOP_TYPE.HERO_SLOT);
+            int HeroLimit = DefaultHeroLimit + (int)GetTechAdd((byte)_WORKSHOPDATA_.Type.HERO_SLOT_UP);
 
             foreach (var Shop in m_ShopDatas.Values)
             {
@@ -442,7 +442,7 @@ namespace TELRELIN.Data
             }
 
             //VIP等級開
-            if (GData.CheckCountry_JP() || GData.CheckCountry_CH() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_JP() || GData.CheckCountry_CH() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 return HeroLimit + (int)_EXPDATA_.g_VIPHeroSoltPlus.GetExp(GetVIPLevel());
             }
@@ -527,7 +527,7 @@ namespace TELRELIN.Data
             // on top.
             Limit = (int)_EXPDATA_.g_PartyCostPoint.GetExp(GData.PlayerParams.m_SelfData.nLevel) + GetTechCostMaxAdd();
 
-            if (GData.CheckCountry_JP() || GData.CheckCountry_CH() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_JP() || GData.CheckCountry_CH() || GData.CheckCountry_TI() || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 return Limit + (int)_EXPDATA_.g_VIPCostPlus.GetExp(GetVIPLevel());
             }
@@ -583,33 +583,33 @@ namespace TELRELIN.Data
         {
             TechBonus bonus = _WORKSHOPDATA_.GetTechBonus(uTechIDs);
 
-            switch ((WorkShopData.WORKSHOP_TYPE)cType)
+            switch ((_WORKSHOPDATA_.Type)cType)
             {
-                case WorkShopData.WORKSHOP_TYPE.HERO_HP:
+                case _WORKSHOPDATA_.Type.HERO_HP_UP:
                     return bonus.fHeroHpScale;
-                case WorkShopData.WORKSHOP_TYPE.HERO_ATK:
+                case _WORKSHOPDATA_.Type.HERO_ATK_UP:
                     return bonus.fHeroAtkScale;
-                case WorkShopData.WORKSHOP_TYPE.HERO_DEF:
+                case _WORKSHOPDATA_.Type.HERO_DEF_UP:
                     return bonus.fHeroDefScale;
-                case WorkShopData.WORKSHOP_TYPE.AP_UP:
+                case _WORKSHOPDATA_.Type.AP_MAX_UP:
                     return bonus.fApMaxAdd;
-                case WorkShopData.WORKSHOP_TYPE.ADVENTURE_GETEXP:
+                case _WORKSHOPDATA_.Type.XP_REWARD_UP:
                     return bonus.fXPRewardScale;
-                case WorkShopData.WORKSHOP_TYPE.MELTING_POT:
+                case _WORKSHOPDATA_.Type.MELTING_POT_MAX_UP:
                     return bonus.fMeltingPotMaxAdd;
-                case WorkShopData.WORKSHOP_TYPE.ADVENTURE_SLOT:
+                case _WORKSHOPDATA_.Type.ADVENTURE_SLOT_UP:
                     return bonus.fAdventureSlotAdd;
-                case WorkShopData.WORKSHOP_TYPE.FRIEND_LIMIT:
+                case _WORKSHOPDATA_.Type.FRIEND_LIMIT_UP:
                     return bonus.fFriendLimitAdd;
-                case WorkShopData.WORKSHOP_TYPE.MELTING_POT_CHANGE_EXP:
+                case _WORKSHOPDATA_.Type.MELTING_POT_CHANGE_EXP_UP:
                     return bonus.fMeltingPotChangeExpAdd;
-                case WorkShopData.WORKSHOP_TYPE.MAIN_STORY_BATTLE_DROP_ITEM_PROB:
+                case _WORKSHOPDATA_.Type.MAIN_STORY_BATTLE_DROP_ITEM_PROB_UP:
                     return bonus.fMainStoryBattleDropItemProbAdd;
-                case WorkShopData.WORKSHOP_TYPE.HERO_SLOT:
+                case _WORKSHOPDATA_.Type.HERO_SLOT_UP:
                     return bonus.fHeroSlotAdd;
-                case WorkShopData.WORKSHOP_TYPE.ITEM_SLOT:
+                case _WORKSHOPDATA_.Type.ITEM_SLOT_UP:
                     return bonus.fPackSlotAdd;
-                case WorkShopData.WORKSHOP_TYPE.COST_LIMIT:
+                case _WORKSHOPDATA_.Type.COST_LIMIT_UP:
                     return bonus.fCostLimitAdd;
             }
 
@@ -710,17 +710,17 @@ namespace TELRELIN.Data
             switch ((DB_SHOP_ITEM_DATA.Currency)CurrencyType)
             {
                 case DB_SHOP_ITEM_DATA.Currency.POINTS:
-                case DB_SHOP_ITEM_DATA.Currency.POINTS_N:
+                case DB_SHOP_ITEM_DATA.Currency.BLESSINGPOINT:
                     return GetPoints() / BuyPrice;
-                case DB_SHOP_ITEM_DATA.Currency.GOLD:
+                case DB_SHOP_ITEM_DATA.Currency.MONEYS:
                     return m_SelfData.nMoney / BuyPrice;
                 case DB_SHOP_ITEM_DATA.Currency.CHARMS:
                     return m_SelfData.nCharms / BuyPrice;
-                case DB_SHOP_ITEM_DATA.Currency.PVPCOIN:
+                case DB_SHOP_ITEM_DATA.Currency.PVPPOINTS:
                     return m_MyPvPBattleData.iPvPPoint / BuyPrice;
-                case DB_SHOP_ITEM_DATA.Currency.PVECOIN:
+                case DB_SHOP_ITEM_DATA.Currency.PVEPOINTS:
                     return m_MyPvEBattleData.iPvEPoint / BuyPrice;
-                case DB_SHOP_ITEM_DATA.Currency.CASINOCOIN:
+                case DB_SHOP_ITEM_DATA.Currency.CASINOCOINS:
                     return m_SelfData.nCasinoCoin / BuyPrice;
                 default:
                     return 99;
@@ -785,7 +785,7 @@ namespace TELRELIN.Data
         {
             // Adventure slots are 1 plus the tech bonus rounded to the nearest integer;
             // Convert.ToInt32 rounds halves to even, so 1.5 gives +2 and 2.5 gives +2.
-            return (byte)(1 + Convert.ToInt32(GetTechAdd((byte)WorkShopData.WORKSHOP_TYPE.ADVENTURE_SLOT)));
+            return (byte)(1 + Convert.ToInt32(GetTechAdd((byte)_WORKSHOPDATA_.Type.ADVENTURE_SLOT_UP)));
         }
 
         public int GetAdvantureFinishCount()
@@ -1055,7 +1055,7 @@ namespace TELRELIN.Data
         public int GetCompleteBKEventCount()
         {
             // Counts events whose client state is FINISH.
-            return GData.PlayerParams.m_BKEvents.Values.ToList().FindAll(r => r.cState == (byte)BKEvent.STATE_CLIENT.FINISH).Count;
+            return GData.PlayerParams.m_BKEvents.Values.ToList().FindAll(r => r.cState == (byte)BKEventClient.STATE.FINISH).Count;
         }
 
         public DB_PARTY GetPartyByNum(byte cPartyNum)
@@ -1217,7 +1217,7 @@ namespace TELRELIN.Data
 
             // After the friend list reloads, the menu info badge is refreshed because pending
             // requests are one of its triggers.
-            CountObj.ShowCountObj(CountObj.CountType.MENUWND_INFORMATION, GData.PlayerParams.ShowHintForMenuInfoBtn() ? CountObj.ANIMATION_CIRCLE_COUNT : 0);
+            CountObj.ShowCountObj(CountObj.CountType.MENU_INFO, GData.PlayerParams.ShowHintForMenuInfoBtn() ? -2 : 0);
         }
 
         public void UpdaFriendData(CLIENT_FRIEND_DATA aFriendData)
@@ -1229,11 +1229,11 @@ namespace TELRELIN.Data
                 long key = SVR_DEFINE.LoginID2InviteID(aFriendData.dbFriendData.lFAid);
                 // DELETED removes the friend; REJECTED changes nothing. Any other status moves the
                 // entry out of the random suggestions and upserts it into the friend list.
-                if (aFriendData.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.Flag.DELETED)
+                if (aFriendData.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.DIARY_RESET_DELETE)
                 {
                     m_FriendDatas.Remove(key);
                 }
-                else if (aFriendData.dbFriendData.uStatus != (byte)DB_FRIEND_DATA.Flag.REJECTED)
+                else if (aFriendData.dbFriendData.uStatus != (byte)DB_FRIEND_DATA.RANDOM)
                 {
                     m_RandomFriendDatas.Remove(key);
                     if (m_FriendDatas.ContainsKey(key))
@@ -1354,7 +1354,7 @@ namespace TELRELIN.Data
             // badges are refreshed.
             CheckHeroFullTip();
             CheckItemFullTip();
-            CountObj.ShowCountObj(CountObj.CountType.MENUWND_INFORMATION, GData.PlayerParams.ShowHintForMenuInfoBtn() ? CountObj.ANIMATION_CIRCLE_COUNT : 0);
+            CountObj.ShowCountObj(CountObj.CountType.MENU_INFO, GData.PlayerParams.ShowHintForMenuInfoBtn() ? -2 : 0);
         }
 
         public void LoadGTechData(DB_TECH_GUILD_DATA[] GTechData)
@@ -1425,7 +1425,7 @@ namespace TELRELIN.Data
                     return false;
                 }
 
-                if (workShopData.cType != (byte)RecordManager.WORKSHOP_TYPE.ADVENTURE_GETEXP)//發財樹的類型
+                if (workShopData.cType != (byte)_WORKSHOPDATA_.Type.XP_REWARD_UP)//發財樹的類型
                 {
                     return false;
                 }
@@ -1481,7 +1481,7 @@ namespace TELRELIN.Data
             List<uint> MapList = m_MapDatas.Keys.ToList().FindAll(r =>
             {
                 _AREADATA_ area = _GAMEDATA_<uint, _AREADATA_>.GetData(r / 100);
-                if (area != null && area.type == _AREADATA_.Type.mem)
+                if (area != null && area.type == _AREADATA_.Type.NORMAL)
                 {
                     return true;
                 }
@@ -1620,7 +1620,7 @@ namespace TELRELIN.Data
         public int GetFriendNum()
         {
             // Counts only CONFIRMED friends; pending requests are excluded.
-            return m_FriendDatas.Values.ToList().Count(r => r.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.Flag.CONFIRMED);
+            return m_FriendDatas.Values.ToList().Count(r => r.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FRIEND);
         }
 
         public void LoadLogHero(DB_LOG_HERO[] t_LogHeros)
@@ -1787,15 +1787,15 @@ namespace TELRELIN.Data
                 _ITEMDATA_ itemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(item.uXID);
                 if (itemData != null)
                 {
-                    if (itemData.cType == (byte)ItemData.TYPE.ITEM_DURATION ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_ARMOR ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_SOUL ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_EXP ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_PACK ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_PACK_RANDOM ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_POINT ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_PACK_EQUIP ||
-                        itemData.cType == (byte)ItemData.TYPE.ITEM_PACK_FATE_POINT
+                    if (itemData.cType == (byte)_ITEMDATA_.Type.AP ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.SHOP ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.MERC_BOX ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.ALCHEMY ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.ITEM_BOX ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.RANDOM_SKILLBALL_BOX ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.POINT ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.APPOINT_ITEM_BOX ||
+                        itemData.cType == (byte)_ITEMDATA_.Type.APPOINT_HERO_BOX
                         )
                     {
                         return true;
@@ -1832,7 +1832,7 @@ namespace TELRELIN.Data
             {
                 ret = 80 + GetTechAPMaxAdd();
             }
-            else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP))
+            else if (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
             {
                 ret = 20 + GetTechAPMaxAdd();
             }
@@ -1873,7 +1873,7 @@ namespace TELRELIN.Data
             foreach (var data in m_FriendDatas)
             {
                 // A friend counts when confirmed and the POINATION bit of uFlag is not yet set.
-                if (data.Value.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.Flag.CONFIRMED && ((data.Value.dbFriendData.uFlag & (byte)DB_FRIEND_DATA.SendFlag.POINATION) == 0))
+                if (data.Value.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FRIEND && ((data.Value.dbFriendData.uFlag & (byte)DB_FRIEND_DATA.PUSH) == 0))
                 {
                     Ret++;
                 }
@@ -2017,18 +2017,18 @@ namespace TELRELIN.Data
 
             foreach (var data in GData.PlayerParams.m_QuestData.Values)
             {
-                if (data != null && data.cStep == (byte)DB_QUEST_DATA.Step.START)
+                if (data != null && data.cStep == (byte)DB_QUEST_DATA.STEP_COMPLETE)
                 {
                     _QUESTDATA_ questData = _GAMEDATA_<uint, _QUESTDATA_>.GetData(data.uQuestID);
                     if (questData != null)
                     {
-                        if (questData.cType == (byte)QuestData.TYPE.MAIN ||
-                            questData.cType == (byte)QuestData.TYPE.MINOR ||
-                            questData.cType == (byte)QuestData.TYPE.PERSONAL ||
-                            questData.cType == (byte)QuestData.TYPE.DAILY ||
-                            questData.cType == (byte)QuestData.TYPE.NUM ||
-                            questData.cType == (byte)QuestData.TYPE.CASINO || 
-                            questData.cType == (byte)QuestData.TYPE.ACTION_POINT)
+                        if (questData.cType == (byte)_QUESTDATA_.QuestType.MAIN ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.SUB ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.CHALLENGE ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.DIARY_REGULAR ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.DIARY_RANDOM ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.EVENT || 
+                            questData.cType == (byte)_QUESTDATA_.QuestType.DAILY_AP)
                         {
                             ++Ret;
                         }
@@ -2051,18 +2051,18 @@ namespace TELRELIN.Data
         {
             foreach (var data in GData.PlayerParams.m_QuestData.Values)
             {
-                if (data != null && data.cStep == (byte)DB_QUEST_DATA.Step.START)
+                if (data != null && data.cStep == (byte)DB_QUEST_DATA.STEP_COMPLETE)
                 {
 
                     _QUESTDATA_ questData = _GAMEDATA_<uint, _QUESTDATA_>.GetData(data.uQuestID);
                     if (questData != null)
                     {
-                        if (questData.cType == (byte)QuestData.TYPE.MAIN ||
-                            questData.cType == (byte)QuestData.TYPE.MINOR ||
-                            questData.cType == (byte)QuestData.TYPE.PERSONAL ||
-                            questData.cType == (byte)QuestData.TYPE.DAILY ||
-                            questData.cType == (byte)QuestData.TYPE.NUM  || 
-                            questData.cType == (byte)QuestData.TYPE.CASINO)
+                        if (questData.cType == (byte)_QUESTDATA_.QuestType.MAIN ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.SUB ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.CHALLENGE ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.DIARY_REGULAR ||
+                            questData.cType == (byte)_QUESTDATA_.QuestType.DIARY_RANDOM  || 
+                            questData.cType == (byte)_QUESTDATA_.QuestType.EVENT)
                         {
                             return true;
                         }
@@ -2074,7 +2074,7 @@ namespace TELRELIN.Data
             {
                 // Checks four consecutive quest IDs starting at 80011;
                 // GetActivityQuestCompleteCount counts the same range.
-                if (GData.PlayerParams.m_QuestData.ContainsKey(i + 80011) && GData.PlayerParams.m_QuestData[i + 80011].cStep == (byte)DB_QUEST_DATA.Step.START)
+                if (GData.PlayerParams.m_QuestData.ContainsKey(i + 80011) && GData.PlayerParams.m_QuestData[i + 80011].cStep == (byte)DB_QUEST_DATA.STEP_COMPLETE)
                 {
                     return true;
                 }
@@ -2119,7 +2119,7 @@ namespace TELRELIN.Data
 
             for (uint i = 0; i < 4; i++)
             {
-                if (GData.PlayerParams.m_QuestData.ContainsKey(i + 80011) && GData.PlayerParams.m_QuestData[i + 80011].cStep == (byte)DB_QUEST_DATA.Step.START)
+                if (GData.PlayerParams.m_QuestData.ContainsKey(i + 80011) && GData.PlayerParams.m_QuestData[i + 80011].cStep == (byte)DB_QUEST_DATA.STEP_COMPLETE)
                 {
                     ++Ret;
                 }
@@ -2134,7 +2134,7 @@ namespace TELRELIN.Data
 
             foreach (var data in GData.PlayerParams.m_FriendDatas.Values)
             {
-                if (data.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.Flag.REQUEST)
+                if (data.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FAID_UNACCEPT)
                 {
                     ++Ret;
                 }
@@ -2164,7 +2164,7 @@ namespace TELRELIN.Data
 
             if (GData.CheckCountry_TW())
             {
-                if (GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP))
+                if (GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
                 {
                     return m_SelfData.GetAPForVIP(now, max, 3);
                 }
@@ -2195,23 +2195,23 @@ namespace TELRELIN.Data
                 return -1;
             }
 
-            // Picks the multiplier in this order. An open MAIN set applies to mem areas. An open
-            // SPECIAL set applies to sp areas. Otherwise an open AREA set must match this exact
-            // area. With no match the base cost is used.
+            // Picks the multiplier in this order. An open all-main-stage set applies to normal areas. An
+            // open all-event-stage set applies to event areas. Otherwise an open stage set must match
+            // this exact area. With no match the base cost is used.
             ServerSet SpServerSet = MainScreen.self.m_ServerSet.ToList().
-                Find(r => r.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && r.uType == (byte)ServerSet.Type.MAIN);
+                Find(r => r.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && r.uType == (byte)ServerSet.Type.ALL_MAIN_STAGE_AP);
 
-            ServerSet spServerSet = MainScreen.self.m_ServerSet.ToList().FindAll(r => r.uType == (byte)ServerSet.Type.SPECIAL).
-                Find(r => r.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && r.uType == (byte)ServerSet.Type.SPECIAL);
+            ServerSet spServerSet = MainScreen.self.m_ServerSet.ToList().FindAll(r => r.uType == (byte)ServerSet.Type.ALL_EVENT_STAGE_AP).
+                Find(r => r.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && r.uType == (byte)ServerSet.Type.ALL_EVENT_STAGE_AP);
 
             ServerSet Target = null;
 
     
-            if (Area.type == _AREADATA_.Type.mem && SpServerSet != null)
+            if (Area.type == _AREADATA_.Type.NORMAL && SpServerSet != null)
             {
                 Target = SpServerSet;
             }
-            else if (Area.type == _AREADATA_.Type.sp && spServerSet != null)
+            else if (Area.type == _AREADATA_.Type.EVENT && spServerSet != null)
             {
                 Target = spServerSet;
             }
@@ -2219,7 +2219,7 @@ namespace TELRELIN.Data
             {
                 Target = MainScreen.self.m_ServerSet.ToList().Find(r =>
                 {
-                    if (r.uType != (byte)ServerSet.Type.AREA)
+                    if (r.uType != (byte)ServerSet.Type.STAGE_AP)
                     {
                         return false;
                     }
@@ -2269,7 +2269,7 @@ namespace TELRELIN.Data
                     int time = 0;
                     if (GData.CheckCountry_TW())
                     {
-                        if (GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP))
+                        if (GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
                         {
                             // The delay is in minutes before the *60 below. TW at VIP above 4 with
                             // NEW_VIP counts 1.5 minutes per missing AP, everyone else 3. With max
@@ -2303,12 +2303,12 @@ namespace TELRELIN.Data
             // Without the GIVE_FRIEND_FLOWER_STATUS switch there are no interactions at all.
             // Otherwise the allowance is the VIP table in VIP regions or 10 elsewhere, minus those
             // already used.
-            if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.GIVE_FRIEND_FLOWER_STATUS))
+            if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PEACH_TREE_SYSTEM))
             {
                 return 0;
             }
             int ret;
-            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 ret = (int)_EXPDATA_.g_VIPInteractivePlus.GetExp(GetVIPLevel());
             }
@@ -2323,7 +2323,7 @@ namespace TELRELIN.Data
         public int GetGuildBattleTime()
         {
             int ret;
-            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.NEW_VIP)))
+            if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
             {
                 // Guild battle allowance is the VIP table in VIP regions or 3 elsewhere, minus the
                 // battles already used.
@@ -2351,7 +2351,7 @@ namespace TELRELIN.Data
 
             foreach (CLIENT_FRIEND_DATA data in GData.PlayerParams.m_FriendDatas.Values)
             {
-                if (data.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.Flag.REQUEST)
+                if (data.dbFriendData.uStatus == (byte)DB_FRIEND_DATA.FAID_UNACCEPT)
                 {
                     ++iUnaccept;
                 }
@@ -2458,14 +2458,14 @@ namespace TELRELIN.Data
         {
             // The exclamation for a full roster wins over the circle. The circle shows only when
             // interactions remain and the player has reached the VIP interaction level.
-            CountObj.ShowCountObj(CountObj.CountType.MAINWND_HERO, IsHeroFull() ? CountObj.ANIMATION_EXCLAMATION_COUNT : GetInteractive() > 0 && m_SelfData.nLevel >= (int)LevelLimit.VIP_INTERACTIVE ? CountObj.ANIMATION_CIRCLE_COUNT : 0);
+            CountObj.ShowCountObj(CountObj.CountType.MENU_HERO, IsHeroFull() ? -1 : GetInteractive() > 0 && m_SelfData.nLevel >= (int)LevelLimit.VIP_INTERACTIVE ? -2 : 0);
         }
 
         public void CheckItemFullTip()
         {
             // The exclamation for a full bag wins over the circle, which follows the main-window
             // hint.
-            CountObj.ShowCountObj(CountObj.CountType.MAINWND_ITEM, IsItemFull() ? CountObj.ANIMATION_EXCLAMATION_COUNT : ShowHintForMainWndBtn() ? CountObj.ANIMATION_CIRCLE_COUNT : 0);
+            CountObj.ShowCountObj(CountObj.CountType.MAINWND_ITEM, IsItemFull() ? -1 : ShowHintForMainWndBtn() ? -2 : 0);
         }
 
         public string GetGroupCharaPic(uint uHeroID, bool bIsAwakePic = false) 
