@@ -39,7 +39,7 @@ public class AlertWnd : GeneralWnd<AlertWnd> {
 	}
 
 
-	public static AlertWnd Create(Transform parentTrans, Vector3 localPos, string pText, OnCallBack tOnOKBack, bool bCancel = false){
+	public static AlertWnd Create(Transform parentTrans, Vector3 localPos, string pText, OnCallBack tOnOKBack = null, bool bCancel = false){
 
 		Create ("AlertWnd", "ResGUI/CommonWnd/");
 		m_Self.transform.parent = parentTrans;

@@ -45,7 +45,7 @@ public class AlertYesNo : GeneralWnd<AlertYesNo> {
 	}
 
 
-	public static AlertYesNo Create(Transform parentTrans, Vector3 localPos, string pText, OnCallBack tOnOKBack, OnCallBack tOnCancelBack, 
+	public static AlertYesNo Create(Transform parentTrans, Vector3 localPos, string pText, OnCallBack tOnOKBack, OnCallBack tOnCancelBack = null, 
 	                                string pOKTitle = "", string pCancelTitle = "",bool bPoint = false, bool bMoney = false, bool bReturn = false, bool bLeft = false){
 		AlertYesNo TempScript = GData.dataLoadManager.LoadObject ("AlertYesNo", "ResGUI/CommonWnd/").GetComponent<AlertYesNo>();
 		TempScript.transform.parent = parentTrans;

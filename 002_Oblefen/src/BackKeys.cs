@@ -413,7 +413,7 @@ public class BackKeys : MonoBehaviour
     /// 播放後退的方法
     /// </summary>
     /// <param name="go"></param>
-    public void PlayBack(GameObject go)
+    public void PlayBack(GameObject go = null)
     {
         // Ignores the press while a network request is in flight, so the screen does not change
         // under a pending reply.

@@ -73,7 +73,7 @@ public partial class BattleWnd : MonoBehaviour
             case STAGETYPE.PVE_STAGE:
                 {
                     C2M_PvEData netPacket = new C2M_PvEData();
-                    NetworkTask.PostPacket(netPacket, GetPveData);
+                    NetworkTask.PostPacket(netPacket, GetPveData, null);
                 }
                 return;
             case STAGETYPE.CASINO_STAGE:
@@ -86,7 +86,7 @@ public partial class BattleWnd : MonoBehaviour
             case STAGETYPE.POINT_COLLECT_STAGE:
                 {
                     C2M_GetPointCollection netPacket = new C2M_GetPointCollection();
-                    NetworkTask.PostPacket(netPacket, GetPointCollection);
+                    NetworkTask.PostPacket(netPacket, GetPointCollection, null);
                 }
                 return;
             case STAGETYPE.GUILD_MISSION_STAGE:
@@ -660,7 +660,7 @@ public partial class BattleWnd : MonoBehaviour
             m_BattleAction.m_ReBirth.Add(nThCmd, true);
         }
 
-        TeamCmd curCmd = new TeamCmd(BattleCmd.Rebirth);
+        TeamCmd curCmd = new TeamCmd(BattleCmd.REBIRTH);
         m_BattleAction.TeamAction(curCmd);
 
         // 重生後狂暴回合數以最新為準

@@ -474,7 +474,7 @@ public partial class BattleWnd : MonoBehaviour
         m_AddendumBossSwitch = false;
     }
 
-    public void UnitUIMove(byte t_cTeam, TELRELIN.GameData.CTeamPos o_TeamPos, TELRELIN.GameData.CTeamPos t_ActPos, float fSwitch, float fDelay, CHero SetHero)
+    public void UnitUIMove(byte t_cTeam, TELRELIN.GameData.CTeamPos o_TeamPos, TELRELIN.GameData.CTeamPos t_ActPos, float fSwitch, float fDelay = 0f, CHero SetHero = null)
     {
         StartCoroutine(UnitUIMoveEffect(t_cTeam, o_TeamPos, t_ActPos, fSwitch, fDelay, SetHero));
     }
@@ -660,7 +660,7 @@ public partial class BattleWnd : MonoBehaviour
                         if (SourceTeamPos == CTeamPos.None) return;
 
                         // The command carries the moving hero's TeamPos and its destination slot.
-                        TeamCmd aCommand = new TeamCmd(BattleCmd.CMD_SWTICH, aSourceUI.aHero.m_cTeam, SourceTeamPos, aSourceUI.aHero.m_cTeam, aTargetUI.m_ActPos);
+                        TeamCmd aCommand = new TeamCmd(BattleCmd.HERO_SWITCH_POS, aSourceUI.aHero.m_cTeam, SourceTeamPos, aSourceUI.aHero.m_cTeam, aTargetUI.m_ActPos);
 
                         C2BTask aC2BTask = (C2BTask)GData.GetTask(TELRELIN.Tasks.Base.TaskType.C2BTask);
                         TELRELIN.Network.Protocols.GameClient.GameServer.C2B_Immediate_Switch_Pos aCommandVerify = new TELRELIN.Network.Protocols.GameClient.GameServer.C2B_Immediate_Switch_Pos();
@@ -707,7 +707,7 @@ public partial class BattleWnd : MonoBehaviour
                         }
                         if (SourceTeamPos == CTeamPos.None) return;
 
-                        TeamCmd aCommand = new TeamCmd(BattleCmd.CMD_SWTICH, aTargetUI.aHero.m_cTeam, SourceTeamPos, aTargetUI.aHero.m_cTeam, aSourceUI.m_ActPos);
+                        TeamCmd aCommand = new TeamCmd(BattleCmd.HERO_SWITCH_POS, aTargetUI.aHero.m_cTeam, SourceTeamPos, aTargetUI.aHero.m_cTeam, aSourceUI.m_ActPos);
 
                         C2BTask aC2BTask = (C2BTask)GData.GetTask(TELRELIN.Tasks.Base.TaskType.C2BTask);
                         TELRELIN.Network.Protocols.GameClient.GameServer.C2B_Immediate_Switch_Pos aCommandVerify = new TELRELIN.Network.Protocols.GameClient.GameServer.C2B_Immediate_Switch_Pos();

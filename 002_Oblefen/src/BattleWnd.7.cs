@@ -24,7 +24,7 @@ public partial class BattleWnd : MonoBehaviour
     public void CastSkill(byte t_cActTeam, CTeamPos t_TeamPos)
     {
         //释放技能
-        TeamCmd Cmd = new TeamCmd(BattleCmd.CAST_SKILL, t_cActTeam, t_TeamPos);
+        TeamCmd Cmd = new TeamCmd(BattleCmd.HERO_SKILL_CAST, t_cActTeam, t_TeamPos);
 
 
         // In the timed online battle the skill is not run locally; it is sent to the server and
@@ -33,7 +33,7 @@ public partial class BattleWnd : MonoBehaviour
         {
             // Only the side whose turn it is may send a skill; clicks during the other team's turn
             // are dropped.
-            if (m_BattleAction.cActTeam == BattleCalc.TeamIndex())
+            if (m_BattleAction.cActTeam == BattleCalc.TeamIndex(false))
             {
                 // Once the round's deadline in server time has passed, the click is dropped
                 // without a message.
@@ -308,7 +308,7 @@ public partial class BattleWnd : MonoBehaviour
         m_SwitchHeroActPos[t_cActTeam][t_ActFromPos] = t_ExchangeTeamPos;
 
         //touxiang移动
-        if (t_cActTeam == BattleCalc.TeamIndex())
+        if (t_cActTeam == BattleCalc.TeamIndex(false))
         {
             // Only the local player's portraits are animated; the enemy's map is updated without
             // moving anything.
@@ -405,7 +405,7 @@ public partial class BattleWnd : MonoBehaviour
                         continue;
                     }
 
-                    TeamCmd t_TeamCmd = new TeamCmd(BattleCmd.SWITCH_POS, Pair.Key, aTempPair.Value, Pair.Key, aTempPair.Key);
+                    TeamCmd t_TeamCmd = new TeamCmd(BattleCmd.HERO_SWITCH_POS, Pair.Key, aTempPair.Value, Pair.Key, aTempPair.Key);
                     m_BattleAction.TeamAction(t_TeamCmd);
                 }
             }
@@ -425,9 +425,9 @@ public partial class BattleWnd : MonoBehaviour
     {
         CTeam aTeam = null;
 
-        if (m_BattleAction.m_Teams.ContainsKey(BattleCalc.TeamIndex()))
+        if (m_BattleAction.m_Teams.ContainsKey(BattleCalc.TeamIndex(false)))
         {
-            aTeam = m_BattleAction.m_Teams[BattleCalc.TeamIndex()];
+            aTeam = m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)];
         }
 
         if (aTeam == null)
@@ -451,7 +451,7 @@ public partial class BattleWnd : MonoBehaviour
                 continue;
             }
 
-            m_SwitchHeroActPos[BattleCalc.TeamIndex()][cTeamPos] = aTeam.m_HeroActPos[cTeamPos];
+            m_SwitchHeroActPos[BattleCalc.TeamIndex(false)][cTeamPos] = aTeam.m_HeroActPos[cTeamPos];
 
             // The two slave positions are written to the map but have no portrait to move.
             if (cTeamPos == CTeamPos.Sub_1 || cTeamPos == CTeamPos.Sub_2)
@@ -459,7 +459,7 @@ public partial class BattleWnd : MonoBehaviour
                 continue;
             }
             
-            UnitUIMove(BattleCalc.TeamIndex(), aTeam.m_HeroActPos[cTeamPos], cTeamPos, 0.3f);
+            UnitUIMove(BattleCalc.TeamIndex(false), aTeam.m_HeroActPos[cTeamPos], cTeamPos, 0.3f);
         }
     }
 
@@ -832,7 +832,7 @@ public partial class BattleWnd : MonoBehaviour
         }
 
         // 还原
-        IList<CHero> List = m_BattleAction.m_Teams[BattleCalc.TeamIndex()].m_Heros.Values;
+        IList<CHero> List = m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_Heros.Values;
 
         // Updates the HP and SP bars from the reset hero data.
         foreach (CHero Hero in List)

@@ -391,7 +391,7 @@ public partial class BattleWnd : MonoBehaviour
             {
                 if (bCanCtrlStart)
                 {
-                    TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.ACT,
+                    TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.HERO_ATK,
                         m_BattleAction.cActTeam,
                         m_BattleAction.SearchToAct(m_BattleAction.cActTeam));
 
@@ -510,7 +510,7 @@ public partial class BattleWnd : MonoBehaviour
                 #endregion
                 // The acting team picks its actor through SearchToAct and acts on every pass while
                 // started.
-                TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.ACT,
+                TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.HERO_ATK,
                         m_BattleAction.cActTeam,
                         m_BattleAction.SearchToAct(m_BattleAction.cActTeam));
 
@@ -600,7 +600,7 @@ public partial class BattleWnd : MonoBehaviour
                     continue;
                 }
                 byte tSrcIndex = aActDic.Key;
-                TeamCmd aTeamCmd = new TeamCmd(BattleCmd.SWITCH, aActDic.Key, aTeamDic.Value, tSrcIndex, aTeamDic.Key);
+                TeamCmd aTeamCmd = new TeamCmd(BattleCmd.HERO_SWITCH_POS, aActDic.Key, aTeamDic.Value, tSrcIndex, aTeamDic.Key);
 
                 aTeamCmdVerifys.Add(CalculationsData.TurnTeamCmdToTeamCmdVerify(aTeamCmd));
             }

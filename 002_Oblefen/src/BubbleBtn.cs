@@ -238,7 +238,7 @@ public class BubbleBtn : MonoBehaviour
         }
 
         // Send the team action before the bubble is destroyed, while m_Bubble still holds its id.
-        TeamCmd cmd = new TeamCmd(BattleCmd.TEAM_CLICK, m_Bubble.id);
+        TeamCmd cmd = new TeamCmd(BattleCmd.TOUCH_BUBBLE, m_Bubble.id);
         m_BattleWnd.m_BattleAction.TeamAction(cmd);
 
         GData.soundManager.PlaySound("unit_sommon", "ResDATA/SOUND", true);

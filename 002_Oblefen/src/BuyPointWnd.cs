@@ -159,7 +159,7 @@ public class BuyPointWnd : GeneralWnd<BuyPointWnd>
         }
         else
         {
-            GData.gameMainObject.StartCoroutine(NetworkTask.ConnectingPostPacket(GetSendInAppBilling(), OnTimeout));
+            GData.gameMainObject.StartCoroutine(NetworkTask.ConnectingPostPacket(GetSendInAppBilling(), OnTimeout, null));
         }
     }
     public void GoAskToBuy()
@@ -173,7 +173,7 @@ public class BuyPointWnd : GeneralWnd<BuyPointWnd>
         }
         else
         {
-            GData.gameMainObject.StartCoroutine(NetworkTask.ConnectingPostPacket(GetSendInAppBilling(), OnTimeout));
+            GData.gameMainObject.StartCoroutine(NetworkTask.ConnectingPostPacket(GetSendInAppBilling(), OnTimeout, null));
         }
     }
     /// <summary>
