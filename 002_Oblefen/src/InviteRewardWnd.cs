@@ -7,7 +7,6 @@ using TELRELIN;
 using System.Linq;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Network;
-using TELRELIN.Network.Protocols.GameServer;
 
 /// <summary>
 /// Window that shows the player's own invite code, lists invite quests and sends a friend's invite
@@ -88,7 +87,7 @@ public class InviteRewardWnd : GeneralWnd<InviteRewardWnd>
         // Only quests in the INVITE type list that are not at step 2 get an entry.
         foreach (DB_QUEST_DATA i in GData.PlayerParams.m_QuestData.Values)
         {
-            if (!_QUESTDATA_.QuestTypeList[(byte)QuestType.INVITE].Contains(i.uQuestID))
+            if (!_QUESTDATA_.QuestTypeList[(byte)_QUESTDATA_.QuestType.INVITE_REWARD].Contains(i.uQuestID))
             {
                 continue;
             }
@@ -125,7 +124,7 @@ public class InviteRewardWnd : GeneralWnd<InviteRewardWnd>
     {
         if (QuestData != null)
         {
-            return QuestData.cType == (byte)QuestType.INVITE;
+            return QuestData.cType == (byte)_QUESTDATA_.QuestType.INVITE_REWARD;
         }
         return false;
     }

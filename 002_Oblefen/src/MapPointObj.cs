@@ -106,14 +106,14 @@ public class MapPointObj: MonoBehaviour
 
         // The counter marks a pending boss fight while it is open, or an unclaimed duel reward
         // (any reward above 0).
-        if(aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.BOSS_FIGHT)
+        if(aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.BOSS)
         {
             if(GData.PlayerParams.m_DBBossFightData.bISOpen== 1)
             {
                 MapPoint.m_CountObj.SetActive(true);
             }
         }
-        else if (aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.PVP_BATTLE)
+        else if (aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS)
         {
             if (GData.PlayerParams.m_MyPvPBattleData.iPvPReward > 0)
             {
@@ -136,7 +136,7 @@ public class MapPointObj: MonoBehaviour
 		
         // The alternate position is used only when the server switch is on and aFallBuildPlace is
         // not empty; otherwise aBuildPlace applies as in Create.
-        if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ENABLE_FALL_BUILD_PLACE)
+        if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.TAKAMAGAHARA_FALL)
             && (aMapPointData.aFallBuildPlace.Length != 0))
         {
             MapPoint.transform.localPosition = new Vector3(aMapPointData.aFallBuildPlace[0], aMapPointData.aFallBuildPlace[1], -5);
@@ -205,7 +205,7 @@ public class MapPointObj: MonoBehaviour
 		}
 		MapPoint.m_MapPointStatusPic.gameObject.SetActive(true);
 
-        if (aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.BOSS_FIGHT)
+        if (aMapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.BOSS)
         {
             if (GData.PlayerParams.m_DBBossFightData.bISOpen == 1)
             {
