@@ -525,30 +525,30 @@ public class HeroWndSkillObj : MonoBehaviour
 		{
 			switch(skillData.cTarget)
 			{
-				case (int)SKILL_TARGET.INFANTRY_TARGET:
+				case (int)_SKILLDATA_.Target.MYSELF:
 				Label.text = _STRINGDATA_.GetString(4411);
 				
 				break;
 				
-				case (int)SKILL_TARGET.ARMORED_TARGET:
+				case (int)_SKILLDATA_.Target.MY_ONE:
 				
 				Label.text = _STRINGDATA_.GetString(9833);
 				
 				break;
 				
-				case (int)SKILL_TARGET.AROW_TARGET:
+				case (int)_SKILLDATA_.Target.MY_ALL:
 				
 				Label.text = _STRINGDATA_.GetString(9836);
 				
 				break;
 				
-				case (int)SKILL_TARGET.MACHINE_TARGET:
+				case (int)_SKILLDATA_.Target.MY_SWEEP:
 				
 				Label.text = _STRINGDATA_.GetString(9835);
 				
 				break;
 				
-				case (int)SKILL_TARGET.CAVALRY_TARGET:
+				case (int)_SKILLDATA_.Target.MY_THROUGH:
 				
 				Label.text = _STRINGDATA_.GetString(9834);
 				
@@ -564,49 +564,49 @@ public class HeroWndSkillObj : MonoBehaviour
 		{
 			switch(skillData.cTarget)
 			{
-				case (int)SKILL_TARGET.E_INFANTRY_TARGET:
+				case (int)_SKILLDATA_.Target.ENEMY_ONE:
 				
 				Label.text = _STRINGDATA_.GetString(9833);
 				
 				break;
 				
-				case (int)SKILL_TARGET.E_ARMORED_TARGET:
+				case (int)_SKILLDATA_.Target.ENEMY_ALL:
 				
 				Label.text = _STRINGDATA_.GetString(9836);
 				
 				break;
 				
-				case (int)SKILL_TARGET.E_AROW_TARGET:
+				case (int)_SKILLDATA_.Target.ENEMY_SWEEP:
 				
 				Label.text = _STRINGDATA_.GetString(9835);
 				
 				break;
 				
-				case (int)SKILL_TARGET.E_MACHINE_TARGET:
+				case (int)_SKILLDATA_.Target.ENEMY_THROUGH:
 				
 				Label.text = _STRINGDATA_.GetString(9834);
 				
 				break;
 				
-				case (int)SKILL_TARGET.E_CAVALRY_TARGET:
+				case (int)_SKILLDATA_.Target.ENEMY_RANDOM1:
 				
 				Label.text = _STRINGDATA_.GetString(9843);
 				
 				break;
 				
-				case (int)SKILL_TARGET.E_WOUND_TARGET:
+				case (int)_SKILLDATA_.Target.ENEMY_RANDOM2:
 				
 				Label.text = _STRINGDATA_.GetString(9844);
 				
 				break;
 				
-				case (int)SKILL_TARGET.E_SICK_TARGET:
+				case (int)_SKILLDATA_.Target.ENEMY_RANDOM3:
 				
 				Label.text = _STRINGDATA_.GetString(9845);
 				
 				break;
 				
-				case (int)SKILL_TARGET.E_PLAGUE_TARGET:
+				case (int)_SKILLDATA_.Target.ENEMY_RANDOM2_BY_LOCATION:
 				
 				Label.text = _STRINGDATA_.GetString(9846);
 				
@@ -629,90 +629,90 @@ public class HeroWndSkillObj : MonoBehaviour
 				
 				switch(m_Buff.cBuffType)
 				{
-					case (int)BUFF_TYPE.BUFF_SKILL: //恢复
+					case (int)_BUFFDATA_.BuffType.HP_RECOVERY: //恢复
 						BuffPic.LoadAndSetIconExbyAtlas("HP_Recovery", "ui23", true);
 						break; 
 									
-					case (int)BUFF_TYPE.BUFF_RECOVER_SP: //先攻增加  
+					case (int)_BUFFDATA_.BuffType.SP_RECOVERY: //先攻增加  
 						BuffPic.LoadAndSetIconExbyAtlas("My_SpRecovery", "ui23", true);
 						break; 
 						
-					case (int)BUFF_TYPE.BUFF_UP_ATK: 					
+					case (int)_BUFFDATA_.BuffType.ATK_ADD: 					
 						BuffPic.LoadAndSetIconExbyAtlas("My_HpBuff", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_UP_DEF: 
+					case (int)_BUFFDATA_.BuffType.DEF_ADD: 
 						BuffPic.LoadAndSetIconExbyAtlas("MY_DefBuff", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_DOWN_ATK: 		
+					case (int)_BUFFDATA_.BuffType.ANTI_DEBUFF: 		
 						BuffPic.LoadAndSetIconExbyAtlas("My_DeBuff", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_DIZZY: 			
+					case (int)_BUFFDATA_.BuffType.RESIST_DIZZY: 			
 						BuffPic.LoadAndSetIconExbyAtlas("Resist_Dizzy", "ui23", true);
 						break;
 																
-					case (int)BUFF_TYPE.ADBUFF_STONE: 
+					case (int)_BUFFDATA_.BuffType.RESIST_STONE: 
 						BuffPic.LoadAndSetIconExbyAtlas("Resist_Stone", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_SILENT: 
+					case (int)_BUFFDATA_.BuffType.RESIST_SILENT: 
 						BuffPic.LoadAndSetIconExbyAtlas("Resist_Silent", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_SLEEP: 
+					case (int)_BUFFDATA_.BuffType.RESIST_SLEEP: 
 						BuffPic.LoadAndSetIconExbyAtlas("Resist_Sleep", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_REDUCE_DMG: //伤害减免 
+					case (int)_BUFFDATA_.BuffType.RESIST_DAMAGE: //伤害减免 
 						BuffPic.LoadAndSetIconExbyAtlas("Resist_Demage", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ATTACK_ME: //嘲讽我方
+					case (int)_BUFFDATA_.BuffType.HIT_ME: //嘲讽我方
 						BuffPic.LoadAndSetIconExbyAtlas("My_HitMe", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_UP_CRIT: 
+					case (int)_BUFFDATA_.BuffType.CRIT_PROB_ADD: 
 						BuffPic.LoadAndSetIconExbyAtlas("My_CritProb", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_POISE: //中毒减免
+					case (int)_BUFFDATA_.BuffType.RESIST_POISON: //中毒减免
 						BuffPic.LoadAndSetIconExbyAtlas("Resist_Poison", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_DOT_HP: 		
+					case (int)_BUFFDATA_.BuffType.DAMAGE_TURN_HP: 		
 						BuffPic.LoadAndSetIconExbyAtlas("Demage_TurnHP", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_CRIT_DODGE: 
+					case (int)_BUFFDATA_.BuffType.ESCAPE: 
 						BuffPic.LoadAndSetIconExbyAtlas("My_Escape", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.DMGBUFF_REDUCE_VALUE: //直接减免伤害	
+					case (int)_BUFFDATA_.BuffType.DAMAGE_OFFSET: //直接减免伤害	
 						BuffPic.LoadAndSetIconExbyAtlas("Damage_Offset", "ui23", true);
 						break;
-					case (int)BUFF_TYPE.ADBUFF_REDUCE_NEGATIVE_EFFECT: //负面状态抵抗	
+					case (int)_BUFFDATA_.BuffType.NEGATIVE_RESIST: //负面状态抵抗	
 						BuffPic.LoadAndSetIconExbyAtlas("Negative_Resist", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.ADBUFF_SYNCHRONOUS_ATTACK: //状态同步	
+					case (int)_BUFFDATA_.BuffType.STATE_SYNC: //状态同步	
 						BuffPic.LoadAndSetIconExbyAtlas("State_Sync", "ui23", true);
 						break;
 					
-					case (int)BUFF_TYPE.DEBUFF_DIZZY: //增加眩晕 
+					case (int)_BUFFDATA_.BuffType.DIZZY: //增加眩晕 
 						BuffPic.LoadAndSetIconExbyAtlas("Enemy_Dizzy", "ui23", true);
 						break; 				
 					
-					case (int)BUFF_TYPE.DEBUFF_STONE: //增加石化 
+					case (int)_BUFFDATA_.BuffType.STONE: //增加石化 
 						BuffPic.LoadAndSetIconExbyAtlas("Stone", "ui23", true);
 						break; 
 						
-					case (int)BUFF_TYPE.DEBUFF_SILENT: //增加沉默 
+					case (int)_BUFFDATA_.BuffType.SILENT: //增加沉默 
 						BuffPic.LoadAndSetIconExbyAtlas("Enemy_Silent", "ui23", true);
 						break; 
 					
-					case (int)BUFF_TYPE.DEBUFF_SLEEP: //增加睡眠 
+					case (int)_BUFFDATA_.BuffType.SLEEP: //增加睡眠 
 						BuffPic.LoadAndSetIconExbyAtlas("Enemy_Sleep", "ui23", true);
 						break; 
 	
@@ -737,49 +737,49 @@ public class HeroWndSkillObj : MonoBehaviour
 
             switch (m_Buff.cBuffType)
             {
-                case (int)BUFF_TYPE.DEBUFF_POISE:
+                case (int)_BUFFDATA_.BuffType.HP_RECOVERY:
                     BuffPic.LoadAndSetIconExbyAtlas("Enemy_Poison", "ui23", true);
                     break;
 
-                case (int)BUFF_TYPE.DEBUFF_RECOVER_SP:  //降先攻 
+                case (int)_BUFFDATA_.BuffType.SP_RECOVERY:  //降先攻 
                     BuffPic.LoadAndSetIconExbyAtlas("Enemy_SpRecovery", "ui23", true);
                     break;
                 
-                case (int)BUFF_TYPE.DEBUFF_DOWN_ATK: //攻击减
+                case (int)_BUFFDATA_.BuffType.ATK_ADD: //攻击减
                     BuffPic.LoadAndSetIconExbyAtlas("Enemy_AtkBuff", "ui23", true);
                     break;
                 
-                case (int)BUFF_TYPE.DEBUFF_DOWN_DEF: //降防
+                case (int)_BUFFDATA_.BuffType.DEF_ADD: //降防
                     BuffPic.LoadAndSetIconExbyAtlas("Enemy_DefBuff", "ui23", true);
                     break;
 
-                case (int)BUFF_TYPE.DEBUFF_DIZZY: //增加眩晕 
+                case (int)_BUFFDATA_.BuffType.DIZZY: //增加眩晕 
                     BuffPic.LoadAndSetIconExbyAtlas("Enemy_Dizzy", "ui23", true);
                     break; 	
 				
-                case (int)BUFF_TYPE.DEBUFF_STONE: //增加石化 
+                case (int)_BUFFDATA_.BuffType.STONE: //增加石化 
                     BuffPic.LoadAndSetIconExbyAtlas("Stone", "ui23", true);
                     break;
 
-                case (int)BUFF_TYPE.DEBUFF_SILENT: //增加沉默 
+                case (int)_BUFFDATA_.BuffType.SILENT: //增加沉默 
                     BuffPic.LoadAndSetIconExbyAtlas("Enemy_Silent", "ui23", true);
                     break;
 
-                case (int)BUFF_TYPE.DEBUFF_SLEEP: //增加睡眠 
+                case (int)_BUFFDATA_.BuffType.SLEEP: //增加睡眠 
                     BuffPic.LoadAndSetIconExbyAtlas("Enemy_Sleep", "ui23", true);
                     break;
 
-                case (int)BUFF_TYPE.ADBUFF_UP_HIT_BACK_CRIT: //敌人增加 受到逆袭暴击 
+                case (int)_BUFFDATA_.BuffType.CRIT_PROB_ADD: //敌人增加 受到逆袭暴击 
                     BuffPic.LoadAndSetIconExbyAtlas("Enemy_CritProb", "ui23", true);
                     break;
 					
-					case (int)BUFF_TYPE.ADBUFF_DEMAGE_TURN_HP:// 持续掉血
+					case (int)_BUFFDATA_.BuffType.DAMAGE_TURN_HP:// 持续掉血
 						BuffPic.LoadAndSetIconExbyAtlas("Demage_TurnHP", "ui23", true);
 						break;
-					case (int)BUFF_TYPE.ADBUFF_REFUSE_RUN://禁止逃跑
+					case (int)_BUFFDATA_.BuffType.ESCAPE://禁止逃跑
 						BuffPic.LoadAndSetIconExbyAtlas("Escape_Down", "ui23", true);
 						break;
-					case (int)BUFF_TYPE.HIT_ME://嘲讽
+					case (int)_BUFFDATA_.BuffType.HIT_ME://嘲讽
 						BuffPic.LoadAndSetIconExbyAtlas("Hit_Me_E", "ui23", true);
 						break;
 
@@ -1102,10 +1102,10 @@ public class HeroWndSkillObj : MonoBehaviour
 			if (m_HeroData != null) {
 				switch (m_HeroData.cRankType)
 				{
-				case (int)ARMS_TYPE.ARMS_NORMAL:		
+				case (int)_HERODATA_.RankType.NORMAL:		
 					str += "N";
 					break;
-				case (int)ARMS_TYPE.ARMS_MERCENARY:
+				case (int)_HERODATA_.RankType.MAGIC_AWAKENING:
 					str += "M";
 					break;
 				default:
