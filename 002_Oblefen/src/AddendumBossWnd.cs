@@ -21,7 +21,7 @@ public class AddendumBossWnd : GeneralWnd<AddendumBossWnd>
     void Init(uint addbossID)
     {
         m_AddBossID = addbossID;
-        var addBoss = GData._GAMEDATA_<uint, TELRELIN.GameData._ADDENDUMBOSSDATA_>.GetData(m_AddBossID);
+        var addBoss = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._ADDENDUMBOSSDATA_>.GetData(m_AddBossID);
         if (addBoss != null)
         {
             m_HeroBigPic.LoadAndSetIconExbyCharaPic(GData.PlayerParams.GetCharaPic(addBoss), SetMainHeroPicEx, null);
@@ -69,12 +69,12 @@ public class AddendumBossWnd : GeneralWnd<AddendumBossWnd>
     {
         // The boss data is looked up again because this runs later, as the load callback, and
         // reads the current m_AddBossID.
-        var bossData = GData._GAMEDATA_<uint, TELRELIN.GameData._ADDENDUMBOSSDATA_>.GetData(m_AddBossID);
+        var bossData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._ADDENDUMBOSSDATA_>.GetData(m_AddBossID);
         if (bossData == null)
         {
             return;
         }
-        var groupData = GData._GAMEDATA_<uint, TELRELIN.GameData._HEROGROUPDATA_>.GetData(bossData.uPicID);
+        var groupData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HEROGROUPDATA_>.GetData(bossData.uPicID);
         if (m_HeroBigPic != null && groupData != null)
         {
             // Base Y is 540 for the CH, TI and JP country checks and 600 otherwise; e.g. 540 -

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using TELRELIN;
 using TELRELIN.GameData;
+using TELRELIN.GameData.Dummy;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 public class AdventureRaceAnimeWnd : GeneralWnd<AdventureRaceAnimeWnd>

@@ -500,7 +500,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         }
 
         //计算成功概率
-        uint data2 = TELRELIN.GameData.CalculationsData.GetCombineOdds(m_CombineItemData, GeneralWnd<CombineWnd>.m_Self.m_LimitItem, GeneralWnd<CombineWnd>.m_Self.m_ChoiceHeroID, iNumerical);
+        uint data2 = (uint)TELRELIN.GameData.CalculationsData.GetCombineOdds(m_CombineItemData, GeneralWnd<CombineWnd>.m_Self.m_LimitItem, GeneralWnd<CombineWnd>.m_Self.m_ChoiceHeroID, iNumerical);
         m_CombineOdds.text = data2.ToString() + "%";
         // Sets the ball's transparency from the success chance, with a bigger lift below 50%.
         // Example: 30% gives 0.3 + 0.4 = 0.7, while 80% gives 0.8 + 0.1 = 0.9, so low odds are

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
+using Dummy = TELRELIN.GameData.Dummy;
 
 public class AirAlertAnimeWnd : GeneralWnd<AirAlertAnimeWnd>
 {

@@ -657,7 +657,7 @@ public partial class BattleWnd : MonoBehaviour
         else
         {
             //! 台湾写成Start
-            if (GData.CheckCountry_TW() || GData.GetCountry() == COUNTRY.COUNTRY_NULL)
+            if (GData.CheckCountry_TW() || GData.GetCountry() == GameMainObject.Country.FY)
             {
                 if (m_StartBtnSP.spriteName != "BattleStart")
                 {
@@ -932,7 +932,7 @@ public partial class BattleWnd : MonoBehaviour
         if (aL != null)
         {
             if (m_BattleAction.StartBossFightBattle(aL.nSeed, aL.uMapID,
-                                               aL.cPlayerHeros, GData.PlayerParams.GetTechAdd((byte)CTech.TECH_TYPE.BATTLE_SPOOL,
+                                               aL.cPlayerHeros, GData.PlayerParams.GetTechAdd((byte)_WORKSHOPDATA_.Type.MAIN_STORY_BATTLE_DROP_ITEM_PROB_UP,
                                                aL.uTechDataIDs), aL.BossData,GData.PlayerParams.m_DBBossSchedule))
             {
                 //! 播放背景音乐

@@ -761,10 +761,10 @@ public class ChallengeWnd : GeneralWnd<ChallengeWnd>
                 label.text = heroGroup != null ? TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroGroup.uHeroXID) != null ? String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10631), TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(heroGroup.uHeroXID).pName) : TELRELIN.GameData._STRINGDATA_.GetString(4312) : TELRELIN.GameData._STRINGDATA_.GetString(4312);
                 break;
             case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.AppointTypeWin:
-                label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10632), ((TELRELIN.GameData.Attrib)times).ToString());
+                label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10632), ((TELRELIN.EquipAttribType)times).ToString());
                 break;
             case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.AppointTypeUnUse:
-                label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10633), ((TELRELIN.GameData.Attrib)times).ToString());
+                label.text = String.Format(TELRELIN.GameData._STRINGDATA_.GetString(10633), ((TELRELIN.EquipAttribType)times).ToString());
                 break;
             case TELRELIN.GameData._CHALLENGEMAPDATA_.Achievement.AppointGroupWin:
                 // The hero-type strings are laid out as consecutive ids starting at 1172, indexed

@@ -2,6 +2,7 @@ using UnityEngine;
 using TELRELIN.GameData;
 using System;
 using TELRELIN.NetworkTasks;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 /// <summary>
 /// Panel for one hero group in the combine flow, showing affinity stats and, when an item and hero
@@ -43,7 +44,7 @@ public class CombineHeroData : GeneralWnd<CombineHeroData>
         // animation prefix.
         m_Pic.gameObject.name = m_heroDBData.id.ToString();
 
-        string sSDID = m_heroDBData.uSDPicID + GData.AWAKE_SD_PIC_SUB_NAME;
+        string sSDID = m_heroDBData.uSDPicID + "w-00";
         m_Pic.LoadAndSetIconExbyCharaSDPic(sSDID, m_heroDBData.pPicPath, SetPicActive, m_Pic, true, true);
 
         DB_HERO_FEELING feeling;
@@ -106,7 +107,7 @@ public class CombineHeroData : GeneralWnd<CombineHeroData>
             }
             // This needs an open CombineWnd, whose chosen hero ID is passed in.
             m_CombineOdd.text = _STRINGDATA_.GetString(8641) + 
-                CalculationsData.GetCombineOdds(combineData, 
+                CalculationsData.GetCombineOdds(combineData, GeneralWnd<CombineWnd>.m_Self.m_LimitItem,
                 GeneralWnd<CombineWnd>.m_Self.m_ChoiceHeroID, n) + "%";
         }
     }

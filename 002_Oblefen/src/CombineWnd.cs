@@ -806,7 +806,7 @@ public class CombineWnd : GeneralWnd<CombineWnd> {
 
         #region
      
-        uint test = CalculationsData.GetCombineOdds(m_CombineItemData, m_LimitItem, m_ChoiceHeroID, m_useRate);
+        uint test = (uint)CalculationsData.GetCombineOdds(m_CombineItemData, m_LimitItem, m_ChoiceHeroID, m_useRate);
         m_CombineOdds.text = (int)(test) + "%";
         // Odds in percent set the ball's alpha, with a boost under 50%. For example, 30% gives 0.3
         // + 0.4 = 0.7, and 60% gives 0.6 + 0.1 = 0.7.

@@ -155,11 +155,11 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
             return;
         }
 
-        if (equipType == (byte)EquipWndObj.WeaponType.WEAPON)
+        if (equipType == (byte)EquipWnd_Ver2.EquipType.WEAPON)
         {
             m_HeroEquipData = _GAMEDATA_<uint, EquipData>.GetData(heroDBData.uWeapon);
         }
-        else if (equipType == (byte)EquipWndObj.WeaponType.ARMOR)
+        else if (equipType == (byte)EquipWnd_Ver2.EquipType.ARMOR)
         {
             m_HeroEquipData = _GAMEDATA_<uint, EquipData>.GetData(heroDBData.uArmor);
         }
@@ -249,7 +249,7 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
             if (ItemDataRecord == null)
                 continue;
 
-            if (ItemDataRecord.cType != (byte)EquipData.Type.EQUIP)
+            if (ItemDataRecord.cType != (byte)ItemData.Type.EQUIP)
                 continue;
 
             EquipData equipData = _GAMEDATA_<uint, EquipData>.GetData((uint)ItemDataRecord.nSPVal);
@@ -715,8 +715,8 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
         if ((m_ChangeEquipData.cType == (byte)EquipData.Type.WEAPON && m_HeroDBData.pWBuff != null)
          || (m_ChangeEquipData.cType == (byte)EquipData.Type.ARMOR && m_HeroDBData.pABuff != null))        //상점/강화 보너스가 있을 경우.
         {
-            if ((m_ChangeEquipData.cType == (byte)EquipData.Type.WEAPON && m_HeroDBData.pWBuff.cBufftype != (byte)EquipOptionData.Type.NONE) //강화 보너스
-             || (m_ChangeEquipData.cType == (byte)EquipData.Type.ARMOR && m_HeroDBData.pABuff.cBufftype != (byte)EquipOptionData.Type.NONE))  //강화 보너스
+            if ((m_ChangeEquipData.cType == (byte)EquipData.Type.WEAPON && m_HeroDBData.pWBuff.cBufftype != 0) //강화 보너스
+             || (m_ChangeEquipData.cType == (byte)EquipData.Type.ARMOR && m_HeroDBData.pABuff.cBufftype != 0))  //강화 보너스
             {
                 string text = string.Empty;
                 // The wording depends on whether the player owns any of item 254. If so, the text
@@ -808,7 +808,7 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
         }
 
         ItemData itemIDs = _GAMEDATA_<uint, ItemData>.GetData(itemData_.uXID);
-        if (itemIDs == null || itemIDs.cType != (byte)EquipData.Type.EQUIP || itemIDs.nSPVal <= 0)
+        if (itemIDs == null || itemIDs.cType != (byte)ItemData.Type.EQUIP || itemIDs.nSPVal <= 0)
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500), STRINGDATA.GetString((uint)SelectErrorType.ERROR_EQUIP_DATA), null);
             return false;
@@ -824,7 +824,7 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
         HeroData heroData = _GAMEDATA_<uint, HeroData>.GetData(this.m_HeroDBData.uXID);
         // A hero with attribute NONE can never match any equipment, so it is treated as bad hero
         // data.
-        if (heroData == null || heroData.cAttrib == (byte)HeroData.Attrib.NONE)
+        if (heroData == null || heroData.cAttrib == 0)
         {
             AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500), STRINGDATA.GetString((uint)SelectErrorType.ERROR_HERO_DATA), null);
             return false;
@@ -968,21 +968,21 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
         {
             case EquipWndObj_Ver2.StatusType.ATTACK:
                 return CalculationsData.GetHeroAttributeWithEquip(
-                    (byte)SkillEffData.Type_.ATK,
+                    (byte)AttributeType.ATK,
                     PHeroNude.nAtkWithLevel,
                     uWReinATK, uAReinATK,
                     Equipdata.fATKRate, Equipdata.fATKRate, 0, 0, 0, Equipdata.cType);
                 ;
             case EquipWndObj_Ver2.StatusType.DEFENCE:
                 return CalculationsData.GetHeroAttributeWithEquip(
-                   (byte)SkillEffData.Type_.DEF,
+                   (byte)AttributeType.DEF,
                     PHeroNude.nDefWithLevel,
                     uWReinDEF, uAReinDEF,
                     Equipdata.fDEFRate, Equipdata.fDEFRate, 0, 0, 0, Equipdata.cType);
                 ;
             case EquipWndObj_Ver2.StatusType.HEALTH:
                 return CalculationsData.GetHeroAttributeWithEquip(
-                   (byte)SkillEffData.Type_.HP,
+                   (byte)AttributeType.HP,
                     PHeroNude.nHPMaxWithLevel,
                     uWReinHP, uAReinHP,
                     Equipdata.fHPRate, Equipdata.fHPRate, 0, 0, 0, Equipdata.cType);

@@ -49,17 +49,17 @@ public class EquipDataWnd : GeneralWnd<EquipDataWnd>
     public void SetData(DB_ITEM_DATA ItemDBData)
     {
         m_ItemDBData = ItemDBData;
-        m_ItemData = GData._GAMEDATA_<uint, _ITEMDATA_>.GetData(m_ItemDBData.uXID);
-        m_EquipData = GData._GAMEDATA_<uint, _EQUIPDATA_>.GetData((uint)m_ItemData.nSPVal);
+        m_ItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_ItemDBData.uXID);
+        m_EquipData = _GAMEDATA_<uint, _EQUIPDATA_>.GetData((uint)m_ItemData.nSPVal);
         //设置物品图标
         m_Icon.LoadAndSetIconExbyItemIcon(m_ItemData.pIcon, m_ItemData.pPath);
         //设置类型
         switch (m_EquipData.cType)
         {
-            case (byte)EquipStatus.ARMS:
+            case (byte)_EQUIPDATA_.Type.WEAPON:
                 m_EquipType.text = _STRINGDATA_.GetString((uint)1241);
                 break;
-            case (byte)EquipStatus.CLOTHES:
+            case (byte)_EQUIPDATA_.Type.ARMOR:
                 m_EquipType.text = _STRINGDATA_.GetString((uint)1274);
                 break;
         }
@@ -67,13 +67,13 @@ public class EquipDataWnd : GeneralWnd<EquipDataWnd>
         //设置英雄适合类型
         switch(m_EquipData.cAttrib)
 	    {
-	        case (byte)HeroType.Heavy_armour:
+	        case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_FIRE:
                 m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_R", "ui_common01", true);
                 break;
-            case (byte)HeroType.Unarmored_type:
+            case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WOOD:
                 m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_G", "ui_common01", true);
                 break;
-            case (byte)HeroType.Smart_the_type:
+            case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WATER:
                 m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_B", "ui_common01", true);
                 break;
 	    }
@@ -135,7 +135,7 @@ public class EquipDataWnd : GeneralWnd<EquipDataWnd>
         // IsSellItem returns early.
         m_ItemDBData = null;
         m_ItemData = itemData;
-        m_EquipData = GData._GAMEDATA_<uint, _EQUIPDATA_>.GetData((uint)m_ItemData.nSPVal);
+        m_EquipData = _GAMEDATA_<uint, _EQUIPDATA_>.GetData((uint)m_ItemData.nSPVal);
         //设置物品图标
         m_Icon.LoadAndSetIconExbyItemIcon(m_ItemData.pIcon, m_ItemData.pPath);
         //设置物品名称

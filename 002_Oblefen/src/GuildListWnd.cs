@@ -219,7 +219,7 @@ public class GuildListWnd : GeneralWnd<GuildListWnd>
 		}
 		
 		// An empty name is caught here, after the special-word and SQL-word checks have run on it.
-		if(GData._GAMEDATA_.IsFilterWord(pGuildName) || GData._GAMEDATA_.IsReservedWord(pGuildName) || pGuildName == string.Empty)
+		if(TELRELIN.GameData._GAMEDATA_.IsFilterWord(pGuildName) || TELRELIN.GameData._GAMEDATA_.IsReservedWord(pGuildName) || pGuildName == string.Empty)
 		{
 			AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1550), _STRINGDATA_.GetString(5605));
 			return ;

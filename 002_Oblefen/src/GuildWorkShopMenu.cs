@@ -139,30 +139,30 @@ public class GuildWorkShopMenu : MonoBehaviour {
         // total; the bonus is added later in both branches.
         float fEffect = 0;
         switch (workShopData.cType) {
-        case (byte)GameLogic.TechType.TT_PT_VIP_MAXAP:
+        case (byte)_WORKSHOPDATA_.Type.AP_MAX_UP:
             // Current AP limit minus the technology share gives the base limit without research.
             fEffect += GData.PlayerParams.GetApLimit() - GData.PlayerParams.GetTechAPMaxAdd();
             break;
-        case (byte)GameLogic.TechType.TT_TB_RUSHCR_MG:
+        case (byte)_WORKSHOPDATA_.Type.GUILD_LEVEL_UP:
             fEffect += 1;
             break;
-        case (byte)GameLogic.TechType.TT_TB_MAX_TR_MONEY:
+        case (byte)_WORKSHOPDATA_.Type.GUILD_MONEYTREE_LV_UP:
             // A fixed base value that depends on the country setting.
             fEffect += (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP()) ? (int)100000 : (int)20000;
             break;
-        case (byte)GameLogic.TechType.TT_PT_MAXHERO:
-            fEffect += (float)(GData.PlayerParams.GetHeroLimit () - GData.PlayerParams.GetTechAdd((byte)GameLogic.TechType.TT_PT_MAXHERO));
+        case (byte)_WORKSHOPDATA_.Type.HERO_SLOT_UP:
+            fEffect += (float)(GData.PlayerParams.GetHeroLimit () - GData.PlayerParams.GetTechAdd((byte)_WORKSHOPDATA_.Type.HERO_SLOT_UP));
             break;
-        case (byte)GameLogic.TechType.TT_PT_MAXITEM:
-            fEffect += (float)(GData.PlayerParams.GetItemLimit () - GData.PlayerParams.GetTechAdd((byte)GameLogic.TechType.TT_PT_MAXITEM));
+        case (byte)_WORKSHOPDATA_.Type.ITEM_SLOT_UP:
+            fEffect += (float)(GData.PlayerParams.GetItemLimit () - GData.PlayerParams.GetTechAdd((byte)_WORKSHOPDATA_.Type.ITEM_SLOT_UP));
             break;
-        case (byte)GameLogic.TechType.TT_TB_BAR_ADD:
+        case (byte)_WORKSHOPDATA_.Type.MELTING_POT_MAX_UP:
             fEffect += 20;
             break;
-        case (byte)GameLogic.TechType.TT_PT_COSTMAX:
-            fEffect += (float)(GData.PlayerParams.GetCostLimit () - GData.PlayerParams.GetTechAdd((byte)GameLogic.TechType.TT_PT_COSTMAX));
+        case (byte)_WORKSHOPDATA_.Type.COST_LIMIT_UP:
+            fEffect += (float)(GData.PlayerParams.GetCostLimit () - GData.PlayerParams.GetTechAdd((byte)_WORKSHOPDATA_.Type.COST_LIMIT_UP));
             break;
-        case (byte)GameLogic.TechType.TT_GU_MAX_MEMBER:
+        case (byte)_WORKSHOPDATA_.Type.GUILD_MEMBER_NUM_UP:
             fEffect += (float)(GData.PlayerParams.m_GuildInfo.nMaxNum);
             break;
         }

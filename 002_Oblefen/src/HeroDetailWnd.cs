@@ -1171,15 +1171,15 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 	public static string getParticleNameByAttrib(byte cAttrib)
 	{
 		string empty = string.Empty;
-		switch ((Attrib)cAttrib)
+		switch ((TELRELIN.EquipAttribType)cAttrib)
 		{
-		case Attrib.ATTRB_RED:
+		case TELRELIN.EquipAttribType.ATTR_TYPE_FIRE:
 			empty = "12r";
 			break;
-		case Attrib.ATTRB_GREEN:
+		case TELRELIN.EquipAttribType.ATTR_TYPE_WOOD:
 			empty = "12g";
 			break;
-		case Attrib.ATTRB_BLUE:
+		case TELRELIN.EquipAttribType.ATTR_TYPE_WATER:
 			empty = "12b";
 			break;
 		}

@@ -380,12 +380,12 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 				{
 					// Soul leaves the sprite effect as it was. God clears it, and Magic adds a
 					// 3-pixel outline.
-					case (byte)HeroAwakeType.Soul:
+					case (byte)_HERODATA_.RankType.NORMAL:
 						break;
-					case (byte)HeroAwakeType.God:
+					case (byte)_HERODATA_.RankType.NORMAL_AWAKENING:
 						m_AwakeningHeroFace.effectStyle = UISprite.Effect.None;
 						break;
-					case (byte)HeroAwakeType.Magic:
+					case (byte)_HERODATA_.RankType.MAGIC_AWAKENING:
 						m_AwakeningHeroFace.effectStyle = UISprite.Effect.Outline;
 						m_AwakeningHeroFace.effectDistance = new UnityEngine.Vector2(3, 3);
 						break;
@@ -412,13 +412,13 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 			{
 				switch (obj1.XmlData.cRankType)
 				{
-					case (byte)HeroAwakeType.Soul:
+					case (byte)_HERODATA_.RankType.NORMAL:
 						HeroAwakeAnimWnd.m_Self.m_AwakeBG.LoadAndSetIconExbyAtlas("mainscreen_bg", "ui01");
 						break;
-					case (byte)HeroAwakeType.God:
+					case (byte)_HERODATA_.RankType.NORMAL_AWAKENING:
 						HeroAwakeAnimWnd.m_Self.m_AwakeBG.LoadAndSetIconExbyAtlas("Deified_BG", "ui16");
 						break;
-					case (byte)HeroAwakeType.Magic:
+					case (byte)_HERODATA_.RankType.MAGIC_AWAKENING:
 						HeroAwakeAnimWnd.m_Self.m_AwakeBG.LoadAndSetIconExbyAtlas("Enchanted_BG", "ui16");
 						HeroAwakeAnimWnd.m_Self.m_HeroStandPic.effectStyle = UISprite.Effect.Outline;
 						HeroAwakeAnimWnd.m_Self.m_HeroStandPic.effectDistance = new UnityEngine.Vector2(3, 3);

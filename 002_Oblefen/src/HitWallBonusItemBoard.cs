@@ -39,7 +39,7 @@ public class HitWallBonusItemBoard : GeneralWnd<HitWallBonusItemBoard>
 		// Equal damage passes, e.g. threshold 5000 with total 5000 is claimable.
 		if(Convert.ToInt64(m_SpecialItemData.pName) > GData.PlayerParams.m_HitWallData.iTotalHarm)
 		{
-			AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f,0f,-1500), GData._STRINGDATA_.GetString(9022), null, false);
+			AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f,0f,-1500), TELRELIN.GameData._STRINGDATA_.GetString(9022), null, false);
 			return;
 		}
 		// Only state 1 posts the claim request; a locked or claimed card sends nothing, so
