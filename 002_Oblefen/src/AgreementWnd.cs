@@ -121,7 +121,7 @@ public class AgreementWnd : MonoBehaviour
     /// </summary>
     public void ExitGame()
     {
-        m_TitleTask.ShowTitleWnd(WndPath.enLogin);      
+        m_TitleTask.ShowTitleWnd(1);      
     }
 
 }

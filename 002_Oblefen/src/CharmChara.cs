@@ -67,19 +67,19 @@ public class CharmChara : MonoBehaviour
         }
 
         // Hero is dereferenced here outside the null check above.
-        if (Hero.XmlData.cRank == (Byte)eHeroRank.RankS)
+        if (Hero.XmlData.cRank == 10)
         {
             switch (Hero.XmlData.cRankType)
             {
-                case (Byte)eRankType.TYPE_B:
+                case (Byte)_HERODATA_.RankType.NORMAL:
                     break;
 
-                case (Byte)eRankType.TYPE_A:
+                case (Byte)_HERODATA_.RankType.NORMAL_AWAKENING:
                     break;
 
                 // Only rank S heroes of rank type S get an outlined stand sprite. Types A and B
                 // keep the default style.
-                case (Byte)eRankType.TYPE_S:
+                case (Byte)_HERODATA_.RankType.MAGIC_AWAKENING:
                     m_Base.m_HeroStand.effectStyle = UISprite.Effect.Outline;
                     m_Base.m_HeroStand.effectDistance = new Vector2(3, 3);
                     break;

@@ -164,7 +164,7 @@ public class CharmShopWnd : GeneralWnd<CharmShopWnd>
 
         foreach (var product in aCharmProductData)
         {
-            if (product.cShopProductType != (Byte)eShopEnum.CHARMSHOP_CHARA)
+            if (product.cShopProductType != 2)
             {
                 m_ShopObjList.Add(product.uShopProductID,
                 ShopObj.Create(mGrid.transform,
@@ -192,7 +192,7 @@ public class CharmShopWnd : GeneralWnd<CharmShopWnd>
 		
 		foreach (var data in aCharmProductData)
 		{
-            if (data.cShopProductType == (Byte)eShopEnum.CHARMSHOP_CHARA)
+            if (data.cShopProductType == 2)
             {
                 m_ObjStartPos.Add(new Vector3(0, 0, -110));
 
@@ -431,7 +431,7 @@ public class CharmShopWnd : GeneralWnd<CharmShopWnd>
         // Price is checked locally against the cached charm count before asking for confirmation.
         if (aCharmCharaData[m_nindex].uShopProductPrice > GData.PlayerParams.m_SelfData.nCharms)
         {
-            MainScreen.SendNote((UInt32)eNoteCode.NOTECODE_CHARMSHOP_NOTENOUGH);
+            MainScreen.SendNote(3601);
             return;
         }
 		
@@ -460,7 +460,7 @@ public class CharmShopWnd : GeneralWnd<CharmShopWnd>
     {
         C2M_BuyShopItem C2M = new C2M_BuyShopItem();
 
-        C2M.cCurrency = (byte)eTeamType.CHARM;
+        C2M.cCurrency = (byte)DB_SHOP_ITEM_DATA.Currency.CHARMS;
         C2M.uCount = 1;
         C2M.uShopID = aCharmCharaData[m_nindex].uShopProductID;
 

@@ -347,7 +347,7 @@ public class DailyGiftWnd : MonoBehaviour
     void BuySignTicket()
     {
         // The count and shop ID must match the 5-ticket offer and the product loaded in Start.
-        NetworkTask.PostPacket(new C2M_BuyShopItem {cCurrency = (byte)CURRENCY.BIND_COUPON, uCount = 5 ,uShopID = 9013});
+        NetworkTask.PostPacket(new C2M_BuyShopItem {cCurrency = (byte)DB_SHOP_ITEM_DATA.Currency.BLESSINGPOINT, uCount = 5 ,uShopID = 9013});
     }
     public void AfterBuySignTicket()
     {

@@ -131,16 +131,16 @@ public class EditTeamObj : MonoBehaviour
         string name = string.Empty;
         // Only UR heroes get an NGUI colour tag in front of their name, picked by god or devil
         // rank type. All other heroes get none.
-        if (hero.XmlData.cRank == (byte)HERO_RARE_LV.UR)
+        if (hero.XmlData.cRank == 10)
         {
-            name = hero.XmlData.cRankType == (byte)HERO_RANK_LV.RANK_GOD ? "[22DD23]" :
-        hero.XmlData.cRankType == (byte)HERO_RANK_LV.RANK_DEVIL ? "[D875F9]" :
+            name = hero.XmlData.cRankType == (byte)_HERODATA_.RankType.NORMAL_AWAKENING ? "[22DD23]" :
+        hero.XmlData.cRankType == (byte)_HERODATA_.RankType.MAGIC_AWAKENING ? "[D875F9]" :
         string.Empty;
-            if (hero.XmlData.cRankType == (byte)HERO_RANK_LV.RANK_GOD)
+            if (hero.XmlData.cRankType == (byte)_HERODATA_.RankType.NORMAL_AWAKENING)
             {
                 m_HeroBg.LoadAndSetIconExbyAtlas("God_BG", "uiHeroBall");
             }
-            else if (hero.XmlData.cRankType == (byte)HERO_RANK_LV.RANK_DEVIL)
+            else if (hero.XmlData.cRankType == (byte)_HERODATA_.RankType.MAGIC_AWAKENING)
             {
                 m_HeroBg.LoadAndSetIconExbyAtlas("Devil_BG", "uiHeroBall");
             }

@@ -374,7 +374,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 			// base of -525.
 			m_AwakeningHeroFace.transform.localPosition = new Vector3(0f, -525, 0f) + new Vector3(obj1.GroupData.nCenterX, obj1.GroupData.nCenterY, 0f);
 			HeroDetailWnd.SetFaceEffect(_GAMEDATA_<uint, _HERODATA_>.GetData(obj1.uXID), m_AwakeningHeroFace.transform.parent, new Vector3(0f, -125f), true);
-			if (obj1.XmlData.cRank == (byte)TELRELIN.GameData.RankType.awakening)
+			if (obj1.XmlData.cRank == 10)
 			{
 				switch (obj1.XmlData.cRankType)
 				{
@@ -408,7 +408,7 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 			HeroAwakeAnimWnd.m_Self.m_HeroStandPic.transform.localPosition = new Vector3(0f, -525f, 0f) + new Vector3(obj1.GroupData.nCenterX, obj1.GroupData.nCenterY, 0f);
 			HeroDetailWnd.SetFaceEffect(_GAMEDATA_<uint, _HERODATA_>.GetData(obj1.uXID), HeroAwakeAnimWnd.m_Self.m_HeroStandPic.transform.parent, new Vector3(0f, -125f), true);
 
-			if (obj1.XmlData.cRank == (byte)TELRELIN.GameData.RankType.awakening)
+			if (obj1.XmlData.cRank == 10)
 			{
 				switch (obj1.XmlData.cRankType)
 				{

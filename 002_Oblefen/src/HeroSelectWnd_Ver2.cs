@@ -560,7 +560,7 @@ public class HeroSelectWnd_Ver2 : GeneralWnd<HeroSelectWnd_Ver2>
                 GeneralWnd<AlertPartyWnd>.m_Self.m_PartyObj.m_InviteFriendBattleWnd = InviteFriendBattleWnd.Create(GeneralWnd<AlertPartyWnd>.m_Self.m_PartyObj.transform,
                     new Vector3(0, 0, -200), GeneralWnd<AlertPartyWnd>.m_Self.m_PartyObj.GetSelectHeroByFriend);
 
-                NetworkTasks.NetworkTask.PostPacket(new C2M_GetInviteBattleFriend { stamp = InviteFriendBattleWnd.g_stamp });
+                TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_GetInviteBattleFriend { stamp = InviteFriendBattleWnd.g_stamp });
             }
         }
     }

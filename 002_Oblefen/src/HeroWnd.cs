@@ -90,16 +90,16 @@ public class HeroWnd : MonoBehaviour
 		// 임시로 아리아, 카루, 에스터 제외
 		uint[] array = new uint[] 
 		{ 
-			(uint)eHeroIndex.ARIA,
-			(uint)eHeroIndex.KULU, 
-			(uint)eHeroIndex.ISTAR 
+			1001,
+			1002, 
+			1003 
 		};
 
 		// During the create-hero tutorial step every pick passes, so events are not swallowed
 		// behind the hatching scene's cover.
 		if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null &&
 			GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS) == false &&
-			NewHandWnd.m_Self.m_Group[(int)eNewHand.SystemIndex].uGroup == (uint)eNewHand.CreateHeroCheck)
+			NewHandWnd.m_Self.m_Group[1].uGroup == (uint)_NEWHAND_.GROUP.CREATE_ROLE_SUCCESS)
 		{
 			// 부화씬 불투명 가리개 때문에 내부 이벤트가 무시되지 않도록 예외처리
 		}
@@ -124,14 +124,14 @@ public class HeroWnd : MonoBehaviour
 				return;
 			}
 
-			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == (uint)eNewHand.TownTypeClose &&
+			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == (uint)_NEWHAND_.GROUP.FIRST_TEAM_EDIT &&
 				_GAMEDATA_<uint, _HERODATA_>.GetData(list[0].uXID).uCost != 0)
 			{
 				// 영웅 타입 선택에서 피아식별 튜토리얼
 				return;
 			}
 
-			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == (uint)eNewHand.BackStab &&
+			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == (uint)_NEWHAND_.GROUP.SECOND_TEAM_EDIT &&
 				_GAMEDATA_<uint, _HERODATA_>.GetData(list[0].uXID).uCost != 0)
 			{
 				// 영웅 타입 선택에서 배치 튜토리얼
