@@ -391,7 +391,7 @@ public partial class BattleWnd : MonoBehaviour
             {
                 if (bCanCtrlStart)
                 {
-                    TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.ACT,
+                    TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.HERO_ATK,
                         m_BattleAction.cActTeam,
                         m_BattleAction.SearchToAct(m_BattleAction.cActTeam));
 
@@ -510,7 +510,7 @@ public partial class BattleWnd : MonoBehaviour
                 #endregion
                 // The acting team picks its actor through SearchToAct and acts on every pass while
                 // started.
-                TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.ACT,
+                TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.HERO_ATK,
                         m_BattleAction.cActTeam,
                         m_BattleAction.SearchToAct(m_BattleAction.cActTeam));
 
@@ -600,7 +600,7 @@ public partial class BattleWnd : MonoBehaviour
                     continue;
                 }
                 byte tSrcIndex = aActDic.Key;
-                TeamCmd aTeamCmd = new TeamCmd(BattleCmd.SWITCH, aActDic.Key, aTeamDic.Value, tSrcIndex, aTeamDic.Key);
+                TeamCmd aTeamCmd = new TeamCmd(BattleCmd.HERO_SWITCH_POS, aActDic.Key, aTeamDic.Value, tSrcIndex, aTeamDic.Key);
 
                 aTeamCmdVerifys.Add(CalculationsData.TurnTeamCmdToTeamCmdVerify(aTeamCmd));
             }
@@ -657,7 +657,7 @@ public partial class BattleWnd : MonoBehaviour
         else
         {
             //! 台湾写成Start
-            if (GData.CheckCountry_TW() || GData.GetCountry() == COUNTRY.COUNTRY_NULL)
+            if (GData.CheckCountry_TW() || GData.GetCountry() == GameMainObject.Country.FY)
             {
                 if (m_StartBtnSP.spriteName != "BattleStart")
                 {
@@ -932,7 +932,7 @@ public partial class BattleWnd : MonoBehaviour
         if (aL != null)
         {
             if (m_BattleAction.StartBossFightBattle(aL.nSeed, aL.uMapID,
-                                               aL.cPlayerHeros, GData.PlayerParams.GetTechAdd((byte)CTech.TECH_TYPE.BATTLE_SPOOL,
+                                               aL.cPlayerHeros, GData.PlayerParams.GetTechAdd((byte)_WORKSHOPDATA_.Type.MAIN_STORY_BATTLE_DROP_ITEM_PROB_UP,
                                                aL.uTechDataIDs), aL.BossData,GData.PlayerParams.m_DBBossSchedule))
             {
                 //! 播放背景音乐
