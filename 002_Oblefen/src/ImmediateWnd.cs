@@ -705,7 +705,7 @@ public class ImmediateWnd : GeneralWnd<ImmediateWnd> {
         MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.NULL, BackKeys.BackBtnType.IMMEDIATE_RULE);
     }
     private void OnRankingBtn(GameObject obj) {
-        NetworkTask.PostPacket(new C2M_GetRanking() { eType = (byte)ct_RankingType.eRanking_Immediate });
+        NetworkTask.PostPacket(new C2M_GetRanking() { eType = (byte)C2M_GetRanking.RankingType.IMMEDIATE_FIGHT });
     }
     
     /// <summary>
@@ -1377,31 +1377,31 @@ public class ImmediateWnd : GeneralWnd<ImmediateWnd> {
             if (questTimes >= questData.uFinCnt1) {
                 //completed
                 switch (questData.cFinType1) { 
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_KIND:
+                case (byte)_QUESTDATA_.FinType.ALLPLWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("PL_light", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_STATUS:
+                case (byte)_QUESTDATA_.FinType.ALLGDWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("GD_light", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_RACE:
+                case (byte)_QUESTDATA_.FinType.ALLTJWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("TJ_light", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_DIFF:
+                case (byte)_QUESTDATA_.FinType.ALLMONWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("Mon_light", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_KILL:
+                case (byte)_QUESTDATA_.FinType.ALLOTHERWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("Other_light", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_TYPE:
+                case (byte)_QUESTDATA_.FinType.IMMEDIATE_WIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("WinThree_light", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_ATTRIBUTE_RED:
+                case (byte)_QUESTDATA_.FinType.ALLREDWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("R_light", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_ATTRIBUTE_GREEN:
+                case (byte)_QUESTDATA_.FinType.ALLGREENWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("G_light", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_ATTRIBUTE_BLUE:
+                case (byte)_QUESTDATA_.FinType.ALLBLUEWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("B_light", "ui24", true);
                     break;
                 default: break;
@@ -1411,31 +1411,31 @@ public class ImmediateWnd : GeneralWnd<ImmediateWnd> {
             }
             else {
                 switch (questData.cFinType1) {
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_KIND:
+                case (byte)_QUESTDATA_.FinType.ALLPLWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("PL_dark", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_STATUS:
+                case (byte)_QUESTDATA_.FinType.ALLGDWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("GD_dark", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_RACE:
+                case (byte)_QUESTDATA_.FinType.ALLTJWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("TJ_dark", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_DIFF:
+                case (byte)_QUESTDATA_.FinType.ALLMONWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("Mon_dark", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_KILL:
+                case (byte)_QUESTDATA_.FinType.ALLOTHERWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("Other_dark", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_TYPE:
+                case (byte)_QUESTDATA_.FinType.IMMEDIATE_WIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("WinThree_dark", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_ATTRIBUTE_RED:
+                case (byte)_QUESTDATA_.FinType.ALLREDWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("R_dark", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_ATTRIBUTE_GREEN:
+                case (byte)_QUESTDATA_.FinType.ALLGREENWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("G_dark", "ui24", true);
                     break;
-                case (byte)GameData.QUEST_FINISH_TYPE.eIMMEDIATE_ATTRIBUTE_BLUE:
+                case (byte)_QUESTDATA_.FinType.ALLBLUEWIN:
                     m_QuestPic[i].LoadAndSetIconExbyAtlas("B_dark", "ui24", true);
                     break;
                 default: break;

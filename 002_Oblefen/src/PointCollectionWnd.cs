@@ -399,7 +399,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
         if (m_PointCollectionBonusWndType)
         {
             _POINTCOLLECTIONDATA_ data =
-                        m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.RANK_REWARD);
+                        m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.RANKING_BONUS);
             if (data == null)
                 return;
             for (int i = 0; i < data.iTargets.Count(); ++i)
@@ -438,7 +438,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
         else
         {
             _POINTCOLLECTIONDATA_ data =
-                        m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.CHANGE_BONUS);
+                        m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.INTEGRAL_BONUS);
             if (data == null)
                 return;
             for (int i = 0; i < data.iTargets.Count(); ++i)
@@ -477,7 +477,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
     private void OnGetItemData(int iGetValue)
     {
         _POINTCOLLECTIONDATA_ data =
-                        m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.CHANGE_BONUS);
+                        m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.INTEGRAL_BONUS);
 
         if (data == null)
             return;
@@ -839,7 +839,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
             else
             {
                 _POINTCOLLECTIONDATA_ data =
-                        m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.RANK_REWARD);
+                        m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.RANKING_BONUS);
                 int iReward = 0;
                 for (int i = 0; i < data.iTargets.Count(); ++i)
                 {
@@ -1134,7 +1134,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
     public void ReSetChangeBonusTypeWnd(uint item_id)
     {
         _POINTCOLLECTIONDATA_ data =
-                        m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.CHANGE_BONUS);
+                        m_PointCollectionDataList.Find(r => r.eType == _POINTCOLLECTIONDATA_.Type.INTEGRAL_BONUS);
         if (data == null)
             return;
         foreach (PointCollectionBonusItemBoard t in m_PointCollectionItemList)

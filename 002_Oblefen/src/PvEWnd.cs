@@ -503,7 +503,7 @@ public class PvEWnd : GeneralWnd<PvEWnd>
                     Convert.ToInt64(PlayerPrefs.GetString("PvEAct" + 2) == string.Empty ? "0" : PlayerPrefs.GetString("PvEAct" + 2)),
                     Convert.ToInt64(PlayerPrefs.GetString("PvEAct" + 1) == string.Empty ? "0" : PlayerPrefs.GetString("PvEAct" + 1)),
                     Convert.ToInt64(PlayerPrefs.GetString("PvEAct" + 3) == string.Empty ? "0" : PlayerPrefs.GetString("PvEAct" + 3)) };
-        AlertPartyWnd.Create(transform, new Vector3(0f, 0f, -250f), iAct, AlertPartyWnd.EDIT_PARTY_TYPE.EDIT_PARTY_PVE);
+        AlertPartyWnd.Create(transform, new Vector3(0f, 0f, -250f), iAct, AlertPartyWnd.EDIT_PARTY_TYPE.PVE_WND);
 
     }
     #endregion

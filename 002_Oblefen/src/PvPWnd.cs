@@ -153,7 +153,7 @@ public  class PvPWnd : GeneralWnd<PvPWnd>
                 datas[3] = heroData;
             }
         }
-        AlertPartyWnd.Create(transform, new Vector3(0, 0, -300), datas, AlertPartyWnd.EDIT_PARTY_TYPE.DEFENDS);
+        AlertPartyWnd.Create(transform, new Vector3(0, 0, -300), datas, AlertPartyWnd.EDIT_PARTY_TYPE.PVP_DEFENSER);
     }
     //==========================================================================
     /// <summary>
@@ -632,7 +632,7 @@ public  class PvPWnd : GeneralWnd<PvPWnd>
         heros[1] = heroSelects[2];
         heros[2] = heroSelects[1];
         heros[3] = heroSelects[3];
-        AlertPartyWnd.Create(transform, new Vector3(0, 0, -300), heros, AlertPartyWnd.EDIT_PARTY_TYPE.BATTLE);
+        AlertPartyWnd.Create(transform, new Vector3(0, 0, -300), heros, AlertPartyWnd.EDIT_PARTY_TYPE.PVP_CHALLENGER);
 
     }
     //==========================================================================
@@ -833,7 +833,7 @@ public  class PvPWnd : GeneralWnd<PvPWnd>
     public void GetRewardNotice()
     {
         // -2 shows the reward badge while a reward is pending, and 0 hides it.
-        CountObj.ShowCountObj(CountObj.CountType.REWARD, (GData.PlayerParams.m_MyPvPBattleData.iPvPReward > 0)?-2:0);
+        CountObj.ShowCountObj(CountObj.CountType.PVP_GET_REWARD, (GData.PlayerParams.m_MyPvPBattleData.iPvPReward > 0)?-2:0);
     }
 
 }

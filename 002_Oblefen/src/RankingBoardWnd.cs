@@ -19,7 +19,7 @@ public class RankingBoardWnd : GeneralWnd<RankingBoardWnd> {
     /// NONE until a board is chosen. Each Choose* handler compares against this value, so it must
     /// be set before the request goes out.
     /// </summary>
-    public C2M_GetRanking.RankingType nowType = C2M_GetRanking.RankingType.NONE;
+    public C2M_GetRanking.RankingType nowType = C2M_GetRanking.RankingType.NULL;
     public GameObject m_AllRankingWnd;
     public GameObject m_PVPRankingWnd;
     public GameObject m_TypeChangeArea;
@@ -165,34 +165,34 @@ public class RankingBoardWnd : GeneralWnd<RankingBoardWnd> {
     private void ChooseortByRank(GameObject obj)
     {
         // Choosing the board already shown does nothing, so no repeat request is sent.
-        if (nowType == C2M_GetRanking.RankingType.PLAYER)
+        if (nowType == C2M_GetRanking.RankingType.PLAYER_RANK)
             return;
         // Pops the sort list off the back-key stack before the new board is requested.
         MainScreen.self.m_BackKeys.PlayBack(null);
-        nowType = C2M_GetRanking.RankingType.PLAYER;
+        nowType = C2M_GetRanking.RankingType.PLAYER_RANK;
         m_TypeChangeLabel.text = _STRINGDATA_.GetString(8102);
         C2M_GetRanking pak = new C2M_GetRanking();
-        pak.eType = (byte)C2M_GetRanking.RankingType.PLAYER;
+        pak.eType = (byte)C2M_GetRanking.RankingType.PLAYER_RANK;
         NetworkTask.PostPacket(pak);
     }
 
     private void ChooseSortByGuild(GameObject obj)
     {
-        if (nowType == C2M_GetRanking.RankingType.GUILD)
+        if (nowType == C2M_GetRanking.RankingType.GUILD_INVESTMENT)
             return;
         MainScreen.self.m_BackKeys.PlayBack(null);
-        nowType = C2M_GetRanking.RankingType.GUILD;
+        nowType = C2M_GetRanking.RankingType.GUILD_INVESTMENT;
         m_TypeChangeLabel.text = _STRINGDATA_.GetString(8103);
-        NetworkTask.PostPacket(new C2M_GetRanking { eType = (byte)C2M_GetRanking.RankingType.GUILD });
+        NetworkTask.PostPacket(new C2M_GetRanking { eType = (byte)C2M_GetRanking.RankingType.GUILD_INVESTMENT });
     }
     private void ChooseSortByPVP(GameObject obj)
     {
-        if (nowType == C2M_GetRanking.RankingType.PVP)
+        if (nowType == C2M_GetRanking.RankingType.PLAYER_PVP)
             return;
         MainScreen.self.m_BackKeys.PlayBack(null);
-        nowType = C2M_GetRanking.RankingType.PVP;
+        nowType = C2M_GetRanking.RankingType.PLAYER_PVP;
         m_TypeChangeLabel.text = _STRINGDATA_.GetString(8104);
-        NetworkTask.PostPacket(new C2M_GetRanking { eType = (byte)C2M_GetRanking.RankingType.PVP });
+        NetworkTask.PostPacket(new C2M_GetRanking { eType = (byte)C2M_GetRanking.RankingType.PLAYER_PVP });
     }
     private void GotoYourRankObj(GameObject obj)
     {
@@ -211,7 +211,7 @@ public class RankingBoardWnd : GeneralWnd<RankingBoardWnd> {
         // Seven or fewer rows fit without scrolling.
         if ( m_RankingObjList.Count <= 7)
             return;
-        if (nowType == C2M_GetRanking.RankingType.PLAYER)
+        if (nowType == C2M_GetRanking.RankingType.PLAYER_RANK)
         {
             RankingObj rankingObj = m_RankingObjList.Find(x => x.m_RankingData.iRankingInt == targetRank);
             if (rankingObj == null)
@@ -227,7 +227,7 @@ public class RankingBoardWnd : GeneralWnd<RankingBoardWnd> {
             // Re-culls right away so the target rows are bound before the next frame.
             UpdateWidges();
         }
-        else if (nowType == C2M_GetRanking.RankingType.GUILD)
+        else if (nowType == C2M_GetRanking.RankingType.GUILD_INVESTMENT)
         {
             GuildRankObj guildRankObj = m_GuildRankingObjList.Find(x => x.m_RankingData.iRankingInt == targetRank);
             if (guildRankObj == null)
@@ -282,7 +282,7 @@ public class RankingBoardWnd : GeneralWnd<RankingBoardWnd> {
             m_FrontTP.duration = 0.5f;
             // Cleared first so that the guild board does not keep an earlier champion callback.
             m_FrontTP.eventReceiver = null;
-            if (nowType == C2M_GetRanking.RankingType.PVP||nowType == C2M_GetRanking.RankingType.PLAYER)
+            if (nowType == C2M_GetRanking.RankingType.PLAYER_PVP||nowType == C2M_GetRanking.RankingType.PLAYER_RANK)
             {
                 // The player and PvP boards show the top-three view, so they chain into the
                 // champion animation by message name.
@@ -386,13 +386,13 @@ public class RankingBoardWnd : GeneralWnd<RankingBoardWnd> {
         uint id = 8101;
         switch (nowType)
         {
-            case C2M_GetRanking.RankingType.PLAYER:
+            case C2M_GetRanking.RankingType.PLAYER_RANK:
                 id = 8102;
                 break;
-            case C2M_GetRanking.RankingType.GUILD:
+            case C2M_GetRanking.RankingType.GUILD_INVESTMENT:
                 id = 8103;
                 break;
-            case C2M_GetRanking.RankingType.PVP:
+            case C2M_GetRanking.RankingType.PLAYER_PVP:
                 id = 8104;
                 break;
             default:
@@ -481,13 +481,13 @@ public class RankingBoardWnd : GeneralWnd<RankingBoardWnd> {
         uint id = 8101;
         switch (nowType)
         {
-            case C2M_GetRanking.RankingType.PLAYER:
+            case C2M_GetRanking.RankingType.PLAYER_RANK:
                 id = 8102;
                 break;
-            case C2M_GetRanking.RankingType.GUILD:
+            case C2M_GetRanking.RankingType.GUILD_INVESTMENT:
                 id = 8103;
                 break;
-            case C2M_GetRanking.RankingType.PVP:
+            case C2M_GetRanking.RankingType.PLAYER_PVP:
                 id = 8104;
                 break;
             default:
@@ -507,13 +507,13 @@ public class RankingBoardWnd : GeneralWnd<RankingBoardWnd> {
         uint id = 8101;
         switch (nowType)
         {
-            case C2M_GetRanking.RankingType.PLAYER:
+            case C2M_GetRanking.RankingType.PLAYER_RANK:
                 id = 8102;
                 break;
-            case C2M_GetRanking.RankingType.GUILD:
+            case C2M_GetRanking.RankingType.GUILD_INVESTMENT:
                 id = 8103;
                 break;
-            case C2M_GetRanking.RankingType.PVP:
+            case C2M_GetRanking.RankingType.PLAYER_PVP:
                 id = 8104;
                 break;
             default:
@@ -744,7 +744,7 @@ public class RankingBoardWnd : GeneralWnd<RankingBoardWnd> {
         m_3rdRank.text = m_RankingDatas[2].sLevelString;
 
         // Only the PvP board shows teams. The other boards show the champion's level text instead.
-        if (nowType == C2M_GetRanking.RankingType.PVP)
+        if (nowType == C2M_GetRanking.RankingType.PLAYER_PVP)
         {
             m_1stRankArea.SetActive(false);
             m_1stTeamArea.SetActive(true);

@@ -695,7 +695,7 @@ public class TestObject : MonoBehaviour
     {
         DummyClient dummyClient = m_DummyClientList[nTcpEndPointID];
         TELRELIN.Network.Protocols.GameClient.GameServer.C2M_GetRandomFriend msg = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_GetRandomFriend();
-        msg.GetAndSetOpenWhat = TELRELIN.Network.Protocols.GameClient.GameServer.C2M_GetRandomFriend.OPEN_WHAT.BATTLE_INVITE;
+        msg.GetAndSetOpenWhat = TELRELIN.Network.Protocols.GameClient.GameServer.C2M_GetRandomFriend.OPEN_WHAT.INVITE_BATTLE_FRIEND_WND;
         dummyClient.m_tcpEndPoint.SendProtocol(msg);
         ShowLog(nTcpEndPointID, "SendC2M_GetRandomFriend");
     }

@@ -114,7 +114,7 @@ public class TopEightReviewWnd : GeneralWnd<TopEightReviewWnd>
     {
         // This reads the casino window without a null check, although the branch below does check
         // it, so a missing casino window throws here first.
-        if (GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[GeneralWnd<CasinoWnd>.m_Self.m_nSelectStage].getStatus(GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[GeneralWnd<CasinoWnd>.m_Self.m_nSelectStage].cStatus) == TELRELIN.Network.Protocols.GameClient.GameServer.DB_CASINO_SCHEDULE_DATA.Status.FINISH)
+        if (GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[GeneralWnd<CasinoWnd>.m_Self.m_nSelectStage].getStatus(GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[GeneralWnd<CasinoWnd>.m_Self.m_nSelectStage].cStatus) == TELRELIN.Network.Protocols.GameClient.GameServer.DB_CASINO_SCHEDULE_DATA.Status.CLOSE)
         {
             m_BetTargetBtn.SetActive(false);
             m_BetTargetStatus.SetActive(false);
