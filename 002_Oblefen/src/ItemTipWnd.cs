@@ -73,7 +73,7 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
     public void SetData(_ITEMDATA_ ItemData)
     {
         //======================================// 장비아이템인경우
-        if (ItemData.cType == (byte)ITEMDATA_TYPE.EQUIP)
+        if (ItemData.cType == (byte)_ITEMDATA_.Type.EQUIP)
         {
             // Passing true marks this item as the base of the merge toggle; equipment hides the
             // merge button instead of storing a base ID.
@@ -104,10 +104,10 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
         //타입에 따른 타이틀 명 변경
         switch (m_EquipData.cType)
         {
-            case (byte)EQUIPDATA_TYPE.TYPE_WEAPON:
+            case (byte)_ITEMDATA_.EquipType.WEAPON:
                 m_EquipTitle.text = _STRINGDATA_.GetString(1241);
                 break;
-            case (byte)EQUIPDATA_TYPE.TYPE_ARMOUR:
+            case (byte)_ITEMDATA_.EquipType.ARMOR:
                 m_EquipTitle.text = _STRINGDATA_.GetString(1274);
                 break;
         }
@@ -169,13 +169,13 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
             }
         }
 
-        // Indexes 0 to 3 must match the order of CHAR_BASIC_TYPE, and each area index i also
+        // Indexes 0 to 3 must match the order of HeroMenuWnd.StatusType, and each area index i also
         // indexes the grid array, so both arrays need the same length.
         for (int i = 0; i < m_HeroEquipStatusArea.Length; i++)
         {
             switch (i)
             {
-                case (int)CHAR_BASIC_TYPE.ATTACK:       //공격력
+                case (int)HeroMenuWnd.StatusType.ATTACK:       //공격력
                     // One light is created per point of the cap; a cap of 3 yields three lights
                     // with indexes 0, 1 and 2.
                     for (uint j = 0; j < m_EquipData.uATKCap; j++)
@@ -184,21 +184,21 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
                     }
                     m_HeroEquipStatusAreaGrid[i].Reposition();
                     break;
-                case (int)CHAR_BASIC_TYPE.DEFENCE:      //방어력
+                case (int)HeroMenuWnd.StatusType.DEFENCE:      //방어력
                     for (uint j = 0; j < m_EquipData.uDEFCap; j++)
                     {
                         StatusLight.Create(m_HeroEquipStatusArea[i], 0, j, false);
                     }
                     m_HeroEquipStatusAreaGrid[i].Reposition();
                     break;
-                case (int)CHAR_BASIC_TYPE.MAX_HP:       //체력
+                case (int)HeroMenuWnd.StatusType.HEALTH:       //체력
                     for (uint j = 0; j < m_EquipData.uHPCap; j++)
                     {
                         StatusLight.Create(m_HeroEquipStatusArea[i], 0, j, false);
                     }
                     m_HeroEquipStatusAreaGrid[i].Reposition();
                     break;
-                case (int)CHAR_BASIC_TYPE.CRITICAL:     //치명타
+                case (int)HeroMenuWnd.StatusType.CRITICAL:     //치명타
                     for (uint j = 0; j < m_EquipData.uCRITCap; j++)
                     {
                         StatusLight.Create(m_HeroEquipStatusArea[i], 0, j, false);
@@ -265,19 +265,19 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
             {
                 switch (itemData.cType)
                 {
-                    case (byte)CONDITIONATOM_TYPE.INT:
+                    case (byte)_ITEMDATA_.Type.HERO_GIFT_A:
                         m_StatusSprite.LoadAndSetIconExbyAtlas("INT", "ui13");
                         break;
-                    case (byte)CONDITIONATOM_TYPE.EDU:
+                    case (byte)_ITEMDATA_.Type.HERO_GIFT_B:
                         m_StatusSprite.LoadAndSetIconExbyAtlas("EDU", "ui13");
                         break;
-                    case (byte)CONDITIONATOM_TYPE.STR:
+                    case (byte)_ITEMDATA_.Type.HERO_GIFT_C:
                         m_StatusSprite.LoadAndSetIconExbyAtlas("STR", "ui13");
                         break;
-                    case (byte)CONDITIONATOM_TYPE.DEX:
+                    case (byte)_ITEMDATA_.Type.HERO_GIFT_D:
                         m_StatusSprite.LoadAndSetIconExbyAtlas("DEX", "ui13");
                         break;
-                    case (byte)CONDITIONATOM_TYPE.APP:
+                    case (byte)_ITEMDATA_.Type.HERO_GIFT_E:
                         m_StatusSprite.LoadAndSetIconExbyAtlas("APP", "ui13");
                         break;
                 }
@@ -342,7 +342,7 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
             m_MergeLabel.text = _STRINGDATA_.GetString(_DBC_STID.COMMENT_4164);
             _ITEMDATA_ nextData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(baseData.uMergeID);
             //장비 데이타 세팅
-            if (nextData.cType == (byte)ITEMDATA_TYPE.EQUIP)
+            if (nextData.cType == (byte)_ITEMDATA_.Type.EQUIP)
             {
                 m_Self.SetEquipData(nextData);
             }
@@ -356,7 +356,7 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
         {
             m_MergeLabel.text = _STRINGDATA_.GetString(_DBC_STID.COMMENT_4165);
             //장비 데이타 세팅
-            if (baseData.cType == (byte)ITEMDATA_TYPE.EQUIP)
+            if (baseData.cType == (byte)_ITEMDATA_.Type.EQUIP)
             {
                 m_Self.SetEquipData(baseData);
             }
@@ -416,6 +416,6 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
     public bool CheckGiftType(byte type) 
     {
         // True only for the five stat types that mark a gift item.
-        return type == (byte)CONDITIONATOM_TYPE.INT || type == (byte)CONDITIONATOM_TYPE.EDU || type == (byte)CONDITIONATOM_TYPE.STR || type == (byte)CONDITIONATOM_TYPE.DEX || type == (byte)CONDITIONATOM_TYPE.APP;
+        return type == (byte)_ITEMDATA_.Type.HERO_GIFT_A || type == (byte)_ITEMDATA_.Type.HERO_GIFT_B || type == (byte)_ITEMDATA_.Type.HERO_GIFT_C || type == (byte)_ITEMDATA_.Type.HERO_GIFT_D || type == (byte)_ITEMDATA_.Type.HERO_GIFT_E;
     }
 }

@@ -605,10 +605,10 @@ public class MailWnd : MonoBehaviour {
 	{
 		switch (protocol.cResult)
 		{
-			case (sbyte)M2C_SendMail.enumINFOMATION.SENDMAIL_OK:
+			case (byte)M2C_SendMail.Result.FAIL:
 				AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), TELRELIN.GameData._STRINGDATA_.GetString(5601));
 				break;
-			case (sbyte)M2C_SendMail.enumINFOMATION.SENDMAIL_SUCCESS:
+			case (byte)M2C_SendMail.Result.SUCCESS:
 				AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), TELRELIN.GameData._STRINGDATA_.GetString(5602));
 				if (m_MailWrite != null)
 				{
@@ -616,16 +616,16 @@ public class MailWnd : MonoBehaviour {
 					HideMailWrite(null);
 				}
 				break;
-			case (sbyte)M2C_SendMail.enumINFOMATION.SENDMAIL_NOT_FIND:
+			case (byte)M2C_SendMail.Result.F_RNAME:
 				AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), TELRELIN.GameData._STRINGDATA_.GetString(5603));
 				break;
-			case (sbyte)M2C_SendMail.enumINFOMATION.SENDMAIL_NO_TITLE:
+			case (byte)M2C_SendMail.Result.F_TITLE:
 				AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), TELRELIN.GameData._STRINGDATA_.GetString(5604));
 				break;
-			case (sbyte)M2C_SendMail.enumINFOMATION.SENDMAIL_NO_CONTENT:
+			case (byte)M2C_SendMail.Result.F_CONTENT:
 				AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), TELRELIN.GameData._STRINGDATA_.GetString(5605));
 				break;
-			case (sbyte)M2C_SendMail.enumINFOMATION.SENDMAIL_MUCH_COUNT:
+			case (byte)M2C_SendMail.Result.F_MONEY:
 				AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), TELRELIN.GameData._STRINGDATA_.GetString(1214));
 				break;
 			default:

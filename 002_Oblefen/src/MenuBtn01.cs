@@ -132,7 +132,7 @@ public class MenuBtn01 : MonoBehaviour
                 // table are skipped.
                 Count = GData.PlayerParams.m_QuestData.Values.ToList().FindAll(delegate(DB_QUEST_DATA r)
                 {
-                    if (r.cStep != (byte)QUEST_STEP_STATUS.COMPLETE) return false;
+                    if (r.cStep != DB_QUEST_DATA.STEP_COMPLETE) return false;
 
                     _QUESTDATA_ quest = _GAMEDATA_<uint, _QUESTDATA_>.GetData(r.uQuestID);
                     if (quest != null)
@@ -161,7 +161,7 @@ public class MenuBtn01 : MonoBehaviour
             case CounterType.QUEST_MAIN:
                 Count = GData.PlayerParams.m_QuestData.Values.ToList().FindAll(delegate(DB_QUEST_DATA r)
                 {
-                    if (r.cStep != (byte)QUEST_STEP_STATUS.COMPLETE) return false;
+                    if (r.cStep != DB_QUEST_DATA.STEP_COMPLETE) return false;
 
                     _QUESTDATA_ quest = _GAMEDATA_<uint, _QUESTDATA_>.GetData(r.uQuestID);
                     if (quest != null && quest.cType == 1) return true;
@@ -179,7 +179,7 @@ public class MenuBtn01 : MonoBehaviour
             case CounterType.QUEST_SUB:
                 Count = GData.PlayerParams.m_QuestData.Values.ToList().FindAll(delegate(DB_QUEST_DATA r)
                 {
-                    if (r.cStep != (byte)QUEST_STEP_STATUS.COMPLETE) return false;
+                    if (r.cStep != DB_QUEST_DATA.STEP_COMPLETE) return false;
 
                     _QUESTDATA_ quest = _GAMEDATA_<uint, _QUESTDATA_>.GetData(r.uQuestID);
                     if (quest != null && quest.cType == 2) return true;
@@ -207,7 +207,7 @@ public class MenuBtn01 : MonoBehaviour
                 {
                     // Invite reward quests are matched through the prebuilt type list instead of
                     // the quest's cType.
-                    if (_QUESTDATA_.QuestTypeList[(byte)QUEST_TYPE.INVITE_REWARD].Contains(r.uQuestID) && r.cStep == (byte)QUEST_STEP_STATUS.COMPLETE) return true;
+                    if (_QUESTDATA_.QuestTypeList[(byte)_QUESTDATA_.QuestType.INVITE_REWARD].Contains(r.uQuestID) && r.cStep == DB_QUEST_DATA.STEP_COMPLETE) return true;
                     return false;
                 }).Count;
                 if (Count > 0)
@@ -220,7 +220,7 @@ public class MenuBtn01 : MonoBehaviour
                 int A_Count = 0;
                 foreach (CLIENT_FRIEND_DATA data in GData.PlayerParams.m_FriendDatas.Values)
                 {
-                    if (data.dbFriendData.uStatus == (uint)_FRIEND_STATUS_.APPLY)
+                    if (data.dbFriendData.uStatus == DB_FRIEND_DATA.FAID_UNACCEPT)
                     {
                         A_Count += 1;
                     }

@@ -152,7 +152,7 @@ public class SelectNumWnd : GeneralWnd<SelectNumWnd>
         // The random shop currency sells a fixed quantity, so the quantity selector is hidden.
         if (CurrencyType == 4) m_SelectNumberObj.SetActive(false);
 
-        if (m_ShopData.cShopProductType == 1 && _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_ShopData.uShopItemID).cType == (byte)_ITEM_TYPE.IT_EQUIP)
+        if (m_ShopData.cShopProductType == 1 && _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_ShopData.uShopItemID).cType == (byte)_ITEMDATA_.Type.EQUIP)
         {
             m_EquipDetail.SetActive(true);
             // The item panel is destroyed rather than hidden; later code must not touch
@@ -162,14 +162,14 @@ public class SelectNumWnd : GeneralWnd<SelectNumWnd>
             _ITEMDATA_ _SHOPITEM_ = _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_ShopData.uShopItemID);
             _EQUIPDATA_ _EQUIP_ = _GAMEDATA_<uint, _EQUIPDATA_>.GetData((uint)_SHOPITEM_.nSPVal);
 
-            switch ((_EQUIP_TYPE)_EQUIP_.cType)
+            switch ((_ITEMDATA_.EquipType)_EQUIP_.cType)
             {
-                case _EQUIP_TYPE.ET_LIVING_WEAPON:
+                case _ITEMDATA_.EquipType.WEAPON:
                     {
                         m_EquipTitle.text = _STRINGDATA_.GetString(1241);
                         break;
                     }
-                case _EQUIP_TYPE.ET_HERO_ARMOR:
+                case _ITEMDATA_.EquipType.ARMOR:
                     {
                         m_EquipTitle.text = _STRINGDATA_.GetString(1274);
                         break;
@@ -178,19 +178,19 @@ public class SelectNumWnd : GeneralWnd<SelectNumWnd>
                     break;
             }
 
-            switch ((_EQUIP_ATTRIB)_EQUIP_.cAttrib)
+            switch ((TELRELIN.EquipAttribType)_EQUIP_.cAttrib)
             {
-                case _EQUIP_ATTRIB.EA_HERO_R:
+                case TELRELIN.EquipAttribType.ATTR_TYPE_FIRE:
                     {
                         m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_R", "ui_common01", true);
                         break;
                     }
-                case _EQUIP_ATTRIB.EA_HERO_G:
+                case TELRELIN.EquipAttribType.ATTR_TYPE_WOOD:
                     {
                         m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_G", "ui_common01", true);
                         break;
                     }
-                case _EQUIP_ATTRIB.EA_HERO_B:
+                case TELRELIN.EquipAttribType.ATTR_TYPE_WATER:
                     {
                         m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_B", "ui_common01", true);
                         break;
@@ -294,27 +294,27 @@ public class SelectNumWnd : GeneralWnd<SelectNumWnd>
                 {
                     switch (itemData.cType)
                     {
-                        case (byte)_ITEM_TYPE.IT_GIFT_INTELLIGENCE:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_A:
                             {
                                 m_StatusSprite.LoadAndSetIconExbyAtlas("INT", "ui13", true);
                                 break;
                             }
-                        case (byte)_ITEM_TYPE.IT_GIFT_EDUCATION:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_B:
                             {
                                 m_StatusSprite.LoadAndSetIconExbyAtlas("EDU", "ui13", true);
                                 break;
                             }
-                        case (byte)_ITEM_TYPE.IT_GIFT_STRENGTH:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_C:
                             {
                                 m_StatusSprite.LoadAndSetIconExbyAtlas("STR", "ui13", true);
                                 break;
                             }
-                        case (byte)_ITEM_TYPE.IT_GIFT_AGILITY:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_D:
                             {
                                 m_StatusSprite.LoadAndSetIconExbyAtlas("DEX", "ui13", true);
                                 break;
                             }
-                        case (byte)_ITEM_TYPE.IT_GIFT_CHARISMA:
+                        case (byte)_ITEMDATA_.Type.HERO_GIFT_E:
                             {
                                 m_StatusSprite.LoadAndSetIconExbyAtlas("APP", "ui13", true);
                                 break;
@@ -566,11 +566,11 @@ public class SelectNumWnd : GeneralWnd<SelectNumWnd>
 
     public bool CheckGiftType(byte type)
     {
-        return type == (int)_ITEM_TYPE.IT_GIFT_INTELLIGENCE ||
-               type == (int)_ITEM_TYPE.IT_GIFT_EDUCATION ||
-               type == (int)_ITEM_TYPE.IT_GIFT_STRENGTH ||
-               type == (int)_ITEM_TYPE.IT_GIFT_AGILITY ||
-               type == (int)_ITEM_TYPE.IT_GIFT_CHARISMA;
+        return type == (int)_ITEMDATA_.Type.HERO_GIFT_A ||
+               type == (int)_ITEMDATA_.Type.HERO_GIFT_B ||
+               type == (int)_ITEMDATA_.Type.HERO_GIFT_C ||
+               type == (int)_ITEMDATA_.Type.HERO_GIFT_D ||
+               type == (int)_ITEMDATA_.Type.HERO_GIFT_E;
     }
 
     #endregion

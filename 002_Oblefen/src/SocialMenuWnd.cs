@@ -127,13 +127,13 @@ public class SocialMenuWnd : GeneralWnd<SocialMenuWnd>
 		}
 		switch(mainHero.XmlData.cAttrib)
 		{
-		case (byte)ATTRIBTYPE.ATTRIB_TYPE_R:
+		case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_FIRE:
 			m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_R", "ui_common01", true);
 			break;
-		case (byte)ATTRIBTYPE.ATTRIB_TYPE_G:
+		case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WOOD:
 			m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_G", "ui_common01", true);
 			break;
-		case (byte)ATTRIBTYPE.ATTRIB_TYPE_B:
+		case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WATER:
 			m_HeroJob.LoadAndSetIconExbyAtlas("jobicon_B", "ui_common01", true);
 			break;
 		}
@@ -162,11 +162,11 @@ public class SocialMenuWnd : GeneralWnd<SocialMenuWnd>
 			// 装备加成
 			_EQUIPDATA_ weaponData = _GAMEDATA_<uint, _EQUIPDATA_>.GetData(memberObj.mainHeroDBData.uWeapon);
 			_EQUIPDATA_ armorData = _GAMEDATA_<uint, _EQUIPDATA_>.GetData(memberObj.mainHeroDBData.uArmor);
-			int hpAdd = skillHp + CalculationsData.GetHeroAttributeWithEquip((int)PROPERTYTYPE.PRO_HP, calHero.nHPMaxWithLevel,
+			int hpAdd = skillHp + CalculationsData.GetHeroAttributeWithEquip((int)AttributeType.HP, calHero.nHPMaxWithLevel,
 				memberObj.mainHeroDBData.uWReinHP, memberObj.mainHeroDBData.uAReinHP, weaponData.fHPRate, armorData.fHPRate, weaponData.nHP, armorData.nHP, 0f);
-			int atkAdd = skillAtk + CalculationsData.GetHeroAttributeWithEquip((int)PROPERTYTYPE.PRO_ATK, calHero.nAtkWithLevel,
+			int atkAdd = skillAtk + CalculationsData.GetHeroAttributeWithEquip((int)AttributeType.ATK, calHero.nAtkWithLevel,
 				memberObj.mainHeroDBData.uWReinATK, memberObj.mainHeroDBData.uAReinATK, weaponData.fATKRate, armorData.fATKRate, weaponData.nATK, armorData.nATK, 0f);
-			int defAdd = skillDef + CalculationsData.GetHeroAttributeWithEquip((int)PROPERTYTYPE.PRO_DEF, calHero.nDefWithLevel,
+			int defAdd = skillDef + CalculationsData.GetHeroAttributeWithEquip((int)AttributeType.DEF, calHero.nDefWithLevel,
 				memberObj.mainHeroDBData.uWReinDEF, memberObj.mainHeroDBData.uAReinDEF, weaponData.fDEFRate, armorData.fDEFRate, weaponData.nDEF, armorData.nDEF, 0f);
 			float critAdd = CalculationsData.GetHeroAttributeWithEquip(calHero.fCritWithLevel, memberObj.mainHeroDBData.uWReinCRIT,
 				memberObj.mainHeroDBData.uAReinCRIT, weaponData.fCRIT, armorData.fCRIT, 0f);
@@ -308,7 +308,7 @@ public class SocialMenuWnd : GeneralWnd<SocialMenuWnd>
 		{
 			// Only completed friendships count toward the cap of 20 plus the tech bonus. With a
 			// bonus of 5, a 25th completed friend blocks new requests.
-			if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == (byte)FRIENDSTATUS.COMPLETE) >= 20u + GData.PlayerParams.GetTechFriendLimitAdd())
+			if (GData.PlayerParams.m_FriendDatas.Values.Count(r => r.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND) >= 20u + GData.PlayerParams.GetTechFriendLimitAdd())
 			{
 				AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(5218), null, false);
 				return;
@@ -324,18 +324,18 @@ public class SocialMenuWnd : GeneralWnd<SocialMenuWnd>
 			string warning = string.Empty;
 			switch (friend.dbFriendData.uStatus)
 			{
-			case (byte)FRIENDSTATUS.WAITING:
+			case DB_FRIEND_DATA.AID_UNACCEPT:
 				warning = _STRINGDATA_.GetString(5223);    // 对方已经申请过了
 				AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1300f), warning, null, false);
 				break;
 			// In the ASK state this button sends an agree packet instead of a new request.
-			case (byte)FRIENDSTATUS.ASK:
+			case DB_FRIEND_DATA.FAID_UNACCEPT:
 				NetworkTask.PostPacket(new C2M_AgreeFriend()
 					{
 						lInviteID = SVR_DEFINE.LoginID2InviteID(m_MemberObj.lAid),
 					});
 				break;
-			case (byte)FRIENDSTATUS.COMPLETE:
+			case DB_FRIEND_DATA.FRIEND:
 				warning = _STRINGDATA_.GetString(5217);    // 你们已经是好友了
 				AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1300f), warning, null, false);
 				break;
@@ -573,23 +573,23 @@ public class SocialMenuWnd : GeneralWnd<SocialMenuWnd>
 	{
 		switch(protocol.cResult)
 		{
-		case (byte)SENDMAILRESULT.SENDMAILRESULT_SUCCESS:
+		case (byte)M2C_SendMail.Result.FAIL:
 			AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(5601), null, false);
 			break;
-		case (byte)SENDMAILRESULT.SENDMAILRESULT_NOTARGET:
+		case (byte)M2C_SendMail.Result.SUCCESS:
 			AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(5602), null, false);
 			BackKeys.self.PlayBack(null);
 			break;
-		case (byte)SENDMAILRESULT.SENDMAILRESULT_NOMOREROOM:
+		case (byte)M2C_SendMail.Result.F_RNAME:
 			AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(5603), null, false);
 			break;
-		case (byte)SENDMAILRESULT.SENDMAILRESULT_NOEXIST:
+		case (byte)M2C_SendMail.Result.F_TITLE:
 			AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(5604), null, false);
 			break;
-		case (byte)SENDMAILRESULT.SENDMAILRESULT_ALREADYREAD:
+		case (byte)M2C_SendMail.Result.F_CONTENT:
 			AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(5605), null, false);
 			break;
-		case (byte)SENDMAILRESULT.SENDMAILRESULT_SENDFORBIDDEN:
+		case (byte)M2C_SendMail.Result.F_MONEY:
 			AlertWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(1214), null, false);
 			break;
 		default:
