@@ -34,7 +34,7 @@ public class GiftObj : MonoBehaviour {
 	/// The object is deactivated, not destroyed, when SetData fails, so callers still get a
 	/// non-null GiftObj and add it to their lists.
 	/// </summary>
-	public static GiftObj Create(Transform Parent, Vector3 Pos, bool aType, uint lID, long lNum, bool bIsGet, int bSpecialPic = 0)
+	public static GiftObj Create(Transform Parent, Vector3 Pos, bool aType, uint lID, long lNum = 0, bool bIsGet = false, int bSpecialPic = 0)
 	{
         GiftObj Obj = GData.dataLoadManager.LoadObject("GiftObj", "ResGUI/MailWnd/").GetComponent<GiftObj>();
 		Obj.transform.parent = Parent;

@@ -202,7 +202,7 @@ public class HeroBall : MonoBehaviour
     }
 
 	//不能刷新是副将，只刷新是否绿背景
-    public static HeroBall Create(Transform parentTrans, Vector3 localPos, long lHeroUniqID, bool bRankEffect, FilterResult state)
+    public static HeroBall Create(Transform parentTrans, Vector3 localPos, long lHeroUniqID, bool bRankEffect, FilterResult state = FilterResult.NONE)
     {
         // The bRankEffect argument is ignored here; this overload always loads the plain prefab
         // and passes true to UpdateData.
@@ -215,7 +215,7 @@ public class HeroBall : MonoBehaviour
         rtn.transform.localPosition = localPos;
         return rtn;
     }
-    public static HeroBall Create(Transform parentTrans, Vector3 localPos, DB_HERO_DATA heroDBData, bool bRankEffect, FilterResult state)
+    public static HeroBall Create(Transform parentTrans, Vector3 localPos, DB_HERO_DATA heroDBData, bool bRankEffect, FilterResult state = FilterResult.NONE)
     {
         var rtn = (bRankEffect ? GData.dataLoadManager.LoadObject("HeroBall_Effect", "ResGUI/HeroWnd/") : GData.dataLoadManager.LoadObject("HeroBall", "ResGUI/HeroWnd/")).GetComponent<HeroBall>();
         rtn.transform.parent = parentTrans;

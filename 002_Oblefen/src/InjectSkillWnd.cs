@@ -55,7 +55,7 @@ public class InjectSkillWnd : GeneralWnd<InjectSkillWnd>
 		if (sortedList.Count <= 0)
 		{
 			AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(9952u));
-			BackKeys.self.PlayBack();
+			BackKeys.self.PlayBackFunc();
 			return;
 		}
 		foreach (KeyValuePair<long, DB_ITEM_DATA> item in sortedList)

@@ -52,7 +52,7 @@ public class InputWnd : MonoBehaviour
 	}
 	
 	//	两项输入
-	public static InputWnd Create_2lines(Transform parentTrans, Vector3 localPos, string pTitle, string pText, string pInput1, string pInput2, OnCallBack_MultiVers tOnOKBack, OnCallBack tOnCancelBack, int nMaxChar = -1)
+	public static InputWnd Create_2lines(Transform parentTrans, Vector3 localPos, string pTitle, string pText, string pInput1, string pInput2, OnCallBack_MultiVers tOnOKBack, OnCallBack tOnCancelBack = null, int nMaxChar = -1)
 	{
 	
 		InputWnd pInputWnd = (GData.dataLoadManager.LoadObject("InputWnd_2lines", "ResGUI/CommonWnd/")).GetComponent<InputWnd>();

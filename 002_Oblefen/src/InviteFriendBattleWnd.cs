@@ -177,7 +177,7 @@ public class InviteFriendBattleWnd : GeneralWnd<InviteFriendBattleWnd>
                AlertPartyWnd.m_Self.m_PartyObj.GetSelectHero);
             AlertPartyWnd.m_Self.m_PartyObj.m_HeroSelectWnd.m_FriendBtn.SetActive(false);
 
-            MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.BOSS_CHOICE_FRIENDHERO);
+            MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.BOSS_CHOICE_FRIENDHERO, BackKeys.BackBtnType.NULL);
         }
     }
     

@@ -481,7 +481,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
 
     public void CloseWnd(GameObject obj)
     {
-        MainScreen.self.m_BackKeys.PlayBack();
+        MainScreen.self.m_BackKeys.PlayBackFunc();
     }
 
     #region Use & Sell Item
@@ -770,7 +770,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
         }
         else
         {
-            MainScreen.self.m_BackKeys.PlayBack();
+            MainScreen.self.m_BackKeys.PlayBackFunc();
         }
     }
     #endregion

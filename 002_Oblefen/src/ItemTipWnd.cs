@@ -324,7 +324,7 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
     }
     public void CloseWnd(GameObject obj)
     {
-        MainScreen.self.m_BackKeys.PlayBack();
+        MainScreen.self.m_BackKeys.PlayBackFunc();
     }
     public void GetMergeData(GameObject obj)
     {

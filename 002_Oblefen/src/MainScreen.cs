@@ -406,7 +406,7 @@ public class MainScreen : MonoBehaviour
 
     //後續的自動unload(unUse)方式必須先考慮好
     //有bug別的wnd會丟失。
-    public void CloseWnd(bool bUnload, bool bForceUnload = false)
+    public void CloseWnd(bool bUnload = false, bool bForceUnload = false)
     {
         // The fade starts before the windows are torn down so the swap is hidden behind black.
         FadeBlack.FadeIn(0.3f, this.transform, new Vector3(0, 0, -450));
@@ -843,7 +843,7 @@ public class MainScreen : MonoBehaviour
     /// Opens the map window straight at a stage, page 3, after a battle. The area id is again
     /// uMapID / 100.
     /// </summary>
-    public void OpenMapWnd_ShortCut(uint uMapID, bool FirstWin, List<uint> itemDropMap=null, uint itemXid=0)
+    public void OpenMapWnd_ShortCut(uint uMapID, bool FirstWin = false, List<uint> itemDropMap=null, uint itemXid=0)
     {
         uint mapPointID = 0;
         uint pvpMapPointID = 0;
@@ -2455,7 +2455,7 @@ public class MainScreen : MonoBehaviour
 
     }
 
-    public void OpenVientianeBookWnd(GameObject Obj)
+    public void OpenVientianeBookWnd(GameObject Obj = null)
     {
         CloseWnd(false, false);
 
@@ -2791,7 +2791,7 @@ public class MainScreen : MonoBehaviour
     /// <summary>
     /// The window is created only once. bActiveDrawCardBtn is still applied to an existing window.
     /// </summary>
-    public void OpenMeltingPotWnd(bool bCloseWnd, bool bActiveDrawCardBtn = true, bool bMoneyBlock = false)
+    public void OpenMeltingPotWnd(bool bCloseWnd = false, bool bActiveDrawCardBtn = true, bool bMoneyBlock = false)
     {
         if (m_MeltingPotWnd == null)
         {
@@ -3305,7 +3305,7 @@ public class MainScreen : MonoBehaviour
     /// Every window opened through here uses TWEEN_TIME and DELAY_TIME. The coroutine runs on this
     /// object, so a later CloseWnd, which calls StopAllCoroutines, cancels it.
     /// </summary>
-    public void ShowMenu(GameObject parent, Transform[] trans, Vector3[] v3vel, bool bPushOut, bool bCloseGameObj, CallBack callFunc, object[] callObjs)
+    public void ShowMenu(GameObject parent, Transform[] trans, Vector3[] v3vel, bool bPushOut = true, bool bCloseGameObj = false, CallBack callFunc = null, object[] callObjs = null)
     {
         // ShowMenuAll is the coroutine behind this call. The caller's windows pass a 700-unit x
         // offset, which slides them in from the side.

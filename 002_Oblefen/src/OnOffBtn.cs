@@ -82,7 +82,7 @@ public class OnOffBtn : MonoBehaviour
 			{
 				if (PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.JOB_VALUE.ToString(), 1f) > 0f)
 				{
-					GameObject[] jobIconCollect = MainScreen.self.m_BattleWnd.m_JobIconCollect;
+					GameObject[] jobIconCollect = MainScreen.self.m_BattleWnd.m_JobIconCollect.ToArray();
 					for (int i = 0; i < jobIconCollect.Length; i++)
 					{
 						GameObject gameObject = jobIconCollect[i];
@@ -94,7 +94,7 @@ public class OnOffBtn : MonoBehaviour
 				}
 				else
 				{
-					GameObject[] jobIconCollect2 = MainScreen.self.m_BattleWnd.m_JobIconCollect;
+					GameObject[] jobIconCollect2 = MainScreen.self.m_BattleWnd.m_JobIconCollect.ToArray();
 					for (int j = 0; j < jobIconCollect2.Length; j++)
 					{
 						GameObject gameObject2 = jobIconCollect2[j];
@@ -106,7 +106,7 @@ public class OnOffBtn : MonoBehaviour
 				}
 				if (PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.BATTLE_BUFF_VALUE.ToString(), 1f) > 0f)
 				{
-					GameObject[] buffCollect = MainScreen.self.m_BattleWnd.m_BuffCollect;
+					GameObject[] buffCollect = MainScreen.self.m_BattleWnd.m_BuffCollect.ToArray();
 					for (int k = 0; k < buffCollect.Length; k++)
 					{
 						GameObject gameObject3 = buffCollect[k];
@@ -118,7 +118,7 @@ public class OnOffBtn : MonoBehaviour
 				}
 				else
 				{
-					GameObject[] buffCollect2 = MainScreen.self.m_BattleWnd.m_BuffCollect;
+					GameObject[] buffCollect2 = MainScreen.self.m_BattleWnd.m_BuffCollect.ToArray();
 					for (int l = 0; l < buffCollect2.Length; l++)
 					{
 						GameObject gameObject4 = buffCollect2[l];

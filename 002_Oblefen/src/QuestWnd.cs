@@ -1135,7 +1135,7 @@ public class QuestWnd : GeneralWnd<QuestWnd>
         public void CloseQuestTip(GameObject Obj)
         {
             if (m_QuestTip.gameObject.activeInHierarchy)
-                BackKeys.self.PlayBack();
+                BackKeys.self.PlayBackFunc();
         }
 
         void ShowItemTip(GameObject Obj)

@@ -137,7 +137,7 @@ public class TitleWnd : MonoBehaviour {
 		
 		// 選擇語言
 		string voice_path = string.Empty;
-		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CLOSE_EN_VOICE) == true && GData.CheckCountry_CH() == true)//系統關閉英文配音
+		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CHANGE_VOICE_SYSTEM) == true && GData.CheckCountry_CH() == true)//系統關閉英文配音
 		{
 			voice_path = "_CH";
 		}
@@ -149,7 +149,7 @@ public class TitleWnd : MonoBehaviour {
 		{
 			if (GData.CheckCountry_CH())
 			{
-				if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CLOSE_EN_VOICE) == true)//系統關閉英文配音
+				if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CHANGE_VOICE_SYSTEM) == true)//系統關閉英文配音
 				{
 					GData.soundManager.VoicePath = string.Empty;
 				}

@@ -327,7 +327,7 @@ public class VientianeBookWnd : GeneralWnd<VientianeBookWnd>
 		m_LittleTitleArea.SetActive(false);
 	}
 	// 打开人物档案界面
-	public void OpenHeroDataWnd(GameObject obj)
+	public void OpenHeroDataWnd(GameObject obj = null)
 	{
 		MainScreen.self.ChangeTitleAndBg("mainscreen_bg", "ui01");
 		
