@@ -322,7 +322,7 @@ public class SmallHexAgonObj :  MonoBehaviour
                 foreach (var friendData in GData.PlayerParams.m_FriendDatas.Values)
                 {
                     // Counts only friend entries whose status is a pending application.
-                    if (friendData.dbFriendData.uStatus == (uint)CAN2COM_RESULT.FRIEND_APPLY)
+                    if (friendData.dbFriendData.uStatus == DB_FRIEND_DATA.FAID_UNACCEPT)
                         friendApplyCount++;
                 }
                 if (friendApplyCount > 0)

@@ -51,7 +51,7 @@ public class TalkPlayer : MonoBehaviour
 		if(NewHandData == null)
 			return;
 		
-		if(NewHandData.PlayType != TELRELIN.GameData._NEWHAND_.PLAY_TYPE.TALK)
+		if(NewHandData.PlayType != TELRELIN.GameData._NEWHAND_.PLAY_TYPE.WORD)
 			return;
         //auto active
         if( false == gameObject.activeInHierarchy )
@@ -64,7 +64,7 @@ public class TalkPlayer : MonoBehaviour
 		
 		switch(NewHandData.SpeakerSide)
 		{
-			case TELRELIN.GameData._NEWHAND_.SPEAKER_SIDE.L:
+			case TELRELIN.GameData._NEWHAND_.SPEAKER_SIDE.LEFT:
 				// 如果右邊動了，左邊進場時右邊要配合移動
 				if(m_RSpeak.m_bNowIn)
 					m_bLRIn = true;
@@ -73,7 +73,7 @@ public class TalkPlayer : MonoBehaviour
 				m_RSpeak.SetBlack();
 				break;
 			
-			case TELRELIN.GameData._NEWHAND_.SPEAKER_SIDE.R:
+			case TELRELIN.GameData._NEWHAND_.SPEAKER_SIDE.RIGHT:
 				// 如果左邊動了，右邊進場時左邊要配合移動
 				if(m_LSpeak.m_bNowIn)
 					m_bLRIn = true;
