@@ -2716,7 +2716,7 @@ public class MainScreen : MonoBehaviour
     /// <summary>
     /// CH, TI and JP go straight to the card draw; all other countries open the shop street.
     /// </summary>
-    public void OpenShopWnd(GameObject go)
+    public void OpenShopWnd(GameObject go = null)
     {
         if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP())
         {
@@ -2737,7 +2737,7 @@ public class MainScreen : MonoBehaviour
         OpenDrawCardWnd(DrawCardWnd_New.OpenType.CloseWnd, true);
     }
 
-    public void OpenShopStreetWnd(GameObject go)
+    public void OpenShopStreetWnd(GameObject go = null)
     {
         if (GeneralWnd<ShopStreetWnd>.m_Self != null
             && GeneralWnd<ShopStreetWnd>.m_Self.gameObject.activeInHierarchy)
@@ -3718,7 +3718,7 @@ public class MainScreen : MonoBehaviour
     /// <summary>
     /// Every shop request checks the COMMON click gate, whatever the product type is.
     /// </summary>
-    public void GetPointShopData(GameObject go)
+    public void GetPointShopData(GameObject go = null)
     {
         if (!GData.PlayerParams.CanClickBtn((int)C2M_GetShopProduct.PRODUCT_YPE.REQUIRE_TYPE_COMMON))
         {

@@ -13,9 +13,10 @@ public class MainScreen_MenuBottoms : MonoBehaviour
     public BoxCollider m_Block;
 
     /// <summary>
-    /// bImmediate is accepted but never read; the blocker is toggled at once either way.
+    /// bImmediate and bBlack are accepted but never read; the blocker is toggled at once either
+    /// way.
     /// </summary>
-    public void SetBlock(bool bOpen, bool bImmediate = false)
+    public void SetBlock(bool bOpen, bool bImmediate = false, bool bBlack = false)
     {
         if (bOpen)
         {

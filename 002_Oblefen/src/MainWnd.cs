@@ -150,9 +150,9 @@ SetMainHeroPic();
 
 CountObj.ShowCountObj(CountObj.CountType.MAINWND_ADVENTURE, GData.PlayerParams.GetAdvantureFinishCount());
 CountObj.ShowCountObj(CountObj.CountType.MENU_INFO_WORKSHOP, (int)(GData.PlayerParams.GetTechPoint() - GData.PlayerParams.GetUsedTechPoint()));
-CountObj.ShowCountObj(CountObj.CountType.MENU_ITEMWND, !GData.PlayerParams.IsItemFull() ? (GData.PlayerParams.CanUseItem() ? -2 : 0) : -1);
-CountObj.ShowCountObj(CountObj.CountType.MENU_REWARD, GData.PlayerParams.m_MyPvPBattleData.iPvPReward > 0 ? -2 : 0);
-CountObj.ShowCountObj(CountObj.CountType.GUILD_WND, (MainScreen.self.m_GuildApplyNum + MainScreen.self.m_NoReadGuildMsgCount) > 0 ? -2 : 0);
+CountObj.ShowCountObj(CountObj.CountType.MAINWND_ITEM, !GData.PlayerParams.IsItemFull() ? (GData.PlayerParams.CanUseItem() ? -2 : 0) : -1);
+CountObj.ShowCountObj(CountObj.CountType.PVP_GET_REWARD, GData.PlayerParams.m_MyPvPBattleData.iPvPReward > 0 ? -2 : 0);
+CountObj.ShowCountObj(CountObj.CountType.MAINWND_GUILD, (MainScreen.self.m_GuildApplyNum + MainScreen.self.m_NoReadGuildMsgCount) > 0 ? -2 : 0);
 if (LikeBtnState() == 2)
 {
 // 오늘 받은 하트수
@@ -189,14 +189,14 @@ m_HeroPic.pivot = UIWidget.Pivot.TopLeft;
 // The fixed offset is shifted by the hero group's own centre so that each portrait lines up.
 m_HeroPic.transform.localPosition = new Vector3(110, -582, 0) + new Vector3(m_PHero.GroupData.nCenterX, m_PHero.GroupData.nCenterY, 0);
 HeroDetailWnd.SetFaceEffect(m_PHero.XmlData, m_HeroPicArea.transform, new Vector3(110, -82, 0), false);
-if (m_PHero.XmlData.cRank == (int)ProtoHero.RANK_TYPE_NAME.HERO_RANK_QICHI)
+if (m_PHero.XmlData.cRank == 10)
 {
 switch (m_PHero.XmlData.cRankType)
 {
-case (int)HERO.RANK.NORMAL:
-case (int)HERO.RANK.SUPER:
+case (int)_HERODATA_.RankType.NORMAL:
+case (int)_HERODATA_.RankType.NORMAL_AWAKENING:
 break;
-case (int)HERO.RANK.SPECICAL:
+case (int)_HERODATA_.RankType.MAGIC_AWAKENING:
 m_HeroPic.effectStyle = UISprite.Effect.Outline;
 m_HeroPic.effectDistance = new Vector2(3, 3);
 break;
@@ -299,17 +299,17 @@ m_bShow = bShow;
 if (m_bShow)
 {
 ProtoHero p_main_hero = new ProtoHero(GData.PlayerParams.GetMainHero());
-if (p_main_hero.XmlData.cRank == (int)ProtoHero.RANK_TYPE_NAME.HERO_RANK_QICHI)
+if (p_main_hero.XmlData.cRank == 10)
 {
 switch (p_main_hero.XmlData.cRankType)
 {
-case (int)HERO.RANK.NORMAL:
+case (int)_HERODATA_.RankType.NORMAL:
 MainScreen.self.ChangeTitleAndBg("create_role_bg", "CreateRoleUI");
 break;
-case (int)HERO.RANK.SUPER:
+case (int)_HERODATA_.RankType.NORMAL_AWAKENING:
 MainScreen.self.ChangeTitleAndBg("Deified_BG", "ui16");
 break;
-case (int)HERO.RANK.SPECICAL:
+case (int)_HERODATA_.RankType.MAGIC_AWAKENING:
 MainScreen.self.ChangeTitleAndBg("Enchanted_BG", "ui16");
 break;
 }
@@ -755,7 +755,7 @@ if (mapPointDataImmediate != null)
 MapWnd2.m_MapPointData = mapPointDataImmediate;
 MapWnd2.m_NowPage = 1;
 if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_FIRST) && GData.PlayerParams.m_SelfData.nLevel >= 10 &&
-GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.IMMEDIATE_PVP_BATTLE_SWITCH))
+GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.IMMEDIATE_BATTLE_SYSTEM))
 {
 NewHandWnd.ShowNewHand(55);
 }
@@ -782,7 +782,7 @@ if (GData.PlayerParams.m_SelfData.nLevel < 10)
 MainScreen.SendNote(String.Format(_STRINGDATA_.GetString(5705u), "10"));
 break;
 }
-_MAPPOINTDATA_ mapPointPvpData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_3PVPBATTLE));
+_MAPPOINTDATA_ mapPointPvpData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.VERSUS));
 if (mapPointPvpData != null)
 {
 MapWnd2.m_MapPointData = mapPointPvpData;
@@ -797,7 +797,7 @@ break;
 case "ACTIVITY":
 // pMapPointDesc must be numeric text here. Convert.ToUInt32 throws a FormatException on any other
 // text for entries of this map type.
-_MAPPOINTDATA_ mapPointExtraData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_EXTRATIDALWAVE) && Convert.ToUInt32(x.pMapPointDesc) == annPicObj.m_Announces.uValue);
+_MAPPOINTDATA_ mapPointExtraData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.EVENTSTAGE) && Convert.ToUInt32(x.pMapPointDesc) == annPicObj.m_Announces.uValue);
 if (mapPointExtraData != null)
 {
 MapWnd2.m_MapPointData = mapPointExtraData;

@@ -121,7 +121,7 @@ public class PartyObj : MonoBehaviour
 		// The UID order is Main1, Main3, Main2, Main4, Sub1, Sub2, paired index by index with FM,
 		// BM, FR, BR, MNT, MNT2; reordering either array moves heroes to different positions.
 		long[] heroUIDs 		= { partyData.lMain1, partyData.lMain3, partyData.lMain2, partyData.lMain4, partyData.lSub1, partyData.lSub2 };
-        CTeamPos[] teamPositions = { CTeamPos.FM, CTeamPos.BM, CTeamPos.FR, CTeamPos.BR, CTeamPos.MNT, CTeamPos.MNT2 };
+        CTeamPos[] teamPositions = { CTeamPos.Main_1, CTeamPos.Main_3, CTeamPos.Main_2, CTeamPos.Main_4, CTeamPos.Sub_1, CTeamPos.Sub_2 };
 
 		// A party counts as "easy" when any slot holds -1; in that mode a -1 slot is the one
 		// reserved for the friend hero, or shown as a marked empty slot when no friend is given.
@@ -276,7 +276,7 @@ public class PartyObj : MonoBehaviour
 		{
 			PartyHeroUIDs.Add(PartyHeroData.lUniqID);
 		}
-		CTeamPos[] TeamPos = { CTeamPos.FM, CTeamPos.BM, CTeamPos.FR, CTeamPos.BR };
+		CTeamPos[] TeamPos = { CTeamPos.Main_1, CTeamPos.Main_3, CTeamPos.Main_2, CTeamPos.Main_4 };
 		// Reads PartyHeroDatas[0..3], so the array must hold at least four entries; for BET_TARGET
 		// and CHALLENGE an entry with uXID 0 becomes an empty slot.
 		for (int i = 0; i < 4; i++)
@@ -340,8 +340,8 @@ public class PartyObj : MonoBehaviour
 			dragHeroObj.m_ActPos != CTeamPos.None && droptHeroObj.m_ActPos != CTeamPos.None)
 		{
 			// 本次竞技场布阵不能让好友武将进入保底位置
-			bool blocked = (dragHeroObj.m_FriendMark.activeInHierarchy && (droptHeroObj.m_ActPos == CTeamPos.MNT2 || droptHeroObj.m_ActPos == CTeamPos.MNT))
-				|| (droptHeroObj.m_FriendMark.activeInHierarchy && (dragHeroObj.m_ActPos == CTeamPos.MNT2 || dragHeroObj.m_ActPos == CTeamPos.MNT));
+			bool blocked = (dragHeroObj.m_FriendMark.activeInHierarchy && (droptHeroObj.m_ActPos == CTeamPos.Sub_2 || droptHeroObj.m_ActPos == CTeamPos.Sub_1))
+				|| (droptHeroObj.m_FriendMark.activeInHierarchy && (dragHeroObj.m_ActPos == CTeamPos.Sub_2 || dragHeroObj.m_ActPos == CTeamPos.Sub_1));
 			if (!blocked)
 			{
 				// The target's data and friend flag are saved first because the target is
@@ -691,12 +691,12 @@ public class PartyObj : MonoBehaviour
 				// MNT slots get no position skill.
 				switch (hobj1.m_ActPos)
 				{
-					case CTeamPos.FM:
-					case CTeamPos.BM:
+					case CTeamPos.Main_1:
+					case CTeamPos.Main_3:
 						skill = hero1.PFSkill;
 						break;
-					case CTeamPos.FR:
-					case CTeamPos.BR:
+					case CTeamPos.Main_2:
+					case CTeamPos.Main_4:
 						skill = hero1.PRSkill;
 						break;
 				}
@@ -726,28 +726,28 @@ public class PartyObj : MonoBehaviour
 								#region 跨排体效果
 
 								case 3: //己方
-									if (objTarget.m_ActPos == CTeamPos.FM || objTarget.m_ActPos == CTeamPos.BM
-									    || objTarget.m_ActPos == CTeamPos.FR || objTarget.m_ActPos == CTeamPos.BR)
+									if (objTarget.m_ActPos == CTeamPos.Main_1 || objTarget.m_ActPos == CTeamPos.Main_3
+									    || objTarget.m_ActPos == CTeamPos.Main_2 || objTarget.m_ActPos == CTeamPos.Main_4)
 									{
 										PartyWnd.m_Self.SetBuffPic(objTarget, tSkill);
 									}
 									break;
 								case 5:
 
-									if (hobj1.m_ActPos == CTeamPos.FM && objTarget.m_ActPos == CTeamPos.BM
-										|| (hobj1.m_ActPos == CTeamPos.FR && objTarget.m_ActPos == CTeamPos.BR)
-										|| (hobj1.m_ActPos == CTeamPos.BM && objTarget.m_ActPos == CTeamPos.FM)
-										|| (hobj1.m_ActPos == CTeamPos.BR && objTarget.m_ActPos == CTeamPos.FR))
+									if (hobj1.m_ActPos == CTeamPos.Main_1 && objTarget.m_ActPos == CTeamPos.Main_3
+										|| (hobj1.m_ActPos == CTeamPos.Main_2 && objTarget.m_ActPos == CTeamPos.Main_4)
+										|| (hobj1.m_ActPos == CTeamPos.Main_3 && objTarget.m_ActPos == CTeamPos.Main_1)
+										|| (hobj1.m_ActPos == CTeamPos.Main_4 && objTarget.m_ActPos == CTeamPos.Main_2))
 									{
 										PartyWnd.m_Self.SetBuffPic(hobj1, tSkill);
 										PartyWnd.m_Self.SetBuffPic(objTarget, tSkill);
 									}
 									break;
 								case 7:
-									if (hobj1.m_ActPos == CTeamPos.FM && objTarget.m_ActPos == CTeamPos.FR
-										|| (hobj1.m_ActPos == CTeamPos.FR && objTarget.m_ActPos == CTeamPos.FM)
-										|| (hobj1.m_ActPos == CTeamPos.BM && objTarget.m_ActPos == CTeamPos.BR)
-										|| (hobj1.m_ActPos == CTeamPos.BR && objTarget.m_ActPos == CTeamPos.BM))
+									if (hobj1.m_ActPos == CTeamPos.Main_1 && objTarget.m_ActPos == CTeamPos.Main_2
+										|| (hobj1.m_ActPos == CTeamPos.Main_2 && objTarget.m_ActPos == CTeamPos.Main_1)
+										|| (hobj1.m_ActPos == CTeamPos.Main_3 && objTarget.m_ActPos == CTeamPos.Main_4)
+										|| (hobj1.m_ActPos == CTeamPos.Main_4 && objTarget.m_ActPos == CTeamPos.Main_3))
 									{
 										PartyWnd.m_Self.SetBuffPic(hobj1, tSkill);
 										PartyWnd.m_Self.SetBuffPic(objTarget, tSkill);
@@ -825,12 +825,12 @@ public class PartyObj : MonoBehaviour
 				
 				switch (hobj1.m_ActPos)
 				{
-					case CTeamPos.FM:
-					case CTeamPos.BM:
+					case CTeamPos.Main_1:
+					case CTeamPos.Main_3:
 						skill = hero1.PFSkill;
 						break;
-					case CTeamPos.FR:
-					case CTeamPos.BR:
+					case CTeamPos.Main_2:
+					case CTeamPos.Main_4:
 						skill = hero1.PRSkill;
 						break;
 				}
@@ -859,28 +859,28 @@ public class PartyObj : MonoBehaviour
 								#region 跨排体效果
 
 								case 3: //己方
-									if (objTarget.m_ActPos == CTeamPos.FM || objTarget.m_ActPos == CTeamPos.BM
-									    || objTarget.m_ActPos == CTeamPos.FR || objTarget.m_ActPos == CTeamPos.BR)
+									if (objTarget.m_ActPos == CTeamPos.Main_1 || objTarget.m_ActPos == CTeamPos.Main_3
+									    || objTarget.m_ActPos == CTeamPos.Main_2 || objTarget.m_ActPos == CTeamPos.Main_4)
 									{
 										AlertPartyWnd.m_Self.SetBuffPic(objTarget, tSkill);
 									}
 									break;
 								case 5:
 
-									if (hobj1.m_ActPos == CTeamPos.FM && objTarget.m_ActPos == CTeamPos.BM
-									    || (hobj1.m_ActPos == CTeamPos.FR && objTarget.m_ActPos == CTeamPos.BR)
-									    || (hobj1.m_ActPos == CTeamPos.BM && objTarget.m_ActPos == CTeamPos.FM)
-									    || (hobj1.m_ActPos == CTeamPos.BR && objTarget.m_ActPos == CTeamPos.FR))
+									if (hobj1.m_ActPos == CTeamPos.Main_1 && objTarget.m_ActPos == CTeamPos.Main_3
+									    || (hobj1.m_ActPos == CTeamPos.Main_2 && objTarget.m_ActPos == CTeamPos.Main_4)
+									    || (hobj1.m_ActPos == CTeamPos.Main_3 && objTarget.m_ActPos == CTeamPos.Main_1)
+									    || (hobj1.m_ActPos == CTeamPos.Main_4 && objTarget.m_ActPos == CTeamPos.Main_2))
 									{
 										AlertPartyWnd.m_Self.SetBuffPic(hobj1, tSkill);
 										AlertPartyWnd.m_Self.SetBuffPic(objTarget, tSkill);
 									}
 									break;
 								case 7:
-									if (hobj1.m_ActPos == CTeamPos.FM && objTarget.m_ActPos == CTeamPos.FR
-									    || (hobj1.m_ActPos == CTeamPos.FR && objTarget.m_ActPos == CTeamPos.FM)
-									    || (hobj1.m_ActPos == CTeamPos.BM && objTarget.m_ActPos == CTeamPos.BR)
-									    || (hobj1.m_ActPos == CTeamPos.BR && objTarget.m_ActPos == CTeamPos.BM))
+									if (hobj1.m_ActPos == CTeamPos.Main_1 && objTarget.m_ActPos == CTeamPos.Main_2
+									    || (hobj1.m_ActPos == CTeamPos.Main_2 && objTarget.m_ActPos == CTeamPos.Main_1)
+									    || (hobj1.m_ActPos == CTeamPos.Main_3 && objTarget.m_ActPos == CTeamPos.Main_4)
+									    || (hobj1.m_ActPos == CTeamPos.Main_4 && objTarget.m_ActPos == CTeamPos.Main_3))
 									{
 										AlertPartyWnd.m_Self.SetBuffPic(hobj1, tSkill);
 										AlertPartyWnd.m_Self.SetBuffPic(objTarget, tSkill);

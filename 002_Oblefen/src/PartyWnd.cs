@@ -226,8 +226,8 @@ public class PartyWnd : GeneralWnd<PartyWnd>
                     case TELRELIN.GameData.CTeamPos.Main_2: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain2) chg = true; break;
                     case TELRELIN.GameData.CTeamPos.Main_3: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain3) chg = true; break;
                     case TELRELIN.GameData.CTeamPos.Main_4: if (majorid != GData.PlayerParams.m_Party[m_cParty].lMain4) chg = true; break;
-                    case TELRELIN.GameData.CTeamPos.SUB_1: if (majorid != GData.PlayerParams.m_Party[m_cParty].lSub1) chg = true; break;
-                    case TELRELIN.GameData.CTeamPos.SUB_2: if (majorid != GData.PlayerParams.m_Party[m_cParty].lSub2) chg = true; break;
+                    case TELRELIN.GameData.CTeamPos.Sub_1: if (majorid != GData.PlayerParams.m_Party[m_cParty].lSub1) chg = true; break;
+                    case TELRELIN.GameData.CTeamPos.Sub_2: if (majorid != GData.PlayerParams.m_Party[m_cParty].lSub2) chg = true; break;
                 }
             }
         }
@@ -412,7 +412,7 @@ public class PartyWnd : GeneralWnd<PartyWnd>
 
         foreach (PartyHeroObj heroObj in aPartyHeroObjs)
         {
-            if (heroObj.m_ActPos == CTeamPos.INVALID || heroObj.m_HeroDBData == null)
+            if (heroObj.m_ActPos == CTeamPos.None || heroObj.m_HeroDBData == null)
                 continue;
 
 
@@ -450,7 +450,7 @@ public class PartyWnd : GeneralWnd<PartyWnd>
                 {
                     foreach (PartyHeroObj heroObj2 in aPartyHeroObjs)
                     {
-                        if (heroObj2.m_ActPos == CTeamPos.INVALID)
+                        if (heroObj2.m_ActPos == CTeamPos.None)
                             continue;
 
                         switch (skill2.SkillData.cTarget)

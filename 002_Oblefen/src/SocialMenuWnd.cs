@@ -143,7 +143,7 @@ public class SocialMenuWnd : GeneralWnd<SocialMenuWnd>
 		// stats without equipment or special-name effects. The labels show those base stats
 		// followed by the bonus. For example, a base of 1200 and a bonus of 350 shows
 		// "1200[00FF2F]+350".
-		ProtoHero calHero = new ProtoHero(mainHero.uXID, mainHero.nLevel, CTeamPos.POS_LEADER);
+		ProtoHero calHero = new ProtoHero(mainHero.uXID, mainHero.nLevel, CTeamPos.Main_1);
 		if (memberObj.mainHeroDBData != null)
 		{
 			_SPECIALNAMEDATA_ spData = _GAMEDATA_<uint, _SPECIALNAMEDATA_>.GetData(memberObj.mainHeroDBData.uSPNameXID);

@@ -535,7 +535,7 @@ public class SoundManager : MonoBehaviour
     }
 
     //***播放MP3声效***
-    public void PlayVoice(string t_name, string t_KeyFolder, bool t_isMutiPack)
+    public void PlayVoice(string t_name, string t_KeyFolder, bool t_isMutiPack = true)
     {
         // An empty key folder means no voice, and nothing plays.
         if (t_KeyFolder == String.Empty)
