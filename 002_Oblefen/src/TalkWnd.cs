@@ -123,7 +123,7 @@ public class TalkWnd : MonoBehaviour {
 
 	private void Play()
 	{
-        ProtoHero _HPT1 = new ProtoHero(m_uStartID_N);
+        ProtoHero _HPT1 = new ProtoHero(m_uStartID_N, 1, CTeamPos.None);
 		// Unknown hero or group data closes the window at once. A missing talk entry further down,
 		// however, leaves the window open with only the name set.
 		if (_HPT1.XmlData == null || _HPT1.GroupData == null) {
@@ -161,7 +161,7 @@ public class TalkWnd : MonoBehaviour {
 
 	private void PlayMoMoHead()
 	{
-        ProtoHero _HPT1 = new ProtoHero(m_uStartID_N);
+        ProtoHero _HPT1 = new ProtoHero(m_uStartID_N, 1, CTeamPos.None);
 		if (_HPT1.XmlData == null || _HPT1.GroupData == null) {
 			Close();
 			return;
@@ -213,7 +213,7 @@ public class TalkWnd : MonoBehaviour {
 
 	private void PlayGift(uint uItemXID)
 	{
-        ProtoHero _HPT1 = new ProtoHero(m_uStartID_N);
+        ProtoHero _HPT1 = new ProtoHero(m_uStartID_N, 1, CTeamPos.None);
 		if (_HPT1.XmlData == null || _HPT1.GroupData == null) {
 			Close();
 			return;
@@ -303,11 +303,11 @@ public class TalkWnd : MonoBehaviour {
 		if(m_TalkData != null && m_TalkData.cForceOut > 0)
 		{
 			//人物淡出動畫
-			if((m_TalkData.cPos == _MAINTALKDATA_.Pos.LEFT && m_TalkData.cForceOut == _MAINTALKDATA_.ForceOut.ALL) || m_TalkData.cForceOut == _MAINTALKDATA_.ForceOut.LEFT)
+			if((m_TalkData.cPos == _MAINTALKDATA_.Pos.LEFT && m_TalkData.cForceOut == _MAINTALKDATA_.ForceOut.YES) || m_TalkData.cForceOut == _MAINTALKDATA_.ForceOut.TOTAL)
 			{
 				Vector3 vScreentPosition = new Vector3(LEFT_HERO.x, LEFT_HERO.y, FRONT_Z);
 
-				if (m_TalkData.cCutOut == _MAINTALKDATA_.Cut.TWEENPOS) 
+				if (m_TalkData.cCutOut == _MAINTALKDATA_.Cut.CUT_IN_OUT) 
 				{
 					m_LeftHeroPicTweenA.enabled = false;
 					m_HeroPic1.alpha = 1f;
@@ -324,7 +324,7 @@ public class TalkWnd : MonoBehaviour {
 					_bLeftCutOut = true;
 					StartCoroutine(WaitAndHide(m_LeftHero, CUT_TIME));
 				} 
-				else if (m_TalkData.cCutOut == _MAINTALKDATA_.Cut.TWEENPIC) 
+				else if (m_TalkData.cCutOut == _MAINTALKDATA_.Cut.ORIGIN_SPOT_ALPHA) 
 				{
 					m_LeftHeroTweenP.enabled = false;
 					m_LeftHero.transform.localPosition = vScreentPosition;
@@ -350,11 +350,11 @@ public class TalkWnd : MonoBehaviour {
 			}
 			// The right side is cleared when cPos is RIGHT with ForceOut.ALL, or when ForceOut is
 			// LEFT. This means ForceOut.LEFT clears both portraits.
-			if((m_TalkData.cPos == _MAINTALKDATA_.Pos.RIGHT && m_TalkData.cForceOut == _MAINTALKDATA_.ForceOut.ALL) || m_TalkData.cForceOut == _MAINTALKDATA_.ForceOut.LEFT)
+			if((m_TalkData.cPos == _MAINTALKDATA_.Pos.RIGHT && m_TalkData.cForceOut == _MAINTALKDATA_.ForceOut.YES) || m_TalkData.cForceOut == _MAINTALKDATA_.ForceOut.TOTAL)
 			{
 				Vector3 vScreentPosition = new Vector3(RIGHT_HERO.x, RIGHT_HERO.y, 0);
 
-				if (m_TalkData.cCutOut == _MAINTALKDATA_.Cut.TWEENPOS) 
+				if (m_TalkData.cCutOut == _MAINTALKDATA_.Cut.CUT_IN_OUT) 
 				{
 					m_RightHeroPicTweenA.enabled = false;
 					m_HeroPic2.alpha = 1f;
@@ -372,7 +372,7 @@ public class TalkWnd : MonoBehaviour {
 					m_RightHeroTweenP.onFinished = null;
 					StartCoroutine(WaitAndHide(m_RightHero, CUT_TIME));
 				} 
-				else if (m_TalkData.cCutOut == _MAINTALKDATA_.Cut.TWEENPIC) 
+				else if (m_TalkData.cCutOut == _MAINTALKDATA_.Cut.ORIGIN_SPOT_ALPHA) 
 				{
 					m_RightHeroTweenP.enabled = false;
 					m_RightHero.transform.localPosition = vScreentPosition;
@@ -583,7 +583,7 @@ public class TalkWnd : MonoBehaviour {
 			return;
 		}
 
-		if(dialog.cBGPic != _MAINTALKDATA_.MapBGType.NONE)
+		if(dialog.cBGPic != _MAINTALKDATA_.MapBGType.NULL)
 		{
 			SetTalkBG(dialog.cBGPic, m_BG);
 		}
@@ -651,8 +651,8 @@ public class TalkWnd : MonoBehaviour {
 		if(m_TalkData.cPos == _MAINTALKDATA_.Pos.LEFT)
 		{
 			switch (m_TalkData.cType) {
-			case _MAINTALKDATA_.Type.HERO :
-			case _MAINTALKDATA_.Type.CHARA :
+			case _MAINTALKDATA_.Type.PLAYER :
+			case _MAINTALKDATA_.Type.DIRECT :
 			{
 				if (talk.uHeroID != 0) {
 					// The portrait is reloaded only when the speaker's ID changes on this side.
@@ -689,7 +689,7 @@ public class TalkWnd : MonoBehaviour {
 
 			Vector3 vTarget = new Vector3(LEFT_HERO.x, LEFT_HERO.y, 0);
 			
-			if (m_TalkData.cCutIn == _MAINTALKDATA_.Cut.TWEENPOS) 
+			if (m_TalkData.cCutIn == _MAINTALKDATA_.Cut.CUT_IN_OUT) 
 			{
 				m_LeftHeroPicTweenA.enabled = false;
 				m_HeroPic1.alpha = 1f;
@@ -704,7 +704,7 @@ public class TalkWnd : MonoBehaviour {
 				m_LeftHeroTweenP.Play (true);
 				bCutAni = true;
 			} 
-			else if (m_TalkData.cCutIn == _MAINTALKDATA_.Cut.TWEENPIC) {
+			else if (m_TalkData.cCutIn == _MAINTALKDATA_.Cut.ORIGIN_SPOT_ALPHA) {
 				m_LeftHeroTweenP.enabled = false;
 				m_LeftHero.transform.localPosition  = vTarget;
 				
@@ -732,8 +732,8 @@ public class TalkWnd : MonoBehaviour {
 		else if (m_TalkData.cPos == _MAINTALKDATA_.Pos.RIGHT) 
 		{
 			switch (m_TalkData.cType) {
-			case _MAINTALKDATA_.Type.HERO :
-			case _MAINTALKDATA_.Type.CHARA :
+			case _MAINTALKDATA_.Type.PLAYER :
+			case _MAINTALKDATA_.Type.DIRECT :
 			{
 				if (talk.uHeroID != 0) {   
 					if ( !m_RightHeroGID.Equals(talk.uHeroID.ToString()) ) {
@@ -764,7 +764,7 @@ public class TalkWnd : MonoBehaviour {
 
 			Vector3 vTarget = new Vector3(RIGHT_HERO.x, RIGHT_HERO.y, 0);
 			
-			if (m_TalkData.cCutIn == _MAINTALKDATA_.Cut.TWEENPOS) 
+			if (m_TalkData.cCutIn == _MAINTALKDATA_.Cut.CUT_IN_OUT) 
 			{
 				m_RightHeroPicTweenA.enabled = false;
 				m_HeroPic2.alpha = 1f;
@@ -777,7 +777,7 @@ public class TalkWnd : MonoBehaviour {
 				m_RightHeroTweenP.Play (true);
 				bCutAni = true;
 			} 
-			else if (m_TalkData.cCutIn == _MAINTALKDATA_.Cut.TWEENPIC) {
+			else if (m_TalkData.cCutIn == _MAINTALKDATA_.Cut.ORIGIN_SPOT_ALPHA) {
 				m_RightHeroTweenP.enabled = false;
 				m_RightHero.transform.localPosition  = vTarget;
 				
@@ -826,7 +826,7 @@ public class TalkWnd : MonoBehaviour {
 		if(m_TalkData.cPos == _MAINTALKDATA_.Pos.LEFT)
 		{
 			switch (m_TalkData.cType) {
-			case _MAINTALKDATA_.Type.HERO :
+			case _MAINTALKDATA_.Type.PLAYER :
 			{
 				if (GData.PlayerParams != null) {
 					m_Name1.text = GData.PlayerParams.m_SelfData.pName;
@@ -835,7 +835,7 @@ public class TalkWnd : MonoBehaviour {
 				}
 				break;
 			}
-			case _MAINTALKDATA_.Type.CHARA :
+			case _MAINTALKDATA_.Type.DIRECT :
 			{
 				m_Name1.text = m_TalkData.pName;
 				break;
@@ -861,7 +861,7 @@ public class TalkWnd : MonoBehaviour {
 		else if(m_TalkData.cPos == _MAINTALKDATA_.Pos.RIGHT)
 		{
 			switch (m_TalkData.cType) {
-			case _MAINTALKDATA_.Type.HERO :
+			case _MAINTALKDATA_.Type.PLAYER :
 			{
 				if (GData.PlayerParams != null) {
 					m_Name1.text = GData.PlayerParams.m_SelfData.pName;
@@ -870,7 +870,7 @@ public class TalkWnd : MonoBehaviour {
 				}
 				break;
 			}
-			case _MAINTALKDATA_.Type.CHARA :
+			case _MAINTALKDATA_.Type.DIRECT :
 			{
 				m_Name1.text = m_TalkData.pName;
 				break;
@@ -904,7 +904,7 @@ public class TalkWnd : MonoBehaviour {
 		switch(m_TalkData.cEffect)
 		{
 		//畫面震動
-		case _MAINTALKDATA_.Effect.SCREENQUAKE:
+		case _MAINTALKDATA_.Effect.SHAKE_ONCE:
 		{
 			m_WndTweenPos.from = m_WndTweenPos.transform.localPosition;
 			m_WndTweenPos.to = new Vector3(0f, 10f, 0);
@@ -939,7 +939,7 @@ public class TalkWnd : MonoBehaviour {
 			break;
 		}
 		//移動震動
-		case _MAINTALKDATA_.Effect.PROPSQUAKE:
+		case _MAINTALKDATA_.Effect.HERO_PIC_SHAKE_LR_ONCE:
 		{
 			if (m_TalkData.cPos == _MAINTALKDATA_.Pos.LEFT)
 			{
@@ -988,7 +988,7 @@ public class TalkWnd : MonoBehaviour {
 			break;
 		}
 		//移動震動
-		case _MAINTALKDATA_.Effect.PROPSQUAKEV:
+		case _MAINTALKDATA_.Effect.HERO_PIC_SHAKE_UD_ONCE:
 		{
 			if (m_TalkData.cPos == _MAINTALKDATA_.Pos.LEFT)
 			{
@@ -1037,7 +1037,7 @@ public class TalkWnd : MonoBehaviour {
 			break;
 		}
 		//畫面白閃1/4s
-		case _MAINTALKDATA_.Effect.SCREENFLICKER:
+		case _MAINTALKDATA_.Effect.FULL_WHITE_THEN_ALPHA_OUT:
 		{
 			m_Effect.color = Color.white;
 			m_EffectTweenA.from = 1f;
@@ -1048,7 +1048,7 @@ public class TalkWnd : MonoBehaviour {
 			break;
 		}
 		//畫面黑閃1/4s
-		case _MAINTALKDATA_.Effect.SCREENFLASH:
+		case _MAINTALKDATA_.Effect.FULL_BLACK_THEN_ALPHA_OUT:
 		{
 			m_Effect.color = Color.black;
 			m_EffectTweenA.from = 1f;
@@ -1059,7 +1059,7 @@ public class TalkWnd : MonoBehaviour {
 			break;
 		}
 		//白色漸入1s
-		case _MAINTALKDATA_.Effect.WSUM:
+		case _MAINTALKDATA_.Effect.FULL_WHITE_ALPHA_IN_AND_OUT:
 		{
 			m_Effect.color = Color.white;
 			m_EffectTweenA.from = 0f;
@@ -1073,7 +1073,7 @@ public class TalkWnd : MonoBehaviour {
 			if(m_TalkData.uNext.Length > 0 && m_TalkData.uNext[0] > 0)
 			{
                 _MAINTALKDATA_ NextDialog = _GAMEDATA_<uint, _MAINTALKDATA_>.GetData(m_TalkData.uNext[0]);
-				if(NextDialog != null && dialog.cBGPic != m_TalkData.cBGPic && NextDialog.cBGPic != _MAINTALKDATA_.MapBGType.NONE)
+				if(NextDialog != null && dialog.cBGPic != m_TalkData.cBGPic && NextDialog.cBGPic != _MAINTALKDATA_.MapBGType.NULL)
 				{
 					SetTalkBG(dialog.cBGPic, m_BG);
 				}
@@ -1090,7 +1090,7 @@ public class TalkWnd : MonoBehaviour {
 			break;
 		}
 		//黑色漸入1s
-		case _MAINTALKDATA_.Effect.BSUM:
+		case _MAINTALKDATA_.Effect.FULL_BLACK_ALPHA_IN_AND_OUT:
 		{
 			m_Effect.color = Color.black;
 			m_EffectTweenA.from = 0f;
@@ -1104,7 +1104,7 @@ public class TalkWnd : MonoBehaviour {
 			if(m_TalkData.uNext.Length > 0 && m_TalkData.uNext[0] > 0)
 			{
                 _MAINTALKDATA_ NextDialog = _GAMEDATA_<uint, _MAINTALKDATA_>.GetData(m_TalkData.uNext[0]);
-				if(NextDialog != null && dialog.cBGPic != m_TalkData.cBGPic && NextDialog.cBGPic != _MAINTALKDATA_.MapBGType.NONE)
+				if(NextDialog != null && dialog.cBGPic != m_TalkData.cBGPic && NextDialog.cBGPic != _MAINTALKDATA_.MapBGType.NULL)
 				{
 					SetTalkBG(dialog.cBGPic, m_BG);
 				}
@@ -1126,47 +1126,47 @@ public class TalkWnd : MonoBehaviour {
 	private void SetTalkBG(_MAINTALKDATA_.MapBGType mapType, UISprite background)
 	{
 		switch (mapType) { 
-		case _MAINTALKDATA_.MapBGType.NONE:
+		case _MAINTALKDATA_.MapBGType.NULL:
 			return;
 		case _MAINTALKDATA_.MapBGType.BLACK:
 			// BLACK clears the sprite so the background shows empty.
 			background.atlas = null;
 			background.spriteName = string.Empty;
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C01:
+		case _MAINTALKDATA_.MapBGType.SAKURA:
 			background.SetIconEx("01", "talk_bg_01", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C02:
+		case _MAINTALKDATA_.MapBGType.OUT_DUSK:
 			background.SetIconEx("02", "talk_bg_01", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C03:
+		case _MAINTALKDATA_.MapBGType.WATERFALL:
 			background.SetIconEx("03", "talk_bg_01", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C05:
+		case _MAINTALKDATA_.MapBGType.RIFT_VALLEY:
 			background.SetIconEx("05", "talk_bg_01", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C06:
+		case _MAINTALKDATA_.MapBGType.GROUND:
 			background.SetIconEx("06", "talk_bg_01", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C07:
+		case _MAINTALKDATA_.MapBGType.SNOW_MOUNTAIN:
 			background.SetIconEx("07", "talk_bg_01", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C08:
+		case _MAINTALKDATA_.MapBGType.CAVE_EVENING:
 			background.SetIconEx("08", "talk_bg_02", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C09:
+		case _MAINTALKDATA_.MapBGType.ALTAR:
 			background.SetIconEx("09", "talk_bg_02", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C10:
+		case _MAINTALKDATA_.MapBGType.CAVE_NOON:
 			background.SetIconEx("10", "talk_bg_02", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C11:
+		case _MAINTALKDATA_.MapBGType.DESERT:
 			background.SetIconEx("11", "talk_bg_02", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C12:
+		case _MAINTALKDATA_.MapBGType.SEASIDE:
 			background.SetIconEx("12", "talk_bg_02", "ResDATA/TALK_BG/",false);
 			break;
-		case _MAINTALKDATA_.MapBGType.M01C13:
+		case _MAINTALKDATA_.MapBGType.ROOM_IN:
 			background.SetIconEx("13", "talk_bg_02", "ResDATA/TALK_BG/",false);
 			break;
 		}
