@@ -147,13 +147,13 @@ public class ItemDetailObj : MonoBehaviour {
                 // attribute text empty.
                 switch (equipdata.cAttrib)
                 {
-                    case (int)_BUFFDATA_.BUFFTYPE.ATK_RATE:
+                    case (int)TELRELIN.EquipAttribType.ATTR_TYPE_FIRE:
                         attrib = _STRINGDATA_.GetString(5027);
                         break;
-                    case (int)_BUFFDATA_.BUFFTYPE.HP_RATE:
+                    case (int)TELRELIN.EquipAttribType.ATTR_TYPE_WOOD:
                         attrib = _STRINGDATA_.GetString(5026);
                         break;
-                    case (int)_BUFFDATA_.BUFFTYPE.DEF_RATE:
+                    case (int)TELRELIN.EquipAttribType.ATTR_TYPE_WATER:
                         attrib = _STRINGDATA_.GetString(5025);
                         break;
                 }
@@ -348,13 +348,13 @@ public class ItemDetailObj : MonoBehaviour {
                 string attrib = string.Empty;
                 switch (equipdata.cAttrib)
                 {
-                    case (int)_BUFFDATA_.BUFFTYPE.ATK_RATE:
+                    case (int)TELRELIN.EquipAttribType.ATTR_TYPE_FIRE:
                         attrib = _STRINGDATA_.GetString(5027);
                         break;
-                    case (int)_BUFFDATA_.BUFFTYPE.HP_RATE:
+                    case (int)TELRELIN.EquipAttribType.ATTR_TYPE_WOOD:
                         attrib = _STRINGDATA_.GetString(5026);
                         break;
-                    case (int)_BUFFDATA_.BUFFTYPE.DEF_RATE:
+                    case (int)TELRELIN.EquipAttribType.ATTR_TYPE_WATER:
                         attrib = _STRINGDATA_.GetString(5025);
                         break;
                 }

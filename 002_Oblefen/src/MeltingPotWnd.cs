@@ -830,13 +830,13 @@ public class MeltingPotWnd : MonoBehaviour
                 {
                     switch (xdata.cAttrib)
                     {
-                        case (byte)HeroAttrib.ATTACKER:
+                        case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_FIRE:
                             allAttackerTop.Add(Tempdata);
                             break;
-                        case (byte)HeroAttrib.DEFENDER:
+                        case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WOOD:
                             allDefenserTop.Add(Tempdata);
                             break;
-                        case (byte)HeroAttrib.SUPPORTER:
+                        case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WATER:
                             allSupporterTop.Add(Tempdata);
                             break;
                         default:
@@ -848,13 +848,13 @@ public class MeltingPotWnd : MonoBehaviour
                 if (xdata.uCost == 0 || xdata.cRank > 2 || !_HERODATA_.CanEat(Tempdata.uXID)) continue;
                 switch (xdata.cAttrib)
                 {
-                    case (byte)HeroAttrib.ATTACKER:
+                    case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_FIRE:
                         allAttacker.Add(Tempdata);
                         break;
-                    case (byte)HeroAttrib.DEFENDER:
+                    case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WOOD:
                         allDefenser.Add(Tempdata);
                         break;
-                    case (byte)HeroAttrib.SUPPORTER:
+                    case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WATER:
                         allSupporter.Add(Tempdata);
                         break;
                     default:

@@ -149,10 +149,10 @@ public class SkillDesc : MonoBehaviour {
 				// Target values listed here (self and ally-side targets) get the own-side icon
 				// set; any other target uses the enemy icon set for the first effect.
 				if(skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.MYSELF||
-					skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.ONE||
-						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.ALL||
-						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.ON_LINE||
-						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.THROUGH)
+					skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.MY_ONE||
+						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.MY_ALL||
+						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.MY_SWEEP||
+						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.MY_THROUGH)
 				{
 					SetMyBuffPic(skillData.SkillData.uBuff1,m_SkillEffect1);			
 				}
@@ -184,10 +184,10 @@ public class SkillDesc : MonoBehaviour {
 				// The target test matches the one for the first effect, so both effect icons
 				// always come from the same icon set.
 				if(skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.MYSELF||
-					skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.ONE||
-						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.ALL||
-						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.ON_LINE||
-						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.THROUGH)
+					skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.MY_ONE||
+						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.MY_ALL||
+						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.MY_SWEEP||
+						skillData.SkillData.cTarget==(byte)_SKILLDATA_.Target.MY_THROUGH)
 				{
 					SetMyBuffPic(skillData.SkillData.uBuff2,m_SkillEffect2);			
 				}	
@@ -344,36 +344,36 @@ public class SkillDesc : MonoBehaviour {
 		// Any action type other than ATTACK or CURE uses the buff icon set.
 		switch((_SKILLDATA_.ActType)skillData.SkillData.cActType)
 		{
-			case _SKILLDATA_.ActType.ATTACK:
+			case _SKILLDATA_.ActType.DMG:
 
 				switch((_SKILLDATA_.Target)skillData.SkillData.cTarget)
 				{
-					case _SKILLDATA_.Target.XONE:
+					case _SKILLDATA_.Target.ENEMY_ONE:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("one_atk","ui_common01",true);	//對單攻擊
 						break;
-					case _SKILLDATA_.Target.XALL:
+					case _SKILLDATA_.Target.ENEMY_ALL:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("all_atk","ui_common01",true);  //對全攻擊
 						break;
-					case _SKILLDATA_.Target.XON_LINE:
+					case _SKILLDATA_.Target.ENEMY_SWEEP:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("sweep_atk","ui_common01",true);	//橫掃攻擊
 						break;
-					case _SKILLDATA_.Target.XTHROUGH:
+					case _SKILLDATA_.Target.ENEMY_THROUGH:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("through_atk","ui_common01",true);	//貫穿攻擊
 						break;
 						//2015.07.01
 					case _SKILLDATA_.Target.MYSELF:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("my_buff","ui_common01",true);	//自身增益
 						break;
-					case _SKILLDATA_.Target.ONE:
+					case _SKILLDATA_.Target.MY_ONE:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("one_buff","ui_common01",true);	//對單增益
 						break;
-					case _SKILLDATA_.Target.ALL:
+					case _SKILLDATA_.Target.MY_ALL:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("all_buff","ui_common01",true);	//對全增益
 						break;
-					case _SKILLDATA_.Target.ON_LINE:
+					case _SKILLDATA_.Target.MY_SWEEP:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("sweep_buff","ui_common01",true);	//橫掃增益
 						break;
-					case _SKILLDATA_.Target.THROUGH:
+					case _SKILLDATA_.Target.MY_THROUGH:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("through_buff","ui_common01",true);	//貫穿增益
 						break;
 					default:
@@ -382,35 +382,35 @@ public class SkillDesc : MonoBehaviour {
 				}
 				
 				break;
-			case _SKILLDATA_.ActType.CURE:
+			case _SKILLDATA_.ActType.RECOVERY:
 
 				switch((_SKILLDATA_.Target)skillData.SkillData.cTarget)
 				{
 					case _SKILLDATA_.Target.MYSELF:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("my_heal","ui_common01",true);		//自身恢復
 						break;
-					case _SKILLDATA_.Target.ONE:
+					case _SKILLDATA_.Target.MY_ONE:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("one_heal","ui_common01",true);	//對單恢復
 						break;
-					case _SKILLDATA_.Target.ALL:
+					case _SKILLDATA_.Target.MY_ALL:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("all_heal","ui_common01",true);	//對全恢復
 						break;
-					case _SKILLDATA_.Target.ON_LINE:
+					case _SKILLDATA_.Target.MY_SWEEP:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("sweep_heal","ui_common01",true);	//橫掃恢復
 						break;
-					case _SKILLDATA_.Target.THROUGH:
+					case _SKILLDATA_.Target.MY_THROUGH:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("through_heal","ui_common01",true);	//貫穿恢復
 						break;
-					case _SKILLDATA_.Target.XONE:
+					case _SKILLDATA_.Target.ENEMY_ONE:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("enemy_buff","ui_common01",true);
 						break;
-					case _SKILLDATA_.Target.XALL:
+					case _SKILLDATA_.Target.ENEMY_ALL:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("all_enemy_buff","ui_common01",true);
 						break;
-					case _SKILLDATA_.Target.XON_LINE:
+					case _SKILLDATA_.Target.ENEMY_SWEEP:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("sweep_enemy_buff","ui_common01",true);
 						break;
-					case _SKILLDATA_.Target.XTHROUGH:
+					case _SKILLDATA_.Target.ENEMY_THROUGH:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("through_enemy_buff","ui_common01",true);
 						break;
 					default:
@@ -426,28 +426,28 @@ public class SkillDesc : MonoBehaviour {
 					case _SKILLDATA_.Target.MYSELF:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("my_buff","ui_common01",true);			//自身增益//2015.07.01
 						break;
-					case _SKILLDATA_.Target.ONE:
+					case _SKILLDATA_.Target.MY_ONE:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("one_buff","ui_common01",true);			//對單增益
 						break;
-					case _SKILLDATA_.Target.ALL:
+					case _SKILLDATA_.Target.MY_ALL:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("all_buff","ui_common01",true);			//對全增益
 						break;
-					case _SKILLDATA_.Target.ON_LINE:
+					case _SKILLDATA_.Target.MY_SWEEP:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("sweep_buff","ui_common01",true);		//橫掃增益
 						break;
-					case _SKILLDATA_.Target.THROUGH:
+					case _SKILLDATA_.Target.MY_THROUGH:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("through_buff","ui_common01",true);			//貫穿增益
 						break;
-					case _SKILLDATA_.Target.XONE:
+					case _SKILLDATA_.Target.ENEMY_ONE:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("enemy_buff","ui_common01",true);
 						break;
-					case _SKILLDATA_.Target.XALL:
+					case _SKILLDATA_.Target.ENEMY_ALL:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("all_enemy_buff","ui_common01",true);
 						break;
-					case _SKILLDATA_.Target.XON_LINE:
+					case _SKILLDATA_.Target.ENEMY_SWEEP:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("sweep_enemy_buff","ui_common01",true);
 						break;
-					case _SKILLDATA_.Target.XTHROUGH:
+					case _SKILLDATA_.Target.ENEMY_THROUGH:
 						m_SkillEffectScope.LoadAndSetIconExbyAtlas("through_enemy_buff","ui_common01",true);
 						break;
 					default:
@@ -486,7 +486,7 @@ public class SkillDesc : MonoBehaviour {
 				case (byte)_BUFFDATA_.BuffType.SP_RECOVERY:
 					BuffPic.LoadAndSetIconExbyAtlas("My_SpRecovery","ui23",true);		//SP持續回復
 					break;
-				case (byte)_BUFFDATA_.Type.HPBUFF:
+				case (byte)_BUFFDATA_.BuffType.ATK_ADD:
 					BuffPic.LoadAndSetIconExbyAtlas("My_HpBuff","ui23",true);		//HPBUFF
 					break;
 				case (byte)_BUFFDATA_.BuffType.DEF_ADD:
@@ -578,7 +578,7 @@ public class SkillDesc : MonoBehaviour {
 				case (byte)_BUFFDATA_.BuffType.SP_RECOVERY:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_SpRecovery","ui23",true);		//SP持續回復
 					break;
-				case (byte)_BUFFDATA_.Type.HPBUFF:
+				case (byte)_BUFFDATA_.BuffType.ATK_ADD:
 					BuffPic.LoadAndSetIconExbyAtlas("Enemy_AtkBuff","ui23",true);		//HPBUFF
 					break;
 				case (byte)_BUFFDATA_.BuffType.DEF_ADD:
