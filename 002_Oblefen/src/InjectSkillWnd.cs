@@ -73,7 +73,7 @@ public class InjectSkillWnd : GeneralWnd<InjectSkillWnd>
 		m_ItemName.text = m_Target.m_ItemData.pName;
 		string target = string.Empty;
 		_BUFFDATA_ buffData = ToPartBuffData(m_Target.m_ItemDBData.aBuffdata, out target);
-		m_ItemDetail.text = TransData.GetSkill_BuffTip(buffData, m_Target.m_ItemDBData.aBuffdata.fProb, target);
+		m_ItemDetail.text = TransData.GetSkill_BuffTip(buffData, m_Target.m_ItemDBData.aBuffdata.fProb, target, 0, 0, 0, string.Empty);
 		m_Grid.repositionNow = true;
 	}
 
@@ -123,7 +123,7 @@ public class InjectSkillWnd : GeneralWnd<InjectSkillWnd>
 		m_ItemName.text = m_Target.m_ItemData.pName;
 		string target = string.Empty;
 		_BUFFDATA_ buffData = ToPartBuffData(m_Target.m_ItemDBData.aBuffdata, out target);
-		m_ItemDetail.text = TransData.GetSkill_BuffTip(buffData, m_Target.m_ItemDBData.aBuffdata.fProb, target);
+		m_ItemDetail.text = TransData.GetSkill_BuffTip(buffData, m_Target.m_ItemDBData.aBuffdata.fProb, target, 0, 0, 0, string.Empty);
 	}
 
 	/// <summary>

@@ -158,7 +158,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             {
                 string target = string.Empty;
                 _BUFFDATA_ part = ToPartBuffData(m_ItemDBData.aBuffdata, out target);
-                m_Comment.text = TransData.GetSkill_BuffTip(part, m_ItemDBData.aBuffdata.fProb, target);//合成药剂类型 Buff特效道具叙述
+                m_Comment.text = TransData.GetSkill_BuffTip(part, m_ItemDBData.aBuffdata.fProb, target, 0, 0, 0, string.Empty);//合成药剂类型 Buff特效道具叙述
                 m_LP.SetActive(false);
                 m_Status.SetActive(false);
             }
@@ -209,25 +209,25 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             m_EquipArea.SetActive(true);
             // The item area is destroyed for equipment, mirroring the item branch.
             DestroyImmediate(GeneralWnd<ItemDataWnd>.m_Self.m_ItemArea);
-            m_EquipData = GData.e_Equip.GetData((uint)m_ItemData.nSPVal);
+            m_EquipData = _GAMEDATA_<uint, _EQUIPDATA_>.GetData((uint)m_ItemData.nSPVal);
             switch (m_EquipData.cType)
             {
-                case (byte)EQUIPTYPE.EQUIPTYPE_HELM:
+                case (byte)_ITEMDATA_.EquipType.WEAPON:
                     m_EquipType.text = _STRINGDATA_.GetString(1241);
                     break;
-                case (byte)EQUIPTYPE.EQUIPTYPE_ACCE:
+                case (byte)_ITEMDATA_.EquipType.ARMOR:
                     m_EquipType.text = _STRINGDATA_.GetString(1274);
                     break;
             }
             switch (m_EquipData.cAttrib)
             {
-                case (byte)HERO_UNIT_ATTR.HERO_UNIT_RAND:
+                case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_FIRE:
                     m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_R", "ui_common01");
                     break;
-                case (byte)HERO_UNIT_ATTR.HERO_UNIT_POWR:
+                case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WOOD:
                     m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_G", "ui_common01");
                     break;
-                case (byte)HERO_UNIT_ATTR.HERO_UNIT_QUIK:
+                case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WATER:
                     m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_B", "ui_common01");
                     break;
             }
@@ -723,7 +723,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
         // The exp is scaled by the melting-pot tech bonus. With iInjectExp 5, 4 selected and a
         // bonus of 0.25, the result is 25. The preview caps the resulting pot exp at the pot
         // maximum.
-        int injectExp =Convert.ToInt32(m_ItemData.iInjectExp * m_nSellNum * (1 + GData.PlayerParams.GetTechAdd((byte)TechManager.TechEffType.TECH_EFF_INCREASE_MELTING_POT_MAX)));
+        int injectExp =Convert.ToInt32(m_ItemData.iInjectExp * m_nSellNum * (1 + GData.PlayerParams.GetTechAdd((byte)_WORKSHOPDATA_.Type.MELTING_POT_MAX_UP)));
         int nowInjectExp = (GData.PlayerParams.m_SelfData.nMeltingPotExp + injectExp) > Convert.ToInt32(GData.PlayerParams.GetMaxMelitingPotExp()) ? Convert.ToInt32(GData.PlayerParams.GetMaxMelitingPotExp()) : (GData.PlayerParams.m_SelfData.nMeltingPotExp + injectExp);
         string content = string.Format(_STRINGDATA_.GetString(4933), new object[]{
                 m_nSellNum, m_ItemData.pName, injectExp, GData.PlayerParams.m_SelfData.nMeltingPotExp, GData.PlayerParams.GetMaxMelitingPotExp(),nowInjectExp});

@@ -125,7 +125,7 @@ public class ItemMenu : GeneralWnd<ItemMenu>
 			UIEventListener.Get(gameObject).onClick += OnSortObj;
 		}
 		UIEventListener.Get(m_BlackBtn.gameObject).onClick = OnCloseSortList;
-		m_CombineBtn.gameObject.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.FY_SYSTEM_BACK) && GData.PlayerParams.m_SelfData.nLevel >= 15);
+		m_CombineBtn.gameObject.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.COMBINE_SYSTEM) && GData.PlayerParams.m_SelfData.nLevel >= 15);
 		m_AddItemSlotBtn.gameObject.SetActive(true);
 		// Product 211 is the slot-expansion item. The buy button is hidden once the purchase count
 		// reaches the product's limit.
@@ -386,7 +386,7 @@ public class ItemMenu : GeneralWnd<ItemMenu>
 			return;
 		}
 		base.gameObject.SetActive(value: false);
-		MainScreen.self.OpenItemMeltingPotWnd(bOpen: true);
+		MainScreen.self.OpenItemMeltingPotWnd(true);
 		MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.ITEM_MENU, BackKeys.BackBtnType.ITEM_MELTING_POT_WND);
 	}
 

@@ -76,26 +76,26 @@ public class ItemSelectWnd : GeneralWnd<ItemSelectWnd>
 				// Each case lists the item classes allowed for that tab; any other type is
 				// skipped. SelectAll and other values fall through with no type check.
 				case ItemMenu.SelectType.SelectItem:
-					if (data.cType != (byte)ITEMCLASS.EX_MATERIAL &&
-						data.cType != (byte)ITEMCLASS.COMSUME &&
-						data.cType != (byte)ITEMCLASS.EX_COMSUME &&
-						data.cType != (byte)ITEMCLASS.EVOLVE_STUFF &&
-						data.cType != (byte)ITEMCLASS.EVOLVE_STONE)
+					if (data.cType != (byte)_ITEMDATA_.Type.ITEM &&
+						data.cType != (byte)_ITEMDATA_.Type.ALCHEMY &&
+						data.cType != (byte)_ITEMDATA_.Type.AP &&
+						data.cType != (byte)_ITEMDATA_.Type.SHOP &&
+						data.cType != (byte)_ITEMDATA_.Type.FRIEND_FEEL)
 					continue; break;
 				case ItemMenu.SelectType.SelectTreasure:
-					if (   data.cType != (byte)ITEMCLASS.BUFF_TALENT 
-						&& data.cType != (byte)ITEMCLASS.RUNE_HOLE_DEC 
-						&& data.cType != (byte)ITEMCLASS.RUNE_EQUIP 
-						&& data.cType != (byte)ITEMCLASS.RUNE_GNOMA
-						&& data.cType != (byte)ITEMCLASS.RUNE_CRYSTAL
-						&& data.cType != (byte)ITEMCLASS.EX_RUNE_EQUIP
-						&& data.cType != (byte)ITEMCLASS.ULTIMATE_EQUIP)
+					if (   data.cType != (byte)_ITEMDATA_.Type.ITEM_BOX 
+						&& data.cType != (byte)_ITEMDATA_.Type.MERC_BOX 
+						&& data.cType != (byte)_ITEMDATA_.Type.MONEY 
+						&& data.cType != (byte)_ITEMDATA_.Type.LINK
+						&& data.cType != (byte)_ITEMDATA_.Type.APPOINT_ITEM_BOX
+						&& data.cType != (byte)_ITEMDATA_.Type.APPOINT_HERO_BOX
+						&& data.cType != (byte)_ITEMDATA_.Type.POINT)
 					continue; break;
 				case ItemMenu.SelectType.SelectEquip:
-					if(data.cType != (byte)ITEMCLASS.EQUIP)
+					if(data.cType != (byte)_ITEMDATA_.Type.EQUIP)
 					continue; break;
 				case ItemMenu.SelectType.SelectReinforce:
-					if(data.cType != (byte)ITEMCLASS.REINFORCE && data.cType != (byte)ITEMCLASS.FLAKE && data.cType != (byte)ITEMCLASS.EQUIP_MEMBER)
+					if(data.cType != (byte)_ITEMDATA_.Type.SMITH_R && data.cType != (byte)_ITEMDATA_.Type.SMITH_G && data.cType != (byte)_ITEMDATA_.Type.SMITH_B)
 					continue; break;
 			}
 			

@@ -492,7 +492,7 @@ public class MeltingPotWnd : MonoBehaviour
     void SelectHero(GameObject go)
     {
         m_HeroSelectWnd = HeroSelectWnd_Ver2.Create(transform, new Vector3(0, 0, -100), HeroSelectWnd_Ver2.WndSize.ROWS_3,
-                MAX_SELECT_NUM, (HeroSelectWnd_Ver2.FilterType)(false == m_IsSell ? HeroSelectWnd_Ver2.FilterType.CAN_ATE : HeroSelectWnd_Ver2.FilterType.CAN_SELL), SetSelectHero);
+                MAX_SELECT_NUM, (HeroSelectWnd_Ver2.FilterType)(false == m_IsSell ? HeroSelectWnd_Ver2.FilterType.MELTING_POT : HeroSelectWnd_Ver2.FilterType.SELL), SetSelectHero);
         MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.NULL, BackKeys.BackBtnType.HERO_SORT_NEW);
     }
     /// <summary>
@@ -539,7 +539,7 @@ public class MeltingPotWnd : MonoBehaviour
 
         }
 
-        float bonus = GData.PlayerParams.GetTechAdd((byte)TechInfo.MELTING_ADD);
+        float bonus = GData.PlayerParams.GetTechAdd((byte)_WORKSHOPDATA_.Type.MELTING_POT_CHANGE_EXP_UP);
         // The preview always uses the MONEY cost type, while OnClickSendBtn recomputes with the
         // type the player actually clicked. The tech bonus is a fraction; for example 0.2 turns
         // 1000 exp into 1200.
@@ -603,7 +603,7 @@ public class MeltingPotWnd : MonoBehaviour
             return;
         }
 
-        float bonus = GData.PlayerParams.GetTechAdd((byte)TechInfo.MELTING_ADD);
+        float bonus = GData.PlayerParams.GetTechAdd((byte)_WORKSHOPDATA_.Type.MELTING_POT_CHANGE_EXP_UP);
         int addExp = (int)(_HERODATA_.GetMeltingExp(m_SelectHero.ToArray(), type) * (1 + bonus));
         // per above 1 means the pot would overflow. The bar is clamped to full, and string 1238 is
         // appended to warn the player.
