@@ -26,6 +26,8 @@ public static class Program
 		reader.IsBackground = true;
 		reader.Start();
 
+		// The game has one scene; Application.LoadLevel(0) builds it anew.
+		PlayerLoopStandIn.SceneLoader = delegate(int level) { FirstScene.Build(); };
 		FirstScene.Build();
 
 		Stopwatch clock = Stopwatch.StartNew();
