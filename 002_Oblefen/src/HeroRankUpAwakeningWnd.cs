@@ -374,18 +374,18 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 			// base of -525.
 			m_AwakeningHeroFace.transform.localPosition = new Vector3(0f, -525, 0f) + new Vector3(obj1.GroupData.nCenterX, obj1.GroupData.nCenterY, 0f);
 			HeroDetailWnd.SetFaceEffect(_GAMEDATA_<uint, _HERODATA_>.GetData(obj1.uXID), m_AwakeningHeroFace.transform.parent, new Vector3(0f, -125f), true);
-			if (obj1.XmlData.cRank == (byte)TELRELIN.GameData.RankType.awakening)
+			if (obj1.XmlData.cRank == 10)
 			{
 				switch (obj1.XmlData.cRankType)
 				{
 					// Soul leaves the sprite effect as it was. God clears it, and Magic adds a
 					// 3-pixel outline.
-					case (byte)HeroAwakeType.Soul:
+					case (byte)_HERODATA_.RankType.NORMAL:
 						break;
-					case (byte)HeroAwakeType.God:
+					case (byte)_HERODATA_.RankType.NORMAL_AWAKENING:
 						m_AwakeningHeroFace.effectStyle = UISprite.Effect.None;
 						break;
-					case (byte)HeroAwakeType.Magic:
+					case (byte)_HERODATA_.RankType.MAGIC_AWAKENING:
 						m_AwakeningHeroFace.effectStyle = UISprite.Effect.Outline;
 						m_AwakeningHeroFace.effectDistance = new UnityEngine.Vector2(3, 3);
 						break;
@@ -408,17 +408,17 @@ public class HeroRankUpAwakeningWnd : GeneralWnd<HeroRankUpAwakeningWnd>
 			HeroAwakeAnimWnd.m_Self.m_HeroStandPic.transform.localPosition = new Vector3(0f, -525f, 0f) + new Vector3(obj1.GroupData.nCenterX, obj1.GroupData.nCenterY, 0f);
 			HeroDetailWnd.SetFaceEffect(_GAMEDATA_<uint, _HERODATA_>.GetData(obj1.uXID), HeroAwakeAnimWnd.m_Self.m_HeroStandPic.transform.parent, new Vector3(0f, -125f), true);
 
-			if (obj1.XmlData.cRank == (byte)TELRELIN.GameData.RankType.awakening)
+			if (obj1.XmlData.cRank == 10)
 			{
 				switch (obj1.XmlData.cRankType)
 				{
-					case (byte)HeroAwakeType.Soul:
+					case (byte)_HERODATA_.RankType.NORMAL:
 						HeroAwakeAnimWnd.m_Self.m_AwakeBG.LoadAndSetIconExbyAtlas("mainscreen_bg", "ui01");
 						break;
-					case (byte)HeroAwakeType.God:
+					case (byte)_HERODATA_.RankType.NORMAL_AWAKENING:
 						HeroAwakeAnimWnd.m_Self.m_AwakeBG.LoadAndSetIconExbyAtlas("Deified_BG", "ui16");
 						break;
-					case (byte)HeroAwakeType.Magic:
+					case (byte)_HERODATA_.RankType.MAGIC_AWAKENING:
 						HeroAwakeAnimWnd.m_Self.m_AwakeBG.LoadAndSetIconExbyAtlas("Enchanted_BG", "ui16");
 						HeroAwakeAnimWnd.m_Self.m_HeroStandPic.effectStyle = UISprite.Effect.Outline;
 						HeroAwakeAnimWnd.m_Self.m_HeroStandPic.effectDistance = new UnityEngine.Vector2(3, 3);
