@@ -132,7 +132,7 @@ namespace Oblefen.Tasks {
 					SendNote(0x10dd);
 					return;
 
-				// failed2 sends the player to the charge screen instead of showing a notice.
+				// NO_POINT sends the player to the charge screen instead of showing a notice.
 				case TELRELIN.Network.Protocols.GameClient.GameServer.M2C_DrawCard.RESULT.NO_POINT:
 					this.GoToChargePoint();
 					return;

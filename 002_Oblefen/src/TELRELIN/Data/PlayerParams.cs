@@ -133,7 +133,7 @@ namespace TELRELIN.Data
 
         public int GetVIPLevel(int nTotalPoint)
         {
-            // VIP levels exist only in CH, TI, JP, and in TW when the NEW_VIP switch is on.
+            // VIP levels exist only in CH, TI, JP, and in TW when the PLATINUM_VIP_SYSTEM switch is on.
             // Everywhere else the level is always 0, so every VIP table lookup falls to its
             // level-0 value.
             if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP() || (GData.CheckCountry_TW() && CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM)))
@@ -1821,7 +1821,7 @@ namespace TELRELIN.Data
         public int GetApLimit()
         {            
             int ret = 0;
-            // Base AP cap by region is 60 for CH/JP, 80 for TI, and 20 for TW with NEW_VIP, each
+            // Base AP cap by region is 60 for CH/JP, 80 for TI, and 20 for TW with PLATINUM_VIP_SYSTEM, each
             // plus tech. Only these get the VIP AP bonus added below. All other regions return 20
             // plus tech directly.
             if (GData.CheckCountry_CH() || GData.CheckCountry_JP() )
@@ -2149,7 +2149,7 @@ namespace TELRELIN.Data
         {
             // CH and TI pass 5 as the last argument to the AP calculation; TW and all others pass
             // 3. The VIP variant applies above VIP 5 in CH/TI, and in TW only above VIP 4 with the
-            // NEW_VIP switch.
+            // PLATINUM_VIP_SYSTEM switch.
             if (GData.CheckCountry_CH() || GData.CheckCountry_TI())
             {
                 if (GetVIPLevel() > 5)
@@ -2272,7 +2272,7 @@ namespace TELRELIN.Data
                         if (GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
                         {
                             // The delay is in minutes before the *60 below. TW at VIP above 4 with
-                            // NEW_VIP counts 1.5 minutes per missing AP, everyone else 3. With max
+                            // PLATINUM_VIP_SYSTEM counts 1.5 minutes per missing AP, everyone else 3. With max
                             // 20 and current 14 that gives 18 min (1080 s), or 9 min (540 s) on
                             // the VIP path. Integer division rounds down, so 5 missing AP on the
                             // VIP path gives 7 min.
