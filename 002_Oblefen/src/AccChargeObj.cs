@@ -75,7 +75,7 @@ public class AccChargeObj : MonoBehaviour {
             {
                 switch ((AccChargeGift.GIFT_TYPE)(accChargeGift.type[i]))
                 {
-                    case AccChargeGift.GIFT_TYPE.GT_ITEM:
+                    case AccChargeGift.GIFT_TYPE.ITEM:
                         // For item prizes num holds the item id rather than a count; zero, or an
                         // id missing from the item table, hides the slot.
                         if (accChargeGift.num[i] > 0)
@@ -97,7 +97,7 @@ public class AccChargeObj : MonoBehaviour {
                         else
                             m_Item[i].SetActive(false);
                         break;
-                    case AccChargeGift.GIFT_TYPE.GT_POINT:
+                    case AccChargeGift.GIFT_TYPE.POINT:
                         if (accChargeGift.num[i] > 0)
                         {
                             m_ItemIcon[i].LoadAndSetIconExbyAtlas("PointIcon", "ui_common01");
@@ -111,7 +111,7 @@ public class AccChargeObj : MonoBehaviour {
                         else
                             m_Item[i].SetActive(false);
                         break;
-                    case AccChargeGift.GIFT_TYPE.GT_MONEY:
+                    case AccChargeGift.GIFT_TYPE.MONEY:
                         if (accChargeGift.num[i] > 0)
                         {
                             m_ItemIcon[i].LoadAndSetIconExbyAtlas("MoneyIcon", "ui_common01");
@@ -123,7 +123,7 @@ public class AccChargeObj : MonoBehaviour {
                         else
                             m_Item[i].SetActive(false);
                         break;
-                    case AccChargeGift.GIFT_TYPE.GT_BOND:
+                    case AccChargeGift.GIFT_TYPE.LINK:
                         if (accChargeGift.num[i] > 0)
                         {
                             m_ItemIcon[i].LoadAndSetIconExbyAtlas("LinkIcon", "ui_common01");
@@ -135,7 +135,7 @@ public class AccChargeObj : MonoBehaviour {
                         else
                             m_Item[i].SetActive(false);
                         break;
-                    case AccChargeGift.GIFT_TYPE.GT_COIN:
+                    case AccChargeGift.GIFT_TYPE.ACHIEVEMENT:
                         if (accChargeGift.num[i] > 0)
                         {
                             m_ItemIcon[i].LoadAndSetIconExbyAtlas("AchievementIcon", "ui_common01");
@@ -185,7 +185,7 @@ public class AccChargeObj : MonoBehaviour {
         // are ignored.
         switch ((AccChargeGift.GIFT_TYPE)(m_AccChargeGift.type[i]))
         {
-            case AccChargeGift.GIFT_TYPE.GT_ITEM:
+            case AccChargeGift.GIFT_TYPE.ITEM:
                 if (m_AccChargeGift.num[i] > 0)
                 {
                     MainScreen.self.OpenItemTip((uint)m_AccChargeGift.num[i]);

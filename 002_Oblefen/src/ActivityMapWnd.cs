@@ -153,12 +153,12 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>
         // rule block is placed below it.
         float y = GData.CheckCountry_JP() ? 280 : -280;
 
-        _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.newRanking);
+        _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.RANKING_BONUS);
         if (activityData == null) return;
         m_LimitHeroObj.transform.localPosition = new Vector3(0, y, 0);
         // This relies on an Exchange entry being present in the activity data. Its iBonus holds
         // hero ids, and zeros are skipped below.
-        List<int> mBonus = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.Exchange).iBonus.ToList();
+        List<int> mBonus = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.RECOMMEND_HERO).iBonus.ToList();
         if (m_ActivityHeroObjList.Count != 0)
         {
             foreach (ActivityHeroObj r in m_ActivityHeroObjList)
@@ -374,7 +374,7 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>
             m_BonusTipLabel.text = _STRINGDATA_.GetString(9030) + m_MyRankLevel.ToString(); // 設定要顯示的訊息
             m_OpenRecordBonusSprite.LoadAndSetIconExbyAtlas("Bonus_btn_on", "ui19", true);
             m_OpenChangeBonusSprite.LoadAndSetIconExbyAtlas("Bonus_btn_off", "ui19", true);
-            _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.newRanking);
+            _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.RANKING_BONUS);
             if (activityData == null) return;
             // 設定排名獎勵列表
             for (int i = 0; i < activityData.iTargets.Count(); i++)
@@ -399,7 +399,7 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>
             m_OpenRecordBonusSprite.LoadAndSetIconExbyAtlas("Bonus_btn_off", "ui19", true);
             m_OpenChangeBonusSprite.LoadAndSetIconExbyAtlas("Bonus_btn_on", "ui19", true);
             // 設定目前累積的兌換獎勵
-            _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.AcuPonints);
+            _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.INTEGRAL_BONUS);
             if (activityData == null) return;
             for (int i = 0; i < activityData.iTargets.Count(); i++)
             {
@@ -426,7 +426,7 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>
 
     public void ReSetChangeBonusTypeWnd(uint item_id)
     {
-        _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.AcuPonints);
+        _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.INTEGRAL_BONUS);
         if (activityData == null) return;
         foreach (ActivityBounsItemBoard r in m_ActivityBonusItemList)
         {
@@ -476,7 +476,7 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>
         {
             m_MyActivityData = GData.PlayerParams.m_MyActivityData[act_id];
         }
-        _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.AcuPonints);
+        _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.INTEGRAL_BONUS);
         if (activityData == null) return;
         foreach (ActivityBounsItemBoard r in m_ActivityBonusItemList)
         {
@@ -830,7 +830,7 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>
 
     private void OnGetItemData(int iGetValue)
     {
-        _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.AcuPonints);
+        _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.INTEGRAL_BONUS);
         if (activityData == null) return;
         // The request is sent only for a configured tier whose target is within totalpoints.
         // Nothing else is checked on the client side.

@@ -71,7 +71,7 @@ public class AdvantureObj : MonoBehaviour
 		// No DB record means the slot is idle, so the button starts an expedition rather than
 		// claiming one.
 		if(m_AdvantureDBData == null) {
-			if(m_AdvantureData.cCostType == _ADVANTRUE_.CostType.DIAMOND) {
+			if(m_AdvantureData.cCostType == _ADVANTRUE_.CostType.POINT) {
 				string szItemName = _GAMEDATA_<uint, _ITEMDATA_>.GetData(1012u).pName;
 				DB_ITEM_DATA ItemData = GData.PlayerParams.FindItem(1012u);
 

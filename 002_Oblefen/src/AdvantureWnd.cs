@@ -70,7 +70,7 @@ public class AdvantureWnd : MonoBehaviour
             {
                 nBlockCost += value.m_AdvantureData.nCostNum;
             }
-            else if (value.m_AdvantureData.cCostType == _ADVANTRUE_.CostType.DIAMOND)
+            else if (value.m_AdvantureData.cCostType == _ADVANTRUE_.CostType.POINT)
             {
                 // Diamond expeditions keep a shop product id in nCostNum, and the price is read
                 // from that product.

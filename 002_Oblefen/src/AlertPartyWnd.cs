@@ -723,10 +723,10 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
                     {
                         // Index 1 maps to SLOT3 and index 2 to SLOT2. This is the same swap of the
                         // two middle slots that every battle packet in this class applies.
-                        case 0: add = (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT1; break;
-                        case 1: add = (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT3; break;
-                        case 2: add = (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT2; break;
-                        case 3: add = (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT4; break;
+                        case 0: add = DB_HERO_DATA.FLAG_PVP_DEFENDER_1; break;
+                        case 1: add = DB_HERO_DATA.FLAG_PVP_DEFENDER_3; break;
+                        case 2: add = DB_HERO_DATA.FLAG_PVP_DEFENDER_2; break;
+                        case 3: add = DB_HERO_DATA.FLAG_PVP_DEFENDER_4; break;
                     }
                     new_PartyHeros[i].uFlag |= add;
                 }
@@ -750,10 +750,10 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
                     uint add = 0;
                     switch (i)
                     {
-                        case 0: add = (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT1; break;
-                        case 1: add = (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT3; break;
-                        case 2: add = (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT2; break;
-                        case 3: add = (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT4; break;
+                        case 0: add = DB_HERO_DATA.FLAG_PVP_DEFENDER_1; break;
+                        case 1: add = DB_HERO_DATA.FLAG_PVP_DEFENDER_3; break;
+                        case 2: add = DB_HERO_DATA.FLAG_PVP_DEFENDER_2; break;
+                        case 3: add = DB_HERO_DATA.FLAG_PVP_DEFENDER_4; break;
                     }
                     new_PartyHeros[i].uFlag |= add;
                     trimData.Add(new_PartyHeros[i]);
@@ -771,19 +771,19 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
                     string act = string.Empty;
                     // The first matching flag wins. A hero whose flags were cleared above carries
                     // exactly one of these bits, so it lands in exactly one key.
-                    if ((actHero.uFlag & (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT1) != 0)
+                    if ((actHero.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_1) != 0)
                     {
                         act = "PvPAct1";
                     }
-                    else if ((actHero.uFlag & (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT2) != 0)
+                    else if ((actHero.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_2) != 0)
                     {
                         act = "PvPAct2";
                     }
-                    else if ((actHero.uFlag & (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT3) != 0)
+                    else if ((actHero.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_3) != 0)
                     {
                         act = "PvPAct3";
                     }
-                    else if ((actHero.uFlag & (uint)DB_HERO_DATA._FLAG4_.PVP_FORMATION_SLOT4) != 0)
+                    else if ((actHero.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_4) != 0)
                     {
                         act = "PvPAct4";
                     }

@@ -673,7 +673,7 @@ public class BackKeys : MonoBehaviour
                 {
                     if (null != GeneralWnd<CombineWnd>.m_Self)
                     {
-                        if (CombineWnd.ChoiceWndType.HERO == GeneralWnd<CombineWnd>.m_Self.m_ChoiceType)
+                        if (CombineWnd.ChoiceWndType.CHOICEHERO == GeneralWnd<CombineWnd>.m_Self.m_ChoiceType)
                             GeneralWnd<CombineWnd>.m_Self.ChangeCombinType(CombineWnd.CombineType.CHOICEHERO);
                         else if (GeneralWnd<CombineWnd>.m_Self.m_ChoiceType == CombineWnd.ChoiceWndType.AFTERCHOICE)
                             GeneralWnd<CombineWnd>.m_Self.ChangeCombinType(CombineWnd.CombineType.AFTERCHOICE);
@@ -829,7 +829,7 @@ public class BackKeys : MonoBehaviour
                     }
                     // Only the stage-area page restores the selected area; any other page reopens
                     // the map with the other flag.
-                    if (MapWnd2.m_NowPage == (byte)MapWnd2.MapType.STAGEAREAWND)
+                    if (MapWnd2.m_NowPage == 2)
                     {
                         MainScreen.self.OpenMapWndInner(true, false);
                         GeneralWnd<MapWnd2>.m_Self.SetSelectStageArea(MapWnd2.m_uAreaID, false);
@@ -2115,7 +2115,7 @@ public class BackKeys : MonoBehaviour
                     GeneralWnd<HitWallWnd>.m_Self.gameObject.SetActive(true);
                     // The count object is given -2 when skill points are above zero, and 0
                     // otherwise.
-                    CountObj.ShowCountObj(CountObj.CountType.STAGESKILLPOINT,
+                    CountObj.ShowCountObj(CountObj.CountType.MAPPOINT_HITWALL_MENU,
                         GeneralWnd<HitWallWnd>.m_Self.m_DBHitWallData.iSkillPoint > 0 ? -2 : 0);
                 }
                 break;

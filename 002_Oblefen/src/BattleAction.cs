@@ -38,7 +38,7 @@ public class BattleAction : BattleCalc
     {
 		// Only the team TeamIndex(true) has its unit size set from wave data; challenge battles
 		// convert their wave record into wave data first.
-		if(battleType != BattleType.BATTLE_TYPE_CHALLENGE_CARD)
+		if(battleType != BattleType.CHALLENGE)
 		{
 			if ( aHero.m_cTeam == TeamIndex(true) )
 				aHero.SetUnitSize( _GAMEDATA_<uint, _WAVEDATA_>.GetData(m_uWaveID) );			

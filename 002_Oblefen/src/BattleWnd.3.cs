@@ -20,7 +20,7 @@ public partial class BattleWnd : MonoBehaviour
     public void BossNotOpen()
     {
         GData.PlayerParams.CheckItemFullTip();
-        CountObj.ShowCountObj(CountObj.CountType.ACTIVITY_NOT_FINISHED, GData.PlayerParams.ShowHintForMenuInfoBtn() ? -2 : 0);
+        CountObj.ShowCountObj(CountObj.CountType.MENU_INFO, GData.PlayerParams.ShowHintForMenuInfoBtn() ? -2 : 0);
 
         if (m_StageType == STAGETYPE.PVE_STAGE)
         {

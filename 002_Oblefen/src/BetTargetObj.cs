@@ -134,6 +134,6 @@ public class BetTargetObj : MonoBehaviour
         party[1] = aTargetData.cHeroData_UB;
         party[2] = aTargetData.cHeroData_DF;
         party[3] = aTargetData.cHeroData_DB;
-        AlertPartyWnd.Create(MainScreen.self.transform, new Vector3(0.0f, 0.0f, -500.0f), party, AlertPartyWnd.EDIT_PARTY_TYPE.TYPE_CASIO_DETAIL);
+        AlertPartyWnd.Create(MainScreen.self.transform, new Vector3(0.0f, 0.0f, -500.0f), party, AlertPartyWnd.EDIT_PARTY_TYPE.BET_TARGET);
     }
 }

@@ -1415,7 +1415,7 @@ public class BossFightWnd : GeneralWnd<BossFightWnd>
         BossFightId[1] = GetHeroID(2);
         BossFightId[2] = GetHeroID(1);
         BossFightId[3] = GetHeroID(3);
-        AlertPartyWnd.Create(transform, new Vector3(0f, 0f, -500f), BossFightId, AlertPartyWnd.EDIT_PARTY_TYPE.EN_BOSSFIGHT, ShowedBossData);
+        AlertPartyWnd.Create(transform, new Vector3(0f, 0f, -500f), BossFightId, AlertPartyWnd.EDIT_PARTY_TYPE.BOSS_FIGHT, ShowedBossData);
     }
 
     private void OnHelpBtn(GameObject obj)

@@ -153,7 +153,7 @@ public class BubbleBtn : MonoBehaviour
                     m_Hero_Job_Icon.transform.localScale *= 0.8f;
                     break;
                 }
-            case CBubble.BubbleType.DAMAGE: // 攻击
+            case CBubble.BubbleType.BOMB: // 攻击
                 {
                     // 设置泡泡
 
@@ -163,7 +163,7 @@ public class BubbleBtn : MonoBehaviour
                     m_Hero_Job_Icon.transform.localScale *= 0.8f;
                     break;
                 }
-            case CBubble.BubbleType.RED_BIG:
+            case CBubble.BubbleType.RED2:
                 {
                     // 设置泡泡
                     m_Effect = playerPrefValue ? GData.dataLoadManager.LoadParticleObject("6r"): null;
@@ -171,7 +171,7 @@ public class BubbleBtn : MonoBehaviour
 
                     break;
                 }
-            case CBubble.BubbleType.GREEN_BIG:
+            case CBubble.BubbleType.GREEN2:
                 {
                     // 设置泡泡
                     m_Effect = playerPrefValue ? GData.dataLoadManager.LoadParticleObject("6g"): null;
@@ -179,7 +179,7 @@ public class BubbleBtn : MonoBehaviour
 
                     break;
                 }
-            case CBubble.BubbleType.BLUE_BIG:
+            case CBubble.BubbleType.BLUE2:
                 {
                     // 设置泡泡
                     m_Effect = playerPrefValue ? GData.dataLoadManager.LoadParticleObject("6b"): null;
@@ -187,7 +187,7 @@ public class BubbleBtn : MonoBehaviour
 
                     break;
                 }
-            case CBubble.BubbleType.HEAL_BIG:
+            case CBubble.BubbleType.HEAL2:
                 {
                     // 设置泡泡
                     m_Effect = playerPrefValue ? GData.dataLoadManager.LoadParticleObject("6y"): null;
@@ -195,7 +195,7 @@ public class BubbleBtn : MonoBehaviour
                
                     break;
                 }
-            case CBubble.BubbleType.DAMAGE_BIG:
+            case CBubble.BubbleType.BOMB2:
                 {
                     m_Effect = playerPrefValue ? GData.dataLoadManager.LoadParticleObject("6d"): null;
                     m_Hero_Job_Icon.LoadAndSetIconExbyAtlas("BattleIcon_Damage", "ui04");

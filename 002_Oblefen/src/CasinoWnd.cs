@@ -535,7 +535,7 @@ public class CasinoWnd : GeneralWnd<CasinoWnd>
                         HeroUniqIds[3] = m_GamblerDatas[m_nSelectStage].cHeroData_DB.lUniqID;
                     }
 
-                    AlertPartyWnd.Create(this.transform, new Vector3(0f, 0f, -300f), HeroUniqIds, AlertPartyWnd.EDIT_PARTY_TYPE.CASINO_BATTLE, 10310u + m_CasinoDatas[m_nSelectStage].cStageType);
+                    AlertPartyWnd.Create(this.transform, new Vector3(0f, 0f, -300f), HeroUniqIds, AlertPartyWnd.EDIT_PARTY_TYPE.CASINO, 10310u + m_CasinoDatas[m_nSelectStage].cStageType);
 
                 }
                 break;

@@ -216,7 +216,7 @@ public class ChallengeWnd : GeneralWnd<ChallengeWnd>
                 battleHeroDBData[i] = new DB_HERO_DATA();
             }
         }
-        AlertPartyWnd.Create(this.transform, new Vector3(0, 0, -500), battleHeroDBData, AlertPartyWnd.EDIT_PARTY_TYPE.CHALLENGEMAP);
+        AlertPartyWnd.Create(this.transform, new Vector3(0, 0, -500), battleHeroDBData, AlertPartyWnd.EDIT_PARTY_TYPE.CHALLENGE);
     }
 
     void OnBonusBtn(GameObject obj)

@@ -67,7 +67,7 @@ public class ClickBoxPlayer : MonoBehaviour {
             return;
         }
 
-        if (NewHandData.PlayType != _NEWHAND_.PLAY_TYPE._3)
+        if (NewHandData.PlayType != _NEWHAND_.PLAY_TYPE.CLICK)
         {
             return;
         }

@@ -200,11 +200,11 @@ public class DrawCardAnim : MonoBehaviour
                 (GData.CheckCountry_JP() && xmlHeroData.cRank > 4))     // 五星以上的ALL New
             {
                 if (!GData.PlayerParams.IsLogHeroPicID(xmlHeroData.uPicid))
-                    m_ShowNewHeroList.Add(heroData, NewHeroWnd.NewHeroType.ALL_NEW);
+                    m_ShowNewHeroList.Add(heroData, NewHeroWnd.NewHeroType.NoLogHero);
                 else
                 {
                     if (TELRELIN.GameData._HERODATA_.CanEat(heroData.uXID) == true && TELRELIN.GameData._HERODATA_.CanSell(heroData.uXID) == true)
-                        m_ShowNewHeroList.Add(heroData, NewHeroWnd.NewHeroType.UPGRADE);
+                        m_ShowNewHeroList.Add(heroData, NewHeroWnd.NewHeroType.Rare);
                 }
             }
             else    // 四星以下 (只前第一次且自己第一次拿到的顯示New英雄獲得提示)
@@ -255,7 +255,7 @@ public class DrawCardAnim : MonoBehaviour
                             m_ShowNewHeroList.Remove(key);
                     }
 
-                    m_ShowNewHeroList.Add(heroData, NewHeroWnd.NewHeroType.ALL_NEW);
+                    m_ShowNewHeroList.Add(heroData, NewHeroWnd.NewHeroType.NoLogHero);
                 }
             }
         }

@@ -360,7 +360,7 @@ public class DrawEquipBuffWnd : GeneralWnd<DrawEquipBuffWnd>
         // button.
         if (GData.PlayerParams.m_SelfData.nRecyclingPoint < needPoint)
         {
-            m_Way = C2M_DrawEquipBuff.WayToDraw.CURRENCY;
+            m_Way = C2M_DrawEquipBuff.WayToDraw.POINT;
             GetNeedPoints();
         }
         else

@@ -125,7 +125,7 @@ public class EventBookObj : MonoBehaviour {
         {
             // Set types other than hero and equipment keep this empty list, so they count 0 owned.
             List<uint> HaveIDs = new List<uint>();
-            if (EventBookData.cSetType == TELRELIN.GameData._EVENTBOOKDATA_.SET_TYPE.HERO_PIC)
+            if (EventBookData.cSetType == TELRELIN.GameData._EVENTBOOKDATA_.SET_TYPE.HERO)
             {
                 HaveIDs = GData.PlayerParams.m_LogHeroPicID;
             }

@@ -126,7 +126,7 @@ public class EventBookWnd : MonoBehaviour {
     void SetMainData()
     {
         m_MainDataTitle.text = m_Target.m_EventBookData.pTitle;
-        if(m_Target.m_EventBookData.cSetType == TELRELIN.GameData._EVENTBOOKDATA_.SET_TYPE.HERO_PIC)
+        if(m_Target.m_EventBookData.cSetType == TELRELIN.GameData._EVENTBOOKDATA_.SET_TYPE.HERO)
         {
             foreach (uint uHeroID in m_Target.m_EventBookData.uIDs)
             {
@@ -221,7 +221,7 @@ public class EventBookWnd : MonoBehaviour {
         IList<TELRELIN.GameData._EVENTBOOKDATA_> EventBookDataList = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._EVENTBOOKDATA_>.GetDataList();
         foreach (TELRELIN.GameData._EVENTBOOKDATA_ EventBookData in EventBookDataList)
         {
-            if (EventBookData.cSetType == TELRELIN.GameData._EVENTBOOKDATA_.SET_TYPE.HERO_PIC)
+            if (EventBookData.cSetType == TELRELIN.GameData._EVENTBOOKDATA_.SET_TYPE.HERO)
             {
                 if(uIndex % 2 == 0)
                     m_HeroTypeList.Add(EventBookData.id, EventBookObj.Create(m_EventBookObjParent, new Vector3(m_LeftPosX, m_HeroTypeList.Count * m_PreYRange / 2, -5),

@@ -187,7 +187,7 @@ public class FriendWnd : GeneralWnd<FriendWnd>
         if (GData.PlayerParams.lNextUpdateRandomFriendTime < GData.PlayerParams.GetServerTimeTicks() || (bZeroCheck && GData.PlayerParams.m_RandomFriendDatas.Count == 0))
         {
             C2M_GetRandomFriend packet = new C2M_GetRandomFriend();
-            packet.GetAndSetOpenWhat = C2M_GetRandomFriend.OPEN_WHAT.OPEN_WHAT_FIND_FRIEND;
+            packet.GetAndSetOpenWhat = C2M_GetRandomFriend.OPEN_WHAT.FRIEND_WND;
             NetworkTask.PostPacket(packet);
         }
         else
@@ -635,7 +635,7 @@ public class FriendWnd : GeneralWnd<FriendWnd>
             // Only confirmed friends without the PUSHED flag count. When none remain, no request
             // is sent and a note is shown instead.
             if (friendata.Value.dbFriendData.uStatus == (Byte)DB_FRIEND_DATA.FRIEND
-            && (friendata.Value.dbFriendData.uFlag & (uint)CLIENT_FRIEND_DATA.CLIENT_FRIEND_DATA_FLAG.PUSHED) == 0)
+            && (friendata.Value.dbFriendData.uFlag & DB_FRIEND_DATA.PUSH) == 0)
             {
                 UnpushInviteID.Add(friendata.Key);
             }

@@ -102,7 +102,7 @@ public class GuildMemberWnd : GeneralWnd<GuildMemberWnd>
             {
                 // For leaders on the member view, the badge value is -2 when applications are
                 // waiting and 0 otherwise.
-                CountObj.ShowCountObj(CountObj.CountType.GUILD_MEMBER, (MainScreen.self.m_GuildApplyNum <= 0) ? 0 : -2);
+                CountObj.ShowCountObj(CountObj.CountType.GUILD_APPLY, (MainScreen.self.m_GuildApplyNum <= 0) ? 0 : -2);
             }
             else
             {

@@ -375,7 +375,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
                 break;
         }
 
-        AlertPartyWnd.Create(transform, new Vector3(0, 0, -300), _heroList.ToArray(), AlertPartyWnd.EDIT_PARTY_TYPE.GMData);
+        AlertPartyWnd.Create(transform, new Vector3(0, 0, -300), _heroList.ToArray(), AlertPartyWnd.EDIT_PARTY_TYPE.GUILD_MISSION_CHALLENGER);
     }
 
     /// <summary>

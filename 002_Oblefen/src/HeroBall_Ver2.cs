@@ -345,7 +345,7 @@ public class HeroBall_Ver2 : MonoBehaviour
                     m_HeroStatus.text = string.Format(_STRINGDATA_.GetString(9819), CalculationsData.GetPlusDef(m_HeroDBData));
                     break;
                 }
-            case (byte)HeroSelectWnd_Ver2.SortType.FAVORABILITY:
+            case (byte)HeroSelectWnd_Ver2.SortType.FAVORABLE:
                 {
                     if (GData.PlayerParams.m_HeroFeelings.ContainsKey(m_HeroData.uPicid))
                     {

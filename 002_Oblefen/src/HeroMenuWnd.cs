@@ -142,7 +142,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		{
 			// Only when state is 2 (medal switch on and player level 20 or more): the counter gets
 			// -2 if GetInteractive is positive, otherwise 0.
-			CountObj.ShowCountObj(CountObj.CountType.OTHER, (GData.PlayerParams.GetInteractive() > 0) ? (-2) : 0);
+			CountObj.ShowCountObj(CountObj.CountType.MAINWND_LIKE, (GData.PlayerParams.GetInteractive() > 0) ? (-2) : 0);
 		}
 		m_HeroDBData = heroDBData;
 		// Explode needs the explode switch, level 35 or more, and the same fire, delete and sell

@@ -797,7 +797,7 @@ public class HeroWndSkillObj : MonoBehaviour
         /// </summary>
         void SetHeroState()
 		{
-			if (m_State == HeroSelectWnd_Ver2.FilterResult.NONE || m_State == HeroSelectWnd_Ver2.FilterResult.DEFAULT || m_State == HeroSelectWnd_Ver2.FilterResult.IN_TEAM_FOR_EDIT_TEAM ||
+			if (m_State == HeroSelectWnd_Ver2.FilterResult.NONE || m_State == HeroSelectWnd_Ver2.FilterResult.NONE || m_State == HeroSelectWnd_Ver2.FilterResult.IN_TEAM_FOR_EDIT_TEAM ||
 				    m_State == HeroSelectWnd_Ver2.FilterResult.SELECTED_FOR_EDIT_TEAM || m_State == HeroSelectWnd_Ver2.FilterResult.IN_TEAM_FOR_PVPTEAM || m_State == HeroSelectWnd_Ver2.FilterResult.SELECTED_FOR_PVPTEAM ||
 				    m_State == HeroSelectWnd_Ver2.FilterResult.IN_TEAM_FOR_GUILDTEAM || m_State == HeroSelectWnd_Ver2.FilterResult.SELECTED_FOR_GUILDTEAM || m_State == HeroSelectWnd_Ver2.FilterResult.SELECTED_FOR_PCTEAM)
 			{
@@ -943,7 +943,7 @@ public class HeroWndSkillObj : MonoBehaviour
 			
 					if (m_ClickHero != null)
 					{
-						if (m_State == HeroSelectWnd_Ver2.FilterResult.NONE || m_State == HeroSelectWnd_Ver2.FilterResult.DEFAULT || m_State == HeroSelectWnd_Ver2.FilterResult.IN_TEAM_FOR_EDIT_TEAM || 
+						if (m_State == HeroSelectWnd_Ver2.FilterResult.NONE || m_State == HeroSelectWnd_Ver2.FilterResult.NONE || m_State == HeroSelectWnd_Ver2.FilterResult.IN_TEAM_FOR_EDIT_TEAM || 
 							    m_State == HeroSelectWnd_Ver2.FilterResult.SELECTED_FOR_EDIT_TEAM || m_State == HeroSelectWnd_Ver2.FilterResult.IN_TEAM_FOR_PVPTEAM || m_State == HeroSelectWnd_Ver2.FilterResult.SELECTED_FOR_PVPTEAM ||
 							    m_State == HeroSelectWnd_Ver2.FilterResult.IN_TEAM_FOR_GUILDTEAM || m_State == HeroSelectWnd_Ver2.FilterResult.SELECTED_FOR_GUILDTEAM || m_State == HeroSelectWnd_Ver2.FilterResult.SELECTED_FOR_PCTEAM)
 						{

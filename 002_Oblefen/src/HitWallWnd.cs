@@ -584,7 +584,7 @@ public class HitWallWnd : GeneralWnd<HitWallWnd>
         battleHeroList[1] = GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(2)) == null ? new DB_HERO_DATA() : GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(2));
         battleHeroList[2] = GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(1)) == null ? new DB_HERO_DATA() : GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(1));
         battleHeroList[3] = GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(3)) == null ? new DB_HERO_DATA() : GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(3));
-        AlertPartyWnd.Create(transform, new Vector3(0, 0, -500), battleHeroList, AlertPartyWnd.EDIT_PARTY_TYPE.PARTY_TYPE_HIT_WALL);
+        AlertPartyWnd.Create(transform, new Vector3(0, 0, -500), battleHeroList, AlertPartyWnd.EDIT_PARTY_TYPE.HIT_WALL);
     }
 
     //--------------(tw jp)top three callback--------
@@ -728,7 +728,7 @@ public class HitWallWnd : GeneralWnd<HitWallWnd>
             m_HighestHarmLabel.text = GData.PlayerParams.m_HitWallData.iTotalHarm.ToString();
             m_TotalHarmLabel.text = GData.PlayerParams.m_HitWallData.iHighestHarm.ToString();
 
-            CountObj.ShowCountObj(CountObj.CountType.HIT_WALL,m_DBHitWallData.iSkillPoint>0?-2:0);
+            CountObj.ShowCountObj(CountObj.CountType.MAPPOINT_HITWALL_MENU,m_DBHitWallData.iSkillPoint>0?-2:0);
 
             if (iReward != 0)
             {

@@ -15,6 +15,15 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             ID = ProtocolID.CLIENT_FRIEND_DATA;
         }
         
+        /// <summary>
+        /// Bits of dbFriendData.uFlag beside DB_FRIEND_DATA.PUSH (1) and BEPUSH (2): a special
+        /// friend, listed after the others in the friend window.
+        /// </summary>
+        public enum CLIENT_FRIEND_DATA_FLAG : uint
+        {
+            SPECIAL = 4,
+        }
+
         public DB_FRIEND_DATA dbFriendData = new DB_FRIEND_DATA();
         public DB_HERO_DATA friendDbHeroData = new DB_HERO_DATA();
         public string pFriendName = string.Empty;
