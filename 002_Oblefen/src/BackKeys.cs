@@ -997,7 +997,7 @@ public class BackKeys : MonoBehaviour
                 {
                     if (GeneralWnd<PvEShopWnd>.m_Self != null)
                     {
-                        GeneralWnd<PvEShopWnd>.m_Self.ObjShow(true);
+                        GeneralWnd<PvEShopWnd>.m_Self.ObjShow(true, null);
                         GeneralWnd<PvEShopWnd>.m_Self.gameObject.SetActive(true);
                     }
                 }
@@ -1575,7 +1575,7 @@ public class BackKeys : MonoBehaviour
                 {
                     if (GeneralWnd<CharmShopWnd>.m_Self != null)
                     {
-                        GeneralWnd<CharmShopWnd>.m_Self.ObjShow(true);
+                        GeneralWnd<CharmShopWnd>.m_Self.ObjShow(true, null);
                         GeneralWnd<CharmShopWnd>.m_Self.gameObject.SetActive(true);
                     }
                 }
@@ -1760,7 +1760,7 @@ public class BackKeys : MonoBehaviour
                     {
                         MainScreen.self.OpenInviteFriendBattleWnd(GeneralWnd<PartyWnd>.m_Self.m_SendNeedData.send.uMapID, GeneralWnd<PartyWnd>.m_Self.m_ActivityMapWnd);
                     }
-                    else if( GeneralWnd<PartyWnd>.m_Self.SaveParty() == false )
+                    else if( GeneralWnd<PartyWnd>.m_Self.SaveParty(null) == false )
                     {
 
                     }
@@ -1905,7 +1905,7 @@ public class BackKeys : MonoBehaviour
                         GameObject.DestroyImmediate(MainScreen.self.m_AnnounceWnd.gameObject);
                 }
                 else if(bShow)
-                    MainScreen.self.OpenAnnounceWnd();
+                    MainScreen.self.OpenAnnounceWnd(true);
                 break;
             #endregion
 

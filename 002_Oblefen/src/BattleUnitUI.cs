@@ -169,7 +169,7 @@ public class BattleUnitUI : MonoBehaviour
 			StopCoroutine("OnDragAni");
 			// On release the card snaps back to its slot position for m_ActPos, whether or not a
 			// drop happened.
-			gameObject.transform.localPosition = m_BattleWnd.m_vUnitUIPos[(int)m_ActPos];
+			gameObject.transform.localPosition = m_BattleWnd.m_vUnitUIPos[m_ActPos];
 		}
 	}
 	

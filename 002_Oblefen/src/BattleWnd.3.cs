@@ -175,7 +175,7 @@ public partial class BattleWnd : MonoBehaviour
                             if (GeneralWnd<ReloadWnd>.m_Self == null)
                             {
                                 ReloadWnd.Create(transform);
-                                GeneralWnd<ReloadWnd>.m_Self.OpenResend(ReloadGetActivityData, MainScreen.self.ReloadCheckDropRate);
+                                GeneralWnd<ReloadWnd>.m_Self.OpenResend(new UIEventListener.VoidDelegate[] { ReloadGetActivityData, MainScreen.self.ReloadCheckDropRate });
                             }
 
                             return;

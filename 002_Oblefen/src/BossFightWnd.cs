@@ -1260,7 +1260,7 @@ public class BossFightWnd : GeneralWnd<BossFightWnd>
             var herogroupdata = _GAMEDATA_<_HEROGROUPDATA_>.GetData((uint)Convert.ToInt32(strs[i]));
             if (herogroupdata != null)
             {
-                var testobj = GiftObj.Create(m_grid.transform, Vector3.zero, false, herogroupdata.uHeroXID);
+                var testobj = GiftObj.Create(m_grid.transform, Vector3.zero, false, herogroupdata.uHeroXID, 1, false);
                 testobj.transform.localScale = new Vector3(1f, 1f, 1f);
             }
         }

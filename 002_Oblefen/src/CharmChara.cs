@@ -63,7 +63,7 @@ public class CharmChara : MonoBehaviour
             // fixed base of (0, -525).
             m_Base.m_HeroStand.transform.localPosition = new Vector3(0, -525, 0) + new Vector3(Hero.GroupData.nCenterX, Hero.GroupData.nCenterY, 0);
 
-            HeroDetailWnd.SetFaceEffect(Hero.XmlData, m_Base.m_HeroStand.transform.parent, new Vector3(0, -125, -110));
+            HeroDetailWnd.SetFaceEffect(Hero.XmlData, m_Base.m_HeroStand.transform.parent, new Vector3(0, -125, -110), true);
         }
 
         // Hero is dereferenced here outside the null check above.

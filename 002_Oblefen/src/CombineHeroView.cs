@@ -253,7 +253,7 @@ public class CombineHeroView : GeneralWnd<CombineHeroView>
             newWnd.transform.parent = this.transform;
             newWnd.transform.localPosition = new Vector3(0, 0, -50);
             NGUITools.SetActive(newWnd.gameObject, true);
-            newWnd.SetData(m_Target.m_HeroDBData);
+            newWnd.SetData(m_Target.m_HeroDBData, 0, 0);
             // Registers the back key step that returns from the hero detail window.
             MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.COMBINEHEROVIEW, BackKeys.BackBtnType.NULL);
         }

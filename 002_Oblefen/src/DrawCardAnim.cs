@@ -286,7 +286,7 @@ public class DrawCardAnim : MonoBehaviour
             reslist.Add(new WWWResLoader.WWWRes(strpicpath, strpicpath));
             reslist.Add(new WWWResLoader.WWWRes(strfacepath, strfacepath));
         }
-        GData.wwwResLoader.LoadRes(reslist.ToArray());
+        GData.wwwResLoader.LoadRes(reslist.ToArray(), false, null, null);
     }
 
     IEnumerator SetHeroBall()
@@ -345,7 +345,7 @@ public class DrawCardAnim : MonoBehaviour
                 m_Icons[i].LoadAndSetIconExbyCharaSDPic(SDPicID, SDPicPath, AfterSetIcon, i);
                 // Raises or lowers the icon by the group's Y offset, on top of a fixed -30 drop.
                 m_Icons[i].transform.localPosition = IconLocPos1[i] + new Vector3(0, -30f - PHero.GroupData.nOffsetY, 0); ;
-                m_HeroBalls[i] = HeroBall.Create(m_HeroBallWnd.transform, HeroBallLocPos[i], m_HeroDBData[i].lUniqID,true);
+                m_HeroBalls[i] = HeroBall.Create(m_HeroBallWnd.transform, HeroBallLocPos[i], m_HeroDBData[i].lUniqID,true, HeroBall.FilterResult.NONE);
                 // The button name holds the two-digit slot index ("03" for slot 3).
                 // UpdateHeroDetail(GameObject) parses it back to look up the hero.
                 m_HeroBalls[i].m_HeroBallBtn.name = string.Format("{0:00}", i);
@@ -440,7 +440,7 @@ public class DrawCardAnim : MonoBehaviour
 
         m_IconParent.transform.localPosition = new Vector3(0, -170, -50);
 
-        ParticleEmitter particleLight = GData.dataLoadManager.LoadEx("ResData/SKILL/PIC", "1000d").GetComponent<ParticleEmitter>();
+        ParticleEmitter particleLight = GData.dataLoadManager.LoadEx("ResData/SKILL/PIC", "1000d", false).GetComponent<ParticleEmitter>();
         ParticleScaler.AddParticleScaler(particleLight.gameObject);
 
         particleLight.transform.localScale = new Vector3(1.5f, 1.5f, 1);
@@ -455,7 +455,7 @@ public class DrawCardAnim : MonoBehaviour
 
         doorBgLight_TC.Play(false);
 
-        ParticleEmitter particle01 = GData.dataLoadManager.LoadEx("ResData/SKILL/PIC", "1000c").GetComponent<ParticleEmitter>();
+        ParticleEmitter particle01 = GData.dataLoadManager.LoadEx("ResData/SKILL/PIC", "1000c", false).GetComponent<ParticleEmitter>();
         ParticleScaler.AddParticleScaler(particle01.gameObject);
 
         particle01.transform.parent = m_Light3_1parent.transform.parent;
@@ -660,7 +660,7 @@ public class DrawCardAnim : MonoBehaviour
         if (GeneralWnd<DoorAnim>.m_Self != null)
             GeneralWnd<DoorAnim>.m_Self.OpenDoor();
 
-        GeneralWnd<NewHeroWnd>.m_Self.StartAnim();
+        GeneralWnd<NewHeroWnd>.m_Self.StartAnim(true);
     }
 
     void CallBackOnlyOne()

@@ -397,7 +397,7 @@ public class DrawCardWnd : MonoBehaviour
 	{
 		if ( m_DrawHeroMenuWnd == null )
 		{
-			m_DrawHeroMenuWnd = DrawHeroMenuWnd.Create( this.transform, new Vector3( 0.0f, 0.0f, -1000.0f ), type );
+			m_DrawHeroMenuWnd = DrawHeroMenuWnd.CreateNew( this.transform, new Vector3( 0.0f, 0.0f, -1000.0f ), type );
 		}
 	}
 
@@ -885,7 +885,7 @@ public class DrawCardWnd : MonoBehaviour
 			// Init runs on every show, which rebuilds the carousel, prices and regional art.
 			if ( !base.gameObject.activeSelf )
 				base.gameObject.SetActive( true );
-			MainScreen.self.ChangeTitleAndBg( 1204, "mainscreen_title_red", "mainscreen_bg", "ui01" );
+			MainScreen.self.ChangeTitleAndBg( "mainscreen_bg", "ui01" );
 			GData.soundManager.PlayLvUpTake();
 			Init();
 		}

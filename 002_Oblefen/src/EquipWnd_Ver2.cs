@@ -285,7 +285,7 @@ public class EquipWnd_Ver2 : GeneralWnd<EquipWnd_Ver2>
 	{
 		// The SubsetType goes to ShowMenu as the callback argument and comes back as objs[0] in
 		// OpenCallBack.
-		MainScreen.self.ShowMenu(m_Self.gameObject, new Transform[1] { m_Self.transform }, Enumerable.Repeat(new Vector3(-800f, 0f, 0f), 1).ToArray(), _IsLock: false, _IsMainMenu: false, OpenCallBack, type);
+		MainScreen.self.ShowMenu(m_Self.gameObject, new Transform[1] { m_Self.transform }, Enumerable.Repeat(new Vector3(-800f, 0f, 0f), 1).ToArray(), false, false, OpenCallBack, type);
 	}
 
 	private void OpenCallBack(object[] objs)

@@ -206,7 +206,7 @@ public class GuildListWnd : GeneralWnd<GuildListWnd>
 	
 	void CreateConfirem(string pGuildName)
 	{
-		if(GameData._GAMEDATA_.IsSpecialWord(pGuildName))
+		if(_GAMEDATA_.IsSpecialWord(pGuildName))
 		{
 			AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1550), _STRINGDATA_.GetString(5605));
 			return ;

@@ -82,7 +82,7 @@ public class GuildMoneyTreeWnd : GeneralWnd<GuildMoneyTreeWnd>
         if (m_bPlay == true)
             return;
 
-        TELRELIN.AlertYesNo.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f),
+        AlertYesNo.Create(MainScreen.self.transform, new Vector3(0f, 0f, -1500f),
                 GameData._STRINGDATA_.GetString(5495), SendPlay, null);
         
     }

@@ -105,7 +105,7 @@ public class HeroBall_Ver2 : MonoBehaviour
                     }
                 }
 
-                HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0, 0, -1350f), m_HeroDBData);
+                HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0, 0, -1350f), m_HeroDBData, true);
                 // The button is reset to its normal sprite because the release is consumed by the
                 // long press and would otherwise leave the pressed look.
                 m_HeroClickObj.target.spriteName = m_HeroClickObj.normalSprite;

@@ -476,7 +476,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		{
 			GeneralWnd<HeroDetailWnd>.DestroyWnd();
 		}
-		HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), m_HeroDBData);
+		HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), m_HeroDBData, true);
 	}
 
 	private void OnClickToSellHero(GameObject go)
@@ -550,7 +550,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		MainScreen.self.ShowMenu(base.gameObject, new Transform[1]
 		{
 			base.transform
-		}, Enumerable.ToArray(Enumerable.Repeat(new Vector3(-800f, 0f, 0f), 1)), isSideAction: false, isCurWndReturn: false, OpenCallBack, type);
+		}, Enumerable.ToArray(Enumerable.Repeat(new Vector3(-800f, 0f, 0f), 1)), false, false, OpenCallBack, type);
 	}
 
 	private void OpenCallBack(object[] objs)

@@ -3305,7 +3305,7 @@ public class MainScreen : MonoBehaviour
     /// Every window opened through here uses TWEEN_TIME and DELAY_TIME. The coroutine runs on this
     /// object, so a later CloseWnd, which calls StopAllCoroutines, cancels it.
     /// </summary>
-    public void ShowMenu(GameObject parent, Transform[] trans, Vector3[] v3vel, bool bPushOut, bool bCloseGameObj, CallBack callFunc, object[] callObjs)
+    public void ShowMenu(GameObject parent, Transform[] trans, Vector3[] v3vel, bool bPushOut = false, bool bCloseGameObj = false, CallBack callFunc = null, params object[] callObjs)
     {
         // ShowMenuAll is the coroutine behind this call. The caller's windows pass a 700-unit x
         // offset, which slides them in from the side.
