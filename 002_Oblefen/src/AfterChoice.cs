@@ -79,8 +79,8 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         // The hero group id is kept in the sprite's object name. SetPicActive2 parses it back when
         // the picture finishes loading, so it must be set before LoadAndSetIconEx.
         m_PicMoonRabbit.gameObject.name = GeneralWnd<CombineWnd>.m_Self.m_MoonRabbitID.ToString();
-        string sdid = GData.PlayerParams.GetCharaSDID(mercdata.uHeroXID);
-        string spath = GData.PlayerParams.GetCharaSDPath(mercdata.uHeroXID);
+        string sdid = GData.PlayerParams.GetCharaSDPicID(mercdata.uHeroXID);
+        string spath = GData.PlayerParams.GetCharaPath(mercdata.uHeroXID);
         m_PicMoonRabbit.LoadAndSetIconEx(sdid + "w-00",spath,"ResDATA/MERC_PIC/"+spath+"/", new WWWResLoader.LoadResBack(SetPicActive2),m_PicMoonRabbit,true);
         m_AniMoonRabbit.enabled = true;
         
@@ -327,8 +327,8 @@ public class AfterChoice : GeneralWnd<AfterChoice>
         // The id is stored in the object name for SetPicActive, which reads it back after loading.
         // It must be written before the load starts.
         m_PicChoiceHero.gameObject.name = GeneralWnd<CombineWnd>.m_Self.m_ChoiceHeroID.ToString();
-        string sdid =  GData.PlayerParams.GetCharaSDID(mercdata.uHeroXID);
-        string spath = GData.PlayerParams.GetCharaSDPath(mercdata.uHeroXID);
+        string sdid =  GData.PlayerParams.GetCharaSDPicID(mercdata.uHeroXID);
+        string spath = GData.PlayerParams.GetCharaPath(mercdata.uHeroXID);
         m_PicChoiceHero.LoadAndSetIconEx(sdid + "w-00",spath,"ResDATA/MERC_PIC/"+spath+"/", new WWWResLoader.LoadResBack(SetPicActive),m_PicChoiceHero,true);
         m_AniChoiceHero.enabled = true;
         if (GData.PlayerParams.m_HeroFeelings.ContainsKey(GeneralWnd<CombineWnd>.m_Self.m_ChoiceHeroID))

@@ -265,7 +265,7 @@ public class BattleReportWnd : GeneralWnd<BattleReportWnd>
           // Sets ADD_FRIEND before the recursion, so the next call offers the friend instead of
           // looping back into this case.
           this.m_PhaseValue = BattleReportWnd.PHASE_TYPE.PHASE_ADD_FRIEND;
-          if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || MainScreen.self.m_BattleWnd.m_StageType != MainScreen.STAGE_TYPE.STAGE_NORMAL)
+          if (GData.CheckCountry_CH() || GData.CheckCountry_TI() || MainScreen.self.m_BattleWnd.m_StageType != BattleWnd.STAGETYPE.NORMAL_STAGE)
           {
             this.ExecutePhase();
           }
@@ -921,7 +921,7 @@ public class BattleReportWnd : GeneralWnd<BattleReportWnd>
     }
     // A tap after the win sequence finishes skips BreakBaseAnim and the share phase. A normal
     // stage goes on to the friend offer, and any other stage goes straight to navigation.
-    this.m_PhaseValue = ((MainScreen.self.m_BattleWnd.m_StageType == MainScreen.STAGE_TYPE.STAGE_NORMAL) ? BattleReportWnd.PHASE_TYPE.PHASE_ADD_FRIEND : BattleReportWnd.PHASE_TYPE.PHASE_END);
+    this.m_PhaseValue = ((MainScreen.self.m_BattleWnd.m_StageType == BattleWnd.STAGETYPE.NORMAL_STAGE) ? BattleReportWnd.PHASE_TYPE.PHASE_ADD_FRIEND : BattleReportWnd.PHASE_TYPE.PHASE_END);
     yield break;
   }
 

@@ -196,7 +196,7 @@ public partial class BattleWnd : MonoBehaviour
                         else if (areaData.type == _AREADATA_.Type.NORMAL)
                         {
                             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(
-                                x => x.aMap.Contains(uMapID));
+                                x => x.id == areaData.uMapPoint);
                         }
 
                         Vector2 MapWndPosition = new Vector2(

@@ -119,7 +119,7 @@ public class BuyPointWnd : GeneralWnd<BuyPointWnd>
             if (!element.bPrint)
                 continue;
             //只顯示點數商品
-            if (element.type != _IAB_.Type.MAIN)
+            if (element.type != _IAB_.Type.GooglePlay)
                 continue;
 
             if (element.saleMode != 0 && GData.PlayerParams.m_SalePointDatas.ContainsKey(element.pSku))

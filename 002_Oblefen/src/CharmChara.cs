@@ -48,7 +48,7 @@ public class CharmChara : MonoBehaviour
         m_ShopData = ShopData;
         m_SpecialItemData = _SPECIALITEMDATA_.GetData(m_ShopData.uShopItemID);
         m_HeroData = _HERODATA_.GetData((uint)m_SpecialItemData.nItem[0]);
-        ProtoHero Hero = new ProtoHero(m_HeroData.id, null);
+        ProtoHero Hero = new ProtoHero(m_HeroData.id, 1, CTeamPos.None);
 		
         m_Base.m_HeroStand.LoadAndSetIconExbyCharaPic(GData.PlayerParams.GetCharaPic((uint)m_SpecialItemData.nItem[0],false) , SetChangeHeroStandIcon, Hero);
 	}

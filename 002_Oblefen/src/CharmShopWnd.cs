@@ -221,7 +221,7 @@ public class CharmShopWnd : GeneralWnd<CharmShopWnd>
 	{
         _SPECIALITEMDATA_ StoreSingleItem = _SPECIALITEMDATA_.GetData(ShopData.uShopItemID);
         _HERODATA_ HeroData = _HERODATA_.GetData((uint)StoreSingleItem.nItem[0]);
-        ProtoHero Hero = new ProtoHero(HeroData.id, null);
+        ProtoHero Hero = new ProtoHero(HeroData.id, 1, CTeamPos.None);
 
         m_CharaName.text = HeroData.pName;
         m_CharmTargetNumber.text = ShopData.uShopProductPrice.ToString();
@@ -244,8 +244,8 @@ public class CharmShopWnd : GeneralWnd<CharmShopWnd>
 
         m_HeroStar.LoadAndSetIconExbyAtlas("stars_big_s" + HeroData.cRank, "uiHeroBall", true);
 
-        String loadSDimgName = GData.PlayerParams.GetCharaSDPicID(Hero.uXID, Hero.GetAwakeSDSet()) + "w-00";
-        String loadSDpath = GData.PlayerParams.GetCharaPath(Hero.uXID, Hero.GetAwakeSDSet());
+        String loadSDimgName = GData.PlayerParams.GetCharaSDPicID(Hero.uXID, Hero.bAwakeSDSet) + "w-00";
+        String loadSDpath = GData.PlayerParams.GetCharaPath(Hero.uXID, Hero.bAwakeSDSet);
 
         m_HeroFace.LoadAndSetIconExbyCharaSDPic(loadSDimgName, loadSDpath, SetRankUpHeroIcon, Hero, true);
 	}

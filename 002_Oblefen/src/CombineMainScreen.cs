@@ -33,8 +33,8 @@ public class CombineMainScreen : GeneralWnd<CombineMainScreen>
         // The object name carries the group id so SetPicActive can look the data up again.
         m_PicMoonRabbit.gameObject.name = GeneralWnd<CombineWnd>.m_Self.m_MoonRabbitID.ToString();
 
-        string sdid = GData.PlayerParams.GetCharaSDID(Rabbit.uHeroXID);
-        string sdpath = GData.PlayerParams.GetCharaSDPath(Rabbit.uHeroXID);
+        string sdid = GData.PlayerParams.GetCharaSDPicID(Rabbit.uHeroXID);
+        string sdpath = GData.PlayerParams.GetCharaPath(Rabbit.uHeroXID);
         m_PicMoonRabbit.LoadAndSetIconEx(sdid + "w-00", sdpath, "ResDATA/MERC_PIC/" + sdpath + "/", SetPicActive, m_PicMoonRabbit, true, true);
         m_AnimMoonRabbit.enabled = true;
         m_HeromMoonRabbit.SetActive(true);

@@ -37,7 +37,7 @@ public class CombineWnd : GeneralWnd<CombineWnd> {
     public UISprite m_PicMoonRabbit;
     public UISpriteAnimation m_AnimMoonRabbit;
     public GameObject m_HeromMoonRabbit;
-    private uint m_MoonRabbitID = 11077;
+    public uint m_MoonRabbitID = 11077;
     public UIDraggablePanel m_ItemReset;
     public GameObject m_ItemListArea;
 
@@ -399,7 +399,7 @@ public class CombineWnd : GeneralWnd<CombineWnd> {
         }
         #endregion
     }
-    void OpenRuleWnd(GameObject obj)
+    public void OpenRuleWnd(GameObject obj)
     {
         GuildMoneyTreeRuleObj.Create(this.transform, Vector3.zero + new Vector3(0, 0, -200), _STRINGDATA_.GetString(8645), string.Empty, _STRINGDATA_.GetString(8646));
     }

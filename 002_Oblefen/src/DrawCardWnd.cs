@@ -989,7 +989,7 @@ public class DrawCardWnd : MonoBehaviour
 				TELRELIN.Network.Protocols.GameClient.GameServer.DB_HERO_DATA data = new TELRELIN.Network.Protocols.GameClient.GameServer.DB_HERO_DATA();
 				data.uXID = drawcardlog.xid;
 				data.nLevel = 1;
-				pHero.UpdateData( data, false, HeroBall.FilterResult.NONE, HeroBall.FilterType.NONE );
+				pHero.UpdateData( data, false, HeroBall.FilterResult.NONE );
 				pHero.m_HeroLv.text = "GET!";
 				// The name is a zero-padded reverse index, so with 3 logs the first entry becomes
 				// "003". Name order then matches newest-first.

@@ -70,7 +70,7 @@ public class GuildWorkShopWnd : GeneralWnd<GuildWorkShopWnd>
 	private void SortBySystem(GameObject go)
 	{
 		foreach (var it in m_DragMenuBtns) {
-			if (it.GetSortNum () == (int)_WORKSHOPDATA_.SORT_TYPE.SYSTEM) {
+			if (it.GetSortNum () == (int)_WORKSHOPDATA_.Sort.SYSTEM) {
 				it.gameObject.SetActive (true);
 				it.name = ((uint)int.MaxValue + it.GetWorkShopDataID ()).ToString();
 			} else {
@@ -87,7 +87,7 @@ public class GuildWorkShopWnd : GeneralWnd<GuildWorkShopWnd>
 	private void SortByBattle(GameObject go)
 	{
 		foreach (var it in m_DragMenuBtns) {
-			if (it.GetSortNum () == (int)_WORKSHOPDATA_.SORT_TYPE.BATTLE) {
+			if (it.GetSortNum () == (int)_WORKSHOPDATA_.Sort.BATTLE) {
 				it.gameObject.SetActive (true);
 				it.name = ((uint)int.MaxValue + it.GetWorkShopDataID ()).ToString();
 			} else {
@@ -157,8 +157,8 @@ public class GuildWorkShopWnd : GeneralWnd<GuildWorkShopWnd>
 				workShopData = _GAMEDATA_<uint,_WORKSHOPDATA_>.GetData(key * 100 + 1);
 			}
 
-			// Only NORMAL shop entries get a button.
-			if (workShopData.ShopType != _WORKSHOPDATA_.SHOP_TYPE.NORMAL)
+			// Only GUILD shop entries get a button.
+			if (workShopData.ShopType != _WORKSHOPDATA_.SHOP_TYPE.GUILD)
 				continue;
 
 			GuildWorkshopObj obj = GData.dataLoadManager.LoadObject("GuildWorkshopObj", @"ResGUI/GuildWnd/").GetComponent<GuildWorkshopObj>();

@@ -26,6 +26,7 @@ public class HeroBall : MonoBehaviour
     public UISprite m_Background1;
 	public UISprite m_Mask;
     public UILabel m_HeroLv;
+    public UILabel m_StateLabel;
 
     public DB_HERO_DATA m_HeroDBData;
 

@@ -506,12 +506,12 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 			if (flag2)
 			{
 				m_PicNormalPic.LoadAndSetIconExbyMercBall(GData.PlayerParams.GetGroupCharaPic(protoHero.uXID), protoHero.GroupData.pBallPath);
-				m_PicAwakePic.LoadAndSetIconExbyMercBall(GData.PlayerParams.GetGroupCharaPic(protoHero.uXID, bAwake: true), protoHero.GroupData.pBallPath);
+				m_PicAwakePic.LoadAndSetIconExbyMercBall(GData.PlayerParams.GetGroupCharaPic(protoHero.uXID, bIsAwakePic: true), protoHero.GroupData.pBallPath);
 			}
 			if (flag3)
 			{
 				m_SDNormalPic.LoadAndSetIconExbyCharaSDPic(GData.PlayerParams.GetCharaSDPicID(protoHero.uXID) + "w-00", GData.PlayerParams.GetCharaPath(protoHero.uXID), null, protoHero, false, true);
-				m_SDAwakePic.LoadAndSetIconExbyCharaSDPic(GData.PlayerParams.GetCharaSDPicID(protoHero.uXID, bAwake: true) + "w-00", GData.PlayerParams.GetCharaPath(protoHero.uXID, bAwake: true), null, protoHero, false, true);
+				m_SDAwakePic.LoadAndSetIconExbyCharaSDPic(GData.PlayerParams.GetCharaSDPicID(protoHero.uXID, bIsAwakePic: true) + "w-00", GData.PlayerParams.GetCharaPath(protoHero.uXID, bIsAwakePic: true), null, protoHero, false, true);
 			}
 		}
 		else
@@ -694,7 +694,7 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 			// Each SkillDesc is placed at the previous one's y plus its m_MaxPosY, minus a 25-unit
 			// gap, so they must be filled in order 0 to 5. m_SkillDescs needs at least six
 			// entries.
-			m_SkillDescs[0].SetSkillDesc(m_HeroDBData, protoHero);
+			m_SkillDescs[0].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.ACTIVE_FRONT);
 			num6 = m_SkillDescs[0].gameObject.transform.localPosition.y + m_SkillDescs[0].m_MaxPosY - num7;
 			m_SkillDescs[1].gameObject.transform.localPosition = new Vector3(m_SkillDescs[1].gameObject.transform.localPosition.x, num6, m_SkillDescs[1].gameObject.transform.localPosition.z);
 			m_SkillDescs[1].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.ACTIVE_BACK);

@@ -160,7 +160,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		// is built from only XID and level, so its stats are base values that the gear bonuses
 		// below are added to.
 		ProtoHero nudeHeroData = new ProtoHero(heroDBData);
-		ProtoHero phero = new ProtoHero(heroDBData.uXID, heroDBData.nLevel);
+		ProtoHero phero = new ProtoHero(heroDBData.uXID, heroDBData.nLevel, CTeamPos.None);
 		_EQUIPDATA_ dataWeapon = _GAMEDATA_<uint, _EQUIPDATA_>.GetData(heroDBData.uWeapon);
 		_EQUIPDATA_ dataArmor = _GAMEDATA_<uint, _EQUIPDATA_>.GetData(heroDBData.uArmor);
 		_SPECIALNAMEDATA_ dataMadel = _GAMEDATA_<uint, _SPECIALNAMEDATA_>.GetData(heroDBData.uSPNameXID);

@@ -233,7 +233,7 @@ public class HeroWnd : MonoBehaviour
 			return;
 		}
 		C2M_BuyShopItem packet = new C2M_BuyShopItem();
-		packet.cCurrency = (sbyte)DB_SHOP_ITEM_DATA.Currency.POINTS;
+		packet.cCurrency = (byte)DB_SHOP_ITEM_DATA.Currency.POINTS;
 		packet.uCount = 1;
 		packet.uShopID = m_ShopItem.uShopProductID;
 		NetworkTask.PostPacket(packet);

@@ -41,6 +41,12 @@ public class UIPanel : MonoBehaviour
 		foreach (UIWidget w in GetComponentsInChildren<UIWidget>(true)) w.alpha = mAlpha;
 	}
 
+	// Same, with NGUI's flag to rebuild the widget list first; the list is read fresh each time.
+	public void SetAlphaRecursive(float val, bool rebuildList)
+	{
+		SetAlphaRecursive(val);
+	}
+
 	// Rebuilds the panel's draw calls; with nothing drawn there is nothing to rebuild.
 	public void Refresh() { }
 }

@@ -19,6 +19,8 @@ namespace UnityEngine
 			set { if (m_GameObject == null) base.name = value; else m_GameObject.name = value; }
 		}
 
+		public Collider collider { get { return m_GameObject.collider; } }
+
 		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 		public bool CompareTag(string t) { return m_GameObject.CompareTag(t); }
 
