@@ -20,7 +20,7 @@ public partial class BattleWnd : MonoBehaviour
     public void BossNotOpen()
     {
         GData.PlayerParams.CheckItemFullTip();
-        CountObj.ShowCountObj(CountObj.CountType.ACTIVITY_NOT_FINISHED, GData.PlayerParams.ShowHintForMenuInfoBtn() ? -2 : 0);
+        CountObj.ShowCountObj(CountObj.CountType.MENU_INFO, GData.PlayerParams.ShowHintForMenuInfoBtn() ? -2 : 0);
 
         if (m_StageType == STAGETYPE.PVE_STAGE)
         {
@@ -175,7 +175,7 @@ public partial class BattleWnd : MonoBehaviour
                             if (GeneralWnd<ReloadWnd>.m_Self == null)
                             {
                                 ReloadWnd.Create(transform);
-                                GeneralWnd<ReloadWnd>.m_Self.OpenResend(ReloadGetActivityData, MainScreen.self.ReloadCheckDropRate);
+                                GeneralWnd<ReloadWnd>.m_Self.OpenResend(new UIEventListener.VoidDelegate[] { ReloadGetActivityData, MainScreen.self.ReloadCheckDropRate });
                             }
 
                             return;
@@ -196,7 +196,7 @@ public partial class BattleWnd : MonoBehaviour
                         else if (areaData.type == _AREADATA_.Type.NORMAL)
                         {
                             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find(
-                                x => x.aMap.Contains(uMapID));
+                                x => x.id == areaData.uMapPoint);
                         }
 
                         Vector2 MapWndPosition = new Vector2(

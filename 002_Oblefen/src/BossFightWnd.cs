@@ -1260,7 +1260,7 @@ public class BossFightWnd : GeneralWnd<BossFightWnd>
             var herogroupdata = _GAMEDATA_<_HEROGROUPDATA_>.GetData((uint)Convert.ToInt32(strs[i]));
             if (herogroupdata != null)
             {
-                var testobj = GiftObj.Create(m_grid.transform, Vector3.zero, false, herogroupdata.uHeroXID);
+                var testobj = GiftObj.Create(m_grid.transform, Vector3.zero, false, herogroupdata.uHeroXID, 1, false);
                 testobj.transform.localScale = new Vector3(1f, 1f, 1f);
             }
         }
@@ -1415,7 +1415,7 @@ public class BossFightWnd : GeneralWnd<BossFightWnd>
         BossFightId[1] = GetHeroID(2);
         BossFightId[2] = GetHeroID(1);
         BossFightId[3] = GetHeroID(3);
-        AlertPartyWnd.Create(transform, new Vector3(0f, 0f, -500f), BossFightId, AlertPartyWnd.EDIT_PARTY_TYPE.EN_BOSSFIGHT, ShowedBossData);
+        AlertPartyWnd.Create(transform, new Vector3(0f, 0f, -500f), BossFightId, AlertPartyWnd.EDIT_PARTY_TYPE.BOSS_FIGHT, ShowedBossData);
     }
 
     private void OnHelpBtn(GameObject obj)

@@ -142,7 +142,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		{
 			// Only when state is 2 (medal switch on and player level 20 or more): the counter gets
 			// -2 if GetInteractive is positive, otherwise 0.
-			CountObj.ShowCountObj(CountObj.CountType.OTHER, (GData.PlayerParams.GetInteractive() > 0) ? (-2) : 0);
+			CountObj.ShowCountObj(CountObj.CountType.MAINWND_LIKE, (GData.PlayerParams.GetInteractive() > 0) ? (-2) : 0);
 		}
 		m_HeroDBData = heroDBData;
 		// Explode needs the explode switch, level 35 or more, and the same fire, delete and sell
@@ -160,7 +160,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		// is built from only XID and level, so its stats are base values that the gear bonuses
 		// below are added to.
 		ProtoHero nudeHeroData = new ProtoHero(heroDBData);
-		ProtoHero phero = new ProtoHero(heroDBData.uXID, heroDBData.nLevel);
+		ProtoHero phero = new ProtoHero(heroDBData.uXID, heroDBData.nLevel, CTeamPos.None);
 		_EQUIPDATA_ dataWeapon = _GAMEDATA_<uint, _EQUIPDATA_>.GetData(heroDBData.uWeapon);
 		_EQUIPDATA_ dataArmor = _GAMEDATA_<uint, _EQUIPDATA_>.GetData(heroDBData.uArmor);
 		_SPECIALNAMEDATA_ dataMadel = _GAMEDATA_<uint, _SPECIALNAMEDATA_>.GetData(heroDBData.uSPNameXID);
@@ -476,7 +476,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		{
 			GeneralWnd<HeroDetailWnd>.DestroyWnd();
 		}
-		HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), m_HeroDBData);
+		HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0f, 0f, -1350f), m_HeroDBData, true);
 	}
 
 	private void OnClickToSellHero(GameObject go)
@@ -550,7 +550,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		MainScreen.self.ShowMenu(base.gameObject, new Transform[1]
 		{
 			base.transform
-		}, Enumerable.ToArray(Enumerable.Repeat(new Vector3(-800f, 0f, 0f), 1)), isSideAction: false, isCurWndReturn: false, OpenCallBack, type);
+		}, Enumerable.ToArray(Enumerable.Repeat(new Vector3(-800f, 0f, 0f), 1)), false, false, OpenCallBack, type);
 	}
 
 	private void OpenCallBack(object[] objs)
