@@ -34,7 +34,7 @@ public static class NGUITools
 			Vector3 size = w.transform.localScale;
 			UILabel label = w as UILabel;
 			if (label != null) size = Vector3.Scale(size, new Vector3(label.relativeSize.x, label.relativeSize.y, 1f));
-			Vector3 pos = (w.gameObject == go) ? Vector3.zero : go.transform.InverseTransformPoint(w.transform.position);
+			Vector3 pos = PositionIn(w.transform, go.transform);
 			Vector3 lo = pos - new Vector3(size.x, size.y, 0f) * 0.5f, hi = pos + new Vector3(size.x, size.y, 0f) * 0.5f;
 			min = any ? Vector3.Min(min, lo) : lo;
 			max = any ? Vector3.Max(max, hi) : hi;
@@ -43,6 +43,16 @@ public static class NGUITools
 		box.center = (min + max) * 0.5f;
 		box.size = new Vector3(max.x - min.x, max.y - min.y, 0f);
 		return box;
+	}
+
+	// Where t stands in the space of its ancestor.
+	internal static Vector3 PositionIn(Transform t, Transform ancestor)
+	{
+		if (t == ancestor) return Vector3.zero;
+		Vector3 pos = t.localPosition;
+		for (Transform p = t.parent; p != null && p != ancestor; p = p.parent)
+			pos = p.localRotation * Vector3.Scale(pos, p.localScale) + p.localPosition;
+		return pos;
 	}
 
 	internal static T FindInParents<T>(GameObject go) where T : Component

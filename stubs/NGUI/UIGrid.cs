@@ -108,7 +108,7 @@ public class UITable : MonoBehaviour
 		{
 			UILabel label = w as UILabel;
 			float h = w.transform.localScale.y * (label != null ? label.relativeSize.y : 1f);
-			float wTop = child.InverseTransformPoint(w.transform.position).y;
+			float wTop = NGUITools.PositionIn(w.transform, child).y;
 			if (!any || wTop > top) top = wTop;
 			if (!any || wTop - h < bottom) bottom = wTop - h;
 			any = true;
