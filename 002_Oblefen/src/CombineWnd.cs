@@ -399,7 +399,7 @@ public class CombineWnd : GeneralWnd<CombineWnd> {
         }
         #endregion
     }
-    public void OpenRuleWnd(GameObject obj)
+    public void OpenRuleWnd(GameObject obj = null)
     {
         GuildMoneyTreeRuleObj.Create(this.transform, Vector3.zero + new Vector3(0, 0, -200), _STRINGDATA_.GetString(8645), string.Empty, _STRINGDATA_.GetString(8646));
     }

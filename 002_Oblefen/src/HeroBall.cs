@@ -216,7 +216,7 @@ public class HeroBall : MonoBehaviour
         rtn.transform.localPosition = localPos;
         return rtn;
     }
-    public static HeroBall Create(Transform parentTrans, Vector3 localPos, DB_HERO_DATA heroDBData, bool bRankEffect, FilterResult state)
+    public static HeroBall Create(Transform parentTrans, Vector3 localPos, DB_HERO_DATA heroDBData, bool bRankEffect, FilterResult state = FilterResult.NONE)
     {
         var rtn = (bRankEffect ? GData.dataLoadManager.LoadObject("HeroBall_Effect", "ResGUI/HeroWnd/") : GData.dataLoadManager.LoadObject("HeroBall", "ResGUI/HeroWnd/")).GetComponent<HeroBall>();
         rtn.transform.parent = parentTrans;
