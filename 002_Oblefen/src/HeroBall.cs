@@ -203,7 +203,7 @@ public class HeroBall : MonoBehaviour
     }
 
 	//不能刷新是副将，只刷新是否绿背景
-    public static HeroBall Create(Transform parentTrans, Vector3 localPos, long lHeroUniqID, bool bRankEffect, FilterResult state)
+    public static HeroBall Create(Transform parentTrans, Vector3 localPos, long lHeroUniqID, bool bRankEffect, FilterResult state = FilterResult.NONE)
     {
         // The bRankEffect argument is ignored here; this overload always loads the plain prefab
         // and passes true to UpdateData.

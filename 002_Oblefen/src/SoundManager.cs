@@ -534,7 +534,7 @@ public class SoundManager : MonoBehaviour
     }
 
     //***播放MP3声效***
-    public void PlayVoice(string t_name, string t_KeyFolder, bool t_isMutiPack)
+    public void PlayVoice(string t_name, string t_KeyFolder, bool t_isMutiPack = true)
     {
         // An empty key folder means no voice, and nothing plays.
         if (t_KeyFolder == String.Empty)
@@ -550,7 +550,7 @@ public class SoundManager : MonoBehaviour
         }
         // Falls back to the plain key folder when no version data is found for the suffixed folder
         // and the flag is set.
-        if (_GAMEDATA_<string, TELRELIN.GameData._VERSION_>.GetData(t_path) == null && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SFLG_VOICE_CH))
+        if (_GAMEDATA_<string, TELRELIN.GameData._VERSION_>.GetData(t_path) == null && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CHANGE_VOICE_SYSTEM))
             t_path = VOICE_PATH +"/"+ t_KeyFolder;
         if (VoicePlayer != null)
         {

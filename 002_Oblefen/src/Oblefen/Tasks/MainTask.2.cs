@@ -416,9 +416,9 @@ namespace Oblefen.Tasks
 				foreach (uint typesId in _WORKSHOPDATA_.MaxTechLv.Keys.ToArray<uint>())
 				{
 					_WORKSHOPDATA_ shopData = _GAMEDATA_<uint, _WORKSHOPDATA_>.GetData(typesId);
-					// Money-tree techs are kept; every other workshop type is cleared and rebuilt
+					// Personal techs are kept; every guild tech is cleared and rebuilt
 					// from the server's guild tech list.
-					if ((shopData != null) && (shopData.ShopType != _WORKSHOPDATA_.SHOP_TYPE.GD_WORKSHOP_TYPE_TECH_MONEYTREE))
+					if ((shopData != null) && (shopData.ShopType != _WORKSHOPDATA_.SHOP_TYPE.PERSONAL))
 					{
 						uint techId = 0;
 						// Removes the highest-level tech of this type until none is left, when
@@ -615,10 +615,10 @@ namespace Oblefen.Tasks
 				this.ReFreshUIData();
 				// With the feed-hero guide flag unset and guide group index 1 equal to 0x27, no
 				// new guide is shown here. m_Group needs at least two entries for this test.
-				if (((NewHandWnd.m_Self != null) && (NewHandWnd.m_Self.m_Group != null)) && (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.GUIDADISNEW_eatHero) && (NewHandWnd.m_Self.m_Group[1].uGroup == 0x27)))
+				if (((NewHandWnd.m_Self != null) && (NewHandWnd.m_Self.m_Group != null)) && (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EAT_HERO) && (NewHandWnd.m_Self.m_Group[1].uGroup == 0x27)))
 				{
 				}
-				else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.GUIDQUEST_mainPage))
+				else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_QUEST))
 				{
 					NewHandWnd.ShowNewHand(0x19, null);
 				}

@@ -58,7 +58,7 @@ namespace Oblefen.Tasks
             achievement.Unpack(protocol.Data);
             switch (achievement.GetAndSetResult)
             {
-                case M2C_FinishAchievement.RESULT.SUCCESS:
+                case M2C_FinishAchievement.RESULT.OK:
                     GData.PlayerParams.SetAccResData(achievement.accResData);
                     this.ReFreshUIData();
                     GData.PlayerParams.UpdateAchievement(achievement.AchievementData);
@@ -77,19 +77,19 @@ namespace Oblefen.Tasks
                     }
                     return;
 
-                case M2C_FinishAchievement.RESULT.FAIL:
+                case M2C_FinishAchievement.RESULT.DATA_ERROR:
                     SendNote(0x10d8, null);
                     return;
 
-                case M2C_FinishAchievement.RESULT.NOT_FINISHED:
+                case M2C_FinishAchievement.RESULT.NO_ACHIEVEMENT_POINT:
                     SendNote(0x12c7, null);
                     return;
 
-                case M2C_FinishAchievement.RESULT.ALREADY_REWARDED:
+                case M2C_FinishAchievement.RESULT.HAS_FINISH:
                     SendNote(0x12c6, null);
                     return;
 
-                case M2C_FinishAchievement.RESULT.ITEM_FULL:
+                case M2C_FinishAchievement.RESULT.ITEM_LIMIT:
                     SendNote(0xbc1, null);
                     return;
             }
@@ -101,7 +101,7 @@ namespace Oblefen.Tasks
             quest.Unpack(protocol.Data);
             switch (quest.GetAndSetResult)
             {
-                case M2C_FinishQuest.RESULT.SUCCESS:
+                case M2C_FinishQuest.RESULT.OK:
                 {
                     // The level is captured before SetAccResDataAndReturnIsLvUp applies the
                     // reward. LvUpTip can then compare the old and new levels. Moving this line
@@ -194,26 +194,26 @@ namespace Oblefen.Tasks
                     }
                     return;
                 }
-                case M2C_FinishQuest.RESULT.FAIL:
+                case M2C_FinishQuest.RESULT.DATA_ERROR:
                     SendNote(0x10d8, null);
                     return;
 
-                case M2C_FinishQuest.RESULT.NOT_FINISHED:
+                case M2C_FinishQuest.RESULT.UNACCOMPLISH:
                     SendNote(0x12c7, null);
                     return;
 
-                case M2C_FinishQuest.RESULT.ALREADY_REWARDED:
+                case M2C_FinishQuest.RESULT.HAS_FINISH:
                     SendNote(0x12c6, null);
                     return;
 
-                case M2C_FinishQuest.RESULT.ITEM_FULL:
+                case M2C_FinishQuest.RESULT.ITEM_LIMIT:
                     SendNote(0xbc1, null);
                     return;
 
                 // The quest set changed on the server, so local quest and event data are reloaded
                 // and the quest list is reopened. It is registered with the back key so back
                 // returns to the main window.
-                case M2C_FinishQuest.RESULT.QUEST_CHANGED:
+                case M2C_FinishQuest.RESULT.UPDATE:
                     GData.PlayerParams.LoadQuestData(quest.UpdateQuestData);
                     GData.PlayerParams.LoadBKEvent(quest.BKEventData);
                     MainScreen.self.OpenQuestListWnd();
@@ -221,7 +221,7 @@ namespace Oblefen.Tasks
                     return;
 
                 // This only reloads the data and leaves the current screen as it is.
-                case M2C_FinishQuest.RESULT.QUEST_UPDATED:
+                case M2C_FinishQuest.RESULT.UPDATE_DATA_ONLY:
                     GData.PlayerParams.LoadQuestData(quest.UpdateQuestData);
                     GData.PlayerParams.LoadBKEvent(quest.BKEventData);
                     return;
@@ -266,7 +266,7 @@ namespace Oblefen.Tasks
         public void IsQuestNewHand()
         {
             // The quest guide is shown only until its flag has been set.
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.QUEST_GUIDE))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_FINISH_QUEST))
             {
                 NewHandWnd.ShowNewHand(0x1c, null);
             }
@@ -274,7 +274,7 @@ namespace Oblefen.Tasks
 
         private void IsQuestNewHandEndDoLvUpNewHand()
         {
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.QUEST_GUIDE))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_FINISH_QUEST))
             {
                 // When the quest guide is still due, the level guides wait until it ends.
                 // Otherwise they run at once.
@@ -292,31 +292,31 @@ namespace Oblefen.Tasks
             // Only one level guide is shown per call, checked from the lowest level up. For
             // example, a level 12 player with no flags set sees the level 2 guide first. Later
             // calls reach the higher guides once the lower flags are set.
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV2_GUIDE) && (nLevel >= 2))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_2) && (nLevel >= 2))
             {
                 NewHandWnd.ShowNewHand(0x1d, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV5_GUIDE) && (nLevel >= 5))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_5) && (nLevel >= 5))
             {
                 NewHandWnd.ShowNewHand(30, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV10_GUIDE) && (nLevel >= 10))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_10) && (nLevel >= 10))
             {
                 NewHandWnd.ShowNewHand(0x1f, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV20_GUIDE) && (nLevel >= 20))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_20) && (nLevel >= 20))
             {
                 NewHandWnd.ShowNewHand(0x20, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV30_GUIDE) && (nLevel >= 30))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_30) && (nLevel >= 30))
             {
                 NewHandWnd.ShowNewHand(0x21, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV40_GUIDE) && (nLevel >= 40))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_40) && (nLevel >= 40))
             {
                 NewHandWnd.ShowNewHand(0x22, null);
             }
-            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV50_GUIDE) && (nLevel >= 50))
+            else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.LV_50) && (nLevel >= 50))
             {
                 NewHandWnd.ShowNewHand(0x23, null);
             }
@@ -335,7 +335,7 @@ namespace Oblefen.Tasks
             advanture.Unpack(protocol.Data);
             switch (advanture.GetAndSetResult)
             {
-                case M2C_RemoveAdvanture.RESULT.SUCCESS:
+                case M2C_RemoveAdvanture.RESULT.OK:
                 {
                     GData.PlayerParams.UpdateHeroData(new DB_HERO_DATA[] { advanture.HeroDBData });
                     // cIndex is used both as the key in m_AdvantureDatas and as the index into
@@ -351,11 +351,11 @@ namespace Oblefen.Tasks
                     }
                     return;
                 }
-                case M2C_RemoveAdvanture.RESULT.FAIL:
+                case M2C_RemoveAdvanture.RESULT.HERO_ERROR:
                     SendNote(0x10e1, null);
                     return;
 
-                case M2C_RemoveAdvanture.RESULT.NOT_FOUND:
+                case M2C_RemoveAdvanture.RESULT.NO_ADVANTURE:
                     SendNote(0x10da, null);
                     return;
             }
@@ -367,7 +367,7 @@ namespace Oblefen.Tasks
             advanture.Unpack(protocol.Data);
             switch (advanture.GetAndSetResult)
             {
-                case M2C_FinishAdvanture.RESULT.SUCCESS:
+                case M2C_FinishAdvanture.RESULT.OK:
                     GData.PlayerParams.UpdateHeroData(advanture.HeroDatas);
                     GData.PlayerParams.SetAccResData(advanture.accResData);
                     GData.PlayerParams.SetPointsData(advanture.pointsData);
@@ -424,16 +424,16 @@ namespace Oblefen.Tasks
                     }
                     return;
 
-                case M2C_FinishAdvanture.RESULT.FAIL:
+                case M2C_FinishAdvanture.RESULT.DATA_ERROR:
                     SendNote(0x10d8, null);
                     return;
 
-                case M2C_FinishAdvanture.RESULT.NOT_FINISHED:
+                case M2C_FinishAdvanture.RESULT.UNFINISH:
                     SendNote(0x10d7, null);
                     return;
 
                 // Lacking points leads to the point shop rather than an error note.
-                case M2C_FinishAdvanture.RESULT.NOT_ENOUGH_POINTS:
+                case M2C_FinishAdvanture.RESULT.NOPOINT:
                     this.GoToChargePoint();
                     return;
             }
