@@ -184,7 +184,7 @@ public class PrincessQuestWnd : GeneralWnd<PrincessQuestWnd>
         switch (m_QuestData.cFinType1)
         {
 
-            case (int)QuestTargetType.Money:
+            case (int)_QUESTDATA_.FinType.COST_MONEY:
                 ChangeWndType(1);
                 // The signed count is cast to uint before the compare, so a negative value becomes
                 // very large and passes the check. The same cast is used in the cases below.
@@ -195,13 +195,13 @@ public class PrincessQuestWnd : GeneralWnd<PrincessQuestWnd>
                 m_CostLabel.text = _STRINGDATA_.GetString(3814U) + m_QuestData.uFinCnt1 + "\n" + _STRINGDATA_.GetString(3815U) + lableData;
 
                 break;
-            case (int)QuestTargetType.Friendly:
+            case (int)_QUESTDATA_.FinType.COST_LINK:
                 ChangeWndType(1);
                 isCanGet = ((uint)GData.PlayerParams.m_SelfData.nLink >= m_QuestData.uFinCnt1) ;
                 lableData = isCanGet ? GData.PlayerParams.m_SelfData.nLink.ToString() : "[ff0000]" + GData.PlayerParams.m_SelfData.nLink + "[-]";
                 m_CostLabel.text = _STRINGDATA_.GetString(3816U) + m_QuestData.uFinCnt1 + "\n" + _STRINGDATA_.GetString(3817U) + lableData;
                 break;
-            case (int)QuestTargetType.HeroListAnyWay:
+            case (int)_QUESTDATA_.FinType.HERO_COLLECT:
                 ChangeWndType(1);
                 // Passes only if the player has recorded the hero group named by uFinTar1. The
                 // label names that group's hero.
@@ -210,7 +210,7 @@ public class PrincessQuestWnd : GeneralWnd<PrincessQuestWnd>
                 m_CostLabel.text = isCanGet ? string.Format(_STRINGDATA_.GetString(3819U), new object[] { _GAMEDATA_<uint, _HERODATA_>.GetData(_GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(m_QuestData.uFinTar1).uHeroXID).pName }) : 
                     string.Format(_STRINGDATA_.GetString(3818U), new object[] { _GAMEDATA_<uint, _HERODATA_>.GetData(_GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(m_QuestData.uFinTar1).uHeroXID).pName });
                 break;
-            case (int)QuestTargetType.HeroLvFinal:
+            case (int)_QUESTDATA_.FinType.HERO_LVUP:
                 ChangeWndType(1);
                 int playerHeroLv = 0;
                 // Uses the highest level among all owned heroes whose portrait group matches the
@@ -230,7 +230,7 @@ public class PrincessQuestWnd : GeneralWnd<PrincessQuestWnd>
                 lableData = isCanGet ? playerHeroLv.ToString() : "[ff0000]" + playerHeroLv + "[-]";
                 m_CostLabel.text = _STRINGDATA_.GetString(3820U) + m_QuestData.uFinCnt1 + "\n" + _STRINGDATA_.GetString(3821U) + lableData;
                 break;
-            case (int)QuestTargetType.IntimateAbility:
+            case (int)_QUESTDATA_.FinType.NUMERICAL_POINT:
                 ChangeWndType(2);
                 int num = 0;
                 // uFinTar1 picks which of the five feeling stats is checked. Any other value
@@ -274,7 +274,7 @@ public class PrincessQuestWnd : GeneralWnd<PrincessQuestWnd>
                 m_CItemLabel_Now.text = lableData;
                 
                 break;
-            case (int)QuestTargetType.IsActivePrincess:
+            case (int)_QUESTDATA_.FinType.TRAIN_TIME:
                 ChangeWndType(1);
                 isCanGet = ((uint)m_HeroFeeling.iClosingConditions >= m_QuestData.uFinCnt1);
                 lableData = isCanGet ? m_HeroFeeling.iClosingConditions.ToString() : "[ff0000]" + m_HeroFeeling.iClosingConditions + "[-]";
@@ -284,7 +284,7 @@ public class PrincessQuestWnd : GeneralWnd<PrincessQuestWnd>
 
 
 
-            case (int)QuestTargetType.Item:
+            case (int)_QUESTDATA_.FinType.ITEM_COLLECT:
                 ChangeWndType(0);
                 _ITEMDATA_ itemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_QuestData.uFinTar1);
 
@@ -370,7 +370,7 @@ public class PrincessQuestWnd : GeneralWnd<PrincessQuestWnd>
     public void  UpdateItemNum()
     {
         string lableData = string.Empty;
-        if (m_QuestData.cFinType1 == (int)QuestTargetType.Item)
+        if (m_QuestData.cFinType1 == (int)_QUESTDATA_.FinType.ITEM_COLLECT)
         {
             isCanGet = GData.PlayerParams.GetItemNum(m_QuestData.uFinTar1) >= m_QuestData.uFinCnt1;
             lableData = isCanGet ? GData.PlayerParams.GetItemNum(m_QuestData.uFinTar1).ToString() : "[ff0000]" + GData.PlayerParams.GetItemNum(m_QuestData.uFinTar1) + "[-]";

@@ -103,7 +103,7 @@ public class VientianeBookWnd : GeneralWnd<VientianeBookWnd>
 	List<HeroFourObj> m_HeroFourObjList = new List<HeroFourObj>();
 	
 	
-	_VIENTIANEBOOK_.Type m_Type = _VIENTIANEBOOK_.Type.Hero;
+	_VIENTIANEBOOK_.Type m_Type = _VIENTIANEBOOK_.Type.SUB2;
 
 	// 排序方式
 	enum SortType
@@ -356,14 +356,14 @@ public class VientianeBookWnd : GeneralWnd<VientianeBookWnd>
 		// 不在剧情节点界面且不在英雄界面时，先返回上一级
 		if(m_WndType == WndType.StoryDataWnd_Big)
 		{
-			if(m_Type == _VIENTIANEBOOK_.Type.MainPline)
+			if(m_Type == _VIENTIANEBOOK_.Type.MAIN)
 			{
 				return;
 			}
 		}
 		else
 		{
-			if(m_Type == _VIENTIANEBOOK_.Type.Hero)
+			if(m_Type == _VIENTIANEBOOK_.Type.SUB2)
 			{
 				
 			}
@@ -375,7 +375,7 @@ public class VientianeBookWnd : GeneralWnd<VientianeBookWnd>
 		
 		
 		m_WndType = WndType.StoryDataWnd_Big;
-		m_Type = _VIENTIANEBOOK_.Type.MainPline;
+		m_Type = _VIENTIANEBOOK_.Type.MAIN;
 		
 		m_MainStoryBg.LoadAndSetIconExbyAtlas("StoryBtnLight", "ui_common01", true);
 		m_SecMainStoryBg.LoadAndSetIconExbyAtlas("StoryBtnDark", "ui_common01", true);
@@ -437,14 +437,14 @@ public class VientianeBookWnd : GeneralWnd<VientianeBookWnd>
 		// 不在剧情节点界面且不在英雄界面时，先返回上一级
 		if(m_WndType == WndType.StoryDataWnd_Big)
 		{
-			if(m_Type == _VIENTIANEBOOK_.Type.SecMainPline)
+			if(m_Type == _VIENTIANEBOOK_.Type.MAIN2)
 			{
 				return;
 			}
 		}
 		else
 		{
-			if(m_Type == _VIENTIANEBOOK_.Type.Hero)
+			if(m_Type == _VIENTIANEBOOK_.Type.SUB2)
 			{
 				
 			}
@@ -455,7 +455,7 @@ public class VientianeBookWnd : GeneralWnd<VientianeBookWnd>
 		}
 
 		m_WndType = WndType.StoryDataWnd_Big;
-		m_Type = _VIENTIANEBOOK_.Type.SecMainPline;
+		m_Type = _VIENTIANEBOOK_.Type.MAIN2;
 		
 		m_MainStoryBg.LoadAndSetIconExbyAtlas("StoryBtnDark", "ui_common01", true);
 		m_SecMainStoryBg.LoadAndSetIconExbyAtlas("StoryBtnLight", "ui_common01", true);
@@ -502,14 +502,14 @@ public class VientianeBookWnd : GeneralWnd<VientianeBookWnd>
 		// 不在剧情节点界面且不在英雄界面时，先返回上一级
 		if(m_WndType == WndType.StoryDataWnd_Big)
 		{
-			if(m_Type == _VIENTIANEBOOK_.Type.SubPline)
+			if(m_Type == _VIENTIANEBOOK_.Type.SUB1)
 			{
 				return;
 			}
 		}
 		else
 		{
-			if(m_Type == _VIENTIANEBOOK_.Type.Hero)
+			if(m_Type == _VIENTIANEBOOK_.Type.SUB2)
 			{
 				
 			}
@@ -521,7 +521,7 @@ public class VientianeBookWnd : GeneralWnd<VientianeBookWnd>
 		
 		
 		m_WndType = WndType.StoryDataWnd_Big;
-		m_Type = _VIENTIANEBOOK_.Type.SubPline;
+		m_Type = _VIENTIANEBOOK_.Type.SUB1;
 		
 		m_MainStoryBg.LoadAndSetIconExbyAtlas("StoryBtnDark", "ui_common01", true);
 		m_SecMainStoryBg.LoadAndSetIconExbyAtlas("StoryBtnDark", "ui_common01", true);
@@ -563,7 +563,7 @@ public class VientianeBookWnd : GeneralWnd<VientianeBookWnd>
 		// 在其他单章节界面时，先返回上一级
 		if(m_WndType == WndType.StoryDataWnd_Little)
 		{
-			if(m_Type == _VIENTIANEBOOK_.Type.Hero)
+			if(m_Type == _VIENTIANEBOOK_.Type.SUB2)
 			{
 				return;
 			}
@@ -573,7 +573,7 @@ public class VientianeBookWnd : GeneralWnd<VientianeBookWnd>
 		// 这里直接跳转至 单章节界面，且无返回按键
 		// 轮流创建每一个相对应的前置Map
 		m_WndType = WndType.StoryDataWnd_Little;
-		m_Type = _VIENTIANEBOOK_.Type.Hero;
+		m_Type = _VIENTIANEBOOK_.Type.SUB2;
 		
 		m_MainStoryBg.LoadAndSetIconExbyAtlas("StoryBtnDark", "ui_common01", true);
 		m_SecMainStoryBg.LoadAndSetIconExbyAtlas("StoryBtnDark", "ui_common01", true);
