@@ -571,7 +571,7 @@ public class ImmediateWnd : GeneralWnd<ImmediateWnd> {
         heroData[1] = GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(2)) == null ? new DB_HERO_DATA() : GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(2));
         heroData[2] = GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(1)) == null ? new DB_HERO_DATA() : GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(1));
         heroData[3] = GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(3)) == null ? new DB_HERO_DATA() : GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(3));
-        AlertPartyWnd.Create(transform, new Vector3(0, 0, -500), heroData, AlertPartyWnd.EDIT_PARTY_TYPE.IMMEDIATE_BATTLE);
+        AlertPartyWnd.Create(transform, new Vector3(0, 0, -500), heroData, AlertPartyWnd.EDIT_PARTY_TYPE.IMMEDIATE_PVP);
     }
     private void OnCreateRoom(GameObject obj) {
         DB_HERO_DATA[] heroData = new DB_HERO_DATA[4];
@@ -579,7 +579,7 @@ public class ImmediateWnd : GeneralWnd<ImmediateWnd> {
         heroData[1] = GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(2)) == null ? new DB_HERO_DATA() : GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(2));
         heroData[2] = GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(1)) == null ? new DB_HERO_DATA() : GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(1));
         heroData[3] = GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(3)) == null ? new DB_HERO_DATA() : GData.PlayerParams.GetHeroDataBylUniqID(GetHeroID(3));
-        AlertPartyWnd.Create(transform, new Vector3(0, 0, -500), heroData, AlertPartyWnd.EDIT_PARTY_TYPE.IMMEDIATE_CREATEROOM);
+        AlertPartyWnd.Create(transform, new Vector3(0, 0, -500), heroData, AlertPartyWnd.EDIT_PARTY_TYPE.IMMEDIATE_CREATE);
     }
 
     /// <summary>

@@ -28,7 +28,7 @@ public class InjectSkillWnd : GeneralWnd<InjectSkillWnd>
 
 	private Dictionary<string, ItemGiftObj> m_ItemGiftObjs = new Dictionary<string, ItemGiftObj>();
 
-	private C2M_InjectEquipBuff.WayToDraw m_Way = C2M_InjectEquipBuff.WayToDraw.CHARGE;
+	private C2M_InjectEquipBuff.WayToDraw m_Way = C2M_InjectEquipBuff.WayToDraw.RECYCLING_POINT;
 
 	/// <summary>
 	/// Call this only once per window: a second call would add the same keys to m_ItemGiftObjs
@@ -61,7 +61,7 @@ public class InjectSkillWnd : GeneralWnd<InjectSkillWnd>
 		foreach (KeyValuePair<long, DB_ITEM_DATA> item in sortedList)
 		{
 			string text = item.Key.ToString();
-			ItemGiftObj itemGiftObj = ItemGiftObj.Create(m_Grid.transform, new Vector3(0f, 0f, -5f), text, item.Value, null, ClickItem, _IsClickAble: true);
+			ItemGiftObj itemGiftObj = ItemGiftObj.Create(m_Grid.transform, new Vector3(0f, 0f, -5f), text, item.Value, null, ClickItem, bSkill: true);
 			m_ItemGiftObjs.Add(text, itemGiftObj);
 		}
 		// Scroll arrows show only past 8 items, e.g. 9 items show both, 8 show none.
@@ -92,7 +92,7 @@ public class InjectSkillWnd : GeneralWnd<InjectSkillWnd>
 			AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(9950u));
 			return;
 		}
-		m_Way = C2M_InjectEquipBuff.WayToDraw.CHARGE;
+		m_Way = C2M_InjectEquipBuff.WayToDraw.RECYCLING_POINT;
 		AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), message, ConfirmToInjectSkill);
 	}
 

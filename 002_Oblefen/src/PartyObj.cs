@@ -51,7 +51,7 @@ public class PartyObj : MonoBehaviour
 		m_Tween.from = m_CenterPos;
 	}
 	
-	public static PartyObj Create(Transform Parent, GameObject eventReceiver, byte cParty, CLIENT_FRIEND_DATA FriendData, UIEventListener.VectorDelegate ChangePage, bool bFromLeft, bool bPlayIn = false)
+	public static PartyObj Create(Transform Parent, GameObject eventReceiver, byte cParty, CLIENT_FRIEND_DATA FriendData, UIEventListener.VectorDelegate ChangePage, bool bFromLeft = false, bool bPlayIn = false)
 	{
 		PartyObj PartyObj_Clone = GData.dataLoadManager.LoadObject("PartyObj", "ResGUI/BattleWnd/").GetComponent<PartyObj>();
 		PartyObj_Clone.transform.parent = Parent;
@@ -71,7 +71,7 @@ public class PartyObj : MonoBehaviour
 		return PartyObj_Clone;
 	}
 
-	public static PartyObj Create(Transform Parent, GameObject eventReceiver, DB_HERO_DATA[] PartyHeroDatas, AlertPartyWnd.EDIT_PARTY_TYPE partyType, bool bFromLeft, bool bPlayIn = false)
+	public static PartyObj Create(Transform Parent, GameObject eventReceiver, DB_HERO_DATA[] PartyHeroDatas, AlertPartyWnd.EDIT_PARTY_TYPE partyType, bool bFromLeft = false, bool bPlayIn = false)
 	{
 		PartyObj PartyObj_Clone = GData.dataLoadManager.LoadObject("FourPartyObj", "ResGUI/BattleWnd/").GetComponent<PartyObj>();
 		PartyObj_Clone.transform.parent = Parent;
