@@ -227,19 +227,19 @@ public class InteractiveWnd : GeneralWnd<InteractiveWnd>
         {
             switch (temp.cType)
             {
-                case (sbyte)_ITEMDATA_.Type.HERO_GIFT_A:
+                case (byte)_ITEMDATA_.Type.HERO_GIFT_A:
                     m_LabelStatus[0].text = "[00ff00]" + m_LabelStatus[0].text;
                     break;
-                case (sbyte)_ITEMDATA_.Type.HERO_GIFT_B:
+                case (byte)_ITEMDATA_.Type.HERO_GIFT_B:
                     m_LabelStatus[1].text = "[00ff00]" + m_LabelStatus[1].text;
                     break;
-                case (sbyte)_ITEMDATA_.Type.HERO_GIFT_C:
+                case (byte)_ITEMDATA_.Type.HERO_GIFT_C:
                     m_LabelStatus[2].text = "[00ff00]" + m_LabelStatus[2].text;
                     break;
-                case (sbyte)_ITEMDATA_.Type.HERO_GIFT_D:
+                case (byte)_ITEMDATA_.Type.HERO_GIFT_D:
                     m_LabelStatus[3].text = "[00ff00]" + m_LabelStatus[3].text;
                     break;
-                case (sbyte)_ITEMDATA_.Type.HERO_GIFT_E:
+                case (byte)_ITEMDATA_.Type.HERO_GIFT_E:
                     m_LabelStatus[4].text = "[00ff00]" + m_LabelStatus[4].text;
                     break;
                 default:

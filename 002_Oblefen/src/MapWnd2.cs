@@ -2144,7 +2144,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 
 		if (temp == null || temp.uNum == 0)
 		{
-			MainScreen.SendNote(5040, name);
+			MainScreen.SendNote(5040, new object[] { name });
 			return;
 		}
 		
@@ -2171,8 +2171,8 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		}
 
 		// 自己剩餘體力如果不足以負擔所有橫掃次數
-		if (temp.uNum > ((float)(ap / c)).ToUInt())
-			i = ((float)(ap / c)).ToUInt() > 10 ? 10 : ((float)(ap / c)).ToUInt();
+		if (temp.uNum > Utility.ToUInt((float)(ap / c)))
+			i = Utility.ToUInt((float)(ap / c)) > 10 ? 10 : Utility.ToUInt((float)(ap / c));
 
 		// 可以用勇者肉乾橫掃
 		if (i != 1)

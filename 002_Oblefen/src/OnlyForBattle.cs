@@ -97,7 +97,7 @@ public class OnlyForBattle : MonoBehaviour {
 				// the hero at the bu slot of the player's team has left action position bu.
 				m_ClickArea.gameObject.SetActive(false);
 				m_Step5Show.SetActive(true);
-				while(MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].m_ActPos == CTeamPos.bu) {
+				while(MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].m_ActPos == CTeamPos.Main_2) {
 					yield return null;
 				}
 				break;
@@ -114,10 +114,10 @@ public class OnlyForBattle : MonoBehaviour {
 			case 25:
 				// Clears bCast and gives 10 SP to the hero at the player's bu slot, then refreshes
 				// its UI so the player can cast at once. The wait ends when that unit has cast.
-				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].bCast = false;
-				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].aHero.nSP = 10;
-				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].aHero, false);
-				while(MainScreen.self.m_BattleWnd != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].bCast) {
+				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].bCast = false;
+				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].aHero.nSP = 10;
+				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].aHero, false);
+				while(MainScreen.self.m_BattleWnd != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].bCast) {
 					yield return null;
 				}
 				break;
@@ -129,73 +129,73 @@ public class OnlyForBattle : MonoBehaviour {
 			case 31:
 				m_ClickArea.gameObject.SetActive(false);
 				m_Step5Show.SetActive(true);
-				while(MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].m_ActPos == CTeamPos.bu) {
+				while(MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].m_ActPos == CTeamPos.Main_2) {
 					yield return null;
 				}
 				break;
 			case 33:
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].aHero != null) {
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].aHero.nSP = 10;
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].aHero, false);
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].aHero != null) {
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].aHero.nSP = 10;
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].aHero, false);
 
 					// Drag and drop are removed from every filled slot so the only possible action
 					// is casting. They are attached again below after every filled slot has bCast
 					// set.
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].gameObject).onDrop = null;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].gameObject).onDrag = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].gameObject).onDrop = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].gameObject).onDrag = null;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].aHero != null) {
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].aHero.nSP = 10;
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].aHero, false);
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].aHero != null) {
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].aHero.nSP = 10;
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].aHero, false);
 
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].gameObject).onDrop = null;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].gameObject).onDrag = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].gameObject).onDrop = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].gameObject).onDrag = null;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].aHero != null) {
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].aHero.nSP = 10;
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].aHero, false);
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].aHero != null) {
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].aHero.nSP = 10;
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].aHero, false);
 
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].gameObject).onDrop = null;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].gameObject).onDrag = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].gameObject).onDrop = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].gameObject).onDrag = null;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].aHero != null) {
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].aHero.nSP = 10;
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].aHero, false);
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].aHero != null) {
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].aHero.nSP = 10;
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].aHero, false);
 
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].gameObject).onDrop = null;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].gameObject).onDrag = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].gameObject).onDrop = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].gameObject).onDrag = null;
 				}
 
 				// Empty slots (aHero null) do not count, so the wait ends as soon as every slot
 				// that holds a hero has cast.
-				while(MainScreen.self.m_BattleWnd != null && ((MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].bCast)
-					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].bCast)
-					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].bCast)
-					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].bCast) )) {
+				while(MainScreen.self.m_BattleWnd != null && ((MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].bCast)
+					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].bCast)
+					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].bCast)
+					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].bCast) )) {
 					yield return null;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].aHero != null) {
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].DropUnitUI;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].OnDragEvt;
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].aHero != null) {
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].DropUnitUI;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].OnDragEvt;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].aHero != null) {
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].DropUnitUI;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].OnDragEvt;
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].aHero != null) {
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].DropUnitUI;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].OnDragEvt;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].aHero != null) {
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].DropUnitUI;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].OnDragEvt;
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].aHero != null) {
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].DropUnitUI;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].OnDragEvt;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].aHero != null) {
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].DropUnitUI;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].OnDragEvt;
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].aHero != null) {
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].DropUnitUI;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].OnDragEvt;
 				}
 				break;
 			case 35:
