@@ -653,7 +653,7 @@ public class NewHandWnd : MonoBehaviour
         {
             switch (m_Group[m_uPlayIndex].PlayType)
             {
-                case _NEWHAND_.PLAY_TYPE.PICTURE_BOX:
+                case _NEWHAND_.PLAY_TYPE.PIC:
                     m_NextBtn.SetActive(true);
                     m_OnlyForBattle.gameObject.SetActive(false);
                     m_ClickBoxPlayer.gameObject.SetActive(false);
@@ -663,7 +663,7 @@ public class NewHandWnd : MonoBehaviour
                     // Play again itself, while the others advance through m_NextBtn.
                     m_PicPlayer.Play(m_Group[m_uPlayIndex], Play);
                     break;
-                case _NEWHAND_.PLAY_TYPE.TALK_BOX:
+                case _NEWHAND_.PLAY_TYPE.WORD:
                     m_NextBtn.SetActive(true);
                     m_OnlyForBattle.gameObject.SetActive(false);
                     m_ClickBoxPlayer.gameObject.SetActive(false);
@@ -671,7 +671,7 @@ public class NewHandWnd : MonoBehaviour
                     m_ReSendBtn.SetActive(false);
                     m_TalkPlayer.Play(m_Group[m_uPlayIndex]);
                     break;
-                case _NEWHAND_.PLAY_TYPE.TOUCH_BOX:
+                case _NEWHAND_.PLAY_TYPE.CLICK:
                     m_NextBtn.SetActive(true);
                     m_OnlyForBattle.gameObject.SetActive(false);
                     m_PicPlayer.gameObject.SetActive(false);
@@ -776,71 +776,71 @@ public class NewHandWnd : MonoBehaviour
                 tempMsg.add = 1L << 16;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 16;
                 break;
-            case _NEWHAND_.GROUP.GROUP_19:
+            case _NEWHAND_.GROUP.FIRST_MONEY_TREE:
                 tempMsg.add = 1L << 17;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 17;
                 break;
-            case _NEWHAND_.GROUP.GROUP_20:
+            case _NEWHAND_.GROUP.FIRST_QUEST:
                 tempMsg.add = 1L << 18;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 18;
                 break;
-            case _NEWHAND_.GROUP.GROUP_21:
+            case _NEWHAND_.GROUP.FIRST_ACHIEVEMENT:
                 tempMsg.add = 1L << 19;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 19;
                 break;
-            case _NEWHAND_.GROUP.GROUP_22:
+            case _NEWHAND_.GROUP.FIRST_EQUIP_UPGRADE:
                 tempMsg.add = 1L << 20;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 20;
                 break;
-            case _NEWHAND_.GROUP.GROUP_23:
+            case _NEWHAND_.GROUP.FIRST_EQUIP_CHANGE:
                 tempMsg.add = 1L << 21;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 21;
                 break;
-            case _NEWHAND_.GROUP.GROUP_24:
+            case _NEWHAND_.GROUP.FIRST_HERO_LV_UP_SUCCESS:
                 tempMsg.add = 1L << 22;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 22;
                 break;
-            case _NEWHAND_.GROUP.GROUP_25:
+            case _NEWHAND_.GROUP.FIRST_EAT_HERO_SUCCESS:
                 tempMsg.add = 1L << 23;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 23;
                 break;
-            case _NEWHAND_.GROUP.GROUP_26:
+            case _NEWHAND_.GROUP.FIRST_JOIN_GUILD_SUCCESS:
                 tempMsg.add = 1L << 24;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 24;
                 break;
-            case _NEWHAND_.GROUP.GROUP_27:
+            case _NEWHAND_.GROUP.FIRST_START_ADVANTURE:
                 tempMsg.add = 1L << 25;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 25;
                 break;
-            case _NEWHAND_.GROUP.GROUP_28:
+            case _NEWHAND_.GROUP.FIRST_FINISH_QUEST:
                 tempMsg.add = 1L << 26;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 26;
                 break;
-            case _NEWHAND_.GROUP.GROUP_29:
+            case _NEWHAND_.GROUP.LV_2:
                 tempMsg.add = 1L << 27;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 27;
                 break;
-            case _NEWHAND_.GROUP.GROUP_30:
+            case _NEWHAND_.GROUP.LV_5:
                 tempMsg.add = 1L << 28;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 28;
                 break;
-            case _NEWHAND_.GROUP.GROUP_31:
+            case _NEWHAND_.GROUP.LV_10:
                 tempMsg.add = 1L << 29;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 29;
                 break;
-            case _NEWHAND_.GROUP.GROUP_32:
+            case _NEWHAND_.GROUP.LV_20:
                 tempMsg.add = 1L << 30;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 30;
                 break;
-            case _NEWHAND_.GROUP.GROUP_33:
+            case _NEWHAND_.GROUP.LV_30:
                 tempMsg.add = 1L << 31;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 31;
                 break;
-            case _NEWHAND_.GROUP.GROUP_34:
+            case _NEWHAND_.GROUP.LV_40:
                 tempMsg.add = 1L << 32;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 32;
                 break;
-            case _NEWHAND_.GROUP.GROUP_35:
+            case _NEWHAND_.GROUP.LV_50:
                 tempMsg.add = 1L << 33;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 33;
                 break;
@@ -964,19 +964,19 @@ public class NewHandWnd : MonoBehaviour
                 tempMsg.add = 1L << 50;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 50;
                 break;
-            case _NEWHAND_.GROUP.GROUP_54:
+            case _NEWHAND_.GROUP.HIT_WALL_FINAL:
                 tempMsg.add = 1L << 51;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 51;
                 break;
-            case _NEWHAND_.GROUP.GROUP_55:
+            case _NEWHAND_.GROUP.IMMEDIATE_FIRST:
                 tempMsg.add = 1L << 52;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 52;
                 break;
-            case _NEWHAND_.GROUP.GROUP_56:
+            case _NEWHAND_.GROUP.IMMEDIATE_MIDDLE:
                 tempMsg.add = 1L << 53;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 53;
                 break;
-            case _NEWHAND_.GROUP.GROUP_57:
+            case _NEWHAND_.GROUP.IMMEDIATE_FINAL:
                 tempMsg.add = 1L << 54;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 54;
                 break;

@@ -41,7 +41,7 @@ public class OnlyForBattle : MonoBehaviour {
 	/// </summary>
 	public void Play (_NEWHAND_ NewHandData) {
 		if(NewHandData == null) {return;}
-		if(NewHandData.PlayType != _NEWHAND_.PLAY_TYPE.BLACK_BY_CODE_AND_OPEN_BY_CODE) {return;}
+		if(NewHandData.PlayType != _NEWHAND_.PLAY_TYPE.ONLY_FOR_BATTLE) {return;}
 
 		m_NewHandData = NewHandData;
 		// The object is activated before StartCoroutine, because Unity will not start a coroutine
@@ -208,7 +208,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.HOME_DRAW_CARD:
+		case _NEWHAND_.GROUP.FIRST_DRAW_CARD:
 			// The CH, TI and JP country builds skip the shop street step, so the same draw card
 			// waits use different order numbers (14/16 here, 16/18 below).
 			if(GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP()) {
@@ -253,7 +253,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.ITEMMENU:
+		case _NEWHAND_.GROUP.HELP_ITEMMENU:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<ItemMenu>.m_Self == null) { yield return null;}
@@ -282,7 +282,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.EQUIP:
+		case _NEWHAND_.GROUP.FIRST_EQUIP_UPGRADE:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<ItemMenu>.m_Self == null) { yield return null;}
@@ -309,7 +309,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.PVP:
+		case _NEWHAND_.GROUP.PVP_SYSTEM_GUIDE:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<MapWnd2>.m_Self == null || !GeneralWnd<MapWnd2>.m_Self.m_OldMainMapArea.activeSelf) { yield return null;}
@@ -322,7 +322,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.INVITE_GIRL:
+		case _NEWHAND_.GROUP.PRINCESS_SYSTEM_GUIDE:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<PrincessWnd>.m_Self == null) { yield return null;}
@@ -332,7 +332,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.QUEST:
+		case _NEWHAND_.GROUP.QUEST_SERIES:
 			switch(m_NewHandData.uOrder)
 			{
 			case 2:
@@ -351,7 +351,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.LEVEL_UP:
+		case _NEWHAND_.GROUP.LEVELUP_SERIES:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<HeroMenuWnd>.m_Self == null || !GeneralWnd<HeroMenuWnd>.m_Self.gameObject.activeInHierarchy || _GAMEDATA_<uint, _HERODATA_>.GetData(MainScreen.self.m_HeroWnd.m_SelectHero.uXID).uCost != 0) {yield return null;}
@@ -361,7 +361,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.RANK_UP:
+		case _NEWHAND_.GROUP.RANKUP_SERIES:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<HeroMenuWnd>.m_Self == null || !GeneralWnd<HeroMenuWnd>.m_Self.gameObject.activeInHierarchy || _GAMEDATA_<uint, _HERODATA_>.GetData(MainScreen.self.m_HeroWnd.m_SelectHero.uXID).uCost != 0) {yield return null;}
@@ -371,7 +371,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.GUILD_MISSION:
+		case _NEWHAND_.GROUP.GUILD_MISSION_SYSTEM_GUIDE:
 			switch(m_NewHandData.uOrder) {
 			case 14:
 				while(GeneralWnd<GuildMissionWnd>.m_Self == null || GeneralWnd<GuildMissionWnd>.m_Self.m_BeSelectMapID == 0) { yield return null; }
@@ -528,19 +528,19 @@ public class OnlyForBattle : MonoBehaviour {
 				return "-257,-170,245,103";
 			}
 			break;
-		case _NEWHAND_.GROUP.QUEST:
+		case _NEWHAND_.GROUP.QUEST_SERIES:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				return "-366,145,170,130";
 			}
 			break;
-		case _NEWHAND_.GROUP.LEVEL_UP:
+		case _NEWHAND_.GROUP.LEVELUP_SERIES:
 			switch(m_NewHandData.uOrder) {
 			case 3:
 				return "-257,-170,245,103";
 			}
 			break;
-		case _NEWHAND_.GROUP.RANK_UP:
+		case _NEWHAND_.GROUP.RANKUP_SERIES:
 			switch(m_NewHandData.uOrder) {
 			case 3:
 				return "26,-170,245,103";
