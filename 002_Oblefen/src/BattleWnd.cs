@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Oblefen;
-using Oblefen.Connection.UDP;
 using Oblefen.Tasks;
 using TELRELIN;
 using TELRELIN.Battle;
-using FY.ClassStructure;
 using TELRELIN.GameData;
-using FY.Net;
 using TELRELIN.Network.Protocols;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Tasks.Base;
@@ -394,7 +391,7 @@ public partial class BattleWnd : MonoBehaviour
             {
                 if (bCanCtrlStart)
                 {
-                    TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.ACT,
+                    TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.HERO_ATK,
                         m_BattleAction.cActTeam,
                         m_BattleAction.SearchToAct(m_BattleAction.cActTeam));
 
@@ -513,7 +510,7 @@ public partial class BattleWnd : MonoBehaviour
                 #endregion
                 // The acting team picks its actor through SearchToAct and acts on every pass while
                 // started.
-                TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.ACT,
+                TeamCmd aRequestTeamCmd = new TeamCmd(BattleCmd.HERO_ATK,
                         m_BattleAction.cActTeam,
                         m_BattleAction.SearchToAct(m_BattleAction.cActTeam));
 
@@ -528,7 +525,7 @@ public partial class BattleWnd : MonoBehaviour
                 BattleUnitUI aBattleUnitUI = InitUnitUI(aHero.TeamPos, aHero.m_ActPos, false);
                 if (aBattleUnitUI.aHero != null)
                 {
-                    if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IS_FINISHED_AUTO_SKILL))
+                    if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE))
                     {
                         if (PlayerPrefs.GetFloat(OnOffBtn.SET_WHAT.AUTO_SKILL.ToString(), 0) > 0)
                         {
@@ -569,7 +566,7 @@ public partial class BattleWnd : MonoBehaviour
             m_SwitchHeroActPos.Add(cIndex, new Dictionary<CTeamPos, CTeamPos>());
             foreach (CTeamPos aTeamPos in Enum.GetValues(typeof(CTeamPos)))
             {
-                if (aTeamPos == CTeamPos.TEAMPOS_INVALID)
+                if (aTeamPos == CTeamPos.None)
                 {
                     continue;
                 }
@@ -596,16 +593,14 @@ public partial class BattleWnd : MonoBehaviour
             }
             foreach (KeyValuePair<CTeamPos, CTeamPos> aTeamDic in aActDic.Value)
             {
-                // Pet, boss and invalid slots never produce swap commands. Every other mapped slot
+                // The empty slot never produces swap commands. Every other mapped slot
                 // yields one SWITCH command on its own team.
-                if (aTeamDic.Key == CTeamPos.TEAMPOS_INVALID
-                    || aTeamDic.Key == CTeamPos.TEAMPOS_PET
-                    || aTeamDic.Key == CTeamPos.TEAMPOS_BOSS)
+                if (aTeamDic.Key == CTeamPos.None)
                 {
                     continue;
                 }
                 byte tSrcIndex = aActDic.Key;
-                TeamCmd aTeamCmd = new TeamCmd(BattleCmd.SWITCH, aActDic.Key, aTeamDic.Value, tSrcIndex, aTeamDic.Key);
+                TeamCmd aTeamCmd = new TeamCmd(BattleCmd.HERO_SWITCH_POS, aActDic.Key, aTeamDic.Value, tSrcIndex, aTeamDic.Key);
 
                 aTeamCmdVerifys.Add(CalculationsData.TurnTeamCmdToTeamCmdVerify(aTeamCmd));
             }
@@ -662,7 +657,7 @@ public partial class BattleWnd : MonoBehaviour
         else
         {
             //! 台湾写成Start
-            if (GData.CheckCountry_TW() || GData.GetCountry() == COUNTRY.COUNTRY_NULL)
+            if (GData.CheckCountry_TW() || GData.GetCountry() == GameMainObject.Country.FY)
             {
                 if (m_StartBtnSP.spriteName != "BattleStart")
                 {
@@ -723,10 +718,10 @@ public partial class BattleWnd : MonoBehaviour
         m_Teams.Add(BattleCalc.TeamIndex(aRBattleTeam.bLeft), aRBattleTeam);
 
         // 出场位置被编排为4个大格子中的1,2,3,4
-        m_vUnitUIPos.Add(CTeamPos.TEAMPOS_HERO1, new Vector3( 0, 10, 0));
-        m_vUnitUIPos.Add(CTeamPos.TEAMPOS_HERO2, new Vector3( 360, 10, 0));
-        m_vUnitUIPos.Add(CTeamPos.TEAMPOS_HERO3, new Vector3( 0, -170, 0));
-        m_vUnitUIPos.Add(CTeamPos.TEAMPOS_HERO4, new Vector3( 360, -170, 0));
+        m_vUnitUIPos.Add(CTeamPos.Main_1, new Vector3( 0, 10, 0));
+        m_vUnitUIPos.Add(CTeamPos.Main_2, new Vector3( 360, 10, 0));
+        m_vUnitUIPos.Add(CTeamPos.Main_3, new Vector3( 0, -170, 0));
+        m_vUnitUIPos.Add(CTeamPos.Main_4, new Vector3( 360, -170, 0));
 
         UIEventListener.Get(m_StartBtn).onClick += ClickOnStart;
         UIEventListener.Get(m_SkipBtn).onClick += ClickOnSkip;
@@ -739,19 +734,11 @@ public partial class BattleWnd : MonoBehaviour
         // slots get none.
         foreach (CTeamPos aTeamPos in Enum.GetValues(typeof(CTeamPos)))
         {
-            if (aTeamPos == CTeamPos.TEAMPOS_INVALID)
+            if (aTeamPos == CTeamPos.None)
             {
                 continue;
             }
-            if (aTeamPos == CTeamPos.TEAMPOS_PET)
-            {
-                continue;
-            }
-            if (aTeamPos == CTeamPos.TEAMPOS_BOSS)
-            {
-                continue;
-            }
-            if (aTeamPos == CTeamPos.TEAMPOS_AUX)
+            if (aTeamPos == CTeamPos.Addendum_1)
             {
                 continue;
             }
@@ -805,19 +792,11 @@ public partial class BattleWnd : MonoBehaviour
     /// <returns></returns>
     public BattleUnitUI InitUnitUI(CTeamPos aTeamPos, CTeamPos aActPos, bool bCreate)
     {
-        if (aActPos == CTeamPos.TEAMPOS_INVALID)
-        {
-            return null;
-        }
-        if (aActPos == CTeamPos.TEAMPOS_PET)
+        if (aActPos == CTeamPos.None)
         {
             return null;
         }
 
-        if (aActPos == CTeamPos.TEAMPOS_BOSS)
-        {
-            return null;
-        }
 
         BattleUnitUI aBattleUnitUI = null;
         //! 另外关于取出的目标单位UI是否是为空，原因未知，检查战斗中新建的新人部队的是否有错误
@@ -953,7 +932,7 @@ public partial class BattleWnd : MonoBehaviour
         if (aL != null)
         {
             if (m_BattleAction.StartBossFightBattle(aL.nSeed, aL.uMapID,
-                                               aL.cPlayerHeros, GData.PlayerParams.GetTechAdd((byte)CTech.TECH_TYPE.BATTLE_SPOOL,
+                                               aL.cPlayerHeros, GData.PlayerParams.GetTechAdd((byte)_WORKSHOPDATA_.Type.MAIN_STORY_BATTLE_DROP_ITEM_PROB_UP,
                                                aL.uTechDataIDs), aL.BossData,GData.PlayerParams.m_DBBossSchedule))
             {
                 //! 播放背景音乐

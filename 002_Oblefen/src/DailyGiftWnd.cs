@@ -46,7 +46,7 @@ public class DailyGiftWnd : MonoBehaviour
 
 	public void UpdateDailyGift()
 	{
-		m_SystemOpen = (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SYSTEM_SWITCH_FLAG_DAILY_GIFT));
+		m_SystemOpen = (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.GET_PREVIOUS_DAILYGIFT));
 		m_DailyGiftData = _GAMEDATA_<uint, _SPECIALITEMDATA_>.GetData(GData.PlayerParams.GetDailyGiftIDByMonth());
         if(m_DailyGiftData != null)
         {
@@ -347,7 +347,7 @@ public class DailyGiftWnd : MonoBehaviour
     void BuySignTicket()
     {
         // The count and shop ID must match the 5-ticket offer and the product loaded in Start.
-        NetworkTask.PostPacket(new C2M_BuyShopItem {cCurrency = (byte)CURRENCY.BIND_COUPON, uCount = 5 ,uShopID = 9013});
+        NetworkTask.PostPacket(new C2M_BuyShopItem {cCurrency = (byte)DB_SHOP_ITEM_DATA.Currency.BLESSINGPOINT, uCount = 5 ,uShopID = 9013});
     }
     public void AfterBuySignTicket()
     {

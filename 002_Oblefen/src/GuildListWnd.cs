@@ -2,10 +2,9 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using TELRELIN;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using XmlConfig;
-using RepData;
 using UnityEngine;
 using TELRELIN.NetworkTasks;
 
@@ -220,7 +219,7 @@ public class GuildListWnd : GeneralWnd<GuildListWnd>
 		}
 		
 		// An empty name is caught here, after the special-word and SQL-word checks have run on it.
-		if(GData._GAMEDATA_.IsFilterWord(pGuildName) || GData._GAMEDATA_.IsReservedWord(pGuildName) || pGuildName == string.Empty)
+		if(TELRELIN.GameData._GAMEDATA_.IsFilterWord(pGuildName) || TELRELIN.GameData._GAMEDATA_.IsReservedWord(pGuildName) || pGuildName == string.Empty)
 		{
 			AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1550), _STRINGDATA_.GetString(5605));
 			return ;
