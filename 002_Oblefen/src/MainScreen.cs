@@ -694,7 +694,7 @@ public class MainScreen : MonoBehaviour
     {
         PartyWnd.Create(transform, new Vector3(0, 0, -100), 0, 0, null, 0, false, false, BackKeys.BackBtnType.NULL);
         self.m_BackKeys.AddWnd(BackKeys.BackBtnType.MAP_WND_LIST, BackKeys.BackBtnType.PARTY_WND);
-        if (false == GData.PlayerParams. CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_EDIT_WND_NEXT))
+        if (false == GData.PlayerParams. CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT))
         {
             NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(self.OpenMainWnd));
         }
@@ -931,7 +931,7 @@ public class MainScreen : MonoBehaviour
         CloseWnd(false);
         PartyWnd.Create(transform, new Vector3(0, 0, -100), 0, 0, null, 0, false, false, lastWnd);
 
-        if (GData.PlayerParams. CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_EDIT_WND_NEXT) == false)
+        if (GData.PlayerParams. CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT) == false)
         {
             MapWnd2.m_NowPage = 2;
             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find((_MAPPOINTDATA_ x) => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE);
@@ -3017,7 +3017,7 @@ public class MainScreen : MonoBehaviour
 
     public void OpenGuildListBtn(BackKeys.BackBtnType backType)
     {
-        if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_GUILDLIST_WND_NEXT))
+        if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_GUILD_WND))
         {
             NewHandWnd.ShowNewHand(18);
         }

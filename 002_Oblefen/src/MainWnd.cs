@@ -399,14 +399,14 @@ this.gameObject.SetActive(false);
 /// </summary>
 public bool IsShowNewHand()
 {
-if (GData.PlayerParams.m_SelfData.pName == string.Empty && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TUTORIALVIDEO_END))
+if (GData.PlayerParams.m_SelfData.pName == string.Empty && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS))
 {
 MainScreen.self.CloseWnd(false, false);
 NewHandWnd.ShowNewHand(1, MainScreen.self.OpenCreateRoleWnd);
 
 return true;
 }
-else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TUTORIALVIDEO_END))
+else if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS))
 {
 MainScreen.self.CloseWnd(false, false);
 NewHandWnd.ShowNewHand(2, MainScreen.self.OpenTeamEditWnd);
@@ -414,7 +414,7 @@ NewHandWnd.ShowNewHand(2, MainScreen.self.OpenTeamEditWnd);
 return true;
 }
 else /// 파티가 저장되지 않았을때
-if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PARTY_SAVE))
+if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT))
 {
 /// 노드 제거 했을때를 고려해서 0번 파티는 일단 저장해보낸다.
 C2M_SaveParty m = new C2M_SaveParty();
@@ -445,37 +445,37 @@ Init();
 NewHandWnd.ShowNewHand(6, MainScreen.self.OpenMainWnd);
 return true;
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_CASH_PLZMONEY)) && GData.GetCountry() != GameMainObject.Country.CHL)
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD)) && GData.GetCountry() != GameMainObject.Country.CHL)
 {
 Init();
 NewHandWnd.ShowNewHand(36, MainScreen.self.OpenMainWnd);
 return true;
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_SHOP_PLZMONEY)))
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE)))
 {
 Init();
 NewHandWnd.ShowNewHand(37);
 return true;
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_GACHAWND_PLZMONEY)) && GData.PlayerParams.m_SelfData.nLevel >= 5)
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP)) && GData.PlayerParams.m_SelfData.nLevel >= 5)
 {
 Init();
 NewHandWnd.ShowNewHand(38, MainScreen.self.OpenMainWnd);
 return true;
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_ITEMSHOP_PLZMONEY)) && GData.PlayerParams.m_SelfData.nLevel >= 20)
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PRINCESS_SYSTEM_GUIDE)) && GData.PlayerParams.m_SelfData.nLevel >= 20)
 {
 Init();
 NewHandWnd.ShowNewHand(45);
 return true;
 }
-else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_3RDMAP_PLZMONEY)) && GData.PlayerParams.m_SelfData.nLevel >= 25)
+else if (!(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP)) && GData.PlayerParams.m_SelfData.nLevel >= 25)
 {
 Init();
 NewHandWnd.ShowNewHand(13);
 return true;
 }
-else if (GData.PlayerParams.m_SelfData.nLevel >= 3 && !(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MENU_FEATURED_PLZMONEY)) && !GData.CheckCountry_TI())
+else if (GData.PlayerParams.m_SelfData.nLevel >= 3 && !(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_WORKSHOP)) && !GData.CheckCountry_TI())
 {
 Init();
 NewHandWnd.ShowNewHand(17);
@@ -702,12 +702,12 @@ MapWnd2.m_NowPage = 1;
 
 // For a player who has not finished the PvP tutorial, the tutorial is shown and ToNextArea is
 // skipped, so the map stays on its first page. The same pattern is used for IMMEDIATE and WALLHIT.
-if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FRONTIER_PVPWND) && GData.PlayerParams.m_SelfData.nLevel >= 10)
+if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVP_SYSTEM_GUIDE) && GData.PlayerParams.m_SelfData.nLevel >= 10)
 {
 NewHandWnd.ShowNewHand(43);
 }
 MainScreen.self.OpenMapWndInner(false, false, true);
-if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FRONTIER_PVPWND))
+if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVP_SYSTEM_GUIDE))
 {
 MapWnd2.m_Self.ToNextArea();
 }
@@ -788,7 +788,7 @@ if (mapPointPvpData != null)
 MapWnd2.m_MapPointData = mapPointPvpData;
 MapWnd2.m_NowPage = 1;
 MainScreen.self.OpenMapWndInner(false, false, true);
-if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.MATCH_3PVPWND))
+if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVP_SYSTEM_GUIDE))
 {
 MapWnd2.m_Self.ToNextArea();
 }

@@ -361,7 +361,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		var maxArea_Pro =  GData.PlayerParams.GetMaxMainAreaRate();
 		var maxArea = _GAMEDATA_<uint, _AREADATA_>.GetData(maxArea_Pro / 100);
 		var preObjInTW = maxArea_Pro % 100 >= 12;
-		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Town_Open);
+		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE);
 
 		var dataList = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();
 		for (int i = 0; i < dataList.Count; i++)
@@ -681,7 +681,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		var maxArea_Pro =  GData.PlayerParams.GetMaxMainAreaRate();
 		var maxArea = _GAMEDATA_<uint, _AREADATA_>.GetData(maxArea_Pro / 100);
 		var preObjInTW = maxArea_Pro % 100 >= 12;
-		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Town_Open);
+		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE);
 		
 		var dataList = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();		
 		for (int i = 0; i < dataList.Count; i++)
@@ -973,13 +973,13 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         
         List<_AREADATA_> areaData = new List<_AREADATA_>();
 
-		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Town_Open);
+		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE);
 
 		switch (m_MapPointData.cMapType) {
 		case _MAPPOINTDATA_.MAP_TYPE.EVENTSTAGE:
 			if(MainScreen.self.CheckPartyCost() == false)
 				return;
-			if(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Bingo)==false)
+			if(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_ACYIVITY)==false)
 			{
 				NewHandWnd.ShowNewHand(10, null);
 			}
@@ -1050,7 +1050,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			if( MainScreen.self.CheckPartyCost() == false)
 				return;
 			
-			if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Challenge_1) && 
+			if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.SECOND_MAP_WND) && 
 			    	notNewHand == false)  
 			    	NewHandWnd.ShowNewHand(9, null);
 			
@@ -1914,7 +1914,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			// 做設定地圖關卡UI
 			InitSelectStageArea(uAreaID);
 
-			if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Town_Open) == false && 
+			if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE) == false && 
 		    MainScreen.self.m_NewHandWnd != null)
 		    	MainScreen.self.NewHandCallBackDo();
 				
@@ -2238,7 +2238,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		// 做新手教學中，進地圖時要判斷進不進行處理
 		if(bJump == false && m_NowPage == 1)
 		{
-			var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Gamble);
+			var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_FIRST);
 
 			if(notNewHand == true &&
 			   GData.PlayerParams.m_SelfData.nLevel >= 5 &&
@@ -2247,12 +2247,12 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			{
 				NewHandWnd.ShowNewHand(52);
 			}
-			else if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Challenge_Sum) && 
+			else if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVP_SYSTEM_GUIDE) && 
 			        GData.PlayerParams.m_SelfData.nLevel >= 10)
 			{
 				NewHandWnd.ShowNewHand(43);
 			}
-			else if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Monster_Fall) && 
+			else if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_FIRST) && 
 			        GData.PlayerParams.m_SelfData.nLevel >= 10 && 
 					GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.IMMEDIATE_BATTLE_SYSTEM) == true &&
 					GData.PlayerParams.CheckImmediateOpen() == false)

@@ -129,7 +129,7 @@ public class MeltingPotWnd : MonoBehaviour
 
         // During tutorial group 39 at step 5, the pot is shown as empty no matter what the
         // player's real exp is.
-        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.AUXILIARY_NEWHAND_2)
+        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_BATTLE_LOSE)
             && NewHandWnd.m_Self.m_Group[1].uGroup == 39)
         {
             if (NewHandWnd.m_Self.m_uPlayIndex == 5)
@@ -147,13 +147,13 @@ public class MeltingPotWnd : MonoBehaviour
 
         // Inside tutorial group 39 the alchemy world tip is suppressed so the two tutorials do not
         // overlap.
-        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.AUXILIARY_NEWHAND_2)
+        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_BATTLE_LOSE)
             && NewHandWnd.m_Self.m_Group[1].uGroup == 39)
         {
         }
         else
         {
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.WORLD_TIP_ALCHEMY_HEROS))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EAT_HERO))
             {
                 NewHandWnd.ShowNewHand(15);
             }
@@ -194,13 +194,13 @@ public class MeltingPotWnd : MonoBehaviour
         if (bInitPot)
             OnClickTheEight(null);
 
-        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.AUXILIARY_NEWHAND_2)
+        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_BATTLE_LOSE)
             && NewHandWnd.m_Self.m_Group[1].uGroup == 39)
         {
         }
         else
         {
-            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.WORLD_TIP_ALCHEMY_HEROS))
+            if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EAT_HERO))
             {
                 NewHandWnd.ShowNewHand(15);
             }
@@ -464,7 +464,7 @@ public class MeltingPotWnd : MonoBehaviour
         }
         // Tutorial step 10 of group 39 shows a fixed 5550 in the pot instead of the player's real
         // exp.
-        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.AUXILIARY_NEWHAND_2)
+        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_BATTLE_LOSE)
             && NewHandWnd.m_Self.m_Group[1].uGroup == 39 && NewHandWnd.m_Self.m_uPlayIndex == 10)
         {
             m_LabelExp.text = "5550" + "/" + GData.PlayerParams.GetMaxMelitingPotExp();
@@ -558,7 +558,7 @@ public class MeltingPotWnd : MonoBehaviour
         // This fill is not clamped here, unlike in OnClickSendBtn, so it can exceed 1 when the
         // gain overflows the pot.
         m_ExpBarPreview.fillAmount = ((float)GData.PlayerParams.m_SelfData.nMeltingPotExp + addExp) / ((float)GData.PlayerParams.GetMaxMelitingPotExp());
-        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.AUXILIARY_NEWHAND_2)
+        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_BATTLE_LOSE)
             && NewHandWnd.m_Self.m_Group[1].uGroup == 39)
         {
             if (NewHandWnd.m_Self.m_uPlayIndex == 5)
@@ -595,7 +595,7 @@ public class MeltingPotWnd : MonoBehaviour
 
         // At tutorial step 10 no request is sent. PlayTeachForBattleLose fakes the melt locally
         // instead.
-        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.AUXILIARY_NEWHAND_2)
+        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_BATTLE_LOSE)
             && NewHandWnd.m_Self.m_Group[1].uGroup == 39 && NewHandWnd.m_Self.m_uPlayIndex == 10)
         {
             PlayTeachForBattleLose();//新手魅力值大于等于5550时，展示战斗失败的教学
@@ -700,7 +700,7 @@ public class MeltingPotWnd : MonoBehaviour
     {
         // In tutorial group 39 the prices are shown as 0 at step 9. At other steps of that group
         // the labels and stored prices are left unchanged.
-        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.AUXILIARY_NEWHAND_2)
+        if (null != NewHandWnd.m_Self && null != NewHandWnd.m_Self.m_Group && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_BATTLE_LOSE)
             && NewHandWnd.m_Self.m_Group[1].uGroup == 39)
         {
             if (NewHandWnd.m_Self.m_uPlayIndex == 9)

@@ -121,7 +121,7 @@ public class NewHandWnd : MonoBehaviour
             // it (timeScale 0) while a hint is shown. A wait ends only when the wave's low two
             // digits match and the battle window raises m_bNewHandStop, e.g. wave ID 1002 gives
             // 1002 % 100 = 2.
-            case _NEWHAND_.GROUP.FIRST_BATTLE:
+            case _NEWHAND_.GROUP.FIRST_LOGIN_IN:
                 switch (m_Group[m_uPlayIndex].uOrder)
                 {
                     case 5:
@@ -297,7 +297,7 @@ public class NewHandWnd : MonoBehaviour
                 }
 
                 break;
-            case _NEWHAND_.GROUP.GOTO_REEL:
+            case _NEWHAND_.GROUP.TEACH_DRAW_CARD:
                 // The step order that waits for the draw animation differs by country: 17 for
                 // these three, 19 for all others. Keep both in line with the group's data rows.
                 if (GData.CheckCountry_CH() ||
@@ -353,7 +353,7 @@ public class NewHandWnd : MonoBehaviour
                 }
 
                 break;
-            case _NEWHAND_.GROUP.CAMP_RANK_UP:
+            case _NEWHAND_.GROUP.TEACH_HERO_RANK_UP:
                 switch (m_Group[m_uPlayIndex].uOrder)
                 {
                     // Order 1 picks which part of the group plays. It uses the first hero found
@@ -460,7 +460,7 @@ public class NewHandWnd : MonoBehaviour
                 }
 
                 break;
-            case _NEWHAND_.GROUP.EQUIP_UPGRADE:
+            case _NEWHAND_.GROUP.FIRST_EQUIP:
                 switch (m_Group[m_uPlayIndex].uOrder)
                 {
                     case 1:
@@ -513,7 +513,7 @@ public class NewHandWnd : MonoBehaviour
                 }
 
                 break;
-            case _NEWHAND_.GROUP.MELTING_POT:
+            case _NEWHAND_.GROUP.TEACH_BATTLE_LOSE:
                 switch (m_Group[m_uPlayIndex].uOrder)
                 {
                     case 10:
@@ -536,7 +536,7 @@ public class NewHandWnd : MonoBehaviour
                 }
 
                 break;
-            case _NEWHAND_.GROUP.LAND_QUEST_1:
+            case _NEWHAND_.GROUP.QUEST_SERIES:
                 switch (m_Group[m_uPlayIndex].uOrder)
                 {
                     case 2:
@@ -547,7 +547,7 @@ public class NewHandWnd : MonoBehaviour
                 }
 
                 break;
-            case _NEWHAND_.GROUP.LAND_QUEST_2:
+            case _NEWHAND_.GROUP.LEVELUP_SERIES:
                 switch (m_Group[m_uPlayIndex].uOrder)
                 {
                     case 2:
@@ -558,7 +558,7 @@ public class NewHandWnd : MonoBehaviour
                 }
 
                 break;
-            case _NEWHAND_.GROUP.LAND_QUEST_3:
+            case _NEWHAND_.GROUP.RANKUP_SERIES:
                 switch (m_Group[m_uPlayIndex].uOrder)
                 {
                     case 2:
@@ -569,7 +569,7 @@ public class NewHandWnd : MonoBehaviour
                 }
 
                 break;
-            case _NEWHAND_.GROUP.OPEN_GUILD_MISSION:
+            case _NEWHAND_.GROUP.GUILD_MISSION_SYSTEM_GUIDE:
                 switch (m_Group[m_uPlayIndex].uOrder)
                 {
                     case 14:
@@ -588,7 +588,7 @@ public class NewHandWnd : MonoBehaviour
                 }
 
                 break;
-            case _NEWHAND_.GROUP.PRINCESS_UPDATE:
+            case _NEWHAND_.GROUP.PRINCESS_SYSTEM_GUIDE:
                 switch (m_Group[m_uPlayIndex].uOrder)
                 {
                     case 14:
@@ -610,7 +610,7 @@ public class NewHandWnd : MonoBehaviour
                         break;
                 }
                 break;
-            case _NEWHAND_.GROUP.SKILL_ASSIGN_UP:
+            case _NEWHAND_.GROUP.HIT_WALL_MIDDLE:
                 switch (m_Group[m_uPlayIndex].uOrder)
                 {
                     case 10:
@@ -707,72 +707,72 @@ public class NewHandWnd : MonoBehaviour
 
         switch ((_NEWHAND_.GROUP)(m_Group[m_uPlayIndexMax].uGroup))
         {
-            case _NEWHAND_.GROUP.GOTO_CITY_HALL_1:
+            case _NEWHAND_.GROUP.CREATE_ROLE_SUCCESS:
                 tempMsg.add = 1L << 1;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 1;
                 break;
-            case _NEWHAND_.GROUP.GOTO_CITY_HALL_2:
+            case _NEWHAND_.GROUP.FIRST_TEAM_EDIT:
                 tempMsg.add = 1L << 2;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 2;
                 break;
-            case _NEWHAND_.GROUP.FIRST_BATTLE:
+            case _NEWHAND_.GROUP.FIRST_LOGIN_IN:
                 // The first battle sets no flag. It only undoes the timeScale 0 left by its battle
                 // pauses.
                 Time.timeScale = 1f;
                 break;
-            case _NEWHAND_.GROUP.DRAW_CARD_REEL:
+            case _NEWHAND_.GROUP.BATTLE:
                 tempMsg.add = 1L << 3;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 3;
                 break;
-            case _NEWHAND_.GROUP.DRAW_CARD_SUMMON:
+            case _NEWHAND_.GROUP.MAIN_SCREEN:
                 tempMsg.add = 1L << 4;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 4;
                 break;
-            case _NEWHAND_.GROUP.GOTO_LAND:
+            case _NEWHAND_.GROUP.FIRST_DRAW_CARD:
                 tempMsg.add = 1L << 5;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 5;
                 break;
-            case _NEWHAND_.GROUP.STAR_UP:
+            case _NEWHAND_.GROUP.SECOND_TEAM_EDIT:
                 tempMsg.add = 1L << 6;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 6;
                 break;
-            case _NEWHAND_.GROUP.SELECT_HERO:
+            case _NEWHAND_.GROUP.SECOND_MAP_WND:
                 tempMsg.add = 1L << 7;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 7;
                 break;
-            case _NEWHAND_.GROUP.RANK_UP:
+            case _NEWHAND_.GROUP.FIRST_ACYIVITY:
                 tempMsg.add = 1L << 8;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 8;
                 break;
-            case _NEWHAND_.GROUP.EQUIP_RANK_UP:
+            case _NEWHAND_.GROUP.FIRST_HERO_LV_UP:
                 tempMsg.add = 1L << 9;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 9;
                 break;
-            case _NEWHAND_.GROUP.PLAY_SKY_ATTACK:
+            case _NEWHAND_.GROUP.FIRST_HERO_RANK_UP:
                 tempMsg.add = 1L << 10;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 10;
                 break;
-            case _NEWHAND_.GROUP.EQUIP_UPGRADE:
+            case _NEWHAND_.GROUP.FIRST_EQUIP:
                 tempMsg.add = 1L << 11;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 11;
                 break;
-            case _NEWHAND_.GROUP.PLAY_REMARK_UP:
+            case _NEWHAND_.GROUP.FIRST_SELL_HERO:
                 tempMsg.add = 1L << 12;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 12;
                 break;
-            case _NEWHAND_.GROUP.FRIEND_ADD:
+            case _NEWHAND_.GROUP.FIRST_EAT_HERO:
                 tempMsg.add = 1L << 13;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 13;
                 break;
-            case _NEWHAND_.GROUP.FORMATION_CHANGE:
+            case _NEWHAND_.GROUP.FIRST_ADVANTURE:
                 tempMsg.add = 1L << 14;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 14;
                 break;
-            case _NEWHAND_.GROUP.REEL_QUEST:
+            case _NEWHAND_.GROUP.FIRST_WORKSHOP:
                 tempMsg.add = 1L << 15;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 15;
                 break;
-            case _NEWHAND_.GROUP.AUTO_BATTLE:
+            case _NEWHAND_.GROUP.FIRST_GUILD_WND:
                 tempMsg.add = 1L << 16;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 16;
                 break;
@@ -844,11 +844,11 @@ public class NewHandWnd : MonoBehaviour
                 tempMsg.add = 1L << 33;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 33;
                 break;
-            case _NEWHAND_.GROUP.GOTO_REEL:
+            case _NEWHAND_.GROUP.TEACH_DRAW_CARD:
                 tempMsg.add = 1L << 34;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 34;
                 break;
-            case _NEWHAND_.GROUP.PRE_FINISH_ONE:
+            case _NEWHAND_.GROUP.FIRST_INVITE_CODE:
                 {
                     tempMsg.add = 1L << 35;
                     GData.PlayerParams.m_SelfData.lFlag |= 1L << 35;
@@ -862,15 +862,15 @@ public class NewHandWnd : MonoBehaviour
                     AppsFlyer.trackRichEvent("af_tutorial_completion", tempDic);
                     break;
                 }
-            case _NEWHAND_.GROUP.CAMP_RANK_UP:
+            case _NEWHAND_.GROUP.TEACH_HERO_RANK_UP:
                 tempMsg.add = 1L << 36;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 36;
                 break;
-            case _NEWHAND_.GROUP.MELTING_POT:
+            case _NEWHAND_.GROUP.TEACH_BATTLE_LOSE:
                 tempMsg.add = 1L << 37;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 37;
                 break;
-            case _NEWHAND_.GROUP.LAND_QUEST_1:
+            case _NEWHAND_.GROUP.QUEST_SERIES:
                 {
                     // The LAND_QUEST groups count finishes in PlayerPrefs, so the count is per
                     // device. The flag is sent only on the third finish (0 + 1 = 1, 2, then 3).
@@ -886,7 +886,7 @@ public class NewHandWnd : MonoBehaviour
 
                     break;
                 }
-            case _NEWHAND_.GROUP.LAND_QUEST_2:
+            case _NEWHAND_.GROUP.LEVELUP_SERIES:
                 {
                     int tempTimes = PlayerPrefs.GetInt("ESTSNewHandLevelUpTimes");
                     PlayerPrefs.SetInt("ESTSNewHandLevelUpTimes", tempTimes + 1);
@@ -898,7 +898,7 @@ public class NewHandWnd : MonoBehaviour
                     }
                 }
                 break;
-            case _NEWHAND_.GROUP.LAND_QUEST_3:
+            case _NEWHAND_.GROUP.RANKUP_SERIES:
                 {
                     int tempTimes = PlayerPrefs.GetInt("ESTSNewHandRankUpTimes");
                     PlayerPrefs.SetInt("ESTSNewHandRankUpTimes", tempTimes + 1);
@@ -910,19 +910,19 @@ public class NewHandWnd : MonoBehaviour
                     }
                 }
                 break;
-            case _NEWHAND_.GROUP.DESIRE_EVENT:
+            case _NEWHAND_.GROUP.PVP_SYSTEM_GUIDE:
                 tempMsg.add = 1L << 38;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 38;
                 break;
-            case _NEWHAND_.GROUP.REFINE:
+            case _NEWHAND_.GROUP.PVE_SYSTEM_GUIDE:
                 tempMsg.add = 1L << 40;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 40;
                 break;
-            case _NEWHAND_.GROUP.PRINCESS_UPDATE:
+            case _NEWHAND_.GROUP.PRINCESS_SYSTEM_GUIDE:
                 tempMsg.add = 1L << 41;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 41;
                 break;
-            case _NEWHAND_.GROUP.OPEN_GUILD_MISSION:
+            case _NEWHAND_.GROUP.GUILD_MISSION_SYSTEM_GUIDE:
                 tempMsg.add = 1L << 42;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 42;
                 // This assumes the guild mission window is open at the end of the group. Its snake
@@ -935,32 +935,32 @@ public class NewHandWnd : MonoBehaviour
                     }
                 }
                 break;
-            case _NEWHAND_.GROUP.PLAY_GUILD_MISSION:
+            case _NEWHAND_.GROUP.EXPLODE_SYSTEM_GUIDE:
                 tempMsg.add = 1L << 39;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 39;
                 break;
-            case _NEWHAND_.GROUP.GUILD_MISSION_OP_1:
+            case _NEWHAND_.GROUP.GUILD_MISSION_CLEAR_GUIDE:
                 // This is stored only in PlayerPrefs. No flag bit is set, but the switch still
                 // sends a request with add left at its default.
                 PlayerPrefs.SetInt("GuildMissionComplite", 1);
                 break;
-            case _NEWHAND_.GROUP.GUILD_MISSION_OP_2:
+            case _NEWHAND_.GROUP.FIRST_ADD_FRIEND:
                 tempMsg.add = 1L << 46;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 46;
                 break;
-            case _NEWHAND_.GROUP.EVENT_TIP:
+            case _NEWHAND_.GROUP.BOSS_FIGHT_GUIDE:
                 tempMsg.add = 1L << 47;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 47;
                 break;
-            case _NEWHAND_.GROUP.DIVINATION_PRESENT:
+            case _NEWHAND_.GROUP.UNDERGROUND_PVP_GUIDE:
                 tempMsg.add = 1L << 48;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 48;
                 break;
-            case _NEWHAND_.GROUP.OPEN_CROSS:
+            case _NEWHAND_.GROUP.HIT_WALL_FIRST:
                 tempMsg.add = 1L << 49;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 49;
                 break;
-            case _NEWHAND_.GROUP.SKILL_ASSIGN_UP:
+            case _NEWHAND_.GROUP.HIT_WALL_MIDDLE:
                 tempMsg.add = 1L << 50;
                 GData.PlayerParams.m_SelfData.lFlag |= 1L << 50;
                 break;

@@ -305,8 +305,8 @@ public class PartyWnd : GeneralWnd<PartyWnd>
     private void UpdateData()
     {
         // Continues the tutorial only between the party-window step and the first-talk step.
-        if(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_BATTLE_PARTY_WND)
-            && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_BATTLE_TALK))
+        if(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT)
+            && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE))
         {
             MainScreen.self.NewHandCallBackDo();
         }
