@@ -169,7 +169,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>{
             // A limited area is listed only while it is open. It counts as open if a special-map
             // entry has a started window that has not yet ended, where 0 means unbounded on either
             // side, or if an open server setting targets the area.
-            if (area.type == _AREADATA_.Type.LIMITED)
+            if (area.type == _AREADATA_.Type.EVENT)
             {
                 bool bValid = false;
                 foreach (DB_SPMAP_DATA data in GData.PlayerParams.m_SpecialMapData)
@@ -199,7 +199,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>{
             }
 
             //先判断地图类型,如果是活动或者V本,则不显示
-            if (area.type == _AREADATA_.Type.EVENTN || area.type == _AREADATA_.Type.ADVANCE) continue;
+            if (area.type == _AREADATA_.Type.ACTIVITY || area.type == _AREADATA_.Type.ADVANCE) continue;
 
             MapObj Item = GData.dataLoadManager.LoadObject("MapObj", "ResGUI/MapWnd/").GetComponent<MapObj>();
             Item.transform.parent = m_MapGrid.transform;
@@ -288,11 +288,11 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>{
             ServerSet GlobalCostAp = sets.Find(data => data.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && data.uType == 5);
             ServerSet SpecialCostAp = sets.Find(data => data.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && data.uType == 6);
             ServerSet serverSet = null;
-            if (ares.type == _AREADATA_.Type.MAIN && GlobalCostAp != null)
+            if (ares.type == _AREADATA_.Type.NORMAL && GlobalCostAp != null)
             {
                 serverSet = GlobalCostAp;
             }
-            else if (ares.type == _AREADATA_.Type.LIMITED && SpecialCostAp != null)
+            else if (ares.type == _AREADATA_.Type.EVENT && SpecialCostAp != null)
             {
                 serverSet = SpecialCostAp;
             }

@@ -866,7 +866,7 @@ public class MainScreen : MonoBehaviour
         // map type then falls back to Normal.
         switch(mapData.type)
         {
-            case _AREADATA_.Type.Normal:
+            case _AREADATA_.Type.NORMAL:
                 mapPointID = mapData.uMapPoint;
                 break;
             case _AREADATA_.Type.PVP:
@@ -892,7 +892,7 @@ public class MainScreen : MonoBehaviour
 
         MapWnd2.m_LastMapID = uMapID;
 
-        MapWnd2.m_NowMapType = mpData != null && mpData.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS ? MapWnd2.MapType.PVP : MapWnd2.MapType.Normal;
+        MapWnd2.m_NowMapType = mpData != null && mpData.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS ? MapWnd2.MapType.PVP : MapWnd2.MapType.MainQuest;
         bool bLockPos = true;
         
         OpenMapWndInner(bLockPos, MapWnd2.m_DropItemMap != null && MapWnd2.m_DropItemXid != 0, true);
@@ -935,7 +935,7 @@ public class MainScreen : MonoBehaviour
         {
             MapWnd2.m_NowPage = 2;
             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find((_MAPPOINTDATA_ x) => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE);
-            NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(self.OpenMapWndInner));
+            NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(() => self.OpenMapWndInner()));
         }
         else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_WORKSHOP) == false)
         {

@@ -27,7 +27,9 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 	
 	public enum MapType
 	{
-		MainQuest = 0, SPEvent = 1,
+		MainQuest = 0, SPEvent = 1, PVP = 2,
+		// The stage area page (m_NowPage 3), as BackKeys compares it.
+		STAGEAREAWND = 3,
 	}
 
 	public enum Chapter
@@ -475,7 +477,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand == true)
 				continue;
 				
-				var areaDataList = _AREADATA_.GetAreaData(_AREADATA_.Type.Main, true, data.id);
+				var areaDataList = _AREADATA_.GetAreaData(_AREADATA_.Type.NORMAL, true, data.id);
 			                                          
 				if (areaDataList == null || areaDataList.Count == 0)
 					continue;
@@ -763,7 +765,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand == true)
 					continue;
 
-				var areaDataList = _AREADATA_.GetAreaData(_AREADATA_.Type.Main, true, data.id);
+				var areaDataList = _AREADATA_.GetAreaData(_AREADATA_.Type.NORMAL, true, data.id);
 			                                          
 				if (areaDataList == null || areaDataList.Count == 0)
 					continue;
@@ -1055,7 +1057,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			    	NewHandWnd.ShowNewHand(9, null);
 			
 			m_NowMapType = MapType.MainQuest;
-			areaData = _AREADATA_.GetAreaData(_AREADATA_.Type.Main, true, m_MapPointData.id);
+			areaData = _AREADATA_.GetAreaData(_AREADATA_.Type.NORMAL, true, m_MapPointData.id);
 			SetMapArea(areaData);
 			break;
 		case _MAPPOINTDATA_.MAP_TYPE.NEWHAND:
@@ -1063,7 +1065,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				NewHandWnd.ShowNewHand(4, null);
 			
 			m_NowMapType = MapType.MainQuest;
-			areaData = _AREADATA_.GetAreaData(_AREADATA_.Type.Challenge, false);
+			areaData = _AREADATA_.GetAreaData(_AREADATA_.Type.NEWHAND, false);
 			SetMapArea(areaData);
 			break;
 		case _MAPPOINTDATA_.MAP_TYPE.POINT_COLLECTION:
@@ -1921,7 +1923,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			// uAreaID / 100 yields the parent area. If that is a special area, the map type
 			// switches to event so the event description is used.
 			var thisArea = _GAMEDATA_<uint, _AREADATA_>.GetData(uAreaID / 100);
-			if(thisArea != null && thisArea.type == _AREADATA_.Type.SpArea)
+			if(thisArea != null && thisArea.type == _AREADATA_.Type.EVENT)
 				m_NowMapType = MapType.SPEvent;
 
 			if(!string.IsNullOrEmpty(temp) && m_NowMapType == MapType.SPEvent)
@@ -2039,11 +2041,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 	private void UpdateMap()
 	{
 		_AREADATA_ area = _GAMEDATA_<uint, _AREADATA_>.GetData(m_uAreaID);
-		if (area.type == _AREADATA_.Type.Main)
+		if (area.type == _AREADATA_.Type.NORMAL)
 		{
                 m_AreaCh.text = string.Format(_STRINGDATA_.GetString(3501), (m_uAreaID % 1000).ToString());
         }
-        else if (area.type == _AREADATA_.Type.SpArea)
+        else if (area.type == _AREADATA_.Type.EVENT)
         {
             m_AreaCh.text = _STRINGDATA_.GetString(3503);
 		}

@@ -261,7 +261,7 @@ public class QuestWnd : GeneralWnd<QuestWnd>
 
             // Map IDs encode the area as id / 100 and the map within it as id % 100. Example: map
             // 302 is map 2 of area 3.
-            if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_uTargetMap / 100).type == _AREADATA_.Type.eSP)
+            if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_uTargetMap / 100).type == _AREADATA_.Type.EVENT)
             {
                 // 시간제 지도이면 열리는 시간을 체크
                 C2M_GetOneSPArea Sendparam = new C2M_GetOneSPArea();
@@ -269,7 +269,7 @@ public class QuestWnd : GeneralWnd<QuestWnd>
                 Sendparam.areaID = m_uTargetMap / 100u;
                 NetworkTask.PostPacket(Sendparam);
             }
-            else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_uTargetMap / 100).type == _AREADATA_.Type.eActivity)
+            else if (_GAMEDATA_<uint, _AREADATA_>.GetData(m_uTargetMap / 100).type == _AREADATA_.Type.ACTIVITY)
             {
                 // An activity area must have a map point whose description equals the area's
                 // activity number as text. Otherwise an alert is shown and nothing happens.
