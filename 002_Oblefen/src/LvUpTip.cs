@@ -213,7 +213,7 @@ public class LvUpTip : MonoBehaviour
             }
         }
         else if ((n_OldLevel < 11) && (GData.PlayerParams.m_SelfData.nLevel >= 11) && _STRINGDATA_.GetString(170) != null && GData.CheckCountry_TW()
-            && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SYSTEM_SWITCH_FLAG_LEVEL_UP_RATING))
+            && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.VOTE_BUTTON))
         {
             // The popup stays open here. It is closed by whichever rating button the player
             // presses.

@@ -88,7 +88,7 @@ public class MainScreen_MenuTitle : MonoBehaviour
             BackKeys.self.PlayBack(null);
 
         // With the gold store switched off by the server, an alert is shown instead of the shop.
-        if (GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.GOLD_STORE))
+        if (GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BUY_POINT_SYSTEM))
         {
             MainScreen.self.CreateAndOpenBuyPointWnd();
             MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.NULL, BackKeys.BackBtnType.BUY_POINT_WND);

@@ -421,8 +421,8 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if(act == null || act.cSwitch == 0)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.YellowFlower:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.YellowFlower) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckBossFightOpen() == true)
+			case _MAPPOINTDATA_.MAP_TYPE.BOSS:
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BOSS_FIGHT_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckBossFightOpen() == true)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.HIT_WALL:
@@ -735,8 +735,8 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if(act == null || act.cSwitch == 0)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.YellowFlower:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.YellowFlower) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckBossFightOpen() == true)
+			case _MAPPOINTDATA_.MAP_TYPE.BOSS:
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BOSS_FIGHT_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckBossFightOpen() == true)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.HIT_WALL:
@@ -1036,7 +1036,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				NetworkTask.PostPacket(send2);
 			}
 			break;
-		case _MAPPOINTDATA_.MAP_TYPE.YellowFlower:
+		case _MAPPOINTDATA_.MAP_TYPE.BOSS:
 			if (GData.PlayerParams.m_SelfData.nLevel < 10)
 			{
 				AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(9335), null, false);

@@ -395,7 +395,7 @@ public class NewHeroWnd : GeneralWnd<NewHeroWnd>
                     if (GData.PlayerParams.m_QuestData.TryGetValue(1004u, out rev) &&
                         rev.cStep == 2 && GData.PlayerParams.m_SelfData.nReviewTimes < 3 &&
                         (_STRINGDATA_.GetString(170u)) != null &&
-                        GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.EVALUTE))
+                        GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.VOTE_BUTTON))
                     {
                         StartCoroutine(clickFiveStarBtn());
                     }

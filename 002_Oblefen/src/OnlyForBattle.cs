@@ -392,7 +392,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.ALERT_OFTEN_FRIEND:
+		case _NEWHAND_.GROUP.FIRST_ADD_FRIEND:
 			switch(m_NewHandData.uOrder) {
 			case 1:
 				while(GeneralWnd<MenuInfo>.m_Self == null && GeneralWnd<MainWnd>.m_Self != null) { yield return null;}

@@ -186,7 +186,7 @@ public class PvEWnd : GeneralWnd<PvEWnd>
     {
         if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVE_SYSTEM_GUIDE))
         {
-            NewHandWnd.ShowNewHand(_DATA_NEWBIE_.EHand.ON_INTO_PVE, null);
+            NewHandWnd.ShowNewHand((uint)_NEWHAND_.GROUP.PVE_SYSTEM_GUIDE, null);
         }
 
         // Per stage: gray path, closed chest, and a gray stage icon for every stage except the

@@ -28,10 +28,10 @@ public class ShopStreetWnd : GeneralWnd<ShopStreetWnd>
 		m_BuyPointBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BUY_POINT_SYSTEM));
 		m_CharmShopBtn.SetActive(GData.CheckCountry_CH()||(!GData.CheckCountry_CH() && GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CHARM_SHOP_SYSTEM))); 
 		//Level 10開啟PVP商店
-		m_PVPShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_BUTTON_BUYPIONT_1)&&GData.PlayerParams.m_SelfData.nLevel >= 10); 
+		m_PVPShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVP_BATTLE_SYSTEM)&&GData.PlayerParams.m_SelfData.nLevel >= 10); 
 		//Level 30開啟PVE商店
-		m_PVEShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_BUTTON_BUYPIONT_2)&&GData.PlayerParams.m_SelfData.nLevel >= 30); 
-		m_CasinoShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SSF_BUTTON_BUYPIONT_4)); 
+		m_PVEShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVE_BATTLE_SYSTEM)&&GData.PlayerParams.m_SelfData.nLevel >= 30); 
+		m_CasinoShopBtn.SetActive(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.CASINO_SYSTEM)); 
 		this.m_RandomShopBtn.SetActive(GData.PlayerParams.m_DBShopFlag.lCloseTime >= GData.PlayerParams.GetServerTimeTicks());
 
 		this.m_DrawCardBtn.SetActive(!this.m_CasinoShopBtn.activeSelf);
