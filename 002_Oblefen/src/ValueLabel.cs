@@ -17,20 +17,20 @@ public class ValueLabel : MonoBehaviour {
         m_BGObj.SetActive(false);
         m_Value.text = value.ToString();
 
-        // The critical-hit background is shown only for the BTLT_SELF type. A crit of any other
+        // The critical-hit background is shown only for the DMG type. A crit of any other
         // type looks like a normal hit.
-        if (crit && (cType == BattleCalc.ValTextType.BTLT_SELF)) m_BGObj.SetActive(true);
+        if (crit && (cType == BattleCalc.ValTextType.DMG)) m_BGObj.SetActive(true);
         // Any type not listed here keeps the label's existing colour.
         switch (cType)
         {
-            case BattleCalc.ValTextType.BTLT_ENEMY:
-            case BattleCalc.ValTextType.BTLT_SELF:
+            case BattleCalc.ValTextType.BUFF_DMG:
+            case BattleCalc.ValTextType.DMG:
                 m_Value.color = new Color(1f, 0f, 0f);
                 break;
-            case BattleCalc.ValTextType.BTLT_HELP:
+            case BattleCalc.ValTextType.HP_RECOVER:
                 m_Value.color = new Color(0f, 1f, 0f);
                 break;
-            case BattleCalc.ValTextType.BLTL_OTHER:
+            case BattleCalc.ValTextType.SP_RECOVER:
                 m_Value.color = new Color(0.5f, 0.5f, 1f);
                 break;
         }

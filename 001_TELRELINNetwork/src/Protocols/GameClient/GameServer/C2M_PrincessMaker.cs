@@ -20,6 +20,15 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			Road = 5,       	// 道路
 			Cloud = 6,      	// 云层
 			Head = 7,       	// 头部
+			// The actions LikeAbilityWnd reads back from the reply's bAction (1 to 6, as PrincessWnd
+			// sends them), in the order that window lists its scenes; NONE is no action.
+			NONE = 0,
+			RACE = 1,
+			ADVENTURE = 2,
+			STORM = 3,
+			TRAINING = 4,
+			PRAYER = 5,
+			MEDITATION = 6,
 		}
 		public byte bAction;
 		public uint uXID;
