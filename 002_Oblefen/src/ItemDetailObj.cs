@@ -241,13 +241,13 @@ public class ItemDetailObj : MonoBehaviour {
             // when the widgets are hidden.
             if (m_Star != null && m_ItemRank != null)
             {
-                // Only weapons, armour and the three medicine types show a rank. Every other type
+                // Only equipment, rank-up items and the three smith types show a rank. Every other type
                 // hides it.
                 if (m_ItemData.cType != (byte)_ITEMDATA_.Type.EQUIP
-                    && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_ARMOR
-                    && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_MEDICINE
-                    && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_MPMEDICINE
-                    && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_HPMEDICINE)
+                    && m_ItemData.cType != (byte)_ITEMDATA_.Type.RANKUP
+                    && m_ItemData.cType != (byte)_ITEMDATA_.Type.SMITH_B
+                    && m_ItemData.cType != (byte)_ITEMDATA_.Type.SMITH_G
+                    && m_ItemData.cType != (byte)_ITEMDATA_.Type.SMITH_R)
                 {
                     m_Star.gameObject.SetActive(false);
                     m_ItemRank.gameObject.SetActive(false);
@@ -426,10 +426,10 @@ public class ItemDetailObj : MonoBehaviour {
             if (m_Star != null && m_ItemRank != null)
             {
                 if (m_ItemData.cType != (byte)_ITEMDATA_.Type.EQUIP
-                    && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_ARMOR
-                    && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_MEDICINE
-                    && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_MPMEDICINE
-                    && m_ItemData.cType != (byte)_ITEMDATA_.ITEM_TYPE.IT_HPMEDICINE)
+                    && m_ItemData.cType != (byte)_ITEMDATA_.Type.RANKUP
+                    && m_ItemData.cType != (byte)_ITEMDATA_.Type.SMITH_B
+                    && m_ItemData.cType != (byte)_ITEMDATA_.Type.SMITH_G
+                    && m_ItemData.cType != (byte)_ITEMDATA_.Type.SMITH_R)
                 {
                     m_Star.gameObject.SetActive(false);
                     m_ItemRank.gameObject.SetActive(false);
@@ -530,13 +530,13 @@ public class ItemDetailObj : MonoBehaviour {
         // cItemType leaves cDebuff at its default and target empty.
         switch (data.cItemType)
         {
-            case (byte)_ITEMDATA_.DRUG_BUFF_TYPE.DBT_BUFF_SELF:
-                buffData.cDebuff = (byte)_BUFFDATA_.DEBUFF.NO;
+            case 2:
+                buffData.cDebuff = 0;
                 target = _STRINGDATA_.GetString(4411); //自己
                 break;
 
-            case (byte)_ITEMDATA_.DRUG_BUFF_TYPE.DBT_BUFF_ENEMY:
-                buffData.cDebuff = (byte)_BUFFDATA_.DEBUFF.YES;
+            case 1:
+                buffData.cDebuff = 1;
                 target = _STRINGDATA_.GetString(4413); //敌人
                 break;
 

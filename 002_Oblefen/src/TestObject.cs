@@ -463,7 +463,7 @@ public class TestObject : MonoBehaviour
         if (dummyClient.m_playerParams.m_SelfData.nMoney >= 1000)
         {
             TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard drawCard = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard();
-            drawCard.cType = (byte)TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.DRAWCARDMODE.MONEY;
+            drawCard.cType = (byte)TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_MONEY;
             dummyClient.m_tcpEndPoint.SendProtocol(drawCard);
             ShowLog(nTcpEndPointID, "sendC2M_DrawCardByMoney");
         }
@@ -476,7 +476,7 @@ public class TestObject : MonoBehaviour
         if (dummyClient.m_playerParams.GetPoints() > 0)
         {
             TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard drawCard = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard();
-            drawCard.cType = (byte)TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.DRAWCARDMODE.POINT;
+            drawCard.cType = (byte)TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_POINT;
             dummyClient.m_tcpEndPoint.SendProtocol(drawCard);
             ShowLog(nTcpEndPointID, "sendC2M_DrawCardByPoint");
         }
@@ -488,7 +488,7 @@ public class TestObject : MonoBehaviour
         if (dummyClient.m_playerParams.m_SelfData.nLink >= 500)
         {
             TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard drawCard = new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard();
-            drawCard.cType = (byte)TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.DRAWCARDMODE.FRIEND_POINT;
+            drawCard.cType = (byte)TELRELIN.Network.Protocols.GameClient.GameServer.C2M_DrawCard.Colume.DRAW_LINK;
             dummyClient.m_tcpEndPoint.SendProtocol(drawCard);
             ShowLog(nTcpEndPointID, "sendC2M_DrawCardByLink");
         }
