@@ -686,7 +686,7 @@ MapAnnPicObj annPicObj = obj.GetComponent<MapAnnPicObj>();
 switch (annPicObj.m_Announces.pUrl)
 {
 case "MAPLIST":
-MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_ADVENTURE));
+MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAINSTAGE));
 MapWnd2.m_NowPage = 1;
 MainScreen.self.OpenMapWndInner(false, false, true);
 MapWnd2.m_Self.ToNextArea();
@@ -718,7 +718,7 @@ if (GData.PlayerParams.m_SelfData.nLevel < 30)
 AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8309u));
 return;
 }
-MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.MAP_TYPE_PVE));
+MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList<_MAPPOINTDATA_>().Find(x => x.cMapType == (_MAPPOINTDATA_.MAP_TYPE)(_MAPPOINTDATA_.MAP_TYPE.SURVIVAL));
 MapWnd2.m_NowPage = 1;
 MainScreen.self.OpenMapWndInner(false, false, true);
 MapWnd2.m_Self.ToNextArea();

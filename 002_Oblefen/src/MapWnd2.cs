@@ -404,7 +404,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVP_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.PVE:
+			case _MAPPOINTDATA_.MAP_TYPE.SURVIVAL:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVE_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 30)
 					continue;
 				break;
@@ -412,7 +412,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.POINT_COLLECTION_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10 || GData.PlayerParams.CheckPointCollectionOpen() == true)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.METTERING_POT:
+			case _MAPPOINTDATA_.MAP_TYPE.CAMPAIGN:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ACTIVITY_POINTS_SYSTEM) == false)
 					continue;
 		
@@ -537,7 +537,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			// Chapter-type points belong to one chapter map and are only built for m_NowChaputer.
 			// Chapter points are also listed in the old main grid, named 50000 - id so that grid
 			// sorts them.
-			if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.NEWHAND || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER) {
+			if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.NEWHAND || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GOTO_JP || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GETOUT_JP) {
 				if (data.cChaputer != m_NowChaputer)
 					continue;
 				MapPointObj tempMapPointObj = MapPointObj.SmallCreate(m_MapPointArea, data, status, colorIn, colorOut, preBranch, preCheck);
@@ -545,7 +545,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				// Object names are 100000 - id, so name order runs in reverse id order wherever
 				// children are sorted by name.
 				tempMapPointObj.name = (100000 - data.id).ToString();
-				if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER)
+				if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GOTO_JP || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GETOUT_JP)
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick += OnChangeBigMap;
 				else
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick += GoFromMapPoint;
@@ -718,7 +718,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVP_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.PVE:
+			case _MAPPOINTDATA_.MAP_TYPE.SURVIVAL:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVE_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 30)
 					continue;
 				break;
@@ -726,7 +726,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.POINT_COLLECTION_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10 || GData.PlayerParams.CheckPointCollectionOpen() == true)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.METTERING_POT:
+			case _MAPPOINTDATA_.MAP_TYPE.CAMPAIGN:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ACTIVITY_POINTS_SYSTEM) == false)
 					continue;
 		
@@ -834,15 +834,15 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			
 			if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE || 
 			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.NEWHAND || 
-			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || 
-			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER) 
+			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GOTO_JP || 
+			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GETOUT_JP) 
 			{
 				if (data.cChaputer != m_NowChaputer)
 					continue;
 				MapPointObj tempMapPointObj = MapPointObj.SmallCreate(m_MapPointArea, data, status, colorIn, colorOut, preBranch, preCheck);
 				tempMapPointObj.m_DragContent.draggablePanel = m_BigMapDragPanel;
 				tempMapPointObj.name = (100000 - data.id).ToString();
-				if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER)
+				if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GOTO_JP || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GETOUT_JP)
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick += OnChangeBigMap;
 				else
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick += GoFromMapPoint;
@@ -964,10 +964,10 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
       		case _MAPPOINTDATA_.Chaputer.CH1:
       			m_Info.m_FirBigMapPoint = m_MapPointData.id;
       			break;
-      		case _MAPPOINTDATA_.Chaputer.CH2:
+      		case _MAPPOINTDATA_.Chaputer.CH2_F:
       			m_Info.m_SecSmallMapPoint = m_MapPointData.id;
       			break;
-      		case _MAPPOINTDATA_.Chaputer.CH3:
+      		case _MAPPOINTDATA_.Chaputer.CH2_B:
       			m_Info.m_SecBigMapPoint = m_MapPointData.id;
       			break;
       		}
@@ -990,7 +990,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			C2M_LoadSPArea send = new C2M_LoadSPArea();
 			NetworkTask.PostPacket(send);
 			break;
-		case _MAPPOINTDATA_.MAP_TYPE.METTERING_POT:
+		case _MAPPOINTDATA_.MAP_TYPE.CAMPAIGN:
 
 			if (MainScreen.self.CheckPartyCost() == false)
 				return;
@@ -1025,7 +1025,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 	    		MainScreen.self.OpenPvPWnd();
 	    	}
 			break;
-		case _MAPPOINTDATA_.MAP_TYPE.PVE:
+		case _MAPPOINTDATA_.MAP_TYPE.SURVIVAL:
 			if (GData.PlayerParams.m_SelfData.nLevel < 30)
 			{
 				AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8309), null, false);
@@ -2330,11 +2330,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				case _MAPPOINTDATA_.Chaputer.CH1:
 					m_Info.m_ChaputerType = 1;
 					break;
-				case _MAPPOINTDATA_.Chaputer.CH2:
+				case _MAPPOINTDATA_.Chaputer.CH2_F:
 					m_Info.m_ChaputerType = 2;
 					m_Info.m_SelectSecBigMap = 0;
 					break;
-				case _MAPPOINTDATA_.Chaputer.CH3:
+				case _MAPPOINTDATA_.Chaputer.CH2_B:
 					m_Info.m_ChaputerType = 2;
 					m_Info.m_SelectSecBigMap = 1;
 					break;
@@ -2401,13 +2401,13 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             if (m_Info.m_SelectSecBigMap == 0) {
                 this.m_ChaputerMaps[1].SetActive(true);
 				m_ScaleMap = this.m_ChaputerMaps[1].transform;
-                m_NowChaputer = _MAPPOINTDATA_.Chaputer.CH2;
+                m_NowChaputer = _MAPPOINTDATA_.Chaputer.CH2_F;
                 if (m_Info.m_SecSmallMapPoint != 0)
                     tar = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetData(m_Info.m_SecSmallMapPoint);
             } else {
                 this.m_ChaputerMaps[2].SetActive(true);
 				m_ScaleMap = this.m_ChaputerMaps[2].transform;
-                m_NowChaputer = _MAPPOINTDATA_.Chaputer.CH3;
+                m_NowChaputer = _MAPPOINTDATA_.Chaputer.CH2_B;
                 
                 if (m_Info.m_SecBigMapPoint != 0)
                     tar = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetData(m_Info.m_SecBigMapPoint);
