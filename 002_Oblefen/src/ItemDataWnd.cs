@@ -324,10 +324,10 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
             m_InjectionBtn.SetActive(false);
         }
 
-        // The melting pot needs switch flag 5 plus VIP level 2 in the TW region, or level 3
+        // The melting pot needs the FIVE_STAR_SYSTEM switch (flag 5) plus VIP level 2 in the TW region, or level 3
         // elsewhere.
         int iVipLV = GData.CheckCountry_TW() ? 2 : 3;
-        if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SYSTEM_SWITCH_FLAG5) || GData.PlayerParams.GetVIPLevel() < iVipLV)
+        if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.FIVE_STAR_SYSTEM) || GData.PlayerParams.GetVIPLevel() < iVipLV)
         {
             m_SellBtn.transform.localPosition = new Vector3(200, 0, 0);
             m_UseBtn.transform.localPosition = new Vector3(0, 0, 0);
@@ -344,7 +344,7 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
 
         // Bulk use needs switch flag 5 and VIP 4. This hides it after the layout check above, and
         // snaps the buttons back to the narrow layout even if the injection button is still shown.
-        if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.SYSTEM_SWITCH_FLAG5) || GData.PlayerParams.GetVIPLevel() < 4)
+        if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.FIVE_STAR_SYSTEM) || GData.PlayerParams.GetVIPLevel() < 4)
         {
             m_SellBtn.transform.localPosition = new Vector3(200, 0, 0);
             m_UseBtn.transform.localPosition = new Vector3(0, 0, 0);

@@ -186,7 +186,7 @@ public class MainScreen : MonoBehaviour
             }
             else if (GData.CheckCountry_TW())
             {
-                if (GData.PlayerParams.GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.AP_EXPANSION))
+                if (GData.PlayerParams.GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
                 {
                     nApReamin = GData.PlayerParams.m_SelfData.GetAPRemainForVIP(lTicks, nAPLimit, 3);
                 }
@@ -3189,7 +3189,7 @@ public class MainScreen : MonoBehaviour
         m_Money.text = GData.PlayerParams.m_SelfData.nMoney.ToString();
         m_FPoint.text = GData.PlayerParams.m_SelfData.nLink.ToString();
         m_Level.text = GData.PlayerParams.m_SelfData.nLevel.ToString();
-        m_Rename.SetActive( (GData.PlayerParams.m_SelfData.lFlag & (long)PlayerDBData.FLAG.FORCE_CHANGE_NAME) != 0 ); 
+        m_Rename.SetActive( (GData.PlayerParams.m_SelfData.lFlag & (long)PlayerDBData.NEW_HAND_FLAG.MERGE_RENAME) != 0 ); 
 
         if (m_Rename.activeSelf)
         {
@@ -3214,11 +3214,11 @@ public class MainScreen : MonoBehaviour
         m_EXP.text = (GData.PlayerParams.m_SelfData.lExp - baseExp).ToString() + "/" + (needExp - baseExp).ToString();
         m_EXPBar.fillAmount = (float)(GData.PlayerParams.m_SelfData.lExp - baseExp) / (float)(needExp - baseExp);
 
-        // The VIP line appears in CH, TI and JP, and in TW only with the AP_EXPANSION switch on.
+        // The VIP line appears in CH, TI and JP, and in TW only with the PLATINUM_VIP_SYSTEM switch on.
         if (GData.CheckCountry_CH()
             || GData.CheckCountry_TI()
             || GData.CheckCountry_JP()
-            || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.AP_EXPANSION))
+            || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
             )
         {
             m_VIPRank.text = "[ffff80]" + _STRINGDATA_.GetString(3500) + ":[-]" + GData.PlayerParams.GetVIPLevel();
@@ -3822,12 +3822,12 @@ public class MainScreen : MonoBehaviour
 
         if (g_timeForCheckQuestFormAccount < System.DateTime.Now.Ticks)
         {
-            ptl.update_type =(int) C2M_UpdateQuest.UPDATE_TYPE.TYPE_CHECK_ACCOUNT;
+            ptl.update_type =(int) C2M_UpdateQuest.RESULT.ACCOUNT;
             g_timeForCheckQuestFormAccount = (System.DateTime.Now + new TimeSpan(0, 30, 0)).Ticks;
         }
         else
         {
-            ptl.update_type = (int)C2M_UpdateQuest.UPDATE_TYPE.TYPE_ONLY_UPDATE;
+            ptl.update_type = (int)C2M_UpdateQuest.RESULT.MAP;
         }
 
         NetworkTask.PostPacket(ptl, UpdateCounter, MainWndListObj.TYPE.QUEST);

@@ -106,7 +106,7 @@ public class ShoppingChargeObj : MonoBehaviour
                         else
                             m_Item[i].SetActive(false);
                         break;
-                    case Network.Protocols.GameClient.GameServer.AccChargeGift.GIFT_TYPE.LUCKYPOINT:
+                    case Network.Protocols.GameClient.GameServer.AccChargeGift.GIFT_TYPE.MONEY:
                         if (m_AccShoppingCharge.num[i] > 0)
                         {
                             m_ItemIcon[i].LoadAndSetIconExbyAtlas("MoneyIcon", "ui_common01");
@@ -118,7 +118,7 @@ public class ShoppingChargeObj : MonoBehaviour
                         else
                             m_Item[i].SetActive(false);
                         break;
-                    case Network.Protocols.GameClient.GameServer.AccChargeGift.GIFT_TYPE.HEARTPOINT:
+                    case Network.Protocols.GameClient.GameServer.AccChargeGift.GIFT_TYPE.LINK:
                         if (m_AccShoppingCharge.num[i] > 0)
                         {
                             m_ItemIcon[i].LoadAndSetIconExbyAtlas("LinkIcon", "ui_common01");
