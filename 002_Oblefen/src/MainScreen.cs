@@ -186,7 +186,7 @@ public class MainScreen : MonoBehaviour
             }
             else if (GData.CheckCountry_TW())
             {
-                if (GData.PlayerParams.GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.AP_EXPANSION))
+                if (GData.PlayerParams.GetVIPLevel() > 4 && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
                 {
                     nApReamin = GData.PlayerParams.m_SelfData.GetAPRemainForVIP(lTicks, nAPLimit, 3);
                 }
@@ -694,7 +694,7 @@ public class MainScreen : MonoBehaviour
     {
         PartyWnd.Create(transform, new Vector3(0, 0, -100), 0, 0, null, 0, false, false, BackKeys.BackBtnType.NULL);
         self.m_BackKeys.AddWnd(BackKeys.BackBtnType.MAP_WND_LIST, BackKeys.BackBtnType.PARTY_WND);
-        if (false == GData.PlayerParams. CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_EDIT_WND_NEXT))
+        if (false == GData.PlayerParams. CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT))
         {
             NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(self.OpenMainWnd));
         }
@@ -866,7 +866,7 @@ public class MainScreen : MonoBehaviour
         // map type then falls back to Normal.
         switch(mapData.type)
         {
-            case _AREADATA_.Type.Normal:
+            case _AREADATA_.Type.NORMAL:
                 mapPointID = mapData.uMapPoint;
                 break;
             case _AREADATA_.Type.PVP:
@@ -892,7 +892,7 @@ public class MainScreen : MonoBehaviour
 
         MapWnd2.m_LastMapID = uMapID;
 
-        MapWnd2.m_NowMapType = mpData != null && mpData.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS ? MapWnd2.MapType.PVP : MapWnd2.MapType.Normal;
+        MapWnd2.m_NowMapType = mpData != null && mpData.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS ? MapWnd2.MapType.PVP : MapWnd2.MapType.MainQuest;
         bool bLockPos = true;
         
         OpenMapWndInner(bLockPos, MapWnd2.m_DropItemMap != null && MapWnd2.m_DropItemXid != 0, true);
@@ -931,11 +931,11 @@ public class MainScreen : MonoBehaviour
         CloseWnd(false);
         PartyWnd.Create(transform, new Vector3(0, 0, -100), 0, 0, null, 0, false, false, lastWnd);
 
-        if (GData.PlayerParams. CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_EDIT_WND_NEXT) == false)
+        if (GData.PlayerParams. CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT) == false)
         {
             MapWnd2.m_NowPage = 2;
             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find((_MAPPOINTDATA_ x) => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE);
-            NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(self.OpenMapWndInner));
+            NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(() => self.OpenMapWndInner()));
         }
         else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_WORKSHOP) == false)
         {
@@ -3017,7 +3017,7 @@ public class MainScreen : MonoBehaviour
 
     public void OpenGuildListBtn(BackKeys.BackBtnType backType)
     {
-        if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_GUILDLIST_WND_NEXT))
+        if (false == GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_GUILD_WND))
         {
             NewHandWnd.ShowNewHand(18);
         }
@@ -3189,7 +3189,7 @@ public class MainScreen : MonoBehaviour
         m_Money.text = GData.PlayerParams.m_SelfData.nMoney.ToString();
         m_FPoint.text = GData.PlayerParams.m_SelfData.nLink.ToString();
         m_Level.text = GData.PlayerParams.m_SelfData.nLevel.ToString();
-        m_Rename.SetActive( (GData.PlayerParams.m_SelfData.lFlag & (long)PlayerDBData.FLAG.FORCE_CHANGE_NAME) != 0 ); 
+        m_Rename.SetActive( (GData.PlayerParams.m_SelfData.lFlag & (long)PlayerDBData.NEW_HAND_FLAG.MERGE_RENAME) != 0 ); 
 
         if (m_Rename.activeSelf)
         {
@@ -3214,11 +3214,11 @@ public class MainScreen : MonoBehaviour
         m_EXP.text = (GData.PlayerParams.m_SelfData.lExp - baseExp).ToString() + "/" + (needExp - baseExp).ToString();
         m_EXPBar.fillAmount = (float)(GData.PlayerParams.m_SelfData.lExp - baseExp) / (float)(needExp - baseExp);
 
-        // The VIP line appears in CH, TI and JP, and in TW only with the AP_EXPANSION switch on.
+        // The VIP line appears in CH, TI and JP, and in TW only with the PLATINUM_VIP_SYSTEM switch on.
         if (GData.CheckCountry_CH()
             || GData.CheckCountry_TI()
             || GData.CheckCountry_JP()
-            || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.AP_EXPANSION))
+            || (GData.CheckCountry_TW() && GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PLATINUM_VIP_SYSTEM))
             )
         {
             m_VIPRank.text = "[ffff80]" + _STRINGDATA_.GetString(3500) + ":[-]" + GData.PlayerParams.GetVIPLevel();
@@ -3822,12 +3822,12 @@ public class MainScreen : MonoBehaviour
 
         if (g_timeForCheckQuestFormAccount < System.DateTime.Now.Ticks)
         {
-            ptl.update_type =(int) C2M_UpdateQuest.UPDATE_TYPE.TYPE_CHECK_ACCOUNT;
+            ptl.update_type =(int) C2M_UpdateQuest.RESULT.ACCOUNT;
             g_timeForCheckQuestFormAccount = (System.DateTime.Now + new TimeSpan(0, 30, 0)).Ticks;
         }
         else
         {
-            ptl.update_type = (int)C2M_UpdateQuest.UPDATE_TYPE.TYPE_ONLY_UPDATE;
+            ptl.update_type = (int)C2M_UpdateQuest.RESULT.MAP;
         }
 
         NetworkTask.PostPacket(ptl, UpdateCounter, MainWndListObj.TYPE.QUEST);

@@ -41,7 +41,7 @@ public class OnlyForBattle : MonoBehaviour {
 	/// </summary>
 	public void Play (_NEWHAND_ NewHandData) {
 		if(NewHandData == null) {return;}
-		if(NewHandData.PlayType != _NEWHAND_.PLAY_TYPE.BLACK_BY_CODE_AND_OPEN_BY_CODE) {return;}
+		if(NewHandData.PlayType != _NEWHAND_.PLAY_TYPE.ONLY_FOR_BATTLE) {return;}
 
 		m_NewHandData = NewHandData;
 		// The object is activated before StartCoroutine, because Unity will not start a coroutine
@@ -97,7 +97,7 @@ public class OnlyForBattle : MonoBehaviour {
 				// the hero at the bu slot of the player's team has left action position bu.
 				m_ClickArea.gameObject.SetActive(false);
 				m_Step5Show.SetActive(true);
-				while(MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].m_ActPos == CTeamPos.bu) {
+				while(MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].m_ActPos == CTeamPos.Main_2) {
 					yield return null;
 				}
 				break;
@@ -114,10 +114,10 @@ public class OnlyForBattle : MonoBehaviour {
 			case 25:
 				// Clears bCast and gives 10 SP to the hero at the player's bu slot, then refreshes
 				// its UI so the player can cast at once. The wait ends when that unit has cast.
-				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].bCast = false;
-				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].aHero.nSP = 10;
-				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].aHero, false);
-				while(MainScreen.self.m_BattleWnd != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].bCast) {
+				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].bCast = false;
+				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].aHero.nSP = 10;
+				MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].aHero, false);
+				while(MainScreen.self.m_BattleWnd != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].bCast) {
 					yield return null;
 				}
 				break;
@@ -129,73 +129,73 @@ public class OnlyForBattle : MonoBehaviour {
 			case 31:
 				m_ClickArea.gameObject.SetActive(false);
 				m_Step5Show.SetActive(true);
-				while(MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.bu]].m_ActPos == CTeamPos.bu) {
+				while(MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_BattleUnitUIs[MainScreen.self.m_BattleWnd.m_BattleAction.m_Teams[BattleCalc.TeamIndex(false)].m_HeroActPos[CTeamPos.Main_2]].m_ActPos == CTeamPos.Main_2) {
 					yield return null;
 				}
 				break;
 			case 33:
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].aHero != null) {
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].aHero.nSP = 10;
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].aHero, false);
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].aHero != null) {
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].aHero.nSP = 10;
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].aHero, false);
 
 					// Drag and drop are removed from every filled slot so the only possible action
 					// is casting. They are attached again below after every filled slot has bCast
 					// set.
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].gameObject).onDrop = null;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].gameObject).onDrag = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].gameObject).onDrop = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].gameObject).onDrag = null;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].aHero != null) {
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].aHero.nSP = 10;
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].aHero, false);
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].aHero != null) {
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].aHero.nSP = 10;
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].aHero, false);
 
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].gameObject).onDrop = null;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].gameObject).onDrag = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].gameObject).onDrop = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].gameObject).onDrag = null;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].aHero != null) {
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].aHero.nSP = 10;
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].aHero, false);
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].aHero != null) {
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].aHero.nSP = 10;
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].aHero, false);
 
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].gameObject).onDrop = null;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].gameObject).onDrag = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].gameObject).onDrop = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].gameObject).onDrag = null;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].aHero != null) {
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].aHero.nSP = 10;
-					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].aHero, false);
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].aHero != null) {
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].aHero.nSP = 10;
+					MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].SetData(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].aHero, false);
 
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].gameObject).onDrop = null;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].gameObject).onDrag = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].gameObject).onDrop = null;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].gameObject).onDrag = null;
 				}
 
 				// Empty slots (aHero null) do not count, so the wait ends as soon as every slot
 				// that holds a hero has cast.
-				while(MainScreen.self.m_BattleWnd != null && ((MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].bCast)
-					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].bCast)
-					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].bCast)
-					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].bCast) )) {
+				while(MainScreen.self.m_BattleWnd != null && ((MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].bCast)
+					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].bCast)
+					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].bCast)
+					|| (MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].aHero != null && !MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].bCast) )) {
 					yield return null;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].aHero != null) {
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].DropUnitUI;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.en].OnDragEvt;
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].aHero != null) {
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].DropUnitUI;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_1].OnDragEvt;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].aHero != null) {
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].DropUnitUI;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.bu].OnDragEvt;
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].aHero != null) {
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].DropUnitUI;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_2].OnDragEvt;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].aHero != null) {
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].DropUnitUI;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.mi].OnDragEvt;
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].aHero != null) {
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].DropUnitUI;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_3].OnDragEvt;
 				}
 
-				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].aHero != null) {
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].DropUnitUI;
-					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.ha].OnDragEvt;
+				if(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].aHero != null) {
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].gameObject).onDrop += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].DropUnitUI;
+					UIEventListener.Get(MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].gameObject).onDrag += MainScreen.self.m_BattleWnd.m_BattleUnitUIs[CTeamPos.Main_4].OnDragEvt;
 				}
 				break;
 			case 35:
@@ -208,7 +208,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.HOME_DRAW_CARD:
+		case _NEWHAND_.GROUP.FIRST_DRAW_CARD:
 			// The CH, TI and JP country builds skip the shop street step, so the same draw card
 			// waits use different order numbers (14/16 here, 16/18 below).
 			if(GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP()) {
@@ -253,7 +253,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.ITEMMENU:
+		case _NEWHAND_.GROUP.HELP_ITEMMENU:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<ItemMenu>.m_Self == null) { yield return null;}
@@ -282,7 +282,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.EQUIP:
+		case _NEWHAND_.GROUP.FIRST_EQUIP_UPGRADE:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<ItemMenu>.m_Self == null) { yield return null;}
@@ -309,7 +309,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.PVP:
+		case _NEWHAND_.GROUP.PVP_SYSTEM_GUIDE:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<MapWnd2>.m_Self == null || !GeneralWnd<MapWnd2>.m_Self.m_OldMainMapArea.activeSelf) { yield return null;}
@@ -322,7 +322,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.INVITE_GIRL:
+		case _NEWHAND_.GROUP.PRINCESS_SYSTEM_GUIDE:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<PrincessWnd>.m_Self == null) { yield return null;}
@@ -332,7 +332,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.QUEST:
+		case _NEWHAND_.GROUP.QUEST_SERIES:
 			switch(m_NewHandData.uOrder)
 			{
 			case 2:
@@ -351,7 +351,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.LEVEL_UP:
+		case _NEWHAND_.GROUP.LEVELUP_SERIES:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<HeroMenuWnd>.m_Self == null || !GeneralWnd<HeroMenuWnd>.m_Self.gameObject.activeInHierarchy || _GAMEDATA_<uint, _HERODATA_>.GetData(MainScreen.self.m_HeroWnd.m_SelectHero.uXID).uCost != 0) {yield return null;}
@@ -361,7 +361,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.RANK_UP:
+		case _NEWHAND_.GROUP.RANKUP_SERIES:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<HeroMenuWnd>.m_Self == null || !GeneralWnd<HeroMenuWnd>.m_Self.gameObject.activeInHierarchy || _GAMEDATA_<uint, _HERODATA_>.GetData(MainScreen.self.m_HeroWnd.m_SelectHero.uXID).uCost != 0) {yield return null;}
@@ -371,7 +371,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.GUILD_MISSION:
+		case _NEWHAND_.GROUP.GUILD_MISSION_SYSTEM_GUIDE:
 			switch(m_NewHandData.uOrder) {
 			case 14:
 				while(GeneralWnd<GuildMissionWnd>.m_Self == null || GeneralWnd<GuildMissionWnd>.m_Self.m_BeSelectMapID == 0) { yield return null; }
@@ -392,7 +392,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.ALERT_OFTEN_FRIEND:
+		case _NEWHAND_.GROUP.FIRST_ADD_FRIEND:
 			switch(m_NewHandData.uOrder) {
 			case 1:
 				while(GeneralWnd<MenuInfo>.m_Self == null && GeneralWnd<MainWnd>.m_Self != null) { yield return null;}
@@ -528,19 +528,19 @@ public class OnlyForBattle : MonoBehaviour {
 				return "-257,-170,245,103";
 			}
 			break;
-		case _NEWHAND_.GROUP.QUEST:
+		case _NEWHAND_.GROUP.QUEST_SERIES:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				return "-366,145,170,130";
 			}
 			break;
-		case _NEWHAND_.GROUP.LEVEL_UP:
+		case _NEWHAND_.GROUP.LEVELUP_SERIES:
 			switch(m_NewHandData.uOrder) {
 			case 3:
 				return "-257,-170,245,103";
 			}
 			break;
-		case _NEWHAND_.GROUP.RANK_UP:
+		case _NEWHAND_.GROUP.RANKUP_SERIES:
 			switch(m_NewHandData.uOrder) {
 			case 3:
 				return "26,-170,245,103";
