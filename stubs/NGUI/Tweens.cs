@@ -7,7 +7,7 @@ public class TweenPosition : UITweener
 	public Vector3 from;
 	public Vector3 to;
 
-	// A tween added without values stands still where the object is.
+	// A tween added without values (as the other tweens) stands still where the object is.
 	void Awake()
 	{
 		if (from == Vector3.zero && to == Vector3.zero) from = to = transform.localPosition;
@@ -32,6 +32,11 @@ public class TweenScale : UITweener
 {
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
+
+	void Awake()
+	{
+		if (from == Vector3.one && to == Vector3.one) from = to = transform.localScale;
+	}
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
@@ -69,6 +74,11 @@ public class TweenAlpha : UITweener
 {
 	public float from = 1f;
 	public float to = 1f;
+
+	void Awake()
+	{
+		if (from == 1f && to == 1f) from = to = alpha;
+	}
 
 	// The alpha of the widget on this object; without one, of the panel here or of every widget under
 	// this object.
@@ -120,6 +130,11 @@ public class TweenColor : UITweener
 {
 	public Color from = Color.white;
 	public Color to = Color.white;
+
+	void Awake()
+	{
+		if (from == Color.white && to == Color.white) from = to = color;
+	}
 
 	// The colour of the widget on this object, or of every widget under it when it has none.
 	public Color color
