@@ -55,7 +55,7 @@ namespace UnityEngine
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				found = new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
 			else
-				found = Placeholders.CreateAsset(AssetFiles.AssetName(path), systemTypeInstance);
+				found = Placeholders.CreateAsset(AssetFiles.AssetName(path), systemTypeInstance, AssetFiles.ReadPrefab(Path.Combine(AssetFiles.ResourcesFolder, path)));
 			if (found != null) s_Loaded[key] = found;
 			return found;
 		}
@@ -193,6 +193,20 @@ namespace UnityEngine
 			foreach (string ext in s_TextExtensions)
 				if (File.Exists(pathWithoutExtension + ext)) return pathWithoutExtension + ext;
 			return null;
+		}
+
+		// The prefab's file <path>.prefab, lines "field: name name ...": the elements of its array
+		// fields; null when there is none.
+		internal static Dictionary<string, string[]> ReadPrefab(string pathWithoutExtension)
+		{
+			if (!File.Exists(pathWithoutExtension + ".prefab")) return null;
+			Dictionary<string, string[]> arrays = new Dictionary<string, string[]>();
+			foreach (string line in File.ReadAllLines(pathWithoutExtension + ".prefab"))
+			{
+				int colon = line.IndexOf(':');
+				if (colon > 0) arrays[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+			}
+			return arrays;
 		}
 
 		internal static Type TypeOfFile(string fileName)

@@ -3,7 +3,8 @@
 // project has that name, the placeholder carries it, and each of its Inspector fields (public or
 // [SerializeField], not [HideInInspector], of GameObject or a Component type) holds a blank child
 // placeholder of that type, filled the same way further down when its class is the project's
-// (the stand-ins' own classes keep their defaults). Arrays and lists stay empty.
+// (the stand-ins' own classes keep their defaults). Arrays and lists stay empty, unless the prefab's
+// file (<asset path>.prefab, lines "field: name name ...") names the elements of an array field.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,11 +25,11 @@ namespace UnityEngine
 		static readonly Dictionary<string, Type> s_Behaviours = new Dictionary<string, Type>();
 		static int s_AssemblyCount;
 
-		internal static Object CreateAsset(string assetName, Type type)
+		internal static Object CreateAsset(string assetName, Type type, Dictionary<string, string[]> arrays = null)
 		{
 			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
-				GameObject go = CreateGameObject(assetName);
+				GameObject go = CreateGameObject(assetName, arrays);
 				if (type == typeof(Object) || type == typeof(GameObject)) return go;
 				Component c = go.GetComponent(type);
 				if (c == null && !type.IsAbstract) c = go.AddComponent(type);
@@ -40,14 +41,14 @@ namespace UnityEngine
 			return o;
 		}
 
-		static GameObject CreateGameObject(string assetName)
+		static GameObject CreateGameObject(string assetName, Dictionary<string, string[]> arrays)
 		{
 			GameObject go = new GameObject(assetName, true);
 			Type behaviour = FindBehaviour(assetName);
 			if (behaviour != null)
 			{
 				int count = 0;
-				Fill(go.AddComponent(behaviour), 0, new List<Type> { behaviour }, ref count);
+				Fill(go.AddComponent(behaviour), 0, new List<Type> { behaviour }, ref count, arrays);
 			}
 			return go;
 		}
@@ -85,12 +86,20 @@ namespace UnityEngine
 			return found;
 		}
 
-		static void Fill(Component component, int depth, List<Type> path, ref int count)
+		static void Fill(Component component, int depth, List<Type> path, ref int count, Dictionary<string, string[]> arrays = null)
 		{
 			foreach (FieldInfo f in Cloner.SerializedFields(component.GetType()))
 			{
 				Type ft = f.FieldType;
 				object value = f.GetValue(component);
+				string[] names;
+				if (ft.IsArray && arrays != null && arrays.TryGetValue(f.Name, out names))
+				{
+					Array elements = Array.CreateInstance(ft.GetElementType(), names.Length);
+					for (int i = 0; i < names.Length; i++) elements.SetValue(Child(component, names[i], ft.GetElementType(), depth, path, ref count), i);
+					f.SetValue(component, elements);
+					continue;
+				}
 				if (ft.IsArray)
 				{
 					if (value == null) f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
@@ -108,28 +117,32 @@ namespace UnityEngine
 				}
 				if (f.IsDefined(typeof(HideInInspector), false) || count >= MaxObjects) continue;
 				if (value is Object && (Object)value != null) continue;
-				bool isObject = ft == typeof(GameObject);
-				bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
-				if (!isObject && !isComponent) continue;
-
-				GameObject child = new GameObject(f.Name, true);
-				count++;
-				child.m_Transform.m_Parent = component.transform;
-				component.transform.m_Children.Add(child.m_Transform);
-				if (isObject)
-				{
-					f.SetValue(component, child);
-					continue;
-				}
-				Component c = child.AddComponent(ft);
-				f.SetValue(component, c);
-				if (depth + 1 < MaxDepth && !path.Contains(ft) && IsProjects(ft))
-				{
-					path.Add(ft);
-					Fill(c, depth + 1, path, ref count);
-					path.RemoveAt(path.Count - 1);
-				}
+				object made = Child(component, f.Name, ft, depth, path, ref count);
+				if (made != null) f.SetValue(component, made);
 			}
+		}
+
+		// A blank child placeholder of that type (a GameObject or a component on one), or null for
+		// any other type.
+		static object Child(Component component, string name, Type ft, int depth, List<Type> path, ref int count)
+		{
+			bool isObject = ft == typeof(GameObject);
+			bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
+			if (!isObject && !isComponent) return null;
+
+			GameObject child = new GameObject(name, true);
+			count++;
+			child.m_Transform.m_Parent = component.transform;
+			component.transform.m_Children.Add(child.m_Transform);
+			if (isObject) return child;
+			Component c = child.AddComponent(ft);
+			if (depth + 1 < MaxDepth && !path.Contains(ft) && IsProjects(ft))
+			{
+				path.Add(ft);
+				Fill(c, depth + 1, path, ref count);
+				path.RemoveAt(path.Count - 1);
+			}
+			return c;
 		}
 	}
 }
