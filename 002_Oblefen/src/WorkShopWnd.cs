@@ -347,7 +347,7 @@ public class WorkShopWnd : GeneralWnd<WorkShopWnd>
     /// Shows the detail panel and registers it with the back-key stack, which OnClickCancel checks
     /// before popping.
     /// </summary>
-    public void OpenWorkShopMenu(GameData._WORKSHOPDATA_ workShopData, bool bUnlearn)
+    public void OpenWorkShopMenu(TELRELIN.GameData._WORKSHOPDATA_ workShopData, bool bUnlearn)
     {
         m_WorkShopMenu.transform.localPosition = new Vector3(0f, 0f, -50f);
         m_WorkShopMenu.gameObject.SetActive(true);
