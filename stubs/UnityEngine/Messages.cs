@@ -9,12 +9,12 @@ namespace UnityEngine
 {
 	internal static class Messages
 	{
-		static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo[]> s_Methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo[]>();
+		static readonly Dictionary<(Type, string), MethodInfo[]> s_Methods = new Dictionary<(Type, string), MethodInfo[]>();
 
 		// The methods of that name taking at most one parameter, the most derived class first.
 		static MethodInfo[] Find(Type type, string name)
 		{
-			KeyValuePair<Type, string> key = new KeyValuePair<Type, string>(type, name);
+			(Type, string) key = (type, name);
 			MethodInfo[] found;
 			if (s_Methods.TryGetValue(key, out found)) return found;
 			List<MethodInfo> list = new List<MethodInfo>();
@@ -40,8 +40,6 @@ namespace UnityEngine
 			}
 			return value != null ? (one ?? none) : (none ?? one);
 		}
-
-		internal static bool Has(MonoBehaviour target, string name) { return Find(target.GetType(), name).Length > 0; }
 
 		// Calls the message; a method that returns an IEnumerator runs as a coroutine.
 		internal static bool Call(MonoBehaviour target, string name)
