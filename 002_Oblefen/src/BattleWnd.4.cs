@@ -348,7 +348,7 @@ public partial class BattleWnd : MonoBehaviour
 
     /// <summary>
     /// Empties a team. For the enemy side, every status panel is destroyed and a fresh one is built
-    /// for each position except None.
+    /// for each position except None, Sub_1, Sub_2 and Addendum_1.
     /// </summary>
     public void BattleTeamClear(byte t_cTeam)
     {
@@ -376,6 +376,18 @@ public partial class BattleWnd : MonoBehaviour
             foreach (CTeamPos eTeamPos in System.Enum.GetValues(typeof(CTeamPos)))
             {
                 if (eTeamPos == CTeamPos.None)
+                {
+                    continue;
+                }
+                if (eTeamPos == CTeamPos.Sub_1)
+                {
+                    continue;
+                }
+                if (eTeamPos == CTeamPos.Sub_2)
+                {
+                    continue;
+                }
+                if (eTeamPos == CTeamPos.Addendum_1)
                 {
                     continue;
                 }

@@ -520,7 +520,7 @@ public partial class BattleWnd : MonoBehaviour
             //! 响应AutoCast技能释放
             foreach (CHero aHero in m_AutoCastList)
             {
-                // Passing false means no unit panel is created here. An invalid, pet or boss
+                // Passing false means no unit panel is created here. An invalid or substitute
                 // position returns null.
                 BattleUnitUI aBattleUnitUI = InitUnitUI(aHero.TeamPos, aHero.m_ActPos, false);
                 if (aBattleUnitUI.aHero != null)
@@ -730,11 +730,19 @@ public partial class BattleWnd : MonoBehaviour
 
         UIEventListener.Get(m_SpeedUpBtn).onClick += OnClickSpeedUpBtn;
 
-        // Panels are prebuilt only for hero slots, each at its own slot. Pet, boss and auxiliary
+        // Panels are prebuilt only for hero slots, each at its own slot. Substitute and auxiliary
         // slots get none.
         foreach (CTeamPos aTeamPos in Enum.GetValues(typeof(CTeamPos)))
         {
             if (aTeamPos == CTeamPos.None)
+            {
+                continue;
+            }
+            if (aTeamPos == CTeamPos.Sub_1)
+            {
+                continue;
+            }
+            if (aTeamPos == CTeamPos.Sub_2)
             {
                 continue;
             }
@@ -793,6 +801,15 @@ public partial class BattleWnd : MonoBehaviour
     public BattleUnitUI InitUnitUI(CTeamPos aTeamPos, CTeamPos aActPos, bool bCreate)
     {
         if (aActPos == CTeamPos.None)
+        {
+            return null;
+        }
+        if (aActPos == CTeamPos.Sub_1)
+        {
+            return null;
+        }
+
+        if (aActPos == CTeamPos.Sub_2)
         {
             return null;
         }
