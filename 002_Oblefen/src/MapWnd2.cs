@@ -27,7 +27,9 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 	
 	public enum MapType
 	{
-		MainQuest = 0, SPEvent = 1,
+		MainQuest = 0, SPEvent = 1, PVP = 2,
+		// The stage area page (m_NowPage 3), as BackKeys compares it.
+		STAGEAREAWND = 3,
 	}
 
 	public enum Chapter
@@ -361,7 +363,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		var maxArea_Pro =  GData.PlayerParams.GetMaxMainAreaRate();
 		var maxArea = _GAMEDATA_<uint, _AREADATA_>.GetData(maxArea_Pro / 100);
 		var preObjInTW = maxArea_Pro % 100 >= 12;
-		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Town_Open);
+		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE);
 
 		var dataList = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();
 		for (int i = 0; i < dataList.Count; i++)
@@ -402,7 +404,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVP_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.PVE:
+			case _MAPPOINTDATA_.MAP_TYPE.SURVIVAL:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVE_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 30)
 					continue;
 				break;
@@ -410,7 +412,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.POINT_COLLECTION_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10 || GData.PlayerParams.CheckPointCollectionOpen() == true)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.METTERING_POT:
+			case _MAPPOINTDATA_.MAP_TYPE.CAMPAIGN:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ACTIVITY_POINTS_SYSTEM) == false)
 					continue;
 		
@@ -419,8 +421,8 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if(act == null || act.cSwitch == 0)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.YellowFlower:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.YellowFlower) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckBossFightOpen() == true)
+			case _MAPPOINTDATA_.MAP_TYPE.BOSS:
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BOSS_FIGHT_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckBossFightOpen() == true)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.HIT_WALL:
@@ -475,7 +477,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand == true)
 				continue;
 				
-				var areaDataList = _AREADATA_.GetAreaData(_AREADATA_.Type.Main, true, data.id);
+				var areaDataList = _AREADATA_.GetAreaData(_AREADATA_.Type.NORMAL, true, data.id);
 			                                          
 				if (areaDataList == null || areaDataList.Count == 0)
 					continue;
@@ -535,7 +537,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			// Chapter-type points belong to one chapter map and are only built for m_NowChaputer.
 			// Chapter points are also listed in the old main grid, named 50000 - id so that grid
 			// sorts them.
-			if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.NEWHAND || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER) {
+			if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.NEWHAND || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GOTO_JP || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GETOUT_JP) {
 				if (data.cChaputer != m_NowChaputer)
 					continue;
 				MapPointObj tempMapPointObj = MapPointObj.SmallCreate(m_MapPointArea, data, status, colorIn, colorOut, preBranch, preCheck);
@@ -543,7 +545,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				// Object names are 100000 - id, so name order runs in reverse id order wherever
 				// children are sorted by name.
 				tempMapPointObj.name = (100000 - data.id).ToString();
-				if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER)
+				if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GOTO_JP || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GETOUT_JP)
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick += OnChangeBigMap;
 				else
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick += GoFromMapPoint;
@@ -681,7 +683,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		var maxArea_Pro =  GData.PlayerParams.GetMaxMainAreaRate();
 		var maxArea = _GAMEDATA_<uint, _AREADATA_>.GetData(maxArea_Pro / 100);
 		var preObjInTW = maxArea_Pro % 100 >= 12;
-		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Town_Open);
+		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE);
 		
 		var dataList = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList();		
 		for (int i = 0; i < dataList.Count; i++)
@@ -716,7 +718,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVP_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.PVE:
+			case _MAPPOINTDATA_.MAP_TYPE.SURVIVAL:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PVE_BATTLE_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 30)
 					continue;
 				break;
@@ -724,7 +726,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.POINT_COLLECTION_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 10 || GData.PlayerParams.CheckPointCollectionOpen() == true)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.METTERING_POT:
+			case _MAPPOINTDATA_.MAP_TYPE.CAMPAIGN:
 				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.ACTIVITY_POINTS_SYSTEM) == false)
 					continue;
 		
@@ -733,8 +735,8 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if(act == null || act.cSwitch == 0)
 					continue;
 				break;
-			case _MAPPOINTDATA_.MAP_TYPE.YellowFlower:
-				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.YellowFlower) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckBossFightOpen() == true)
+			case _MAPPOINTDATA_.MAP_TYPE.BOSS:
+				if (notNewHand || GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BOSS_FIGHT_SYSTEM) == false || GData.PlayerParams.m_SelfData.nLevel < 5 || GData.PlayerParams.CheckBossFightOpen() == true)
 					continue;
 				break;
 			case _MAPPOINTDATA_.MAP_TYPE.HIT_WALL:
@@ -763,7 +765,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				if (notNewHand == true)
 					continue;
 
-				var areaDataList = _AREADATA_.GetAreaData(_AREADATA_.Type.Main, true, data.id);
+				var areaDataList = _AREADATA_.GetAreaData(_AREADATA_.Type.NORMAL, true, data.id);
 			                                          
 				if (areaDataList == null || areaDataList.Count == 0)
 					continue;
@@ -832,15 +834,15 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			
 			if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE || 
 			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.NEWHAND || 
-			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || 
-			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER) 
+			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GOTO_JP || 
+			    data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GETOUT_JP) 
 			{
 				if (data.cChaputer != m_NowChaputer)
 					continue;
 				MapPointObj tempMapPointObj = MapPointObj.SmallCreate(m_MapPointArea, data, status, colorIn, colorOut, preBranch, preCheck);
 				tempMapPointObj.m_DragContent.draggablePanel = m_BigMapDragPanel;
 				tempMapPointObj.name = (100000 - data.id).ToString();
-				if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.BIG_CHAPETER || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.SMALL_CHAPETER)
+				if (data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GOTO_JP || data.cMapType == _MAPPOINTDATA_.MAP_TYPE.GETOUT_JP)
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick += OnChangeBigMap;
 				else
 					UIEventListener.Get(tempMapPointObj.gameObject).onClick += GoFromMapPoint;
@@ -962,10 +964,10 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
       		case _MAPPOINTDATA_.Chaputer.CH1:
       			m_Info.m_FirBigMapPoint = m_MapPointData.id;
       			break;
-      		case _MAPPOINTDATA_.Chaputer.CH2:
+      		case _MAPPOINTDATA_.Chaputer.CH2_F:
       			m_Info.m_SecSmallMapPoint = m_MapPointData.id;
       			break;
-      		case _MAPPOINTDATA_.Chaputer.CH3:
+      		case _MAPPOINTDATA_.Chaputer.CH2_B:
       			m_Info.m_SecBigMapPoint = m_MapPointData.id;
       			break;
       		}
@@ -973,13 +975,13 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         
         List<_AREADATA_> areaData = new List<_AREADATA_>();
 
-		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Town_Open);
+		var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE);
 
 		switch (m_MapPointData.cMapType) {
 		case _MAPPOINTDATA_.MAP_TYPE.EVENTSTAGE:
 			if(MainScreen.self.CheckPartyCost() == false)
 				return;
-			if(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Bingo)==false)
+			if(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_ACYIVITY)==false)
 			{
 				NewHandWnd.ShowNewHand(10, null);
 			}
@@ -988,7 +990,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			C2M_LoadSPArea send = new C2M_LoadSPArea();
 			NetworkTask.PostPacket(send);
 			break;
-		case _MAPPOINTDATA_.MAP_TYPE.METTERING_POT:
+		case _MAPPOINTDATA_.MAP_TYPE.CAMPAIGN:
 
 			if (MainScreen.self.CheckPartyCost() == false)
 				return;
@@ -1023,7 +1025,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 	    		MainScreen.self.OpenPvPWnd();
 	    	}
 			break;
-		case _MAPPOINTDATA_.MAP_TYPE.PVE:
+		case _MAPPOINTDATA_.MAP_TYPE.SURVIVAL:
 			if (GData.PlayerParams.m_SelfData.nLevel < 30)
 			{
 				AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(8309), null, false);
@@ -1034,7 +1036,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				NetworkTask.PostPacket(send2);
 			}
 			break;
-		case _MAPPOINTDATA_.MAP_TYPE.YellowFlower:
+		case _MAPPOINTDATA_.MAP_TYPE.BOSS:
 			if (GData.PlayerParams.m_SelfData.nLevel < 10)
 			{
 				AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(9335), null, false);
@@ -1050,12 +1052,12 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			if( MainScreen.self.CheckPartyCost() == false)
 				return;
 			
-			if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Challenge_1) && 
+			if (!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.SECOND_MAP_WND) && 
 			    	notNewHand == false)  
 			    	NewHandWnd.ShowNewHand(9, null);
 			
 			m_NowMapType = MapType.MainQuest;
-			areaData = _AREADATA_.GetAreaData(_AREADATA_.Type.Main, true, m_MapPointData.id);
+			areaData = _AREADATA_.GetAreaData(_AREADATA_.Type.NORMAL, true, m_MapPointData.id);
 			SetMapArea(areaData);
 			break;
 		case _MAPPOINTDATA_.MAP_TYPE.NEWHAND:
@@ -1063,7 +1065,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				NewHandWnd.ShowNewHand(4, null);
 			
 			m_NowMapType = MapType.MainQuest;
-			areaData = _AREADATA_.GetAreaData(_AREADATA_.Type.Challenge, false);
+			areaData = _AREADATA_.GetAreaData(_AREADATA_.Type.NEWHAND, false);
 			SetMapArea(areaData);
 			break;
 		case _MAPPOINTDATA_.MAP_TYPE.POINT_COLLECTION:
@@ -1914,14 +1916,14 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			// 做設定地圖關卡UI
 			InitSelectStageArea(uAreaID);
 
-			if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Town_Open) == false && 
+			if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.BATTLE) == false && 
 		    MainScreen.self.m_NewHandWnd != null)
 		    	MainScreen.self.NewHandCallBackDo();
 				
 			// uAreaID / 100 yields the parent area. If that is a special area, the map type
 			// switches to event so the event description is used.
 			var thisArea = _GAMEDATA_<uint, _AREADATA_>.GetData(uAreaID / 100);
-			if(thisArea != null && thisArea.type == _AREADATA_.Type.SpArea)
+			if(thisArea != null && thisArea.type == _AREADATA_.Type.EVENT)
 				m_NowMapType = MapType.SPEvent;
 
 			if(!string.IsNullOrEmpty(temp) && m_NowMapType == MapType.SPEvent)
@@ -2039,11 +2041,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 	private void UpdateMap()
 	{
 		_AREADATA_ area = _GAMEDATA_<uint, _AREADATA_>.GetData(m_uAreaID);
-		if (area.type == _AREADATA_.Type.Main)
+		if (area.type == _AREADATA_.Type.NORMAL)
 		{
                 m_AreaCh.text = string.Format(_STRINGDATA_.GetString(3501), (m_uAreaID % 1000).ToString());
         }
-        else if (area.type == _AREADATA_.Type.SpArea)
+        else if (area.type == _AREADATA_.Type.EVENT)
         {
             m_AreaCh.text = _STRINGDATA_.GetString(3503);
 		}
@@ -2144,7 +2146,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 
 		if (temp == null || temp.uNum == 0)
 		{
-			MainScreen.SendNote(5040, name);
+			MainScreen.SendNote(5040, new object[] { name });
 			return;
 		}
 		
@@ -2171,8 +2173,8 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		}
 
 		// 自己剩餘體力如果不足以負擔所有橫掃次數
-		if (temp.uNum > ((float)(ap / c)).ToUInt())
-			i = ((float)(ap / c)).ToUInt() > 10 ? 10 : ((float)(ap / c)).ToUInt();
+		if (temp.uNum > Utility.ToUInt((float)(ap / c)))
+			i = Utility.ToUInt((float)(ap / c)) > 10 ? 10 : Utility.ToUInt((float)(ap / c));
 
 		// 可以用勇者肉乾橫掃
 		if (i != 1)
@@ -2238,7 +2240,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		// 做新手教學中，進地圖時要判斷進不進行處理
 		if(bJump == false && m_NowPage == 1)
 		{
-			var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Gamble);
+			var notNewHand = !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.HIT_WALL_FIRST);
 
 			if(notNewHand == true &&
 			   GData.PlayerParams.m_SelfData.nLevel >= 5 &&
@@ -2247,12 +2249,12 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			{
 				NewHandWnd.ShowNewHand(52);
 			}
-			else if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Challenge_Sum) && 
+			else if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.PVP_SYSTEM_GUIDE) && 
 			        GData.PlayerParams.m_SelfData.nLevel >= 10)
 			{
 				NewHandWnd.ShowNewHand(43);
 			}
-			else if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.Monster_Fall) && 
+			else if(!GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.IMMEDIATE_FIRST) && 
 			        GData.PlayerParams.m_SelfData.nLevel >= 10 && 
 					GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.IMMEDIATE_BATTLE_SYSTEM) == true &&
 					GData.PlayerParams.CheckImmediateOpen() == false)
@@ -2328,11 +2330,11 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 				case _MAPPOINTDATA_.Chaputer.CH1:
 					m_Info.m_ChaputerType = 1;
 					break;
-				case _MAPPOINTDATA_.Chaputer.CH2:
+				case _MAPPOINTDATA_.Chaputer.CH2_F:
 					m_Info.m_ChaputerType = 2;
 					m_Info.m_SelectSecBigMap = 0;
 					break;
-				case _MAPPOINTDATA_.Chaputer.CH3:
+				case _MAPPOINTDATA_.Chaputer.CH2_B:
 					m_Info.m_ChaputerType = 2;
 					m_Info.m_SelectSecBigMap = 1;
 					break;
@@ -2399,13 +2401,13 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
             if (m_Info.m_SelectSecBigMap == 0) {
                 this.m_ChaputerMaps[1].SetActive(true);
 				m_ScaleMap = this.m_ChaputerMaps[1].transform;
-                m_NowChaputer = _MAPPOINTDATA_.Chaputer.CH2;
+                m_NowChaputer = _MAPPOINTDATA_.Chaputer.CH2_F;
                 if (m_Info.m_SecSmallMapPoint != 0)
                     tar = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetData(m_Info.m_SecSmallMapPoint);
             } else {
                 this.m_ChaputerMaps[2].SetActive(true);
 				m_ScaleMap = this.m_ChaputerMaps[2].transform;
-                m_NowChaputer = _MAPPOINTDATA_.Chaputer.CH3;
+                m_NowChaputer = _MAPPOINTDATA_.Chaputer.CH2_B;
                 
                 if (m_Info.m_SecBigMapPoint != 0)
                     tar = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetData(m_Info.m_SecBigMapPoint);
