@@ -293,14 +293,15 @@ public partial class BattleWnd : MonoBehaviour
     /// </summary>
     public void AfterBattleFinish(bool bOpenMapWnd)
     {
-        if (m_BattleAction != null)
-        {
-            CloseBattle(bOpenMapWnd, m_FirstWin, false);
-        }
+        // The report goes first: CloseBattle does nothing more while a report is open.
         if (m_BattleReportWnd != null)
         {
             Destroy(m_BattleReportWnd.gameObject);
             m_BattleReportWnd = null;
+        }
+        if (m_BattleAction != null)
+        {
+            CloseBattle(bOpenMapWnd, m_FirstWin, false);
         }
     }
 

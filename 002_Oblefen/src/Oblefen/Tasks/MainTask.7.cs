@@ -434,6 +434,9 @@ namespace Oblefen.Tasks
 			GData.PlayerParams.SetPointsData(recv.PointsData);
 			GData.PlayerParams.SetAccResData(recv.AccResData);
 			GData.PlayerParams.FirstKillRewardItems = recv.FirstKillRewardItems;
+			// The battle window keeps the stage and its first clear for when it closes after the report.
+			MainScreen.self.m_BattleWnd.m_MapID = recv.uMapID;
+			MainScreen.self.m_BattleWnd.m_FirstWin = recv.bFirstWin;
 			ShowReport(BattleReportWnd.Create(BattleTransform, ReportPos, recv));
 		}
 
