@@ -4,7 +4,8 @@
 // [SerializeField], not [HideInInspector], of GameObject or a Component type) holds a blank child
 // placeholder of that type, filled the same way further down when its class is the project's
 // (the stand-ins' own classes keep their defaults). Arrays and lists stay empty, unless the prefab's
-// file (<asset path>.prefab, lines "field: name name ...") names the elements of an array field.
+// file (<asset path>.prefab, lines "field: name name ...") names the elements of an array field;
+// its line "script: Name" names the class of a prefab that is named otherwise.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,7 +45,9 @@ namespace UnityEngine
 		static GameObject CreateGameObject(string assetName, Dictionary<string, string[]> arrays)
 		{
 			GameObject go = new GameObject(assetName, true);
-			Type behaviour = FindBehaviour(assetName);
+			// A prefab named otherwise than its class names the class in its file: "script: Name".
+			string[] script;
+			Type behaviour = FindBehaviour(arrays != null && arrays.TryGetValue("script", out script) && script.Length > 0 ? script[0] : assetName);
 			if (behaviour != null)
 			{
 				int count = 0;
