@@ -220,6 +220,9 @@ namespace GameServerStandIn
 					return reply;
 				}
 			}
+			ProtocolBase answered = HeroesAndStages.Answer(request, player);
+			if (answered != null)
+				return answered;
 			ProtocolBase generic = Replies.For(request, player);
 			if (generic == null)
 				Log("server", "no reply for " + request.GetType().Name);

@@ -73,7 +73,7 @@ namespace GameServerStandIn
 			hero.cParty = 1;
 			Heroes.Add(hero);
 			Party.lAID = LoginID;
-			Party.cNum = 1;
+			Party.cNum = 0;	// the client numbers its three parties 0 to 2 and opens party 0
 			Party.lMain1 = heroUniqID;
 		}
 	}

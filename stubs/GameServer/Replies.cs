@@ -115,6 +115,14 @@ namespace GameServerStandIn
 				{
 					field.SetValue(target, player.SelfData());
 				}
+				else if (type == typeof(M2C_AccResData) && player != null)
+				{
+					field.SetValue(target, HeroesAndStages.AccResData(player));
+				}
+				else if (type == typeof(M2C_PointsData) && player != null)
+				{
+					field.SetValue(target, HeroesAndStages.PointsData(player));
+				}
 				else if (type == typeof(M2C_LoadMainWndData) && player != null)
 				{
 					field.SetValue(target, player.MainWndData());
