@@ -190,6 +190,19 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 	public class C2M_GetShopProduct : ProtocolBase
 	{
 		public byte ProductType;
+		/// <summary>
+		/// The ProductType values the main screen's shop buttons request, as MainTask dispatches
+		/// the replies: 1 point shop, 2 charm shop, 3 PvP shop, 4 random shop, 6 PvE shop, 9 casino.
+		/// </summary>
+		public enum PRODUCT_YPE : byte
+		{
+			REQUIRE_TYPE_COMMON = 1,
+			REQUIRE_TYPE_HERO_SOUL = 2,
+			REQUIRE_TYPE_PVP = 3,
+			REQUIRE_TYPE_DIAMOND = 4,
+			REQUIRE_TYPE_PVE = 6,
+			REQUIRE_TYPE_DEALER_MEDAL = 9,
+		}
 
 		public C2M_GetShopProduct()
 		{
