@@ -457,7 +457,7 @@ public class InteractiveWnd : GeneralWnd<InteractiveWnd>
 
         C2M_PrincessMaker request = new C2M_PrincessMaker();
         request.uXID = theData.uPicid;
-        request.bAction = (byte)Action.MOMO;
+        request.bAction = (byte)C2M_PrincessMaker.TYPE.Head;
         NetworkTask.PostPacket(request);
     }
 

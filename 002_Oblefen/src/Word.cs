@@ -1,0 +1,11 @@
+/// <summary>
+/// String table ids of the interaction window's texts: each is the id PrincessWnd (the window it
+/// is opened from) shows the same text with.
+/// </summary>
+public static class Word
+{
+    public const uint WORD_GUILD_BUY_INTERACTIVE = 3813;
+    public const uint WORD_GUILD_BUY_NO_INTERACTIVE = 3828;
+    public const uint WORD_GUILD_FEELING_STORY = 3839;
+    public const uint WORD_GUILD_GIVE_PRESENT = 8208;
+}
