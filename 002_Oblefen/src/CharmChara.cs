@@ -48,7 +48,7 @@ public class CharmChara : MonoBehaviour
         m_ShopData = ShopData;
         m_SpecialItemData = _SPECIALITEMDATA_.GetData(m_ShopData.uShopItemID);
         m_HeroData = _HERODATA_.GetData((uint)m_SpecialItemData.nItem[0]);
-        ProtoHero Hero = new ProtoHero(m_HeroData.id, null);
+        ProtoHero Hero = new ProtoHero(m_HeroData.id, 1, CTeamPos.None);
 		
         m_Base.m_HeroStand.LoadAndSetIconExbyCharaPic(GData.PlayerParams.GetCharaPic((uint)m_SpecialItemData.nItem[0],false) , SetChangeHeroStandIcon, Hero);
 	}
@@ -63,7 +63,7 @@ public class CharmChara : MonoBehaviour
             // fixed base of (0, -525).
             m_Base.m_HeroStand.transform.localPosition = new Vector3(0, -525, 0) + new Vector3(Hero.GroupData.nCenterX, Hero.GroupData.nCenterY, 0);
 
-            HeroDetailWnd.SetFaceEffect(Hero.XmlData, m_Base.m_HeroStand.transform.parent, new Vector3(0, -125, -110));
+            HeroDetailWnd.SetFaceEffect(Hero.XmlData, m_Base.m_HeroStand.transform.parent, new Vector3(0, -125, -110), true);
         }
 
         // Hero is dereferenced here outside the null check above.

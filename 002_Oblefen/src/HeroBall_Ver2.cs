@@ -105,7 +105,7 @@ public class HeroBall_Ver2 : MonoBehaviour
                     }
                 }
 
-                HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0, 0, -1350f), m_HeroDBData);
+                HeroDetailWnd.Create(MainScreen.self.transform.parent, new Vector3(0, 0, -1350f), m_HeroDBData, true);
                 // The button is reset to its normal sprite because the release is consumed by the
                 // long press and would otherwise leave the pressed look.
                 m_HeroClickObj.target.spriteName = m_HeroClickObj.normalSprite;
@@ -345,7 +345,7 @@ public class HeroBall_Ver2 : MonoBehaviour
                     m_HeroStatus.text = string.Format(_STRINGDATA_.GetString(9819), CalculationsData.GetPlusDef(m_HeroDBData));
                     break;
                 }
-            case (byte)HeroSelectWnd_Ver2.SortType.FAVORABILITY:
+            case (byte)HeroSelectWnd_Ver2.SortType.FAVORABLE:
                 {
                     if (GData.PlayerParams.m_HeroFeelings.ContainsKey(m_HeroData.uPicid))
                     {

@@ -19,6 +19,7 @@ namespace UnityEngine
 			set { if (m_GameObject == null) base.name = value; else m_GameObject.name = value; }
 		}
 
+		public Collider collider { get { return m_GameObject.collider; } }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
