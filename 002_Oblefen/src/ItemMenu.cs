@@ -280,19 +280,19 @@ public class ItemMenu : GeneralWnd<ItemMenu>
 			// While the tutorial window exists and either item tutorial flag is unset, the
 			// category is forced by region. The saved choice is ignored so the tutorial item is
 			// guaranteed to be listed.
-			if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FY_ITEM_NEW_FLAG) && (GData.CheckCountry_TW() || GData.CheckCountry_JP()))
+			if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) && (GData.CheckCountry_TW() || GData.CheckCountry_JP()))
 			{
 				m_cSelectType = 1;
 			}
-			else if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FY_ITEM_NEW_FLAG) && (GData.CheckCountry_CH() || GData.CheckCountry_TI()))
+			else if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) && (GData.CheckCountry_CH() || GData.CheckCountry_TI()))
 			{
 				m_cSelectType = 8;
 			}
-			else if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FY_ITEM_USE_FIRST_FLAG) && (GData.CheckCountry_TW() || GData.CheckCountry_JP()))
+			else if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP_UPGRADE) && (GData.CheckCountry_TW() || GData.CheckCountry_JP()))
 			{
 				m_cSelectType = 1;
 			}
-			else if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FY_ITEM_USE_FIRST_FLAG) && (GData.CheckCountry_CH() || GData.CheckCountry_TI()))
+			else if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP_UPGRADE) && (GData.CheckCountry_CH() || GData.CheckCountry_TI()))
 			{
 				m_cSelectType = 8;
 			}
@@ -514,7 +514,7 @@ public class ItemMenu : GeneralWnd<ItemMenu>
 	{
 		// During the item tutorial, clicks on anything other than the tutorial present items are
 		// ignored.
-		if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FY_ITEM_NEW_FLAG) && Obj.m_ItemDBData.uXID != _NEWHAND_.RankUpPresentItemID && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FY_ITEM_USE_FIRST_FLAG) && Obj.m_ItemDBData.uXID != _NEWHAND_.EquipUpgradePresentItemID)
+		if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) && Obj.m_ItemDBData.uXID != _NEWHAND_.RankUpPresentItemID && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP_UPGRADE) && Obj.m_ItemDBData.uXID != _NEWHAND_.EquipUpgradePresentItemID)
 		{
 			return;
 		}
@@ -833,7 +833,7 @@ public class ItemMenu : GeneralWnd<ItemMenu>
 
 	private void ClickItem(ItemObj_v2 Obj)
 	{
-		if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FY_ITEM_NEW_FLAG) && Obj.m_ItemDBData.uXID != _NEWHAND_.RankUpPresentItemID && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FY_ITEM_USE_FIRST_FLAG) && Obj.m_ItemDBData.uXID != _NEWHAND_.EquipUpgradePresentItemID)
+		if (NewHandWnd.m_Self != null && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) && Obj.m_ItemDBData.uXID != _NEWHAND_.RankUpPresentItemID && !GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP_UPGRADE) && Obj.m_ItemDBData.uXID != _NEWHAND_.EquipUpgradePresentItemID)
 		{
 			return;
 		}

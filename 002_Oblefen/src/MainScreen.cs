@@ -3541,7 +3541,7 @@ public class MainScreen : MonoBehaviour
         {
             NewHandWnd.ShowNewHand(41);
         }
-        else if (GData.CheckCountry_CH() && heroData.cRank < 6 && heroData.uRankUpItems[0] == 6028 && rRankUpN < 3 && NewHandWnd.m_Self == null && GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.NH_PARTY_SWITCH_WITH_CHANGE_MAIN_HERO_WND))
+        else if (GData.CheckCountry_CH() && heroData.cRank < 6 && heroData.uRankUpItems[0] == 6028 && rRankUpN < 3 && NewHandWnd.m_Self == null && GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP))
         {
             DB_ITEM_DATA dbItem = GData.PlayerParams.FindItem(6028);
             if (dbItem != null && heroData.nRankUpItemNum[0] < (long)dbItem.uNum)

@@ -126,7 +126,14 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			MSG_BOARD = 34359738368L,
 			TAKAMAGAHARA_FALL = 68719476736L,
 			PEACH_TREE_SYSTEM = 1073741824L,
-			HITWALL_SYSTEM = 2147483648L
+			HITWALL_SYSTEM = 2147483648L,
+			// Switches the windows read that no bit above stands for; each takes a free bit, so it stays
+			// off until the server sets it. The item melting pot is opened under two names.
+			ChaputerSet = 137438953472L,
+			MELTING_POT = 274877906944L,
+			FY_SYSTEM_FORGE = MELTING_POT,
+			FLAG_GM_LIST = 549755813888L,
+			SSF_CHINA_GOVERNMENT_ANNOUNCE = 1099511627776L
 		}
 	}
 }
