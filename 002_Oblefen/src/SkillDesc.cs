@@ -492,7 +492,7 @@ public class SkillDesc : MonoBehaviour {
 				case (byte)_BUFFDATA_.BuffType.DEF_ADD:
 					BuffPic.LoadAndSetIconExbyAtlas("MY_DefBuff","ui23",true);		//攻擊防禦BUFF
 					break;
-				case (byte)_BUFFDATA_.Type.DOWN:
+				case (byte)_BUFFDATA_.BuffType.DOWN:
 					BuffPic.LoadAndSetIconExbyAtlas("My_DeBuff","ui23",true);		//降低屬性
 					break;
 				case (byte)_BUFFDATA_.BuffType.RESIST_DIZZY:

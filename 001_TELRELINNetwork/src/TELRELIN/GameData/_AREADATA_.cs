@@ -38,6 +38,12 @@ namespace TELRELIN.GameData
 			BOSS		 = 3,	//Boss
 			NEWHAND		 = 4,	//新手關卡
 			ACTIVITY	 = 5,	//活動
+			// Area types the windows (MainScreen, MenuBtn01, ItemDropWnd) name that no type above
+			// stands for; they take free numbers, so they match only once a table row carries them.
+			PVP			 = 6,
+			SHOP		 = 7,
+			CENTER		 = 8,
+			ADVANCE		 = 9,
 		}
 
         public string pName = GetString("name");		

@@ -29,6 +29,10 @@ namespace TELRELIN.GameData
 			DAMAGE_OFFSET = 21,
 			NEGATIVE_RESIST = 22,
 			STATE_SYNC = 23,
+			// Buff types SkillDesc and PartyWnd name that no type above stands for; free numbers, so
+			// they match only once a buff row carries them.
+			DOWN = 24,
+			COST_TO_RECO_SOUL = 25,
 		}
 		public static uint
 				MapPoison = 99993

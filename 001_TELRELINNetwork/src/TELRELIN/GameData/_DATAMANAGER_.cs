@@ -328,6 +328,16 @@ namespace TELRELIN.GameData
             HELP_HEROWND                    = 102,//ヒーローを開いた
             HELP_HEROMENU                   = 103,//ヒーローウィンドを開いた
             HELP_PRINCESS                   = 104,//姫を開く
+            // Groups the tutorial windows (OnlyForBattle, NewHandWnd) name that no group above
+            // stands for; they take free numbers, so they play only once a table row carries them.
+            OPEN_REVIEW                     = 105,
+            MAIN_MAP_PAGE_ONE               = 106,
+            MAIN_MAP_PAGE_TWO               = 107,
+            MAIN_MAP_PAGE_THREE             = 108,
+            MAIN_MAP_PAGE_FOUR              = 109,
+            TEACHER                         = 110,
+            SKILL                           = 111,
+            CREW_SEA                        = 112,
         }
 
         /// <summary>

@@ -77,6 +77,9 @@ public class PlayerDBData : APData
 		IMMEDIATE_FINAL = 0x40000000000000,
 		MERGE_RENAME = 0x2000000000000000,
 		FIRST_CHARGE_BONUS = 0x4000000000000000,
+		// The friend-battle tutorial's flag (InviteFriendBattleWnd); no bit above stands for it, so
+		// it takes a free one.
+		NH_FLAG_MAP_FAST_NEW_BATTLE_CLICK = 0x80000000000000,
 	}
 
 	/// <summary>
