@@ -4,6 +4,7 @@ using TELRELIN.NetworkTasks;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using TELRELIN;
 
 public class MadelCollectionWnd : GeneralWnd<MadelCollectionWnd>
 {

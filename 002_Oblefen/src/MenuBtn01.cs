@@ -267,7 +267,7 @@ public class MenuBtn01 : MonoBehaviour
                 ServerSet info = MainScreen.self.m_ServerSet.ToList().Find(delegate(ServerSet data)
                 {
                     // A shop shows any open EVENT set, whichever area it belongs to.
-                    return data.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && data.uType == (byte)SERVERSET_TYPE.EVENT;
+                    return data.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && data.uType == (byte)ServerSet.Type.STAGE_MELTINGPOTEXP;
                 });
 
                 if (info != null)
@@ -299,7 +299,7 @@ public class MenuBtn01 : MonoBehaviour
                 ServerSet info = MainScreen.self.m_ServerSet.ToList().Find(delegate(ServerSet data)
                 {
                     // A center shows any open INVASION set, whichever area it belongs to.
-                    return data.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && data.uType == (byte)SERVERSET_TYPE.INVASION;
+                    return data.IsOpen(GData.PlayerParams.GetServerTimeTicks()) && data.uType == (byte)ServerSet.Type.INVASION;
                 });
 
                 if (info != null)
@@ -325,16 +325,16 @@ public class MenuBtn01 : MonoBehaviour
                 {
                     switch (set.uType)
                     {
-                        case (byte)SERVERSET_TYPE.EVENT:
+                        case (byte)ServerSet.Type.STAGE_MELTINGPOTEXP:
                             m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_EXP);
                             break;
-                        case (byte)SERVERSET_TYPE.GOLDEN:
+                        case (byte)ServerSet.Type.STAGE_MONEY:
                             m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_GOLD);
                             break;
-                        case (byte)SERVERSET_TYPE.CONCERT:
+                        case (byte)ServerSet.Type.CONCERT:
                             m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_CONCERT);
                             break;
-                        case (byte)SERVERSET_TYPE.DAMAGE:
+                        case (byte)ServerSet.Type.DAMAGE:
                             m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_DAMAGE);
                             break;
                         default:

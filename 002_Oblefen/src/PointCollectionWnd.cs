@@ -502,7 +502,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
         selectHero[1] = m_BattleHeroUID[2];
         selectHero[2] = m_BattleHeroUID[1];
         selectHero[3] = m_BattleHeroUID[3];
-        AlertPartyWnd.Create(transform, new Vector3(0, 0, -300), selectHero, AlertPartyWnd.EDIT_PARTY_TYPE.POINTCOLLECTION_EDIT, 0);
+        AlertPartyWnd.Create(transform, new Vector3(0, 0, -300), selectHero, AlertPartyWnd.EDIT_PARTY_TYPE.NEW_PVP_CHALLENGER, 0);
     }
 
     private void OnGetDefBtn(GameObject obj)

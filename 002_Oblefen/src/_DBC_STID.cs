@@ -1,5 +1,6 @@
 /// <summary>
-/// String table ids that the item tip names by their number (COMMENT_nnnn is id nnnn).
+/// String table ids that the item tip names by their number (COMMENT_nnnn is id nnnn), and the
+/// stage bonus texts of MenuBtn01.
 /// </summary>
 public static class _DBC_STID
 {
@@ -8,4 +9,10 @@ public static class _DBC_STID
     public const uint COMMENT_4163 = 4163;
     public const uint COMMENT_4164 = 4164;
     public const uint COMMENT_4165 = 4165;
+    // The stage bonus texts of MenuBtn01: no caller or table row names their ids, so they have ids
+    // of their own, which the string table must carry.
+    public const uint MAINTAIN_EXP = 20024;
+    public const uint MAINTAIN_GOLD = 20025;
+    public const uint MAINTAIN_CONCERT = 20026;
+    public const uint MAINTAIN_DAMAGE = 20027;
 }

@@ -20,6 +20,11 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			STAGE_AP = 4u,
 			ALL_MAIN_STAGE_AP = 5u,
 			ALL_EVENT_STAGE_AP = 6u,
+			// Set types MenuBtn01 names that no type above stands for; free numbers, so they match
+			// only once the server sends them.
+			INVASION = 7u,
+			CONCERT = 8u,
+			DAMAGE = 9u,
 		}
 		#endregion
 
