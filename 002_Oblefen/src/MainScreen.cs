@@ -782,7 +782,7 @@ public class MainScreen : MonoBehaviour
     /// The map window is opened only when none exists. The first check is a special case of the
     /// second, so any existing MapWnd2 stops the call.
     /// </summary>
-    public void OpenMapWnd(GameObject go)
+    public void OpenMapWnd(GameObject go = null)
     {
         if (GeneralWnd<MapWnd2>.m_Self != null
             && !GeneralWnd<MapWnd2>.m_Self.m_SelectMapArea.gameObject.activeInHierarchy

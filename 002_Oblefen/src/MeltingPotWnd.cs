@@ -978,7 +978,7 @@ public class MeltingPotWnd : MonoBehaviour
         InitForMoneyBlock();
     }
 
-    public void MoveToItemMeltingPot(GameObject go)
+    public void MoveToItemMeltingPot(GameObject go = null)
     {
         if(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.MELTING_POT))
         {

@@ -561,7 +561,7 @@ public class PartyWnd : GeneralWnd<PartyWnd>
         return m_cParty;
     }
 
-    public bool SaveParty(GameObject go)
+    public bool SaveParty(GameObject go = null)
     {
         // Friend battles never save the party. Callers read false as meaning nothing was saved.
         if (m_FriendData != null) return false;

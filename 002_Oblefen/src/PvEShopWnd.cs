@@ -27,7 +27,7 @@ public class PvEShopWnd : GeneralWnd<PvEShopWnd> {
 	/// <summary>
 	/// A null list filters the previous list again instead of clearing the shop.
 	/// </summary>
-	public void ObjShow(bool bShow, DB_SHOP_ITEM_DATA[] aProductDatas)
+	public void ObjShow(bool bShow, DB_SHOP_ITEM_DATA[] aProductDatas = null)
 	{
 		if (bShow)
 		{

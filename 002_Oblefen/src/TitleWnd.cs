@@ -230,6 +230,21 @@ public class TitleWnd : MonoBehaviour {
 		FBImplement.m_self.FBLogout();
 	}
 	//-----------------------------------------------------
+	// Login layouts TitleTask picks by channel: the CN layout has no Facebook buttons and shows the
+	// CN terms line (as the CH country's title does), the JP layout shows the usual terms line.
+	public void SetChannelCNLogin()
+	{
+		m_BtnFBAcc.SetActive(false);
+		m_BtnFBLogout.SetActive(false);
+		m_OneTouchLabel.SetActive(false);
+		m_OneTouchLabelCN.SetActive(true);
+	}
+	public void SetChannelJPLogin()
+	{
+		m_OneTouchLabel.SetActive(true);
+		m_OneTouchLabelCN.SetActive(false);
+	}
+	//-----------------------------------------------------
 	// 接續碼展示
 	//-----------------------------------------------------
 	private void EnterContinueCode(GameObject obj)
