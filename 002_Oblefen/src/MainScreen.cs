@@ -2287,7 +2287,7 @@ public class MainScreen : MonoBehaviour
         }
     }
 
-    public void OpenAnnounceWnd(bool bUsual)
+    public void OpenAnnounceWnd(bool bUsual = true)
     {
         if (m_AnnounceWnd == null)
         {

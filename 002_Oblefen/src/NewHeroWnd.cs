@@ -209,7 +209,7 @@ public class NewHeroWnd : GeneralWnd<NewHeroWnd>
     /// Does nothing when SetData found no hero data, so no animation runs and bCanClick stays
     /// false.
     /// </summary>
-    public void     StartAnim(bool bFirst)
+    public void     StartAnim(bool bFirst = true)
     {
         if (m_HeroData == null)
             return;

@@ -42,7 +42,7 @@ public class SkillDesc : MonoBehaviour {
 	/// Builds the panel from database hero data and its protocol hero. All six slot types are
 	/// supported; the two equipment types read their buff from heroDBData.
 	/// </summary>
-	public void SetSkillDesc(DB_HERO_DATA heroDBData,ProtoHero pHero,SKILLTYPE skillType)
+	public void SetSkillDesc(DB_HERO_DATA heroDBData,ProtoHero pHero,SKILLTYPE skillType = SKILLTYPE.ACTIVE_FRONT)
 	{
 		CSkill skillData=null;
 		DB_EQUIP_BUFF_DATA equipBuffData=new DB_EQUIP_BUFF_DATA();
