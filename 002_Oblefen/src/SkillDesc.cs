@@ -42,7 +42,7 @@ public class SkillDesc : MonoBehaviour {
 	/// Builds the panel from database hero data and its protocol hero. All six slot types are
 	/// supported; the two equipment types read their buff from heroDBData.
 	/// </summary>
-	public void SetSkillDesc(DB_HERO_DATA heroDBData,ProtoHero pHero,SKILLTYPE skillType)
+	public void SetSkillDesc(DB_HERO_DATA heroDBData,ProtoHero pHero,SKILLTYPE skillType = SKILLTYPE.ACTIVE_FRONT)
 	{
 		CSkill skillData=null;
 		DB_EQUIP_BUFF_DATA equipBuffData=new DB_EQUIP_BUFF_DATA();
@@ -492,7 +492,7 @@ public class SkillDesc : MonoBehaviour {
 				case (byte)_BUFFDATA_.BuffType.DEF_ADD:
 					BuffPic.LoadAndSetIconExbyAtlas("MY_DefBuff","ui23",true);		//攻擊防禦BUFF
 					break;
-				case (byte)_BUFFDATA_.Type.DOWN:
+				case (byte)_BUFFDATA_.BuffType.DOWN:
 					BuffPic.LoadAndSetIconExbyAtlas("My_DeBuff","ui23",true);		//降低屬性
 					break;
 				case (byte)_BUFFDATA_.BuffType.RESIST_DIZZY:
