@@ -6,6 +6,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using GameData = TELRELIN.GameData;
+using NetworkTasks = TELRELIN.NetworkTasks;
 
 /// <summary>
 /// Workshop list: one entry per battle technology, a category filter, the tech point total and the
@@ -259,7 +261,7 @@ public class WorkShopWnd : GeneralWnd<WorkShopWnd>
                 bIsUnLearn = true;
                 workShopData = GameData._GAMEDATA_<uint, GameData._WORKSHOPDATA_>.GetData(keys[i] * 100 + 1);
             }
-            if (workShopData.ShopType != GameData._WORKSHOPDATA_.SHOP_TYPE.BATTLE)
+            if (workShopData.ShopType != GameData._WORKSHOPDATA_.SHOP_TYPE.PERSONAL)
             {
                 continue;
             }
@@ -347,7 +349,7 @@ public class WorkShopWnd : GeneralWnd<WorkShopWnd>
     /// Shows the detail panel and registers it with the back-key stack, which OnClickCancel checks
     /// before popping.
     /// </summary>
-    public void OpenWorkShopMenu(TELRELIN.GameData._WORKSHOPDATA_ workShopData, bool bUnlearn)
+    public void OpenWorkShopMenu(GameData._WORKSHOPDATA_ workShopData, bool bUnlearn)
     {
         m_WorkShopMenu.transform.localPosition = new Vector3(0f, 0f, -50f);
         m_WorkShopMenu.gameObject.SetActive(true);

@@ -69,7 +69,7 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		internal float length;
+		public float length;
 	}
 
 	public class AnimationState
@@ -202,7 +202,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		internal float length;
+		public float length;
 	}
 
 	public class AudioSource : Behaviour
