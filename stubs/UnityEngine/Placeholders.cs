@@ -5,7 +5,9 @@
 // placeholder of that type, filled the same way further down when its class is the project's
 // (the stand-ins' own classes keep their defaults). Arrays and lists stay empty, unless the prefab's
 // file (<asset path>.prefab, lines "field: name name ...") names the elements of an array field;
-// its line "script: Name" names the class of a prefab that is named otherwise.
+// its line "script: Name" names the class of a prefab that is named otherwise, and a line "field:"
+// with no names leaves that field None. The empty slots of an array the class sizes itself hold
+// placeholders too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -106,6 +108,10 @@ namespace UnityEngine
 				if (ft.IsArray)
 				{
 					if (value == null) f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+					// An array the class sizes itself (new T[4]) has its empty slots set in the Inspector.
+					else if (!f.IsDefined(typeof(HideInInspector), false))
+						for (int i = 0; i < ((Array)value).Length && count < MaxObjects; i++)
+							if (((Array)value).GetValue(i) == null) ((Array)value).SetValue(Child(component, f.Name + i, ft.GetElementType(), depth, path, ref count), i);
 					continue;
 				}
 				if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
@@ -119,6 +125,8 @@ namespace UnityEngine
 					continue;
 				}
 				if (f.IsDefined(typeof(HideInInspector), false) || count >= MaxObjects) continue;
+				// A field the prefab's file lists with no names is left None (a window loaded later).
+				if (arrays != null && arrays.TryGetValue(f.Name, out names) && names.Length == 0) continue;
 				if (value is Object && (Object)value != null) continue;
 				object made = Child(component, f.Name, ft, depth, path, ref count);
 				if (made != null) f.SetValue(component, made);
