@@ -20,7 +20,8 @@ public class UISprite : UIWidget
 		Radial360,
 	}
 
-	[SerializeField] UIAtlas mAtlas;
+	// A sprite of a prefab is always cut from an atlas, as a label always has its font.
+	[SerializeField] UIAtlas mAtlas = new UIAtlas();
 	[SerializeField] string mSpriteName = string.Empty;
 	[SerializeField] float mFillWidth = -1f;
 	[SerializeField] float mFillHeight = -1f;

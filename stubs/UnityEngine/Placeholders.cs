@@ -5,7 +5,9 @@
 // placeholder of that type, filled the same way further down when its class is the project's
 // (the stand-ins' own classes keep their defaults). Arrays and lists stay empty, unless the prefab's
 // file (<asset path>.prefab, lines "field: name name ...") names the elements of an array field;
-// its line "script: Name" names the class of a prefab that is named otherwise.
+// its line "script: Name" names the class of a prefab that is named otherwise, and its line
+// "none: field ..." the Inspector fields that it leaves empty for the code to set, and its line
+// "with: Name ..." the children that carry a class of the project though no field names them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -51,7 +53,13 @@ namespace UnityEngine
 			if (behaviour != null)
 			{
 				int count = 0;
-				Fill(go.AddComponent(behaviour), 0, new List<Type> { behaviour }, ref count, arrays);
+				Component main = go.AddComponent(behaviour);
+				Fill(main, 0, new List<Type> { behaviour }, ref count, arrays);
+				// Children that carry a class of their own though no field names them: "with: Name ...".
+				string[] with;
+				if (arrays != null && arrays.TryGetValue("with", out with))
+					foreach (string name in with)
+						if (FindBehaviour(name) != null) Child(main, name, FindBehaviour(name), 0, new List<Type> { behaviour }, ref count);
 			}
 			return go;
 		}
@@ -119,6 +127,8 @@ namespace UnityEngine
 					continue;
 				}
 				if (f.IsDefined(typeof(HideInInspector), false) || count >= MaxObjects) continue;
+				// Fields the prefab leaves empty, for the code to set: "none: field field ...".
+				if (arrays != null && arrays.TryGetValue("none", out names) && Array.IndexOf(names, f.Name) >= 0) continue;
 				if (value is Object && (Object)value != null) continue;
 				object made = Child(component, f.Name, ft, depth, path, ref count);
 				if (made != null) f.SetValue(component, made);
