@@ -42,7 +42,17 @@ public static class Program
 			string line;
 			while (now >= waitUntil && lines.TryTake(out line))
 			{
-				if (!Command(line.Trim(), now, ref waitUntil))
+				// As in Unity, an exception in what a touch starts is logged and the frames go on.
+				bool goOn = true;
+				try
+				{
+					goOn = Command(line.Trim(), now, ref waitUntil);
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("Exception: " + e);
+				}
+				if (!goOn)
 				{
 					return 0;
 				}
