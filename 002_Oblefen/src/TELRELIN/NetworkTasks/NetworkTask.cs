@@ -389,10 +389,6 @@ namespace TELRELIN.NetworkTasks
             case ProtocolID.M2C_ServerList:
             case ProtocolID.M2C_CheckVersion:
             case ProtocolID.M2C_RequestConnect:
-            case ProtocolID.A2C_Login:
-            case ProtocolID.A2C_EntryWorld:
-            case ProtocolID.A2C_BSGameLogin:
-            case ProtocolID.A2C_MergePlayerSelect:
 				// Login-stage replies go to the title task through the same 20000 message ID that
 				// NetworkTask uses for connect. That ID means something different on the title
 				// task.
