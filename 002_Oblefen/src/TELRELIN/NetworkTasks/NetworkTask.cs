@@ -389,10 +389,10 @@ namespace TELRELIN.NetworkTasks
             case ProtocolID.M2C_ServerList:
             case ProtocolID.M2C_CheckVersion:
             case ProtocolID.M2C_RequestConnect:
+            case ProtocolID.A2C_MergePlayerSelect:
+            case ProtocolID.A2C_EntryWorld:
             case ProtocolID.A2C_Login:
             case ProtocolID.A2C_BSGameLogin:
-            case ProtocolID.A2C_EntryWorld:
-            case ProtocolID.A2C_MergePlayerSelect:
             case ProtocolID.A2C_EnterSecretAccount:
             case ProtocolID.A2C_RegisterAccount:
             case ProtocolID.A2C_InputContinueCode:
