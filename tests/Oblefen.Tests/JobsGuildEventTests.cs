@@ -4,6 +4,9 @@ using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Tasks;
+using TELRELIN.Tasks.Base;
+using System.Diagnostics;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -14,13 +17,22 @@ namespace Oblefen.Tests
     [Collection("GData")]
     public class JobsGuildEventTests
     {
-        private static NetworkTask LoggedInClient()
+        private static NetworkTask LoggedInClient(bool mainScreen = true)
         {
             PlayerLoopStandIn.Reset();
             GData.taskScheduler = new TaskScheduler(null);
             GData.taskScheduler.Awake();
-            GData.dataLoadManager = new GameObject("GameMainObject").AddComponent<DataLoadManager>();
+            // The first scene's object, kept inactive: its country settings are read, its start
+            // path is not run.
+            GameObject root = new GameObject("GameMainObject");
+            root.SetActive(false);
+            GData.gameMainObject = root.AddComponent<GameMainObject>();
+            GData.dataLoadManager = root.AddComponent<DataLoadManager>();
+            GData.soundManager = root.AddComponent<SoundManager>();
+            GData.wwwResLoader = root.AddComponent<WWWResLoader>();
             GData.PlayerParams = new PlayerParams();
+            // The main panel that MainTask puts the main screen on.
+            GData.m_MainPanel = mainScreen ? new GameObject("Panel").AddComponent<UIPanel>() : null;
             NetworkTask network = new NetworkTask(10);
             GData.AddTask(network);
             GData.AddTask(new MainTask(50, false));
@@ -58,6 +70,101 @@ namespace Oblefen.Tests
             Assert.Equal(20, wnd.m_DragMenuBtns.Count);
             Assert.True(wnd.m_CreateGuildBtn.gameObject.activeSelf);
             PlayerLoopStandIn.Reset();
+        }
+            [Fact]
+        public void QuestUpdateReplyKeepsTheQuestStepInPlayerParams()
+        {
+            NetworkTask network = LoggedInClient();
+            MainScreen.self.m_bUpdateQuestData = true;
+
+            M2C_UpdateQuest reply = new M2C_UpdateQuest();
+            reply.update_type = 1;
+            reply.UpdateQuestData = new DB_QUEST_DATA[] { new DB_QUEST_DATA { uQuestID = 100050, cStep = 2, lAccept = 1 } };
+            Receive(network, reply);
+
+            Assert.Equal(2, GData.PlayerParams.m_QuestData[100050].cStep);
+            Assert.False(MainScreen.self.m_bUpdateQuestData);
+            PlayerLoopStandIn.Reset();
+        }
+
+        // The real-time battle: the battle server's address comes from the map server, C2BTask
+        // connects to it (here the game server stand-in's battle port) and its sign-up reply puts
+        // the immediate window into the search.
+        [Fact]
+        public void BattleServerSignUpPutsTheImmediateWndIntoTheSearch()
+        {
+            NetworkTask network = LoggedInClient(false);
+            ImmediateWnd wnd = GeneralWnd<ImmediateWnd>.Create("ImmediateWnd", "ResGUI/ImmediateBattleWnd/");
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            server.Start(FreePort());
+            try
+            {
+                GData.AddTask(new C2BTask(50));
+                M2C_BServer_Login login = new M2C_BServer_Login();
+                login.pbattleIP = "127.0.0.1";
+                login.wbattlePort = (ushort)server.BattlePort;
+                Receive(network, login);
+                C2BTask c2b = (C2BTask)GData.GetTask(TaskType.C2BTask);
+
+                Stopwatch watch = Stopwatch.StartNew();
+                bool signedUp = false;
+                while (wnd.m_BattleState != ImmediateWnd.BattleState.SEARCHBATTLE && watch.ElapsedMilliseconds < 10000)
+                {
+                    if (!signedUp && c2b.m_C2BNetworkTask.CheckConnecting())
+                    {
+                        c2b.C2B_PVP_SignUp(new long[] { 1 });
+                        signedUp = true;
+                    }
+                    GData.taskScheduler.Update();
+                    Thread.Sleep(5);
+                }
+                Assert.Equal(ImmediateWnd.BattleState.SEARCHBATTLE, wnd.m_BattleState);
+            }
+            finally
+            {
+                server.Stop();
+                GData.taskScheduler.ReleaseAllTask();
+                PlayerLoopStandIn.Reset();
+            }
+        }
+
+        [Fact]
+        public void BossFightReplyKeepsTheBossAndOpensBossFightWnd()
+        {
+            NetworkTask network = LoggedInClient();
+
+            M2C_GetBossFightData reply = new M2C_GetBossFightData();
+            reply.aBossFightData.bISOpen = 1;
+            Receive(network, reply);
+
+            Assert.Equal(1, GData.PlayerParams.m_DBBossFightData.bISOpen);
+            Assert.True(GeneralWnd<BossFightWnd>.m_Self != null);
+            PlayerLoopStandIn.Reset();
+        }
+
+        [Fact]
+        public void CasinoGamblerReplyOpensCasinoWnd()
+        {
+            NetworkTask network = LoggedInClient();
+
+            M2C_GetCasinoGamblerData reply = new M2C_GetCasinoGamblerData();
+            reply.casinoTimeDatas = new DB_CASINO_SCHEDULE_DATA[] {
+                new DB_CASINO_SCHEDULE_DATA { cTimeType = 1, cSignStartHour = 10, cSignEndHour = 12 },
+                new DB_CASINO_SCHEDULE_DATA { cTimeType = 2, cSignStartHour = 18, cSignEndHour = 20 } };
+            Receive(network, reply);
+
+            Assert.True(GeneralWnd<CasinoWnd>.m_Self != null);
+            Assert.Same(MainScreen.self.transform, GeneralWnd<CasinoWnd>.m_Self.transform.parent);
+            PlayerLoopStandIn.Reset();
+        }
+
+        private static int FreePort()
+        {
+            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
     }
 }
