@@ -381,14 +381,14 @@ namespace TELRELIN.NetworkTasks
             switch (protocolBase.ID)
             {
 
-            case ProtocolID.M2C_Connect:
-            case ProtocolID.M2C_Common:
-            case ProtocolID.M2C_AccountLink:
-            case ProtocolID.M2C_ParallelMessage:
-            case ProtocolID.M2C_Login:
-            case ProtocolID.M2C_ServerList:
-            case ProtocolID.M2C_CheckVersion:
-            case ProtocolID.M2C_RequestConnect:
+            case ProtocolID.A2C_EntryWorld:
+            case ProtocolID.A2C_MergePlayerSelect:
+            case ProtocolID.A2C_BSGameLogin:
+            case ProtocolID.A2C_EnterSecretAccount:
+            case ProtocolID.A2C_Login:
+            case ProtocolID.A2C_RegisterAccount:
+            case ProtocolID.A2C_InputContinueCode:
+            case ProtocolID.A2C_CheckContinueCode:
 				// Login-stage replies go to the title task through the same 20000 message ID that
 				// NetworkTask uses for connect. That ID means something different on the title
 				// task.
