@@ -381,11 +381,19 @@ namespace TELRELIN.NetworkTasks
             switch (protocolBase.ID)
             {
 
-            case ProtocolID.A2C_EntryWorld:
+            case ProtocolID.M2C_Connect:
+            case ProtocolID.M2C_Common:
+            case ProtocolID.M2C_AccountLink:
+            case ProtocolID.M2C_ParallelMessage:
+            case ProtocolID.M2C_Login:
+            case ProtocolID.M2C_ServerList:
+            case ProtocolID.M2C_CheckVersion:
+            case ProtocolID.M2C_RequestConnect:
             case ProtocolID.A2C_MergePlayerSelect:
+            case ProtocolID.A2C_EntryWorld:
+            case ProtocolID.A2C_Login:
             case ProtocolID.A2C_BSGameLogin:
             case ProtocolID.A2C_EnterSecretAccount:
-            case ProtocolID.A2C_Login:
             case ProtocolID.A2C_RegisterAccount:
             case ProtocolID.A2C_InputContinueCode:
             case ProtocolID.A2C_CheckContinueCode:
