@@ -220,7 +220,7 @@ namespace GameServerStandIn
 					return reply;
 				}
 			}
-			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player);
+			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player) ?? GuildsAndEvents.Answer(request, player, Players);
 			if (answered != null)
 				return answered;
 			ProtocolBase generic = Replies.For(request, player);

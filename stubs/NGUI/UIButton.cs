@@ -4,12 +4,14 @@ using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-	// The object whose look follows the button's state (this one when none is given).
+	// The object whose look follows the button's state (this one when none is given); its sprite
+	// draws the button, as in NGUI's button prefabs.
 	public GameObject tweenTarget;
 
 	void Awake()
 	{
 		if (tweenTarget == null) tweenTarget = gameObject;
+		if (tweenTarget.GetComponent<UISprite>() == null) tweenTarget.AddComponent<UISprite>();
 	}
 
 	// A button takes presses while it is enabled and its collider is on.
