@@ -197,6 +197,16 @@ namespace GameServerStandIn
 					}
 					return reply;
 				}
+			case ProtocolID.C2M_ModifyFlag:
+				{
+					// The new-hand guide's flags: the player keeps them, the reply hands them back.
+					C2M_ModifyFlag req = (C2M_ModifyFlag)request;
+					M2C_ModifyFlag reply = new M2C_ModifyFlag();
+					if (player != null)
+						player.Flag = (player.Flag | req.add) & ~req.del;
+					reply.selfData = player != null ? player.SelfData() : new M2C_SelfData();
+					return reply;
+				}
 			case ProtocolID.C2M_LoadMainWndData:
 				return player != null ? player.MainWndData() : new M2C_LoadMainWndData();
 			case ProtocolID.C2M_Rename:

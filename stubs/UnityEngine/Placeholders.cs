@@ -7,7 +7,9 @@
 // file (<asset path>.prefab, lines "field: name name ...") names the elements of an array field;
 // its line "script: Name" names the class of a prefab that is named otherwise, and its line
 // "none: field ..." the Inspector fields that it leaves empty for the code to set, and its line
-// "with: Name ..." the children that carry a class of the project though no field names them.
+// "with: Name ..." the children that carry a class of the project though no field names them; a
+// line "child.field: ..." is that line for the fields of the child placeholder of that field. A
+// field of an enclosing placeholder's class refers to that placeholder.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -118,7 +120,10 @@ namespace UnityEngine
 				}
 				if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
 				{
-					if (value == null) f.SetValue(component, Activator.CreateInstance(ft));
+					if (value == null) f.SetValue(component, value = Activator.CreateInstance(ft));
+					// A list whose elements the prefab names, as an array's: "field: name name ...".
+					if (arrays != null && arrays.TryGetValue(f.Name, out names))
+						foreach (string n in names) ((IList)value).Add(Child(component, n, ft.GetGenericArguments()[0], depth, path, ref count));
 					continue;
 				}
 				if (ft == typeof(string))
@@ -130,14 +135,35 @@ namespace UnityEngine
 				// Fields the prefab leaves empty, for the code to set: "none: field field ...".
 				if (arrays != null && arrays.TryGetValue("none", out names) && Array.IndexOf(names, f.Name) >= 0) continue;
 				if (value is Object && (Object)value != null) continue;
-				object made = Child(component, f.Name, ft, depth, path, ref count);
+				// A field of an enclosing object's class refers to that object, as a prefab's back-reference does.
+				Component owner = path.Contains(ft) ? Owner(component.transform, ft) : null;
+				if (owner != null) { f.SetValue(component, owner); continue; }
+				object made = Child(component, f.Name, ft, depth, path, ref count, Nested(arrays, f.Name));
 				if (made != null) f.SetValue(component, made);
 			}
 		}
 
+		// The prefab's lines for the fields of a child placeholder: "child.field: ..." as "field: ...".
+		static Dictionary<string, string[]> Nested(Dictionary<string, string[]> arrays, string child)
+		{
+			if (arrays == null) return null;
+			Dictionary<string, string[]> nested = new Dictionary<string, string[]>();
+			foreach (KeyValuePair<string, string[]> line in arrays)
+				if (line.Key.StartsWith(child + ".")) nested[line.Key.Substring(child.Length + 1)] = line.Value;
+			return nested.Count > 0 ? nested : null;
+		}
+
+		// The nearest object at or above t that carries a component of that type.
+		static Component Owner(Transform t, Type type)
+		{
+			for (; t != null; t = t.m_Parent)
+				if (t.gameObject.GetComponent(type) != null) return t.gameObject.GetComponent(type);
+			return null;
+		}
+
 		// A blank child placeholder of that type (a GameObject or a component on one), or null for
 		// any other type.
-		static object Child(Component component, string name, Type ft, int depth, List<Type> path, ref int count)
+		static object Child(Component component, string name, Type ft, int depth, List<Type> path, ref int count, Dictionary<string, string[]> arrays = null)
 		{
 			bool isObject = ft == typeof(GameObject);
 			bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
@@ -152,7 +178,7 @@ namespace UnityEngine
 			if (depth + 1 < MaxDepth && !path.Contains(ft) && IsProjects(ft))
 			{
 				path.Add(ft);
-				Fill(c, depth + 1, path, ref count);
+				Fill(c, depth + 1, path, ref count, arrays);
 				path.RemoveAt(path.Count - 1);
 			}
 			return c;
