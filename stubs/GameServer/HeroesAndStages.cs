@@ -103,6 +103,30 @@ namespace GameServerStandIn
 			return null;
 		}
 
+		// The products bought with points that the client finds by id (the hero slot, 9003).
+		static readonly uint[] s_SpecialProducts = { 9003 };
+
+		// What the server sends on its own after a reply: the special products with the main window's data.
+		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
+		{
+			if (player == null || request.ID != ProtocolID.C2M_LoadMainWndData)
+				yield break;
+			M2C_GetShopProduct products = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
+			products.ProductType = 7;	// the client's ShopProductType.SpecialProduct
+			List<DB_SHOP_ITEM_DATA> special = new List<DB_SHOP_ITEM_DATA>();
+			foreach (uint id in s_SpecialProducts)
+			{
+				DB_SHOP_ITEM_DATA item = (DB_SHOP_ITEM_DATA)Replies.Create(typeof(DB_SHOP_ITEM_DATA), player);
+				item.uShopProductID = id;
+				item.uShopProductPrice = 50;
+				item.uShopProductLimit = 10;
+				item.cShopProductCurrency = (byte)DB_SHOP_ITEM_DATA.Currency.POINTS;
+				special.Add(item);
+			}
+			products.specialProducts = special.ToArray();
+			yield return products;
+		}
+
 		static Dictionary<uint, DB_MAP_DATA> Maps(Player player)
 		{
 			lock (s_Maps)

@@ -7,7 +7,8 @@
 // file (<asset path>.prefab, lines "field: name name ...") names the elements of an array field;
 // its line "script: Name" names the class of a prefab that is named otherwise, and its line
 // "none: field ..." the Inspector fields that it leaves empty for the code to set, and its line
-// "with: Name ..." the children that carry a class of the project though no field names them.
+// "with: Name ..." the children that carry a class of the project though no field names them, and
+// its line "framed: field ..." the fields whose object sits in a frame of its own.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -132,6 +133,17 @@ namespace UnityEngine
 				if (value is Object && (Object)value != null) continue;
 				object made = Child(component, f.Name, ft, depth, path, ref count);
 				if (made != null) f.SetValue(component, made);
+				// Fields whose object sits in a frame of its own, which the code shows and hides: "framed: field ...".
+				if (made != null && arrays != null && arrays.TryGetValue("framed", out names) && Array.IndexOf(names, f.Name) >= 0)
+				{
+					Transform t = made is GameObject ? ((GameObject)made).transform : ((Component)made).transform;
+					GameObject frame = new GameObject(f.Name + "Frame", true);
+					component.transform.m_Children.Remove(t);
+					component.transform.m_Children.Add(frame.m_Transform);
+					frame.m_Transform.m_Parent = component.transform;
+					frame.m_Transform.m_Children.Add(t);
+					t.m_Parent = frame.m_Transform;
+				}
 			}
 		}
 
