@@ -16,8 +16,9 @@ public class UIDrawCall
 public class UIPanel : MonoBehaviour
 {
 	public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
-	// Centre (x, y) and size (z, w) of the clip region, in the panel's space.
-	public Vector4 clipRange = Vector4.zero;
+	// Centre (x, y) and size (z, w) of the clip region, in the panel's space: the game's whole
+	// screen (720 by 1280), as the scroll panels of its prefabs show what lies on the screen.
+	public Vector4 clipRange = new Vector4(0f, 0f, 720f, 1280f);
 	public Vector2 clipSoftness = new Vector2(40f, 40f);
 
 	[SerializeField] float mAlpha = 1f;
