@@ -10,7 +10,8 @@
 // "with: Name ..." the children that carry a class of the project though no field names them. The
 // empty slots of an array the class sizes itself (new T[4]) hold placeholders too. A line
 // "child.field: ..." is that line for the fields of the child placeholder of that field. A field
-// of an enclosing placeholder's class refers to that placeholder.
+// of an enclosing placeholder's class refers to that placeholder. Its line
+// "framed: field ..." names the fields whose object sits in a frame of its own.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -145,6 +146,17 @@ namespace UnityEngine
 				if (owner != null) { f.SetValue(component, owner); continue; }
 				object made = Child(component, f.Name, ft, depth, path, ref count, Nested(arrays, f.Name));
 				if (made != null) f.SetValue(component, made);
+				// Fields whose object sits in a frame of its own, which the code shows and hides: "framed: field ...".
+				if (made != null && arrays != null && arrays.TryGetValue("framed", out names) && Array.IndexOf(names, f.Name) >= 0)
+				{
+					Transform t = made is GameObject ? ((GameObject)made).transform : ((Component)made).transform;
+					GameObject frame = new GameObject(f.Name + "Frame", true);
+					component.transform.m_Children.Remove(t);
+					component.transform.m_Children.Add(frame.m_Transform);
+					frame.m_Transform.m_Parent = component.transform;
+					frame.m_Transform.m_Children.Add(t);
+					t.m_Parent = frame.m_Transform;
+				}
 			}
 		}
 
