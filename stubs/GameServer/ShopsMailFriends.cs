@@ -10,10 +10,12 @@ namespace GameServerStandIn
 {
 	public static class ShopsMailFriends
 	{
-		// The stand-in's one draw pool: a single hero draw paid in money (currency 2), drawType 0
-		// (a hero pool that the client shows from the start), no banner picture.
+		// The stand-in's one draw pool: a hero draw paid in money (currency 2), drawType 0 (a hero
+		// pool that the client shows from the start), no banner picture; the client shows a hero
+		// pool only while it has draws left, so each player has PoolLimit of each kind.
 		const long PoolID = 1;
 		const int PoolPrice = 100;
+		const int PoolLimit = 100;
 		// The heroes a draw gives: the ones the role window offers.
 		static readonly uint[] s_PoolHeroes = { 1001u, 1002u, 1003u };
 		static readonly Random s_Random = new Random();
@@ -126,6 +128,8 @@ namespace GameServerStandIn
 			schedule.currency = 2;
 			schedule.onedrawPrice = PoolPrice;
 			schedule.tendrawPrice = PoolPrice * 10;
+			schedule.onedrawLimit = PoolLimit;
+			schedule.tendrawLimit = PoolLimit;
 			pool.dbDrawcardLimit.scheduleID = PoolID;
 			lock (s_Draws)
 			{

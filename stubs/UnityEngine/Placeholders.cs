@@ -48,8 +48,22 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(assetName, true);
 			// A prefab named otherwise than its class names the class in its file: "script: Name".
-			string[] script;
-			Type behaviour = FindBehaviour(arrays != null && arrays.TryGetValue("script", out script) && script.Length > 0 ? script[0] : assetName);
+			string[] script = null;
+			bool named = arrays != null && arrays.TryGetValue("script", out script) && script.Length > 0;
+			Type behaviour = FindBehaviour(named ? script[0] : assetName);
+			// A named class that the project doesn't hold is a stand-in's (an NGUI widget): it keeps its defaults.
+			if (behaviour == null && named)
+			{
+				foreach (string standIn in s_StandIns)
+				{
+					Type t = Type.GetType(script[0] + ", " + standIn);
+					if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
+					{
+						go.AddComponent(t);
+						break;
+					}
+				}
+			}
 			if (behaviour != null)
 			{
 				int count = 0;
