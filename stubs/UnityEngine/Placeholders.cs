@@ -7,7 +7,8 @@
 // file (<asset path>.prefab, lines "field: name name ...") names the elements of an array field;
 // its line "script: Name" names the class of a prefab that is named otherwise, and its line
 // "none: field ..." the Inspector fields that it leaves empty for the code to set, and its line
-// "with: Name ..." the children that carry a class of the project though no field names them.
+// "with: Name ..." the children that carry a class of the project though no field names them. The
+// empty slots of an array the class sizes itself (new T[4]) hold placeholders too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -128,6 +129,10 @@ namespace UnityEngine
 				if (ft.IsArray)
 				{
 					if (value == null) f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+					// An array the class sizes itself (new T[4]) has its empty slots set in the Inspector.
+					else if (!f.IsDefined(typeof(HideInInspector), false))
+						for (int i = 0; i < ((Array)value).Length && count < MaxObjects; i++)
+							if (((Array)value).GetValue(i) == null) ((Array)value).SetValue(Child(component, f.Name + i, ft.GetElementType(), depth, path, ref count), i);
 					continue;
 				}
 				if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
