@@ -109,7 +109,10 @@ namespace Oblefen.Tests
 
 		public void Dispose()
 		{
+			if (GData.taskScheduler != null)
+				GData.taskScheduler.ReleaseAllTask();
 			PlayerLoopStandIn.Reset();
+			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", null);
 			m_Files.Stop();
 			Server.Stop();
 			try
