@@ -49,6 +49,9 @@ namespace Oblefen.Tests
             finally
             {
                 PlayerLoopStandIn.Reset();
+                // The version hash that the start kept would make a later map login reload the patch.
+                TELRELIN.GameData._VERSION_.g_Version = string.Empty;
+                TELRELIN.GameData._GAMEDATA_.g_AssetVersion = null;
                 Environment.SetEnvironmentVariable("UNITY_WWW_HOST", null);
                 files.Stop();
             }
