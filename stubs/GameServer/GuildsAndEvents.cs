@@ -1,6 +1,6 @@
 // Stands in for the game's server: the guilds the players create (list, create, enter, members),
-// and the event replies that carry what the server keeps: the casino's two arenas' schedules and
-// the challenge map that was asked for.
+// and the event replies that carry what the server keeps: the casino's two arenas' schedules, the
+// challenge map that was asked for and the princess's action that was asked for.
 using System;
 using System.Collections.Generic;
 using TELRELIN.Network;
@@ -118,6 +118,16 @@ namespace GameServerStandIn
 					{
 						M2C_GetChallengeMapData reply = (M2C_GetChallengeMapData)Replies.Create(typeof(M2C_GetChallengeMapData), player);
 						reply.aChallengeData.uSpMapID = ((C2M_GetChallengeMapData)request).uMapID;
+						return reply;
+					}
+				case ProtocolID.C2M_PrincessMaker:
+					{
+						// The action succeeds (1) and the reply names the action and the portrait.
+						C2M_PrincessMaker req = (C2M_PrincessMaker)request;
+						M2C_PrincessMaker reply = (M2C_PrincessMaker)Replies.Create(typeof(M2C_PrincessMaker), player);
+						reply.result = 1;
+						reply.bAction = req.bAction;
+						reply.cHerofeeling.uPic_XID = req.uXID;
 						return reply;
 					}
 				}
