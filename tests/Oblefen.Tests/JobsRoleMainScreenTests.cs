@@ -1,0 +1,131 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Oblefen.Tasks;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Oblefen.Tests
+{
+    // Jobs 3 and 4: the player's first scene against the game server stand-in (agent, map and file
+    // servers in this process), pressed through the touch screen as the player does.
+    [Collection("GData")]
+    public class JobsRoleMainScreenTests
+    {
+        private static int FreePort(int count)
+        {
+            // The first of count free ports in a row.
+            for (int tries = 0; ; tries++)
+            {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                bool free = port + count < 65536;
+                for (int i = 1; i < count && free; i++)
+                {
+                    try
+                    {
+                        TcpListener next = new TcpListener(IPAddress.Loopback, port + i);
+                        next.Start();
+                        next.Stop();
+                    }
+                    catch (SocketException)
+                    {
+                        free = false;
+                    }
+                }
+                if (free || tries > 20)
+                {
+                    return port;
+                }
+            }
+        }
+
+        private static bool RunUntil(Func<bool> done, double seconds = 20)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!done() && DateTime.UtcNow < end)
+            {
+                PlayerLoopStandIn.RunFrame(1.0f / 30.0f);
+                Thread.Sleep(5);
+            }
+            return done();
+        }
+
+        // Presses a button once it is on the screen and its window has hooked it up.
+        private static void Click(string name)
+        {
+            Assert.True(RunUntil(() => TouchScreen.Find(name) != null && UIEventListener.Get(TouchScreen.Find(name)).onClick != null), name + " is not on the screen");
+            TouchScreen.Click(name);
+            PlayerLoopStandIn.RunFrame(1.0f / 30.0f);
+        }
+
+        // The start up to the title screen, its connection pointed at this test's game server.
+        private static void ToTitleScreen(GameServerStandIn.GameServer server)
+        {
+            PlayerLoopStandIn.Reset();
+            Caching.CleanCache();
+            FirstScene.Build();
+            Assert.True(RunUntil(() => TitleTask.m_TitleWnd != null && TitleTask.m_TitleWnd.gameObject.activeInHierarchy
+                && UIEventListener.Get(TitleTask.m_TitleWnd.m_BtnNoAcc).onClick != null, 30));
+            TitleWnd.m_CurrentConnection.wPort = (ushort)server.AgentPort;
+        }
+
+        private static void WithServers(Action<GameServerStandIn.GameServer> job)
+        {
+            string root = GameServerStandIn.Program.FindRoot();
+            string host = "127.0.0.1:" + FreePort(1);
+            GameServerStandIn.FileServer files = new GameServerStandIn.FileServer(Path.Combine(root, "002_Oblefen", "Data"));
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            files.VersionServed = text => server.Version = TELRELIN.Utility.GetMD5Hash(text);
+            files.Start(host);
+            server.Start(FreePort(3));
+            Environment.SetEnvironmentVariable("UNITY_WWW_HOST", host);
+            try
+            {
+                job(server);
+            }
+            finally
+            {
+                PlayerLoopStandIn.Reset();
+                Time.timeScale = 1f;
+                Environment.SetEnvironmentVariable("UNITY_WWW_HOST", null);
+                server.Stop();
+                files.Stop();
+            }
+        }
+
+        [Fact]
+        public void NewPlayerCreatesRoleThroughTheGuide()
+        {
+            WithServers(server =>
+            {
+                ToTitleScreen(server);
+                Click("m_BtnNoAcc");
+                // A new account has no name yet: the first guide plays, its end opens CreateRoleWnd.
+                Click("NewHandWnd(Clone)/m_NextBtn");
+                Assert.NotNull(MainScreen.self.m_CreateRoleWnd);
+
+                Click("m_SelectBtn");
+                Assert.True(RunUntil(() => TouchScreen.Find("m_Input") != null));
+                Assert.True(TouchScreen.Input("m_Input", "Aria"));
+                Click("m_DecideBtn");
+                Click("m_OK");
+                Assert.True(RunUntil(() => MainScreen.self.m_PlayerName.text == "Aria"));
+
+                GameServerStandIn.Player player = server.Players.Find(GData.PlayerParams.m_SelfData.login_id);
+                Assert.Equal("Aria", player.Name);
+                Assert.Equal(1003u, GData.PlayerParams.GetMainHero().uXID);
+                Assert.True(MainScreen.self.m_CreateRoleWnd == null);
+
+                // With the role made, the guide's next group plays; its end records its flag on the server.
+                Assert.True(RunUntil(() => NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_TalkPlayer.m_Comment.text != string.Empty));
+                Assert.Equal(2u, NewHandWnd.m_Self.m_Group.Values[0].uGroup);
+            });
+        }
+    }
+}
