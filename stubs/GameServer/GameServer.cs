@@ -2,6 +2,7 @@
 // battle server (C2B) on 127.0.0.1, on three ports in a row, built on the library's own Listener,
 // TcpEndPoint and message classes.
 using System;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
 using TELRELIN.Debug.Loggers;
@@ -20,6 +21,10 @@ namespace GameServerStandIn
 		public int BattlePort;
 		// The version the map login reports: the one the file server last handed out.
 		public string Version = string.Empty;
+		// What the server hands every player: the announcements and the marquee lines (none until
+		// someone puts them here).
+		public readonly List<DB_Announces_DATA> Announces = new List<DB_Announces_DATA>();
+		public readonly List<DB_MARQUEE_DATA> Marquees = new List<DB_MARQUEE_DATA>();
 
 		ServerListener m_Agent;
 		ServerListener m_Map;
@@ -182,6 +187,8 @@ namespace GameServerStandIn
 					reply.SelfData = reply.is_succeeded ? player.SelfData() : new M2C_SelfData();
 					reply.version = Version;
 					reply.UnloginDay = -1;
+					lock (Announces)
+						reply.pAnnounce = Announces.ToArray();
 					if (reply.is_succeeded)
 						endpoint.PrivateObject = player;
 					return reply;
@@ -212,6 +219,22 @@ namespace GameServerStandIn
 					if (player != null)
 						player.Flag = (player.Flag | req.add) & ~req.del;
 					reply.selfData = player != null ? player.SelfData() : new M2C_SelfData();
+					return reply;
+				}
+			case ProtocolID.C2M_LoadAnnounces:
+				{
+					M2C_LoadAnnounces reply = new M2C_LoadAnnounces();
+					lock (Announces)
+						reply.aAnnounces = Announces.ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_GetMarqueeData:
+				{
+					// The lines newer than the one the client played last.
+					C2M_GetMarqueeData req = (C2M_GetMarqueeData)request;
+					M2C_GetMarqueeData reply = new M2C_GetMarqueeData();
+					lock (Marquees)
+						reply.MaeqeeDatas = Marquees.FindAll(m => m.lCreateTime > req.lUniqID).ToArray();
 					return reply;
 				}
 			case ProtocolID.C2M_LoadMainWndData:

@@ -56,6 +56,13 @@ namespace Oblefen.Tests
             return done();
         }
 
+        private static void Click(GameObject button)
+        {
+            Assert.True(RunUntil(() => UIEventListener.Get(button).onClick != null));
+            UIEventListener.Get(button).onClick(button);
+            PlayerLoopStandIn.RunFrame(1.0f / 30.0f);
+        }
+
         // Presses a button once it is on the screen and its window has hooked it up.
         private static void Click(string name)
         {
@@ -125,6 +132,56 @@ namespace Oblefen.Tests
                 // With the role made, the guide's next group plays; its end records its flag on the server.
                 Assert.True(RunUntil(() => NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_TalkPlayer.m_Comment.text != string.Empty));
                 Assert.Equal(2u, NewHandWnd.m_Self.m_Group.Values[0].uGroup);
+            });
+        }
+
+        [Fact]
+        public void MainScreenMenusAnnouncementsSettingsAndSound()
+        {
+            WithServers(server =>
+            {
+                // A player past the first guide groups, whose account the title screen signs in with.
+                GameServerStandIn.Player player = server.Players.Login("veteran");
+                player.CreateRole("Vet", 1, 1003, server.Players.NextID());
+                player.Flag = (long)(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS | PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT
+                    | PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND
+                    | PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
+                PlayerPrefs.SetString("ESTSAccountToken1", "veteran");
+                PlayerPrefs.SetFloat("BGMValue", 1f);
+                DB_Announces_DATA notice = new DB_Announces_DATA();
+                notice.uID = 7;
+                notice.pTitle = "Maintenance";
+                notice.pContent = "Servers rest at dawn.";
+                notice.uFlag = DB_Announces_DATA.WEEK | DB_Announces_DATA.TOP;
+                server.Announces.Add(notice);
+                DB_MARQUEE_DATA line = new DB_MARQUEE_DATA();
+                line.cType = (byte)DB_MARQUEE_DATA.MARQUEE_TYPE.IMPORTANT;
+                line.lCreateTime = DateTime.Now.Ticks;
+                line.pContent = "Double drops today";
+                server.Marquees.Add(line);
+
+                ToTitleScreen(server);
+                Click("m_BtnNoAcc");
+                // The main screen with the player's data, the day's announcements and the marquee.
+                Assert.True(RunUntil(() => MainScreen.self != null && MainScreen.self.m_AnnounceWnd != null && MainScreen.self.m_AnnounceWnd.m_DragMenuBtns.Count > 0
+                    && GeneralWnd<MarqueeWnd>.m_Self.gameObject.activeInHierarchy && GeneralWnd<MarqueeWnd>.m_Self.m_LabelMarquee.text != string.Empty));
+                Assert.Equal("Vet", MainScreen.self.m_PlayerName.text);
+                Assert.Equal("Maintenance", MainScreen.self.m_AnnounceWnd.m_DragMenuBtns[0].m_LabelTitle.text);
+                Assert.Equal("Double drops today", GeneralWnd<MarqueeWnd>.m_Self.m_LabelMarquee.text);
+                Assert.Equal("05_lvup_take01", GData.soundManager.BgmPlayer.sldata.name);
+                Assert.True(GData.soundManager.BgmPlayer.SoundSource.isPlaying);
+
+                // The side menu, its settings button, and the BGM switch turned off: the music
+                // falls silent and the setting is kept when the window closes.
+                Click("MenuBtn");
+                SmallHexAgonObj setting = GeneralWnd<MenuInfo>.m_Self.m_MenuBtns.Find(b => b.m_Type == SmallHexAgonObj.TYPE.SETTING);
+                Click(setting.gameObject);
+                Click("SystemSettingWnd(Clone)/OnOffBtn/m_OffArea");
+                Assert.Equal(0f, GData.soundManager.BgmPlayer.SoundSource.volume);
+                Click("m_BackBtn");
+                Assert.True(SystemSettingWnd.m_Self == null);
+                Assert.Equal(0f, PlayerPrefs.GetFloat("BGMValue", 1f));
+                PlayerPrefs.SetFloat("BGMValue", 1f);
             });
         }
     }
