@@ -89,5 +89,6 @@ public class UICheckbox : MonoBehaviour
 public class UITexture : UIWidget
 {
 	public Texture mainTexture;
-	public Material material;
+	// The material the prefab gives the widget (engine data, so a blank one).
+	public Material material = new Material(Shader.Find("Unlit/Transparent Colored"));
 }

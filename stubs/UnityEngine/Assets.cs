@@ -51,11 +51,12 @@ namespace UnityEngine
 			string key = systemTypeInstance.FullName + ":" + path;
 			Object found;
 			if (s_Loaded.TryGetValue(key, out found) && found != null) return found;
-			string file = AssetFiles.FindText(Path.Combine(AssetFiles.ResourcesFolder, path));
+			string full = AssetFiles.InResources(path);
+			string file = AssetFiles.FindText(full);
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				found = new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
 			else
-				found = Placeholders.CreateAsset(AssetFiles.AssetName(path), systemTypeInstance, AssetFiles.ReadPrefab(Path.Combine(AssetFiles.ResourcesFolder, path)));
+				found = Placeholders.CreateAsset(AssetFiles.AssetName(path), systemTypeInstance, AssetFiles.ReadPrefab(full));
 			if (found != null) s_Loaded[key] = found;
 			return found;
 		}
@@ -180,6 +181,22 @@ namespace UnityEngine
 		}
 
 		internal static string ResourcesFolder { get { return Path.Combine(RepoRoot, "002_Oblefen", "Resources"); } }
+
+		// The file of a Resources path: its folders are found whatever their case, as Unity finds them.
+		internal static string InResources(string path)
+		{
+			string dir = ResourcesFolder;
+			string[] parts = path.Replace('\\', '/').Split('/');
+			for (int i = 0; i < parts.Length - 1; i++)
+			{
+				string next = Path.Combine(dir, parts[i]);
+				if (!Directory.Exists(next) && Directory.Exists(dir))
+					foreach (string d in Directory.GetDirectories(dir))
+						if (string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase)) next = d;
+				dir = next;
+			}
+			return Path.Combine(dir, parts[parts.Length - 1]);
+		}
 
 		static readonly string[] s_TextExtensions = { ".xml", ".txt", ".json", ".csv", ".bytes" };
 

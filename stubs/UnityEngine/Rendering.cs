@@ -244,9 +244,9 @@ namespace UnityEngine
 
 		public Shader shader;
 
-		internal Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { this.shader = shader; }
 
-		internal Material(Material source)
+		public Material(Material source)
 		{
 			shader = source.shader;
 			CopyPropertiesFromMaterial(source);

@@ -146,42 +146,56 @@ namespace Oblefen.Tests
                 player.Flag = (long)(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS | PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT
                     | PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND
                     | PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
+                string account = PlayerPrefs.GetString("ESTSAccountToken1");
+                float bgm = PlayerPrefs.GetFloat("BGMValue", 1f);
                 PlayerPrefs.SetString("ESTSAccountToken1", "veteran");
                 PlayerPrefs.SetFloat("BGMValue", 1f);
-                DB_Announces_DATA notice = new DB_Announces_DATA();
-                notice.uID = 7;
-                notice.pTitle = "Maintenance";
-                notice.pContent = "Servers rest at dawn.";
-                notice.uFlag = DB_Announces_DATA.WEEK | DB_Announces_DATA.TOP;
-                server.Announces.Add(notice);
-                DB_MARQUEE_DATA line = new DB_MARQUEE_DATA();
-                line.cType = (byte)DB_MARQUEE_DATA.MARQUEE_TYPE.IMPORTANT;
-                line.lCreateTime = DateTime.Now.Ticks;
-                line.pContent = "Double drops today";
-                server.Marquees.Add(line);
+                try
+                {
+                    DB_Announces_DATA notice = new DB_Announces_DATA();
+                    notice.uID = 7;
+                    notice.pTitle = "Maintenance";
+                    notice.pContent = "Servers rest at dawn.";
+                    notice.uFlag = DB_Announces_DATA.WEEK | DB_Announces_DATA.TOP;
+                    server.Announces.Add(notice);
+                    DB_MARQUEE_DATA line = new DB_MARQUEE_DATA();
+                    line.cType = (byte)DB_MARQUEE_DATA.MARQUEE_TYPE.IMPORTANT;
+                    line.lCreateTime = DateTime.Now.Ticks;
+                    line.pContent = "Double drops today";
+                    server.Marquees.Add(line);
 
-                ToTitleScreen(server);
-                Click("m_BtnNoAcc");
-                // The main screen with the player's data, the day's announcements and the marquee.
-                Assert.True(RunUntil(() => MainScreen.self != null && MainScreen.self.m_AnnounceWnd != null && MainScreen.self.m_AnnounceWnd.m_DragMenuBtns.Count > 0
-                    && GeneralWnd<MarqueeWnd>.m_Self.gameObject.activeInHierarchy && GeneralWnd<MarqueeWnd>.m_Self.m_LabelMarquee.text != string.Empty));
-                Assert.Equal("Vet", MainScreen.self.m_PlayerName.text);
-                Assert.Equal("Maintenance", MainScreen.self.m_AnnounceWnd.m_DragMenuBtns[0].m_LabelTitle.text);
-                Assert.Equal("Double drops today", GeneralWnd<MarqueeWnd>.m_Self.m_LabelMarquee.text);
-                Assert.Equal("05_lvup_take01", GData.soundManager.BgmPlayer.sldata.name);
-                Assert.True(GData.soundManager.BgmPlayer.SoundSource.isPlaying);
+                    ToTitleScreen(server);
+                    Click("m_BtnNoAcc");
+                    // The main screen with the player's data, the day's announcements and the marquee.
+                    Assert.True(RunUntil(() => MainScreen.self != null && MainScreen.self.m_AnnounceWnd != null && MainScreen.self.m_AnnounceWnd.m_DragMenuBtns.Count > 0
+                        && GeneralWnd<MarqueeWnd>.m_Self.gameObject.activeInHierarchy && GeneralWnd<MarqueeWnd>.m_Self.m_LabelMarquee.text != string.Empty));
+                    Assert.Equal("Vet", MainScreen.self.m_PlayerName.text);
+                    Assert.Equal("Maintenance", MainScreen.self.m_AnnounceWnd.m_DragMenuBtns[0].m_LabelTitle.text);
+                    Assert.Equal("Double drops today", GeneralWnd<MarqueeWnd>.m_Self.m_LabelMarquee.text);
+                    Assert.Equal("05_lvup_take01", GData.soundManager.BgmPlayer.sldata.name);
+                    Assert.True(GData.soundManager.BgmPlayer.SoundSource.isPlaying);
 
-                // The side menu, its settings button, and the BGM switch turned off: the music
-                // falls silent and the setting is kept when the window closes.
-                Click("MenuBtn");
-                SmallHexAgonObj setting = GeneralWnd<MenuInfo>.m_Self.m_MenuBtns.Find(b => b.m_Type == SmallHexAgonObj.TYPE.SETTING);
-                Click(setting.gameObject);
-                Click("SystemSettingWnd(Clone)/OnOffBtn/m_OffArea");
-                Assert.Equal(0f, GData.soundManager.BgmPlayer.SoundSource.volume);
-                Click("m_BackBtn");
-                Assert.True(SystemSettingWnd.m_Self == null);
-                Assert.Equal(0f, PlayerPrefs.GetFloat("BGMValue", 1f));
-                PlayerPrefs.SetFloat("BGMValue", 1f);
+                    // The side menu, its settings button, and the BGM switch turned off: the music
+                    // falls silent and the setting is kept when the window closes.
+                    Click("MenuBtn");
+                    SmallHexAgonObj setting = GeneralWnd<MenuInfo>.m_Self.m_MenuBtns.Find(b => b.m_Type == SmallHexAgonObj.TYPE.SETTING);
+                    Click(setting.gameObject);
+                    Click("SystemSettingWnd(Clone)/OnOffBtn/m_OffArea");
+                    Assert.Equal(0f, GData.soundManager.BgmPlayer.SoundSource.volume);
+                    Click("m_BackBtn");
+                    Assert.True(SystemSettingWnd.m_Self == null);
+                    Assert.Equal(0f, PlayerPrefs.GetFloat("BGMValue", 1f));
+
+                    // Back from the announcements to the main window and its menu.
+                    Click("m_BackBtn");
+                    Assert.True(RunUntil(() => GeneralWnd<MainWnd>.m_Self != null && GeneralWnd<MainWnd>.m_Self.m_HeroNameLabel.text == "Corin"));
+                    Assert.Equal(5, GeneralWnd<MainWnd>.m_Self.m_MenuBtns.Count);
+                }
+                finally
+                {
+                    PlayerPrefs.SetString("ESTSAccountToken1", account);
+                    PlayerPrefs.SetFloat("BGMValue", bgm);
+                }
             });
         }
     }
