@@ -177,6 +177,7 @@ namespace GameServerStandIn
 			data.nLevel = player.Level;
 			data.nMoney = player.Money;
 			data.lExp = player.Exp;
+			data.nMeltingPotExp = player.MeltingPotExp;
 			data.lLastAPTime = player.CreatedTicks - TimeSpan.TicksPerDay;
 			return data;
 		}

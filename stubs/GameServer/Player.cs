@@ -17,6 +17,8 @@ namespace GameServerStandIn
 		public long Exp;
 		public int Money = 1000;
 		public int FreePoints = 100;
+		// The melting pot's store of experience that hero level-ups draw on.
+		public int MeltingPotExp = 10000;
 		public long Flag;
 		public long CreatedTicks = DateTime.Now.Ticks;
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
@@ -36,6 +38,7 @@ namespace GameServerStandIn
 			data.nMoney = Money;
 			data.nFreePoints = FreePoints;
 			data.nTotalFreePoints = FreePoints;
+			data.nMeltingPotExp = MeltingPotExp;
 			data.pAccount = Account;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
 			// The stamina bar counts up from this moment, so a new player starts with it full.
