@@ -237,7 +237,7 @@ namespace GameServerStandIn
 					return reply;
 				}
 			}
-			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player);
+			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players);
 			if (answered != null)
 				return answered;
 			ProtocolBase generic = Replies.For(request, player);

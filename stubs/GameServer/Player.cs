@@ -119,6 +119,19 @@ namespace GameServerStandIn
 			}
 		}
 
+		public Player FindByName(string name)
+		{
+			lock (this)
+			{
+				foreach (Player player in m_ByLoginID.Values)
+				{
+					if (player.Name == name)
+						return player;
+				}
+				return null;
+			}
+		}
+
 		public bool NameTaken(string name, Player self)
 		{
 			lock (this)

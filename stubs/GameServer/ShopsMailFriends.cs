@@ -1,6 +1,7 @@
-// Stands in for the game's server: the replies of drawing, the shops, the friends and the message
-// board that the client's handlers take under another name than the request's, or that carry what
-// the request named (the shop's product type), the player's new hero or the board's messages.
+// Stands in for the game's server: the replies of drawing, the shops, mail, the friends and the
+// message board that the client's handlers take under another name than the request's, or that
+// carry what the request named (the shop's product type, the mail page), the player's new hero, the
+// player's mail or the board's messages.
 using System;
 using System.Collections.Generic;
 using TELRELIN.Network;
@@ -24,9 +25,14 @@ namespace GameServerStandIn
 		// The message board's messages by board type.
 		static readonly Dictionary<long, List<DB_MSG_DATA>> s_Boards = new Dictionary<long, List<DB_MSG_DATA>>();
 		static int s_NextMsgID = 1;
+		// Each player's received mail (by login id), and the money a mail costs its sender, as the
+		// client's mail window states it.
+		static readonly Dictionary<long, List<DB_MAIL>> s_Mails = new Dictionary<long, List<DB_MAIL>>();
+		static long s_NextMailID = 1;
+		const int MailCost = 100;
 
 		// The reply, or null when the request is not one of these.
-		public static ProtocolBase Answer(ProtocolBase request, Player player)
+		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players)
 		{
 			if (player == null)
 				return null;
@@ -100,6 +106,80 @@ namespace GameServerStandIn
 					}
 					return Board(req.type, player);
 				}
+			case ProtocolID.C2M_SendMail:
+				{
+					C2M_SendMail req = (C2M_SendMail)request;
+					M2C_SendMail reply = new M2C_SendMail();
+					Player to = req.lFAid != 0 ? players.Find(req.lFAid) : players.FindByName(req.pRName);
+					if (to == null)
+						reply.cResult = (byte)M2C_SendMail.Result.F_RNAME;
+					else if (player.Money < MailCost)
+						reply.cResult = (byte)M2C_SendMail.Result.F_MONEY;
+					else
+					{
+						reply.cResult = (byte)M2C_SendMail.Result.SUCCESS;
+						player.Money -= MailCost;
+						DB_MAIL mail = new DB_MAIL();
+						mail.pTitle = req.pTitle ?? string.Empty;
+						mail.pContent = req.pContent ?? string.Empty;
+						mail.pSName = player.Name;
+						mail.sSName = player.Name;
+						mail.pRName = to.Name;
+						mail.lSAid = player.LoginID;
+						mail.lRAid = to.LoginID;
+						mail.lCTime = DateTime.Now.Ticks;
+						lock (s_Mails)
+						{
+							mail.lID = s_NextMailID++;
+							Mails(to.LoginID).Add(mail);
+						}
+					}
+					reply.aAccResData = HeroesAndStages.AccResData(player);
+					return reply;
+				}
+			case ProtocolID.C2M_LoadMailList:
+				{
+					C2M_LoadMailList req = (C2M_LoadMailList)request;
+					M2C_LoadMailList reply = new M2C_LoadMailList();
+					reply.bUnReadOnly = req.bUnReadOnly;
+					reply.nPage = Math.Max(1, req.nPage);
+					List<DB_MAIL_TITLE> titles = new List<DB_MAIL_TITLE>();
+					lock (s_Mails)
+					{
+						foreach (DB_MAIL mail in Mails(player.LoginID))
+						{
+							if (req.bUnReadOnly && mail.bIsRead)
+								continue;
+							DB_MAIL_TITLE title = new DB_MAIL_TITLE();
+							title.pTitle = mail.pTitle;
+							title.pSName = mail.pSName;
+							title.pRName = mail.pRName;
+							title.cType = mail.cType;
+							title.lID = mail.lID;
+							title.lSAid = mail.lSAid;
+							title.lRAid = mail.lRAid;
+							title.lCTime = mail.lCTime;
+							title.bIsRead = mail.bIsRead;
+							titles.Add(title);
+						}
+					}
+					reply.nTotalCnt = titles.Count;
+					// The client pages the list itself from the whole list it is given.
+					reply.DBMailList = titles.ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_LoadMailData:
+				{
+					M2C_LoadMailData reply = new M2C_LoadMailData();
+					lock (s_Mails)
+					{
+						DB_MAIL mail = Mails(player.LoginID).Find(m => m.lID == ((C2M_LoadMailData)request).lID);
+						if (mail != null)
+							mail.bIsRead = true;
+						reply.aMail = mail ?? new DB_MAIL();
+					}
+					return reply;
+				}
 			case ProtocolID.C2M_FindFriend:
 				return Replies.Create(typeof(M2C_GetRandomFriend), player);
 			case ProtocolID.C2M_PushAllFriend:
@@ -138,6 +218,14 @@ namespace GameServerStandIn
 				pool.dbDrawcardLimit.onedrawTimes = draws;
 			}
 			return pool;
+		}
+
+		static List<DB_MAIL> Mails(long loginID)
+		{
+			List<DB_MAIL> list;
+			if (!s_Mails.TryGetValue(loginID, out list))
+				s_Mails[loginID] = list = new List<DB_MAIL>();
+			return list;
 		}
 
 		static List<DB_MSG_DATA> Messages(long type)

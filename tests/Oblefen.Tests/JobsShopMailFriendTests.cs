@@ -183,14 +183,29 @@ namespace Oblefen.Tests
 			Assert.Equal(ServerPlayer().FreePoints, GData.PlayerParams.GetPoints());
 		}
 
-		// Job 11: the mail window asks for its list; the server's reply reaches the window through
-		// MainTask, which shows the list's mode.
+		// Job 11: a mail written in the mail window (to the player's own id, as the friend picker
+		// sets it) is sent and paid for; the window's list, asked anew, shows it.
 		[Fact]
-		public void MailWindowShowsTheServersMailList()
+		public void MailWrittenInTheMailWindowIsListed()
 		{
 			MainScreen.self.OpenMailWnd(null);
-			Assert.True(MainScreen.self.m_MailWnd != null);
-			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_MailWnd.m_MailBtnLabel.text == TELRELIN.GameData._STRINGDATA_.GetString(5610), 10), "mail list");
+			MailWnd wnd = MainScreen.self.m_MailWnd;
+			Assert.True(wnd != null);
+			Assert.True(m_Client.RunUntil(() => wnd.m_MailBtnLabel.text == TELRELIN.GameData._STRINGDATA_.GetString(5610), 10), "mail list");
+
+			wnd.HideReadAndShowWrite();
+			m_Client.RunFor(1);
+			MailWrite write = wnd.m_MailWrite;
+			write.m_TarLoginID = GData.PlayerParams.m_SelfData.login_id;
+			write.m_Receiver.text = "me";
+			write.m_Title.text = "hello";
+			write.m_Content.text = "a mail";
+			m_Client.Press(write.m_Send);
+			m_Client.Press(write.m_SendConfirm);
+			Assert.True(m_Client.RunUntil(() => ServerPlayer().Money == GData.PlayerParams.m_SelfData.nMoney && write.m_Title.text == string.Empty, 10), "mail sent");
+
+			wnd.LoadMailList();
+			Assert.True(m_Client.RunUntil(() => Array.Exists(wnd.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.gameObject.activeSelf), 10), "mail listed");
 		}
 
 		// Job 12: the hero's message board opens with the server's messages; a posted message comes
