@@ -182,6 +182,8 @@ namespace GameServerStandIn
 					reply.SelfData = reply.is_succeeded ? player.SelfData() : new M2C_SelfData();
 					reply.version = Version;
 					reply.UnloginDay = -1;
+					// Every system the client can switch on (point purchase, shops, message board...) is on.
+					reply.lSystemSwitch = -1L;
 					if (reply.is_succeeded)
 						endpoint.PrivateObject = player;
 					return reply;

@@ -170,11 +170,12 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<BuyShopWnd>.m_Self != null, 10), "point shop");
 
 			int points = GData.PlayerParams.GetPoints();
-			BuyPointWnd.Create("BuyPointWnd", "ResGUI/BuyPointWnd/");
-			BuyPointWnd.m_Self.transform.parent = MainScreen.self.transform;
-			BuyPointWnd.m_Self.ObjShow(true);
+			// The title bar's point button opens it so (with the server's point purchase switched on).
+			Assert.True(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BUY_POINT_SYSTEM));
+			MainScreen.self.CreateAndOpenBuyPointWnd();
 			m_Client.RunFor(0.5);
 			Assert.NotEmpty(BuyPointWnd.m_Self.m_DragMenuBtns);
+			// What a package's buy button ends in once its confirmations are answered.
 			BuyPointWnd.m_Self.OnBuyPoint(BuyPointWnd.m_Self.m_DragMenuBtns[0].m_IabData);
 			m_Client.RunFor(1);
 
