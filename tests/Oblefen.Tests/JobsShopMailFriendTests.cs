@@ -52,6 +52,8 @@ namespace Oblefen.Tests
 			m_Files.Start("127.0.0.1:" + www);
 
 			PlayerLoopStandIn.Reset();
+			// The packs are fetched anew from this run's Data/.
+			Caching.CleanCache();
 			PlayerLoopStandIn.SceneLoader = level => FirstScene.Build();
 			FirstScene.Build();
 			// The title waits for the setting pack (the hero table among it) before a login goes on.
