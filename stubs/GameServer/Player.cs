@@ -119,6 +119,12 @@ namespace GameServerStandIn
 			}
 		}
 
+		public List<Player> All()
+		{
+			lock (this)
+				return new List<Player>(m_ByLoginID.Values);
+		}
+
 		public Player FindByName(string name)
 		{
 			lock (this)

@@ -30,6 +30,9 @@ namespace GameServerStandIn
 		static readonly Dictionary<long, List<DB_MAIL>> s_Mails = new Dictionary<long, List<DB_MAIL>>();
 		static long s_NextMailID = 1;
 		const int MailCost = 100;
+		// Each player's friend entries (by login id): the other player's login id and its state
+		// (DB_FRIEND_DATA.AID_UNACCEPT: asked, FAID_UNACCEPT: asked by the other, FRIEND).
+		static readonly Dictionary<long, Dictionary<long, uint>> s_Friends = new Dictionary<long, Dictionary<long, uint>>();
 
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players)
@@ -181,13 +184,99 @@ namespace GameServerStandIn
 					return reply;
 				}
 			case ProtocolID.C2M_FindFriend:
-				return Replies.Create(typeof(M2C_GetRandomFriend), player);
+				{
+					// The players whose name holds the text, listed in the friend window.
+					M2C_GetRandomFriend reply = new M2C_GetRandomFriend();
+					string text = ((C2M_FindFriend)request).sInput ?? string.Empty;
+					List<CLIENT_FRIEND_DATA> found = new List<CLIENT_FRIEND_DATA>();
+					foreach (Player other in players.All())
+					{
+						if (other != player && other.Name.Length > 0 && other.Name.Contains(text))
+							found.Add(FriendData(player, other, DB_FRIEND_DATA.RANDOM));
+					}
+					reply.RandomFriends = found.ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_AddNewFriend:
+				{
+					// The client's invite id is the login id.
+					long id = ((C2M_AddNewFriend)request).lInviteID;
+					M2C_AddNewFriend reply = new M2C_AddNewFriend();
+					Player other = players.Find(id);
+					lock (s_Friends)
+					{
+						uint state;
+						if (other == null || other == player)
+							reply.cResult = (byte)M2C_AddNewFriend.RESULT.FIND_NO;
+						else if (Friends(player.LoginID).TryGetValue(id, out state))
+							reply.cResult = (byte)(state == DB_FRIEND_DATA.FRIEND ? M2C_AddNewFriend.RESULT.IS_FRIEND : M2C_AddNewFriend.RESULT.IS_READY);
+						else
+						{
+							Friends(player.LoginID)[id] = DB_FRIEND_DATA.AID_UNACCEPT;
+							Friends(id)[player.LoginID] = DB_FRIEND_DATA.FAID_UNACCEPT;
+							reply.cResult = (byte)M2C_AddNewFriend.RESULT.OK;
+						}
+					}
+					reply.FriendDatas = FriendDatas(player, players);
+					return reply;
+				}
+			case ProtocolID.C2M_AgreeFriend:
+				{
+					long id = ((C2M_AgreeFriend)request).lInviteID;
+					M2C_AgreeFriend reply = new M2C_AgreeFriend();
+					lock (s_Friends)
+					{
+						uint state;
+						if (!Friends(player.LoginID).TryGetValue(id, out state) || state == DB_FRIEND_DATA.AID_UNACCEPT)
+							reply.cResult = (byte)M2C_AgreeFriend.RESULT.NO_INVITE;
+						else if (state == DB_FRIEND_DATA.FRIEND)
+							reply.cResult = (byte)M2C_AgreeFriend.RESULT.IS_READY;
+						else
+						{
+							Friends(player.LoginID)[id] = DB_FRIEND_DATA.FRIEND;
+							Friends(id)[player.LoginID] = DB_FRIEND_DATA.FRIEND;
+							reply.cResult = (byte)M2C_AgreeFriend.RESULT.OK;
+						}
+					}
+					reply.FriendData = FriendDatas(player, players);
+					return reply;
+				}
+			case ProtocolID.C2M_AgreeAllFriend:
+			case ProtocolID.C2M_NoAgreeAllFriend:
+				{
+					// Every request the player was sent is agreed to, or turned down.
+					bool agree = request.ID == ProtocolID.C2M_AgreeAllFriend;
+					lock (s_Friends)
+					{
+						Dictionary<long, uint> mine = Friends(player.LoginID);
+						foreach (long id in new List<long>(mine.Keys))
+						{
+							if (mine[id] != DB_FRIEND_DATA.FAID_UNACCEPT)
+								continue;
+							if (agree)
+							{
+								mine[id] = DB_FRIEND_DATA.FRIEND;
+								Friends(id)[player.LoginID] = DB_FRIEND_DATA.FRIEND;
+							}
+							else
+							{
+								mine.Remove(id);
+								Friends(id).Remove(player.LoginID);
+							}
+						}
+					}
+					if (agree)
+					{
+						M2C_AgreeFriend reply = new M2C_AgreeFriend();
+						reply.FriendData = FriendDatas(player, players);
+						return reply;
+					}
+					M2C_NoAgreeFriend noReply = new M2C_NoAgreeFriend();
+					noReply.FriendData = FriendDatas(player, players);
+					return noReply;
+				}
 			case ProtocolID.C2M_PushAllFriend:
 				return Replies.Create(typeof(M2C_PushFriend), player);
-			case ProtocolID.C2M_AgreeAllFriend:
-				return Replies.Create(typeof(M2C_AgreeFriend), player);
-			case ProtocolID.C2M_NoAgreeAllFriend:
-				return Replies.Create(typeof(M2C_NoAgreeFriend), player);
 			}
 			return null;
 		}
@@ -218,6 +307,45 @@ namespace GameServerStandIn
 				pool.dbDrawcardLimit.onedrawTimes = draws;
 			}
 			return pool;
+		}
+
+		static Dictionary<long, uint> Friends(long loginID)
+		{
+			Dictionary<long, uint> list;
+			if (!s_Friends.TryGetValue(loginID, out list))
+				s_Friends[loginID] = list = new Dictionary<long, uint>();
+			return list;
+		}
+
+		// The player's friend list as the client takes it: each other player with its state, name,
+		// level and first hero.
+		static CLIENT_FRIEND_DATA[] FriendDatas(Player player, PlayerStore players)
+		{
+			List<CLIENT_FRIEND_DATA> list = new List<CLIENT_FRIEND_DATA>();
+			lock (s_Friends)
+			{
+				foreach (KeyValuePair<long, uint> entry in Friends(player.LoginID))
+				{
+					Player other = players.Find(entry.Key);
+					if (other != null)
+						list.Add(FriendData(player, other, entry.Value));
+				}
+			}
+			return list.ToArray();
+		}
+
+		static CLIENT_FRIEND_DATA FriendData(Player player, Player other, uint state)
+		{
+			CLIENT_FRIEND_DATA data = new CLIENT_FRIEND_DATA();
+			data.dbFriendData.lAid = player.LoginID;
+			data.dbFriendData.lFAid = other.LoginID;
+			data.dbFriendData.uStatus = state;
+			data.pFriendName = other.Name;
+			data.pMsg = other.Message;
+			data.nFriendLevel = other.Level;
+			if (other.Heroes.Count > 0)
+				data.friendDbHeroData = other.Heroes[0];
+			return data;
 		}
 
 		static List<DB_MAIL> Mails(long loginID)
