@@ -122,6 +122,25 @@ namespace GameServerStandIn
 			}
 		}
 
+		public List<Player> All()
+		{
+			lock (this)
+				return new List<Player>(m_ByLoginID.Values);
+		}
+
+		public Player FindByName(string name)
+		{
+			lock (this)
+			{
+				foreach (Player player in m_ByLoginID.Values)
+				{
+					if (player.Name == name)
+						return player;
+				}
+				return null;
+			}
+		}
+
 		public bool NameTaken(string name, Player self)
 		{
 			lock (this)
