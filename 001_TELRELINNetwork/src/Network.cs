@@ -90,7 +90,7 @@ namespace TELRELIN.Network
                 catch (Exception e)
                 {
                     // A closed listener ends its accept loop here.
-                    if (e is ObjectDisposedException)
+                    if (closed)
                         return;
                     Logger.Instance.Error(e.ToString());
                     // The accept is re-armed even after a failed EndAccept; otherwise the listener
@@ -312,8 +312,11 @@ namespace TELRELIN.Network
             }
         }
 
+        bool closed;
+
         public void Close()
         {
+            closed = true;
             tcpListener.Stop();
         }
 

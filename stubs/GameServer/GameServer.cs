@@ -95,9 +95,17 @@ namespace GameServerStandIn
 		{
 			while (m_Running)
 			{
-				m_Agent.Think();
-				m_Map.Think();
-				m_Battle.Think();
+				// A fault on one link is logged; the server keeps running.
+				try
+				{
+					m_Agent.Think();
+					m_Map.Think();
+					m_Battle.Think();
+				}
+				catch (Exception e)
+				{
+					Log("server", "!! " + e.GetType().Name + ": " + e.Message);
+				}
 				Thread.Sleep(5);
 			}
 		}

@@ -42,6 +42,9 @@ namespace Oblefen.Tests
 			GData.taskScheduler = new TaskScheduler(GData.gameMainObject);
 			GData.taskScheduler.Awake();
 			GData.PlayerParams = new TELRELIN.Data.PlayerParams();
+			GData.m_MainPanel = null;
+			// No version pack loaded here, so the map login's version starts no patch reload.
+			_VERSION_.g_Version = string.Empty;
 			_CONNECTION_.Load(new List<Hashtable> { new Hashtable {
 				{ "id", "1" }, { "connection_name", "Local" }, { "connection_ip", "127.0.0.1" },
 				{ "connection_port", port.ToString() }, { "state", "new" }, { "channel_id", "" } } });
