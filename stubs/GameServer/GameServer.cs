@@ -143,6 +143,13 @@ namespace GameServerStandIn
 			}
 			NetworkError sent = endpoint.SendProtocol(reply);
 			Log(server, "-> " + reply.GetType().Name + (sent == NetworkError.Success ? string.Empty : " (not sent: " + sent + ")"));
+			// What the server sends on its own after that reply.
+			foreach (ProtocolBase push in HeroesAndStages.After(request, endpoint.PrivateObject as Player))
+			{
+				push.Pack();
+				endpoint.SendProtocol(push);
+				Log(server, "-> " + push.GetType().Name);
+			}
 		}
 
 		ProtocolBase Answer(TcpEndPoint endpoint, ProtocolBase request)
@@ -203,6 +210,16 @@ namespace GameServerStandIn
 						reply.SelfData = player.SelfData();
 						reply.UpdateData = player.MainWndData();
 					}
+					return reply;
+				}
+			case ProtocolID.C2M_ModifyFlag:
+				{
+					// The new-hand guide's flags: the player keeps them, the reply hands them back.
+					C2M_ModifyFlag req = (C2M_ModifyFlag)request;
+					M2C_ModifyFlag reply = new M2C_ModifyFlag();
+					if (player != null)
+						player.Flag = (player.Flag | req.add) & ~req.del;
+					reply.selfData = player != null ? player.SelfData() : new M2C_SelfData();
 					return reply;
 				}
 			case ProtocolID.C2M_LoadMainWndData:

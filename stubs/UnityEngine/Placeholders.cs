@@ -8,7 +8,10 @@
 // its line "script: Name" names the class of a prefab that is named otherwise, and its line
 // "none: field ..." the Inspector fields that it leaves empty for the code to set, and its line
 // "with: Name ..." the children that carry a class of the project though no field names them. The
-// empty slots of an array the class sizes itself (new T[4]) hold placeholders too.
+// empty slots of an array the class sizes itself (new T[4]) hold placeholders too. A line
+// "child.field: ..." is that line for the fields of the child placeholder of that field. A field
+// of an enclosing placeholder's class refers to that placeholder. Its line
+// "framed: field ..." names the fields whose object sits in a frame of its own.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,8 +52,22 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(assetName, true);
 			// A prefab named otherwise than its class names the class in its file: "script: Name".
-			string[] script;
-			Type behaviour = FindBehaviour(arrays != null && arrays.TryGetValue("script", out script) && script.Length > 0 ? script[0] : assetName);
+			string[] script = null;
+			bool named = arrays != null && arrays.TryGetValue("script", out script) && script.Length > 0;
+			Type behaviour = FindBehaviour(named ? script[0] : assetName);
+			// A named class that the project doesn't hold is a stand-in's (an NGUI widget): it keeps its defaults.
+			if (behaviour == null && named)
+			{
+				foreach (string standIn in s_StandIns)
+				{
+					Type t = Type.GetType(script[0] + ", " + standIn);
+					if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t))
+					{
+						go.AddComponent(t);
+						break;
+					}
+				}
+			}
 			if (behaviour != null)
 			{
 				int count = 0;
@@ -123,7 +140,10 @@ namespace UnityEngine
 				}
 				if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
 				{
-					if (value == null) f.SetValue(component, Activator.CreateInstance(ft));
+					if (value == null) f.SetValue(component, value = Activator.CreateInstance(ft));
+					// A list whose elements the prefab names, as an array's: "field: name name ...".
+					if (arrays != null && arrays.TryGetValue(f.Name, out names))
+						foreach (string n in names) ((IList)value).Add(Child(component, n, ft.GetGenericArguments()[0], depth, path, ref count));
 					continue;
 				}
 				if (ft == typeof(string))
@@ -135,14 +155,46 @@ namespace UnityEngine
 				// Fields the prefab leaves empty, for the code to set: "none: field field ...".
 				if (arrays != null && arrays.TryGetValue("none", out names) && Array.IndexOf(names, f.Name) >= 0) continue;
 				if (value is Object && (Object)value != null) continue;
-				object made = Child(component, f.Name, ft, depth, path, ref count);
+				// A field of an enclosing object's class refers to that object, as a prefab's back-reference does.
+				Component owner = path.Contains(ft) ? Owner(component.transform, ft) : null;
+				if (owner != null) { f.SetValue(component, owner); continue; }
+				object made = Child(component, f.Name, ft, depth, path, ref count, Nested(arrays, f.Name));
 				if (made != null) f.SetValue(component, made);
+				// Fields whose object sits in a frame of its own, which the code shows and hides: "framed: field ...".
+				if (made != null && arrays != null && arrays.TryGetValue("framed", out names) && Array.IndexOf(names, f.Name) >= 0)
+				{
+					Transform t = made is GameObject ? ((GameObject)made).transform : ((Component)made).transform;
+					GameObject frame = new GameObject(f.Name + "Frame", true);
+					component.transform.m_Children.Remove(t);
+					component.transform.m_Children.Add(frame.m_Transform);
+					frame.m_Transform.m_Parent = component.transform;
+					frame.m_Transform.m_Children.Add(t);
+					t.m_Parent = frame.m_Transform;
+				}
 			}
+		}
+
+		// The prefab's lines for the fields of a child placeholder: "child.field: ..." as "field: ...".
+		static Dictionary<string, string[]> Nested(Dictionary<string, string[]> arrays, string child)
+		{
+			if (arrays == null) return null;
+			Dictionary<string, string[]> nested = new Dictionary<string, string[]>();
+			foreach (KeyValuePair<string, string[]> line in arrays)
+				if (line.Key.StartsWith(child + ".")) nested[line.Key.Substring(child.Length + 1)] = line.Value;
+			return nested.Count > 0 ? nested : null;
+		}
+
+		// The nearest object at or above t that carries a component of that type.
+		static Component Owner(Transform t, Type type)
+		{
+			for (; t != null; t = t.m_Parent)
+				if (t.gameObject.GetComponent(type) != null) return t.gameObject.GetComponent(type);
+			return null;
 		}
 
 		// A blank child placeholder of that type (a GameObject or a component on one), or null for
 		// any other type.
-		static object Child(Component component, string name, Type ft, int depth, List<Type> path, ref int count)
+		static object Child(Component component, string name, Type ft, int depth, List<Type> path, ref int count, Dictionary<string, string[]> arrays = null)
 		{
 			bool isObject = ft == typeof(GameObject);
 			bool isComponent = typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft != typeof(Component) && ft != typeof(Behaviour) && ft != typeof(MonoBehaviour);
@@ -157,7 +209,7 @@ namespace UnityEngine
 			if (depth + 1 < MaxDepth && !path.Contains(ft) && IsProjects(ft))
 			{
 				path.Add(ft);
-				Fill(c, depth + 1, path, ref count);
+				Fill(c, depth + 1, path, ref count, arrays);
 				path.RemoveAt(path.Count - 1);
 			}
 			return c;
