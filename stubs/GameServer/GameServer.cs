@@ -237,16 +237,6 @@ namespace GameServerStandIn
 						player.Name = req.new_name;
 					return reply;
 				}
-			case ProtocolID.C2M_ModifyFlag:
-				{
-					// The client's flag bits (the new-player guide's steps among them) kept on the player.
-					C2M_ModifyFlag req = (C2M_ModifyFlag)request;
-					if (player != null)
-						player.Flag = (player.Flag | req.add) & ~req.del;
-					M2C_ModifyFlag reply = new M2C_ModifyFlag();
-					reply.selfData = player != null ? player.SelfData() : new M2C_SelfData();
-					return reply;
-				}
 			case ProtocolID.C2M_BServer_Login:
 				{
 					M2C_BServer_Login reply = new M2C_BServer_Login();
