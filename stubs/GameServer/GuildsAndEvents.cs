@@ -1,6 +1,6 @@
-// Stands in for the game's server: the guilds the players create (list, create, enter, members),
-// and the event replies that carry what the server keeps: the casino's two arenas' schedules, the
-// challenge map that was asked for and the princess's action that was asked for.
+// Stands in for the game's server: the guilds the players create (list, create, enter, members,
+// the money tree and workshop for members), and the event replies that carry what the server
+// keeps: the casino's two arenas' schedules, the challenge map and the princess's action asked for.
 using System;
 using System.Collections.Generic;
 using TELRELIN.Network;
@@ -100,6 +100,20 @@ namespace GameServerStandIn
 							}
 						}
 						reply.memberObjs = members.ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_EnablePlayMoneyTree:
+					{
+						// The guild's money tree is for its members.
+						M2C_EnablePlayMoneyTree reply = (M2C_EnablePlayMoneyTree)Replies.Create(typeof(M2C_EnablePlayMoneyTree), player);
+						reply.bEnable = mine != null;
+						return reply;
+					}
+				case ProtocolID.C2M_GetGuildTechDBData:
+					{
+						// 1 hands a member the guild's workshop (no tech researched yet).
+						M2C_GetGuildTechDBData reply = (M2C_GetGuildTechDBData)Replies.Create(typeof(M2C_GetGuildTechDBData), player);
+						reply.result = (byte)(mine != null ? 1 : 0);
 						return reply;
 					}
 				case ProtocolID.C2M_GetCasinoGamblerData:
