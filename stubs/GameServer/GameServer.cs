@@ -100,9 +100,17 @@ namespace GameServerStandIn
 		{
 			while (m_Running)
 			{
-				m_Agent.Think();
-				m_Map.Think();
-				m_Battle.Think();
+				// A fault on one link is logged; the server keeps running.
+				try
+				{
+					m_Agent.Think();
+					m_Map.Think();
+					m_Battle.Think();
+				}
+				catch (Exception e)
+				{
+					Log("server", "!! " + e.GetType().Name + ": " + e.Message);
+				}
 				Thread.Sleep(5);
 			}
 		}
@@ -189,6 +197,8 @@ namespace GameServerStandIn
 					reply.UnloginDay = -1;
 					lock (Announces)
 						reply.pAnnounce = Announces.ToArray();
+					// Every system the client can switch on (point purchase, shops, message board...) is on.
+					reply.lSystemSwitch = -1L;
 					if (reply.is_succeeded)
 						endpoint.PrivateObject = player;
 					return reply;
@@ -260,7 +270,7 @@ namespace GameServerStandIn
 					return reply;
 				}
 			}
-			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player) ?? GuildsAndEvents.Answer(request, player, Players);
+			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players);
 			if (answered != null)
 				return answered;
 			ProtocolBase generic = Replies.For(request, player);

@@ -52,6 +52,8 @@ namespace Oblefen.Tests
 			m_Files.Start("127.0.0.1:" + www);
 
 			PlayerLoopStandIn.Reset();
+			// The packs are fetched anew from this run's Data/.
+			Caching.CleanCache();
 			PlayerLoopStandIn.SceneLoader = level => FirstScene.Build();
 			FirstScene.Build();
 			// The title waits for the setting pack (the hero table among it) before a login goes on.
@@ -170,11 +172,12 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<BuyShopWnd>.m_Self != null, 10), "point shop");
 
 			int points = GData.PlayerParams.GetPoints();
-			BuyPointWnd.Create("BuyPointWnd", "ResGUI/BuyPointWnd/");
-			BuyPointWnd.m_Self.transform.parent = MainScreen.self.transform;
-			BuyPointWnd.m_Self.ObjShow(true);
+			// The title bar's point button opens it so (with the server's point purchase switched on).
+			Assert.True(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BUY_POINT_SYSTEM));
+			MainScreen.self.CreateAndOpenBuyPointWnd();
 			m_Client.RunFor(0.5);
 			Assert.NotEmpty(BuyPointWnd.m_Self.m_DragMenuBtns);
+			// What a package's buy button ends in once its confirmations are answered.
 			BuyPointWnd.m_Self.OnBuyPoint(BuyPointWnd.m_Self.m_DragMenuBtns[0].m_IabData);
 			m_Client.RunFor(1);
 
@@ -183,14 +186,29 @@ namespace Oblefen.Tests
 			Assert.Equal(ServerPlayer().FreePoints, GData.PlayerParams.GetPoints());
 		}
 
-		// Job 11: the mail window asks for its list; the server's reply reaches the window through
-		// MainTask, which shows the list's mode.
+		// Job 11: a mail written in the mail window (to the player's own id, as the friend picker
+		// sets it) is sent and paid for; the window's list, asked anew, shows it.
 		[Fact]
-		public void MailWindowShowsTheServersMailList()
+		public void MailWrittenInTheMailWindowIsListed()
 		{
 			MainScreen.self.OpenMailWnd(null);
-			Assert.True(MainScreen.self.m_MailWnd != null);
-			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_MailWnd.m_MailBtnLabel.text == TELRELIN.GameData._STRINGDATA_.GetString(5610), 10), "mail list");
+			MailWnd wnd = MainScreen.self.m_MailWnd;
+			Assert.True(wnd != null);
+			Assert.True(m_Client.RunUntil(() => wnd.m_MailBtnLabel.text == TELRELIN.GameData._STRINGDATA_.GetString(5610), 10), "mail list");
+
+			wnd.HideReadAndShowWrite();
+			m_Client.RunFor(1);
+			MailWrite write = wnd.m_MailWrite;
+			write.m_TarLoginID = GData.PlayerParams.m_SelfData.login_id;
+			write.m_Receiver.text = "me";
+			write.m_Title.text = "hello";
+			write.m_Content.text = "a mail";
+			m_Client.Press(write.m_Send);
+			m_Client.Press(write.m_SendConfirm);
+			Assert.True(m_Client.RunUntil(() => ServerPlayer().Money == GData.PlayerParams.m_SelfData.nMoney && write.m_Title.text == string.Empty, 10), "mail sent");
+
+			wnd.LoadMailList();
+			Assert.True(m_Client.RunUntil(() => Array.Exists(wnd.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.gameObject.activeSelf), 10), "mail listed");
 		}
 
 		// Job 12: the hero's message board opens with the server's messages; a posted message comes
