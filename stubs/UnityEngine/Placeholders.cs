@@ -2,8 +2,9 @@
 // GameObject asset is a blank placeholder named after the asset; when a MonoBehaviour class of the
 // project has that name, the placeholder carries it, and each of its Inspector fields (public or
 // [SerializeField], not [HideInInspector], of GameObject or a Component type) holds a blank child
-// placeholder of that type, filled the same way further down when its class is the project's
-// (the stand-ins' own classes keep their defaults). Arrays and lists stay empty, unless the prefab's
+// placeholder of that type (a GameObject one carries a BoxCollider, as an NGUI touch target does),
+// filled the same way further down when its class is the project's (the stand-ins' own classes
+// keep their defaults). Arrays and lists stay empty, unless the prefab's
 // file (<asset path>.prefab, lines "field: name name ...") names the elements of an array field;
 // its line "script: Name" names the class of a prefab that is named otherwise, and its line
 // "none: field ..." the Inspector fields that it leaves empty for the code to set, and its line
@@ -204,7 +205,8 @@ namespace UnityEngine
 			count++;
 			child.m_Transform.m_Parent = component.transform;
 			component.transform.m_Children.Add(child.m_Transform);
-			if (isObject) return child;
+			// A GameObject the code names is, in an NGUI prefab, a touch target: it carries its collider.
+			if (isObject) { child.AddComponent(typeof(BoxCollider)); return child; }
 			Component c = child.AddComponent(ft);
 			if (depth + 1 < MaxDepth && !path.Contains(ft) && IsProjects(ft))
 			{

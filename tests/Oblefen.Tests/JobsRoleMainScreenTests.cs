@@ -132,6 +132,10 @@ namespace Oblefen.Tests
                 // With the role made, the guide's next group plays; its end records its flag on the server.
                 Assert.True(RunUntil(() => NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_TalkPlayer.m_Comment.text != string.Empty));
                 Assert.Equal(2u, NewHandWnd.m_Self.m_Group.Values[0].uGroup);
+                Click("NewHandWnd(Clone)/m_NextBtn");
+                Assert.True(RunUntil(() => (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS) != 0));
+                Assert.True(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS));
+                Assert.True(NewHandWnd.m_Self == null);
             });
         }
 
