@@ -281,6 +281,19 @@ namespace GameServerStandIn
 			return null;
 		}
 
+		// What the server sends on its own after a reply: once the main screen is up (its first
+		// request, which every player's main screen sends), the player's shop flags (its random shop
+		// closed: no close time yet).
+		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
+		{
+			if (player == null || request.ID != ProtocolID.C2M_GetPvPAndPvEData)
+				yield break;
+			M2C_GetShopFlag flags = new M2C_GetShopFlag();
+			flags.DbShopFlag = new DB_SHOP_FLAG();
+			flags.DbShopFlag.lAccID = player.LoginID;
+			yield return flags;
+		}
+
 		static DRAWCARD_DATA_EX Pool(Player player)
 		{
 			DRAWCARD_DATA_EX pool = new DRAWCARD_DATA_EX();
