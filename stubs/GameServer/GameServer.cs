@@ -2,6 +2,7 @@
 // battle server (C2B) on 127.0.0.1, on three ports in a row, built on the library's own Listener,
 // TcpEndPoint and message classes.
 using System;
+using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
 using TELRELIN.Debug.Loggers;
@@ -20,6 +21,10 @@ namespace GameServerStandIn
 		public int BattlePort;
 		// The version the map login reports: the one the file server last handed out.
 		public string Version = string.Empty;
+		// What the server hands every player: the announcements and the marquee lines (none until
+		// someone puts them here).
+		public readonly List<DB_Announces_DATA> Announces = new List<DB_Announces_DATA>();
+		public readonly List<DB_MARQUEE_DATA> Marquees = new List<DB_MARQUEE_DATA>();
 
 		ServerListener m_Agent;
 		ServerListener m_Map;
@@ -95,9 +100,17 @@ namespace GameServerStandIn
 		{
 			while (m_Running)
 			{
-				m_Agent.Think();
-				m_Map.Think();
-				m_Battle.Think();
+				// A fault on one link is logged; the server keeps running.
+				try
+				{
+					m_Agent.Think();
+					m_Map.Think();
+					m_Battle.Think();
+				}
+				catch (Exception e)
+				{
+					Log("server", "!! " + e.GetType().Name + ": " + e.Message);
+				}
 				Thread.Sleep(5);
 			}
 		}
@@ -182,6 +195,8 @@ namespace GameServerStandIn
 					reply.SelfData = reply.is_succeeded ? player.SelfData() : new M2C_SelfData();
 					reply.version = Version;
 					reply.UnloginDay = -1;
+					lock (Announces)
+						reply.pAnnounce = Announces.ToArray();
 					// Every system the client can switch on (point purchase, shops, message board...) is on.
 					reply.lSystemSwitch = -1L;
 					if (reply.is_succeeded)
@@ -216,6 +231,22 @@ namespace GameServerStandIn
 					reply.selfData = player != null ? player.SelfData() : new M2C_SelfData();
 					return reply;
 				}
+			case ProtocolID.C2M_LoadAnnounces:
+				{
+					M2C_LoadAnnounces reply = new M2C_LoadAnnounces();
+					lock (Announces)
+						reply.aAnnounces = Announces.ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_GetMarqueeData:
+				{
+					// The lines newer than the one the client played last.
+					C2M_GetMarqueeData req = (C2M_GetMarqueeData)request;
+					M2C_GetMarqueeData reply = new M2C_GetMarqueeData();
+					lock (Marquees)
+						reply.MaeqeeDatas = Marquees.FindAll(m => m.lCreateTime > req.lUniqID).ToArray();
+					return reply;
+				}
 			case ProtocolID.C2M_LoadMainWndData:
 				return player != null ? player.MainWndData() : new M2C_LoadMainWndData();
 			case ProtocolID.C2M_Rename:
@@ -239,7 +270,7 @@ namespace GameServerStandIn
 					return reply;
 				}
 			}
-			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players);
+			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players);
 			if (answered != null)
 				return answered;
 			ProtocolBase generic = Replies.For(request, player);
