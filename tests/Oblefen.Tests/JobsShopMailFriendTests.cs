@@ -21,6 +21,7 @@ namespace Oblefen.Tests
 		readonly GameServerStandIn.FileServer m_Files;
 		readonly string m_Data;
 
+		// The first of count free ports in a row.
 		static int FreePort(int count)
 		{
 			for (;;)
@@ -29,7 +30,21 @@ namespace Oblefen.Tests
 				probe.Start();
 				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 				probe.Stop();
-				if (port + count < 65535)
+				bool free = port + count < 65536;
+				for (int i = 1; i < count && free; i++)
+				{
+					try
+					{
+						TcpListener next = new TcpListener(IPAddress.Loopback, port + i);
+						next.Start();
+						next.Stop();
+					}
+					catch (SocketException)
+					{
+						free = false;
+					}
+				}
+				if (free)
 					return port;
 			}
 		}
