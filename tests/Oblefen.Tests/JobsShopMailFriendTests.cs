@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Threading;
 using Oblefen.Tasks;
 using TELRELIN;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.Tasks.Base;
 using UnityEngine;
 using Xunit;
@@ -14,12 +15,12 @@ namespace Oblefen.Tests
 {
 	// Jobs 9 to 12 from the start: the game server stand-in (agent, map and file server) runs in this
 	// process, the first scene is built as the player builds it, the title's one-touch login is
-	// pressed and frames run until the main screen; then each job's buttons are pressed.
+	// pressed (for a player past the guide) and frames run until the main screen; then each job's
+	// buttons are pressed.
 	public class StartedClient : IDisposable
 	{
 		public readonly GameServerStandIn.GameServer Server = new GameServerStandIn.GameServer();
 		readonly GameServerStandIn.FileServer m_Files;
-		readonly string m_Data;
 
 		// The first of count free ports in a row.
 		static int FreePort(int count)
@@ -49,48 +50,46 @@ namespace Oblefen.Tests
 			}
 		}
 
+		const string Account = "jobs-shop-mail-friend";
+		readonly string m_SavedAccount;
+
 		public StartedClient()
 		{
-			// The front page's connection list names this run's agent port.
 			string root = GameServerStandIn.Program.FindRoot();
-			int port = FreePort(3);
-			int www = FreePort(1);
-			m_Data = Path.Combine(Path.GetTempPath(), "oblefen-jobs-" + Guid.NewGuid().ToString("N"));
-			CopyFolder(Path.Combine(root, "002_Oblefen", "Data"), m_Data);
-			string connection = Path.Combine(m_Data, "BiliAndroid", "connection.xml");
-			File.WriteAllText(connection, File.ReadAllText(connection).Replace("connection_port=\"19100\"", "connection_port=\"" + port + "\""));
-			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", "127.0.0.1:" + www);
-
-			m_Files = new GameServerStandIn.FileServer(m_Data);
+			string www = "127.0.0.1:" + FreePort(1);
+			m_Files = new GameServerStandIn.FileServer(Path.Combine(root, "002_Oblefen", "Data"));
 			m_Files.VersionServed = text => Server.Version = Utility.GetMD5Hash(text);
-			Server.Start(port);
-			m_Files.Start("127.0.0.1:" + www);
+			m_Files.Start(www);
+			Server.Start(FreePort(3));
+			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", www);
+
+			// A player past the guide: its role made, its guide's steps done.
+			GameServerStandIn.Player player = Server.Players.Login(Account);
+			player.CreateRole("Shopper", 1, 1003, Server.Players.NextID());
+			player.Flag = (long)(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS | PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT
+				| PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND | PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD
+				| PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
+			m_SavedAccount = PlayerPrefs.GetString("ESTSAccountToken1");
+			PlayerPrefs.SetString("ESTSAccountToken1", Account);
 
 			PlayerLoopStandIn.Reset();
-			// The packs are fetched anew from this run's Data/.
+			// The packs are fetched anew from Data/.
 			Caching.CleanCache();
 			PlayerLoopStandIn.SceneLoader = level => FirstScene.Build();
 			FirstScene.Build();
 			// The title waits for the setting pack (the hero table among it) before a login goes on.
 			Assert.True(RunUntil(() => TitleWnd() != null && TitleWnd().m_BtnNoAcc.activeInHierarchy && TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetMaxCount() > 0, 60), "title screen");
+			// The front page's connection names the default port; this run's agent server is elsewhere.
+			global::TitleWnd.m_CurrentConnection.wPort = (ushort)Server.AgentPort;
 			RunFor(1);
 			Press(TitleWnd().m_BtnNoAcc);
-			Assert.True(RunUntil(() => MainScreen.self != null && GData.GetTask(TaskType.MainTask) != null, 60), "main screen");
+			Assert.True(RunUntil(() => MainScreen.self != null && MainScreen.self.gameObject.activeInHierarchy && MainScreen.self.m_PlayerName.text == "Shopper", 60), "main screen");
 			RunFor(1);
 		}
 
 		static TitleWnd TitleWnd()
 		{
 			return TitleTask.m_TitleWnd;
-		}
-
-		static void CopyFolder(string from, string to)
-		{
-			Directory.CreateDirectory(to);
-			foreach (string file in Directory.GetFiles(from))
-				File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-			foreach (string dir in Directory.GetDirectories(from))
-				CopyFolder(dir, Path.Combine(to, Path.GetFileName(dir)));
 		}
 
 		// Frames in real time until the condition holds; false when the time runs out.
@@ -132,13 +131,7 @@ namespace Oblefen.Tests
 			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", null);
 			m_Files.Stop();
 			Server.Stop();
-			try
-			{
-				Directory.Delete(m_Data, true);
-			}
-			catch (IOException)
-			{
-			}
+			PlayerPrefs.SetString("ESTSAccountToken1", m_SavedAccount);
 		}
 	}
 
@@ -167,7 +160,12 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 			int heroes = GData.PlayerParams.m_HeroDatas.Count;
 
-			m_Client.Press(GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs[1].m_DrawCardBtn);
+			DrawCardObj pool = GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs[1];
+			m_Client.Press(pool.m_DrawCardBtn);
+			// The price asked for is confirmed.
+			Assert.True(m_Client.RunUntil(() => pool.GetComponentInChildren<AlertYesNo>() != null, 10), "confirmation");
+			m_Client.RunFor(0.5);
+			m_Client.Press(pool.GetComponentInChildren<AlertYesNo>().m_OK);
 
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count == heroes + 1, 20), "drawn hero");
 			Assert.Equal(ServerPlayer().Heroes.Count, GData.PlayerParams.m_HeroDatas.Count);
@@ -187,9 +185,8 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<BuyShopWnd>.m_Self != null, 10), "point shop");
 
 			int points = GData.PlayerParams.GetPoints();
-			// The title bar's point button opens it so (with the server's point purchase switched on).
-			Assert.True(GData.PlayerParams.CheckSystemSwitchFlag(TELRELIN.Network.Protocols.GameClient.GameServer.A2M_SNSwitch.SYSTEM_SWITCH_FLAG.BUY_POINT_SYSTEM));
-			MainScreen.self.CreateAndOpenBuyPointWnd();
+			m_Client.Press(MainScreen.self.m_MenuTitle.m_BuyPointBtn);
+			Assert.True(m_Client.RunUntil(() => BuyPointWnd.m_Self != null, 10), "point window");
 			m_Client.RunFor(0.5);
 			Assert.NotEmpty(BuyPointWnd.m_Self.m_DragMenuBtns);
 			// What a package's buy button ends in once its confirmations are answered.
