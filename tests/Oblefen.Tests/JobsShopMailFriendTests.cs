@@ -52,6 +52,9 @@ namespace Oblefen.Tests
 
 		const string Account = "jobs-shop-mail-friend";
 		readonly string m_SavedAccount;
+		// The main window opens the day's announcements once an app session; a session ends with
+		// this fixture.
+		readonly bool m_SavedOpenAnnounce = MainWnd.m_bOpenAnnounceWnd;
 
 		public StartedClient()
 		{
@@ -132,6 +135,7 @@ namespace Oblefen.Tests
 			m_Files.Stop();
 			Server.Stop();
 			PlayerPrefs.SetString("ESTSAccountToken1", m_SavedAccount);
+			MainWnd.m_bOpenAnnounceWnd = m_SavedOpenAnnounce;
 		}
 	}
 
