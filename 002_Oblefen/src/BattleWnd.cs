@@ -593,9 +593,11 @@ public partial class BattleWnd : MonoBehaviour
             }
             foreach (KeyValuePair<CTeamPos, CTeamPos> aTeamDic in aActDic.Value)
             {
-                // The empty slot never produces swap commands. Every other mapped slot
+                // Substitute and empty slots never produce swap commands. Every other mapped slot
                 // yields one SWITCH command on its own team.
-                if (aTeamDic.Key == CTeamPos.None)
+                if (aTeamDic.Key == CTeamPos.None
+                    || aTeamDic.Key == CTeamPos.Sub_1
+                    || aTeamDic.Key == CTeamPos.Sub_2)
                 {
                     continue;
                 }
@@ -813,7 +815,6 @@ public partial class BattleWnd : MonoBehaviour
         {
             return null;
         }
-
 
         BattleUnitUI aBattleUnitUI = null;
         //! 另外关于取出的目标单位UI是否是为空，原因未知，检查战斗中新建的新人部队的是否有错误
