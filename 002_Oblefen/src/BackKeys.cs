@@ -829,7 +829,7 @@ public class BackKeys : MonoBehaviour
                     }
                     // Only the stage-area page restores the selected area; any other page reopens
                     // the map with the other flag.
-                    if (MapWnd2.m_NowPage == 2)
+                    if (MapWnd2.m_NowPage == (byte)MapWnd2.MapType.STAGEAREAWND)
                     {
                         MainScreen.self.OpenMapWndInner(true, false);
                         GeneralWnd<MapWnd2>.m_Self.SetSelectStageArea(MapWnd2.m_uAreaID, false);
@@ -997,7 +997,7 @@ public class BackKeys : MonoBehaviour
                 {
                     if (GeneralWnd<PvEShopWnd>.m_Self != null)
                     {
-                        GeneralWnd<PvEShopWnd>.m_Self.ObjShow(true, null);
+                        GeneralWnd<PvEShopWnd>.m_Self.ObjShow(true);
                         GeneralWnd<PvEShopWnd>.m_Self.gameObject.SetActive(true);
                     }
                 }
@@ -1760,7 +1760,7 @@ public class BackKeys : MonoBehaviour
                     {
                         MainScreen.self.OpenInviteFriendBattleWnd(GeneralWnd<PartyWnd>.m_Self.m_SendNeedData.send.uMapID, GeneralWnd<PartyWnd>.m_Self.m_ActivityMapWnd);
                     }
-                    else if( GeneralWnd<PartyWnd>.m_Self.SaveParty(null) == false )
+                    else if( GeneralWnd<PartyWnd>.m_Self.SaveParty() == false )
                     {
 
                     }
@@ -1905,7 +1905,7 @@ public class BackKeys : MonoBehaviour
                         GameObject.DestroyImmediate(MainScreen.self.m_AnnounceWnd.gameObject);
                 }
                 else if(bShow)
-                    MainScreen.self.OpenAnnounceWnd(true);
+                    MainScreen.self.OpenAnnounceWnd();
                 break;
             #endregion
 

@@ -68,7 +68,7 @@ public class CasinoBattleReviewObj : MonoBehaviour
         NationEventList.Add(6, hivData.dOtherBuff.ToList());
 
         // A stored CampA result counts as a win; every other value counts as a loss.
-        bool isWin = aTargetData.cResult == 1 ? true : false;
+        bool isWin = aTargetData.cResult == (byte)BattleCalc.Victory.CampA ? true : false;
         MainScreen.self.BeforeOpenCasinoBattleWnd(DatainBattleHeroes.ToArray(), DatafeBattleHeroes.ToArray(), hivData.uPlayerTechDataIDs, hivData.uDefenderTechDataIDs, hivData.nSeed, isWin, NationEventList, m_AttackName.text, m_DefenceName.text);
     }
 
@@ -87,14 +87,14 @@ public class CasinoBattleReviewObj : MonoBehaviour
         // the replay button is hidden.
         switch (aTargetData.cResult)
         {
-            case 0:
+            case (byte)BattleCalc.Victory.None:
                 AttackerNameSD = "a-03";
                 DefenderNameSD = "a-03";
                 m_OpenReviewBtn.SetActive(false);
                 m_WinFlag.SetActive(false);
                 m_Battling.SetActive(true);
                 break;
-            case 1:
+            case (byte)BattleCalc.Victory.CampA:
                 AttackerNameSD = "c-00";
                 DefenderNameSD = "h-00";
                 m_OpenReviewBtn.SetActive(true);
@@ -104,7 +104,7 @@ public class CasinoBattleReviewObj : MonoBehaviour
                 // winning side.
                 m_WinFlag.transform.localPosition = new Vector3(90f, m_WinFlag.transform.localPosition.y, m_WinFlag.transform.localPosition.z);
                 break;
-            case 2:
+            case (byte)BattleCalc.Victory.CampB:
                 AttackerNameSD = "h-00";
                 DefenderNameSD = "c-00";
                 m_OpenReviewBtn.SetActive(true);
