@@ -378,7 +378,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
     {
         // The pot window must be open before it can be moved to the item pot.
         OpenMeltingPotWnd(false, true);
-        MainScreen.self.m_MeltingPotWnd.MoveToItemMeltingPot(null);
+        MainScreen.self.m_MeltingPotWnd.MoveToItemMeltingPot();
     }
     void OpenFriendListWnd()
     {
@@ -470,7 +470,7 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
     }
     void OpenMainQuestMapWnd()
     {
-        MainScreen.self.OpenMapWnd(null);
+        MainScreen.self.OpenMapWnd();
     }
     void OpenAdvantureWnd() {
         MainScreen.self.OpenAdvantureWnd();

@@ -534,7 +534,7 @@ public class AdventureRaceAnimeWnd : GeneralWnd<AdventureRaceAnimeWnd>
 			{
 				sWinVoice = tHerogroupData.pVBFail;
 			}
-			GData.soundManager.PlayVoice(sWinVoice , tHerogroupData.pVPack, true);
+			GData.soundManager.PlayVoice(sWinVoice , tHerogroupData.pVPack);
 		}
 	}
 

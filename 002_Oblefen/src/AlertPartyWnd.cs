@@ -434,7 +434,7 @@ public class AlertPartyWnd : GeneralWnd<AlertPartyWnd>
     void OpenSelectParty()
     {
         MainScreen.self.ChangeTitleAndBg("mainscreen_bg", "ui01");
-        PartyObj.Create(m_PartyObjParent, gameObject, PartyHeros, partyType, false);
+        PartyObj.Create(m_PartyObjParent, gameObject, PartyHeros, partyType);
     }
 
     /// <summary>

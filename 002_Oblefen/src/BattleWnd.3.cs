@@ -73,7 +73,7 @@ public partial class BattleWnd : MonoBehaviour
             case STAGETYPE.PVE_STAGE:
                 {
                     C2M_PvEData netPacket = new C2M_PvEData();
-                    NetworkTask.PostPacket(netPacket, GetPveData, null);
+                    NetworkTask.PostPacket(netPacket, GetPveData);
                 }
                 return;
             case STAGETYPE.CASINO_STAGE:
@@ -86,7 +86,7 @@ public partial class BattleWnd : MonoBehaviour
             case STAGETYPE.POINT_COLLECT_STAGE:
                 {
                     C2M_GetPointCollection netPacket = new C2M_GetPointCollection();
-                    NetworkTask.PostPacket(netPacket, GetPointCollection, null);
+                    NetworkTask.PostPacket(netPacket, GetPointCollection);
                 }
                 return;
             case STAGETYPE.GUILD_MISSION_STAGE:

@@ -159,7 +159,7 @@ public class BuyPointWnd : GeneralWnd<BuyPointWnd>
         }
         else
         {
-            GData.gameMainObject.StartCoroutine(NetworkTask.ConnectingPostPacket(GetSendInAppBilling(), OnTimeout, null));
+            GData.gameMainObject.StartCoroutine(NetworkTask.ConnectingPostPacket(GetSendInAppBilling(), OnTimeout));
         }
     }
     public void GoAskToBuy()
@@ -173,7 +173,7 @@ public class BuyPointWnd : GeneralWnd<BuyPointWnd>
         }
         else
         {
-            GData.gameMainObject.StartCoroutine(NetworkTask.ConnectingPostPacket(GetSendInAppBilling(), OnTimeout, null));
+            GData.gameMainObject.StartCoroutine(NetworkTask.ConnectingPostPacket(GetSendInAppBilling(), OnTimeout));
         }
     }
     /// <summary>

@@ -345,7 +345,7 @@ public class DrawCardAnim : MonoBehaviour
                 m_Icons[i].LoadAndSetIconExbyCharaSDPic(SDPicID, SDPicPath, AfterSetIcon, i);
                 // Raises or lowers the icon by the group's Y offset, on top of a fixed -30 drop.
                 m_Icons[i].transform.localPosition = IconLocPos1[i] + new Vector3(0, -30f - PHero.GroupData.nOffsetY, 0); ;
-                m_HeroBalls[i] = HeroBall.Create(m_HeroBallWnd.transform, HeroBallLocPos[i], m_HeroDBData[i].lUniqID,true, HeroBall.FilterResult.NONE);
+                m_HeroBalls[i] = HeroBall.Create(m_HeroBallWnd.transform, HeroBallLocPos[i], m_HeroDBData[i].lUniqID,true);
                 // The button name holds the two-digit slot index ("03" for slot 3).
                 // UpdateHeroDetail(GameObject) parses it back to look up the hero.
                 m_HeroBalls[i].m_HeroBallBtn.name = string.Format("{0:00}", i);
@@ -660,7 +660,7 @@ public class DrawCardAnim : MonoBehaviour
         if (GeneralWnd<DoorAnim>.m_Self != null)
             GeneralWnd<DoorAnim>.m_Self.OpenDoor();
 
-        GeneralWnd<NewHeroWnd>.m_Self.StartAnim(true);
+        GeneralWnd<NewHeroWnd>.m_Self.StartAnim();
     }
 
     void CallBackOnlyOne()

@@ -841,7 +841,7 @@ public class DrawCardObj : GeneralWnd<DrawCardObj>
         // The shop is opened only if it is not already open.
         if (GeneralWnd<BuyShopWnd>.m_Self == null)
         {
-            MainScreen.self.GetPointShopData(null);
+            MainScreen.self.GetPointShopData();
             MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.MAIN_WND, BackKeys.BackBtnType.BUY_SHOP_WND);
         }
     }

@@ -694,7 +694,7 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 			// Each SkillDesc is placed at the previous one's y plus its m_MaxPosY, minus a 25-unit
 			// gap, so they must be filled in order 0 to 5. m_SkillDescs needs at least six
 			// entries.
-			m_SkillDescs[0].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.ACTIVE_FRONT);
+			m_SkillDescs[0].SetSkillDesc(m_HeroDBData, protoHero);
 			num6 = m_SkillDescs[0].gameObject.transform.localPosition.y + m_SkillDescs[0].m_MaxPosY - num7;
 			m_SkillDescs[1].gameObject.transform.localPosition = new Vector3(m_SkillDescs[1].gameObject.transform.localPosition.x, num6, m_SkillDescs[1].gameObject.transform.localPosition.z);
 			m_SkillDescs[1].SetSkillDesc(m_HeroDBData, protoHero, SkillDesc.SKILLTYPE.ACTIVE_BACK);

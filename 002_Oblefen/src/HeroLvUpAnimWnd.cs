@@ -174,7 +174,7 @@ public class HeroLvUpAnimWnd : GeneralWnd<HeroLvUpAnimWnd>
 		{
 			string SDPicID = GData.PlayerParams.GetCharaSDPicID(m_PHero.uXID, m_PHero.bAwakeSDSet) + "c-";
 			m_animate.namePrefix = SDPicID;
-			GData.soundManager.PlayVoice(m_PHero.GroupData.pVLvup, m_PHero.GroupData.pVPack, true);
+			GData.soundManager.PlayVoice(m_PHero.GroupData.pVLvup, m_PHero.GroupData.pVPack);
 		}
 		m_animate.Reset();
 

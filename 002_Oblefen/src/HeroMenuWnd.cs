@@ -410,7 +410,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 			{
 				if (protoHero.XmlData.uRankUp2 != 0 || protoHero.XmlData.uRankUp3 != 0)
 				{
-					NetworkTask.PostPacket(new C2M_ReloadItemData(), GoToAwake, null);
+					NetworkTask.PostPacket(new C2M_ReloadItemData(), GoToAwake);
 				}
 				else
 				{
@@ -419,7 +419,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 			}
 			else if (protoHero.XmlData.uRankUp != 0)
 			{
-				NetworkTask.PostPacket(new C2M_ReloadItemData(), GoToRankUp, null);
+				NetworkTask.PostPacket(new C2M_ReloadItemData(), GoToRankUp);
 			}
 			else
 			{
@@ -428,7 +428,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 		}
 		else if (protoHero.XmlData.uRankUp != 0)
 		{
-			NetworkTask.PostPacket(new C2M_ReloadItemData(), GoToRankUp, null);
+			NetworkTask.PostPacket(new C2M_ReloadItemData(), GoToRankUp);
 		}
 		else
 		{

@@ -570,7 +570,7 @@ namespace Oblefen.Tasks
 				GData.PlayerParams.m_ReloadItem = true;	
 
 				// 刷新物品
-				MainScreen.self.m_BackKeys.PlayBack(null);
+				MainScreen.self.m_BackKeys.PlayBack();
 				GeneralWnd<ItemDataWnd>.DestroyWnd();
 				GeneralWnd<ItemMenu>.m_Self.UpdateItemObjList(true);
 				

@@ -43,7 +43,7 @@ namespace Oblefen.Tasks
                         GeneralWnd<FriendDataTip>.DestroyWnd(); // 刪好友並送朋友點的時候，點按鈕後，顯示的訊息要砍掉
                         // Backs out of the open tip, then asks for the ranking of the tab that is
                         // showing so that the friend marks are updated.
-                        BackKeys.self.PlayBack(null);
+                        BackKeys.self.PlayBack();
                         SendNote(5222, null);   //解除好友關係
                         NetworkTask.PostPacket(new C2M_GetRanking()
                         {
@@ -275,7 +275,7 @@ namespace Oblefen.Tasks
                     else if (GeneralWnd<InviteFriendBattleWnd>.m_Self != null)
                     {
                         // Backs out of the invite window after an item use from it.
-                        BackKeys.self.PlayBack(null);
+                        BackKeys.self.PlayBack();
                     }
                     else if (MainScreen.self.m_HeroWnd != null)
                     {
@@ -305,7 +305,7 @@ namespace Oblefen.Tasks
                     // A number picker left open is closed after the use succeeds.
                     if (GeneralWnd<SelectNumWnd>.m_Self != null)
                     {
-                        BackKeys.self.PlayBack(null);
+                        BackKeys.self.PlayBack();
                     }
                     // A text note is shown only when no heroes were drawn, because draws already
                     // show their own result screen.
@@ -629,7 +629,7 @@ namespace Oblefen.Tasks
                     else if (GeneralWnd<RankingBoardWnd>.m_Self != null)
                     {
                         GeneralWnd<FriendDataTip>.DestroyWnd(); // 加好友的時候，被封鎖時，包括加好友成功，點按鈕後，顯示的訊息要砍掉
-                        BackKeys.self.PlayBack(null);
+                        BackKeys.self.PlayBack();
                         NetworkTask.PostPacket(new C2M_GetRanking()
                         {
                             eType = (byte)GeneralWnd<RankingBoardWnd>.m_Self.nowType,
