@@ -71,7 +71,8 @@ namespace Oblefen.Tests
             Assert.True(wnd.m_CreateGuildBtn.gameObject.activeSelf);
             PlayerLoopStandIn.Reset();
         }
-            [Fact]
+
+        [Fact]
         public void QuestUpdateReplyKeepsTheQuestStepInPlayerParams()
         {
             NetworkTask network = LoggedInClient();
