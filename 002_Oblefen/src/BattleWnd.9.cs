@@ -70,16 +70,7 @@ public partial class BattleWnd : MonoBehaviour
                     ResList.Add(tHeroData.uPicid);
             }
         }
-        List<WWWResLoader.WWWRes> loadList = new List<WWWResLoader.WWWRes>();
-        foreach (uint picid in ResList)
-        {
-            string path0 = "ResDATA/MERC/" + picid + "/pic";
-            string path1 = "ResDATA/MERC/" + picid + "/face";
-            string path2 = "ResDATA/VOICE/" + picid + "/";
-            loadList.Add(new WWWResLoader.WWWRes(path0, path0));
-            loadList.Add(new WWWResLoader.WWWRes(path1, path1));
-            loadList.Add(new WWWResLoader.WWWRes(path2, path2));
-        }
+        List<WWWResLoader.WWWRes> loadList = HeroResList(ResList);
 
         if (m_StageType == STAGETYPE.GUILD_MISSION_STAGE)
         {
@@ -102,6 +93,22 @@ public partial class BattleWnd : MonoBehaviour
             loadRes.bGetWaveDataItems = bGetWaveDataItems;
             GData.wwwResLoader.LoadRes(loadList.ToArray(), false, OpenBattleAfterPreLoad, loadRes);
         }
+    }
+
+    // The picture, face and voice of each picture id, each loaded under its own path.
+    private static List<WWWResLoader.WWWRes> HeroResList(List<uint> ResList)
+    {
+        List<WWWResLoader.WWWRes> loadList = new List<WWWResLoader.WWWRes>();
+        foreach (uint picid in ResList)
+        {
+            string path0 = "ResDATA/MERC/" + picid + "/pic";
+            string path1 = "ResDATA/MERC/" + picid + "/face";
+            string path2 = "ResDATA/VOICE/" + picid + "/";
+            loadList.Add(new WWWResLoader.WWWRes(path0, path0));
+            loadList.Add(new WWWResLoader.WWWRes(path1, path1));
+            loadList.Add(new WWWResLoader.WWWRes(path2, path2));
+        }
+        return loadList;
     }
 
     public void OpenBattleAfterPreLoad(System.Object obj)
@@ -177,16 +184,7 @@ public partial class BattleWnd : MonoBehaviour
             if (hero.XmlData != null && !ResList.Contains(hero.XmlData.uPicid))
                 ResList.Add(hero.XmlData.uPicid);
         }
-        List<WWWResLoader.WWWRes> loadList = new List<WWWResLoader.WWWRes>();
-        foreach (uint picid in ResList)
-        {
-            string path0 = "ResDATA/MERC/" + picid + "/pic";
-            string path1 = "ResDATA/MERC/" + picid + "/face";
-            string path2 = "ResDATA/VOICE/" + picid + "/";
-            loadList.Add(new WWWResLoader.WWWRes(path0, path0));
-            loadList.Add(new WWWResLoader.WWWRes(path1, path1));
-            loadList.Add(new WWWResLoader.WWWRes(path2, path2));
-        }
+        List<WWWResLoader.WWWRes> loadList = HeroResList(ResList);
         LoadCasinoBattlePic loadRes = new LoadCasinoBattlePic();
         loadRes.cPlayerHeros = limitHeros.FindAll(r => r.m_cTeam == cRightTeam).ToArray();
         loadRes.cDefenderHeros = limitHeros.FindAll(r => r.m_cTeam == cLeftTeam).ToArray();
