@@ -1,14 +1,27 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Oblefen.Tasks;
+using TELRELIN;
 using TELRELIN.Data;
 using TELRELIN.GameData;
+using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.NetworkTasks;
+using TELRELIN.Tasks;
+using TELRELIN.Tasks.Base;
 using UnityEngine;
 using Xunit;
 
 namespace Oblefen.Tests
 {
 	// The rules of the game's core that the windows rest on: PlayerParams' bookkeeping of the
-	// server's replies (items, heroes, parties, research, resources).
+	// server's replies (items, heroes, parties, research, resources), NetworkTask's connection
+	// states and delivery of replies, TitleTask's branches on a refused login.
 	[Collection("GData")]
 	public class CoreRuleTests
 	{
@@ -160,6 +173,142 @@ namespace Oblefen.Tests
 			Assert.Equal(3, player.GetBuyMax((byte)DB_SHOP_ITEM_DATA.Currency.MONEYS, 300));
 			Assert.Equal(3, player.GetBuyMax((byte)DB_SHOP_ITEM_DATA.Currency.CHARMS, 2));
 			Assert.Equal(4, player.GetBuyMax((byte)DB_SHOP_ITEM_DATA.Currency.POINTS, 10));
+		}
+		// The scheduler, the loader and the main panel of the first scene, with one connection listed.
+		static NetworkTask NewTasks()
+		{
+			NewPlayer();
+			GData.dataLoadManager = GData.gameMainObject.gameObject.AddComponent<DataLoadManager>();
+			GData.taskScheduler = new TaskScheduler(GData.gameMainObject);
+			GData.taskScheduler.Awake();
+			GData.m_MainPanel = new GameObject("MainPanel").AddComponent<UIPanel>();
+			_CONNECTION_.Load(new List<Hashtable> { new Hashtable {
+				{ "id", "1" }, { "connection_name", "Local" }, { "connection_ip", "127.0.0.1" },
+				{ "connection_port", "1" }, { "state", "new" }, { "channel_id", "" } } });
+			NetworkTask net = new NetworkTask(50);
+			GData.AddTask(net);
+			return net;
+		}
+
+		static void EndTasks()
+		{
+			GData.taskScheduler.ReleaseAllTask();
+			GData.taskScheduler.LateUpdate();
+			GData.m_MainPanel = null;
+			TitleTask.m_TitleWnd = null;
+			PlayerLoopStandIn.Reset();
+		}
+
+		static void Frames(Func<bool> done)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (!done() && watch.ElapsedMilliseconds < 10000)
+			{
+				GData.taskScheduler.Update();
+				GData.taskScheduler.LateUpdate();
+				Thread.Sleep(5);
+			}
+		}
+
+		// Nothing is sent before a connect is started; a connect to a closed port ends FailedConnect,
+		// one to a listener Connected, and the peer closing the link turns it DisConnected.
+		[Fact]
+		public void NetworkTaskConnectionStatesFollowTheLink()
+		{
+			NetworkTask net = NewTasks();
+			TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+			try
+			{
+				Assert.Equal(ConnectStatus.IDLE, net.ConnectStatus);
+				Assert.Null(GData.PostMessage(TaskType.NetworkTask, 1, new M2C_RandomName()));
+
+				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				ushort closed = (ushort)((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_Connect, new MessageObject_ConnectServer("127.0.0.1", closed, 3f));
+				Assert.Equal(ConnectStatus.Connecting, net.ConnectStatus);
+				Frames(() => net.ConnectStatus != ConnectStatus.Connecting);
+				Assert.Equal(ConnectStatus.FailedConnect, net.ConnectStatus);
+
+				listener.Start();
+				ushort port = (ushort)((IPEndPoint)listener.LocalEndpoint).Port;
+				GData.PostMessage(TaskType.NetworkTask, NetworkTask.MessageHandle_Reconnect, new MessageObject_ConnectServer("127.0.0.1", port, 3f));
+				Assert.Equal(ConnectStatus.Connecting, net.ConnectStatus);
+				Frames(() => net.ConnectStatus != ConnectStatus.Connecting);
+				Assert.Equal(ConnectStatus.Connected, net.ConnectStatus);
+				Socket peer = listener.AcceptSocket();
+
+				peer.Close();
+				Frames(() => net.ConnectStatus != ConnectStatus.Connected);
+				Assert.Equal(ConnectStatus.DisConnected, net.ConnectStatus);
+			}
+			finally
+			{
+				listener.Stop();
+				EndTasks();
+			}
+		}
+
+		// A reply whose task isn't there is dropped; any reply but the map login's and the common
+		// one drops the backed-up clicks; a login-stage reply waits for the title task's frame.
+		[Fact]
+		public void RepliesGoToTheirTaskAndClearTheResendBackup()
+		{
+			NetworkTask net = NewTasks();
+			try
+			{
+				NetworkTask.m_C2M_BackupList.Clear();
+				NetworkTask.m_C2M_BackupList.Add(new M2C_RandomName());
+				BinaryPacker common = new BinaryPacker();
+				common.PackU32((uint)ProtocolID.M2C_Common);
+				net.RecvBinary(common.GetBuffer());
+				Assert.Single(NetworkTask.m_C2M_BackupList);
+
+				M2C_RandomName name = new M2C_RandomName();
+				name.pName = "Aria";
+				name.Pack();
+				net.RecvBinary(name.Data);
+				Assert.Empty(NetworkTask.m_C2M_BackupList);
+				Assert.Null(GData.GetTask(TaskType.MainTask));
+			}
+			finally
+			{
+				NetworkTask.m_C2M_BackupList.Clear();
+				EndTasks();
+			}
+		}
+
+		// A refused login (A2C_Login) ends the attempt: an alert whose button fits the reason
+		// (update the app, the maintenance page, none), and the title window shown again.
+		[Theory]
+		[InlineData(C2A_Login.TYPE.FAIL_VERSION_CODE, "UpdateApp")]
+		[InlineData(C2A_Login.TYPE.MAINTENANCE, "OpenMaintanURL")]
+		[InlineData(C2A_Login.TYPE.FAIL, null)]
+		public void RefusedLoginShowsItsAlertAndTheTitleAgain(C2A_Login.TYPE reason, string button)
+		{
+			NetworkTask net = NewTasks();
+			try
+			{
+				TitleTask title = new TitleTask(50, true);
+				GData.AddTask(title);
+				A2C_Login refused = new A2C_Login();
+				refused.uAct = (uint)reason;
+				refused.uEntryServers = new uint[0];
+				refused.Pack();
+				net.RecvBinary(refused.Data);
+				Assert.True(AlertWnd.m_Self == null);
+				GData.taskScheduler.LateUpdate();
+
+				Assert.True(AlertWnd.m_Self != null && AlertWnd.m_Self.gameObject.activeSelf);
+				Assert.Equal(button, AlertWnd.m_Self.OnOkBack == null ? null : AlertWnd.m_Self.OnOkBack.Method.Name);
+				Assert.True(TitleTask.m_TitleWnd != null && TitleTask.m_TitleWnd.gameObject.activeSelf);
+				Assert.Same(title, GData.GetTask(TaskType.TitleTask));
+			}
+			finally
+			{
+				EndTasks();
+			}
 		}
 	}
 }
