@@ -1,0 +1,268 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using TELRELIN.Battle;
+using TELRELIN.Debug.Loggers;
+using TELRELIN.GameData;
+using TELRELIN.Network;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using Xunit;
+
+namespace Oblefen.Tests
+{
+    /// <summary>
+    /// Rules of the network library that LibraryTests' round trips do not reach: the unpacker's
+    /// error path on short data, the game-data loaders' branches and lookups, and the battle's
+    /// skill casting and healing. The tables are static, so this joins the "GameData" collection.
+    /// </summary>
+    [Collection("GameData")]
+    public class LibraryRuleTests
+    {
+        class TestLog : ILogTarget
+        {
+            public void Notice(string message) { }
+            public void Warning(string message) { }
+            public void Error(string message) { }
+        }
+
+        static void LoadTable(string xml, Action<List<System.Collections.Hashtable>> load)
+        {
+            load(_GAMEDATA_.LoadData(new XmlTextReader(new StringReader(xml))));
+        }
+
+        // ---------------------------------------------------------------- unpacker
+
+        static byte[] PackedLogin()
+        {
+            var p = new C2A_Login();
+            p.pAccount = "account";
+            p.pTime = "t";
+            p.pTicket = "ticket";
+            p.cSubSet = 3;
+            p.login_id = 77;
+            p.pVerify = "verify-text";
+            p.bReconnect = true;
+            p.uVersion = 9;
+            p.pMobileAccount = "mobile";
+            p.DefaultPack(true);
+            return p.Data;
+        }
+
+        [Fact]
+        public void UnpackingCutDataThrowsInsteadOfReturningPartFields()
+        {
+            byte[] data = PackedLogin();
+
+            // Cut inside pVerify's text: its length prefix asks for more than is left.
+            int cut = 4 + (2 + 7) + (2 + 1) + (2 + 6) + 1 + 8 + 2 + 3;
+            Assert.Throws<IndexOutOfRangeException>(() => new C2A_Login().DefaultUnpack(data.Take(cut).ToArray(), true));
+            // Cut inside uVersion, a fixed-size field read by BitConverter.
+            int inVersion = 4 + (2 + 7) + (2 + 1) + (2 + 6) + 1 + 8 + (2 + 11) + 1 + 2;
+            Assert.ThrowsAny<ArgumentException>(() => new C2A_Login().DefaultUnpack(data.Take(inVersion).ToArray(), true));
+            // The whole buffer still unpacks.
+            var whole = new C2A_Login();
+            whole.DefaultUnpack(data, true);
+            Assert.Equal("verify-text", whole.pVerify);
+            Assert.Equal(data.Length, whole.UnpackedIndex);
+
+            // An array count beyond the bytes left fails before the elements are read, and leaves
+            // the cursor after the count.
+            var u = new BinaryUnpacker(new byte[] { 0xFF, 0xFF, 1, 0, 0, 0 });
+            Assert.Throws<IndexOutOfRangeException>(() => u.GetArray_int());
+            Assert.Equal(2, u.Index);
+            // A count that fits reads its elements.
+            var ok = new BinaryUnpacker(new byte[] { 1, 0, 5, 0, 0, 0 });
+            Assert.Equal(new[] { 5 }, ok.GetArray_int());
+            Assert.Equal(6, ok.Index);
+        }
+
+        // ---------------------------------------------------------------- game data
+
+        [Fact]
+        public void IdTableKeepsTheFirstOfDuplicateIdsSkipsIdZeroAndRangesAreInclusive()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            LoadTable("<l><r id=\"3\" text=\"c\"/><r id=\"1\" text=\"a\"/><r id=\"3\" text=\"dup\"/>" +
+                "<r id=\"5\" text=\"e\"/><r id=\"0\" text=\"z\"/></l>", t => _GAMEDATA_<_RESERVEDDATA_>.Load(t));
+
+            Assert.Equal(3, _RESERVEDDATA_.GetMaxCount());
+            Assert.Equal("c", _RESERVEDDATA_.GetString(3));
+            Assert.Equal(string.Empty, _RESERVEDDATA_.GetString(2));
+            Assert.Equal(1u, _RESERVEDDATA_.GetMinKey());
+            Assert.Equal(5u, _RESERVEDDATA_.GetMaxKey());
+            Assert.Equal(new[] { "c", "e" }, _RESERVEDDATA_.RangeData(2, 5).Select(r => r.pString));
+            Assert.Equal(new[] { 1u, 3u }, _RESERVEDDATA_.Range(0, 4).Select(kv => kv.Key));
+            Assert.Empty(_RESERVEDDATA_.RangeData(4, 4));
+            Assert.Empty(_RESERVEDDATA_.RangeData(6, 9));
+            Assert.Equal("e", _RESERVEDDATA_.GetByIndex(2).pString);
+            Assert.Null(_RESERVEDDATA_.GetByIndex(3));
+
+            // A reload replaces the table; a null list leaves it as it is.
+            LoadTable("<l><r id=\"2\" text=\"b\"/></l>", t => _GAMEDATA_<_RESERVEDDATA_>.Load(t));
+            _GAMEDATA_<_RESERVEDDATA_>.Load(null);
+            Assert.Equal(1, _RESERVEDDATA_.GetMaxCount());
+            Assert.Null(_RESERVEDDATA_.GetData(3));
+        }
+
+        [Fact]
+        public void ReservedWordScanStopsAtTheFirstGapAndNameCheckRejectsSpaces()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            LoadTable("<l><r id=\"1\" text=\"foo\"/><r id=\"2\" text=\"bar\"/><r id=\"4\" text=\"baz\"/></l>",
+                t => _GAMEDATA_<_RESERVEDDATA_>.Load(t));
+
+            Assert.True(_GAMEDATA_.IsReservedWord("xbarx"));
+            Assert.True(_GAMEDATA_.IsReservedWord("foo"));
+            Assert.False(_GAMEDATA_.IsReservedWord("Foo"));
+            Assert.False(_GAMEDATA_.IsReservedWord("baz"));
+
+            Assert.True(_GAMEDATA_.IsSpecialWord_Name("a b"));
+            Assert.True(_GAMEDATA_.IsSpecialWord_Name("a\u3000b"));
+            Assert.False(_GAMEDATA_.IsSpecialWord("a b"));
+            Assert.True(_GAMEDATA_.IsSpecialWord("a{b"));
+            Assert.True(_GAMEDATA_.IsSpecialWord_Name(""));
+            Assert.True(_GAMEDATA_.IsSpecialWord(""));
+            Assert.False(_GAMEDATA_.IsSpecialWord_Name("name1"));
+            Assert.True(_GAMEDATA_.IsStringLengthOver("\u3042\u3042", 5));
+            Assert.False(_GAMEDATA_.IsStringLengthOver("\u3042\u3042", 6));
+        }
+
+        [Fact]
+        public void AdventureLookupPicksTheFirstLevelTierAtOrAboveTheLevelCappedAtTheGroupsTop()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            LoadTable("<l>" +
+                "<a id=\"91001\" group=\"9101\" lv=\"10\" name=\"low\"/>" +
+                "<a id=\"91002\" group=\"9101\" lv=\"20\" name=\"mid-a\"/>" +
+                "<a id=\"91003\" group=\"9101\" lv=\"20\" name=\"mid-b\"/>" +
+                "<a id=\"91004\" group=\"9101\" lv=\"30\" name=\"top\"/>" +
+                "<a id=\"91005\" group=\"9102\" lv=\"5\" name=\"other\"/>" +
+                "</l>", t => _GAMEDATA_<_ADVANTRUE_>.Load(t));
+
+            Assert.Equal("low", _ADVANTRUE_.GetAdvantureData(9101, 1).pName);
+            Assert.Equal("low", _ADVANTRUE_.GetAdvantureData(9101, 10).pName);
+            Assert.Equal("mid-a", _ADVANTRUE_.GetAdvantureData(9101, 11).pName);
+            Assert.Equal("top", _ADVANTRUE_.GetAdvantureData(9101, 99).pName);
+            Assert.Equal(new[] { "mid-a", "mid-b" }, _ADVANTRUE_.GetAdvantureDatas(9101, 15).Select(a => a.pName));
+            Assert.Equal(new[] { "top" }, _ADVANTRUE_.GetAdvantureDatas(9101, 31).Select(a => a.pName));
+            Assert.Null(_ADVANTRUE_.GetAdvantureData(9199, 1));
+            Assert.Null(_ADVANTRUE_.GetAdvantureDatas(9199, 1));
+        }
+
+        [Fact]
+        public void AnIntColumnThatIsNoNumberGivesTheDefaultAndFlagsTheLoadToExit()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            bool before = _GAMEDATA_.m_bNeedToExit;
+            try
+            {
+                _GAMEDATA_.m_bNeedToExit = false;
+                LoadTable("<l><a id=\"91101\" group=\"9111\" lv=\"0x1F\" cost_num=\"12\"/></l>", t => _GAMEDATA_<_ADVANTRUE_>.Load(t));
+                Assert.False(_GAMEDATA_.m_bNeedToExit);
+                Assert.Equal(31, _ADVANTRUE_.GetData(91101).nLv);
+                Assert.Equal(12, _ADVANTRUE_.GetData(91101).nCostNum);
+
+                LoadTable("<l><a id=\"91102\" group=\"9112\" lv=\"ten\" cost_num=\"0xZZ\"/></l>", t => _GAMEDATA_<_ADVANTRUE_>.Load(t));
+                Assert.True(_GAMEDATA_.m_bNeedToExit);
+                Assert.Equal(0, _ADVANTRUE_.GetData(91102).nLv);
+                Assert.Equal(0, _ADVANTRUE_.GetData(91102).nCostNum);
+            }
+            finally
+            {
+                _GAMEDATA_.m_bNeedToExit = before;
+            }
+        }
+
+        // ---------------------------------------------------------------- battle
+
+        class QuietBattle : BattleCalc
+        {
+        }
+
+        // One hero a side, both at Main_1 (a front slot, so AFSkill is the active skill). Skill 100
+        // is the weapon's normal hit; 200 an active hit at twice the ATK; 300 a normal self-heal.
+        static void LoadBattleTables(uint heroNormalSkill)
+        {
+            Logger.Instance.Initialize(new TestLog());
+            LoadTable("<l><herogroup id=\"1\" name=\"g\"/></l>", t => _GAMEDATA_<_HEROGROUPDATA_>.Load(t));
+            LoadTable("<l><hero id=\"1\" pic_id=\"1\" name=\"Hero\" attrib=\"1\" hp=\"500\" atk=\"1000\" def=\"0\" crit=\"0\" weapon=\"10\" afskill=\"200\"/>" +
+                "<hero id=\"2\" pic_id=\"1\" name=\"Foe\" attrib=\"1\" hp=\"5000\" atk=\"100\" def=\"0\" crit=\"0\" weapon=\"11\"/></l>",
+                t => _GAMEDATA_<_HERODATA_>.Load(t));
+            LoadTable("<l><equip id=\"10\" name=\"hero's\" nskill=\"" + heroNormalSkill + "\"/><equip id=\"11\" name=\"foe's\" nskill=\"100\"/></l>",
+                t => _GAMEDATA_<_EQUIPDATA_>.Load(t));
+            LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/>" +
+                "<skill id=\"200\" name=\"strike\" type=\"1\" target=\"2\" acttype=\"1\" atkscale=\"2\"/>" +
+                "<skill id=\"300\" name=\"mend\" type=\"0\" target=\"0\" acttype=\"2\" atkscale=\"0.01\"/></l>",
+                t => _GAMEDATA_<_SKILLDATA_>.Load(t));
+        }
+
+        static BattleCalc StartBattle(out CHero hero, out CHero foe)
+        {
+            hero = new CHero(_HERODATA_.GetData(1), CTeamPos.Main_1, null, BattleCalc.TeamIndex(false));
+            foe = new CHero(_HERODATA_.GetData(2), CTeamPos.Main_1, null, BattleCalc.TeamIndex(true));
+            var battle = new QuietBattle();
+            Assert.Equal(0, battle.StartNewPvEBattle(99, new[] { hero }, new[] { foe }));
+            return battle;
+        }
+
+        [Fact]
+        public void ActiveSkillQueuesOnlyAtFullSpFiresOnTheNextAttackAndSpendsAllSp()
+        {
+            LoadBattleTables(100);
+            CHero hero, foe;
+            var battle = StartBattle(out hero, out foe);
+            byte right = BattleCalc.TeamIndex(false);
+            var cast = new TeamCmd(BattleCmd.HERO_SKILL_CAST, right, CTeamPos.Main_1);
+
+            // No SP: the cast is refused.
+            Assert.False(battle.TeamAction(cast));
+            Assert.False(hero.AFSkill.bCast);
+
+            // Full SP: queuing and un-queuing toggle without spending SP or the turn.
+            hero.nSP = hero.nSPMax;
+            Assert.True(battle.TeamAction(cast));
+            Assert.True(hero.AFSkill.bCast);
+            Assert.True(battle.TeamAction(cast));
+            Assert.False(hero.AFSkill.bCast);
+            Assert.True(battle.TeamAction(cast));
+            Assert.Equal(10, hero.nSP);
+            Assert.Equal(right, battle.cActTeam);
+            Assert.Equal(5000, foe.nHP);
+
+            // The attack fires the queued skill at twice the normal hit (1000 * 2 * 0.8995),
+            // empties the caster's SP and clears the queue; the target gains 1 SP.
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(5000 - 1799, foe.nHP);
+            Assert.Equal(0, hero.nSP);
+            Assert.Equal(1, foe.nSP);
+            Assert.False(hero.AFSkill.bCast);
+            Assert.Equal(BattleCalc.TeamIndex(true), battle.cActTeam);
+        }
+
+        [Fact]
+        public void HealingSkillRestoresAtkScaledHpCappedAtMaxHp()
+        {
+            LoadBattleTables(300);
+            CHero hero, foe;
+            var battle = StartBattle(out hero, out foe);
+            byte right = BattleCalc.TeamIndex(false);
+            byte left = BattleCalc.TeamIndex(true);
+
+            // 1000 ATK * 0.01 heals 10.
+            hero.nHP = 400;
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(410, hero.nHP);
+            Assert.Equal(1, hero.nSP);
+            Assert.Equal(5000, foe.nHP);
+
+            // The foe hits back for 89; then a heal that would pass the maximum stops at it.
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, left, CTeamPos.Main_1)));
+            Assert.Equal(410 - 89, hero.nHP);
+            hero.nHP = 495;
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(500, hero.nHP);
+        }
+    }
+}
