@@ -179,10 +179,13 @@ namespace Oblefen.Tests
 
         class QuietBattle : BattleCalc
         {
+            public int losses;
+            public override void BattleLose() { base.BattleLose(); losses++; }
         }
 
         // One hero a side, both at Main_1 (a front slot, so AFSkill is the active skill). Skill 100
-        // is the weapon's normal hit; 200 an active hit at twice the ATK; 300 a normal self-heal.
+        // is the weapon's normal hit; 200 an active hit at twice the ATK; 300 a normal self-heal;
+        // the berserk passive (no buffs) is read after a rebirth.
         static void LoadBattleTables(uint heroNormalSkill)
         {
             Logger.Instance.Initialize(new TestLog());
@@ -194,7 +197,8 @@ namespace Oblefen.Tests
                 t => _GAMEDATA_<_EQUIPDATA_>.Load(t));
             LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/>" +
                 "<skill id=\"200\" name=\"strike\" type=\"1\" target=\"2\" acttype=\"1\" atkscale=\"2\"/>" +
-                "<skill id=\"300\" name=\"mend\" type=\"0\" target=\"0\" acttype=\"2\" atkscale=\"0.01\"/></l>",
+                "<skill id=\"300\" name=\"mend\" type=\"0\" target=\"0\" acttype=\"2\" atkscale=\"0.01\"/>" +
+                "<skill id=\"" + _SKILLDATA_.BerserkID + "\" name=\"berserk\" type=\"2\" target=\"0\"/></l>",
                 t => _GAMEDATA_<_SKILLDATA_>.Load(t));
         }
 
@@ -205,6 +209,53 @@ namespace Oblefen.Tests
             var battle = new QuietBattle();
             Assert.Equal(0, battle.StartNewPvEBattle(99, new[] { hero }, new[] { foe }));
             return battle;
+        }
+
+        [Fact]
+        public void RunningOutOfRoundsLosesBeforeTheNextAttackAndRebirthOnlyAtTheGrantedCommandRestoresTheTeam()
+        {
+            LoadBattleTables(100);
+            CHero hero, foe;
+            var battle = (QuietBattle)StartBattle(out hero, out foe);
+            byte right = BattleCalc.TeamIndex(false);
+            byte left = BattleCalc.TeamIndex(true);
+            hero.nHP = 300;
+
+            // Round 101 is the last below the limit of 0x66: the hero's attack still lands and
+            // the turn change makes it 102.
+            battle.m_nRound = 0x65;
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(5000 - 899, foe.nHP);
+            Assert.Equal(0x66, battle.m_nRound);
+            Assert.Equal(0, battle.losses);
+
+            // The foe's command finds the limit reached: the right side loses and the attack is
+            // not made; nothing more is accepted.
+            Assert.False(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, left, CTeamPos.Main_1)));
+            Assert.Equal(1, battle.losses);
+            Assert.Equal(300, hero.nHP);
+            Assert.False(battle.bActive);
+            Assert.False(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, left, CTeamPos.Main_1)));
+
+            // A rebirth not granted at this point of the command log is refused.
+            Assert.False(battle.TeamAction(new TeamCmd(BattleCmd.REBIRTH)));
+            battle.m_ReBirth[battle.m_TeamCmd.Count + 1] = true;
+            Assert.False(battle.TeamAction(new TeamCmd(BattleCmd.REBIRTH)));
+
+            // Granted: the right team comes back at full HP, acts first again from round 1, and
+            // the foe's SP is emptied.
+            Assert.Equal(1, foe.nSP);
+            battle.m_ReBirth[battle.m_TeamCmd.Count] = true;
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.REBIRTH)));
+            Assert.True(battle.bActive);
+            Assert.Equal(right, battle.cActTeam);
+            Assert.Equal(1, battle.m_nRound);
+            Assert.Equal(0, foe.nSP);
+            CHero reborn = battle.m_Teams[right].m_Heros[CTeamPos.Main_1];
+            Assert.NotSame(hero, reborn);
+            Assert.Equal(500, reborn.nHP);
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(5000 - 2 * 899, foe.nHP);
         }
 
         [Fact]
