@@ -184,8 +184,8 @@ namespace Oblefen.Tests
         }
 
         // One hero a side, both at Main_1 (a front slot, so AFSkill is the active skill). Skill 100
-        // is the weapon's normal hit; 200 an active hit at twice the ATK; 300 a normal self-heal;
-        // the berserk passive (no buffs) is read after a rebirth.
+        // is the weapon's normal hit; 200 an active hit at twice the ATK; 300 a normal self-heal; 400 a normal hit
+        // that always puts buff 50 on its target;        // the berserk passive (no buffs) is read after a rebirth.
         static void LoadBattleTables(uint heroNormalSkill)
         {
             Logger.Instance.Initialize(new TestLog());
@@ -198,8 +198,63 @@ namespace Oblefen.Tests
             LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/>" +
                 "<skill id=\"200\" name=\"strike\" type=\"1\" target=\"2\" acttype=\"1\" atkscale=\"2\"/>" +
                 "<skill id=\"300\" name=\"mend\" type=\"0\" target=\"0\" acttype=\"2\" atkscale=\"0.01\"/>" +
+                "<skill id=\"400\" name=\"daze\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\" buff1=\"50\" bprob1=\"1\"/>" +
                 "<skill id=\"" + _SKILLDATA_.BerserkID + "\" name=\"berserk\" type=\"2\" target=\"0\"/></l>",
                 t => _GAMEDATA_<_SKILLDATA_>.Load(t));
+        }
+
+        [Theory]
+        [InlineData(_BUFFDATA_.BuffType.DIZZY, 899)]
+        [InlineData(_BUFFDATA_.BuffType.STONE, 1)]
+        public void StunnedOrStonedTeamLosesItsTurnAndAStonedHeroTakesOneDamage(_BUFFDATA_.BuffType type, int secondHit)
+        {
+            LoadBattleTables(400);
+            LoadTable("<l><buff id=\"50\" name=\"hold\" bufftype=\"" + (int)type + "\" buffdur=\"2\" debuff=\"1\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
+            CHero hero, foe;
+            var battle = StartBattle(out hero, out foe);
+            byte right = BattleCalc.TeamIndex(false);
+            byte left = BattleCalc.TeamIndex(true);
+
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(5000 - 899, foe.nHP);
+            Assert.Equal(left, battle.cActTeam);
+            Assert.Equal(type == _BUFFDATA_.BuffType.DIZZY, foe.bDizzy);
+            Assert.Equal(type == _BUFFDATA_.BuffType.STONE, foe.bStone);
+
+            // The held foe's command is refused and the turn goes straight back, a round on.
+            int round = battle.m_nRound;
+            Assert.False(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, left, CTeamPos.Main_1)));
+            Assert.Equal(right, battle.cActTeam);
+            Assert.Equal(round + 1, battle.m_nRound);
+            Assert.Equal(500, hero.nHP);
+
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(5000 - 899 - secondHit, foe.nHP);
+        }
+
+        [Fact]
+        public void DamageResistingHeroTakesOneDamageAndGainsNoSp()
+        {
+            LoadBattleTables(400);
+            LoadTable("<l><buff id=\"50\" name=\"ward\" bufftype=\"15\" buffdur=\"2\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
+            CHero hero, foe;
+            var battle = StartBattle(out hero, out foe);
+            byte right = BattleCalc.TeamIndex(false);
+            byte left = BattleCalc.TeamIndex(true);
+
+            // The ward lands after the first hit, which still deals full damage and gives SP.
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(5000 - 899, foe.nHP);
+            Assert.Equal(1, foe.nSP);
+            Assert.True(foe.bResistDamage);
+
+            // Warded, the foe's own normal attack earns it no SP, and the hero's next hit deals 1.
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, left, CTeamPos.Main_1)));
+            Assert.Equal(500 - 89, hero.nHP);
+            Assert.Equal(1, foe.nSP);
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
+            Assert.Equal(5000 - 899 - 1, foe.nHP);
+            Assert.Equal(1, foe.nSP);
         }
 
         static BattleCalc StartBattle(out CHero hero, out CHero foe)
