@@ -257,6 +257,49 @@ namespace Oblefen.Tests
             Assert.Equal(1, foe.nSP);
         }
 
+        [Fact]
+        public void SwitchingPositionsSwapsTheTwoHeroesSlotsAndTheQueuedCastFollowsTheRow()
+        {
+            LoadBattleTables(100);
+            byte right = BattleCalc.TeamIndex(false);
+            byte left = BattleCalc.TeamIndex(true);
+            var a = new CHero(_HERODATA_.GetData(1), CTeamPos.Main_1, null, right);
+            var b = new CHero(_HERODATA_.GetData(1), CTeamPos.Main_2, null, right);
+            var foe = new CHero(_HERODATA_.GetData(2), CTeamPos.Main_1, null, left);
+            var battle = new QuietBattle();
+            Assert.Equal(0, battle.StartNewPvEBattle(5, new[] { a, b }, new[] { foe }));
+            CTeam team = battle.m_Teams[right];
+
+            a.nSP = a.nSPMax;
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_SKILL_CAST, right, CTeamPos.Main_1)));
+            Assert.True(a.AFSkill.bCast);
+
+            // To a reserve slot, to its own slot or onto the other team: refused.
+            Assert.False(battle.TeamAction(new TeamCmd(BattleCmd.HERO_SWITCH_POS, right, CTeamPos.Main_1, right, CTeamPos.Sub_1)));
+            Assert.False(battle.TeamAction(new TeamCmd(BattleCmd.HERO_SWITCH_POS, right, CTeamPos.Main_1, right, CTeamPos.Main_1)));
+            Assert.False(battle.TeamAction(new TeamCmd(BattleCmd.HERO_SWITCH_POS, right, CTeamPos.Main_1, left, CTeamPos.Main_2)));
+
+            // Onto b's slot: the two trade places, the slot map follows, the queued cast moves to
+            // the rear skill, and the turn is not used.
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_SWITCH_POS, right, CTeamPos.Main_1, right, CTeamPos.Main_2)));
+            Assert.Equal(CTeamPos.Main_2, a.m_ActPos);
+            Assert.Equal(CTeamPos.Main_1, b.m_ActPos);
+            Assert.Equal(CTeamPos.Main_1, team.m_HeroActPos[CTeamPos.Main_2]);
+            Assert.Equal(CTeamPos.Main_2, team.m_HeroActPos[CTeamPos.Main_1]);
+            Assert.Same(b, team.GetHeroByActPos(CTeamPos.Main_1));
+            Assert.False(a.bFront);
+            Assert.False(a.AFSkill.bCast);
+            Assert.True(a.ARSkill.bCast);
+            Assert.Equal(right, battle.cActTeam);
+
+            // Onto an empty front slot: a moves alone and the cast returns to the front skill.
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_SWITCH_POS, right, CTeamPos.Main_1, right, CTeamPos.Main_3)));
+            Assert.Equal(CTeamPos.Main_3, a.m_ActPos);
+            Assert.Equal(CTeamPos.Main_1, b.m_ActPos);
+            Assert.True(a.AFSkill.bCast);
+            Assert.False(a.ARSkill.bCast);
+        }
+
         static BattleCalc StartBattle(out CHero hero, out CHero foe)
         {
             hero = new CHero(_HERODATA_.GetData(1), CTeamPos.Main_1, null, BattleCalc.TeamIndex(false));
