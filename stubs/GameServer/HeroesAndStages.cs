@@ -2,6 +2,8 @@
 // their verification that carry the player's own heroes, party, resources and cleared maps.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Xml;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -103,8 +105,8 @@ namespace GameServerStandIn
 			return null;
 		}
 
-		// The products bought with points that the client finds by id (the hero slot, 9003).
-		static readonly uint[] s_SpecialProducts = { 9003 };
+		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005).
+		static readonly uint[] s_SpecialProducts = { 9003, 9005 };
 
 		// What the server sends on its own after a reply: the special products with the main window's data.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
@@ -125,6 +127,39 @@ namespace GameServerStandIn
 			}
 			products.specialProducts = special.ToArray();
 			yield return products;
+		}
+
+		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).
+		static Dictionary<uint, uint[]> s_Gear;
+
+		public static void DefaultGear(DB_HERO_DATA hero)
+		{
+			lock (s_Maps)
+			{
+				if (s_Gear == null)
+				{
+					s_Gear = new Dictionary<uint, uint[]>();
+					string root = Program.FindRoot();
+					string[] tables = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), "hero.xml", SearchOption.AllDirectories);
+					if (tables.Length > 0)
+					{
+						XmlDocument doc = new XmlDocument();
+						doc.Load(tables[0]);
+						foreach (XmlElement row in doc.GetElementsByTagName("row"))
+						{
+							uint id, weapon, armor;
+							if (uint.TryParse(row.GetAttribute("id"), out id) && uint.TryParse(row.GetAttribute("weapon"), out weapon) && uint.TryParse(row.GetAttribute("armor"), out armor))
+								s_Gear[id] = new uint[] { weapon, armor };
+						}
+					}
+				}
+				uint[] gear;
+				if (s_Gear.TryGetValue(hero.uXID, out gear))
+				{
+					hero.uWeapon = gear[0];
+					hero.uArmor = gear[1];
+				}
+			}
 		}
 
 		static Dictionary<uint, DB_MAP_DATA> Maps(Player player)

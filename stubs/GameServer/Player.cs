@@ -74,6 +74,7 @@ namespace GameServerStandIn
 			hero.lAccID = LoginID;
 			hero.uFlag = DB_HERO_DATA.FLAG_MAIN_HERO;
 			hero.cParty = 1;
+			HeroesAndStages.DefaultGear(hero);
 			Heroes.Add(hero);
 			Party.lAID = LoginID;
 			Party.cNum = 0;	// the client numbers its three parties 0 to 2 and opens party 0

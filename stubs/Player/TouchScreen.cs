@@ -64,6 +64,12 @@ public static class TouchScreen
 			return false;
 		}
 		UIEventListener listener = go.GetComponent<UIEventListener>();
+		// A touch goes down and up before it counts as a click, as NGUI tells the listener.
+		if (listener != null && listener.onPress != null)
+		{
+			listener.onPress(go, true);
+			listener.onPress(go, false);
+		}
 		if (listener != null && listener.onClick != null)
 		{
 			listener.onClick(go);

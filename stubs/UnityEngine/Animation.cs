@@ -91,7 +91,8 @@ namespace UnityEngine
 	// Clips are engine data that is not written: a clip asked for by name is there, blank.
 	public class Animation : Behaviour, IEnumerable
 	{
-		public AnimationClip clip;
+		// An animation of a prefab carries its clip (blank here: it runs for no time).
+		public AnimationClip clip = new AnimationClip();
 		public WrapMode wrapMode;
 		[NonSerialized]
 		readonly List<AnimationState> m_States = new List<AnimationState>();

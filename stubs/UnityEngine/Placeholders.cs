@@ -11,7 +11,9 @@
 // empty slots of an array the class sizes itself (new T[4]) hold placeholders too. A line
 // "child.field: ..." is that line for the fields of the child placeholder of that field. A field
 // of an enclosing placeholder's class refers to that placeholder. Its line
-// "framed: field ..." names the fields whose object sits in a frame of its own.
+// "framed: field ..." names the fields whose object sits in a frame of its own (named fieldFrame), and a line
+// "adds: Name ..." (or "child.adds: ...") the components that the object carries besides its class,
+// and its line "self: field ..." the fields whose component sits on the object itself.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -51,6 +53,7 @@ namespace UnityEngine
 		static GameObject CreateGameObject(string assetName, Dictionary<string, string[]> arrays)
 		{
 			GameObject go = new GameObject(assetName, true);
+			Adds(go, arrays);
 			// A prefab named otherwise than its class names the class in its file: "script: Name".
 			string[] script = null;
 			bool named = arrays != null && arrays.TryGetValue("script", out script) && script.Length > 0;
@@ -154,6 +157,12 @@ namespace UnityEngine
 				if (f.IsDefined(typeof(HideInInspector), false) || count >= MaxObjects) continue;
 				// Fields the prefab leaves empty, for the code to set: "none: field field ...".
 				if (arrays != null && arrays.TryGetValue("none", out names) && Array.IndexOf(names, f.Name) >= 0) continue;
+				// Fields whose component sits on the object itself: "self: field ...".
+				if (arrays != null && arrays.TryGetValue("self", out names) && Array.IndexOf(names, f.Name) >= 0 && typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+				{
+					f.SetValue(component, component.gameObject.GetComponent(ft) ?? component.gameObject.AddComponent(ft));
+					continue;
+				}
 				if (value is Object && (Object)value != null) continue;
 				// A field of an enclosing object's class refers to that object, as a prefab's back-reference does.
 				Component owner = path.Contains(ft) ? Owner(component.transform, ft) : null;
@@ -165,6 +174,7 @@ namespace UnityEngine
 				{
 					Transform t = made is GameObject ? ((GameObject)made).transform : ((Component)made).transform;
 					GameObject frame = new GameObject(f.Name + "Frame", true);
+					Adds(frame, Nested(arrays, f.Name + "Frame"));
 					component.transform.m_Children.Remove(t);
 					component.transform.m_Children.Add(frame.m_Transform);
 					frame.m_Transform.m_Parent = component.transform;
@@ -192,6 +202,20 @@ namespace UnityEngine
 			return null;
 		}
 
+		// The components that the object carries besides its class: "adds: Name ...".
+		static void Adds(GameObject go, Dictionary<string, string[]> arrays)
+		{
+			string[] adds;
+			if (arrays == null || !arrays.TryGetValue("adds", out adds)) return;
+			foreach (string n in adds)
+			{
+				Type t = FindBehaviour(n);
+				foreach (string standIn in s_StandIns)
+					if (t == null) t = Type.GetType(n + ", " + standIn) ?? Type.GetType("UnityEngine." + n + ", " + standIn);
+				if (t != null && typeof(Component).IsAssignableFrom(t) && go.GetComponent(t) == null) go.AddComponent(t);
+			}
+		}
+
 		// A blank child placeholder of that type (a GameObject or a component on one), or null for
 		// any other type.
 		static object Child(Component component, string name, Type ft, int depth, List<Type> path, ref int count, Dictionary<string, string[]> arrays = null)
@@ -204,6 +228,8 @@ namespace UnityEngine
 			count++;
 			child.m_Transform.m_Parent = component.transform;
 			component.transform.m_Children.Add(child.m_Transform);
+			// The components the child's object carries besides its field's type: "child.adds: Name ...".
+			Adds(child, arrays);
 			if (isObject) return child;
 			Component c = child.AddComponent(ft);
 			if (depth + 1 < MaxDepth && !path.Contains(ft) && IsProjects(ft))
