@@ -1,5 +1,6 @@
-// Stands in for the game's server: the replies of hero level-up, party saving, stage battles and
-// their verification that carry the player's own heroes, party, resources and cleared maps.
+// Stands in for the game's server: the replies of hero level-up, item reload, party saving, stage
+// battles and their verification that carry the player's own heroes, items, party, resources and
+// cleared maps.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -39,6 +40,12 @@ namespace GameServerStandIn
 					reply.cResultType = (byte)C2M_LevelUpHero.HeroLeveUpType.LEVELUP;
 					reply.bUpdateSuccess = true;
 					reply.HeroData = hero;
+					return reply;
+				}
+			case ProtocolID.C2M_ReloadItemData:
+				{
+					M2C_ReloadItemData reply = new M2C_ReloadItemData();
+					reply.ItemData = player.Items.ToArray();
 					return reply;
 				}
 			case ProtocolID.C2M_SaveParty:

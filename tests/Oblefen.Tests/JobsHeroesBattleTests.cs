@@ -1,0 +1,170 @@
+using System;
+using System.Linq;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using TELRELIN.NetworkTasks;
+using UnityEngine;
+using Xunit;
+
+namespace Oblefen.Tests
+{
+	// Jobs 5 to 8 from the main screen of a started client (the shared StartedClient: the game
+	// server stand-in in this process, the title's login pressed): each job's buttons are pressed
+	// and the reply's handler is seen to reach PlayerParams and the window.
+	[Collection("GData")]
+	public class JobsHeroesBattleTests : IClassFixture<StartedClient>
+	{
+		readonly StartedClient m_Client;
+
+		public JobsHeroesBattleTests(StartedClient client)
+		{
+			m_Client = client;
+			// Every guide done, so that no guide step stands between a button and its window.
+			GameServerStandIn.Player player = ServerPlayer();
+			foreach (long flag in Enum.GetValues(typeof(PlayerDBData.NEW_HAND_FLAG)))
+				player.Flag |= flag;
+			NetworkTask.PostPacket(new C2M_ModifyFlag());
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.lFlag == player.Flag, 10), "guide done");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		GameServerStandIn.Player ServerPlayer()
+		{
+			return m_Client.Server.Players.Find(GData.PlayerParams.m_SelfData.login_id);
+		}
+
+		// A touch as NGUI gives it to a listener: down, up, then the click.
+		void Touch(GameObject go)
+		{
+			UIEventListener listener = go.GetComponent<UIEventListener>();
+			if (listener != null && listener.onPress != null)
+			{
+				listener.onPress(go, true);
+				listener.onPress(go, false);
+			}
+			m_Client.Press(go);
+		}
+
+		static GameObject Child(Transform parent)
+		{
+			return parent.childCount > 0 ? parent.GetChild(0).gameObject : null;
+		}
+
+		// Job 5: the hero button lists the heroes; a hero's menu opens its level-up window, whose OK
+		// sends the level-up; the reply raises the hero in PlayerParams and in the window.
+		[Fact]
+		public void HeroListMenuAndLevelUp()
+		{
+			DB_HERO_DATA hero = ServerPlayer().Heroes[0];
+			int level = hero.nLevel;
+			m_Client.Press(MainScreen.self.m_MenuBtn[2].gameObject);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.Count == 1, 10), "hero list");
+			m_Client.RunFor(0.5);
+
+			m_Client.Press(MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList[0].m_HeroClickObj.gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroMenuWnd>.m_Self != null, 10), "hero menu");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<HeroMenuWnd>.m_Self.m_Btns[0].gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroLevelUpWnd>.m_Self != null, 10), "level-up window");
+			m_Client.RunFor(0.5);
+
+			m_Client.Press(GeneralWnd<HeroLevelUpWnd>.m_Self.m_AlertWnd.m_OK);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].nLevel == level + 1, 10), "hero raised");
+			Assert.Equal(level + 1, hero.nLevel);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroLevelUpWnd>.m_Self.m_Level_L.text == (level + 1).ToString(), 10), "window shows the new level");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 6: items changed on the server are reloaded before the item menu opens, which lists them.
+		[Fact]
+		public void ItemMenuOpensWithTheServersItems()
+		{
+			DB_ITEM_DATA potion = new DB_ITEM_DATA();
+			potion.lUniqID = m_Client.Server.Players.NextID();
+			potion.lAccID = GData.PlayerParams.m_SelfData.login_id;
+			potion.uXID = 6001;
+			potion.uNum = 3;
+			ServerPlayer().Items.Add(potion);
+			GData.PlayerParams.m_ReloadItem = true;
+
+			MainScreen.self.OpenItemMenuWnd();
+
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self != null, 10), "item menu");
+			Assert.Equal(3u, GData.PlayerParams.m_ItemDatas[potion.lUniqID].uNum);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self.GetComponentsInChildren<ItemObj_v2>().Any(o => o.m_ItemDBData.lUniqID == potion.lUniqID), 10), "potion listed");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 7: the hero window's team button opens the party editor; a hero dropped on another place
+		// is saved when the editor closes, and the server's party comes back into PlayerParams.
+		[Fact]
+		public void PartyEditorSavesAMovedHero()
+		{
+			long heroID = ServerPlayer().Heroes[0].lUniqID;
+			MainScreen.self.OpenHeroWnd();
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.gameObject.activeInHierarchy, 10), "hero window");
+			m_Client.RunFor(0.5);
+			m_Client.Press(MainScreen.self.m_HeroWnd.m_EditTeamBtn.gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party editor");
+			PartyHeroObj[] places = GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs;
+			Assert.Equal(heroID, places[0].GetHeroUID());
+
+			// The hero of the first place (Main1) dropped on the second (Main3).
+			UIEventListener.Get(places[1].m_EventBtn).onDrop(places[1].m_EventBtn, places[0].m_EventBtn);
+			m_Client.RunFor(0.5);
+			GeneralWnd<PartyWnd>.DestroyWnd();
+
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_Party[0].lMain3 == heroID, 10), "party saved");
+			Assert.Equal(heroID, ServerPlayer().Party.lMain3);
+			Assert.NotEqual(heroID, GData.PlayerParams.m_Party[0].lMain1);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 8: map, area, stage, support hero, party and battle; the battle calculation runs the
+		// stage to a win, the verified result opens the report and marks the stage cleared, and the
+		// report's end closes the battle back onto the map's stage list.
+		[Fact]
+		public void StageBattleIsWonReportedAndLeadsBackToTheMap()
+		{
+			// A hero strong enough for the stage (the server builds the battle's team from it).
+			ServerPlayer().Heroes.ForEach(h => h.nLevel = 30);
+			m_Client.Press(MainScreen.self.m_MenuBtn[1].gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<MapWnd2>.m_Self != null && Child(GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.transform).GetComponent<MapPointObj>() != null, 10), "map points");
+			MapPointObj point = GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.GetComponentsInChildren<MapPointObj>().First();
+			m_Client.Press(point.gameObject);
+			Assert.True(m_Client.RunUntil(() => Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform) != null, 10), "areas");
+			m_Client.RunFor(0.5);
+			m_Client.Press(Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform));
+			Assert.True(m_Client.RunUntil(() => Child(GeneralWnd<MapWnd2>.m_Self.m_MapGrid.transform) != null, 10), "stages");
+			m_Client.RunFor(0.5);
+			MapObj stage = Child(GeneralWnd<MapWnd2>.m_Self.m_MapGrid.transform).GetComponent<MapObj>();
+			uint mapID = stage.m_uMapID;
+			Touch(stage.gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<InviteFriendBattleWnd>.m_Self != null && GeneralWnd<InviteFriendBattleWnd>.m_Self.GetComponentsInChildren<InviteFriendObj>().Length > 0, 10), "support heroes");
+			m_Client.Press(GeneralWnd<InviteFriendBattleWnd>.m_Self.GetComponentsInChildren<InviteFriendObj>()[0].m_InviteBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party");
+			m_Client.Press(GeneralWnd<PartyWnd>.m_Self.m_GoBattleBtn);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
+			m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
+
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
+			Assert.True(MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_ptl.bWin);
+			Assert.Equal(mapID, MainScreen.self.m_BattleWnd.m_MapID);
+			Assert.True(MainScreen.self.m_BattleWnd.m_FirstWin);
+			Assert.Equal(1, GData.PlayerParams.GetMapRate(mapID));
+
+			BattleWnd battle = MainScreen.self.m_BattleWnd;
+			Assert.True(m_Client.RunUntil(() =>
+			{
+				if (battle.m_BattleReportWnd != null)
+					battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				return MainScreen.self.m_BattleWnd == null && GeneralWnd<MapWnd2>.m_Self != null && MapWnd2.m_NowPage == 3;
+			}, 30), "back on the map's stages");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+	}
+}
