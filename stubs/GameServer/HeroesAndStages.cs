@@ -1,7 +1,10 @@
-// Stands in for the game's server: the replies of hero level-up, party saving, stage battles and
-// their verification that carry the player's own heroes, party, resources and cleared maps.
+// Stands in for the game's server: the replies of hero level-up, item reload, party saving, stage
+// battles and their verification that carry the player's own heroes, items, party, resources and
+// cleared maps.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Xml;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -37,6 +40,12 @@ namespace GameServerStandIn
 					reply.cResultType = (byte)C2M_LevelUpHero.HeroLeveUpType.LEVELUP;
 					reply.bUpdateSuccess = true;
 					reply.HeroData = hero;
+					return reply;
+				}
+			case ProtocolID.C2M_ReloadItemData:
+				{
+					M2C_ReloadItemData reply = new M2C_ReloadItemData();
+					reply.ItemData = player.Items.ToArray();
 					return reply;
 				}
 			case ProtocolID.C2M_SaveParty:
@@ -103,8 +112,8 @@ namespace GameServerStandIn
 			return null;
 		}
 
-		// The products bought with points that the client finds by id (the hero slot, 9003).
-		static readonly uint[] s_SpecialProducts = { 9003 };
+		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005).
+		static readonly uint[] s_SpecialProducts = { 9003, 9005 };
 
 		// What the server sends on its own after a reply: the special products with the main window's data.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
@@ -125,6 +134,39 @@ namespace GameServerStandIn
 			}
 			products.specialProducts = special.ToArray();
 			yield return products;
+		}
+
+		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).
+		static Dictionary<uint, uint[]> s_Gear;
+
+		public static void DefaultGear(DB_HERO_DATA hero)
+		{
+			lock (s_Maps)
+			{
+				if (s_Gear == null)
+				{
+					s_Gear = new Dictionary<uint, uint[]>();
+					string root = Program.FindRoot();
+					string[] tables = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), "hero.xml", SearchOption.AllDirectories);
+					if (tables.Length > 0)
+					{
+						XmlDocument doc = new XmlDocument();
+						doc.Load(tables[0]);
+						foreach (XmlElement row in doc.GetElementsByTagName("row"))
+						{
+							uint id, weapon, armor;
+							if (uint.TryParse(row.GetAttribute("id"), out id) && uint.TryParse(row.GetAttribute("weapon"), out weapon) && uint.TryParse(row.GetAttribute("armor"), out armor))
+								s_Gear[id] = new uint[] { weapon, armor };
+						}
+					}
+				}
+				uint[] gear;
+				if (s_Gear.TryGetValue(hero.uXID, out gear))
+				{
+					hero.uWeapon = gear[0];
+					hero.uArmor = gear[1];
+				}
+			}
 		}
 
 		static Dictionary<uint, DB_MAP_DATA> Maps(Player player)
