@@ -152,6 +152,24 @@ namespace Oblefen.Tests
         }
 
         [Fact]
+        public void ReportTalkGivesTheFailTextOnALossAndPicksOnlyFilledLinesOnAWin()
+        {
+            Logger.Instance.Initialize(new TestLog());
+            LoadTable("<l><t id=\"1\" name=\"one\" text3=\"well fought\" failtext=\"next time\"/>" +
+                "<t id=\"2\" name=\"none\" failtext=\"lost\"/></l>", t => _GAMEDATA_<_REPORTTALK_>.Load(t));
+
+            for (int i = 0; i < 5; i++)
+            {
+                Assert.Equal("well fought", _REPORTTALK_.GetReportTalk(1, true));
+                Assert.Equal(2, _REPORTTALK_.GetReportTalkRandomIndex(1));
+            }
+            Assert.Equal("next time", _REPORTTALK_.GetReportTalk(1, false));
+            Assert.Equal(string.Empty, _REPORTTALK_.GetReportTalk(2, true));
+            Assert.Equal(-1, _REPORTTALK_.GetReportTalkRandomIndex(2));
+            Assert.Equal(string.Empty, _REPORTTALK_.GetReportTalk(3, false));
+        }
+
+        [Fact]
         public void AnIntColumnThatIsNoNumberGivesTheDefaultAndFlagsTheLoadToExit()
         {
             Logger.Instance.Initialize(new TestLog());
