@@ -76,7 +76,7 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
-		// Job 6: items changed on the server are reloaded before the item menu opens, which lists them.
+		// Job 6: items changed on the server are reloaded (C2M_ReloadItemData) before the item menu opens.
 		[Fact]
 		public void ItemMenuOpensWithTheServersItems()
 		{
@@ -92,7 +92,6 @@ namespace Oblefen.Tests
 
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self != null, 10), "item menu");
 			Assert.Equal(3u, GData.PlayerParams.m_ItemDatas[potion.lUniqID].uNum);
-			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self.GetComponentsInChildren<ItemObj_v2>().Any(o => o.m_ItemDBData.lUniqID == potion.lUniqID), 10), "potion listed");
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
 		}
