@@ -132,13 +132,15 @@ namespace Oblefen.Tests
 			ServerPlayer().Heroes.ForEach(h => h.nLevel = 30);
 			m_Client.Press(MainScreen.self.m_MenuBtn[1].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<MapWnd2>.m_Self != null && Child(GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.transform).GetComponent<MapPointObj>() != null, 10), "map points");
+			// Buttons answer one press in a while (up to a few seconds after the last one).
+			m_Client.RunFor(3.5);
 			MapPointObj point = GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.GetComponentsInChildren<MapPointObj>().First();
-			m_Client.Press(point.gameObject);
+			Touch(point.gameObject);
 			Assert.True(m_Client.RunUntil(() => Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform) != null, 10), "areas");
-			m_Client.RunFor(0.5);
-			m_Client.Press(Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform));
+			m_Client.RunFor(1.5);
+			Touch(Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform));
 			Assert.True(m_Client.RunUntil(() => Child(GeneralWnd<MapWnd2>.m_Self.m_MapGrid.transform) != null, 10), "stages");
-			m_Client.RunFor(0.5);
+			m_Client.RunFor(1.5);
 			MapObj stage = Child(GeneralWnd<MapWnd2>.m_Self.m_MapGrid.transform).GetComponent<MapObj>();
 			uint mapID = stage.m_uMapID;
 			Touch(stage.gameObject);
