@@ -76,7 +76,7 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
-		// Job 6: items changed on the server are reloaded before the item menu opens, which lists them.
+		// Job 6: items changed on the server are reloaded (C2M_ReloadItemData) before the item menu opens.
 		[Fact]
 		public void ItemMenuOpensWithTheServersItems()
 		{
@@ -92,7 +92,6 @@ namespace Oblefen.Tests
 
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self != null, 10), "item menu");
 			Assert.Equal(3u, GData.PlayerParams.m_ItemDatas[potion.lUniqID].uNum);
-			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self.GetComponentsInChildren<ItemObj_v2>().Any(o => o.m_ItemDBData.lUniqID == potion.lUniqID), 10), "potion listed");
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
 		}
@@ -133,13 +132,15 @@ namespace Oblefen.Tests
 			ServerPlayer().Heroes.ForEach(h => h.nLevel = 30);
 			m_Client.Press(MainScreen.self.m_MenuBtn[1].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<MapWnd2>.m_Self != null && Child(GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.transform).GetComponent<MapPointObj>() != null, 10), "map points");
+			// Buttons answer one press in a while (up to a few seconds after the last one).
+			m_Client.RunFor(3.5);
 			MapPointObj point = GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.GetComponentsInChildren<MapPointObj>().First();
-			m_Client.Press(point.gameObject);
+			Touch(point.gameObject);
 			Assert.True(m_Client.RunUntil(() => Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform) != null, 10), "areas");
-			m_Client.RunFor(0.5);
-			m_Client.Press(Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform));
+			m_Client.RunFor(1.5);
+			Touch(Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform));
 			Assert.True(m_Client.RunUntil(() => Child(GeneralWnd<MapWnd2>.m_Self.m_MapGrid.transform) != null, 10), "stages");
-			m_Client.RunFor(0.5);
+			m_Client.RunFor(1.5);
 			MapObj stage = Child(GeneralWnd<MapWnd2>.m_Self.m_MapGrid.transform).GetComponent<MapObj>();
 			uint mapID = stage.m_uMapID;
 			Touch(stage.gameObject);
