@@ -97,7 +97,7 @@ namespace Oblefen.Tests
             NetworkTask network = LoggedInClient(false);
             ImmediateWnd wnd = GeneralWnd<ImmediateWnd>.Create("ImmediateWnd", "ResGUI/ImmediateBattleWnd/");
             GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
-            server.Start(FreePort());
+            server.Start(TestSupport.FreePort());
             try
             {
                 GData.AddTask(new C2BTask(50));
@@ -159,13 +159,5 @@ namespace Oblefen.Tests
             PlayerLoopStandIn.Reset();
         }
 
-        private static int FreePort()
-        {
-            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
     }
 }

@@ -15,36 +15,6 @@ namespace Oblefen.Tests
     [Collection("GData")]
     public class JobsRoleMainScreenTests
     {
-        private static int FreePort(int count)
-        {
-            // The first of count free ports in a row.
-            for (int tries = 0; ; tries++)
-            {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                bool free = port + count < 65536;
-                for (int i = 1; i < count && free; i++)
-                {
-                    try
-                    {
-                        TcpListener next = new TcpListener(IPAddress.Loopback, port + i);
-                        next.Start();
-                        next.Stop();
-                    }
-                    catch (SocketException)
-                    {
-                        free = false;
-                    }
-                }
-                if (free || tries > 20)
-                {
-                    return port;
-                }
-            }
-        }
-
         private static bool RunUntil(Func<bool> done, double seconds = 20)
         {
             DateTime end = DateTime.UtcNow.AddSeconds(seconds);
@@ -85,12 +55,12 @@ namespace Oblefen.Tests
         private static void WithServers(Action<GameServerStandIn.GameServer> job)
         {
             string root = GameServerStandIn.Program.FindRoot();
-            string host = "127.0.0.1:" + FreePort(1);
+            string host = "127.0.0.1:" + TestSupport.FreePort(1);
             GameServerStandIn.FileServer files = new GameServerStandIn.FileServer(Path.Combine(root, "002_Oblefen", "Data"));
             GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
             files.VersionServed = text => server.Version = TELRELIN.Utility.GetMD5Hash(text);
             files.Start(host);
-            server.Start(FreePort(3));
+            server.Start(TestSupport.FreePort(3));
             Environment.SetEnvironmentVariable("UNITY_WWW_HOST", host);
             try
             {

@@ -22,34 +22,6 @@ namespace Oblefen.Tests
 		public readonly GameServerStandIn.GameServer Server = new GameServerStandIn.GameServer();
 		readonly GameServerStandIn.FileServer m_Files;
 
-		// The first of count free ports in a row.
-		static int FreePort(int count)
-		{
-			for (;;)
-			{
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-				bool free = port + count < 65536;
-				for (int i = 1; i < count && free; i++)
-				{
-					try
-					{
-						TcpListener next = new TcpListener(IPAddress.Loopback, port + i);
-						next.Start();
-						next.Stop();
-					}
-					catch (SocketException)
-					{
-						free = false;
-					}
-				}
-				if (free)
-					return port;
-			}
-		}
-
 		const string Account = "jobs-shop-mail-friend";
 		readonly string m_SavedAccount;
 		// The main window opens the day's announcements once an app session; a session ends with
@@ -59,11 +31,11 @@ namespace Oblefen.Tests
 		public StartedClient()
 		{
 			string root = GameServerStandIn.Program.FindRoot();
-			string www = "127.0.0.1:" + FreePort(1);
+			string www = "127.0.0.1:" + TestSupport.FreePort(1);
 			m_Files = new GameServerStandIn.FileServer(Path.Combine(root, "002_Oblefen", "Data"));
 			m_Files.VersionServed = text => Server.Version = Utility.GetMD5Hash(text);
 			m_Files.Start(www);
-			Server.Start(FreePort(3));
+			Server.Start(TestSupport.FreePort(3));
 			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", www);
 
 			// A player past the guide: its role made, its guide's steps done.

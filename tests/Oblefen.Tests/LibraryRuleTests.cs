@@ -20,18 +20,6 @@ namespace Oblefen.Tests
     [Collection("GameData")]
     public class LibraryRuleTests
     {
-        class TestLog : ILogTarget
-        {
-            public void Notice(string message) { }
-            public void Warning(string message) { }
-            public void Error(string message) { }
-        }
-
-        static void LoadTable(string xml, Action<List<System.Collections.Hashtable>> load)
-        {
-            load(_GAMEDATA_.LoadData(new XmlTextReader(new StringReader(xml))));
-        }
-
         // ---------------------------------------------------------------- unpacker
 
         static byte[] PackedLogin()
@@ -83,8 +71,8 @@ namespace Oblefen.Tests
         [Fact]
         public void IdTableKeepsTheFirstOfDuplicateIdsSkipsIdZeroAndRangesAreInclusive()
         {
-            Logger.Instance.Initialize(new TestLog());
-            LoadTable("<l><r id=\"3\" text=\"c\"/><r id=\"1\" text=\"a\"/><r id=\"3\" text=\"dup\"/>" +
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            TestSupport.LoadTable("<l><r id=\"3\" text=\"c\"/><r id=\"1\" text=\"a\"/><r id=\"3\" text=\"dup\"/>" +
                 "<r id=\"5\" text=\"e\"/><r id=\"0\" text=\"z\"/></l>", t => _GAMEDATA_<_RESERVEDDATA_>.Load(t));
 
             Assert.Equal(3, _RESERVEDDATA_.GetMaxCount());
@@ -100,7 +88,7 @@ namespace Oblefen.Tests
             Assert.Null(_RESERVEDDATA_.GetByIndex(3));
 
             // A reload replaces the table; a null list leaves it as it is.
-            LoadTable("<l><r id=\"2\" text=\"b\"/></l>", t => _GAMEDATA_<_RESERVEDDATA_>.Load(t));
+            TestSupport.LoadTable("<l><r id=\"2\" text=\"b\"/></l>", t => _GAMEDATA_<_RESERVEDDATA_>.Load(t));
             _GAMEDATA_<_RESERVEDDATA_>.Load(null);
             Assert.Equal(1, _RESERVEDDATA_.GetMaxCount());
             Assert.Null(_RESERVEDDATA_.GetData(3));
@@ -109,8 +97,8 @@ namespace Oblefen.Tests
         [Fact]
         public void ReservedWordScanStopsAtTheFirstGapAndNameCheckRejectsSpaces()
         {
-            Logger.Instance.Initialize(new TestLog());
-            LoadTable("<l><r id=\"1\" text=\"foo\"/><r id=\"2\" text=\"bar\"/><r id=\"4\" text=\"baz\"/></l>",
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            TestSupport.LoadTable("<l><r id=\"1\" text=\"foo\"/><r id=\"2\" text=\"bar\"/><r id=\"4\" text=\"baz\"/></l>",
                 t => _GAMEDATA_<_RESERVEDDATA_>.Load(t));
 
             Assert.True(_GAMEDATA_.IsReservedWord("xbarx"));
@@ -132,8 +120,8 @@ namespace Oblefen.Tests
         [Fact]
         public void AdventureLookupPicksTheFirstLevelTierAtOrAboveTheLevelCappedAtTheGroupsTop()
         {
-            Logger.Instance.Initialize(new TestLog());
-            LoadTable("<l>" +
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            TestSupport.LoadTable("<l>" +
                 "<a id=\"91001\" group=\"9101\" lv=\"10\" name=\"low\"/>" +
                 "<a id=\"91002\" group=\"9101\" lv=\"20\" name=\"mid-a\"/>" +
                 "<a id=\"91003\" group=\"9101\" lv=\"20\" name=\"mid-b\"/>" +
@@ -154,8 +142,8 @@ namespace Oblefen.Tests
         [Fact]
         public void ReportTalkGivesTheFailTextOnALossAndPicksOnlyFilledLinesOnAWin()
         {
-            Logger.Instance.Initialize(new TestLog());
-            LoadTable("<l><t id=\"1\" name=\"one\" text3=\"well fought\" failtext=\"next time\"/>" +
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            TestSupport.LoadTable("<l><t id=\"1\" name=\"one\" text3=\"well fought\" failtext=\"next time\"/>" +
                 "<t id=\"2\" name=\"none\" failtext=\"lost\"/></l>", t => _GAMEDATA_<_REPORTTALK_>.Load(t));
 
             for (int i = 0; i < 5; i++)
@@ -172,17 +160,17 @@ namespace Oblefen.Tests
         [Fact]
         public void AnIntColumnThatIsNoNumberGivesTheDefaultAndFlagsTheLoadToExit()
         {
-            Logger.Instance.Initialize(new TestLog());
+            Logger.Instance.Initialize(new TestSupport.TestLog());
             bool before = _GAMEDATA_.m_bNeedToExit;
             try
             {
                 _GAMEDATA_.m_bNeedToExit = false;
-                LoadTable("<l><a id=\"91101\" group=\"9111\" lv=\"0x1F\" cost_num=\"12\"/></l>", t => _GAMEDATA_<_ADVANTRUE_>.Load(t));
+                TestSupport.LoadTable("<l><a id=\"91101\" group=\"9111\" lv=\"0x1F\" cost_num=\"12\"/></l>", t => _GAMEDATA_<_ADVANTRUE_>.Load(t));
                 Assert.False(_GAMEDATA_.m_bNeedToExit);
                 Assert.Equal(31, _ADVANTRUE_.GetData(91101).nLv);
                 Assert.Equal(12, _ADVANTRUE_.GetData(91101).nCostNum);
 
-                LoadTable("<l><a id=\"91102\" group=\"9112\" lv=\"ten\" cost_num=\"0xZZ\"/></l>", t => _GAMEDATA_<_ADVANTRUE_>.Load(t));
+                TestSupport.LoadTable("<l><a id=\"91102\" group=\"9112\" lv=\"ten\" cost_num=\"0xZZ\"/></l>", t => _GAMEDATA_<_ADVANTRUE_>.Load(t));
                 Assert.True(_GAMEDATA_.m_bNeedToExit);
                 Assert.Equal(0, _ADVANTRUE_.GetData(91102).nLv);
                 Assert.Equal(0, _ADVANTRUE_.GetData(91102).nCostNum);
@@ -206,14 +194,14 @@ namespace Oblefen.Tests
         // that always puts buff 50 on its target;        // the berserk passive (no buffs) is read after a rebirth.
         static void LoadBattleTables(uint heroNormalSkill)
         {
-            Logger.Instance.Initialize(new TestLog());
-            LoadTable("<l><herogroup id=\"1\" name=\"g\"/></l>", t => _GAMEDATA_<_HEROGROUPDATA_>.Load(t));
-            LoadTable("<l><hero id=\"1\" pic_id=\"1\" name=\"Hero\" attrib=\"1\" hp=\"500\" atk=\"1000\" def=\"0\" crit=\"0\" weapon=\"10\" afskill=\"200\"/>" +
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            TestSupport.LoadTable("<l><herogroup id=\"1\" name=\"g\"/></l>", t => _GAMEDATA_<_HEROGROUPDATA_>.Load(t));
+            TestSupport.LoadTable("<l><hero id=\"1\" pic_id=\"1\" name=\"Hero\" attrib=\"1\" hp=\"500\" atk=\"1000\" def=\"0\" crit=\"0\" weapon=\"10\" afskill=\"200\"/>" +
                 "<hero id=\"2\" pic_id=\"1\" name=\"Foe\" attrib=\"1\" hp=\"5000\" atk=\"100\" def=\"0\" crit=\"0\" weapon=\"11\"/></l>",
                 t => _GAMEDATA_<_HERODATA_>.Load(t));
-            LoadTable("<l><equip id=\"10\" name=\"hero's\" nskill=\"" + heroNormalSkill + "\"/><equip id=\"11\" name=\"foe's\" nskill=\"100\"/></l>",
+            TestSupport.LoadTable("<l><equip id=\"10\" name=\"hero's\" nskill=\"" + heroNormalSkill + "\"/><equip id=\"11\" name=\"foe's\" nskill=\"100\"/></l>",
                 t => _GAMEDATA_<_EQUIPDATA_>.Load(t));
-            LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/>" +
+            TestSupport.LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/>" +
                 "<skill id=\"200\" name=\"strike\" type=\"1\" target=\"2\" acttype=\"1\" atkscale=\"2\"/>" +
                 "<skill id=\"300\" name=\"mend\" type=\"0\" target=\"0\" acttype=\"2\" atkscale=\"0.01\"/>" +
                 "<skill id=\"400\" name=\"daze\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\" buff1=\"50\" bprob1=\"1\"/>" +
@@ -227,7 +215,7 @@ namespace Oblefen.Tests
         public void StunnedOrStonedTeamLosesItsTurnAndAStonedHeroTakesOneDamage(_BUFFDATA_.BuffType type, int secondHit)
         {
             LoadBattleTables(400);
-            LoadTable("<l><buff id=\"50\" name=\"hold\" bufftype=\"" + (int)type + "\" buffdur=\"2\" debuff=\"1\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
+            TestSupport.LoadTable("<l><buff id=\"50\" name=\"hold\" bufftype=\"" + (int)type + "\" buffdur=\"2\" debuff=\"1\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
             CHero hero, foe;
             var battle = StartBattle(out hero, out foe);
             byte right = BattleCalc.TeamIndex(false);
@@ -254,7 +242,7 @@ namespace Oblefen.Tests
         public void DamageResistingHeroTakesOneDamageAndGainsNoSp()
         {
             LoadBattleTables(400);
-            LoadTable("<l><buff id=\"50\" name=\"ward\" bufftype=\"15\" buffdur=\"2\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
+            TestSupport.LoadTable("<l><buff id=\"50\" name=\"ward\" bufftype=\"15\" buffdur=\"2\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
             CHero hero, foe;
             var battle = StartBattle(out hero, out foe);
             byte right = BattleCalc.TeamIndex(false);

@@ -224,7 +224,7 @@ namespace Oblefen.Tests
         [Fact]
         public void GameDataTableLoadsFromXmlWithDefinesAliasesFlagsAndHexValues()
         {
-            Logger.Instance.Initialize(new TestLog());
+            Logger.Instance.Initialize(new TestSupport.TestLog());
             string xml = "<buff_list>" +
                 "<DEFINE STUN=\"4\"/>" +
                 "<ALIAS bufftype=\"kind\"/>" +
@@ -250,11 +250,6 @@ namespace Oblefen.Tests
             Assert.False(_BUFFDATA_.IsHpRecovery(7));
         }
 
-        static void LoadTable(string xml, Action<List<System.Collections.Hashtable>> load)
-        {
-            load(_GAMEDATA_.LoadData(new XmlTextReader(new StringReader(xml))));
-        }
-
         class RecordingBattle : BattleCalc
         {
             public int wins;
@@ -266,13 +261,13 @@ namespace Oblefen.Tests
         [Fact]
         public void BattleNormalAttacksDealDefenceReducedDamageSwapTurnsAndEndInAWin()
         {
-            Logger.Instance.Initialize(new TestLog());
-            LoadTable("<l><herogroup id=\"1\" name=\"g\"/></l>", t => _GAMEDATA_<_HEROGROUPDATA_>.Load(t));
-            LoadTable("<l><hero id=\"1\" pic_id=\"1\" name=\"Hero\" attrib=\"1\" hp=\"500\" atk=\"1000\" def=\"0\" crit=\"0\" weapon=\"10\"/>" +
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            TestSupport.LoadTable("<l><herogroup id=\"1\" name=\"g\"/></l>", t => _GAMEDATA_<_HEROGROUPDATA_>.Load(t));
+            TestSupport.LoadTable("<l><hero id=\"1\" pic_id=\"1\" name=\"Hero\" attrib=\"1\" hp=\"500\" atk=\"1000\" def=\"0\" crit=\"0\" weapon=\"10\"/>" +
                 "<hero id=\"2\" pic_id=\"1\" name=\"Foe\" attrib=\"1\" hp=\"5000\" atk=\"100\" def=\"0\" crit=\"0\" weapon=\"10\"/></l>",
                 t => _GAMEDATA_<_HERODATA_>.Load(t));
-            LoadTable("<l><equip id=\"10\" name=\"blade\" nskill=\"100\"/></l>", t => _GAMEDATA_<_EQUIPDATA_>.Load(t));
-            LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/></l>", t => _GAMEDATA_<_SKILLDATA_>.Load(t));
+            TestSupport.LoadTable("<l><equip id=\"10\" name=\"blade\" nskill=\"100\"/></l>", t => _GAMEDATA_<_EQUIPDATA_>.Load(t));
+            TestSupport.LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/></l>", t => _GAMEDATA_<_SKILLDATA_>.Load(t));
 
             byte right = BattleCalc.TeamIndex(false);
             byte left = BattleCalc.TeamIndex(true);
@@ -311,13 +306,6 @@ namespace Oblefen.Tests
             Assert.Equal(500 - 5 * 89, hero.nHP);
         }
 
-        class TestLog : ILogTarget
-        {
-            public void Notice(string message) { }
-            public void Warning(string message) { }
-            public void Error(string message) { }
-        }
-
         class TestListener : Listener
         {
             public readonly List<TcpEndPoint> accepted = new List<TcpEndPoint>();
@@ -328,15 +316,6 @@ namespace Oblefen.Tests
                 accepted.Add(endpoint);
                 return endpoint;
             }
-        }
-
-        static ushort FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return (ushort)port;
         }
 
         static void RunUntil(Func<bool> done, TcpEndPoint client, Listener listener)
@@ -354,8 +333,8 @@ namespace Oblefen.Tests
         [Fact]
         public void TcpEndPointSendsProtocolsOverLoopbackToTheListener()
         {
-            Logger.Instance.Initialize(new TestLog());
-            ushort port = FreePort();
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            ushort port = (ushort)TestSupport.FreePort();
             var listener = new TestListener();
             Assert.Equal(NetworkError.Success, listener.StartListen("127.0.0.1", port, string.Empty));
             var received = new List<byte[]>();

@@ -19,19 +19,10 @@ namespace Oblefen.Tests
 	[Collection("GData")]
 	public class LoginTests
 	{
-		static int FreePort()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			return port;
-		}
-
 		[Fact]
 		public void TitleTaskLogsInAndFillsPlayerParams()
 		{
-			int port = FreePort();
+			int port = TestSupport.FreePort();
 			PlayerLoopStandIn.Reset();
 			// The first scene's object, kept inactive: only its country and channel settings are
 			// read here, its own start path is not run.

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Xml;
+using TELRELIN.Debug.Loggers;
+using TELRELIN.GameData;
+
+namespace Oblefen.Tests
+{
+    // What several test classes share: free loopback ports, a table loaded from an XML string,
+    // and a log target that keeps nothing.
+    static class TestSupport
+    {
+        // The first of count free ports in a row on 127.0.0.1.
+        public static int FreePort(int count = 1)
+        {
+            for (int tries = 0; ; tries++)
+            {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                bool free = port + count < 65536;
+                for (int i = 1; i < count && free; i++)
+                {
+                    try
+                    {
+                        TcpListener next = new TcpListener(IPAddress.Loopback, port + i);
+                        next.Start();
+                        next.Stop();
+                    }
+                    catch (SocketException)
+                    {
+                        free = false;
+                    }
+                }
+                if (free || tries > 20)
+                {
+                    return port;
+                }
+            }
+        }
+
+        public static void LoadTable(string xml, Action<List<System.Collections.Hashtable>> load)
+        {
+            load(_GAMEDATA_.LoadData(new XmlTextReader(new StringReader(xml))));
+        }
+
+        public class TestLog : ILogTarget
+        {
+            public void Notice(string message) { }
+            public void Warning(string message) { }
+            public void Error(string message) { }
+        }
+    }
+}
