@@ -1,6 +1,6 @@
 // Stands in for the game's server: the replies of hero level-up, item reload, party saving, stage
-// battles and their verification that carry the player's own heroes, items, party, resources and
-// cleared maps.
+// battles, their verification and raids that carry the player's own heroes, items, party, resources
+// and cleared maps, with the rewards, stamina and levels of the setting pack's map and exp tables.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,6 +74,8 @@ namespace GameServerStandIn
 					reply.uMapID = req.uMapID;
 					reply.nSeed = s_Random.Next(1, int.MaxValue);
 					reply.lBattleStartTime = DateTime.Now.Ticks;
+					// The stage's stamina is spent when the battle is made (the client has checked it).
+					SpendAP(player, Int(Row("map.xml", req.uMapID), "cost_ap"));
 					reply.accResData = AccResData(player);
 					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null);
 					return reply;
@@ -87,6 +89,28 @@ namespace GameServerStandIn
 					Dictionary<uint, DB_MAP_DATA> maps = Maps(player);
 					DB_MAP_DATA map;
 					reply.bFirstWin = req.bWin && !maps.ContainsKey(req.uMapID);
+					XmlElement row = Row("map.xml", req.uMapID);
+					if (req.bWin && row != null)
+					{
+						// The map row's rewards, its first-win values on the first win, and its gifts then.
+						string first = reply.bFirstWin ? "first_" : string.Empty;
+						reply.nAddPlayerExp = Int(row, "player_exp");
+						reply.nAddMoney = Int(row, first + "money");
+						reply.nAddMeltingPotExp = Int(row, first + "meltingpot_exp");
+						Reward(player, reply.nAddPlayerExp, reply.nAddMoney, reply.nAddMeltingPotExp);
+						if (reply.bFirstWin)
+						{
+							player.FreePoints += Int(row, "first_point");
+							List<DB_ITEM_DATA> gifts = new List<DB_ITEM_DATA>();
+							foreach (string gift in new string[] { "gift_item1", "gift_item2", "gift_item3" })
+							{
+								if (Int(row, gift) > 0)
+									gifts.Add(GiveItem(player, (uint)Int(row, gift), 1));
+							}
+							reply.FirstKillRewardItems = gifts.ToArray();
+							reply.AddRewardItems = gifts.ToArray();
+						}
+					}
 					if (req.bWin)
 					{
 						if (!maps.TryGetValue(req.uMapID, out map))
@@ -108,8 +132,133 @@ namespace GameServerStandIn
 					reply.PointsData = PointsData(player);
 					return reply;
 				}
+			case ProtocolID.C2M_Raids:
+				{
+					// A cleared stage played again at once: one raid ticket (item 252) and the stage's
+					// stamina a time, its rewards as a win that isn't the first.
+					C2M_Raids req = (C2M_Raids)request;
+					M2C_Raids reply = new M2C_Raids();
+					reply.uMapID = req.mapID;
+					XmlElement row = Row("map.xml", req.mapID);
+					DB_ITEM_DATA ticket = player.Items.Find(i => i.uXID == RaidTicket);
+					int cost = Int(row, "cost_ap");
+					int count = Math.Min(req.count, ticket == null ? 0 : (int)ticket.uNum);
+					if (cost > 0)
+						count = Math.Min(count, AP(player) / cost);
+					if (row == null || !Maps(player).ContainsKey(req.mapID) || count <= 0)
+					{
+						reply.result = (byte)M2C_Raids.RESULT.DATA_ERROR;
+						return reply;
+					}
+					SpendAP(player, cost * count);
+					ticket.uNum -= (uint)count;
+					reply.raidsCount = count;
+					reply.nAddPlayerExp = Int(row, "player_exp") * count;
+					reply.nAddMoney = Int(row, "money") * count;
+					reply.nAddMeltingPotExp = Int(row, "meltingpot_exp") * count;
+					Reward(player, reply.nAddPlayerExp, reply.nAddMoney, reply.nAddMeltingPotExp);
+					reply.addRewardItems = new DB_ITEM_DATA[] { ticket };
+					reply.accResData = AccResData(player);
+					return reply;
+				}
 			}
 			return null;
+		}
+
+		// The item that a raid spends (MapWnd2.OnSendRaids).
+		const uint RaidTicket = 252;
+
+		// Stamina as the client reckons it for its country (PlayerParams.GetApLimit and GetAP): 20 at
+		// most, one more every 3 minutes.
+		const int MaxAP = 20;
+		const int APMinutes = 3;
+
+		public static int AP(Player player)
+		{
+			APData ap = new APData();
+			ap.lLastAPTime = player.LastAPTime;
+			return ap.GetAP(DateTime.Now.Ticks, MaxAP, APMinutes);
+		}
+
+		static void SpendAP(Player player, int cost)
+		{
+			APData ap = new APData();
+			ap.lLastAPTime = player.LastAPTime;
+			ap.AddAP(DateTime.Now.Ticks, -cost, MaxAP, APMinutes);
+			player.LastAPTime = ap.lLastAPTime;
+		}
+
+		// Rewards to the player; the exp raises the level as exp.xml's player column (exp0, the total
+		// from level 1) reaches it.
+		static void Reward(Player player, int exp, int money, int meltingPotExp)
+		{
+			player.Exp += exp;
+			player.Money += money;
+			player.MeltingPotExp += meltingPotExp;
+			foreach (XmlElement level in Table("exp.xml", "level").Values)
+			{
+				if (Int(level, "exp0") <= player.Exp && Int(level, "level") > player.Level)
+					player.Level = Int(level, "level");
+			}
+		}
+
+		static long s_NextItemID = 1000000000;
+
+		// The item added to the player's stack of that item (a new one when it has none); the stack
+		// as the client updates it.
+		public static DB_ITEM_DATA GiveItem(Player player, uint xid, int num)
+		{
+			DB_ITEM_DATA item = player.Items.Find(i => i.uXID == xid);
+			if (item == null)
+			{
+				item = new DB_ITEM_DATA();
+				item.lUniqID = System.Threading.Interlocked.Increment(ref s_NextItemID);
+				item.lAccID = player.LoginID;
+				item.uXID = xid;
+				player.Items.Add(item);
+			}
+			item.uNum += (uint)num;
+			return item;
+		}
+
+		static readonly Dictionary<string, Dictionary<uint, XmlElement>> s_Tables = new Dictionary<string, Dictionary<uint, XmlElement>>();
+
+		// The setting pack's table of that file name, its rows by their key column.
+		public static Dictionary<uint, XmlElement> Table(string name, string key = "id")
+		{
+			lock (s_Tables)
+			{
+				Dictionary<uint, XmlElement> rows;
+				if (s_Tables.TryGetValue(name, out rows))
+					return rows;
+				rows = s_Tables[name] = new Dictionary<uint, XmlElement>();
+				string root = Program.FindRoot();
+				string[] files = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), name, SearchOption.AllDirectories);
+				if (files.Length == 0)
+					return rows;
+				XmlDocument doc = new XmlDocument();
+				doc.Load(files[0]);
+				foreach (XmlElement row in doc.GetElementsByTagName("row"))
+				{
+					uint id;
+					if (uint.TryParse(row.GetAttribute(key), out id))
+						rows[id] = row;
+				}
+				return rows;
+			}
+		}
+
+		public static XmlElement Row(string table, uint id)
+		{
+			XmlElement row;
+			return Table(table).TryGetValue(id, out row) ? row : null;
+		}
+
+		// A number column of a row (0 when the row or the column is missing).
+		public static int Int(XmlElement row, string column)
+		{
+			int value;
+			return row != null && int.TryParse(row.GetAttribute(column), out value) ? value : 0;
 		}
 
 		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211).
@@ -220,7 +369,7 @@ namespace GameServerStandIn
 			data.nMoney = player.Money;
 			data.lExp = player.Exp;
 			data.nMeltingPotExp = player.MeltingPotExp;
-			data.lLastAPTime = player.CreatedTicks - TimeSpan.TicksPerDay;
+			data.lLastAPTime = player.LastAPTime;
 			return data;
 		}
 

@@ -20,7 +20,8 @@ namespace GameServerStandIn
 		// The melting pot's store of experience that hero level-ups draw on.
 		public int MeltingPotExp = 10000;
 		public long Flag;
-		public long CreatedTicks = DateTime.Now.Ticks;
+		// The moment the stamina bar was empty; it counts up from there, so a new player starts full.
+		public long LastAPTime = DateTime.Now.Ticks - TimeSpan.TicksPerDay;
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();
@@ -41,8 +42,7 @@ namespace GameServerStandIn
 			data.nMeltingPotExp = MeltingPotExp;
 			data.pAccount = Account;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
-			// The stamina bar counts up from this moment, so a new player starts with it full.
-			data.lLastAPTime = CreatedTicks - TimeSpan.TicksPerDay;
+			data.lLastAPTime = LastAPTime;
 			return data;
 		}
 

@@ -433,6 +433,7 @@ namespace Oblefen.Tasks
 			GData.PlayerParams.UpdateHeroData(recv.AddHeros);
 			GData.PlayerParams.SetPointsData(recv.PointsData);
 			GData.PlayerParams.SetAccResData(recv.AccResData);
+			ReFreshUIData();
 			GData.PlayerParams.FirstKillRewardItems = recv.FirstKillRewardItems;
 			// The battle window keeps the stage and its first clear for when it closes after the report.
 			MainScreen.self.m_BattleWnd.m_MapID = recv.uMapID;
