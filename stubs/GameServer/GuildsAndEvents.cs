@@ -1,6 +1,7 @@
 // Stands in for the game's server: the guilds the players create (list, create, enter, members,
 // the money tree and workshop for members), and the event replies that carry what the server
-// keeps: the casino's two arenas' schedules, the challenge map and the princess's action asked for.
+// keeps: the casino's two arenas' schedules, the challenge map and the princess's action asked for;
+// and the schedules of the boss fight, point collection, hit wall and immediate battle, sent on its own.
 using System;
 using System.Collections.Generic;
 using TELRELIN.Network;
@@ -147,6 +148,27 @@ namespace GameServerStandIn
 				}
 			}
 			return null;
+		}
+
+		// What the server sends on its own: the events' schedules, when the main screen asks its first data.
+		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
+		{
+			if (player == null || request.ID != ProtocolID.C2M_GetPvPAndPvEData)
+				yield break;
+			yield return BasicEventData(player);
+		}
+
+		// Every event opened a day ago, fights until six days from now and hands its rewards a day more.
+		public static M2C_GetBasicEventData BasicEventData(Player player)
+		{
+			long start = DateTime.Now.AddDays(-1).Ticks, clear = DateTime.Now.AddDays(6).Ticks, end = DateTime.Now.AddDays(7).Ticks;
+			M2C_GetBasicEventData data = new M2C_GetBasicEventData();
+			data.aBossSchdule = new DB_BOSSFIGHTSCHEDULE_DATA { iID = 1, iBossID = 1, iPicID = 1, lStartTime = start, lCleartime = clear, lEndTime = end, iBossSurvivalTime = 24 };
+			data.aBossFightData = new DB_BOSSFIGHT_DATA { iAID = player.LoginID, lApTime = start, pPlayerName = player.Name, iBossID = 1 };
+			data.aPointCollectionSchdule = new PointCollectionSet { iID = 1, iBannerPic = 1, lStartTime = start, lClearTime = clear, lEndTime = end };
+			data.aHitWallSchdule = new DB_HITWALL_SCHEDULE { iID = 1, iPicID = 1, lStartTime = start, lCleartime = clear, lEndTime = end, iLimitPoint = 10, lPointRefreshTime = DateTime.Today.AddDays(1).Ticks };
+			data.aImmdiateSchdule = new DB_IMMEDIATE_SCHEDULE_DATA { iID = 1, iPicID = 1, lStartTime = start, lCleartime = clear, lEndTime = end };
+			return data;
 		}
 
 		// The guild as the player sees it.
