@@ -74,7 +74,7 @@ namespace GameServerStandIn
 							reply.guildData.lGid = mine.Gid;
 							reply.guildData.pName = mine.Name;
 							reply.guildData.lLeader = mine.Leader;
-							reply.guildData.cLevel = 1;
+							reply.guildData.cLevel = Level(mine);
 						}
 						return reply;
 					}
@@ -439,7 +439,7 @@ namespace GameServerStandIn
 			info.pName = guild.Name;
 			info.lLeader = guild.Leader;
 			info.pLeaderName = leader != null ? leader.Name : string.Empty;
-			info.cLevel = 1;
+			info.cLevel = Level(guild);
 			info.nNum = guild.Members.Count;
 			info.nMaxNum = PAGE_SIZE;
 			info.bMember = info.bGuild = guild.Members.Contains(viewer.LoginID);
@@ -504,9 +504,22 @@ namespace GameServerStandIn
 			{
 				XmlElement row = Row("workshop", tech.Key);
 				if (row != null && tech.Value >= Int(row, "need_workshoppoint"))
-					techs.Add(new DB_TECH_DATA { lAccID = player.LoginID, uTechID = tech.Key });
+					techs.Add(new DB_TECH_DATA { lAccID = player != null ? player.LoginID : 0, uTechID = tech.Key });
 			}
 			return techs.ToArray();
+		}
+
+		// 1, and the levels the guild hall's highest tech adds.
+		static byte Level(Guild guild)
+		{
+			float added = 0;
+			foreach (DB_TECH_DATA tech in TechDatas(guild, null))
+			{
+				XmlElement row = Row("workshop", tech.uTechID);
+				if (Int(row, "type") == 15)	// the workshop's GUILD_LEVEL_UP
+					added = Math.Max(added, float.Parse(row.GetAttribute("effect"), System.Globalization.CultureInfo.InvariantCulture));
+			}
+			return (byte)(1 + added);
 		}
 
 		// Puts count of an item in the player's bag, on the stack it has or a new one.

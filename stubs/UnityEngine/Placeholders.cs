@@ -14,7 +14,8 @@
 // of an enclosing placeholder's class refers to that placeholder. Its line
 // "framed: field ..." names the fields whose object sits in a frame of its own (named fieldFrame), and a line
 // "adds: Name ..." (or "child.adds: ...") the components that the object carries besides its class,
-// and its line "self: field ..." the fields whose component sits on the object itself.
+// and its line "self: field ..." the fields whose component sits on the object itself, and its line
+// "hidden: field ..." the fields hidden from the Inspector that the prefab still holds.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -155,7 +156,8 @@ namespace UnityEngine
 					if (value == null) f.SetValue(component, "");
 					continue;
 				}
-				if (f.IsDefined(typeof(HideInInspector), false) || count >= MaxObjects) continue;
+				// A field hidden from the Inspector keeps what the prefab set before it was hidden: "hidden: field ...".
+				if ((f.IsDefined(typeof(HideInInspector), false) && !(arrays != null && arrays.TryGetValue("hidden", out names) && Array.IndexOf(names, f.Name) >= 0)) || count >= MaxObjects) continue;
 				// Fields the prefab leaves empty, for the code to set: "none: field field ...".
 				if (arrays != null && arrays.TryGetValue("none", out names) && Array.IndexOf(names, f.Name) >= 0) continue;
 				// Fields whose component sits on the object itself: "self: field ...".
