@@ -13,10 +13,12 @@ namespace TELRELIN
         BATTLE_NEW = 3811,
         PARTY_MEMBER_OVERLAP = 4634,
         PARTYLINKSKILLTIP = 4635,
-        // No caller or table row names the ids of these texts, so they have ids of their own (the
-        // party titles run on from PARTY1 by party number), which the string table must carry.
-        NAMEDIE_SET = 20012,
-        NAMEDIE_TAKEOFF = 20013,
-        PARTY1 = 20014,
+        // No caller or table row names the ids of these texts, so they have ids of their own,
+        // which the string table must carry.
+        NAMEDIE_SET = 21012,
+        NAMEDIE_TAKEOFF = 21013,
+        // The party titles run on from PARTY1 by party number, as the party names WorkShopWnd
+        // shows (4601 + cNum).
+        PARTY1 = 4601,
     }
 }

@@ -10,6 +10,6 @@ public static class Word
     public const uint WORD_GUILD_GIVE_PRESENT = 8208;
     // The rule window's title and text: no caller or table row names their ids, so they have ids
     // of their own, which the string table must carry.
-    public const uint WORD_GUILD_LIMIT1 = 20028;
-    public const uint WORD_GUILD_INTERACTIVE_RULE = 20029;
+    public const uint WORD_GUILD_LIMIT1 = 21028;
+    public const uint WORD_GUILD_INTERACTIVE_RULE = 21029;
 }

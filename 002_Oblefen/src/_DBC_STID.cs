@@ -11,8 +11,8 @@ public static class _DBC_STID
     public const uint COMMENT_4165 = 4165;
     // The stage bonus texts of MenuBtn01: no caller or table row names their ids, so they have ids
     // of their own, which the string table must carry.
-    public const uint MAINTAIN_EXP = 20024;
-    public const uint MAINTAIN_GOLD = 20025;
-    public const uint MAINTAIN_CONCERT = 20026;
-    public const uint MAINTAIN_DAMAGE = 20027;
+    public const uint MAINTAIN_EXP = 21024;
+    public const uint MAINTAIN_GOLD = 21025;
+    public const uint MAINTAIN_CONCERT = 21026;
+    public const uint MAINTAIN_DAMAGE = 21027;
 }
