@@ -213,5 +213,22 @@ namespace Oblefen.Tests
 
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Count == 1, 10), "posted message");
 		}
+
+		// Job 12: the friend window, opened as the stamina window's friend button opens it, splits its
+		// two titles after two characters (FriendWnd.Init), and a bonus's time left keeps the first
+		// three characters of its prefix (PlayerParams.ShowRemain): the shipped texts fit both cuts.
+		[Fact]
+		public void FriendWindowTitlesAndTimeLeftFitTheirCuts()
+		{
+			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
+			FriendWnd wnd = MainScreen.self.m_FriendWnd;
+			Assert.True(m_Client.RunUntil(() => wnd.m_MyInviteID.text != string.Empty, 10), "friend window");
+			// The whole title shows, two characters a line.
+			Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5233).Insert(2, "  \n  "), wnd.m_FriendApply.text);
+			Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5235).Insert(2, "  \n  "), wnd.m_GetLink.text);
+
+			long day = 10000000L * 60 * 60 * 24;
+			Assert.Matches(@"^.{3}3 \S", GData.PlayerParams.ShowRemain(GData.PlayerParams.GetServerTimeTicks() + 3 * day + day / 2));
+		}
 	}
 }
