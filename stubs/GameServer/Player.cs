@@ -62,7 +62,8 @@ namespace GameServerStandIn
 			return data;
 		}
 
-		// The role's first hero, its main hero and the leader of its party.
+		// The role's first hero, its main hero; the party stays empty until the guide's first party
+		// edit puts the main hero in it.
 		public void CreateRole(string name, byte sex, uint heroXID, long heroUniqID)
 		{
 			Name = name;
@@ -78,7 +79,6 @@ namespace GameServerStandIn
 			Heroes.Add(hero);
 			Party.lAID = LoginID;
 			Party.cNum = 0;	// the client numbers its three parties 0 to 2 and opens party 0
-			Party.lMain1 = heroUniqID;
 		}
 	}
 
