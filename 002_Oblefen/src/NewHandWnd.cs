@@ -92,13 +92,14 @@ public class NewHandWnd : MonoBehaviour
         {
             ModifyFlag();
 
+            SortedList<uint, _NEWHAND_> tempGroup = m_Group;
             if (m_EndDo != null)
                 m_EndDo();
 
-            // This re-checks the index because m_EndDo may call ShowNewHand again on this same
-            // instance, which resets m_Group and the index; destroying here in that case would
-            // kill the tutorial just started.
-            if (m_uPlayIndex > m_uPlayIndexMax)
+            // This re-checks the group and the index because m_EndDo may call ShowNewHand again on
+            // this same instance, which resets m_Group and the index; destroying here in that case
+            // would kill the tutorial just started, even one whose only step is already shown.
+            if (m_Group == tempGroup && m_uPlayIndex > m_uPlayIndexMax)
                 DestroyImmediate(gameObject);
 
             return;

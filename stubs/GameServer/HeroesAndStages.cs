@@ -115,10 +115,11 @@ namespace GameServerStandIn
 		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211).
 		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211 };
 
-		// What the server sends on its own after a reply: the special products with the main window's data.
+		// What the server sends on its own after a reply: the special products with the main window's data,
+		// or with the new role's data in the session where the role is created.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
-			if (player == null || request.ID != ProtocolID.C2M_LoadMainWndData)
+			if (player == null || (request.ID != ProtocolID.C2M_LoadMainWndData && request.ID != ProtocolID.C2M_CreateRole))
 				yield break;
 			M2C_GetShopProduct products = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
 			products.ProductType = 7;	// the client's ShopProductType.SpecialProduct

@@ -122,6 +122,25 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// The guide's hand-on: a group whose end starts a group of one step leaves that step on the
+		// screen, and the step's own end records its flag and closes the guide.
+		[Fact]
+		public void GuideGroupEndStartsAOneStepGroup()
+		{
+			GData.PlayerParams.m_SelfData.lFlag &= ~(long)PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS;
+			NewHandWnd.ShowNewHand(24, () => NewHandWnd.ShowNewHand(2));
+			m_Client.RunFor(0.2);
+			m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
+			m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
+			m_Client.RunFor(0.2);
+			Assert.True(NewHandWnd.m_Self != null, "the one-step group is shown");
+			Assert.Equal(2u, NewHandWnd.m_Self.m_Group.Values[0].uGroup);
+			Assert.Equal(NewHandWnd.m_Self.m_Group.Values[0].pComment, NewHandWnd.m_Self.m_TalkPlayer.m_Comment.text);
+			m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
+			Assert.True(NewHandWnd.m_Self == null);
+			Assert.True(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS));
+		}
+
 		// Job 8: map, area, stage, support hero, party and battle; the battle calculation runs the
 		// stage to a win, the verified result opens the report and marks the stage cleared, and the
 		// report's end closes the battle back onto the map's stage list.

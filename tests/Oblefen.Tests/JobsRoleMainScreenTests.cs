@@ -105,8 +105,56 @@ namespace Oblefen.Tests
                 Click("NewHandWnd(Clone)/m_NextBtn");
                 Assert.True(RunUntil(() => (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS) != 0));
                 Assert.True(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS));
+
+                // The first party edit: the guide's two taps put the main hero in the first place,
+                // and the party is saved when the guide moves on to the map.
+                AssertGroup(3);
+                Click("m_ClickBoxPlayer/m_ClickArea");
+                Click("m_ClickBoxPlayer/m_ClickArea");
+                Click("NewHandWnd(Clone)/m_NextBtn");
+                Click("NewHandWnd(Clone)/m_NextBtn");
+                Assert.True(RunUntil(() => player.Party.lMain1 == player.Heroes[0].lUniqID && (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT) != 0));
+
+                // The first battle: the training ground, its stage, a helper, and the battle won.
+                AssertGroup(4);
+                Assert.NotNull(GeneralWnd<MapWnd2>.m_Self);
+                Click("m_ClickBoxPlayer/m_ClickArea");
+                Click("m_ClickBoxPlayer/m_ClickArea");
+                Assert.True(RunUntil(() => GeneralWnd<InviteFriendBattleWnd>.m_Self != null && NewHandWnd.m_Self.m_uPlayIndex == 4));
+                Click("NewHandWnd(Clone)/m_NextBtn");
+                Assert.True(RunUntil(() => (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.BATTLE) != 0 && NewHandWnd.m_Self == null));
+                Click("m_Grid/1/m_InviteBtn");
+                Click("m_GoBattleBtn");
+                Assert.True(RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart));
+                Click(MainScreen.self.m_BattleWnd.m_StartBtn);
+                Assert.True(RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90));
+                Assert.True(MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_ptl.bWin);
+                BattleWnd battle = MainScreen.self.m_BattleWnd;
+                Assert.True(RunUntil(() =>
+                {
+                    if (battle.m_BattleReportWnd != null)
+                        TouchScreen.Click("BattleReportWnd(Clone)");
+                    return MainScreen.self.m_BattleWnd == null;
+                }));
+
+                // MainBtn: the main window's three guide groups, then the window with its menu.
+                Click("MainBtn");
+                foreach (uint group in new uint[] { 6, 36, 37 })
+                {
+                    AssertGroup(group);
+                    while (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group.Values[0].uGroup == group)
+                        Click("NewHandWnd(Clone)/m_NextBtn");
+                }
+                long done = (long)(PlayerDBData.NEW_HAND_FLAG.MAIN_WND | PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
+                Assert.True(RunUntil(() => (player.Flag & done) == done));
                 Assert.True(NewHandWnd.m_Self == null);
+                Assert.Equal(5, GeneralWnd<MainWnd>.m_Self.m_MenuBtns.Count);
             });
+        }
+
+        private static void AssertGroup(uint group)
+        {
+            Assert.True(RunUntil(() => NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group != null && NewHandWnd.m_Self.m_Group.Values[0].uGroup == group), "guide group " + group);
         }
 
         [Fact]
@@ -118,7 +166,7 @@ namespace Oblefen.Tests
                 GameServerStandIn.Player player = server.Players.Login("veteran");
                 player.CreateRole("Vet", 1, 1003, server.Players.NextID());
                 player.Flag = (long)(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS | PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT
-                    | PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND
+                    | PlayerDBData.NEW_HAND_FLAG.BATTLE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND
                     | PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
                 string account = PlayerPrefs.GetString("ESTSAccountToken1");
                 float bgm = PlayerPrefs.GetFloat("BGMValue", 1f);

@@ -41,8 +41,9 @@ namespace Oblefen.Tests
 			// A player past the guide: its role made, its guide's steps done.
 			GameServerStandIn.Player player = Server.Players.Login(Account);
 			player.CreateRole("Shopper", 1, 1003, Server.Players.NextID());
+			player.Party.lMain1 = player.Heroes[0].lUniqID;
 			player.Flag = (long)(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS | PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT
-				| PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND | PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD
+				| PlayerDBData.NEW_HAND_FLAG.BATTLE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND | PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD
 				| PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
 			m_SavedAccount = PlayerPrefs.GetString("ESTSAccountToken1");
 			PlayerPrefs.SetString("ESTSAccountToken1", Account);
