@@ -425,6 +425,24 @@ public partial class BattleWnd : MonoBehaviour
 
             if (m_StageType == STAGETYPE.IMMEDIATE_STAGE)
             {
+                // The battle server's commands run in their order, one a pass. Its attack stands for
+                // the acting team's attacks, as the other stages make them, until that team's turn
+                // is over; no round is ended while commands wait.
+                if (m_ImmediateTeamCmd.Count > 0)
+                {
+                    TeamCmd aServerCmd = m_ImmediateTeamCmd[0];
+                    if (aServerCmd.BCmd != BattleCmd.HERO_ATK)
+                    {
+                        m_BattleAction.TeamAction(aServerCmd);
+                    }
+                    else if (m_BattleAction.bActive && m_BattleAction.cActTeam == aServerCmd.cActTeam)
+                    {
+                        m_BattleAction.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, aServerCmd.cActTeam, m_BattleAction.SearchToAct(aServerCmd.cActTeam)));
+                        return;
+                    }
+                    m_ImmediateTeamCmd.RemoveAt(0);
+                    return;
+                }
                 // A limit of zero means no timed round is pending, either because none was set or
                 // because the switch check was already posted for this round.
                 if (m_ImmediateRoundLimitTime == 0)

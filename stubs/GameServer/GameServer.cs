@@ -135,7 +135,10 @@ namespace GameServerStandIn
 				return;
 			}
 			if (reply == null)
+			{
+				BattleRooms.SendOutbox();
 				return;
+			}
 			// A reply that cannot be packed is not sent, so that the link stays up.
 			try
 			{
@@ -155,6 +158,7 @@ namespace GameServerStandIn
 				endpoint.SendProtocol(push);
 				Log(server, "-> " + push.GetType().Name);
 			}
+			BattleRooms.SendOutbox();
 		}
 
 		ProtocolBase Answer(TcpEndPoint endpoint, ProtocolBase request)
@@ -270,7 +274,10 @@ namespace GameServerStandIn
 					return reply;
 				}
 			}
-			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players);
+			// The battle server's requests: a room's messages go to both its players.
+			if (request.GetType().Name.StartsWith("C2B_"))
+				return BattleRooms.Answer(endpoint, request, Players);
+			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players) ?? PvPAndRankings.Answer(request, player, Players);
 			if (answered != null)
 				return answered;
 			ProtocolBase generic = Replies.For(request, player);

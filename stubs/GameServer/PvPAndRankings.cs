@@ -42,6 +42,12 @@ namespace GameServerStandIn
 				return null;
 			lock (s_Arenas)
 			{
+				// The ladder takes the players with a role in the order they came.
+				foreach (Player held in players.All().OrderBy(p => p.LoginID))
+				{
+					if (held.Heroes.Count > 0)
+						ArenaOf(held);
+				}
 				switch (request.ID)
 				{
 				case ProtocolID.C2M_GetPvPBattleData:
@@ -85,6 +91,10 @@ namespace GameServerStandIn
 						reply.aImmediateData.pName = player.Name;
 						reply.aImmediateData.ilevel = player.Level;
 						reply.aImmediateData.lMainHeroXID = player.Heroes.Count > 0 ? player.Heroes[0].uXID : 0;
+						// The day's three quests of the immediate battle (quest.xml's type 17 rows).
+						reply.aImmediateData.lRandomQuest1 = 9901;
+						reply.aImmediateData.lRandomQuest2 = 9902;
+						reply.aImmediateData.lRandomQuest3 = 9903;
 						return reply;
 					}
 				}
@@ -159,11 +169,14 @@ namespace GameServerStandIn
 			return data;
 		}
 
-		// The party's heroes at their places (Main1 to Main4 take the defence places 1 to 4).
+		// The party's heroes at their places (Main1 to Main4 take the defence places 1 to 4); the main
+		// hero alone when the party is empty.
 		static DB_HERO_DATA[] PartyTeam(Player player)
 		{
 			DB_PARTY party = player.Party;
 			long[] ids = { party.lMain1, party.lMain2, party.lMain3, party.lMain4 };
+			if (Array.TrueForAll(ids, id => id == 0))
+				ids[0] = player.Heroes[0].lUniqID;
 			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
 			List<DB_HERO_DATA> team = new List<DB_HERO_DATA>();
 			for (int i = 0; i < ids.Length; i++)
@@ -184,7 +197,6 @@ namespace GameServerStandIn
 		static PVP_BATTLE_DATA[] Defenders(Player player, PlayerStore players)
 		{
 			List<Player> others = players.All().FindAll(p => p != player && p.Heroes.Count > 0);
-			others.ForEach(p => ArenaOf(p));
 			int rank = s_Ladder.IndexOf(player.LoginID);
 			others.Sort((a, b) => Math.Abs(s_Ladder.IndexOf(a.LoginID) - rank + 0.5).CompareTo(Math.Abs(s_Ladder.IndexOf(b.LoginID) - rank + 0.5)));
 			return others.Select(p => PvPData(p, true)).ToArray();
@@ -195,10 +207,7 @@ namespace GameServerStandIn
 		{
 			List<Player> ranked = players.All().FindAll(p => p.Heroes.Count > 0);
 			if (pvp)
-			{
-				ranked.ForEach(p => ArenaOf(p));
 				ranked.Sort((a, b) => s_Ladder.IndexOf(a.LoginID).CompareTo(s_Ladder.IndexOf(b.LoginID)));
-			}
 			else
 				ranked.Sort((a, b) => b.Level != a.Level ? b.Level.CompareTo(a.Level) : b.Exp.CompareTo(a.Exp));
 			RANKING_DATA[] rows = new RANKING_DATA[ranked.Count];
@@ -262,7 +271,7 @@ namespace GameServerStandIn
 		}
 
 		// The battle's tables from the setting pack, unless the client in this process has loaded them.
-		static void LoadBattleTables()
+		public static void LoadBattleTables()
 		{
 			if (_GAMEDATA_<uint, _HERODATA_>.GetMaxCount() > 0)
 				return;

@@ -15,7 +15,10 @@
 // "framed: field ..." names the fields whose object sits in a frame of its own (named fieldFrame), and a line
 // "adds: Name ..." (or "child.adds: ...") the components that the object carries besides its class,
 // and its line "self: field ..." the fields whose component sits on the object itself, and its line
-// "hidden: field ..." the fields hidden from the Inspector that the prefab still holds.
+// "hidden: field ..." the fields hidden from the Inspector that the prefab still holds, and a line
+// "child.calls: Method" the message that the child's component (an NGUI tween) sends the object
+// when it is done (its eventReceiver and callWhenFinished); the lines of an array's slot that the
+// class sizes itself name it fieldN ("m_Face0.adds: ...").
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -138,9 +141,9 @@ namespace UnityEngine
 				{
 					if (value == null) f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
 					// An array the class sizes itself (new T[4]) has its empty slots set in the Inspector.
-					else if (!f.IsDefined(typeof(HideInInspector), false))
+					else if (!f.IsDefined(typeof(HideInInspector), false) || (arrays != null && arrays.TryGetValue("hidden", out names) && Array.IndexOf(names, f.Name) >= 0))
 						for (int i = 0; i < ((Array)value).Length && count < MaxObjects; i++)
-							if (((Array)value).GetValue(i) == null) ((Array)value).SetValue(Child(component, f.Name + i, ft.GetElementType(), depth, path, ref count), i);
+							if (((Array)value).GetValue(i) == null) ((Array)value).SetValue(Child(component, f.Name + i, ft.GetElementType(), depth, path, ref count, Nested(arrays, f.Name + i)), i);
 					continue;
 				}
 				if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
@@ -236,6 +239,17 @@ namespace UnityEngine
 			// A GameObject the code names is, in an NGUI prefab, a touch target: it carries its collider.
 			if (isObject) { if (child.GetComponent(typeof(BoxCollider)) == null) child.AddComponent(typeof(BoxCollider)); return child; }
 			Component c = child.AddComponent(ft);
+			// The message the component sends its owner when it is done: "child.calls: Method".
+			string[] calls;
+			if (arrays != null && arrays.TryGetValue("calls", out calls) && calls.Length > 0)
+			{
+				FieldInfo receiver = ft.GetField("eventReceiver"), message = ft.GetField("callWhenFinished");
+				if (receiver != null && message != null)
+				{
+					receiver.SetValue(c, component.gameObject);
+					message.SetValue(c, calls[0]);
+				}
+			}
 			if (depth + 1 < MaxDepth && !path.Contains(ft) && IsProjects(ft))
 			{
 				path.Add(ft);

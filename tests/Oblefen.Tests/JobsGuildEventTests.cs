@@ -88,45 +88,131 @@ namespace Oblefen.Tests
             PlayerLoopStandIn.Reset();
         }
 
-        // The real-time battle: the battle server's address comes from the map server, C2BTask
-        // connects to it (here the game server stand-in's battle port) and its sign-up reply puts
-        // the immediate window into the search.
+        // Frames of the network tasks until the condition holds (10 s at most).
+        private static bool Run(System.Func<bool> done)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < 10000)
+            {
+                GData.taskScheduler.Update();
+                Thread.Sleep(5);
+            }
+            return done();
+        }
+
+        private static GameServerStandIn.Player Role(GameServerStandIn.GameServer server, string name, uint hero)
+        {
+            GameServerStandIn.Player player = server.Players.Login(name);
+            player.CreateRole(name, 1, hero, server.Players.NextID());
+            return player;
+        }
+
+        // The second player's link to the battle server, keeping what comes back.
+        private class Link : TELRELIN.Network.TcpClientTask
+        {
+            public readonly System.Collections.Generic.List<ProtocolBase> Got = new System.Collections.Generic.List<ProtocolBase>();
+            public Link(ushort port) : base("127.0.0.1", port) { StartConnect(); }
+            public override void DeliveryPacket(ProtocolBase protocolBase) { Got.Add(protocolBase); }
+
+            public T Find<T>() where T : ProtocolBase, new()
+            {
+                T message = new T();
+                ProtocolBase got = Got.Find(p => p.ID == message.ID);
+                if (got == null)
+                    return null;
+                message.Unpack(got.Data);
+                return message;
+            }
+        }
+
+        // The real-time battle: the battle server's address comes from the map server and C2BTask
+        // connects to it; it joins the room that a second player made, and both sides are matched,
+        // each with its own side first.
         [Fact]
-        public void BattleServerSignUpPutsTheImmediateWndIntoTheSearch()
+        public void BattleServerRoomIsMadeJoinedAndMatched()
         {
             NetworkTask network = LoggedInClient(false);
             ImmediateWnd wnd = GeneralWnd<ImmediateWnd>.Create("ImmediateWnd", "ResGUI/ImmediateBattleWnd/");
             GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
-            server.Start(TestSupport.FreePort());
+            server.Start(TestSupport.FreePort(3));
+            Link other = new Link((ushort)server.BattlePort);
             try
             {
-                GData.AddTask(new C2BTask(50));
-                M2C_BServer_Login login = new M2C_BServer_Login();
-                login.pbattleIP = "127.0.0.1";
-                login.wbattlePort = (ushort)server.BattlePort;
-                Receive(network, login);
-                C2BTask c2b = (C2BTask)GData.GetTask(TaskType.C2BTask);
+                GameServerStandIn.Player mine = Role(server, "Aria", 1003), maker = Role(server, "Bryn", 1001);
+                GData.PlayerParams.m_SelfData.login_id = mine.LoginID;
+                Assert.True(Run(() => { other.Update(); return other.CheckConnecting(); }), "second link");
+                other.PostPacket(new C2B_CreateBattleRoom { lAID = maker.LoginID, lHeroID = new long[] { maker.Heroes[0].lUniqID, 0, 0, 0 } });
+                Assert.True(Run(() => { other.Update(); return other.Find<B2C_CreateBattleRoom>() != null; }), "room made");
 
-                Stopwatch watch = Stopwatch.StartNew();
-                bool signedUp = false;
-                while (wnd.m_BattleState != ImmediateWnd.BattleState.SEARCHBATTLE && watch.ElapsedMilliseconds < 10000)
-                {
-                    if (!signedUp && c2b.m_C2BNetworkTask.CheckConnecting())
-                    {
-                        c2b.C2B_PVP_SignUp(new long[] { 1 });
-                        signedUp = true;
-                    }
-                    GData.taskScheduler.Update();
-                    Thread.Sleep(5);
-                }
-                Assert.Equal(ImmediateWnd.BattleState.SEARCHBATTLE, wnd.m_BattleState);
+                GData.AddTask(new C2BTask(50));
+                Receive(network, new M2C_BServer_Login { pbattleIP = "127.0.0.1", wbattlePort = (ushort)server.BattlePort });
+                C2BTask c2b = (C2BTask)GData.GetTask(TaskType.C2BTask);
+                Assert.True(Run(() => c2b.m_C2BNetworkTask.CheckConnecting()), "connected");
+                c2b.C2B_EnterBattleRoomFunc(new long[] { mine.Heroes[0].lUniqID, 0, 0, 0 }, other.Find<B2C_CreateBattleRoom>().lRoomID);
+
+                Assert.True(Run(() => wnd.m_BattleState == ImmediateWnd.BattleState.SEARCHROOM), "room joined");
+                Assert.True(Run(() => { other.Update(); return other.Find<B2C_Immediate_matchResult>() != null; }), "matched");
+                B2C_Immediate_matchResult match = other.Find<B2C_Immediate_matchResult>();
+                Assert.Equal("Bryn", match.pBattle.pName);
+                Assert.Equal("Aria", match.pMatchBattle.pName);
+                Assert.True(match.bFirst);
             }
             finally
             {
+                other.CloseConnect();
                 server.Stop();
                 GData.taskScheduler.ReleaseAllTask();
                 PlayerLoopStandIn.Reset();
             }
+        }
+
+        // PvP: the defence team set as the editor sends it brings the other players to challenge;
+        // a fight against one is decided, counted and the battle opened.
+        [Fact]
+        public void PvPTeamBringsDefendersAndAFightIsCounted()
+        {
+            NetworkTask network = LoggedInClient();
+            PvPWnd wnd = Open<PvPWnd>("PvPWnd", "ResGUI/MapWnd/");
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            GameServerStandIn.PvPAndRankings.LoadBattleTables();
+            GameServerStandIn.Player mine = Role(server, "Aria", 1003);
+            Role(server, "Bryn", 1001);
+            DB_HERO_DATA hero = mine.Heroes[0];
+            hero.uFlag |= DB_HERO_DATA.FLAG_PVP_DEFENDER_1;
+            GData.PlayerParams.m_MyPvPBattleData.cHeroDatas = new DB_HERO_DATA[] { hero };
+
+            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_SetPvPTeam { playerPvPData = GData.PlayerParams.m_MyPvPBattleData }, mine, server.Players));
+            Assert.Equal("Bryn", wnd.m_DefendersNameLabel[0].text);
+            int fights = GData.PlayerParams.m_MyPvPBattleData.bPvPCount;
+
+            M2C_StartPvPBattle fight = (M2C_StartPvPBattle)GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { login_id = mine.LoginID, playerHeroData = new DB_HERO_DATA[] { hero }, defenderPvPData = wnd.m_NowDefenders[0] }, mine, server.Players);
+            Receive(network, fight);
+            Assert.Equal(0, fight.result);
+            Assert.Equal(fights - 1, fight.playerPvPData.bPvPCount);
+            Assert.Equal(wnd.m_NowDefenders[0].cHeroDatas[0].lUniqID, fight.pPvPBattle.cDefenderHeros[0].lUniqID);
+            PlayerLoopStandIn.Reset();
+        }
+
+        // Rankings: the board lists the players the server holds, the player's own place among them.
+        [Fact]
+        public void RankingBoardListsTheServersPlayers()
+        {
+            NetworkTask network = LoggedInClient();
+            RankingBoardWnd wnd = Open<RankingBoardWnd>("RankingBoardWnd", "ResGUI/RankingBoardWnd/");
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            GameServerStandIn.Player mine = Role(server, "Aria", 1003), other = Role(server, "Bryn", 1001);
+            Role(server, "Cato", 1002);
+            other.Level = 5;
+            mine.Exp = 10;
+            GData.PlayerParams.m_SelfData.pName = mine.Name;
+            GameServerStandIn.PvPAndRankings.LoadBattleTables();
+            wnd.nowType = C2M_GetRanking.RankingType.PLAYER_RANK;
+
+            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_GetRanking { eType = (byte)C2M_GetRanking.RankingType.PLAYER_RANK }, mine, server.Players));
+            Assert.Equal("Bryn", wnd.m_1stName.text);
+            Assert.Equal("Aria", wnd.m_2ndName.text);
+            Assert.EndsWith("2", wnd.m_MyRankLabel.text);
+            PlayerLoopStandIn.Reset();
         }
 
         [Fact]

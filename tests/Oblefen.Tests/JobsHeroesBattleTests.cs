@@ -142,8 +142,10 @@ namespace Oblefen.Tests
 		}
 
 		// Job 8: map, area, stage, support hero, party and battle; the battle calculation runs the
-		// stage to a win, the verified result opens the report and marks the stage cleared, and the
-		// report's end closes the battle back onto the map's stage list.
+		// stage to a win, the verified result opens the report with the map row's rewards (its
+		// first-win money), the stage's stamina is spent and the main screen shows what was won, the
+		// stage is marked cleared, and the report's end closes the battle back onto the map's stage
+		// list.
 		[Fact]
 		public void StageBattleIsWonReportedAndLeadsBackToTheMap()
 		{
@@ -166,14 +168,23 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<InviteFriendBattleWnd>.m_Self != null && GeneralWnd<InviteFriendBattleWnd>.m_Self.GetComponentsInChildren<InviteFriendObj>().Length > 0, 10), "support heroes");
 			m_Client.Press(GeneralWnd<InviteFriendBattleWnd>.m_Self.GetComponentsInChildren<InviteFriendObj>()[0].m_InviteBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party");
+			TELRELIN.GameData._MAPDATA_ row = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._MAPDATA_>.GetData(mapID);
+			Func<int> ap = () => GData.PlayerParams.GetAP(GData.PlayerParams.GetServerTimeTicks(), GData.PlayerParams.GetApLimit());
+			int apBefore = ap(), moneyBefore = GData.PlayerParams.m_SelfData.nMoney;
+			long expBefore = GData.PlayerParams.m_SelfData.lExp;
 			m_Client.Press(GeneralWnd<PartyWnd>.m_Self.m_GoBattleBtn);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
+			Assert.Equal(apBefore - row.nCostAP, ap());
 			m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
 
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
 			Assert.True(MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_ptl.bWin);
 			Assert.Equal(mapID, MainScreen.self.m_BattleWnd.m_MapID);
 			Assert.True(MainScreen.self.m_BattleWnd.m_FirstWin);
+			Assert.Equal(row.nPlayerExp, MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_ptl.nAddPlayerExp);
+			Assert.Equal(expBefore + row.nPlayerExp, GData.PlayerParams.m_SelfData.lExp);
+			Assert.Equal(moneyBefore + row.nFirstMoney, GData.PlayerParams.m_SelfData.nMoney);
+			Assert.Equal(GData.PlayerParams.m_SelfData.nMoney.ToString(), MainScreen.self.m_Money.text);
 			Assert.Equal(1, GData.PlayerParams.GetMapRate(mapID));
 
 			BattleWnd battle = MainScreen.self.m_BattleWnd;

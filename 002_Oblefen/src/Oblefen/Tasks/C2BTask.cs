@@ -254,12 +254,13 @@ namespace Oblefen.Tasks
 			}
 		}
 
-		// The verified commands of the round are kept by the battle window.
+		// The verified commands of the round are kept by the battle window, which runs them in turn.
 		private void SetImmediateCmd(TeamCmdVerify[] teamCmds)
 		{
 			if (MainScreen.self != null && MainScreen.self.m_BattleWnd != null)
 			{
 				MainScreen.self.m_BattleWnd.m_ImmediateCmd = teamCmds;
+				MainScreen.self.m_BattleWnd.m_ImmediateTeamCmd.AddRange(teamCmds.Select(cmd => new TeamCmd((BattleCmd)cmd.cBCmd, cmd.cActTeam, (CTeamPos)cmd.cActTeamPos, cmd.cTargetTeam, (CTeamPos)cmd.cTargetTeamPos, cmd.bubbleIndex)));
 			}
 		}
 		#endregion
