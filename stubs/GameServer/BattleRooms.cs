@@ -17,6 +17,8 @@ namespace GameServerStandIn
 		// The time a side has for its moves in a round, and how long a match search runs.
 		const int RoundSeconds = 3;
 		const int SearchSeconds = 60;
+		// The turns an immediate battle allows (BattleWnd.ShowBerserkRound); no round opens after them.
+		const int MaxRounds = 40;
 
 		class Side
 		{
@@ -137,8 +139,13 @@ namespace GameServerStandIn
 						commands.Add(new TeamCmdVerify { cBCmd = (byte)BattleCmd.HERO_ATK, cActTeam = BattleCalc.TeamIndex(false) });
 						foreach (Side each in room.Sides)
 							Send(each, new B2C_Immediate_RoundTimeEnd { teamCmds = Seen(commands.ToArray(), each != side) });
-						room.Round++;
-						GoRound(room);
+						if (++room.Round < MaxRounds)
+							GoRound(room);
+						else
+						{
+							s_Rooms.Remove(room);
+							GameServer.Log("battle", "room " + room.ID + " closed after " + room.Round + " rounds");
+						}
 						return null;
 					}
 				case ProtocolID.C2B_Immediate_Click_SKillUse:

@@ -152,6 +152,8 @@ namespace GameServerStandIn
 					}
 					SpendAP(player, cost * count);
 					ticket.uNum -= (uint)count;
+					if (ticket.uNum == 0)
+						player.Items.Remove(ticket);
 					reply.raidsCount = count;
 					reply.nAddPlayerExp = Int(row, "player_exp") * count;
 					reply.nAddMoney = Int(row, "money") * count;
