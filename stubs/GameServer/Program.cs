@@ -5,6 +5,7 @@ using System;
 using System.IO;
 using System.Threading;
 using TELRELIN;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 namespace GameServerStandIn
 {
@@ -25,6 +26,13 @@ namespace GameServerStandIn
 			}
 
 			GameServer server = new GameServer();
+			// What the operators put up for every player: announcements shown every day of the week
+			// (the client lists only those flagged TOP), and the marquee's lines.
+			server.Announces.Add(new DB_Announces_DATA { uID = 1, pTitle = "Welcome", pContent = "Welcome to the local server.", uFlag = DB_Announces_DATA.WEEK | DB_Announces_DATA.TOP });
+			server.Announces.Add(new DB_Announces_DATA { uID = 2, pTitle = "Maintenance", pContent = "The server rests every day at 04:00 for ten minutes.", uFlag = DB_Announces_DATA.WEEK | DB_Announces_DATA.TOP });
+			server.Announces.Add(new DB_Announces_DATA { uID = 3, pTitle = "Adventure event", pContent = "Clear stages this week for double rewards.", uFlag = DB_Announces_DATA.WEEK | DB_Announces_DATA.TOP, uMateriality = 1, pUrl = "MAPLIST" });
+			server.Marquees.Add(new DB_MARQUEE_DATA { cType = (byte)DB_MARQUEE_DATA.MARQUEE_TYPE.IMPORTANT, lCreateTime = DateTime.Now.Ticks, pContent = "Maintenance every day at 04:00." });
+			server.Marquees.Add(new DB_MARQUEE_DATA { cType = (byte)DB_MARQUEE_DATA.MARQUEE_TYPE.NORMAL, lCreateTime = DateTime.Now.Ticks + 1, pContent = "Double rewards on every stage this week!" });
 			FileServer files = new FileServer(Path.Combine(root, "002_Oblefen", "Data"));
 			files.VersionServed = text => server.Version = Utility.GetMD5Hash(text);
 			server.Start(port);

@@ -3,9 +3,16 @@ using UnityEngine;
 
 public static class NGUITools
 {
+	// Showing an object whose children are all hidden shows them too, and so on down, as NGUI does
+	// for objects built in Unity 3.5's way (each child active on its own).
 	public static void SetActive(GameObject go, bool state)
 	{
-		if (go != null) go.SetActive(state);
+		if (go == null) return;
+		go.SetActive(state);
+		if (!state) return;
+		Transform t = go.transform;
+		for (int i = 0; i < t.childCount; ++i) if (t.GetChild(i).gameObject.activeSelf) return;
+		for (int i = 0; i < t.childCount; ++i) SetActive(t.GetChild(i).gameObject, true);
 	}
 
 	public static bool GetActive(GameObject go)

@@ -1,6 +1,7 @@
 // Stands in for the Unity player: builds the first scene, then runs frames in real time until
 // Application.Quit or the end of standard input, reading commands from standard input:
 //   click NAME | input NAME TEXT | wait SECONDS | screen | quit
+// (NAME#N picks the Nth active object of that name, in the order that screen prints them)
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;

@@ -1,5 +1,5 @@
 // Stands in for the Unity player's display and touch screen: finds the active objects by name or
-// path, presses them as NGUI does (listener onClick and the OnClick message), types into UIInput,
+// path (NAME#N: the Nth of those, in the order that Print shows them), presses them as NGUI does (listener onClick and the OnClick message), types into UIInput,
 // and prints the active objects as a tree with each label's text and each sprite's name.
 using System.Collections.Generic;
 using System.Text;
@@ -9,10 +9,20 @@ public static class TouchScreen
 {
 	public static GameObject Find(string nameOrPath)
 	{
+		int place;
+		int mark = nameOrPath.LastIndexOf('#');
+		if (mark > 0 && int.TryParse(nameOrPath.Substring(mark + 1), out place) && place > 0)
+		{
+			nameOrPath = nameOrPath.Substring(0, mark);
+		}
+		else
+		{
+			place = 1;
+		}
 		string[] parts = nameOrPath.Split('/');
 		foreach (GameObject root in PlayerLoopStandIn.RootObjects)
 		{
-			GameObject found = Find(root.transform, parts);
+			GameObject found = Find(root.transform, parts, ref place);
 			if (found != null)
 			{
 				return found;
@@ -21,19 +31,20 @@ public static class TouchScreen
 		return null;
 	}
 
-	private static GameObject Find(Transform t, string[] parts)
+	// Counts the matches down from place in Print's order; the one that reaches zero is found.
+	private static GameObject Find(Transform t, string[] parts, ref int place)
 	{
 		if (!t.gameObject.activeSelf)
 		{
 			return null;
 		}
-		if (Matches(t, parts))
+		if (Matches(t, parts) && --place == 0)
 		{
 			return t.gameObject;
 		}
 		for (int i = 0; i < t.childCount; i++)
 		{
-			GameObject found = Find(t.GetChild(i), parts);
+			GameObject found = Find(t.GetChild(i), parts, ref place);
 			if (found != null)
 			{
 				return found;

@@ -15,7 +15,7 @@ namespace Oblefen.Tests
     [Collection("GData")]
     public class JobsRoleMainScreenTests
     {
-        private static bool RunUntil(Func<bool> done, double seconds = 20)
+        internal static bool RunUntil(Func<bool> done, double seconds = 20)
         {
             DateTime end = DateTime.UtcNow.AddSeconds(seconds);
             while (!done() && DateTime.UtcNow < end)
@@ -34,7 +34,7 @@ namespace Oblefen.Tests
         }
 
         // Presses a button once it is on the screen and its window has hooked it up.
-        private static void Click(string name)
+        internal static void Click(string name)
         {
             Assert.True(RunUntil(() => TouchScreen.Find(name) != null && UIEventListener.Get(TouchScreen.Find(name)).onClick != null), name + " is not on the screen");
             TouchScreen.Click(name);

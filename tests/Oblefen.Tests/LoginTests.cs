@@ -1,11 +1,14 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Oblefen.Tasks;
 using TELRELIN.GameData;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Tasks;
 using TELRELIN.Tasks.Base;
@@ -70,6 +73,63 @@ namespace Oblefen.Tests
 				server.Stop();
 				GData.taskScheduler.ReleaseAllTask();
 				PlayerLoopStandIn.Reset();
+			}
+		}
+
+		// The started client: the second row of the title's server list is chosen by a press and
+		// logged into; with the servers gone the no-network alert shows, and once they are back its
+		// retry, then the lost link's retry, log in again.
+		[Fact]
+		public void ChosenServerLoggedIntoAndReconnectedAfterNoNetwork()
+		{
+			string host = "127.0.0.1:" + TestSupport.FreePort(1);
+			int port = TestSupport.FreePort(3);
+			GameServerStandIn.FileServer files = new GameServerStandIn.FileServer(Path.Combine(GameServerStandIn.Program.FindRoot(), "002_Oblefen", "Data"));
+			GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+			files.VersionServed = text => server.Version = TELRELIN.Utility.GetMD5Hash(text);
+			files.Start(host);
+			server.Start(port);
+			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", host);
+			int serverIndex = PlayerPrefs.GetInt(SVR_DEFINE.PPKEYS_SERVER_INDEX);
+			string account = PlayerPrefs.GetString("ESTSAccountToken2");
+			// A player with a role, whose account the title signs in with on the second server.
+			server.Players.Login("second").CreateRole("Sec", 1, 1003, server.Players.NextID());
+			PlayerPrefs.SetString("ESTSAccountToken2", "second");
+			try
+			{
+				PlayerLoopStandIn.Reset();
+				Caching.CleanCache();
+				FirstScene.Build();
+				JobsRoleMainScreenTests.Click("m_SerSelect");
+				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Click("m_DragPanelGrid/2")));
+				Assert.Equal("Second", TitleTask.m_TitleWnd.m_ServerName2.text);
+				TitleWnd.m_CurrentConnection.wPort = (ushort)port;
+				JobsRoleMainScreenTests.Click("m_BtnNoAcc");
+				Assert.True(JobsRoleMainScreenTests.RunUntil(() => MainScreen.self != null && MainScreen.self.m_PlayerName.text == "Sec"));
+				Assert.Equal(2, PlayerPrefs.GetInt(SVR_DEFINE.PPKEYS_SERVER_INDEX));
+				GameServerStandIn.Player player = server.Players.Find(GData.PlayerParams.m_SelfData.login_id);
+				string verify = player.Verify;
+
+				server.Stop();
+				files.Stop();
+				NetworkTask.PostPacket(new C2M_LoadAnnounces());
+				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("AlertWndNoNetwork(Clone)/m_OK") != null));
+				files.Start(host);
+				server.Start(port);
+				// Its retry finds the web again; the lost link's alert that follows logs in anew.
+				JobsRoleMainScreenTests.Click("AlertWndNoNetwork(Clone)/m_OK");
+				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("CheckConnecting") == null));
+				JobsRoleMainScreenTests.Click("AlertYesNo(Clone)/m_Cancel");
+				Assert.True(JobsRoleMainScreenTests.RunUntil(() => player.Verify != verify && MainTask.m_MainTask != null && MainTask.m_MainTask.bConnected));
+			}
+			finally
+			{
+				PlayerLoopStandIn.Reset();
+				PlayerPrefs.SetInt(SVR_DEFINE.PPKEYS_SERVER_INDEX, serverIndex);
+				PlayerPrefs.SetString("ESTSAccountToken2", account);
+				Environment.SetEnvironmentVariable("UNITY_WWW_HOST", null);
+				server.Stop();
+				files.Stop();
 			}
 		}
 	}

@@ -35,7 +35,7 @@ namespace Oblefen.Tests
                 FieldInfo state = typeof(GameMainObject).GetField("m_StartState", BindingFlags.Instance | BindingFlags.NonPublic);
 
                 DateTime end = DateTime.UtcNow.AddSeconds(30);
-                while (DateTime.UtcNow < end && !(state.GetValue(main).ToString() == "WayToGo" && TitleTask.m_TitleWnd != null && TitleTask.m_TitleWnd.gameObject.activeInHierarchy))
+                while (DateTime.UtcNow < end && !(state.GetValue(main).ToString() == "WayToGo" && TitleTask.m_TitleWnd != null && TitleTask.m_TitleWnd.gameObject.activeInHierarchy && TitleWnd.m_CurrentConnection != null))
                 {
                     PlayerLoopStandIn.RunFrame(1.0f / 30.0f);
                     Thread.Sleep(5);
