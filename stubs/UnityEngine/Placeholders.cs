@@ -8,7 +8,8 @@
 // file (<asset path>.prefab, lines "field: name name ...") names the elements of an array field;
 // its line "script: Name" names the class of a prefab that is named otherwise, and its line
 // "none: field ..." the Inspector fields that it leaves empty for the code to set, and its line
-// "with: Name ..." the children that carry a class of the project though no field names them. The
+// "with: Name ..." the children that carry a class of the project though no field names them
+// (Name:Class for one named otherwise), and "field: Member" sets an enum field. The
 // empty slots of an array the class sizes itself (new T[4]) hold placeholders too. A line
 // "child.field: ..." is that line for the fields of the child placeholder of that field. A field
 // of an enclosing placeholder's class refers to that placeholder. Its line
@@ -77,11 +78,16 @@ namespace UnityEngine
 				int count = 0;
 				Component main = go.AddComponent(behaviour);
 				Fill(main, 0, new List<Type> { behaviour }, ref count, arrays);
-				// Children that carry a class of their own though no field names them: "with: Name ...".
+				// Children that carry a class of their own though no field names them: "with: Name ..."
+				// ("Name:Class" for a child named otherwise than its class, its own lines "Name.field: ...").
 				string[] with;
 				if (arrays != null && arrays.TryGetValue("with", out with))
-					foreach (string name in with)
-						if (FindBehaviour(name) != null) Child(main, name, FindBehaviour(name), 0, new List<Type> { behaviour }, ref count);
+					foreach (string entry in with)
+					{
+						string name = entry.Split(':')[0];
+						Type t = FindBehaviour(entry.Substring(entry.IndexOf(':') + 1));
+						if (t != null) Child(main, name, t, 0, new List<Type> { behaviour }, ref count, Nested(arrays, name));
+					}
 			}
 			return go;
 		}
@@ -148,6 +154,12 @@ namespace UnityEngine
 					// A list whose elements the prefab names, as an array's: "field: name name ...".
 					if (arrays != null && arrays.TryGetValue(f.Name, out names))
 						foreach (string n in names) ((IList)value).Add(Child(component, n, ft.GetGenericArguments()[0], depth, path, ref count));
+					continue;
+				}
+				// An Inspector value that the prefab sets: "field: Member" of an enum.
+				if (ft.IsEnum && arrays != null && arrays.TryGetValue(f.Name, out names) && names.Length > 0)
+				{
+					f.SetValue(component, Enum.Parse(ft, names[0]));
 					continue;
 				}
 				if (ft == typeof(string))

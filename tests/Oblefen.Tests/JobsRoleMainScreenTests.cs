@@ -122,8 +122,10 @@ namespace Oblefen.Tests
                     | PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
                 string account = PlayerPrefs.GetString("ESTSAccountToken1");
                 float bgm = PlayerPrefs.GetFloat("BGMValue", 1f);
+                float se = PlayerPrefs.GetFloat("SEValue", 0f);
                 PlayerPrefs.SetString("ESTSAccountToken1", "veteran");
                 PlayerPrefs.SetFloat("BGMValue", 1f);
+                PlayerPrefs.SetFloat("SEValue", 0f);
                 try
                 {
                     DB_Announces_DATA notice = new DB_Announces_DATA();
@@ -154,11 +156,15 @@ namespace Oblefen.Tests
                     Click("MenuBtn");
                     SmallHexAgonObj setting = GeneralWnd<MenuInfo>.m_Self.m_MenuBtns.Find(b => b.m_Type == SmallHexAgonObj.TYPE.SETTING);
                     Click(setting.gameObject);
-                    Click("SystemSettingWnd(Clone)/OnOffBtn/m_OffArea");
+                    Click("SystemSettingWnd(Clone)/BGMValue/m_OffArea");
                     Assert.Equal(0f, GData.soundManager.BgmPlayer.SoundSource.volume);
+                    // The sound effects switch, off by default, turned on.
+                    Click("SystemSettingWnd(Clone)/SEValue/m_OnArea");
+                    Assert.Equal(1f, GData.soundManager.SoundVolume);
                     Click("m_BackBtn");
                     Assert.True(SystemSettingWnd.m_Self == null);
                     Assert.Equal(0f, PlayerPrefs.GetFloat("BGMValue", 1f));
+                    Assert.Equal(1f, PlayerPrefs.GetFloat("SEValue", 0f));
 
                     // Back from the announcements to the main window and its menu.
                     Click("m_BackBtn");
@@ -169,6 +175,7 @@ namespace Oblefen.Tests
                 {
                     PlayerPrefs.SetString("ESTSAccountToken1", account);
                     PlayerPrefs.SetFloat("BGMValue", bgm);
+                    PlayerPrefs.SetFloat("SEValue", se);
                 }
             });
         }
