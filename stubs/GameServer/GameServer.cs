@@ -262,6 +262,26 @@ namespace GameServerStandIn
 						player.Name = req.new_name;
 					return reply;
 				}
+			case ProtocolID.C2M_ChangeMainHero:
+				{
+					// The leader face's choice becomes the main hero; both heroes go back changed.
+					C2M_ChangeMainHero req = (C2M_ChangeMainHero)request;
+					M2C_ChangeMainHero reply = new M2C_ChangeMainHero();
+					DB_HERO_DATA chosen = player == null ? null : player.Heroes.Find(h => h.lUniqID == req.lUniqID);
+					DB_HERO_DATA old = player == null ? null : player.Heroes.Find(h => h.IsMainHero());
+					reply.HeroDatas = new DB_HERO_DATA[0];
+					if (chosen == null)
+						reply.GetAndSetResult = M2C_ChangeMainHero.RESULT.NO_HERO;
+					else if (old == null || old == chosen)
+						reply.GetAndSetResult = M2C_ChangeMainHero.RESULT.NO_OLD_MAIN;
+					else
+					{
+						old.uFlag &= ~DB_HERO_DATA.FLAG_MAIN_HERO;
+						chosen.uFlag |= DB_HERO_DATA.FLAG_MAIN_HERO;
+						reply.HeroDatas = new DB_HERO_DATA[] { old, chosen };
+					}
+					return reply;
+				}
 			case ProtocolID.C2M_BServer_Login:
 				{
 					M2C_BServer_Login reply = new M2C_BServer_Login();
