@@ -110,7 +110,7 @@ namespace Oblefen.Tests
         }
 
         [Fact]
-        public void MainScreenMenusAnnouncementsSettingsAndSound()
+        public void MainScreenMenusAnnouncementsSettingsSoundAndLeaderFace()
         {
             WithServers(server =>
             {
@@ -120,6 +120,8 @@ namespace Oblefen.Tests
                 player.Flag = (long)(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS | PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT
                     | PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND
                     | PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
+                DB_HERO_DATA second = new DB_HERO_DATA { lUniqID = server.Players.NextID(), uXID = 1001, nLevel = 1, lAccID = player.LoginID };
+                player.Heroes.Add(second);
                 string account = PlayerPrefs.GetString("ESTSAccountToken1");
                 float bgm = PlayerPrefs.GetFloat("BGMValue", 1f);
                 float se = PlayerPrefs.GetFloat("SEValue", 0f);
@@ -170,6 +172,14 @@ namespace Oblefen.Tests
                     Click("m_BackBtn");
                     Assert.True(RunUntil(() => GeneralWnd<MainWnd>.m_Self != null && GeneralWnd<MainWnd>.m_Self.m_HeroNameLabel.text == "Corin"));
                     Assert.Equal(5, GeneralWnd<MainWnd>.m_Self.m_MenuBtns.Count);
+
+                    // The leader face: another hero of the list becomes the leader.
+                    Click("m_LeaderFaceBtn");
+                    Click("m_OpenSelectHeroWndBtn");
+                    Click("m_HeroArea/" + second.lUniqID + "/m_HeroClickObj");
+                    Assert.True(RunUntil(() => MainScreen.self.m_LeaderFace.spriteName == "11001"));
+                    Assert.True(second.IsMainHero());
+                    Assert.Same(GData.PlayerParams.GetMainHero(), GData.PlayerParams.m_HeroDatas[second.lUniqID]);
                 }
                 finally
                 {
