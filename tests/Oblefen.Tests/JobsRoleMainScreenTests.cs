@@ -49,7 +49,7 @@ namespace Oblefen.Tests
             FirstScene.Build();
             Assert.True(RunUntil(() => TitleTask.m_TitleWnd != null && TitleTask.m_TitleWnd.gameObject.activeInHierarchy
                 && UIEventListener.Get(TitleTask.m_TitleWnd.m_BtnNoAcc).onClick != null, 30));
-            TitleWnd.m_CurrentConnection.wPort = (ushort)server.AgentPort;
+            TestSupport.PointConnectionsAt(server.AgentPort);
         }
 
         private static void WithServers(Action<GameServerStandIn.GameServer> job)

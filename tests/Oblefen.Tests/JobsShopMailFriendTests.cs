@@ -55,7 +55,7 @@ namespace Oblefen.Tests
 			// The title waits for the setting pack (the hero table among it) before a login goes on.
 			Assert.True(RunUntil(() => TitleWnd() != null && TitleWnd().m_BtnNoAcc.activeInHierarchy && TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetMaxCount() > 0, 60), "title screen");
 			// The front page's connection names the default port; this run's agent server is elsewhere.
-			global::TitleWnd.m_CurrentConnection.wPort = (ushort)Server.AgentPort;
+			TestSupport.PointConnectionsAt(Server.AgentPort);
 			RunFor(1);
 			Press(TitleWnd().m_BtnNoAcc);
 			Assert.True(RunUntil(() => MainScreen.self != null && MainScreen.self.gameObject.activeInHierarchy && MainScreen.self.m_PlayerName.text == "Shopper", 60), "main screen");

@@ -103,7 +103,7 @@ namespace Oblefen.Tests
 				JobsRoleMainScreenTests.Click("m_SerSelect");
 				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Click("m_DragPanelGrid/2")));
 				Assert.Equal("Second", TitleTask.m_TitleWnd.m_ServerName2.text);
-				TitleWnd.m_CurrentConnection.wPort = (ushort)port;
+				TestSupport.PointConnectionsAt(port);
 				JobsRoleMainScreenTests.Click("m_BtnNoAcc");
 				Assert.True(JobsRoleMainScreenTests.RunUntil(() => MainScreen.self != null && MainScreen.self.m_PlayerName.text == "Sec"));
 				Assert.Equal(2, PlayerPrefs.GetInt(SVR_DEFINE.PPKEYS_SERVER_INDEX));

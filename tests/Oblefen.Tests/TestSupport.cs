@@ -43,6 +43,14 @@ namespace Oblefen.Tests
             }
         }
 
+        // Every row of the front page's connection list (the title's servers) at this run's agent
+        // server; the title's chosen row is one of them, whenever it chooses.
+        public static void PointConnectionsAt(int port)
+        {
+            foreach (_CONNECTION_ row in _GAMEDATA_<uint, _CONNECTION_>.GetDataList())
+                row.wPort = (ushort)port;
+        }
+
         public static void LoadTable(string xml, Action<List<System.Collections.Hashtable>> load)
         {
             load(_GAMEDATA_.LoadData(new XmlTextReader(new StringReader(xml))));
