@@ -112,8 +112,9 @@ namespace GameServerStandIn
 			return null;
 		}
 
-		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211).
-		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211 };
+		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211,
+		// the stamina drinks 101 to 103 of the AP recovery window).
+		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103 };
 
 		// What the server sends on its own after a reply: the special products with the main window's data.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
