@@ -105,7 +105,7 @@ namespace Oblefen.Tests
                 Click("NewHandWnd(Clone)/m_NextBtn");
                 Assert.True(RunUntil(() => (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS) != 0));
                 Assert.True(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS));
-                Assert.True(NewHandWnd.m_Self == null);
+                Assert.True(RunUntil(() => NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group.Values[0].uGroup == 3));
             });
         }
 
@@ -118,7 +118,7 @@ namespace Oblefen.Tests
                 GameServerStandIn.Player player = server.Players.Login("veteran");
                 player.CreateRole("Vet", 1, 1003, server.Players.NextID());
                 player.Flag = (long)(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS | PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT
-                    | PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND
+                    | PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE | PlayerDBData.NEW_HAND_FLAG.BATTLE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND
                     | PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
                 DB_HERO_DATA second = new DB_HERO_DATA { lUniqID = server.Players.NextID(), uXID = 1001, nLevel = 1, lAccID = player.LoginID };
                 player.Heroes.Add(second);
