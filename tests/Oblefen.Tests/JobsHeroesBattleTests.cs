@@ -96,29 +96,64 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
-		// Job 7: the hero window's team button opens the party editor; a hero dropped on another place
-		// is saved when the editor closes, and the server's party comes back into PlayerParams.
+		// Job 7: the hero window's team button opens the party editor; a second hero is put in, the
+		// two trade places (one dropped on the other), one is taken out; leaving the editor saves the
+		// party on the server, and the editor opened again shows it.
 		[Fact]
-		public void PartyEditorSavesAMovedHero()
+		public void PartyEditorPutsSwapsAndTakesOutHeroes()
 		{
-			long heroID = ServerPlayer().Heroes[0].lUniqID;
+			GameServerStandIn.Player player = ServerPlayer();
+			long mainID = player.Heroes[0].lUniqID;
+			DB_HERO_DATA second = new DB_HERO_DATA();
+			second.lUniqID = m_Client.Server.Players.NextID();
+			second.uXID = 1001;
+			second.nLevel = 1;
+			player.Heroes.Add(second);
+			NetworkTask.PostPacket(new C2M_LoadMainWndData());
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.ContainsKey(second.lUniqID), 10), "second hero");
+
+			PartyHeroObj[] places = OpenPartyEditor();
+			Assert.Equal(mainID, places[0].GetHeroUID());
+			PickForPlace(places[1], second.lUniqID);
+			Assert.Equal(second.lUniqID, places[1].GetHeroUID());
+			UIEventListener.Get(places[1].m_EventBtn).onDrop(places[1].m_EventBtn, places[0].m_EventBtn);
+			m_Client.RunFor(0.5);
+			Assert.Equal(second.lUniqID, places[0].GetHeroUID());
+			Assert.Equal(mainID, places[1].GetHeroUID());
+			PickForPlace(places[1], mainID);
+			Assert.Equal(0, places[1].GetHeroUID());
+
+			m_Client.Press(MainScreen.self.m_BackKeys.m_BackBtn.gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self == null && player.Party.lMain1 == second.lUniqID, 10), "party saved");
+			Assert.DoesNotContain(mainID, new[] { player.Party.lMain2, player.Party.lMain3, player.Party.lMain4, player.Party.lSub1, player.Party.lSub2 });
+
+			places = OpenPartyEditor();
+			Assert.Equal(second.lUniqID, places[0].GetHeroUID());
+			Assert.Equal(0, places[1].GetHeroUID());
+			GeneralWnd<PartyWnd>.DestroyWnd();
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		PartyHeroObj[] OpenPartyEditor()
+		{
 			MainScreen.self.OpenHeroWnd();
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.gameObject.activeInHierarchy, 10), "hero window");
 			m_Client.RunFor(0.5);
 			m_Client.Press(MainScreen.self.m_HeroWnd.m_EditTeamBtn.gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party editor");
-			PartyHeroObj[] places = GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs;
-			Assert.Equal(heroID, places[0].GetHeroUID());
-
-			// The hero of the first place (Main1) dropped on the second (Main3).
-			UIEventListener.Get(places[1].m_EventBtn).onDrop(places[1].m_EventBtn, places[0].m_EventBtn);
 			m_Client.RunFor(0.5);
-			GeneralWnd<PartyWnd>.DestroyWnd();
+			return GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs;
+		}
 
-			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_Party[0].lMain3 == heroID, 10), "party saved");
-			Assert.Equal(heroID, ServerPlayer().Party.lMain3);
-			Assert.NotEqual(heroID, GData.PlayerParams.m_Party[0].lMain1);
-			MainScreen.self.OpenMainWnd();
+		// A place tapped opens the hero list, where the hero is tapped.
+		void PickForPlace(PartyHeroObj place, long heroID)
+		{
+			Touch(place.m_EventBtn);
+			PartyObj party = GeneralWnd<PartyWnd>.m_Self.m_PartyObj;
+			Assert.True(m_Client.RunUntil(() => party.m_HeroSelectWnd != null && party.m_HeroSelectWnd.m_HeroBallObjList.Exists(b => b.m_HeroDBData.lUniqID == heroID), 10), "hero list");
+			m_Client.RunFor(0.2);
+			Touch(party.m_HeroSelectWnd.m_HeroBallObjList.Find(b => b.m_HeroDBData.lUniqID == heroID).m_HeroClickObj.gameObject);
 			m_Client.RunFor(0.5);
 		}
 
