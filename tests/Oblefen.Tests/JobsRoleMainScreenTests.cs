@@ -98,6 +98,8 @@ namespace Oblefen.Tests
                 Assert.Equal("Aria", player.Name);
                 Assert.Equal(1003u, GData.PlayerParams.GetMainHero().uXID);
                 Assert.True(MainScreen.self.m_CreateRoleWnd == null);
+                // The special products (the hero slot, the battle revive) come in this session too.
+                Assert.True(RunUntil(() => GData.PlayerParams.GetSpecialProduct(9003) != null && GData.PlayerParams.GetSpecialProduct(9005) != null));
 
                 // With the role made, the guide's next group plays; its end records its flag on the server.
                 Assert.True(RunUntil(() => NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_TalkPlayer.m_Comment.text != string.Empty));
