@@ -15,7 +15,7 @@ namespace Oblefen.Tests
     [Collection("GData")]
     public class JobsRoleMainScreenTests
     {
-        private static bool RunUntil(Func<bool> done, double seconds = 20)
+        internal static bool RunUntil(Func<bool> done, double seconds = 20)
         {
             DateTime end = DateTime.UtcNow.AddSeconds(seconds);
             while (!done() && DateTime.UtcNow < end)
@@ -34,7 +34,7 @@ namespace Oblefen.Tests
         }
 
         // Presses a button once it is on the screen and its window has hooked it up.
-        private static void Click(string name)
+        internal static void Click(string name)
         {
             Assert.True(RunUntil(() => TouchScreen.Find(name) != null && UIEventListener.Get(TouchScreen.Find(name)).onClick != null), name + " is not on the screen");
             TouchScreen.Click(name);
@@ -49,7 +49,7 @@ namespace Oblefen.Tests
             FirstScene.Build();
             Assert.True(RunUntil(() => TitleTask.m_TitleWnd != null && TitleTask.m_TitleWnd.gameObject.activeInHierarchy
                 && UIEventListener.Get(TitleTask.m_TitleWnd.m_BtnNoAcc).onClick != null, 30));
-            TitleWnd.m_CurrentConnection.wPort = (ushort)server.AgentPort;
+            TestSupport.PointConnectionsAt(server.AgentPort);
         }
 
         private static void WithServers(Action<GameServerStandIn.GameServer> job)
@@ -98,6 +98,8 @@ namespace Oblefen.Tests
                 Assert.Equal("Aria", player.Name);
                 Assert.Equal(1003u, GData.PlayerParams.GetMainHero().uXID);
                 Assert.True(MainScreen.self.m_CreateRoleWnd == null);
+                // The special products (the hero slot, the battle revive) come in this session too.
+                Assert.True(RunUntil(() => GData.PlayerParams.GetSpecialProduct(9003) != null && GData.PlayerParams.GetSpecialProduct(9005) != null));
 
                 // With the role made, the guide's next group plays; its end records its flag on the server.
                 Assert.True(RunUntil(() => NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_TalkPlayer.m_Comment.text != string.Empty));
@@ -158,7 +160,7 @@ namespace Oblefen.Tests
         }
 
         [Fact]
-        public void MainScreenMenusAnnouncementsSettingsAndSound()
+        public void MainScreenMenusAnnouncementsSettingsSoundAndLeaderFace()
         {
             WithServers(server =>
             {
@@ -168,10 +170,14 @@ namespace Oblefen.Tests
                 player.Flag = (long)(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS | PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT
                     | PlayerDBData.NEW_HAND_FLAG.BATTLE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND
                     | PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
+                DB_HERO_DATA second = new DB_HERO_DATA { lUniqID = server.Players.NextID(), uXID = 1001, nLevel = 1, lAccID = player.LoginID };
+                player.Heroes.Add(second);
                 string account = PlayerPrefs.GetString("ESTSAccountToken1");
                 float bgm = PlayerPrefs.GetFloat("BGMValue", 1f);
+                float se = PlayerPrefs.GetFloat("SEValue", 0f);
                 PlayerPrefs.SetString("ESTSAccountToken1", "veteran");
                 PlayerPrefs.SetFloat("BGMValue", 1f);
+                PlayerPrefs.SetFloat("SEValue", 0f);
                 try
                 {
                     DB_Announces_DATA notice = new DB_Announces_DATA();
@@ -202,21 +208,34 @@ namespace Oblefen.Tests
                     Click("MenuBtn");
                     SmallHexAgonObj setting = GeneralWnd<MenuInfo>.m_Self.m_MenuBtns.Find(b => b.m_Type == SmallHexAgonObj.TYPE.SETTING);
                     Click(setting.gameObject);
-                    Click("SystemSettingWnd(Clone)/OnOffBtn/m_OffArea");
+                    Click("SystemSettingWnd(Clone)/BGMValue/m_OffArea");
                     Assert.Equal(0f, GData.soundManager.BgmPlayer.SoundSource.volume);
+                    // The sound effects switch, off by default, turned on.
+                    Click("SystemSettingWnd(Clone)/SEValue/m_OnArea");
+                    Assert.Equal(1f, GData.soundManager.SoundVolume);
                     Click("m_BackBtn");
                     Assert.True(SystemSettingWnd.m_Self == null);
                     Assert.Equal(0f, PlayerPrefs.GetFloat("BGMValue", 1f));
+                    Assert.Equal(1f, PlayerPrefs.GetFloat("SEValue", 0f));
 
                     // Back from the announcements to the main window and its menu.
                     Click("m_BackBtn");
                     Assert.True(RunUntil(() => GeneralWnd<MainWnd>.m_Self != null && GeneralWnd<MainWnd>.m_Self.m_HeroNameLabel.text == "Corin"));
                     Assert.Equal(5, GeneralWnd<MainWnd>.m_Self.m_MenuBtns.Count);
+
+                    // The leader face: another hero of the list becomes the leader.
+                    Click("m_LeaderFaceBtn");
+                    Click("m_OpenSelectHeroWndBtn");
+                    Click("m_HeroArea/" + second.lUniqID + "/m_HeroClickObj");
+                    Assert.True(RunUntil(() => MainScreen.self.m_LeaderFace.spriteName == "11001"));
+                    Assert.True(second.IsMainHero());
+                    Assert.Same(GData.PlayerParams.GetMainHero(), GData.PlayerParams.m_HeroDatas[second.lUniqID]);
                 }
                 finally
                 {
                     PlayerPrefs.SetString("ESTSAccountToken1", account);
                     PlayerPrefs.SetFloat("BGMValue", bgm);
+                    PlayerPrefs.SetFloat("SEValue", se);
                 }
             });
         }
