@@ -1,6 +1,7 @@
 // Stands in for the game's server: the guilds the players create (list, create, ask to join and the
 // leader's answer, enter, members, messages, the money tree, the workshop's techs and the missions'
-// battles), and the event replies that carry what the server keeps: the casino's two arenas'
+// battles), the quests that playing clears (their rewards) and the achievements bought with their
+// points, and the event replies that carry what the server keeps: the casino's two arenas'
 // schedules, the challenge map and the princess's action asked for; and the schedules of the boss
 // fight, point collection, hit wall and immediate battle, sent on its own.
 using System;
@@ -47,6 +48,13 @@ namespace GameServerStandIn
 		static readonly List<Guild> s_Guilds = new List<Guild>();
 		static readonly Dictionary<long, Membership> s_Memberships = new Dictionary<long, Membership>();
 		static readonly Random s_Random = new Random();
+		// Each player's quests (by login id), by quest id.
+		static readonly Dictionary<long, Dictionary<uint, DB_QUEST_DATA>> s_Quests = new Dictionary<long, Dictionary<uint, DB_QUEST_DATA>>();
+
+		// The quest table's finish types that the server counts (_QUESTDATA_.FinType).
+		const byte MAP_PROGRESS = 1, MAP_PASS = 2, TECH_RESEARCH = 5, BATTLE_WIN_TIMES = 10, MONEY_TREE_TIMES = 22, ACTIVITY_POINT = 25, GUILD_MISSION_TIME = 46, GUILD_JOIN_TIME = 47,
+			BOSSFIGHT_TIME = 52, POINT_COLLECTION_TIME = 53, HITWALL_TIME = 63, CASINO_SIGN_TIME = 68, CASINO_BET_TIME = 69;
+		const byte QUEST_ACTIVITY = 8;	// _QUESTDATA_.QuestType.ACTIVITY: its comment holds the activity points it gives
 
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players)
@@ -68,7 +76,7 @@ namespace GameServerStandIn
 						else
 						{
 							mine = new Guild { Gid = players.NextID(), Name = req.pName, Leader = player.LoginID };
-							Join(mine, player);
+							Join(mine, player, players);
 							s_Guilds.Add(mine);
 							reply.aResult = 3;
 							reply.guildData.lGid = mine.Gid;
@@ -97,7 +105,7 @@ namespace GameServerStandIn
 						else
 						{
 							if (asked.AutoJoin)
-								Join(mine = asked, player);
+								Join(mine = asked, player, players);
 							else
 								asked.Askers.Add(player.LoginID);
 							reply.aResult = (byte)(asked.AutoJoin ? 6 : 0);
@@ -120,7 +128,7 @@ namespace GameServerStandIn
 						{
 							bool agree = req.cReplyType == (byte)C2M_ReplyGuildRecruit.REPLY_TYPE.AGREE && !s_Guilds.Exists(g => g.Members.Contains(asker.LoginID));
 							if (agree)
-								Join(mine, asker);
+								Join(mine, asker, players);
 							reply.aResult = (byte)(agree ? C2M_ReplyGuildRecruit.RESULT_TYPE.SUCCESS_AGREE : C2M_ReplyGuildRecruit.RESULT_TYPE.SUCCESS_DISAGREE);
 						}
 						reply.memberObjs = mine != null ? Members(mine, mine.Askers, players) : new MemberObj[0];
@@ -237,6 +245,7 @@ namespace GameServerStandIn
 							reply.nAddMoney = 100 * (1 + TechDatas(mine, player).Length) + s_Random.Next(0, 100);
 							player.Money += reply.nAddMoney;
 							Give(player, players, TECH_POINT_ITEM, 5);
+							Progress(player, MONEY_TREE_TIMES, 0, 1);
 							reply.itemXID = new uint[] { TECH_POINT_ITEM };
 							reply.itemCount = new uint[] { 5 };
 							reply.memberObj = Member(mine, player);
@@ -272,6 +281,7 @@ namespace GameServerStandIn
 							mine.Techs.TryGetValue(req.uTechID, out invested);
 							mine.Techs[req.uTechID] = invested + req.nItemCount;
 							Of(player).Contribution += req.nItemCount;
+							Progress(player, TECH_RESEARCH, req.uTechID, 1);
 							reply.allTechDBData = TechDatas(mine, player);
 							reply.allGTechDBData = GuildTechs(mine);
 							reply.myGuildInfo = Info(mine, player, players);
@@ -324,6 +334,7 @@ namespace GameServerStandIn
 							int head = (int)((membership.MissionMap - 3001001) % 24 / 3);
 							mine.Missions[head] = Math.Max(0, mine.Missions[head] - 10);
 							membership.Contribution += 10;
+							Progress(player, GUILD_MISSION_TIME, 0, 1);
 							reply.nAddMoney = Int(map, "money");
 							reply.nAddPlayerExp = Int(map, "player_exp");
 							player.Money += reply.nAddMoney;
@@ -333,6 +344,72 @@ namespace GameServerStandIn
 						reply.PointsData = HeroesAndStages.PointsData(player);
 						reply.guildInfo = Info(mine, player, players);
 						reply.guildMyInfo = Member(mine, player);
+						return reply;
+					}
+				case ProtocolID.C2M_UpdateQuest:
+					{
+						M2C_UpdateQuest reply = new M2C_UpdateQuest();
+						reply.update_type = ((C2M_UpdateQuest)request).update_type;
+						reply.UpdateQuestData = new List<DB_QUEST_DATA>(Quests(player).Values).ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_FinishQuest:
+					{
+						// Claims the quests cleared: each gives its exp, money, points, achievement points and items.
+						C2M_FinishQuest req = (C2M_FinishQuest)request;
+						M2C_FinishQuest reply = (M2C_FinishQuest)Replies.Create(typeof(M2C_FinishQuest), player);
+						Dictionary<uint, DB_QUEST_DATA> quests = Quests(player);
+						string rewards = string.Empty;
+						foreach (uint id in req.uQuestIDs ?? new uint[0])
+						{
+							DB_QUEST_DATA quest;
+							XmlElement row = Row("quest", id);
+							if (row == null || !quests.TryGetValue(id, out quest))
+								reply.GetAndSetResult = M2C_FinishQuest.RESULT.DATA_ERROR;
+							else if (quest.cStep == DB_QUEST_DATA.STEP_FINISH)
+								reply.GetAndSetResult = M2C_FinishQuest.RESULT.HAS_FINISH;
+							else if (quest.cStep != DB_QUEST_DATA.STEP_COMPLETE)
+								reply.GetAndSetResult = M2C_FinishQuest.RESULT.UNACCOMPLISH;
+							else
+							{
+								quest.cStep = DB_QUEST_DATA.STEP_FINISH;
+								player.Exp += Int(row, "exp");
+								player.FreePoints += Int(row, "point");
+								player.Achievement += Int(row, "achievement");
+								rewards += Reward(player, players, row);
+								continue;
+							}
+							return reply;
+						}
+						reply.pRewardString = rewards;
+						reply.UpdateQuestData = new List<DB_QUEST_DATA>(Quests(player).Values).ToArray();
+						reply.accResData = HeroesAndStages.AccResData(player);
+						reply.aPointsData = HeroesAndStages.PointsData(player);
+						reply.UpdateItem = player.Items.ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_FinishAchievement:
+					{
+						// An achievement is bought once with the achievement points the quests gave.
+						C2M_FinishAchievement req = (C2M_FinishAchievement)request;
+						M2C_FinishAchievement reply = (M2C_FinishAchievement)Replies.Create(typeof(M2C_FinishAchievement), player);
+						XmlElement row = Row("achievement", req.XID);
+						if (row == null)
+							reply.cResult = (byte)M2C_FinishAchievement.RESULT.DATA_ERROR;
+						else if (player.Achievements.Exists(a => a.XID == req.XID))
+							reply.cResult = (byte)M2C_FinishAchievement.RESULT.HAS_FINISH;
+						else if (player.Achievement < Int(row, "cost"))
+							reply.cResult = (byte)M2C_FinishAchievement.RESULT.NO_ACHIEVEMENT_POINT;
+						else
+						{
+							player.Achievement -= Int(row, "cost");
+							Reward(player, players, row);
+							reply.AchievementData = new DB_ACHIEVEMENT_DATA { XID = req.XID, lAID = player.LoginID, lFinish = DateTime.Now.Ticks };
+							player.Achievements.Add(reply.AchievementData);
+							reply.cResult = (byte)M2C_FinishAchievement.RESULT.OK;
+						}
+						reply.accResData = HeroesAndStages.AccResData(player);
+						reply.UpdateItem = player.Items.ToArray();
 						return reply;
 					}
 				case ProtocolID.C2M_GetCasinoGamblerData:
@@ -372,6 +449,17 @@ namespace GameServerStandIn
 		// when the main screen asks its first data, and the bag after a play that filled it.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
+			// A won stage counts for the quests that ask for it.
+			C2M_VerifyBattle battle = request as C2M_VerifyBattle;
+			if (player != null && battle != null && battle.bWin)
+			{
+				lock (s_Guilds)
+				{
+					Progress(player, MAP_PROGRESS, battle.uMapID, 1);
+					Progress(player, MAP_PASS, battle.uMapID, 1);
+					Progress(player, BATTLE_WIN_TIMES, 0, 1);
+				}
+			}
 			// The items a play put in the bag, which its reply only names.
 			if (player != null && request.ID == ProtocolID.C2M_PlayMoneyTree)
 				yield return new M2C_ReloadItemData { ItemData = player.Items.ToArray() };
@@ -400,11 +488,12 @@ namespace GameServerStandIn
 			return data;
 		}
 
-		static void Join(Guild guild, Player player)
+		static void Join(Guild guild, Player player, PlayerStore players)
 		{
 			guild.Members.Add(player.LoginID);
 			s_Guilds.ForEach(g => g.Askers.Remove(player.LoginID));
 			s_Memberships[player.LoginID] = new Membership();
+			Progress(player, GUILD_JOIN_TIME, 0, 1);
 		}
 
 		static Membership Of(Player player)
@@ -520,6 +609,72 @@ namespace GameServerStandIn
 					added = Math.Max(added, float.Parse(row.GetAttribute("effect"), System.Globalization.CultureInfo.InvariantCulture));
 			}
 			return (byte)(1 + added);
+		}
+
+		// The player's quests: those it has, and those of the table that its level and finished quests now open.
+		static Dictionary<uint, DB_QUEST_DATA> Quests(Player player)
+		{
+			Dictionary<uint, DB_QUEST_DATA> quests;
+			if (!s_Quests.TryGetValue(player.LoginID, out quests))
+				s_Quests[player.LoginID] = quests = new Dictionary<uint, DB_QUEST_DATA>();
+			foreach (KeyValuePair<uint, XmlElement> row in Table("quest"))
+			{
+				DB_QUEST_DATA before;
+				uint pre = (uint)Int(row.Value, "prequest");
+				if (quests.ContainsKey(row.Key) || Int(row.Value, "open") == 0 || Int(row.Value, "prelevel") > player.Level
+					|| (pre != 0 && !(quests.TryGetValue(pre, out before) && before.cStep == DB_QUEST_DATA.STEP_FINISH)))
+					continue;
+				quests[row.Key] = new DB_QUEST_DATA { lID = row.Key, lAID = player.LoginID, uQuestID = row.Key, cStep = DB_QUEST_DATA.STEP_ACCEPT, lAccept = DateTime.Now.Ticks };
+			}
+			return quests;
+		}
+
+		// Counts something the player did for the quests that ask for it (of that target, or of any
+		// when the quest names none); a quest whose counts are all reached is cleared.
+		static void Progress(Player player, byte finType, uint target, int count)
+		{
+			foreach (DB_QUEST_DATA quest in new List<DB_QUEST_DATA>(Quests(player).Values))
+			{
+				XmlElement row = Row("quest", quest.uQuestID);
+				if (quest.cStep != DB_QUEST_DATA.STEP_ACCEPT || row == null)
+					continue;
+				bool done = true;
+				for (int k = 1; k <= 3; k++)
+				{
+					int type = Int(row, "fintype" + k), needed = Int(row, "fincnt" + k), tar = Int(row, "fintar" + k);
+					uint had = k == 1 ? quest.uFinCnt1 : k == 2 ? quest.uFinCnt2 : quest.uFinCnt3;
+					if (type == 0)
+						continue;
+					if (type == finType && (tar == 0 || tar == target))
+						had = (uint)Math.Min(had + count, needed);
+					if (k == 1) quest.uFinCnt1 = had; else if (k == 2) quest.uFinCnt2 = had; else quest.uFinCnt3 = had;
+					done &= had >= needed;
+				}
+				if (!done)
+					continue;
+				quest.cStep = DB_QUEST_DATA.STEP_COMPLETE;
+				quest.lFinish = DateTime.Now.Ticks;
+				int points;
+				if (Int(row, "type") == QUEST_ACTIVITY && int.TryParse(row.GetAttribute("comment"), out points))
+					Progress(player, ACTIVITY_POINT, 0, points);
+			}
+		}
+
+		// Gives a quest's or an achievement's money and items; tells what it gave, a line each.
+		static string Reward(Player player, PlayerStore players, XmlElement row)
+		{
+			int money = Int(row, "money");
+			player.Money += money;
+			string told = money != 0 ? "\n" + money + " money" : string.Empty;
+			for (int k = 1; k <= 3; k++)
+			{
+				XmlElement item = Row("item", (uint)Int(row, "item" + k));
+				if (item == null)
+					continue;
+				Give(player, players, (uint)Int(row, "item" + k), 1);
+				told += "\n" + item.GetAttribute("name") + " x1";
+			}
+			return told;
 		}
 
 		// Puts count of an item in the player's bag, on the stack it has or a new one.

@@ -220,6 +220,8 @@ namespace GameServerStandIn
 			data.nMoney = player.Money;
 			data.lExp = player.Exp;
 			data.nMeltingPotExp = player.MeltingPotExp;
+			data.nAchievement = player.Achievement;
+			data.nCasinoCoin = player.CasinoCoin;
 			data.lLastAPTime = player.CreatedTicks - TimeSpan.TicksPerDay;
 			return data;
 		}

@@ -17,6 +17,10 @@ namespace GameServerStandIn
 		public long Exp;
 		public int Money = 1000;
 		public int FreePoints = 100;
+		// The achievement points the quests gave, spent on achievements, the achievements had and the casino's coins.
+		public int Achievement;
+		public List<DB_ACHIEVEMENT_DATA> Achievements = new List<DB_ACHIEVEMENT_DATA>();
+		public int CasinoCoin = 100;
 		// The melting pot's store of experience that hero level-ups draw on.
 		public int MeltingPotExp = 10000;
 		public long Flag;
@@ -39,6 +43,8 @@ namespace GameServerStandIn
 			data.nFreePoints = FreePoints;
 			data.nTotalFreePoints = FreePoints;
 			data.nMeltingPotExp = MeltingPotExp;
+			data.nAchievement = Achievement;
+			data.nCasinoCoin = CasinoCoin;
 			data.pAccount = Account;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
 			// The stamina bar counts up from this moment, so a new player starts with it full.
@@ -59,6 +65,7 @@ namespace GameServerStandIn
 					pics.Add(hero.uXID);
 			}
 			data.uHeroPicIDs = pics.ToArray();
+			data.AchievementDatas = Achievements.ToArray();
 			return data;
 		}
 
