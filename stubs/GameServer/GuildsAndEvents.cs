@@ -1,6 +1,6 @@
 // Stands in for the game's server: the guilds the players create (list, create, ask to join and the
 // leader's answer, enter, members, messages, the money tree, the workshop's techs and the missions'
-// battles), the quests that playing clears (their rewards) and the achievements bought with their
+// battles), the peach tree, the quests that playing clears (their rewards) and the achievements bought with their
 // points, and the event replies that carry what the server keeps: the casino's two arenas'
 // schedules, the challenge map and the princess's action asked for; and the schedules of the boss
 // fight, point collection, hit wall and immediate battle, sent on its own.
@@ -28,8 +28,8 @@ namespace GameServerStandIn
 			public List<GuildMsgObj> Messages = new List<GuildMsgObj>();
 			// The techs' invested tech points, by tech id.
 			public Dictionary<uint, int> Techs = new Dictionary<uint, int>();
-			// What is left of each of the eight mission heads, in percent.
-			public int[] Missions = { 100, 100, 100, 100, 100, 100, 100, 100 };
+			// How far each of the eight mission heads is sealed, in percent.
+			public int[] Missions = new int[8];
 		}
 
 		// What a player does in the guild: the money tree's plays, the missions' battles, the points given.
@@ -42,12 +42,31 @@ namespace GameServerStandIn
 			public uint MissionMap;
 		}
 
+		// What a player has of the events: its boss, its blows on the wall, its points gathered, the
+		// challenge maps it cleared and the stage it fights.
+		class EventPlay
+		{
+			public DB_BOSSFIGHT_DATA Boss;
+			public DB_HITWALL_DATA Wall;
+			public DB_POINT_COLLECTION_DATA Points;
+			public long[] Defenders = new long[0];
+			public long[] Attackers = new long[0];
+			public int Defender = -1;
+			public Dictionary<uint, DB_CHALLENGEMAP_DATA> Challenges = new Dictionary<uint, DB_CHALLENGEMAP_DATA>();
+			public DB_CHALLENGEMAP_DATA Challenge;
+			// The casino's record of the player in each arena: the team it signed, the bets it placed.
+			public PEACH_TREE_CLIENT_DATA Peach;
+			public DB_CASINO_DATA[] Casino = { new DB_CASINO_DATA { cStageType = 1 }, new DB_CASINO_DATA { cStageType = 2 } };
+		}
+
 		const int PAGE_SIZE = 20;
 		const int MONEY_TREE_PLAYS = 3;
 		const uint TECH_POINT_ITEM = 251;	// what the workshop's techs are researched with (GuildWorkShopWnd)
 		static readonly List<Guild> s_Guilds = new List<Guild>();
 		static readonly Dictionary<long, Membership> s_Memberships = new Dictionary<long, Membership>();
 		static readonly Random s_Random = new Random();
+		static readonly Dictionary<long, EventPlay> s_Events = new Dictionary<long, EventPlay>();
+		const uint BOSS_ID = 1, HIT_WALL_MAP = 502, PEACH_ITEM = 701;	// the schedule's boss (bossfight.xml) and the wall's stage (map.xml)
 		// Each player's quests (by login id), by quest id.
 		static readonly Dictionary<long, Dictionary<uint, DB_QUEST_DATA>> s_Quests = new Dictionary<long, Dictionary<uint, DB_QUEST_DATA>>();
 
@@ -307,17 +326,14 @@ namespace GameServerStandIn
 							reply.pBattle.uMapID = req.uMapID;
 							reply.pBattle.nSeed = s_Random.Next(1, int.MaxValue);
 							reply.pBattle.aAccResData = HeroesAndStages.AccResData(player);
-							reply.pBattle.uPlayerTechDataIDs = Array.ConvertAll(TechDatas(mine, player), t => t.uTechID);
-							DB_HERO_DATA[] heroes = new DB_HERO_DATA[4];
-							for (int i = 0; i < heroes.Length; i++)
-								heroes[i] = (req.lHeroIDs != null && i < req.lHeroIDs.Length ? player.Heroes.Find(h => h.lUniqID == req.lHeroIDs[i] && h.lUniqID != 0) : null) ?? new DB_HERO_DATA();
-							reply.pBattle.cPlayerHeros = heroes;
+							reply.pBattle.uPlayerTechDataIDs = TechIDs(mine, player);
+							reply.pBattle.cPlayerHeros = Team(player, req.lHeroIDs);
 						}
 						return reply;
 					}
 				case ProtocolID.C2M_GuildVerifyBattle:
 					{
-						// A won mission takes a tenth off its head and gives the map's money and exp.
+						// A won mission seals a tenth more of its head and gives the map's money and exp.
 						C2M_GuildVerifyBattle req = (C2M_GuildVerifyBattle)request;
 						M2C_GuildVerifyBattle reply = (M2C_GuildVerifyBattle)Replies.Create(typeof(M2C_GuildVerifyBattle), player);
 						reply.bWin = req.bWin;
@@ -332,7 +348,7 @@ namespace GameServerStandIn
 						if (req.bWin && map != null)
 						{
 							int head = (int)((membership.MissionMap - 3001001) % 24 / 3);
-							mine.Missions[head] = Math.Max(0, mine.Missions[head] - 10);
+							mine.Missions[head] = Math.Min(100, mine.Missions[head] + 10);
 							membership.Contribution += 10;
 							Progress(player, GUILD_MISSION_TIME, 0, 1);
 							reply.nAddMoney = Int(map, "money");
@@ -412,22 +428,357 @@ namespace GameServerStandIn
 						reply.UpdateItem = player.Items.ToArray();
 						return reply;
 					}
-				case ProtocolID.C2M_GetCasinoGamblerData:
+				case ProtocolID.C2M_GetBossFightData:
 					{
-						// Arena 1 signs up from 10 to 12 o'clock, arena 2 from 18 to 20, every day.
-						M2C_GetCasinoGamblerData reply = (M2C_GetCasinoGamblerData)Replies.Create(typeof(M2C_GetCasinoGamblerData), player);
-						DateTime today = DateTime.Today;
-						reply.casinoTimeDatas = new DB_CASINO_SCHEDULE_DATA[]
+						// A player who comes to the raid boss while its schedule runs meets its own boss,
+						// which stays open for the schedule's survival hours; the guild's bosses are shown too.
+						M2C_GetBossFightData reply = (M2C_GetBossFightData)Replies.Create(typeof(M2C_GetBossFightData), player);
+						EventPlay play = Play(player);
+						XmlElement row = Row("bossfight", BOSS_ID);
+						M2C_GetBasicEventData events = BasicEventData(player);
+						if (play.Boss == null && row != null)
+							play.Boss = new DB_BOSSFIGHT_DATA { iAID = player.LoginID, lguildID = mine != null ? mine.Gid : 0, lApTime = DateTime.Now.Ticks, pPlayerName = player.Name, iBossID = (int)BOSS_ID, iBOssLV = 1, iBossHP = Int(row, "hp"), bISOpen = 1,
+								lBossSurvivalTime = DateTime.Now.AddHours(events.aBossSchdule.iBossSurvivalTime).Ticks };
+						reply.aBossFightData = play.Boss ?? events.aBossFightData;
+						reply.aBossScheduleData = events.aBossSchdule;
+						List<DB_BOSSFIGHT_DATA> guildBosses = new List<DB_BOSSFIGHT_DATA>();
+						foreach (long id in mine != null ? mine.Members : new List<long>())
 						{
-							new DB_CASINO_SCHEDULE_DATA { id = 1, cTimeType = 1, cSignStartHour = 10, cSignEndHour = 12, lStartTime = today.Ticks, lEndTime = today.AddDays(1).Ticks },
-							new DB_CASINO_SCHEDULE_DATA { id = 2, cTimeType = 2, cSignStartHour = 18, cSignEndHour = 20, lStartTime = today.Ticks, lEndTime = today.AddDays(1).Ticks },
-						};
+							EventPlay other;
+							if (id != player.LoginID && s_Events.TryGetValue(id, out other) && other.Boss != null)
+								guildBosses.Add(other.Boss);
+						}
+						reply.aGuildSupportData = guildBosses.ToArray();
+						reply.iMyRank = 1;
+						reply.lEndTime = events.aBossSchdule.lEndTime;
+						return reply;
+					}
+				case ProtocolID.C2M_GetChallengeBossData:
+					{
+						// The boss a player chose to fight: 3 when it is beaten, 5 when its time is over.
+						DB_BOSSFIGHT_DATA boss = FindBoss(((C2M_GetChallengeBossData)request).lXID);
+						M2C_GetChallengeBossData reply = (M2C_GetChallengeBossData)Replies.Create(typeof(M2C_GetChallengeBossData), player);
+						reply.cResult = (byte)(boss == null || boss.iBossHP <= 0 ? 3 : boss.lBossSurvivalTime < DateTime.Now.Ticks ? 5 : 0);
+						reply.BossData = boss ?? reply.BossData;
+						return reply;
+					}
+				case ProtocolID.C2M_BossCreateBattle:
+					{
+						C2M_BossCreateBattle req = (C2M_BossCreateBattle)request;
+						M2C_BossCreateBattle reply = (M2C_BossCreateBattle)Replies.Create(typeof(M2C_BossCreateBattle), player);
+						DB_BOSSFIGHT_DATA boss = FindBoss(req.DB_BOSSFIGHT_DATA.iAID);
+						if (boss == null || boss.iBossHP <= 0 || boss.lBossSurvivalTime < DateTime.Now.Ticks)
+						{
+							reply.cResult = 6;	// the client asks for the boss data again
+							return reply;
+						}
+						reply.pBattle.uMapID = req.uMapID;
+						reply.pBattle.nSeed = s_Random.Next(1, int.MaxValue);
+						reply.pBattle.aAccResData = HeroesAndStages.AccResData(player);
+						reply.pBattle.uPlayerTechDataIDs = TechIDs(mine, player);
+						reply.pBattle.cPlayerHeros = Team(player, req.lHeroIDs);
+						reply.pBattle.BossData = boss;
+						return reply;
+					}
+				case ProtocolID.C2M_BossVerifyBattle:
+					{
+						// A won fight beats the boss; the blows dealt are the player's points.
+						C2M_BossVerifyBattle req = (C2M_BossVerifyBattle)request;
+						M2C_BossVerifyBattle reply = (M2C_BossVerifyBattle)Replies.Create(typeof(M2C_BossVerifyBattle), player);
+						DB_BOSSFIGHT_DATA boss = FindBoss(req.DBbossData.iAID);
+						EventPlay play = Play(player);
+						reply.bWin = req.bWin;
+						if (boss != null && req.bWin)
+						{
+							reply.myInjure = boss.iBossHP;
+							boss.iBossHP = 0;
+							boss.bISFinish = 1;
+						}
+						reply.iReward = reply.myInjure / 10;
+						if (play.Boss != null)
+							play.Boss.iPoint += reply.iReward;
+						reply.BossHP = boss != null ? boss.iBossHP : 0;
+						reply.cBossFightData = play.Boss ?? new DB_BOSSFIGHT_DATA();
+						Progress(player, BOSSFIGHT_TIME, 0, 1);
+						return reply;
+					}
+				case ProtocolID.C2M_GetHitWallData:
+					{
+						M2C_GetHitWallData reply = (M2C_GetHitWallData)Replies.Create(typeof(M2C_GetHitWallData), player);
+						M2C_GetBasicEventData events = BasicEventData(player);
+						reply.aHitWallData = Wall(player);
+						reply.aHitWallScheduleData = events.aHitWallSchdule;
+						reply.iMyRank = 1;
+						reply.iActID = events.aHitWallSchdule.iID;
+						reply.lEndTime = events.aHitWallSchdule.lEndTime;
+						return reply;
+					}
+				case ProtocolID.C2M_HitWallCreateBattle:
+					{
+						C2M_HitWallCreateBattle req = (C2M_HitWallCreateBattle)request;
+						M2C_HitWallCreateBattle reply = (M2C_HitWallCreateBattle)Replies.Create(typeof(M2C_HitWallCreateBattle), player);
+						reply.pBattle.nSeed = s_Random.Next(1, int.MaxValue);
+						reply.pBattle.aAccResData = HeroesAndStages.AccResData(player);
+						reply.pBattle.uPlayerTechDataIDs = TechIDs(mine, player);
+						reply.pBattle.cPlayerHeros = Team(player, req.lHeroIDs);
+						reply.pBattle.aWallHitData = Wall(player);
+						reply.pBattle.uMapID = HIT_WALL_MAP;
+						return reply;
+					}
+				case ProtocolID.C2M_HitWallVerifyBattle:
+					{
+						// The blows the battle dealt the wall are kept, the best and the total, and are the points.
+						C2M_HitWallVerifyBattle req = (C2M_HitWallVerifyBattle)request;
+						M2C_HitWallVerifyBattle reply = (M2C_HitWallVerifyBattle)Replies.Create(typeof(M2C_HitWallVerifyBattle), player);
+						DB_HITWALL_DATA wall = Wall(player);
+						reply.bWin = req.bWin;
+						reply.myInjure = Math.Max(0, req.aHitWalldata.iTotalHarm - wall.iTotalHarm);
+						wall.iHighestHarm = Math.Max(wall.iHighestHarm, reply.myInjure);
+						wall.iTotalHarm += reply.myInjure;
+						wall.bPlayOneFlag = 1;
+						reply.iReward = (int)(reply.myInjure / 10);
+						reply.aHitWalldata = wall;
+						Progress(player, HITWALL_TIME, 0, 1);
+						return reply;
+					}
+				case ProtocolID.C2M_GetPointCollection:
+					{
+						M2C_GetPointCollection reply = (M2C_GetPointCollection)Replies.Create(typeof(M2C_GetPointCollection), player);
+						M2C_GetBasicEventData events = BasicEventData(player);
+						reply.iActID = events.aPointCollectionSchdule.iID;
+						reply.iBannerPic = events.aPointCollectionSchdule.iBannerPic;
+						reply.cPointCollectionData = Points(player);
+						reply.iMyRank = 1;
+						reply.lEndTime = events.aPointCollectionSchdule.lEndTime;
+						return reply;
+					}
+				case ProtocolID.C2M_GetPointCollectionDef:
+					{
+						// Up to three other players defend with their party's heroes.
+						C2M_GetPointCollectionDef req = (C2M_GetPointCollectionDef)request;
+						M2C_GetPointCollectionDef reply = new M2C_GetPointCollectionDef();
+						EventPlay play = Play(player);
+						play.Attackers = req.lHeroIDs ?? new long[0];
+						List<DB_POINT_COLLECTION_HERO> defenders = new List<DB_POINT_COLLECTION_HERO>();
+						foreach (Player other in players.All())
+						{
+							DB_HERO_DATA[] team = Team(other, new long[] { other.Party.lMain1, other.Party.lMain3, other.Party.lMain2, other.Party.lMain4 });
+							if (other == player || defenders.Count == 3 || Array.TrueForAll(team, h => h.lUniqID == 0))
+								continue;
+							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = defenders.Count + 1, iStrength = other.Level,
+								cHeroData_UF = team[0], cHeroData_UB = team[1], cHeroData_DF = team[2], cHeroData_DB = team[3] });
+						}
+						play.Defenders = defenders.ConvertAll(d => d.lAID).ToArray();
+						reply.cDefHeros = defenders.ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_PointCollectionCreateBattle:
+					{
+						C2M_PointCollectionCreateBattle req = (C2M_PointCollectionCreateBattle)request;
+						M2C_PointCollectionCreateBattle reply = new M2C_PointCollectionCreateBattle();
+						EventPlay play = Play(player);
+						Player defender = req.selete_id >= 0 && req.selete_id < play.Defenders.Length ? players.Find(play.Defenders[req.selete_id]) : null;
+						if (defender == null)
+						{
+							reply.bResult = 1;
+							return reply;
+						}
+						play.Defender = req.selete_id;
+						DB_HERO_DATA[] mineTeam = Team(player, play.Attackers);
+						DB_HERO_DATA[] theirs = Team(defender, new long[] { defender.Party.lMain1, defender.Party.lMain3, defender.Party.lMain2, defender.Party.lMain4 });
+						reply.selete_id = req.selete_id;
+						reply.nSeed = s_Random.Next(1, int.MaxValue);
+						reply.uPlayerTechDataIDs = TechIDs(mine, player);
+						reply.cPlayerHeroFU = mineTeam[0];
+						reply.cPlayerHeroBU = mineTeam[1];
+						reply.cPlayerHeroFD = mineTeam[2];
+						reply.cPlayerHeroBD = mineTeam[3];
+						reply.cDefHero = new DB_POINT_COLLECTION_HERO { lAID = defender.LoginID, sName = defender.Name, iStrength = defender.Level, cHeroData_UF = theirs[0], cHeroData_UB = theirs[1], cHeroData_DF = theirs[2], cHeroData_DB = theirs[3] };
+						return reply;
+					}
+				case ProtocolID.C2M_PointCollectionVerifyBattle:
+					{
+						// A win takes ten points and counts in the record of wins and losses.
+						C2M_PointCollectionVerifyBattle req = (C2M_PointCollectionVerifyBattle)request;
+						M2C_PointCollectionVerifyBattle reply = new M2C_PointCollectionVerifyBattle();
+						DB_POINT_COLLECTION_DATA points = Points(player);
+						string[] record = points.sRecord.Split('-');
+						int won = int.Parse(record[0]) + (req.bWin ? 1 : 0), lost = int.Parse(record[1]) + (req.bWin ? 0 : 1);
+						points.sRecord = won + "-" + lost;
+						reply.bWin = req.bWin;
+						reply.iReward = req.bWin ? 10 : 0;
+						points.iPoint += reply.iReward;
+						points.iWinCount += req.bWin ? 1 : 0;
+						reply.cPointCollectionData = points;
+						Progress(player, POINT_COLLECTION_TIME, 0, 1);
 						return reply;
 					}
 				case ProtocolID.C2M_GetChallengeMapData:
 					{
+						// The challenge's maps the player cleared; the first visit plays the opening.
+						C2M_GetChallengeMapData req = (C2M_GetChallengeMapData)request;
 						M2C_GetChallengeMapData reply = (M2C_GetChallengeMapData)Replies.Create(typeof(M2C_GetChallengeMapData), player);
-						reply.aChallengeData.uSpMapID = ((C2M_GetChallengeMapData)request).uMapID;
+						EventPlay play = Play(player);
+						reply.aChallengeData.lAid = player.LoginID;
+						reply.aChallengeData.uSpMapID = req.uMapID;
+						List<DB_CHALLENGEMAP_DATA> cleared = new List<DB_CHALLENGEMAP_DATA>(play.Challenges.Values).FindAll(c => c.uSpMapID == req.uMapID);
+						reply.bFirstIn = play.Challenge == null;
+						play.Challenge = play.Challenge ?? new DB_CHALLENGEMAP_DATA { lAid = player.LoginID, uSpMapID = req.uMapID };
+						reply.aChallengeMaps = cleared.ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_ChallengeCreateBattle:
+					{
+						// The challenge is fought with the player's heroes of those kinds.
+						C2M_ChallengeCreateBattle req = (C2M_ChallengeCreateBattle)request;
+						M2C_ChallengeCreateBattle reply = (M2C_ChallengeCreateBattle)Replies.Create(typeof(M2C_ChallengeCreateBattle), player);
+						if (Row("challenge_map", req.aChallengeMap.uMapID) == null)
+						{
+							reply.cResult = 1;
+							return reply;
+						}
+						Play(player).Challenge = req.aChallengeMap;
+						long[] ids = Array.ConvertAll(req.lHeroXIDs ?? new uint[0], x => { DB_HERO_DATA h = player.Heroes.Find(o => o.uXID == x && x != 0); return h != null ? h.lUniqID : 0; });
+						reply.pBattle.nSeed = s_Random.Next(1, int.MaxValue);
+						reply.pBattle.aChallengeMapData = req.aChallengeMap;
+						reply.pBattle.aAccResData = HeroesAndStages.AccResData(player);
+						reply.pBattle.uPlayerTechDataIDs = TechIDs(mine, player);
+						reply.pBattle.cPlayerHeros = Team(player, ids);
+						return reply;
+					}
+				case ProtocolID.C2M_ChallengeVerifyBattle:
+					{
+						// A won map is kept as cleared, with the conditions the client met.
+						C2M_ChallengeVerifyBattle req = (C2M_ChallengeVerifyBattle)request;
+						M2C_ChallengeVerifyBattle reply = (M2C_ChallengeVerifyBattle)Replies.Create(typeof(M2C_ChallengeVerifyBattle), player);
+						EventPlay play = Play(player);
+						reply.bWin = req.bWin;
+						if (req.bWin)
+						{
+							reply.bFirstWin = !play.Challenges.ContainsKey(req.aChallengeMapdata.uMapID);
+							req.aChallengeMapdata.lAid = player.LoginID;
+							play.Challenges[req.aChallengeMapdata.uMapID] = req.aChallengeMapdata;
+						}
+						return reply;
+					}
+				case ProtocolID.C2M_AddendumBossVerifyBattle:
+					{
+						// Beating the boss that came after a stage gives its reward item.
+						C2M_AddendumBossVerifyBattle req = (C2M_AddendumBossVerifyBattle)request;
+						M2C_AddendumBossVerifyBattle reply = (M2C_AddendumBossVerifyBattle)Replies.Create(typeof(M2C_AddendumBossVerifyBattle), player);
+						XmlElement row = Row("addendum_boss", req.uAddBossID);
+						reply.bWin = req.bWin;
+						if (row == null)
+							reply.cResult = 1;
+						else if (req.bWin && Row("item", (uint)Int(row, "reward_item")) != null)
+							reply.GetReward = new DB_ITEM_DATA[] { Give(player, players, (uint)Int(row, "reward_item"), 1) };
+						return reply;
+					}
+				case ProtocolID.C2M_GetCasinoGamblerData:
+					{
+						// The first arena takes teams all day; the second takes bets on the teams signed in the first.
+						M2C_GetCasinoGamblerData reply = (M2C_GetCasinoGamblerData)Replies.Create(typeof(M2C_GetCasinoGamblerData), player);
+						reply.casinoTimeDatas = CasinoSchedule();
+						reply.playerGamblerDataA = Play(player).Casino[0];
+						reply.playerGamblerDataB = Play(player).Casino[1];
+						return reply;
+					}
+				case ProtocolID.C2M_SignCasinoKnockout:
+					{
+						C2M_SignCasinoKnockout req = (C2M_SignCasinoKnockout)request;
+						M2C_SignCasinoKnockout reply = (M2C_SignCasinoKnockout)Replies.Create(typeof(M2C_SignCasinoKnockout), player);
+						DB_HERO_DATA[] team = Team(player, req.SignBattleTeam);
+						if (req.stageType != 1 || Array.TrueForAll(team, h => h.lUniqID == 0))
+						{
+							reply.result = (int)M2C_SignCasinoKnockout.Result.ERROR_DATA;
+							return reply;
+						}
+						DB_CASINO_DATA signed = Play(player).Casino[0];
+						signed.lAid = player.LoginID;
+						signed.cHeroData_UF = team[0];
+						signed.cHeroData_UB = team[1];
+						signed.cHeroData_DF = team[2];
+						signed.cHeroData_DB = team[3];
+						signed.uMainHeroID = MainHero(player).uXID;
+						signed.sNameString = player.Name;
+						signed.sLevelString = player.Level.ToString();
+						signed.nTeamPower = Array.FindAll(team, h => h.lUniqID != 0).Length;
+						reply.playerGamblerData = signed;
+						reply.lNextChangeTeamTime = DateTime.Now.AddHours(1).Ticks;
+						Progress(player, CASINO_SIGN_TIME, 0, 1);
+						return reply;
+					}
+				case ProtocolID.C2M_GetBetFighterData:
+					{
+						M2C_GetBetFighterData reply = (M2C_GetBetFighterData)Replies.Create(typeof(M2C_GetBetFighterData), player);
+						reply.FighterDatas = CasinoFighters(players);
+						reply.result = reply.FighterDatas.Length > 0 ? 0 : 2;
+						return reply;
+					}
+				case ProtocolID.C2M_GamblerBetEntrant:
+					{
+						// A bet costs BASIC_BET_MONEY (SVR_DEFINE) a share; a player without the money is refused.
+						C2M_GamblerBetEntrant req = (C2M_GamblerBetEntrant)request;
+						M2C_GamblerBetEntrant reply = (M2C_GamblerBetEntrant)Replies.Create(typeof(M2C_GamblerBetEntrant), player);
+						DB_CASINO_DATA bet = Play(player).Casino[1];
+						int cost = 1000 * req.nBetNum;
+						if (req.nBetNum <= 0 || !Array.Exists(CasinoFighters(players), f => f.lAid == req.lBetid) || player.Money < cost)
+							reply.result = (int)M2C_GamblerBetEntrant.Result.ERROR_DATA;
+						else
+						{
+							player.Money -= cost;
+							bet.lAid = player.LoginID;
+							bet.lBetid = req.lBetid;
+							bet.nBetPrice += req.nBetNum;
+							bet.nTotalBetPrice += cost;
+							Progress(player, CASINO_BET_TIME, 0, 1);
+						}
+						reply.playerGamblerData = bet;
+						reply.accResData = HeroesAndStages.AccResData(player);
+						return reply;
+					}
+				case ProtocolID.C2M_UpdatePeachClientData:
+					return new M2C_UpdatePeachClientData { PeachClientData = Peach(player) };
+				case ProtocolID.C2M_PeachTreeGetWater:
+					{
+						// Each sprinkler of the day brings the peaches half way to ripe (1000) and grows the tree.
+						PEACH_TREE_CLIENT_DATA peach = Peach(player);
+						M2C_PeachTreeGetWater reply = new M2C_PeachTreeGetWater { cResult = 1, PeachClientData = peach };
+						if (peach.uSprinklerStock > 0 && peach.uMaturity < 1000)
+						{
+							peach.uSprinklerStock--;
+							peach.uFertilizeTime++;
+							peach.uMaturity = Math.Min(1000u, peach.uMaturity + 500);
+							reply.cResult = 3;
+						}
+						return reply;
+					}
+				case ProtocolID.C2M_PeachTreeGetItem:
+					{
+						// A ripe tree gives a peach.
+						PEACH_TREE_CLIENT_DATA peach = Peach(player);
+						M2C_PeachTreeGetItem reply = new M2C_PeachTreeGetItem { aResult = 1, PeachClientData = peach };
+						if (peach.uMaturity >= 1000)
+						{
+							peach.uMaturity = 0;
+							peach.uHarvestTime++;
+							reply.uItemID = PEACH_ITEM;
+							Give(player, players, PEACH_ITEM, 1);
+							reply.aResult = 3;
+						}
+						return reply;
+					}
+				case ProtocolID.C2M_PeachTreeEvent:
+					{
+						// A weapon drives off the robbers or bad guys that came to the tree.
+						PEACH_TREE_CLIENT_DATA peach = Peach(player);
+						M2C_PeachTreeEvent reply = new M2C_PeachTreeEvent { nEventType = ((C2M_PeachTreeEvent)request).nEventType, cResult = 1, PeachClientData = peach };
+						if ((peach.bBadGuyEvent || peach.bRobberEvent) && peach.uWeaponStock > 0)
+						{
+							peach.uWeaponStock--;
+							peach.bBadGuyEvent = peach.bRobberEvent = false;
+							reply.cResult = 3;
+						}
 						return reply;
 					}
 				case ProtocolID.C2M_PrincessMaker:
@@ -609,6 +960,84 @@ namespace GameServerStandIn
 					added = Math.Max(added, float.Parse(row.GetAttribute("effect"), System.Globalization.CultureInfo.InvariantCulture));
 			}
 			return (byte)(1 + added);
+		}
+
+		// The day of the two arenas: the first signs teams from 0 to 23 o'clock, the second takes bets.
+		static DB_CASINO_SCHEDULE_DATA[] CasinoSchedule()
+		{
+			DateTime today = DateTime.Today;
+			return new DB_CASINO_SCHEDULE_DATA[]
+			{
+				new DB_CASINO_SCHEDULE_DATA { id = 1, cTimeType = 1, cStageType = 1, cSignStartHour = 0, cSignEndHour = 23, lStartTime = today.Ticks, lEndTime = today.AddDays(1).Ticks, lCloseime = today.AddDays(1).Ticks, cStatus = (byte)DB_CASINO_SCHEDULE_DATA.Status.SIGN },
+				new DB_CASINO_SCHEDULE_DATA { id = 2, cTimeType = 2, cStageType = 2, cSignStartHour = 0, cSignEndHour = 23, lStartTime = today.Ticks, lEndTime = today.AddDays(1).Ticks, lCloseime = today.AddDays(1).Ticks, cStatus = (byte)DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET },
+			};
+		}
+
+		// The teams signed in the first arena, which the second arena's bets are on.
+		static DB_CASINO_DATA[] CasinoFighters(PlayerStore players)
+		{
+			List<DB_CASINO_DATA> fighters = new List<DB_CASINO_DATA>();
+			foreach (Player other in players.All())
+			{
+				EventPlay play;
+				if (s_Events.TryGetValue(other.LoginID, out play) && play.Casino[0].lAid != 0)
+					fighters.Add(play.Casino[0]);
+			}
+			return fighters.ToArray();
+		}
+
+		// The player's peach tree: three sprinklers and a weapon a day.
+		static PEACH_TREE_CLIENT_DATA Peach(Player player)
+		{
+			EventPlay play = Play(player);
+			if (play.Peach == null)
+				play.Peach = new PEACH_TREE_CLIENT_DATA { laid = player.LoginID, uSprinklerStock = 3, uWeaponStock = 1 };
+			return play.Peach;
+		}
+
+		static EventPlay Play(Player player)
+		{
+			EventPlay play;
+			if (!s_Events.TryGetValue(player.LoginID, out play))
+				s_Events[player.LoginID] = play = new EventPlay();
+			return play;
+		}
+
+		// A player's boss, by the player's login id.
+		static DB_BOSSFIGHT_DATA FindBoss(long aid)
+		{
+			EventPlay play;
+			return s_Events.TryGetValue(aid, out play) ? play.Boss : null;
+		}
+
+		static DB_HITWALL_DATA Wall(Player player)
+		{
+			EventPlay play = Play(player);
+			if (play.Wall == null)
+				play.Wall = new DB_HITWALL_DATA { iAID = player.LoginID, lApTime = DateTime.Now.Ticks, pPlayerName = player.Name };
+			return play.Wall;
+		}
+
+		static DB_POINT_COLLECTION_DATA Points(Player player)
+		{
+			EventPlay play = Play(player);
+			if (play.Points == null)
+				play.Points = new DB_POINT_COLLECTION_DATA { lAID = player.LoginID, lAP = DateTime.Now.Ticks, lGetPointTime = DateTime.Now.Ticks };
+			return play.Points;
+		}
+
+		// The four places of a battle team, an empty hero where the player names none.
+		static DB_HERO_DATA[] Team(Player player, long[] ids)
+		{
+			DB_HERO_DATA[] heroes = new DB_HERO_DATA[4];
+			for (int i = 0; i < heroes.Length; i++)
+				heroes[i] = (ids != null && i < ids.Length && ids[i] != 0 ? player.Heroes.Find(h => h.lUniqID == ids[i]) : null) ?? new DB_HERO_DATA();
+			return heroes;
+		}
+
+		static uint[] TechIDs(Guild guild, Player player)
+		{
+			return guild != null ? Array.ConvertAll(TechDatas(guild, player), t => t.uTechID) : new uint[0];
 		}
 
 		// The player's quests: those it has, and those of the table that its level and finished quests now open.

@@ -438,6 +438,11 @@ namespace Oblefen.Tasks
 			MainScreen.self.m_BattleWnd.m_MapID = recv.uMapID;
 			MainScreen.self.m_BattleWnd.m_FirstWin = recv.bFirstWin;
 			ShowReport(BattleReportWnd.Create(BattleTransform, ReportPos, recv));
+			// A won stage whose map names a boss that comes after it offers that boss over the report.
+			_MAPDATA_ map = _MAPDATA_.GetData(recv.uMapID);
+			uint addBossID;
+			if (recv.bWin && map != null && uint.TryParse(map.pAddendumBoss, out addBossID) && addBossID > 0)
+				MainScreen.self.OpenAddendumBossWnd(addBossID);
 		}
 
 		public void M2C_PvEVerifyBattle(ProtocolBase protocol)
