@@ -629,7 +629,7 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_ChallengeCreateBattle:
 					{
-						// The challenge is fought with the player's heroes of those kinds.
+						// The challenge lends its heroes of the kinds asked for, at level 80 as the client shows them.
 						C2M_ChallengeCreateBattle req = (C2M_ChallengeCreateBattle)request;
 						M2C_ChallengeCreateBattle reply = (M2C_ChallengeCreateBattle)Replies.Create(typeof(M2C_ChallengeCreateBattle), player);
 						if (Row("challenge_map", req.aChallengeMap.uMapID) == null)
@@ -638,12 +638,19 @@ namespace GameServerStandIn
 							return reply;
 						}
 						Play(player).Challenge = req.aChallengeMap;
-						long[] ids = Array.ConvertAll(req.lHeroXIDs ?? new uint[0], x => { DB_HERO_DATA h = player.Heroes.Find(o => o.uXID == x && x != 0); return h != null ? h.lUniqID : 0; });
 						reply.pBattle.nSeed = s_Random.Next(1, int.MaxValue);
 						reply.pBattle.aChallengeMapData = req.aChallengeMap;
 						reply.pBattle.aAccResData = HeroesAndStages.AccResData(player);
 						reply.pBattle.uPlayerTechDataIDs = TechIDs(mine, player);
-						reply.pBattle.cPlayerHeros = Team(player, ids);
+						reply.pBattle.cPlayerHeros = Team(player, null);
+						for (int i = 0; req.lHeroXIDs != null && i < req.lHeroXIDs.Length && i < 4; i++)
+						{
+							if (req.lHeroXIDs[i] == 0 || Row("hero", req.lHeroXIDs[i]) == null)
+								continue;
+							DB_HERO_DATA lent = new DB_HERO_DATA { lUniqID = req.lHeroXIDs[i], lAccID = player.LoginID, uXID = req.lHeroXIDs[i], nLevel = 80 };
+							HeroesAndStages.DefaultGear(lent);
+							reply.pBattle.cPlayerHeros[i] = lent;
+						}
 						return reply;
 					}
 				case ProtocolID.C2M_ChallengeVerifyBattle:

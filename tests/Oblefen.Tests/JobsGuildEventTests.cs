@@ -5,7 +5,9 @@ using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using TELRELIN.Tasks;
 using TELRELIN.Tasks.Base;
+using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -159,5 +161,181 @@ namespace Oblefen.Tests
             PlayerLoopStandIn.Reset();
         }
 
+    }
+
+    // Jobs 13, 14, 16 and 17 from the start (the client and the game server stand-in that
+    // StartedClient starts): a player at level 20 presses each job's buttons; the server's answers
+    // come back to the windows.
+    [Collection("GData")]
+    public class JobsGuildEventStartedTests : IClassFixture<StartedClient>
+    {
+        readonly StartedClient m_Client;
+
+        public JobsGuildEventStartedTests(StartedClient client)
+        {
+            m_Client = client;
+            // The guild, the raid boss and the challenge ask for levels 10 and 15; the events' map
+            // points show once the guide's first battle is done.
+            Player().Level = 20;
+            GData.PlayerParams.m_SelfData.nLevel = 20;
+            Player().Flag |= (long)PlayerDBData.NEW_HAND_FLAG.BATTLE;
+            GData.PlayerParams.m_SelfData.lFlag = Player().Flag;
+        }
+
+        GameServerStandIn.Player Player()
+        {
+            return m_Client.Server.Players.Find(GData.PlayerParams.m_SelfData.login_id);
+        }
+
+        static T Find<T>(string name = null) where T : Component
+        {
+            return GData.m_MainPanel.GetComponentsInChildren<T>().FirstOrDefault(c => name == null || c.name == name);
+        }
+
+        // A press once the window's Start has set its buttons' listeners, and past the press pause
+        // (PlayerParams.CanClickBtn) of the last one.
+        void PressLater(GameObject go)
+        {
+            m_Client.RunFor(1.2);
+            m_Client.Press(go);
+        }
+
+        // Types a guild's name in the create window and confirms it.
+        void CreateGuild(string name)
+        {
+            PressLater(GeneralWnd<GuildListWnd>.m_Self.m_CreateGuildBtn.gameObject);
+            Assert.True(m_Client.RunUntil(() => Find<InputWnd>() != null, 10), "name window");
+            Find<InputWnd>().m_Input.text = name;
+            PressLater(Find<InputWnd>().m_OK);
+            m_Client.RunFor(1);
+        }
+
+        // The player's guild, made once (the first test to need it makes it).
+        void JoinGuild()
+        {
+            if (GData.PlayerParams.m_GuildInfo != null && GData.PlayerParams.m_GuildInfo.lGid != 0)
+                return;
+            MainScreen.self.OpenGuildListBtn(BackKeys.BackBtnType.MAIN_WND);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildListWnd>.m_Self != null, 10), "guild list");
+            CreateGuild("Lions");
+            MainScreen.self.EnterGuildWnd();
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_GuildInfo.pName == "Lions", 10), "guild entered");
+        }
+
+        // Presses the map point of that id on the adventure map.
+        void PressMapPoint(uint id)
+        {
+            MainScreen.self.OpenMapWnd();
+            Assert.True(m_Client.RunUntil(() => Find<MapPointObj>((100000 - id).ToString()) != null, 10), "map point " + id);
+            PressLater(Find<MapPointObj>((100000 - id).ToString()).gameObject);
+        }
+
+        // Job 13: an empty name is refused before it is sent; the guild made lists its founder as
+        // its member, takes a message, and its money tree gives the workshop's tech points.
+        [Fact]
+        public void GuildIsMadeAfterAnEmptyNameAndItsMembersMessagesAndMoneyTreeAnswer()
+        {
+            MainScreen.self.OpenGuildListBtn(BackKeys.BackBtnType.MAIN_WND);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildListWnd>.m_Self != null, 10), "guild list");
+            if (GData.PlayerParams.m_GuildInfo.lGid == 0)
+            {
+                CreateGuild(string.Empty);
+                Assert.True(Find<AlertWnd>() != null);
+                Assert.Equal(0L, GData.PlayerParams.m_GuildInfo.lGid);
+            }
+            JoinGuild();
+
+            MainScreen.self.OpenGuildMember();
+            Assert.True(m_Client.RunUntil(() => Find<GuildMemberObj>() != null, 10), "members");
+            Assert.Equal("Shopper", Find<GuildMemberObj>().m_MemberName.text);
+
+            MainScreen.self.OpenGuildMessage();
+            GeneralWnd<GuildMessageWnd>.m_Self.m_InputStr.text = "hello guild";
+            PressLater(GeneralWnd<GuildMessageWnd>.m_Self.m_InputBtn);
+            Assert.True(m_Client.RunUntil(() => Find<GuildMessageTalkerObj>() != null, 10), "message");
+            Assert.Equal("hello guild", Find<GuildMessageTalkerObj>().m_LabelMsg.text);
+
+            uint points = GData.PlayerParams.GetItemNum(251);
+            MainScreen.self.OpenGuildWnd();
+            PressLater(GeneralWnd<GuildWnd_Ver2>.m_Self.m_GuildMoneyTreeBtn);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildMoneyTreeWnd>.m_Self != null, 10), "money tree");
+            PressLater(GeneralWnd<GuildMoneyTreeWnd>.m_Self.gameObject);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(251) == points + 5, 10), "tech points");
+        }
+
+        // Job 14: joining a guild clears its quest; claimed, it gives its money and an achievement
+        // point, which buys an achievement.
+        [Fact]
+        public void GuildQuestIsClaimedAndItsPointBuysAnAchievement()
+        {
+            JoinGuild();
+            // The main window asks the server for the quests as they stand.
+            MainScreen.self.OpenMainWnd();
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_QuestData.ContainsKey(2) && GData.PlayerParams.m_QuestData[2].cStep != DB_QUEST_DATA.STEP_ACCEPT, 10), "quests");
+            MainScreen.self.OpenQuestListWnd();
+            MainScreen.self.m_QuestWndList.OpenMainQuestList(null);
+            Assert.True(m_Client.RunUntil(() => Find<QuestObj>("00-CanComplete2") != null, 10), "cleared quest");
+            int money = Player().Money;
+            PressLater(Find<QuestObj>("00-CanComplete2").m_Base.m_ClickQuestBtn);
+            PressLater(MainScreen.self.m_QuestWndList.m_QuestWnd.m_GetRewardBtn.gameObject);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nAchievement == 1, 10), "achievement point");
+            Assert.Equal(money + 200, GData.PlayerParams.m_SelfData.nMoney);
+
+            MainScreen.self.m_QuestWndList.OpenAchievementWnd(null);
+            Assert.True(m_Client.RunUntil(() => Find<AchievementObj>() != null, 10), "achievements");
+            PressLater(Find<AchievementObj>().m_Base.m_ClickQuestBtn);
+            PressLater(MainScreen.self.m_QuestWndList.m_QuestWnd.m_GetRewardBtn.gameObject);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_AchievementData.Count == 1, 10), "achievement bought");
+            Assert.Equal(0, GData.PlayerParams.m_SelfData.nAchievement);
+        }
+
+        // The vientiane book's main story lists its chapters (its quests); the event book its sets.
+        [Fact]
+        public void VientianeBookListsTheMainStorysChaptersAndTheEventBookItsSets()
+        {
+            MainScreen.self.OpenVientianeBookWnd();
+            Assert.True(m_Client.RunUntil(() => Find<BigTitleObj>("101") != null, 10), "big titles");
+            PressLater(Find<BigTitleObj>("101").m_ShowTipBtn);
+            Assert.True(m_Client.RunUntil(() => Find<LittleTitleObj>() != null, 10), "chapters");
+            Assert.Equal(new[] { "First Steps", "Guild Member" }, GData.m_MainPanel.GetComponentsInChildren<LittleTitleObj>().Select(t => t.m_Title.text).ToArray());
+
+            MainScreen.self.OpenEventBookWnd();
+            Assert.True(m_Client.RunUntil(() => Find<EventBookObj>("EventBookObj(Clone)") != null, 10), "event book");
+            Assert.Equal(new[] { "Prologue", "First Arms" }, GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().Where(o => o.name == "EventBookObj(Clone)").Select(o => o.m_Title.text).ToArray());
+        }
+
+        // Job 16: the raid boss's map point shows the boss the player meets; the magic wall's
+        // point opens the wall.
+        [Fact]
+        public void RaidBossAndMagicWallPointsOpenTheirEvents()
+        {
+            PressMapPoint(20);
+            Assert.True(m_Client.RunUntil(() => Find<BossFightObj>() != null, 10), "raid boss");
+            Assert.Equal("400/400", Find<BossFightObj>().m_HPText.text);
+
+            PressMapPoint(22);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<HitWallWnd>.m_Self != null, 10), "magic wall");
+            Assert.Equal(GData.PlayerParams.m_SelfData.login_id, GData.PlayerParams.m_HitWallData.iAID);
+        }
+
+        // Job 17: the casino's point opens its two arenas; the peach tree's point opens the tree,
+        // whose watering the server counts.
+        [Fact]
+        public void CasinoOpensItsArenasAndThePeachTreeIsWatered()
+        {
+            PressMapPoint(24);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<CasinoWnd>.m_Self != null, 10), "casino");
+            Assert.Equal(DB_CASINO_SCHEDULE_DATA.Status.SIGN, GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[0].getStatus(0));
+            Assert.Equal(DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET, GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[1].getStatus(0));
+
+            PressMapPoint(25);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<PeachTreeWnd>.m_Self != null && GData.PlayerParams.m_PeachClientData.uSprinklerStock > 0, 10), "peach tree");
+            uint water = GData.PlayerParams.m_PeachClientData.uSprinklerStock;
+            PressLater(GeneralWnd<PeachTreeWnd>.m_Self.m_WaterBtn.gameObject);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_PeachClientData.uSprinklerStock == water - 1, 10), "watered");
+            Assert.Equal("50%", GeneralWnd<PeachTreeWnd>.m_Self.m_Maturity.text);
+        }
     }
 }
