@@ -41,8 +41,9 @@ namespace Oblefen.Tests
 			// A player past the guide: its role made, its guide's steps done.
 			GameServerStandIn.Player player = Server.Players.Login(Account);
 			player.CreateRole("Shopper", 1, 1003, Server.Players.NextID());
+			player.Party.lMain1 = player.Heroes[0].lUniqID;
 			player.Flag = (long)(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS | PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT
-				| PlayerDBData.NEW_HAND_FLAG.FIRST_ADVANTURE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND | PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD
+				| PlayerDBData.NEW_HAND_FLAG.BATTLE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND | PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD
 				| PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
 			m_SavedAccount = PlayerPrefs.GetString("ESTSAccountToken1");
 			PlayerPrefs.SetString("ESTSAccountToken1", Account);
@@ -212,6 +213,23 @@ namespace Oblefen.Tests
 			m_Client.Press(GeneralWnd<MsgBoardWnd>.m_Self.m_InputBtn);
 
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Count == 1, 10), "posted message");
+		}
+
+		// Job 12: the friend window, opened as the stamina window's friend button opens it, splits its
+		// two titles after two characters (FriendWnd.Init), and a bonus's time left keeps the first
+		// three characters of its prefix (PlayerParams.ShowRemain): the shipped texts fit both cuts.
+		[Fact]
+		public void FriendWindowTitlesAndTimeLeftFitTheirCuts()
+		{
+			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
+			FriendWnd wnd = MainScreen.self.m_FriendWnd;
+			Assert.True(m_Client.RunUntil(() => wnd.m_MyInviteID.text != string.Empty, 10), "friend window");
+			// The whole title shows, two characters a line.
+			Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5233).Insert(2, "  \n  "), wnd.m_FriendApply.text);
+			Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5235).Insert(2, "  \n  "), wnd.m_GetLink.text);
+
+			long day = 10000000L * 60 * 60 * 24;
+			Assert.Matches(@"^.{3}3 \S", GData.PlayerParams.ShowRemain(GData.PlayerParams.GetServerTimeTicks() + 3 * day + day / 2));
 		}
 	}
 }
