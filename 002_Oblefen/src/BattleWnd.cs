@@ -283,7 +283,7 @@ public partial class BattleWnd : MonoBehaviour
     public bool m_FirstWin;
 
     //! 保存战斗内容
-    private CHeroVerify[] m_CHeroverifys = new CHeroVerify[0];
+    public CHeroVerify[] m_CHeroverifys = new CHeroVerify[0];
     //! 强制指令
     public TeamCmdVerify[] m_ImmediateCmd = new TeamCmdVerify[0];
 

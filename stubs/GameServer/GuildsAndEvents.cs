@@ -695,7 +695,8 @@ namespace GameServerStandIn
 						C2M_SignCasinoKnockout req = (C2M_SignCasinoKnockout)request;
 						M2C_SignCasinoKnockout reply = (M2C_SignCasinoKnockout)Replies.Create(typeof(M2C_SignCasinoKnockout), player);
 						DB_HERO_DATA[] team = Team(player, req.SignBattleTeam);
-						if (req.stageType != 1 || Array.TrueForAll(team, h => h.lUniqID == 0))
+						// The team comes as FU, FD, BU, BD, for the first arena (0).
+						if (req.stageType != 0 || Array.TrueForAll(team, h => h.lUniqID == 0))
 						{
 							reply.result = (int)M2C_SignCasinoKnockout.Result.ERROR_DATA;
 							return reply;
@@ -703,8 +704,8 @@ namespace GameServerStandIn
 						DB_CASINO_DATA signed = Play(player).Casino[0];
 						signed.lAid = player.LoginID;
 						signed.cHeroData_UF = team[0];
-						signed.cHeroData_UB = team[1];
-						signed.cHeroData_DF = team[2];
+						signed.cHeroData_DF = team[1];
+						signed.cHeroData_UB = team[2];
 						signed.cHeroData_DB = team[3];
 						signed.uMainHeroID = MainHero(player).uXID;
 						signed.sNameString = player.Name;
@@ -967,6 +968,14 @@ namespace GameServerStandIn
 					added = Math.Max(added, float.Parse(row.GetAttribute("effect"), System.Globalization.CultureInfo.InvariantCulture));
 			}
 			return (byte)(1 + added);
+		}
+
+		// The boss that comes after a won stage: the one its map row names (map.xml addendum_boss), or 0.
+		public static uint AddendumBoss(uint mapID)
+		{
+			XmlElement map = Row("map", mapID);
+			uint boss;
+			return map != null && uint.TryParse(map.GetAttribute("addendum_boss"), out boss) && Row("addendum_boss", boss) != null ? boss : 0;
 		}
 
 		// The day of the two arenas: the first signs teams from 0 to 23 o'clock, the second takes bets.

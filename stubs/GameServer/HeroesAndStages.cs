@@ -106,6 +106,7 @@ namespace GameServerStandIn
 					}
 					reply.AccResData = AccResData(player);
 					reply.PointsData = PointsData(player);
+					reply.uAddendumBossID = req.bWin ? GuildsAndEvents.AddendumBoss(req.uMapID) : 0;
 					return reply;
 				}
 			}

@@ -20,7 +20,7 @@ namespace GameServerStandIn
 		// The achievement points the quests gave, spent on achievements, the achievements had and the casino's coins.
 		public int Achievement;
 		public List<DB_ACHIEVEMENT_DATA> Achievements = new List<DB_ACHIEVEMENT_DATA>();
-		public int CasinoCoin = 100;
+		public int CasinoCoin;
 		// The melting pot's store of experience that hero level-ups draw on.
 		public int MeltingPotExp = 10000;
 		public long Flag;

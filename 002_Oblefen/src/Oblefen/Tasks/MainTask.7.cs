@@ -438,11 +438,13 @@ namespace Oblefen.Tasks
 			MainScreen.self.m_BattleWnd.m_MapID = recv.uMapID;
 			MainScreen.self.m_BattleWnd.m_FirstWin = recv.bFirstWin;
 			ShowReport(BattleReportWnd.Create(BattleTransform, ReportPos, recv));
-			// A won stage whose map names a boss that comes after it offers that boss over the report.
-			_MAPDATA_ map = _MAPDATA_.GetData(recv.uMapID);
-			uint addBossID;
-			if (recv.bWin && map != null && uint.TryParse(map.pAddendumBoss, out addBossID) && addBossID > 0)
-				MainScreen.self.OpenAddendumBossWnd(addBossID);
+			// A boss that the server sends after the won stage is offered over the report; the heroes
+			// meet it as the server verified them.
+			if (recv.bWin && recv.uAddendumBossID != 0)
+			{
+				MainScreen.self.m_BattleWnd.m_CHeroverifys = recv.CHeroverifys;
+				MainScreen.self.OpenAddendumBossWnd(recv.uAddendumBossID);
+			}
 		}
 
 		public void M2C_PvEVerifyBattle(ProtocolBase protocol)
