@@ -130,6 +130,7 @@ namespace GameServerStandIn
 					}
 					reply.AccResData = AccResData(player);
 					reply.PointsData = PointsData(player);
+					reply.uAddendumBossID = req.bWin ? GuildsAndEvents.AddendumBoss(req.uMapID) : 0;
 					return reply;
 				}
 			case ProtocolID.C2M_Raids:
@@ -373,6 +374,8 @@ namespace GameServerStandIn
 			data.nMoney = player.Money;
 			data.lExp = player.Exp;
 			data.nMeltingPotExp = player.MeltingPotExp;
+			data.nAchievement = player.Achievement;
+			data.nCasinoCoin = player.CasinoCoin;
 			data.lLastAPTime = player.LastAPTime;
 			return data;
 		}
