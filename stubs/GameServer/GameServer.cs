@@ -149,7 +149,7 @@ namespace GameServerStandIn
 			NetworkError sent = endpoint.SendProtocol(reply);
 			Log(server, "-> " + reply.GetType().Name + (sent == NetworkError.Success ? string.Empty : " (not sent: " + sent + ")"));
 			// What the server sends on its own after that reply.
-			foreach (ProtocolBase push in System.Linq.Enumerable.Concat(HeroesAndStages.After(request, endpoint.PrivateObject as Player), ShopsMailFriends.After(request, endpoint.PrivateObject as Player)))
+			foreach (ProtocolBase push in System.Linq.Enumerable.Concat(System.Linq.Enumerable.Concat(HeroesAndStages.After(request, endpoint.PrivateObject as Player), ShopsMailFriends.After(request, endpoint.PrivateObject as Player)), HeroesAndItems.After(request, endpoint.PrivateObject as Player)))
 			{
 				push.Pack();
 				endpoint.SendProtocol(push);
@@ -270,7 +270,7 @@ namespace GameServerStandIn
 					return reply;
 				}
 			}
-			ProtocolBase answered = HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players);
+			ProtocolBase answered = HeroesAndItems.Answer(request, player) ?? HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players);
 			if (answered != null)
 				return answered;
 			ProtocolBase generic = Replies.For(request, player);

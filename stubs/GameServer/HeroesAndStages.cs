@@ -1,10 +1,9 @@
-// Stands in for the game's server: the replies of hero level-up, item reload, party saving, stage
+// Stands in for the game's server: the replies of item reload, party saving, stage
 // battles and their verification that carry the player's own heroes, items, party, resources and
 // cleared maps.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -23,25 +22,6 @@ namespace GameServerStandIn
 				return null;
 			switch (request.ID)
 			{
-			case ProtocolID.C2M_LevelUpHero:
-				{
-					C2M_LevelUpHero req = (C2M_LevelUpHero)request;
-					M2C_UpdataLevelUp reply = new M2C_UpdataLevelUp();
-					DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lUniqID);
-					reply.accResData = AccResData(player);
-					if (hero == null)
-					{
-						reply.cResultType = (byte)C2M_LevelUpHero.HeroLeveUpType.F_NO_HERO;
-						return reply;
-					}
-					reply.lExpOld = hero.lExp;
-					reply.nLevelOld = hero.nLevel;
-					hero.nLevel++;
-					reply.cResultType = (byte)C2M_LevelUpHero.HeroLeveUpType.LEVELUP;
-					reply.bUpdateSuccess = true;
-					reply.HeroData = hero;
-					return reply;
-				}
 			case ProtocolID.C2M_ReloadItemData:
 				{
 					M2C_ReloadItemData reply = new M2C_ReloadItemData();
@@ -115,10 +95,11 @@ namespace GameServerStandIn
 		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211).
 		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211 };
 
-		// What the server sends on its own after a reply: the special products with the main window's data.
+		// What the server sends on its own after a reply: the special products with the main window's data
+		// (or with the announcements, which a new role's first main screen asks instead).
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
-			if (player == null || request.ID != ProtocolID.C2M_LoadMainWndData)
+			if (player == null || (request.ID != ProtocolID.C2M_LoadMainWndData && request.ID != ProtocolID.C2M_LoadAnnounces))
 				yield break;
 			M2C_GetShopProduct products = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
 			products.ProductType = 7;	// the client's ShopProductType.SpecialProduct
@@ -137,35 +118,14 @@ namespace GameServerStandIn
 		}
 
 		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).
-		static Dictionary<uint, uint[]> s_Gear;
-
 		public static void DefaultGear(DB_HERO_DATA hero)
 		{
-			lock (s_Maps)
+			HeroesAndItems.LoadTables();
+			_HERODATA_ data = _HERODATA_.GetData(hero.uXID);
+			if (data != null)
 			{
-				if (s_Gear == null)
-				{
-					s_Gear = new Dictionary<uint, uint[]>();
-					string root = Program.FindRoot();
-					string[] tables = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), "hero.xml", SearchOption.AllDirectories);
-					if (tables.Length > 0)
-					{
-						XmlDocument doc = new XmlDocument();
-						doc.Load(tables[0]);
-						foreach (XmlElement row in doc.GetElementsByTagName("row"))
-						{
-							uint id, weapon, armor;
-							if (uint.TryParse(row.GetAttribute("id"), out id) && uint.TryParse(row.GetAttribute("weapon"), out weapon) && uint.TryParse(row.GetAttribute("armor"), out armor))
-								s_Gear[id] = new uint[] { weapon, armor };
-						}
-					}
-				}
-				uint[] gear;
-				if (s_Gear.TryGetValue(hero.uXID, out gear))
-				{
-					hero.uWeapon = gear[0];
-					hero.uArmor = gear[1];
-				}
+				hero.uWeapon = data.uWeapon;
+				hero.uArmor = data.uArmor;
 			}
 		}
 
@@ -220,6 +180,7 @@ namespace GameServerStandIn
 			data.nMoney = player.Money;
 			data.lExp = player.Exp;
 			data.nMeltingPotExp = player.MeltingPotExp;
+			data.nCharm = player.Charm;
 			data.lLastAPTime = player.CreatedTicks - TimeSpan.TicksPerDay;
 			return data;
 		}

@@ -19,6 +19,7 @@ namespace GameServerStandIn
 		public int FreePoints = 100;
 		// The melting pot's store of experience that hero level-ups draw on.
 		public int MeltingPotExp = 10000;
+		public int Charm;
 		public long Flag;
 		public long CreatedTicks = DateTime.Now.Ticks;
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
@@ -39,6 +40,7 @@ namespace GameServerStandIn
 			data.nFreePoints = FreePoints;
 			data.nTotalFreePoints = FreePoints;
 			data.nMeltingPotExp = MeltingPotExp;
+			data.nCharms = Charm;
 			data.pAccount = Account;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
 			// The stamina bar counts up from this moment, so a new player starts with it full.

@@ -17,9 +17,9 @@ namespace GameServerStandIn
 		const long PoolID = 1;
 		const int PoolPrice = 100;
 		const int PoolLimit = 100;
-		// The heroes a draw gives: the ones the role window offers.
-		static readonly uint[] s_PoolHeroes = { 1001u, 1002u, 1003u };
-		static readonly Random s_Random = new Random();
+		// The heroes a draw gives, in turn by the player's hero count: the ones the role window offers
+		// and a recruit that the melting pot can take (no hero of ids 1001 to 1999 can be fed or sold).
+		static readonly uint[] s_PoolHeroes = { 1001u, 2150u, 1002u, 1003u };
 		// Draws made by each player (by login id).
 		static readonly Dictionary<long, int> s_Draws = new Dictionary<long, int>();
 		// The message board's messages by board type.
@@ -58,9 +58,10 @@ namespace GameServerStandIn
 					player.Money -= PoolPrice;
 					DB_HERO_DATA hero = new DB_HERO_DATA();
 					hero.lUniqID = DateTime.Now.Ticks;
-					hero.uXID = s_PoolHeroes[s_Random.Next(s_PoolHeroes.Length)];
+					hero.uXID = s_PoolHeroes[player.Heroes.Count % s_PoolHeroes.Length];
 					hero.nLevel = 1;
 					hero.lAccID = player.LoginID;
+					HeroesAndStages.DefaultGear(hero);
 					player.Heroes.Add(hero);
 					lock (s_Draws)
 					{
