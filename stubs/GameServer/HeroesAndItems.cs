@@ -1,6 +1,8 @@
 // Stands in for the game's server: the replies of the hero requests (level-up from the melting
-// pot by the exp table, feeding and selling heroes, rank-up and awakening) worked out from the
-// player's heroes and items by the setting pack's tables, as the client's windows preview them.
+// pot by the exp table, feeding and selling heroes, rank-up and awakening), the equipment and item
+// requests (changing gear, melting items, combining, workshop research) and the princess's (her
+// lessons and the interactions bought for them), worked out from the player's heroes and items by
+// the setting pack's tables, as the client's windows preview them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,9 +18,10 @@ namespace GameServerStandIn
 		// The melting pot's cap outside the CH, TI and JP regions (the client's GetMaxMelitingPotExp).
 		const int MeltingPotMax = 20000;
 		static readonly object s_Lock = new object();
+		static readonly Random s_Random = new Random();
 
 		// The setting pack's tables, loaded once unless a client in this process has loaded them.
-		public static void LoadTables()
+		static void LoadTables()
 		{
 			lock (s_Lock)
 			{
@@ -33,10 +36,15 @@ namespace GameServerStandIn
 			}
 		}
 
+		// The requests answered here; the tables are loaded only for them, long after a client in this
+		// process has loaded its own.
+		static readonly ProtocolID[] s_Requests = { ProtocolID.C2M_LevelUpHero, ProtocolID.C2M_EatHero, ProtocolID.C2M_FireHero, ProtocolID.C2M_RankUp, ProtocolID.C2M_AwakeningRankUp,
+			ProtocolID.C2M_EquipItem, ProtocolID.C2M_ItemMeltingPot, ProtocolID.C2M_CombineItem, ProtocolID.C2M_TechResearch, ProtocolID.C2M_PrincessMaker, ProtocolID.C2M_BuyInteractiveTimes };
+
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase Answer(ProtocolBase request, Player player)
 		{
-			if (player == null)
+			if (player == null || Array.IndexOf(s_Requests, request.ID) < 0)
 				return null;
 			LoadTables();
 			switch (request.ID)
@@ -61,8 +69,8 @@ namespace GameServerStandIn
 						// Paid in points, the pot's price is the special product 5001's, which the stand-in does not offer.
 						if (req.cType == (byte)C2M_EatHero.COST_TYPE.MONEY)
 							player.Money -= cost;
-						reply.nExp = (int)(_HERODATA_.GetMeltingExp(fed.ToArray(), (C2M_EatHero.COST_TYPE)req.cType) * (1 + _WORKSHOPDATA_.GetTechBonus(new uint[0]).fMeltingPotChangeExpAdd));
-						player.MeltingPotExp = Math.Min(player.MeltingPotExp + reply.nExp, MeltingPotMax + (int)_WORKSHOPDATA_.GetTechBonus(new uint[0]).fMeltingPotMaxAdd);
+						reply.nExp = (int)(_HERODATA_.GetMeltingExp(fed.ToArray(), (C2M_EatHero.COST_TYPE)req.cType) * (1 + _WORKSHOPDATA_.GetTechBonus(player.Techs.ToArray()).fMeltingPotChangeExpAdd));
+						player.MeltingPotExp = Math.Min(player.MeltingPotExp + reply.nExp, MeltingPotMax + (int)_WORKSHOPDATA_.GetTechBonus(player.Techs.ToArray()).fMeltingPotMaxAdd);
 						player.Heroes.RemoveAll(fed.Contains);
 						reply.removeHeroUID = req.HeroUniqIDs;
 						reply.cResultType = req.cType;
@@ -140,18 +148,251 @@ namespace GameServerStandIn
 					reply.itemData = taken == null ? new DB_ITEM_DATA[0] : taken.ToArray();
 					return reply;
 				}
+			case ProtocolID.C2M_EquipItem:
+				{
+					// The item's gear goes on the hero; the gear taken off goes back into the bag as its item.
+					C2M_EquipItem req = (C2M_EquipItem)request;
+					M2C_EquipItem reply = new M2C_EquipItem();
+					reply.cEquipType = req.cEquipType;
+					DB_HERO_DATA hero = req.aHeroDBData == null ? null : player.Heroes.Find(h => h.lUniqID == req.aHeroDBData.lUniqID);
+					_HERODATA_ data = hero == null ? null : _HERODATA_.GetData(hero.uXID);
+					DB_ITEM_DATA item = req.aChangeEquipItemData == null ? null : player.Items.Find(i => i.lUniqID == req.aChangeEquipItemData.lUniqID);
+					_ITEMDATA_ itemData = item == null ? null : _ITEMDATA_.GetData(item.uXID);
+					_EQUIPDATA_ equip = itemData == null || itemData.cType != (byte)_ITEMDATA_.Type.EQUIP ? null : _EQUIPDATA_.GetData((uint)itemData.nSPVal);
+					if (data == null)
+						reply.cResult = (byte)M2C_EquipItem.Result.HERO_ERROR;
+					else if (equip == null || equip.cType != req.cEquipType)
+						reply.cResult = (byte)M2C_EquipItem.Result.ITEM_ERROR;
+					else if (equip.cAttrib != data.cAttrib)
+						reply.cResult = (byte)M2C_EquipItem.Result.ITEM_ATTRIB;
+					else if (player.Money < _EQUIPDATA_.GetChangeCostMoney(equip))
+						reply.cResult = (byte)M2C_EquipItem.Result.NO_MONEY_CAN_PAY;
+					else
+					{
+						player.Money -= _EQUIPDATA_.GetChangeCostMoney(equip);
+						TakeItems(player, new uint[] { item.uXID }, new int[] { 1 });
+						bool weapon = equip.cType == (byte)_EQUIPDATA_.Type.WEAPON;
+						uint old = weapon ? hero.uWeapon : hero.uArmor;
+						foreach (_ITEMDATA_ row in _ITEMDATA_.GetDataList())
+						{
+							if (row.cType == (byte)_ITEMDATA_.Type.EQUIP && row.nSPVal == old)
+							{
+								HeroesAndStages.GiveItem(player, row.id, 1);
+								break;
+							}
+						}
+						if (weapon)
+							hero.uWeapon = equip.id;
+						else
+							hero.uArmor = equip.id;
+						reply.cResult = (byte)M2C_EquipItem.Result.SUCCESS;
+					}
+					reply.aHeroDBData = hero ?? new DB_HERO_DATA();
+					reply.accResData = HeroesAndStages.AccResData(player);
+					reply.pointsData = HeroesAndStages.PointsData(player);
+					return reply;
+				}
+			case ProtocolID.C2M_ItemMeltingPot:
+				{
+					// Each item's recycling points for the money of its rank, the points up to their limit.
+					C2M_ItemMeltingPot req = (C2M_ItemMeltingPot)request;
+					M2C_ItemMeltingPot reply = new M2C_ItemMeltingPot();
+					int cost = 0;
+					List<uint> ids = new List<uint>();
+					List<int> nums = new List<int>();
+					for (int i = 0; i < req.lItemUqIDs.Length && i < req.nNums.Length; i++)
+					{
+						DB_ITEM_DATA item = player.Items.Find(it => it.lUniqID == req.lItemUqIDs[i]);
+						_ITEMDATA_ data = item == null ? null : _ITEMDATA_.GetData(item.uXID);
+						if (data == null || data.nRecyclingPoint <= 0 || req.nNums[i] <= 0 || req.nNums[i] > item.uNum)
+						{
+							reply.result = 2;
+							return reply;
+						}
+						cost += data.GetItemMeltingCostMoney(req.nNums[i]);
+						reply.nAddRecycPoints += data.nRecyclingPoint * req.nNums[i];
+						ids.Add(item.uXID);
+						nums.Add(req.nNums[i]);
+					}
+					if (player.Money < cost)
+						reply.result = 1;
+					else
+					{
+						player.Money -= cost;
+						TakeItems(player, ids.ToArray(), nums.ToArray());
+						player.RecyclingPoint = Math.Min(player.RecyclingPoint + reply.nAddRecycPoints, RecyclingPointMax);
+					}
+					reply.accResData = HeroesAndStages.AccResData(player);
+					reply.itemDBDatas = player.Items.ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_CombineItem:
+				{
+					// A recipe takes its materials and its price (consume type 1 in points, 2 in money) Num times.
+					C2M_CombineItem req = (C2M_CombineItem)request;
+					M2C_CombineItem reply = new M2C_CombineItem();
+					_COMBINEDATA_ data = _COMBINEDATA_.GetData(req.ItemID);
+					int num = Math.Max(req.Num, 1);
+					int price = data == null ? 0 : data.nConsumeTatal * num;
+					List<DB_ITEM_DATA> taken = null;
+					if (data == null || _ITEMDATA_.GetData(data.uCombineItemID) == null)
+						reply.cType = (byte)C2M_CombineItem.CombineType.F_CANT_COMBINE;
+					else if (data.uLimitCharID != 0 && !player.Heroes.Exists(h => _HERODATA_.GetData(h.uXID) != null && _HERODATA_.GetData(h.uXID).uPicid == req.HeroID))
+						reply.cType = (byte)C2M_CombineItem.CombineType.F_NO_HERO;
+					else if ((data.uConsumeType == 2 && player.Money < price) || (data.uConsumeType == 1 && player.FreePoints < price))
+						reply.cType = (byte)C2M_CombineItem.CombineType.F_NOT_ENOUGH_MONEY;
+					else if ((taken = TakeItems(player, data.uItemID, Array.ConvertAll(data.nNums, n => n * num))) == null)
+						reply.cType = (byte)C2M_CombineItem.CombineType.F_NOT_ENOUGH_ITEMS;
+					else
+					{
+						if (data.uConsumeType == 2)
+							player.Money -= price;
+						else if (data.uConsumeType == 1)
+							player.FreePoints -= price;
+						// The recipe's odds are in percent; a failed combine spends its materials and price too.
+						bool made = s_Random.NextDouble() * 100 < data.fOdds;
+						if (made)
+							taken.Add(HeroesAndStages.GiveItem(player, data.uCombineItemID, num));
+						reply.cType = (byte)(made ? C2M_CombineItem.CombineType.SUCCESS : C2M_CombineItem.CombineType.FAILURE);
+					}
+					reply.accResData = HeroesAndStages.AccResData(player);
+					reply.itemData = taken == null ? new DB_ITEM_DATA[0] : taken.ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_TechResearch:
+				{
+					// The next level of a tech (tech * 100 + level) for the player's tech points and its price.
+					C2M_TechResearch req = (C2M_TechResearch)request;
+					M2C_TechResearch reply = new M2C_TechResearch();
+					reply.TechData = new DB_TECH_DATA();
+					reply.TechData.lAccID = player.LoginID;
+					reply.TechData.uTechID = req.uTechID;
+					_WORKSHOPDATA_ data = _WORKSHOPDATA_.GetData(req.uTechID);
+					uint used = 0;
+					foreach (uint tech in player.Techs)
+						used += _WORKSHOPDATA_.GetData(tech) != null && _WORKSHOPDATA_.GetData(tech).ShopType == _WORKSHOPDATA_.SHOP_TYPE.PERSONAL ? _WORKSHOPDATA_.GetData(tech).uNeedTechPoint : 0;
+					if (data == null)
+						reply.cType = (byte)C2M_TechResearch.TYPE.F_TECH_NOT_FOUND;
+					else if (!data.bOpen || player.Techs.Contains(req.uTechID))
+						reply.cType = (byte)C2M_TechResearch.TYPE.F_TECH_NOT_OPENED;
+					else if (data.ShopType != _WORKSHOPDATA_.SHOP_TYPE.PERSONAL)
+						reply.cType = (byte)C2M_TechResearch.TYPE.F_SHOP_TYPE;
+					else if ((data.uLv > 1 && !player.Techs.Contains(req.uTechID - 1)) || (data.uPreWork != 0 && !player.Techs.Contains(data.uPreWork)) || (data.uPreWork2 != 0 && !player.Techs.Contains(data.uPreWork2)))
+						reply.cType = (byte)C2M_TechResearch.TYPE.F_PRETECH_NOT_REACHED;
+					else if (_EXPDATA_.g_TechPoint.GetExp(player.Level) < used + data.uNeedTechPoint)
+						reply.cType = (byte)C2M_TechResearch.TYPE.F_TECHPOINT_NOT_ENOUGH;
+					else if (player.Money < data.uNeedMoney)
+						reply.cType = (byte)C2M_TechResearch.TYPE.F_MONEY_NOT_ENOUGH;
+					else if (player.FreePoints < data.uNeedPoint)
+						reply.cType = (byte)C2M_TechResearch.TYPE.F_POINT_NOT_ENOUGH;
+					else
+					{
+						player.Money -= (int)data.uNeedMoney;
+						player.FreePoints -= (int)data.uNeedPoint;
+						player.Techs.Add(req.uTechID);
+						reply.cType = (byte)C2M_TechResearch.TYPE.SUCCESS;
+					}
+					return reply;
+				}
+			case ProtocolID.C2M_PrincessMaker:
+				{
+					// A lesson spends one of the day's interactions and raises the princess's feeling for the hero.
+					C2M_PrincessMaker req = (C2M_PrincessMaker)request;
+					M2C_PrincessMaker reply = new M2C_PrincessMaker();
+					reply.bAction = req.bAction;
+					DB_HERO_FEELING feeling = Feeling(player, req.uXID);
+					if (feeling == null || req.bAction < (byte)C2M_PrincessMaker.TYPE.RACE || req.bAction > (byte)C2M_PrincessMaker.TYPE.MEDITATION)
+						reply.result = 3;
+					else if (player.Interactive >= Interactions)
+						reply.result = 4;
+					else
+					{
+						player.Interactive++;
+						// Race, adventure, storm, training and prayer each raise one of the five values; meditation all of them.
+						int[] up = new int[5];
+						for (int i = 0; i < up.Length; i++)
+							up[i] = req.bAction == (byte)C2M_PrincessMaker.TYPE.MEDITATION || req.bAction == i + 1 ? LessonGain : 0;
+						reply.iNumericalA = up[0];
+						reply.iNumericalB = up[1];
+						reply.iNumericalC = up[2];
+						reply.iNumericalD = up[3];
+						reply.iNumericalE = up[4];
+						feeling.iNumericalA += up[0];
+						feeling.iNumericalB += up[1];
+						feeling.iNumericalC += up[2];
+						feeling.iNumericalD += up[3];
+						feeling.iNumericalE += up[4];
+						reply.iLovePoint = LessonGain;
+						feeling.iFavorability = Math.Min(feeling.iFavorability + LessonGain, FavorabilityMax);
+						reply.result = 1;
+					}
+					reply.cHerofeeling = feeling ?? new DB_HERO_FEELING();
+					reply.mySelfData = player.SelfData();
+					return reply;
+				}
+			case ProtocolID.C2M_BuyInteractiveTimes:
+				{
+					// Item 1015 buys back the day's interactions.
+					M2C_BuyInteractiveTimes reply = new M2C_BuyInteractiveTimes();
+					List<DB_ITEM_DATA> taken = TakeItems(player, new uint[] { InteractionItem }, new int[] { 1 });
+					if (taken == null)
+						reply.result = 3;
+					else
+						player.Interactive = 0;
+					reply.mySelfData = player.SelfData();
+					reply.newItemDatas = player.Items.ToArray();
+					return reply;
+				}
 			}
 			return null;
 		}
 
-		// What the server sends on its own after a reply: the money of sold heroes after their removal.
+		// The interactions a day outside the VIP regions (PlayerParams.GetInteractive), the feeling
+		// a lesson adds (in tenths of a percent, 1000 the most) and the item that buys more.
+		const int Interactions = 10;
+		const int LessonGain = 10;
+		const int FavorabilityMax = 1000;
+		const uint InteractionItem = 1015;
+		// The recycling points' limit without the shop's additions (PlayerParams.GetRecyclingPointLimit).
+		const int RecyclingPointMax = 100000;
+
+		// The player's feeling record of a hero picture the player has a hero of (a new one at first).
+		static DB_HERO_FEELING Feeling(Player player, uint pic)
+		{
+			if (!player.Heroes.Exists(h => _HERODATA_.GetData(h.uXID) != null && _HERODATA_.GetData(h.uXID).uPicid == pic))
+				return null;
+			DB_HERO_FEELING feeling = player.Feelings.Find(f => f.uPic_XID == pic);
+			if (feeling == null)
+			{
+				feeling = new DB_HERO_FEELING();
+				feeling.lID = player.Feelings.Count + 1;
+				feeling.lAID = player.LoginID;
+				feeling.uPic_XID = pic;
+				player.Feelings.Add(feeling);
+			}
+			return feeling;
+		}
+
+		// What the server sends on its own after a reply: the money of sold heroes after their removal,
+		// the bag after a gear change, the money after a research (their replies carry neither).
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
-			if (player == null || request.ID != ProtocolID.C2M_FireHero)
+			if (player == null)
 				yield break;
-			M2C_FireHero fired = new M2C_FireHero();
-			fired.aAccResData = HeroesAndStages.AccResData(player);
-			yield return fired;
+			if (request.ID == ProtocolID.C2M_FireHero)
+			{
+				M2C_FireHero fired = new M2C_FireHero();
+				fired.aAccResData = HeroesAndStages.AccResData(player);
+				yield return fired;
+			}
+			else if (request.ID == ProtocolID.C2M_EquipItem)
+			{
+				M2C_ReloadItemData items = new M2C_ReloadItemData();
+				items.ItemData = player.Items.ToArray();
+				yield return items;
+			}
+			else if (request.ID == ProtocolID.C2M_TechResearch)
+				yield return HeroesAndStages.AccResData(player);
 		}
 
 		// A level-up spends the pot's exp up to the next level, or (MAXLEVELUP) to the highest level

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
-using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -271,12 +270,11 @@ namespace GameServerStandIn
 		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).
 		public static void DefaultGear(DB_HERO_DATA hero)
 		{
-			HeroesAndItems.LoadTables();
-			_HERODATA_ data = _HERODATA_.GetData(hero.uXID);
-			if (data != null)
+			XmlElement row = Row("hero.xml", hero.uXID);
+			if (row != null)
 			{
-				hero.uWeapon = data.uWeapon;
-				hero.uArmor = data.uArmor;
+				hero.uWeapon = (uint)Int(row, "weapon");
+				hero.uArmor = (uint)Int(row, "armor");
 			}
 		}
 
@@ -332,6 +330,7 @@ namespace GameServerStandIn
 			data.lExp = player.Exp;
 			data.nMeltingPotExp = player.MeltingPotExp;
 			data.nCharm = player.Charm;
+			data.nRecyclingPoint = player.RecyclingPoint;
 			data.lLastAPTime = player.LastAPTime;
 			return data;
 		}

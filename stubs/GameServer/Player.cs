@@ -20,6 +20,11 @@ namespace GameServerStandIn
 		// The melting pot's store of experience that hero level-ups draw on.
 		public int MeltingPotExp = 10000;
 		public int Charm;
+		public int RecyclingPoint;
+		// The princess's interactions used today, her feelings for the heroes and the techs researched.
+		public int Interactive;
+		public List<DB_HERO_FEELING> Feelings = new List<DB_HERO_FEELING>();
+		public List<uint> Techs = new List<uint>();
 		public long Flag;
 		// The moment the stamina bar was empty; it counts up from there, so a new player starts full.
 		public long LastAPTime = DateTime.Now.Ticks - TimeSpan.TicksPerDay;
@@ -42,6 +47,8 @@ namespace GameServerStandIn
 			data.nTotalFreePoints = FreePoints;
 			data.nMeltingPotExp = MeltingPotExp;
 			data.nCharms = Charm;
+			data.nRecyclingPoint = RecyclingPoint;
+			data.iInteractive = Interactive;
 			data.pAccount = Account;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
 			data.lLastAPTime = LastAPTime;
@@ -53,6 +60,7 @@ namespace GameServerStandIn
 			M2C_LoadMainWndData data = new M2C_LoadMainWndData();
 			data.HeroDats = Heroes.ToArray();
 			data.ItemDatas = Items.ToArray();
+			data.HeroFeelings = Feelings.ToArray();
 			data.Party = Heroes.Count > 0 ? new DB_PARTY[] { Party } : new DB_PARTY[0];
 			List<uint> pics = new List<uint>();
 			foreach (DB_HERO_DATA hero in Heroes)

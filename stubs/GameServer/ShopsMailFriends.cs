@@ -19,7 +19,7 @@ namespace GameServerStandIn
 		const int PoolLimit = 100;
 		// The heroes a draw gives, in turn by the player's hero count: the ones the role window offers
 		// and a recruit that the melting pot can take (no hero of ids 1001 to 1999 can be fed or sold).
-		static readonly uint[] s_PoolHeroes = { 1001u, 2150u, 1002u, 1003u };
+		static readonly uint[] s_PoolHeroes = { 1003u, 2150u, 1001u, 1002u };
 		// Draws made by each player (by login id).
 		static readonly Dictionary<long, int> s_Draws = new Dictionary<long, int>();
 		// The message board's messages by board type.
