@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 using TELRELIN.NetworkTasks;
 using UnityEngine;
@@ -11,9 +13,11 @@ namespace Oblefen.Tests
 	// server stand-in in this process, the title's login pressed): each job's buttons are pressed
 	// and the reply's handler is seen to reach PlayerParams and the window.
 	[Collection("GData")]
-	public class JobsHeroesBattleTests : IClassFixture<StartedClient>
+	public class JobsHeroesBattleTests : IClassFixture<StartedClient>, IDisposable
 	{
 		readonly StartedClient m_Client;
+		// The heroes a test adds, taken away after it.
+		readonly List<long> m_NewHeroes = new List<long>();
 
 		public JobsHeroesBattleTests(StartedClient client)
 		{
@@ -26,6 +30,15 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.lFlag == player.Flag, 10), "guide done");
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
+		}
+
+		public void Dispose()
+		{
+			foreach (long id in m_NewHeroes)
+			{
+				ServerPlayer().Heroes.RemoveAll(h => h.lUniqID == id);
+				GData.PlayerParams.m_HeroDatas.Remove(id);
+			}
 		}
 
 		GameServerStandIn.Player ServerPlayer()
@@ -55,23 +68,142 @@ namespace Oblefen.Tests
 		[Fact]
 		public void HeroListMenuAndLevelUp()
 		{
-			DB_HERO_DATA hero = ServerPlayer().Heroes[0];
+			// A hero of level 1 (the stage battle's test raises the others to 30, past a level-up).
+			long id = NewHero(1002).lUniqID;
+			DB_HERO_DATA hero = ServerPlayer().Heroes.Find(h => h.lUniqID == id);
 			int level = hero.nLevel;
 			m_Client.Press(MainScreen.self.m_MenuBtn[2].gameObject);
-			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.Count == 1, 10), "hero list");
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.Count == GData.PlayerParams.m_HeroDatas.Count, 10), "hero list");
 			m_Client.RunFor(0.5);
 
-			m_Client.Press(MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList[0].m_HeroClickObj.gameObject);
+			m_Client.Press(MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.First(b => b.m_HeroDBData.lUniqID == id).m_HeroClickObj.gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroMenuWnd>.m_Self != null, 10), "hero menu");
 			m_Client.RunFor(0.5);
 			m_Client.Press(GeneralWnd<HeroMenuWnd>.m_Self.m_Btns[0].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroLevelUpWnd>.m_Self != null, 10), "level-up window");
 			m_Client.RunFor(0.5);
 
+			// One level (the window keeps the mode last chosen).
+			m_Client.Press(GeneralWnd<HeroLevelUpWnd>.m_Self.m_LevelUpTypeBtn);
 			m_Client.Press(GeneralWnd<HeroLevelUpWnd>.m_Self.m_AlertWnd.m_OK);
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].nLevel == level + 1, 10), "hero raised");
 			Assert.Equal(level + 1, hero.nLevel);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroLevelUpWnd>.m_Self.m_Level_L.text == (level + 1).ToString(), 10), "window shows the new level");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// A new hero of the player's, as the server hands it over, and the client's copy of it.
+		DB_HERO_DATA NewHero(uint xid)
+		{
+			DB_HERO_DATA hero = new DB_HERO_DATA();
+			hero.lUniqID = m_Client.Server.Players.NextID();
+			hero.lAccID = GData.PlayerParams.m_SelfData.login_id;
+			hero.uXID = xid;
+			hero.nLevel = 1;
+			GameServerStandIn.HeroesAndStages.DefaultGear(hero);
+			ServerPlayer().Heroes.Add(hero);
+			m_NewHeroes.Add(hero.lUniqID);
+			NetworkTask.PostPacket(new C2M_LoadMainWndData());
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.ContainsKey(hero.lUniqID), 10), "new hero");
+			return GData.PlayerParams.m_HeroDatas[hero.lUniqID];
+		}
+
+		// Items put in the server's bag and reloaded by the client.
+		void GiveItem(uint xid)
+		{
+			GameServerStandIn.HeroesAndStages.GiveItem(ServerPlayer(), xid, 1);
+			NetworkTask.PostPacket(new C2M_ReloadItemData());
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(xid) == ServerPlayer().Items.Where(i => i.uXID == xid).Sum(i => i.uNum), 10), "item reloaded");
+		}
+
+		void PressYes()
+		{
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 10), "confirmation");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
+		}
+
+		// Job 5: the level-up window's top mode spends the melting pot up to the level its rank allows
+		// (25 at rank 1, the exp table's hero column), and the rank-up window's button, confirmed,
+		// takes the Rank Stone and the price and makes the hero its table's rank-up hero.
+		[Fact]
+		public void MaxLevelUpReachesTheRankCapAndRankUpTakesTheStone()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			DB_HERO_DATA hero = NewHero(1001);
+			int pot = player.MeltingPotExp;
+			MainScreen.self.OpenHeroLevelUpWnd(hero);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroLevelUpWnd>.m_Self != null && GeneralWnd<HeroLevelUpWnd>.m_Self.gameObject.activeInHierarchy, 10), "level-up window");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<HeroLevelUpWnd>.m_Self.m_MaxLevelUpTypeBtn);
+			m_Client.Press(GeneralWnd<HeroLevelUpWnd>.m_Self.m_AlertWnd.m_OK);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].nLevel == 25, 10), "raised to the cap");
+			Assert.Equal(pot - _EXPDATA_.g_HeroExp.GetExp(25), GData.PlayerParams.m_SelfData.nMeltingPotExp);
+			Assert.Equal(25, player.Heroes.Find(h => h.lUniqID == hero.lUniqID).nLevel);
+
+			GiveItem(6002);
+			player.Money = C2M_RankUp.COST_MONEY;
+			MainScreen.self.OpenHeroRankUpWnd(GData.PlayerParams.m_HeroDatas[hero.lUniqID]);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroRankUpWnd>.m_Self != null && GeneralWnd<HeroRankUpWnd>.m_Self.gameObject.activeInHierarchy, 10), "rank-up window");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<HeroRankUpWnd>.m_Self.m_MoneyRankUpBtn.gameObject);
+			PressYes();
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uXID == 1101, 10), "ranked up");
+			Assert.Equal(0u, GData.PlayerParams.GetItemNum(6002));
+			Assert.Equal(0, player.Money);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 6: the change window lists the bag's gear of the hero's colour; the chosen piece, paid
+		// for, goes on the hero and the piece it replaces comes back into the bag.
+		[Fact]
+		public void GearChangePutsTheItemOnAndTheOldPieceInTheBag()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			DB_HERO_DATA hero = NewHero(1001);
+			GiveItem(301);
+			player.Money = 2000;
+			MainScreen.self.OpenEquipChangeWnd(hero, (byte)EquipWnd_Ver2.EquipType.WEAPON);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<EquipChangeWnd_Ver2>.m_Self != null && GeneralWnd<EquipChangeWnd_Ver2>.m_Self.gameObject.activeInHierarchy && GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_EquipAreaGrid.GetComponentsInChildren<ItemObj>().Length == 1, 10), "the bag's blade");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_EquipAreaGrid.GetComponentsInChildren<ItemObj>()[0].m_Bg.gameObject);
+			m_Client.Press(GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_MoneyBtn.gameObject);
+			PressYes();
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uWeapon == 2011 && GData.PlayerParams.GetItemNum(305) > 0, 10), "blade on, old sword in the bag");
+			Assert.Equal(0u, GData.PlayerParams.GetItemNum(301));
+			Assert.Equal(0, player.Money);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 17, the princess: a lesson plays its scene and raises her feeling for the hero; with the
+		// day's interactions used up the window offers to buy more instead.
+		[Fact]
+		public void PrincessLessonPlaysItsSceneAndRaisesTheFeeling()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			DB_HERO_DATA hero = GData.PlayerParams.GetMainHero();
+			uint pic = _HERODATA_.GetData(hero.uXID).uPicid;
+			DB_HERO_FEELING before;
+			int favorability = GData.PlayerParams.m_HeroFeelings.TryGetValue(pic, out before) ? before.iFavorability : 0;
+			MainScreen.self.OpenPrincessWnd(hero);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PrincessWnd>.m_Self != null && GeneralWnd<PrincessWnd>.m_Self.gameObject.activeInHierarchy, 10), "princess");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<PrincessWnd>.m_Self.m_GotoBtns[6]);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<MeditationAnimeWnd>.m_Self != null && GeneralWnd<MeditationAnimeWnd>.m_Self.gameObject.activeInHierarchy, 10), "meditation scene");
+			Assert.Equal(favorability + 10, GData.PlayerParams.m_HeroFeelings[pic].iFavorability);
+			Assert.Equal(player.Interactive, GData.PlayerParams.m_SelfData.iInteractive);
+
+			GeneralWnd<LikeAbilityWnd>.DestroyWnd();
+			player.Interactive = 10;
+			m_Client.Press(GeneralWnd<PrincessWnd>.m_Self.m_GotoBtns[6]);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 10), "buy more interactions");
+			Assert.True(GeneralWnd<LikeAbilityWnd>.m_Self == null, "no lesson");
+			GeneralWnd<AlertYesNo>.DestroyWnd();
+			player.Interactive = 0;
+			GeneralWnd<PrincessWnd>.DestroyWnd();
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
 		}
