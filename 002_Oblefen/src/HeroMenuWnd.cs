@@ -112,6 +112,7 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 	private void Start()
 	{
 		UIEventListener.Get(m_Btns[0].gameObject).onClick = OnClickToLevelUp;
+		UIEventListener.Get(m_Btns[1].gameObject).onClick = OnClickToMaxLevelUp;
 		UIEventListener.Get(m_Btns[2].gameObject).onClick = OnClickToEquipment;
 		UIEventListener.Get(m_Btns[3].gameObject).onClick = OnClickToRankUpSystem;
 		UIEventListener.Get(m_Btns[4].gameObject).onClick = OnClickToHeroDetail;
@@ -369,6 +370,11 @@ public class HeroMenuWnd : GeneralWnd<HeroMenuWnd>
 	private void OnClickToLevelUp(GameObject go)
 	{
 		OnClickBtn(SubsetType.LEVEL_UP);
+	}
+
+	private void OnClickToMaxLevelUp(GameObject go)
+	{
+		OnClickBtn(SubsetType.MAX_LEVEL_UP);
 	}
 
 	private void OnClickToEquipment(GameObject go)
