@@ -1,0 +1,282 @@
+// Stands in for the game's server: the PvP arena (each player's defence team and ladder rank, the
+// defenders to challenge, fights decided by the library's battle calculation as the client replays
+// them), the ranking boards of the players it holds, and the immediate battle's window data.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using TELRELIN.Battle;
+using TELRELIN.GameData;
+using TELRELIN.Network;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+
+namespace GameServerStandIn
+{
+	public static class PvPAndRankings
+	{
+		// The fights a player has a day, and the PvP points a win and a loss bring.
+		const int DailyFights = 5;
+		const int WinPoints = 10;
+		const int LosePoints = 2;
+		// M2C_StartPvPBattle.result as the client reads it (its E_PVP_BATTLE_RESULT).
+		const int Success = 0, NoMoreLimit = 4, AttackSelf = 5, InvalidData = 6;
+
+		class Arena
+		{
+			public int Fights = DailyFights;
+			public int Points;
+			public int BestRank;
+			// The defence team the player set, with its places' flags; none until it is set.
+			public DB_HERO_DATA[] Team = new DB_HERO_DATA[0];
+		}
+
+		static readonly Dictionary<long, Arena> s_Arenas = new Dictionary<long, Arena>();
+		// The ladder, first place first: a player comes in at the bottom when first seen in the arena.
+		static readonly List<long> s_Ladder = new List<long>();
+		static readonly Random s_Random = new Random();
+
+		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players)
+		{
+			if (player == null)
+				return null;
+			lock (s_Arenas)
+			{
+				switch (request.ID)
+				{
+				case ProtocolID.C2M_GetPvPBattleData:
+					{
+						M2C_GetPvPBattleData reply = new M2C_GetPvPBattleData();
+						reply.playerPvPData = PvPData(player, false);
+						reply.defenderPvPDatas = Defenders(player, players);
+						return reply;
+					}
+				case ProtocolID.C2M_SetPvPTeam:
+					{
+						C2M_SetPvPTeam req = (C2M_SetPvPTeam)request;
+						ArenaOf(player).Team = Array.FindAll(req.playerPvPData.cHeroDatas ?? new DB_HERO_DATA[0], h => h != null && h.lUniqID != 0 && player.Heroes.Exists(mine => mine.lUniqID == h.lUniqID));
+						M2C_SetPvPTeam reply = new M2C_SetPvPTeam();
+						reply.playerPvPData = PvPData(player, false);
+						reply.defenderPvPDatas = Defenders(player, players);
+						return reply;
+					}
+				case ProtocolID.C2M_StartPvPBattle:
+					return StartPvPBattle((C2M_StartPvPBattle)request, player, players);
+				case ProtocolID.C2M_GetRanking:
+					{
+						C2M_GetRanking req = (C2M_GetRanking)request;
+						if (req.eType != (byte)C2M_GetRanking.RankingType.PLAYER_RANK && req.eType != (byte)C2M_GetRanking.RankingType.PLAYER_PVP)
+							return null;
+						M2C_GetRanking reply = new M2C_GetRanking();
+						reply.eType = req.eType;
+						reply.cRankingDatas = Ranking(req.eType == (byte)C2M_GetRanking.RankingType.PLAYER_PVP, players);
+						RANKING_DATA mine = Array.Find(reply.cRankingDatas, r => r.lPlayerID == player.LoginID);
+						reply.iMyRank = mine != null ? mine.iRankingInt : 0;
+						return reply;
+					}
+				case ProtocolID.C2M_GetImmediateData:
+					{
+						// The window opens on the schedule the server sends with the events' (GuildsAndEvents).
+						M2C_GetImmediateData reply = new M2C_GetImmediateData();
+						reply.aImmediateScheduleData = GuildsAndEvents.BasicEventData(player).aImmdiateSchdule;
+						reply.lEndTime = reply.aImmediateScheduleData.lCleartime;
+						reply.iActID = reply.aImmediateScheduleData.iPicID;
+						reply.aImmediateData.lAID = player.LoginID;
+						reply.aImmediateData.pName = player.Name;
+						reply.aImmediateData.ilevel = player.Level;
+						reply.aImmediateData.lMainHeroXID = player.Heroes.Count > 0 ? player.Heroes[0].uXID : 0;
+						return reply;
+					}
+				}
+			}
+			return null;
+		}
+
+		static M2C_StartPvPBattle StartPvPBattle(C2M_StartPvPBattle req, Player player, PlayerStore players)
+		{
+			M2C_StartPvPBattle reply = new M2C_StartPvPBattle();
+			Player defender = players.Find(req.defenderPvPData.laid);
+			Arena arena = ArenaOf(player);
+			DB_HERO_DATA[] attackers = Array.FindAll(req.playerHeroData ?? new DB_HERO_DATA[0], h => h != null && h.lUniqID != 0);
+			if (defender == player)
+				reply.result = AttackSelf;
+			else if (arena.Fights <= 0)
+				reply.result = NoMoreLimit;
+			else if (defender == null || attackers.Length == 0 || !Array.TrueForAll(attackers, h => player.Heroes.Exists(mine => mine.lUniqID == h.lUniqID)))
+				reply.result = InvalidData;
+			if (reply.result != Success)
+			{
+				reply.playerPvPData = PvPData(player, false);
+				return reply;
+			}
+			reply.pPvPBattle.nSeed = s_Random.Next(1, int.MaxValue);
+			reply.pPvPBattle.cPlayerHeros = attackers;
+			reply.pPvPBattle.cDefenderHeros = PvPData(defender, true).cHeroDatas;
+			reply.bWinOrLose = AttackerWins(reply.pPvPBattle);
+			arena.Fights--;
+			arena.Points += reply.bWinOrLose ? WinPoints : LosePoints;
+			// A win over a player placed higher takes that player's place.
+			int rank = s_Ladder.IndexOf(player.LoginID), defenderRank = s_Ladder.IndexOf(defender.LoginID);
+			if (reply.bWinOrLose && defenderRank < rank)
+			{
+				s_Ladder[rank] = defender.LoginID;
+				s_Ladder[defenderRank] = player.LoginID;
+				reply.iChangeRank = rank - defenderRank;
+			}
+			reply.playerPvPData = PvPData(player, false);
+			reply.defenderPvPDatas = Defenders(player, players);
+			GameServer.Log("map", "PvP " + player.Name + " against " + defender.Name + ": " + (reply.bWinOrLose ? "won" : "lost") + ", rank " + reply.playerPvPData.iRank);
+			return reply;
+		}
+
+		static Arena ArenaOf(Player player)
+		{
+			Arena arena;
+			if (!s_Arenas.TryGetValue(player.LoginID, out arena))
+			{
+				s_Arenas[player.LoginID] = arena = new Arena();
+				s_Ladder.Add(player.LoginID);
+				arena.BestRank = s_Ladder.Count;
+			}
+			return arena;
+		}
+
+		// The player's arena data; a defender who set no team defends with the party.
+		static PVP_BATTLE_DATA PvPData(Player player, bool defending)
+		{
+			Arena arena = ArenaOf(player);
+			PVP_BATTLE_DATA data = new PVP_BATTLE_DATA();
+			data.laid = player.LoginID;
+			data.iRank = s_Ladder.IndexOf(player.LoginID) + 1;
+			arena.BestRank = Math.Min(arena.BestRank, data.iRank);
+			data.iHistoryRank = arena.BestRank;
+			data.iPvPPoint = arena.Points;
+			data.bPvPCount = (byte)arena.Fights;
+			data.cHeroDatas = arena.Team.Length > 0 || !defending ? arena.Team : PartyTeam(player);
+			data.uMainHeroID = data.cHeroDatas.Length > 0 ? data.cHeroDatas[0].uXID : player.Heroes.Count > 0 ? player.Heroes[0].uXID : 0;
+			data.sNameString = player.Name;
+			data.sLevelString = player.Level.ToString();
+			return data;
+		}
+
+		// The party's heroes at their places (Main1 to Main4 take the defence places 1 to 4).
+		static DB_HERO_DATA[] PartyTeam(Player player)
+		{
+			DB_PARTY party = player.Party;
+			long[] ids = { party.lMain1, party.lMain2, party.lMain3, party.lMain4 };
+			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
+			List<DB_HERO_DATA> team = new List<DB_HERO_DATA>();
+			for (int i = 0; i < ids.Length; i++)
+			{
+				DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == ids[i] && ids[i] != 0);
+				if (hero == null)
+					continue;
+				hero.Pack();
+				DB_HERO_DATA copy = new DB_HERO_DATA();
+				copy.Unpack(hero.Data);
+				copy.uFlag |= places[i];
+				team.Add(copy);
+			}
+			return team.ToArray();
+		}
+
+		// The other players with heroes, the ones placed nearest above first.
+		static PVP_BATTLE_DATA[] Defenders(Player player, PlayerStore players)
+		{
+			List<Player> others = players.All().FindAll(p => p != player && p.Heroes.Count > 0);
+			others.ForEach(p => ArenaOf(p));
+			int rank = s_Ladder.IndexOf(player.LoginID);
+			others.Sort((a, b) => Math.Abs(s_Ladder.IndexOf(a.LoginID) - rank + 0.5).CompareTo(Math.Abs(s_Ladder.IndexOf(b.LoginID) - rank + 0.5)));
+			return others.Select(p => PvPData(p, true)).ToArray();
+		}
+
+		// The players the server holds with a role, by level (and exp) or by their arena place.
+		static RANKING_DATA[] Ranking(bool pvp, PlayerStore players)
+		{
+			List<Player> ranked = players.All().FindAll(p => p.Heroes.Count > 0);
+			if (pvp)
+			{
+				ranked.ForEach(p => ArenaOf(p));
+				ranked.Sort((a, b) => s_Ladder.IndexOf(a.LoginID).CompareTo(s_Ladder.IndexOf(b.LoginID)));
+			}
+			else
+				ranked.Sort((a, b) => b.Level != a.Level ? b.Level.CompareTo(a.Level) : b.Exp.CompareTo(a.Exp));
+			RANKING_DATA[] rows = new RANKING_DATA[ranked.Count];
+			for (int i = 0; i < rows.Length; i++)
+			{
+				Player p = ranked[i];
+				PVP_BATTLE_DATA arena = pvp ? PvPData(p, true) : null;
+				rows[i] = new RANKING_DATA();
+				rows[i].lRankerID = p.LoginID;
+				rows[i].lPlayerID = p.LoginID;
+				rows[i].iRankingInt = i + 1;
+				rows[i].sNameString = p.Name;
+				rows[i].sLevelString = p.Level.ToString();
+				rows[i].uMainHeroID = p.Heroes[0].uXID;
+				rows[i].sConditionValueString = pvp ? arena.iPvPPoint.ToString() : p.Exp.ToString();
+				rows[i].uPvPTeamHeroID = pvp ? arena.cHeroDatas.Select(h => h.uXID).ToArray() : new uint[0];
+			}
+			return rows;
+		}
+
+		class PvPBattle : BattleCalc
+		{
+			public bool Won;
+			public override void BattleWin() { base.BattleWin(); Won = true; }
+		}
+
+		// The fight as the client replays it (MainTask.M2C_StartPvPBattle, BattleWnd.OpenPvPBattle and
+		// its AutoProcess): the heroes at their flagged places, both sides attacking by turns from the
+		// seed, the attackers losing past round 100.
+		static bool AttackerWins(PVP_CREATE_BATTLE fight)
+		{
+			LoadBattleTables();
+			PvPBattle battle = new PvPBattle();
+			Dictionary<byte, List<uint>> buffs = new Dictionary<byte, List<uint>>();
+			for (byte i = 0; i < 7; i++)
+				buffs[i] = new List<uint>();
+			if (battle.StartNewPvPBattle(fight.nSeed, Heroes(fight.cPlayerHeros, false), Heroes(fight.cDefenderHeros, true), buffs) != 0)
+				return true;
+			for (int step = 0; battle.bActive && step < 100000; step++)
+			{
+				battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, battle.cActTeam, battle.SearchToAct(battle.cActTeam)));
+				if (battle.m_nRound > 100)
+					battle.WaveEnd(true);
+			}
+			return battle.Won;
+		}
+
+		static CHero[] Heroes(DB_HERO_DATA[] heroes, bool left)
+		{
+			byte team = BattleCalc.TeamIndex(left);
+			TechBonus bonus = _WORKSHOPDATA_.GetTechBonus(new uint[0]);
+			return heroes.Select(h => new CHero(new CHero(h, bonus, Place(h.uFlag), team).GetCHeroData, team)).ToArray();
+		}
+
+		// The place of a hero's flag, as MainTask.M2C_StartPvPBattle reads it.
+		static int Place(uint flag)
+		{
+			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
+			int place = Array.FindIndex(places, p => (flag & p) != 0);
+			return place < 0 ? 0 : place;
+		}
+
+		// The battle's tables from the setting pack, unless the client in this process has loaded them.
+		static void LoadBattleTables()
+		{
+			if (_GAMEDATA_<uint, _HERODATA_>.GetMaxCount() > 0)
+				return;
+			string root = Program.FindRoot();
+			string[] heroTables = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), "hero.xml", SearchOption.AllDirectories);
+			if (heroTables.Length == 0)
+				return;
+			string folder = Path.GetDirectoryName(heroTables[0]);
+			Func<string, List<System.Collections.Hashtable>> rows = name => _GAMEDATA_.LoadData(new XmlTextReader(Path.Combine(folder, name + ".xml")));
+			_GAMEDATA_<_HEROGROUPDATA_>.Load(rows("herogroup"), string.Empty);
+			_GAMEDATA_<_HERODATA_>.Load(rows("hero"), string.Empty);
+			_GAMEDATA_<_EQUIPDATA_>.Load(rows("equip"), string.Empty);
+			_GAMEDATA_<_SKILLDATA_>.Load(rows("skill"), string.Empty);
+			_GAMEDATA_<_BUFFDATA_>.Load(rows("buff"), string.Empty);
+		}
+	}
+}
