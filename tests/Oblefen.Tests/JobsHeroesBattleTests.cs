@@ -156,15 +156,13 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
-		// Job 6: the change window lists the bag's gear of the hero's colour; the chosen piece, paid
-		// for, goes on the hero and the piece it replaces comes back into the bag.
+		// Job 6: the change window lists the bag's gear of the hero's colour; the chosen piece goes on
+		// the hero and the piece it replaces comes back into the bag.
 		[Fact]
 		public void GearChangePutsTheItemOnAndTheOldPieceInTheBag()
 		{
-			GameServerStandIn.Player player = ServerPlayer();
 			DB_HERO_DATA hero = NewHero(1001);
 			GiveItem(301);
-			player.Money = 2000;
 			MainScreen.self.OpenEquipChangeWnd(hero, (byte)EquipWnd_Ver2.EquipType.WEAPON);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<EquipChangeWnd_Ver2>.m_Self != null && GeneralWnd<EquipChangeWnd_Ver2>.m_Self.gameObject.activeInHierarchy && GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_EquipAreaGrid.GetComponentsInChildren<ItemObj>().Length == 1, 10), "the bag's blade");
 			m_Client.RunFor(0.5);
@@ -173,7 +171,6 @@ namespace Oblefen.Tests
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uWeapon == 2011 && GData.PlayerParams.GetItemNum(305) > 0, 10), "blade on, old sword in the bag");
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(301));
-			Assert.Equal(0, player.Money);
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
 		}
