@@ -1,4 +1,4 @@
-// Stands in for the game's server: the replies of hero level-up, item reload, party saving, stage
+// Stands in for the game's server: the replies of item reload, party saving, stage
 // battles, their verification and raids that carry the player's own heroes, items, party, resources
 // and cleared maps, with the rewards, stamina and levels of the setting pack's map and exp tables.
 using System;
@@ -23,25 +23,6 @@ namespace GameServerStandIn
 				return null;
 			switch (request.ID)
 			{
-			case ProtocolID.C2M_LevelUpHero:
-				{
-					C2M_LevelUpHero req = (C2M_LevelUpHero)request;
-					M2C_UpdataLevelUp reply = new M2C_UpdataLevelUp();
-					DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lUniqID);
-					reply.accResData = AccResData(player);
-					if (hero == null)
-					{
-						reply.cResultType = (byte)C2M_LevelUpHero.HeroLeveUpType.F_NO_HERO;
-						return reply;
-					}
-					reply.lExpOld = hero.lExp;
-					reply.nLevelOld = hero.nLevel;
-					hero.nLevel++;
-					reply.cResultType = (byte)C2M_LevelUpHero.HeroLeveUpType.LEVELUP;
-					reply.bUpdateSuccess = true;
-					reply.HeroData = hero;
-					return reply;
-				}
 			case ProtocolID.C2M_ReloadItemData:
 				{
 					M2C_ReloadItemData reply = new M2C_ReloadItemData();
@@ -291,35 +272,13 @@ namespace GameServerStandIn
 		}
 
 		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).
-		static Dictionary<uint, uint[]> s_Gear;
-
 		public static void DefaultGear(DB_HERO_DATA hero)
 		{
-			lock (s_Maps)
+			XmlElement row = Row("hero.xml", hero.uXID);
+			if (row != null)
 			{
-				if (s_Gear == null)
-				{
-					s_Gear = new Dictionary<uint, uint[]>();
-					string root = Program.FindRoot();
-					string[] tables = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), "hero.xml", SearchOption.AllDirectories);
-					if (tables.Length > 0)
-					{
-						XmlDocument doc = new XmlDocument();
-						doc.Load(tables[0]);
-						foreach (XmlElement row in doc.GetElementsByTagName("row"))
-						{
-							uint id, weapon, armor;
-							if (uint.TryParse(row.GetAttribute("id"), out id) && uint.TryParse(row.GetAttribute("weapon"), out weapon) && uint.TryParse(row.GetAttribute("armor"), out armor))
-								s_Gear[id] = new uint[] { weapon, armor };
-						}
-					}
-				}
-				uint[] gear;
-				if (s_Gear.TryGetValue(hero.uXID, out gear))
-				{
-					hero.uWeapon = gear[0];
-					hero.uArmor = gear[1];
-				}
+				hero.uWeapon = (uint)Int(row, "weapon");
+				hero.uArmor = (uint)Int(row, "armor");
 			}
 		}
 
@@ -376,6 +335,8 @@ namespace GameServerStandIn
 			data.nMeltingPotExp = player.MeltingPotExp;
 			data.nAchievement = player.Achievement;
 			data.nCasinoCoin = player.CasinoCoin;
+			data.nCharm = player.Charm;
+			data.nRecyclingPoint = player.RecyclingPoint;
 			data.lLastAPTime = player.LastAPTime;
 			return data;
 		}
