@@ -106,6 +106,10 @@ namespace GameServerStandIn
 					m_Agent.Think();
 					m_Map.Think();
 					m_Battle.Think();
+					// What is waiting for a player, for what another player did, goes on its map link.
+					foreach (TcpEndPoint endpoint in m_Map.GetEndPointList())
+						foreach (ProtocolBase push in ShopsMailFriends.TakePushes(endpoint.PrivateObject as Player))
+							Send("map", endpoint, push);
 				}
 				catch (Exception e)
 				{
@@ -150,11 +154,14 @@ namespace GameServerStandIn
 			Log(server, "-> " + reply.GetType().Name + (sent == NetworkError.Success ? string.Empty : " (not sent: " + sent + ")"));
 			// What the server sends on its own after that reply.
 			foreach (ProtocolBase push in System.Linq.Enumerable.Concat(HeroesAndStages.After(request, endpoint.PrivateObject as Player), ShopsMailFriends.After(request, endpoint.PrivateObject as Player)))
-			{
-				push.Pack();
-				endpoint.SendProtocol(push);
-				Log(server, "-> " + push.GetType().Name);
-			}
+				Send(server, endpoint, push);
+		}
+
+		void Send(string server, TcpEndPoint endpoint, ProtocolBase push)
+		{
+			push.Pack();
+			endpoint.SendProtocol(push);
+			Log(server, "-> " + push.GetType().Name);
 		}
 
 		ProtocolBase Answer(TcpEndPoint endpoint, ProtocolBase request)
@@ -200,7 +207,10 @@ namespace GameServerStandIn
 					// Every system the client can switch on (point purchase, shops, message board...) is on.
 					reply.lSystemSwitch = -1L;
 					if (reply.is_succeeded)
+					{
 						endpoint.PrivateObject = player;
+						ShopsMailFriends.LoginGifts(player, reply);
+					}
 					return reply;
 				}
 			case ProtocolID.C2M_CreateRole:

@@ -218,6 +218,7 @@ namespace GameServerStandIn
 			M2C_AccResData data = new M2C_AccResData();
 			data.nLevel = player.Level;
 			data.nMoney = player.Money;
+			data.nCharm = player.Charms;
 			data.lExp = player.Exp;
 			data.nMeltingPotExp = player.MeltingPotExp;
 			data.lLastAPTime = player.CreatedTicks - TimeSpan.TicksPerDay;

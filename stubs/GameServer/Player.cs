@@ -17,6 +17,11 @@ namespace GameServerStandIn
 		public long Exp;
 		public int Money = 1000;
 		public int FreePoints = 100;
+		public int Charms;
+		// The day's and the week's gifts given: how many this month and week, and when last.
+		public byte DailyGiftCount;
+		public byte WeeklyGiftCount;
+		public long DailyGiftTime;
 		// The melting pot's store of experience that hero level-ups draw on.
 		public int MeltingPotExp = 10000;
 		public long Flag;
@@ -38,6 +43,10 @@ namespace GameServerStandIn
 			data.nMoney = Money;
 			data.nFreePoints = FreePoints;
 			data.nTotalFreePoints = FreePoints;
+			data.nCharms = Charms;
+			data.cDailyGiftCount = DailyGiftCount;
+			data.cWeeklyGiftCount = WeeklyGiftCount;
+			data.lDailyGiftTime = DailyGiftTime;
 			data.nMeltingPotExp = MeltingPotExp;
 			data.pAccount = Account;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
@@ -52,13 +61,8 @@ namespace GameServerStandIn
 			data.HeroDats = Heroes.ToArray();
 			data.ItemDatas = Items.ToArray();
 			data.Party = Heroes.Count > 0 ? new DB_PARTY[] { Party } : new DB_PARTY[0];
-			List<uint> pics = new List<uint>();
-			foreach (DB_HERO_DATA hero in Heroes)
-			{
-				if (!pics.Contains(hero.uXID))
-					pics.Add(hero.uXID);
-			}
-			data.uHeroPicIDs = pics.ToArray();
+			data.uHeroPicIDs = ShopsMailFriends.HeroPics(this);
+			data.FriendDatas = ShopsMailFriends.FriendDatas(this);
 			return data;
 		}
 

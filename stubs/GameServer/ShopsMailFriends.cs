@@ -1,9 +1,13 @@
-// Stands in for the game's server: the replies of drawing, the shops, mail, the friends and the
-// message board that the client's handlers take under another name than the request's, or that
-// carry what the request named (the shop's product type, the mail page), the player's new hero, the
-// player's mail or the board's messages.
+// Stands in for the game's server: drawing from the draw pools, the shops' goods and purchases, the
+// mail with its attachments, the gift box, the daily and weekly gifts, the friends, the invite codes
+// and the message board, from the player state it keeps (money, points, charms, items, heroes) and
+// the setting pack's tables; and what it sends a player on its own for what another player did.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Xml;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -11,28 +15,61 @@ namespace GameServerStandIn
 {
 	public static class ShopsMailFriends
 	{
-		// The stand-in's one draw pool: a hero draw paid in money (currency 2), drawType 0 (a hero
-		// pool that the client shows from the start), no banner picture; the client shows a hero
-		// pool only while it has draws left, so each player has PoolLimit of each kind.
-		const long PoolID = 1;
-		const int PoolPrice = 100;
-		const int PoolLimit = 100;
-		// The heroes a draw gives: the ones the role window offers.
-		static readonly uint[] s_PoolHeroes = { 1001u, 1002u, 1003u };
+		// A draw pool: the kind of draw that the client tells by drawType (CalculationsData.WhatToDraw:
+		// 0 to 12 draw heroes, 13 to 17 items), its prices in money (currency 2) and what it gives.
+		class Pool
+		{
+			public long ID;
+			public byte DrawType;
+			public int OnePrice;
+			public int TenPrice;
+			public uint[] Heroes;
+			public uint[] Items;
+		}
+
+		// The hero pool (drawType 0, the one the client shows from the start) gives the heroes the role
+		// window offers; the item pool gives items of the item table. Draws are not limited (-1).
+		static readonly Pool[] s_Pools =
+		{
+			new Pool { ID = 1, DrawType = 0, OnePrice = 100, TenPrice = 500, Heroes = new uint[] { 1001, 1002, 1003 } },
+			new Pool { ID = 2, DrawType = 13, OnePrice = 50, TenPrice = 250, Items = new uint[] { 6001, 6002, 1014 } },
+		};
 		static readonly Random s_Random = new Random();
-		// Draws made by each player (by login id).
-		static readonly Dictionary<long, int> s_Draws = new Dictionary<long, int>();
+		static long s_NextUniqID = DateTime.Now.Ticks;
+
+		// A shop's goods: the point shop's (product type 1) priced in points, the charm shop's (2) in
+		// charms; a charm shop hero (cShopProductType 2) is a special item that holds the hero.
+		static readonly DB_SHOP_ITEM_DATA[] s_Goods =
+		{
+			Goods(501, 1, 1, 6001, "Potion", 10),
+			Goods(502, 1, 1, 6002, "Rank Stone", 30),
+			Goods(503, 1, 1, 1014, "Revive Stone", 500),
+			Goods(511, 2, 2, 601, "Belis", 300),
+			Goods(512, 2, 1, 6001, "Potion", 20),
+		};
+		// What each player bought (by product id), for the shops' limits.
+		static readonly Dictionary<Player, Dictionary<uint, int>> s_Bought = new Dictionary<Player, Dictionary<uint, int>>();
+
 		// The message board's messages by board type.
 		static readonly Dictionary<long, List<DB_MSG_DATA>> s_Boards = new Dictionary<long, List<DB_MSG_DATA>>();
 		static int s_NextMsgID = 1;
 		// Each player's received mail (by login id), and the money a mail costs its sender, as the
-		// client's mail window states it.
+		// client's mail window states it. A new player finds two mails from the game (cType 1) with
+		// money, points and an item attached.
 		static readonly Dictionary<long, List<DB_MAIL>> s_Mails = new Dictionary<long, List<DB_MAIL>>();
 		static long s_NextMailID = 1;
 		const int MailCost = 100;
-		// Each player's friend entries (by login id): the other player's login id and its state
-		// (DB_FRIEND_DATA.AID_UNACCEPT: asked, FAID_UNACCEPT: asked by the other, FRIEND).
-		static readonly Dictionary<long, Dictionary<long, uint>> s_Friends = new Dictionary<long, Dictionary<long, uint>>();
+		// Each player's gift box; a new player finds two gifts in it.
+		static readonly Dictionary<Player, List<DB_GIFTBOX_DATA>> s_GiftBoxes = new Dictionary<Player, List<DB_GIFTBOX_DATA>>();
+		// Each player's friend entries: the other player and its state (DB_FRIEND_DATA.AID_UNACCEPT:
+		// asked, FAID_UNACCEPT: asked by the other, FRIEND).
+		static readonly Dictionary<Player, Dictionary<Player, uint>> s_Friends = new Dictionary<Player, Dictionary<Player, uint>>();
+		// The invite quest (quest table type 7, INVITE_REWARD) that entering another player's invite
+		// code completes, and who entered whose code.
+		const uint InviteQuestID = 1801;
+		static readonly Dictionary<Player, Player> s_Invited = new Dictionary<Player, Player>();
+		// What the server sends a player on its own, for what another player did.
+		static readonly Dictionary<Player, List<ProtocolBase>> s_Pushes = new Dictionary<Player, List<ProtocolBase>>();
 
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players)
@@ -44,42 +81,63 @@ namespace GameServerStandIn
 			case ProtocolID.C2M_GetDrawcardSchedule:
 				{
 					M2C_GetDrawcardSchedule reply = new M2C_GetDrawcardSchedule();
-					reply.drawcardDatas = new DRAWCARD_DATA_EX[] { Pool(player) };
+					reply.drawcardDatas = Array.ConvertAll(s_Pools, pool => PoolData(pool));
 					return reply;
 				}
 			case ProtocolID.C2M_DrawCardNew:
+			case ProtocolID.C2M_DrawItem:
 				{
+					bool items = request.ID == ProtocolID.C2M_DrawItem;
+					byte type = items ? ((C2M_DrawItem)request).cType : ((C2M_DrawCardNew)request).cType;
+					bool ten = items ? ((C2M_DrawItem)request).bTenDraw : ((C2M_DrawCardNew)request).bTenDraw;
+					Pool pool = Array.Find(s_Pools, p => p.DrawType == type && (p.Items != null) == items);
+					int price = pool == null ? 0 : ten ? pool.TenPrice : pool.OnePrice;
+					// The guide's first single draw of the hero pool is free, as the client sends it.
+					if (!ten && type == 0 && (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD) == 0)
+						price = 0;
+					// A refusal is answered as the client reads one for either kind (M2C_DrawCard's result).
+					if (pool == null || player.Money < price)
+					{
+						M2C_DrawCard refused = new M2C_DrawCard();
+						refused.cResult = (byte)(pool == null ? M2C_DrawCard.RESULT.DATA_ERROR : M2C_DrawCard.RESULT.NO_MONEY);
+						return refused;
+					}
+					player.Money -= price;
+					uint[] drawn = new uint[ten ? 10 : 1];
+					lock (s_Random)
+						for (int i = 0; i < drawn.Length; i++)
+							drawn[i] = (items ? pool.Items : pool.Heroes)[s_Random.Next((items ? pool.Items : pool.Heroes).Length)];
+					DB_DRAWCARDLIMIT_DATA limit = new DB_DRAWCARDLIMIT_DATA();
+					limit.scheduleID = pool.ID;
+					if (items)
+					{
+						M2C_DrawItem itemReply = new M2C_DrawItem();
+						foreach (uint xid in drawn)
+							GiveItem(player, xid, 1);
+						itemReply.getItemList = drawn;
+						itemReply.dbItemData = player.Items.ToArray();
+						itemReply.dbDrawcardLimit = limit;
+						return itemReply;
+					}
 					M2C_DrawCard reply = new M2C_DrawCard();
-					if (player.Money < PoolPrice)
-					{
-						reply.cResult = (byte)M2C_DrawCard.RESULT.NO_MONEY;
-						return reply;
-					}
-					player.Money -= PoolPrice;
-					DB_HERO_DATA hero = new DB_HERO_DATA();
-					hero.lUniqID = DateTime.Now.Ticks;
-					hero.uXID = s_PoolHeroes[s_Random.Next(s_PoolHeroes.Length)];
-					hero.nLevel = 1;
-					hero.lAccID = player.LoginID;
-					player.Heroes.Add(hero);
-					lock (s_Draws)
-					{
-						int draws;
-						s_Draws.TryGetValue(player.LoginID, out draws);
-						s_Draws[player.LoginID] = draws + 1;
-					}
-					reply.dbHeroData = new DB_HERO_DATA[] { hero };
+					reply.dbHeroData = Array.ConvertAll(drawn, xid => GiveHero(player, xid));
+					reply.uHeroPicIDs = HeroPics(player);
 					reply.cResult = (byte)M2C_DrawCard.RESULT.OK;
-					reply.dbDrawcardLimit = Pool(player).dbDrawcardLimit;
+					reply.dbDrawcardLimit = limit;
 					return reply;
 				}
 			case ProtocolID.C2M_GetShopProduct:
 				{
-					// The product lists stay empty: the stand-in sells nothing.
 					M2C_GetShopProduct reply = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
 					reply.ProductType = ((C2M_GetShopProduct)request).ProductType;
+					if (reply.ProductType == 1)
+						reply.pointProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS);
+					else if (reply.ProductType == 2)
+						reply.charmProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.CHARMS);
 					return reply;
 				}
+			case ProtocolID.C2M_BuyShopItem:
+				return Buy((C2M_BuyShopItem)request, player);
 			case ProtocolID.C2M_GetMsgDatas:
 				return Board(((C2M_GetMsgDatas)request).type, player);
 			case ProtocolID.C2M_AddMsgData:
@@ -183,6 +241,92 @@ namespace GameServerStandIn
 					}
 					return reply;
 				}
+			case ProtocolID.C2M_GetMailGift:
+				{
+					// The attachment is given once: 1 answers a mail that is gone or already taken.
+					M2C_GetMailGift reply = new M2C_GetMailGift();
+					DB_MAIL mail;
+					lock (s_Mails)
+					{
+						mail = Mails(player.LoginID).Find(m => m.lID == ((C2M_GetMailGift)request).lID && m.cType == 1 && !m.bIsGet);
+						if (mail != null)
+							mail.bIsGet = true;
+					}
+					reply.eResult = (byte)(mail == null ? 1 : 0);
+					if (mail != null)
+					{
+						player.Money += (int)mail.iMoney;
+						player.FreePoints += (int)mail.iFreepoints;
+						if (mail.iItemID != 0)
+							GiveItem(player, (uint)mail.iItemID, 1);
+						reply.aDBMail = mail;
+					}
+					reply.aUpdateItem = player.Items.ToArray();
+					reply.aAccResData = HeroesAndStages.AccResData(player);
+					reply.aPointsData = HeroesAndStages.PointsData(player);
+					return reply;
+				}
+			case ProtocolID.C2M_LoadGiftBoxList:
+				{
+					M2C_LoadGiftBoxList reply = new M2C_LoadGiftBoxList();
+					lock (s_GiftBoxes)
+					{
+						reply.iTotalCount = GiftBox(player).Count;
+						reply.cGiftBoxDatas = GiftBox(player).ToArray();
+					}
+					return reply;
+				}
+			case ProtocolID.C2M_GetGiftBox:
+				{
+					// One gift by its id, or (id 0) every gift of the box; 1 answers a gift that is gone.
+					long id = ((C2M_GetGiftBox)request).lID;
+					M2C_GetGiftBox reply = new M2C_GetGiftBox();
+					List<DB_GIFTBOX_DATA> taken;
+					lock (s_GiftBoxes)
+					{
+						taken = GiftBox(player).FindAll(g => id == 0 || g.lID == id);
+						GiftBox(player).RemoveAll(g => taken.Contains(g));
+						reply.cGiftBoxDatas = GiftBox(player).ToArray();
+					}
+					reply.bResult = (byte)(taken.Count == 0 ? 1 : 0);
+					foreach (DB_GIFTBOX_DATA gift in taken)
+					{
+						player.Money += gift.iMoney;
+						player.FreePoints += gift.iFreepoints;
+						player.Charms += gift.iCharm;
+						// The items as the client reads them: {"item id":count,...}.
+						foreach (Match item in Regex.Matches(gift.uItemIDs, "\"(\\d+)\":(\\d+)"))
+							GiveItem(player, uint.Parse(item.Groups[1].Value), uint.Parse(item.Groups[2].Value));
+					}
+					reply.aUpdateItem = player.Items.ToArray();
+					reply.aAccResData = HeroesAndStages.AccResData(player);
+					reply.aPointsData = HeroesAndStages.PointsData(player);
+					return reply;
+				}
+			case ProtocolID.C2M_RefreshDailyGift:
+				{
+					M2C_RefreshDailyGift reply = new M2C_RefreshDailyGift();
+					DailyGifts(player);
+					reply.selfData = player.SelfData();
+					return reply;
+				}
+			case ProtocolID.C2M_EnterInviteRewardCode:
+				{
+					// An invite code is another player's login id, and a player enters one code only:
+					// 3 answers a code that is no player's, the player's own or a second one.
+					Player inviter = players.Find(((C2M_EnterInviteRewardCode)request).lCode);
+					M2C_EnterInviteRewardCode reply = new M2C_EnterInviteRewardCode();
+					lock (s_Invited)
+					{
+						if (inviter == null || inviter == player || s_Invited.ContainsKey(player))
+							reply.cResult = 3;
+						else
+							s_Invited[player] = inviter;
+						reply.nNumOfEnterIC = s_Invited.ContainsKey(player) ? 1 : 0;
+						reply.QuestData = InviteQuests(player);
+					}
+					return reply;
+				}
 			case ProtocolID.C2M_FindFriend:
 				{
 					// The players whose name holds the text, listed in the friend window.
@@ -200,46 +344,71 @@ namespace GameServerStandIn
 			case ProtocolID.C2M_AddNewFriend:
 				{
 					// The client's invite id is the login id.
-					long id = ((C2M_AddNewFriend)request).lInviteID;
+					Player other = players.Find(((C2M_AddNewFriend)request).lInviteID);
 					M2C_AddNewFriend reply = new M2C_AddNewFriend();
-					Player other = players.Find(id);
 					lock (s_Friends)
 					{
 						uint state;
 						if (other == null || other == player)
 							reply.cResult = (byte)M2C_AddNewFriend.RESULT.FIND_NO;
-						else if (Friends(player.LoginID).TryGetValue(id, out state))
+						else if (Friends(player).TryGetValue(other, out state))
 							reply.cResult = (byte)(state == DB_FRIEND_DATA.FRIEND ? M2C_AddNewFriend.RESULT.IS_FRIEND : M2C_AddNewFriend.RESULT.IS_READY);
 						else
 						{
-							Friends(player.LoginID)[id] = DB_FRIEND_DATA.AID_UNACCEPT;
-							Friends(id)[player.LoginID] = DB_FRIEND_DATA.FAID_UNACCEPT;
+							Friends(player)[other] = DB_FRIEND_DATA.AID_UNACCEPT;
+							Friends(other)[player] = DB_FRIEND_DATA.FAID_UNACCEPT;
 							reply.cResult = (byte)M2C_AddNewFriend.RESULT.OK;
+							PushFriends(other);
 						}
 					}
-					reply.FriendDatas = FriendDatas(player, players);
+					reply.FriendDatas = FriendDatas(player);
 					return reply;
 				}
 			case ProtocolID.C2M_AgreeFriend:
 				{
-					long id = ((C2M_AgreeFriend)request).lInviteID;
+					Player other = players.Find(((C2M_AgreeFriend)request).lInviteID);
 					M2C_AgreeFriend reply = new M2C_AgreeFriend();
 					lock (s_Friends)
 					{
 						uint state;
-						if (!Friends(player.LoginID).TryGetValue(id, out state) || state == DB_FRIEND_DATA.AID_UNACCEPT)
+						if (other == null || !Friends(player).TryGetValue(other, out state) || state == DB_FRIEND_DATA.AID_UNACCEPT)
 							reply.cResult = (byte)M2C_AgreeFriend.RESULT.NO_INVITE;
 						else if (state == DB_FRIEND_DATA.FRIEND)
 							reply.cResult = (byte)M2C_AgreeFriend.RESULT.IS_READY;
 						else
 						{
-							Friends(player.LoginID)[id] = DB_FRIEND_DATA.FRIEND;
-							Friends(id)[player.LoginID] = DB_FRIEND_DATA.FRIEND;
+							Friends(player)[other] = DB_FRIEND_DATA.FRIEND;
+							Friends(other)[player] = DB_FRIEND_DATA.FRIEND;
 							reply.cResult = (byte)M2C_AgreeFriend.RESULT.OK;
+							PushFriends(other);
 						}
 					}
-					reply.FriendData = FriendDatas(player, players);
+					reply.FriendData = FriendDatas(player);
 					return reply;
+				}
+			case ProtocolID.C2M_DeleteFriend:
+			case ProtocolID.C2M_NoAgreeFriend:
+			case ProtocolID.C2M_CancelInviteFriend:
+				{
+					// A friend removed, a request turned down or taken back: gone from both lists.
+					long id = request.ID == ProtocolID.C2M_DeleteFriend ? ((C2M_DeleteFriend)request).lInviteID
+						: request.ID == ProtocolID.C2M_NoAgreeFriend ? ((C2M_NoAgreeFriend)request).lInviteID : ((C2M_CancelInviteFriend)request).lInviteID;
+					Player other = players.Find(id);
+					bool removed;
+					lock (s_Friends)
+					{
+						removed = other != null && Friends(player).Remove(other);
+						if (removed)
+						{
+							Friends(other).Remove(player);
+							PushFriends(other);
+						}
+					}
+					if (request.ID == ProtocolID.C2M_DeleteFriend)
+						return new M2C_DeleteFriend { FriendData = FriendDatas(player), cResult = (byte)(removed ? M2C_DeleteFriend.RESULT.OK : M2C_DeleteFriend.RESULT.NOFRIEND) };
+					if (request.ID == ProtocolID.C2M_NoAgreeFriend)
+						return new M2C_NoAgreeFriend { FriendData = FriendDatas(player), cResult = (byte)(removed ? M2C_NoAgreeFriend.RESULT.OK : M2C_NoAgreeFriend.RESULT.NO_INVITE) };
+					return new M2C_CancelInviteFriend { FriendData = FriendDatas(player), cResult = (byte)(removed ? M2C_CancelInviteFriend.RESULT.OK : M2C_CancelInviteFriend.RESULT.NO_INVITE) };
 				}
 			case ProtocolID.C2M_AgreeAllFriend:
 			case ProtocolID.C2M_NoAgreeAllFriend:
@@ -248,31 +417,32 @@ namespace GameServerStandIn
 					bool agree = request.ID == ProtocolID.C2M_AgreeAllFriend;
 					lock (s_Friends)
 					{
-						Dictionary<long, uint> mine = Friends(player.LoginID);
-						foreach (long id in new List<long>(mine.Keys))
+						Dictionary<Player, uint> mine = Friends(player);
+						foreach (Player other in new List<Player>(mine.Keys))
 						{
-							if (mine[id] != DB_FRIEND_DATA.FAID_UNACCEPT)
+							if (mine[other] != DB_FRIEND_DATA.FAID_UNACCEPT)
 								continue;
 							if (agree)
 							{
-								mine[id] = DB_FRIEND_DATA.FRIEND;
-								Friends(id)[player.LoginID] = DB_FRIEND_DATA.FRIEND;
+								mine[other] = DB_FRIEND_DATA.FRIEND;
+								Friends(other)[player] = DB_FRIEND_DATA.FRIEND;
 							}
 							else
 							{
-								mine.Remove(id);
-								Friends(id).Remove(player.LoginID);
+								mine.Remove(other);
+								Friends(other).Remove(player);
 							}
+							PushFriends(other);
 						}
 					}
 					if (agree)
 					{
 						M2C_AgreeFriend reply = new M2C_AgreeFriend();
-						reply.FriendData = FriendDatas(player, players);
+						reply.FriendData = FriendDatas(player);
 						return reply;
 					}
 					M2C_NoAgreeFriend noReply = new M2C_NoAgreeFriend();
-					noReply.FriendData = FriendDatas(player, players);
+					noReply.FriendData = FriendDatas(player);
 					return noReply;
 				}
 			case ProtocolID.C2M_PushAllFriend:
@@ -283,10 +453,17 @@ namespace GameServerStandIn
 
 		// What the server sends on its own after a reply: once the main screen is up (its first
 		// request, which every player's main screen sends), the player's shop flags (its random shop
-		// closed: no close time yet).
+		// closed: no close time yet); after a draw or a purchase, the player's money and points.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
-			if (player == null || request.ID != ProtocolID.C2M_GetPvPAndPvEData)
+			if (player == null)
+				yield break;
+			if (request.ID == ProtocolID.C2M_DrawCardNew || request.ID == ProtocolID.C2M_DrawItem || request.ID == ProtocolID.C2M_BuyShopItem)
+			{
+				yield return HeroesAndStages.AccResData(player);
+				yield return HeroesAndStages.PointsData(player);
+			}
+			if (request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			M2C_GetShopFlag flags = new M2C_GetShopFlag();
 			flags.DbShopFlag = new DB_SHOP_FLAG();
@@ -294,12 +471,185 @@ namespace GameServerStandIn
 			yield return flags;
 		}
 
-		static DRAWCARD_DATA_EX Pool(Player player)
+		// What is waiting to be sent to the player on its own (taken once).
+		public static List<ProtocolBase> TakePushes(Player player)
 		{
-			DRAWCARD_DATA_EX pool = new DRAWCARD_DATA_EX();
-			DB_DRAWCARDSCHEDULE_DATA schedule = pool.drawcardSchedule;
-			schedule.id = PoolID;
-			schedule.drawType = 0;
+			List<ProtocolBase> pushes;
+			lock (s_Pushes)
+			{
+				if (player == null || !s_Pushes.TryGetValue(player, out pushes))
+					return new List<ProtocolBase>();
+				s_Pushes.Remove(player);
+			}
+			return pushes;
+		}
+
+		// The map login: at the player's first login of a day, the day's gift and the week's next gift
+		// are given, and the client is told so that it shows them.
+		public static void LoginGifts(Player player, M2C_MapLogin reply)
+		{
+			reply.is_daily_first = reply.is_weekly_first = DailyGifts(player);
+			reply.SelfData = player.SelfData();
+		}
+
+		// Gives the day's gift (the month's gift table, specialitem 80000011 for January to 80000022)
+		// and the week's next one (specialitem 80000004, one a day from Monday) unless today's were
+		// given; true when they are given now.
+		static bool DailyGifts(Player player)
+		{
+			DateTime today = DateTime.Today, last = new DateTime(player.DailyGiftTime).Date;
+			if (last == today)
+				return false;
+			player.DailyGiftCount = (byte)(last.Year == today.Year && last.Month == today.Month ? player.DailyGiftCount + 1 : 1);
+			player.WeeklyGiftCount = (byte)(last >= today.AddDays(-(((int)today.DayOfWeek + 6) % 7)) ? Math.Min(7, player.WeeklyGiftCount + 1) : 1);
+			player.DailyGiftTime = DateTime.Now.Ticks;
+			GiveItem(player, Cell("specialitem.xml", (uint)(80000011 + today.Month - 1), "item" + player.DailyGiftCount), 1);
+			GiveItem(player, Cell("specialitem.xml", 80000004, "item" + player.WeeklyGiftCount), 1);
+			return true;
+		}
+
+		// A purchase: the goods' price times the count is charged in its currency, and the goods are
+		// given (an item, or the hero a special item holds); the client takes what changed as an item
+		// use's reply (M2C_UseItem), with a note.
+		static ProtocolBase Buy(C2M_BuyShopItem request, Player player)
+		{
+			M2C_BuyShopItem reply = new M2C_BuyShopItem();
+			DB_SHOP_ITEM_DATA goods = Array.Find(s_Goods, g => g.uShopProductID == request.uShopID);
+			int cost = goods == null ? 0 : (int)(goods.uShopProductPrice * Math.Max(1u, request.uCount));
+			bool points = goods != null && goods.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS;
+			if (goods == null)
+			{
+				reply.cResult = (byte)M2C_BuyShopItem.Result.SHOP_NOT_EXIST;
+				return reply;
+			}
+			if ((points ? player.FreePoints : player.Charms) < cost)
+			{
+				reply.cResult = (byte)M2C_BuyShopItem.Result.POINT_NOT_ENOUGH;
+				return reply;
+			}
+			if (points)
+				player.FreePoints -= cost;
+			else
+				player.Charms -= cost;
+			M2C_UseItem use = new M2C_UseItem();
+			if (goods.cShopProductType == 2)
+				use.UpdateHeroDatas = new DB_HERO_DATA[] { GiveHero(player, Cell("specialitem.xml", goods.uShopItemID, "item1")) };
+			else
+			{
+				GiveItem(player, goods.uShopItemID, Math.Max(1u, request.uCount));
+				use.pComment = goods.pShopProductName + " x" + Math.Max(1u, request.uCount);
+			}
+			List<DB_SHOP_DATA> bought = new List<DB_SHOP_DATA>();
+			lock (s_Bought)
+			{
+				Dictionary<uint, int> mine;
+				if (!s_Bought.TryGetValue(player, out mine))
+					s_Bought[player] = mine = new Dictionary<uint, int>();
+				int count;
+				mine.TryGetValue(goods.uShopProductID, out count);
+				mine[goods.uShopProductID] = count + (int)Math.Max(1u, request.uCount);
+				foreach (KeyValuePair<uint, int> entry in mine)
+					bought.Add(new DB_SHOP_DATA { lAccID = player.LoginID, uShopID = entry.Key, nNum = entry.Value });
+			}
+			use.UpdateShopDatas = bought.ToArray();
+			use.UpdateItem = player.Items.ToArray();
+			use.aAccResData = HeroesAndStages.AccResData(player);
+			Push(player, use);
+			return reply;
+		}
+
+		static DB_SHOP_ITEM_DATA Goods(uint id, byte currency, byte type, uint item, string name, uint price)
+		{
+			DB_SHOP_ITEM_DATA goods = new DB_SHOP_ITEM_DATA();
+			goods.uShopProductID = id;
+			goods.cShopProductCurrency = currency;
+			goods.cShopProductType = type;
+			goods.uShopItemID = item;
+			goods.pShopProductName = name;
+			goods.pShopProductContent = string.Empty;
+			goods.uShopProductPrice = goods.uShopProductOriginalPrice = price;
+			goods.uShopProductLimit = 999;
+			goods.lShopProductRemovedTime = DateTime.Now.AddDays(30).Ticks;
+			return goods;
+		}
+
+		// Adds count of an item to the player's items: onto the stack of that item it has, or new.
+		public static void GiveItem(Player player, uint xid, uint count)
+		{
+			if (xid == 0)
+				return;
+			DB_ITEM_DATA item = player.Items.Find(i => i.uXID == xid);
+			if (item == null)
+			{
+				item = new DB_ITEM_DATA();
+				item.lUniqID = Interlocked.Increment(ref s_NextUniqID);
+				item.lAccID = player.LoginID;
+				item.uXID = xid;
+				player.Items.Add(item);
+			}
+			item.uNum += count;
+		}
+
+		static DB_HERO_DATA GiveHero(Player player, uint xid)
+		{
+			DB_HERO_DATA hero = new DB_HERO_DATA();
+			hero.lUniqID = Interlocked.Increment(ref s_NextUniqID);
+			hero.uXID = xid;
+			hero.nLevel = 1;
+			hero.lAccID = player.LoginID;
+			HeroesAndStages.DefaultGear(hero);
+			player.Heroes.Add(hero);
+			return hero;
+		}
+
+		// The picture ids of the player's heroes (the hero table's pic_id), which the client keeps as
+		// the pictures it has seen.
+		public static uint[] HeroPics(Player player)
+		{
+			List<uint> pics = new List<uint>();
+			foreach (DB_HERO_DATA hero in player.Heroes)
+			{
+				uint pic = Cell("hero.xml", hero.uXID, "pic_id");
+				if (!pics.Contains(pic))
+					pics.Add(pic);
+			}
+			return pics.ToArray();
+		}
+
+		// A number in a row of a table of the setting pack (0 where there is none).
+		static readonly Dictionary<string, Dictionary<uint, XmlElement>> s_Tables = new Dictionary<string, Dictionary<uint, XmlElement>>();
+
+		static uint Cell(string table, uint id, string column)
+		{
+			XmlElement row;
+			uint value;
+			lock (s_Tables)
+			{
+				Dictionary<uint, XmlElement> rows;
+				if (!s_Tables.TryGetValue(table, out rows))
+				{
+					s_Tables[table] = rows = new Dictionary<uint, XmlElement>();
+					string root = Program.FindRoot();
+					foreach (string file in root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), table, SearchOption.AllDirectories))
+					{
+						XmlDocument doc = new XmlDocument();
+						doc.Load(file);
+						foreach (XmlElement each in doc.GetElementsByTagName("row"))
+							if (uint.TryParse(each.GetAttribute("id"), out value))
+								rows[value] = each;
+					}
+				}
+				rows.TryGetValue(id, out row);
+			}
+			return row != null && uint.TryParse(row.GetAttribute(column), out value) ? value : 0;
+		}
+
+		static DRAWCARD_DATA_EX PoolData(Pool pool)
+		{
+			DRAWCARD_DATA_EX data = new DRAWCARD_DATA_EX();
+			DB_DRAWCARDSCHEDULE_DATA schedule = data.drawcardSchedule;
+			schedule.id = pool.ID;
+			schedule.drawType = pool.DrawType;
 			schedule.lStartTime = DateTime.Now.Ticks - TimeSpan.TicksPerDay;
 			schedule.lEndTime = DateTime.Now.Ticks + TimeSpan.TicksPerDay;
 			schedule.title = string.Empty;
@@ -307,42 +657,69 @@ namespace GameServerStandIn
 			schedule.bannerPicId = -1;
 			schedule.titlePicId = -1;
 			schedule.tendrawPicId = -1;
-			schedule.currency = 2;
-			schedule.onedrawPrice = PoolPrice;
-			schedule.tendrawPrice = PoolPrice * 10;
-			schedule.onedrawLimit = PoolLimit;
-			schedule.tendrawLimit = PoolLimit;
-			pool.dbDrawcardLimit.scheduleID = PoolID;
-			lock (s_Draws)
-			{
-				int draws;
-				s_Draws.TryGetValue(player.LoginID, out draws);
-				pool.dbDrawcardLimit.onedrawTimes = draws;
-			}
-			return pool;
+			schedule.currency = 2;	// money
+			schedule.onedrawPrice = pool.OnePrice;
+			schedule.tendrawPrice = pool.TenPrice;
+			schedule.onedrawLimit = -1;
+			schedule.tendrawLimit = -1;
+			data.dbDrawcardLimit.scheduleID = pool.ID;
+			uint[] gives = pool.Items ?? pool.Heroes;
+			data.nProbs = Array.ConvertAll(gives, xid => 100 / gives.Length);
+			if (pool.Items != null)
+				data.getItemList = Array.ConvertAll(gives, xid => new DrawItemInfo { uItemID = xid });
+			else
+				data.getHeroList = Array.ConvertAll(gives, xid => new DrawCardInfo { uHeroID = xid });
+			return data;
 		}
 
-		static Dictionary<long, uint> Friends(long loginID)
+		// The invite quests as the player has them: the one that entering a code completes.
+		static DB_QUEST_DATA[] InviteQuests(Player player)
 		{
-			Dictionary<long, uint> list;
-			if (!s_Friends.TryGetValue(loginID, out list))
-				s_Friends[loginID] = list = new Dictionary<long, uint>();
+			if (!s_Invited.ContainsKey(player))
+				return new DB_QUEST_DATA[0];
+			DB_QUEST_DATA quest = new DB_QUEST_DATA();
+			quest.lAID = player.LoginID;
+			quest.uQuestID = InviteQuestID;
+			quest.cStep = DB_QUEST_DATA.STEP_COMPLETE;
+			quest.uFinCnt1 = 1;
+			quest.lAccept = quest.lFinish = DateTime.Now.Ticks;
+			return new DB_QUEST_DATA[] { quest };
+		}
+
+		static void Push(Player player, ProtocolBase message)
+		{
+			lock (s_Pushes)
+			{
+				List<ProtocolBase> pushes;
+				if (!s_Pushes.TryGetValue(player, out pushes))
+					s_Pushes[player] = pushes = new List<ProtocolBase>();
+				pushes.Add(message);
+			}
+		}
+
+		// The other player's friend list has changed: it is sent to that player.
+		static void PushFriends(Player other)
+		{
+			Push(other, new M2C_GetFriendDatas { friendDatas = FriendDatas(other) });
+		}
+
+		static Dictionary<Player, uint> Friends(Player player)
+		{
+			Dictionary<Player, uint> list;
+			if (!s_Friends.TryGetValue(player, out list))
+				s_Friends[player] = list = new Dictionary<Player, uint>();
 			return list;
 		}
 
 		// The player's friend list as the client takes it: each other player with its state, name,
 		// level and first hero.
-		static CLIENT_FRIEND_DATA[] FriendDatas(Player player, PlayerStore players)
+		public static CLIENT_FRIEND_DATA[] FriendDatas(Player player)
 		{
 			List<CLIENT_FRIEND_DATA> list = new List<CLIENT_FRIEND_DATA>();
 			lock (s_Friends)
 			{
-				foreach (KeyValuePair<long, uint> entry in Friends(player.LoginID))
-				{
-					Player other = players.Find(entry.Key);
-					if (other != null)
-						list.Add(FriendData(player, other, entry.Value));
-				}
+				foreach (KeyValuePair<Player, uint> entry in Friends(player))
+					list.Add(FriendData(player, entry.Key, entry.Value));
 			}
 			return list.ToArray();
 		}
@@ -365,7 +742,23 @@ namespace GameServerStandIn
 		{
 			List<DB_MAIL> list;
 			if (!s_Mails.TryGetValue(loginID, out list))
+			{
 				s_Mails[loginID] = list = new List<DB_MAIL>();
+				list.Add(new DB_MAIL { lID = s_NextMailID++, cType = 1, lRAid = loginID, lCTime = DateTime.Now.Ticks, pTitle = "Welcome", pContent = "Some money to start with.", iMoney = 500 });
+				list.Add(new DB_MAIL { lID = s_NextMailID++, cType = 1, lRAid = loginID, lCTime = DateTime.Now.Ticks, pTitle = "A gift", pContent = "A potion and some points.", iItemID = 6001, iFreepoints = 50 });
+			}
+			return list;
+		}
+
+		static List<DB_GIFTBOX_DATA> GiftBox(Player player)
+		{
+			List<DB_GIFTBOX_DATA> list;
+			if (!s_GiftBoxes.TryGetValue(player, out list))
+			{
+				s_GiftBoxes[player] = list = new List<DB_GIFTBOX_DATA>();
+				list.Add(new DB_GIFTBOX_DATA { lID = 1, lAID = player.LoginID, lCTime = DateTime.Now.Ticks, pContent = "Login bonus", iMoney = 300 });
+				list.Add(new DB_GIFTBOX_DATA { lID = 2, lAID = player.LoginID, lCTime = DateTime.Now.Ticks, pContent = "Charm gift", iCharm = 400, uItemIDs = "{\"6002\":1}" });
+			}
 			return list;
 		}
 
