@@ -756,8 +756,8 @@ namespace GameServerStandIn
 			if (!s_GiftBoxes.TryGetValue(player, out list))
 			{
 				s_GiftBoxes[player] = list = new List<DB_GIFTBOX_DATA>();
-				list.Add(new DB_GIFTBOX_DATA { lID = 1, lAID = player.LoginID, lCTime = DateTime.Now.Ticks, pContent = "Login bonus", iMoney = 300 });
-				list.Add(new DB_GIFTBOX_DATA { lID = 2, lAID = player.LoginID, lCTime = DateTime.Now.Ticks, pContent = "Charm gift", iCharm = 400, uItemIDs = "{\"6002\":1}" });
+				list.Add(new DB_GIFTBOX_DATA { lID = 1, lAID = player.LoginID, lCTime = DateTime.Now.Ticks, uPicID = 6001, pContent = "Login bonus", iMoney = 300 });
+				list.Add(new DB_GIFTBOX_DATA { lID = 2, lAID = player.LoginID, lCTime = DateTime.Now.Ticks, uPicID = 6002, pContent = "Charm gift", iCharm = 400, uItemIDs = "{\"6002\":1}" });
 			}
 			return list;
 		}
