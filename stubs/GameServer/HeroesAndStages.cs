@@ -219,9 +219,9 @@ namespace GameServerStandIn
 			M2C_AccResData data = new M2C_AccResData();
 			data.nLevel = player.Level;
 			data.nMoney = player.Money;
-			data.nCharm = player.Charms;
 			data.lExp = player.Exp;
 			data.nMeltingPotExp = player.MeltingPotExp;
+			data.nCharm = player.Charm;
 			data.lLastAPTime = player.CreatedTicks - TimeSpan.TicksPerDay;
 			return data;
 		}

@@ -17,13 +17,13 @@ namespace GameServerStandIn
 		public long Exp;
 		public int Money = 1000;
 		public int FreePoints = 100;
-		public int Charms;
 		// The day's and the week's gifts given: how many this month and week, and when last.
 		public byte DailyGiftCount;
 		public byte WeeklyGiftCount;
 		public long DailyGiftTime;
 		// The melting pot's store of experience that hero level-ups draw on.
 		public int MeltingPotExp = 10000;
+		public int Charm;
 		public long Flag;
 		public long CreatedTicks = DateTime.Now.Ticks;
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
@@ -43,11 +43,11 @@ namespace GameServerStandIn
 			data.nMoney = Money;
 			data.nFreePoints = FreePoints;
 			data.nTotalFreePoints = FreePoints;
-			data.nCharms = Charms;
 			data.cDailyGiftCount = DailyGiftCount;
 			data.cWeeklyGiftCount = WeeklyGiftCount;
 			data.lDailyGiftTime = DailyGiftTime;
 			data.nMeltingPotExp = MeltingPotExp;
+			data.nCharms = Charm;
 			data.pAccount = Account;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
 			// The stamina bar counts up from this moment, so a new player starts with it full.

@@ -34,7 +34,6 @@ namespace GameServerStandIn
 			new Pool { ID = 1, DrawType = 0, OnePrice = 100, TenPrice = 500, Heroes = new uint[] { 1001, 1002, 1003 } },
 			new Pool { ID = 2, DrawType = 13, OnePrice = 50, TenPrice = 250, Items = new uint[] { 6001, 6002, 1014 } },
 		};
-		static readonly Random s_Random = new Random();
 		static long s_NextUniqID = DateTime.Now.Ticks;
 
 		// A shop's goods: the point shop's (product type 1) priced in points, the charm shop's (2) in
@@ -92,9 +91,13 @@ namespace GameServerStandIn
 					bool ten = items ? ((C2M_DrawItem)request).bTenDraw : ((C2M_DrawCardNew)request).bTenDraw;
 					Pool pool = Array.Find(s_Pools, p => p.DrawType == type && (p.Items != null) == items);
 					int price = pool == null ? 0 : ten ? pool.TenPrice : pool.OnePrice;
-					// The guide's first single draw of the hero pool is free, as the client sends it.
+					// The first single draw of the hero pool is free, as the client sends it until the
+					// server marks the free draw taken (FIRST_DRAW_CARD, sent with the player's data).
 					if (!ten && type == 0 && (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD) == 0)
+					{
 						price = 0;
+						player.Flag |= (long)PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD;
+					}
 					// A refusal is answered as the client reads one for either kind (M2C_DrawCard's result).
 					if (pool == null || player.Money < price)
 					{
@@ -103,24 +106,23 @@ namespace GameServerStandIn
 						return refused;
 					}
 					player.Money -= price;
-					uint[] drawn = new uint[ten ? 10 : 1];
-					lock (s_Random)
-						for (int i = 0; i < drawn.Length; i++)
-							drawn[i] = (items ? pool.Items : pool.Heroes)[s_Random.Next((items ? pool.Items : pool.Heroes).Length)];
+					// What is drawn goes in turn through the pool: heroes by the player's hero count.
 					DB_DRAWCARDLIMIT_DATA limit = new DB_DRAWCARDLIMIT_DATA();
 					limit.scheduleID = pool.ID;
 					if (items)
 					{
 						M2C_DrawItem itemReply = new M2C_DrawItem();
-						foreach (uint xid in drawn)
-							GiveItem(player, xid, 1);
-						itemReply.getItemList = drawn;
+						itemReply.getItemList = new uint[ten ? 10 : 1];
+						for (int i = 0; i < itemReply.getItemList.Length; i++)
+							GiveItem(player, itemReply.getItemList[i] = pool.Items[i % pool.Items.Length], 1);
 						itemReply.dbItemData = player.Items.ToArray();
 						itemReply.dbDrawcardLimit = limit;
 						return itemReply;
 					}
 					M2C_DrawCard reply = new M2C_DrawCard();
-					reply.dbHeroData = Array.ConvertAll(drawn, xid => GiveHero(player, xid));
+					reply.dbHeroData = new DB_HERO_DATA[ten ? 10 : 1];
+					for (int i = 0; i < reply.dbHeroData.Length; i++)
+						reply.dbHeroData[i] = GiveHero(player, pool.Heroes[player.Heroes.Count % pool.Heroes.Length]);
 					reply.uHeroPicIDs = HeroPics(player);
 					reply.cResult = (byte)M2C_DrawCard.RESULT.OK;
 					reply.dbDrawcardLimit = limit;
@@ -293,7 +295,7 @@ namespace GameServerStandIn
 					{
 						player.Money += gift.iMoney;
 						player.FreePoints += gift.iFreepoints;
-						player.Charms += gift.iCharm;
+						player.Charm += gift.iCharm;
 						// The items as the client reads them: {"item id":count,...}.
 						foreach (Match item in Regex.Matches(gift.uItemIDs, "\"(\\d+)\":(\\d+)"))
 							GiveItem(player, uint.Parse(item.Groups[1].Value), uint.Parse(item.Groups[2].Value));
@@ -453,7 +455,8 @@ namespace GameServerStandIn
 
 		// What the server sends on its own after a reply: once the main screen is up (its first
 		// request, which every player's main screen sends), the player's shop flags (its random shop
-		// closed: no close time yet); after a draw or a purchase, the player's money and points.
+		// closed: no close time yet); after a draw or a purchase, the player's money and points, and
+		// after a draw its flags.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
 			if (player == null)
@@ -463,6 +466,8 @@ namespace GameServerStandIn
 				yield return HeroesAndStages.AccResData(player);
 				yield return HeroesAndStages.PointsData(player);
 			}
+			if (request.ID == ProtocolID.C2M_DrawCardNew)
+				yield return player.SelfData();
 			if (request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			M2C_GetShopFlag flags = new M2C_GetShopFlag();
@@ -522,7 +527,7 @@ namespace GameServerStandIn
 				reply.cResult = (byte)M2C_BuyShopItem.Result.SHOP_NOT_EXIST;
 				return reply;
 			}
-			if ((points ? player.FreePoints : player.Charms) < cost)
+			if ((points ? player.FreePoints : player.Charm) < cost)
 			{
 				reply.cResult = (byte)M2C_BuyShopItem.Result.POINT_NOT_ENOUGH;
 				return reply;
@@ -530,7 +535,7 @@ namespace GameServerStandIn
 			if (points)
 				player.FreePoints -= cost;
 			else
-				player.Charms -= cost;
+				player.Charm -= cost;
 			M2C_UseItem use = new M2C_UseItem();
 			if (goods.cShopProductType == 2)
 				use.UpdateHeroDatas = new DB_HERO_DATA[] { GiveHero(player, Cell("specialitem.xml", goods.uShopItemID, "item1")) };

@@ -1,6 +1,6 @@
 // Stands in for the Unity player: builds the first scene, then runs frames in real time until
 // Application.Quit or the end of standard input, reading commands from standard input:
-//   click NAME | input NAME TEXT | wait SECONDS | screen | quit
+//   click NAME | drag NAME DX | input NAME TEXT | wait SECONDS | screen | quit
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -85,6 +85,13 @@ public static class Program
 			if (words.Length < 2 || !TouchScreen.Click(line.Substring(line.IndexOf(' ') + 1).Trim()))
 			{
 				Console.WriteLine("[player] no active object: " + line);
+			}
+			break;
+		case "drag":
+			float dx;
+			if (words.Length < 3 || !float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dx) || !TouchScreen.Drag(words[1], dx))
+			{
+				Console.WriteLine("[player] no draggable object: " + line);
 			}
 			break;
 		case "input":

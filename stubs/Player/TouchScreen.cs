@@ -1,6 +1,7 @@
 // Stands in for the Unity player's display and touch screen: finds the active objects by name or
-// path, presses them as NGUI does (listener onClick and the OnClick message), types into UIInput,
-// and prints the active objects as a tree with each label's text and each sprite's name.
+// path, presses and drags them as NGUI does (listener onClick and the OnClick message, onPress and
+// onDrag), types into UIInput, and prints the active objects as a tree with each label's text and
+// each sprite's name.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -75,6 +76,27 @@ public static class TouchScreen
 			listener.onClick(go);
 		}
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+
+	// A finger put down on the object, moved dx across and lifted, as NGUI tells the listener.
+	public static bool Drag(string nameOrPath, float dx)
+	{
+		GameObject go = Find(nameOrPath);
+		UIEventListener listener = go == null ? null : go.GetComponent<UIEventListener>();
+		if (listener == null || listener.onDrag == null)
+		{
+			return false;
+		}
+		if (listener.onPress != null)
+		{
+			listener.onPress(go, true);
+		}
+		listener.onDrag(go, new Vector2(dx, 0f));
+		if (listener.onPress != null)
+		{
+			listener.onPress(go, false);
+		}
 		return true;
 	}
 
