@@ -52,10 +52,10 @@ namespace GameServerStandIn
 		// The message board's messages by board type.
 		static readonly Dictionary<long, List<DB_MSG_DATA>> s_Boards = new Dictionary<long, List<DB_MSG_DATA>>();
 		static int s_NextMsgID = 1;
-		// Each player's received mail (by login id), and the money a mail costs its sender, as the
+		// Each player's received mail, and the money a mail costs its sender, as the
 		// client's mail window states it. A new player finds two mails from the game (cType 1) with
 		// money, points and an item attached.
-		static readonly Dictionary<long, List<DB_MAIL>> s_Mails = new Dictionary<long, List<DB_MAIL>>();
+		static readonly Dictionary<Player, List<DB_MAIL>> s_Mails = new Dictionary<Player, List<DB_MAIL>>();
 		static long s_NextMailID = 1;
 		const int MailCost = 100;
 		// Each player's gift box; a new player finds two gifts in it.
@@ -194,7 +194,7 @@ namespace GameServerStandIn
 						lock (s_Mails)
 						{
 							mail.lID = s_NextMailID++;
-							Mails(to.LoginID).Add(mail);
+							Mails(to).Add(mail);
 						}
 					}
 					reply.aAccResData = HeroesAndStages.AccResData(player);
@@ -209,7 +209,7 @@ namespace GameServerStandIn
 					List<DB_MAIL_TITLE> titles = new List<DB_MAIL_TITLE>();
 					lock (s_Mails)
 					{
-						foreach (DB_MAIL mail in Mails(player.LoginID))
+						foreach (DB_MAIL mail in Mails(player))
 						{
 							if (req.bUnReadOnly && mail.bIsRead)
 								continue;
@@ -236,7 +236,7 @@ namespace GameServerStandIn
 					M2C_LoadMailData reply = new M2C_LoadMailData();
 					lock (s_Mails)
 					{
-						DB_MAIL mail = Mails(player.LoginID).Find(m => m.lID == ((C2M_LoadMailData)request).lID);
+						DB_MAIL mail = Mails(player).Find(m => m.lID == ((C2M_LoadMailData)request).lID);
 						if (mail != null)
 							mail.bIsRead = true;
 						reply.aMail = mail ?? new DB_MAIL();
@@ -250,7 +250,7 @@ namespace GameServerStandIn
 					DB_MAIL mail;
 					lock (s_Mails)
 					{
-						mail = Mails(player.LoginID).Find(m => m.lID == ((C2M_GetMailGift)request).lID && m.cType == 1 && !m.bIsGet);
+						mail = Mails(player).Find(m => m.lID == ((C2M_GetMailGift)request).lID && m.cType == 1 && !m.bIsGet);
 						if (mail != null)
 							mail.bIsGet = true;
 					}
@@ -743,14 +743,14 @@ namespace GameServerStandIn
 			return data;
 		}
 
-		static List<DB_MAIL> Mails(long loginID)
+		static List<DB_MAIL> Mails(Player player)
 		{
 			List<DB_MAIL> list;
-			if (!s_Mails.TryGetValue(loginID, out list))
+			if (!s_Mails.TryGetValue(player, out list))
 			{
-				s_Mails[loginID] = list = new List<DB_MAIL>();
-				list.Add(new DB_MAIL { lID = s_NextMailID++, cType = 1, lRAid = loginID, lCTime = DateTime.Now.Ticks, pTitle = "Welcome", pContent = "Some money to start with.", iMoney = 500 });
-				list.Add(new DB_MAIL { lID = s_NextMailID++, cType = 1, lRAid = loginID, lCTime = DateTime.Now.Ticks, pTitle = "A gift", pContent = "A potion and some points.", iItemID = 6001, iFreepoints = 50 });
+				s_Mails[player] = list = new List<DB_MAIL>();
+				list.Add(new DB_MAIL { lID = s_NextMailID++, cType = 1, lRAid = player.LoginID, lCTime = DateTime.Now.Ticks, pTitle = "Welcome", pContent = "Some money to start with.", iMoney = 500 });
+				list.Add(new DB_MAIL { lID = s_NextMailID++, cType = 1, lRAid = player.LoginID, lCTime = DateTime.Now.Ticks, pTitle = "A gift", pContent = "A potion and some points.", iItemID = 6001, iFreepoints = 50 });
 			}
 			return list;
 		}

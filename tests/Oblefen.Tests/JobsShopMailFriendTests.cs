@@ -127,41 +127,119 @@ namespace Oblefen.Tests
 			return m_Client.Server.Players.Find(GData.PlayerParams.m_SelfData.login_id);
 		}
 
-		// Job 9: the main screen's draw button opens the draw window with the server's pool; a draw
-		// adds the drawn hero to PlayerParams and shows the draw animation.
-		[Fact]
-		public void DrawButtonOpensThePoolAndADrawAddsTheHero()
+		int ItemCount()
+		{
+			int count = 0;
+			foreach (DB_ITEM_DATA item in GData.PlayerParams.m_ItemDatas.Values)
+				count += (int)item.uNum;
+			return count;
+		}
+
+		// The text of the note shown, or null.
+		static string Note()
+		{
+			AlertWnd note = UnityEngine.Object.FindObjectOfType<AlertWnd>();
+			return note == null ? null : note.m_Text.text;
+		}
+
+		void CloseNote()
+		{
+			AlertWnd note = UnityEngine.Object.FindObjectOfType<AlertWnd>();
+			if (note != null)
+				UnityEngine.Object.DestroyImmediate(note.gameObject);
+		}
+
+		// A press, and the yes of the confirmation it asks.
+		void PressAndConfirm(GameObject button)
+		{
+			m_Client.Press(button);
+			Assert.True(m_Client.RunUntil(() => UnityEngine.Object.FindObjectOfType<AlertYesNo>() != null, 10), "confirmation");
+			m_Client.RunFor(0.5);
+			m_Client.Press(UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_OK);
+		}
+
+		DrawCardWnd_New OpenDrawWindow()
 		{
 			m_Client.Press(MainScreen.self.m_MenuBtn[4].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<DrawCardWnd_New>.m_Self != null && GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs[1].m_DrawcardDataEx.drawcardSchedule.id > 0, 20), "draw window");
-			m_Client.RunFor(0.5);
-			int heroes = GData.PlayerParams.m_HeroDatas.Count;
-
-			DrawCardObj pool = GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs[1];
-			m_Client.Press(pool.m_DrawCardBtn);
-			// The price asked for is confirmed.
-			Assert.True(m_Client.RunUntil(() => pool.GetComponentInChildren<AlertYesNo>() != null, 10), "confirmation");
-			m_Client.RunFor(0.5);
-			m_Client.Press(pool.GetComponentInChildren<AlertYesNo>().m_OK);
-
-			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count == heroes + 1, 20), "drawn hero");
-			Assert.Equal(ServerPlayer().Heroes.Count, GData.PlayerParams.m_HeroDatas.Count);
-			Assert.True(DrawCardAnim.self != null);
+			m_Client.RunFor(3.5);
+			return GeneralWnd<DrawCardWnd_New>.m_Self;
 		}
 
-		// Job 10: the shop street's point shop opens with the server's product list; a point purchase
-		// goes to the store, which answers unpaid, so no points are added and nothing is sent.
+		// Job 9: the main screen's draw button opens the draw window with the server's two pools; a
+		// single hero draw adds the hero and shows the draw animation, a ten-draw of the item pool adds
+		// ten items; each is charged, and the money shown follows the server's.
 		[Fact]
-		public void ShopOpensAndAPointPurchaseStaysUnpaid()
+		public void DrawsFromBothPoolsAddWhatIsDrawnAndChargeTheMoney()
+		{
+			DrawCardWnd_New wnd = OpenDrawWindow();
+			DrawCardObj heroPool = Array.Find(wnd.m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 0);
+			DrawCardObj itemPool = Array.Find(wnd.m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 13);
+			int heroes = GData.PlayerParams.m_HeroDatas.Count, items = ItemCount(), money = GData.PlayerParams.m_SelfData.nMoney;
+
+			PressAndConfirm(heroPool.m_DrawCardBtn);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count == heroes + 1, 20), "drawn hero");
+			Assert.True(DrawCardAnim.self != null);
+			PressAndConfirm(itemPool.m_DrawCardTenBtn);
+			Assert.True(m_Client.RunUntil(() => ItemCount() == items + 10, 20), "ten drawn items");
+			Assert.True(DrawItemAnim.self != null);
+
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nMoney == money - heroPool.m_DrawcardDataEx.drawcardSchedule.onedrawPrice - itemPool.m_DrawcardDataEx.drawcardSchedule.tendrawPrice, 10), "money charged");
+			Assert.Equal(ServerPlayer().Money, GData.PlayerParams.m_SelfData.nMoney);
+			Assert.Equal(GData.PlayerParams.m_SelfData.nMoney.ToString(), MainScreen.self.m_Money.text);
+		}
+
+		// A draw the server finds too dear is refused with the note the client reads for it, and once
+		// the money shown is too little the client refuses the next draw itself, sending nothing.
+		[Fact]
+		public void DrawWithTooLittleMoneyIsRefused()
+		{
+			DrawCardObj heroPool = Array.Find(OpenDrawWindow().m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 0);
+			int heroes = ServerPlayer().Heroes.Count, money = ServerPlayer().Money;
+			ServerPlayer().Money = 10;
+			try
+			{
+				PressAndConfirm(heroPool.m_DrawCardBtn);
+				Assert.True(m_Client.RunUntil(() => Note() == TELRELIN.GameData._STRINGDATA_.GetString(4317) && GData.PlayerParams.m_SelfData.nMoney == 10, 10), "refused by the server");
+				CloseNote();
+				m_Client.RunFor(3.5);
+
+				m_Client.Press(heroPool.m_DrawCardBtn);
+				Assert.True(m_Client.RunUntil(() => Note() == TELRELIN.GameData._STRINGDATA_.GetString(4317), 10), "refused by the client");
+				Assert.Null(UnityEngine.Object.FindObjectOfType<AlertYesNo>());
+				Assert.Equal(heroes, ServerPlayer().Heroes.Count);
+			}
+			finally
+			{
+				ServerPlayer().Money = money;
+				CloseNote();
+			}
+		}
+
+		// Job 10: the shop street's point shop opens with the server's goods; buying one charges its
+		// price in points and gives the item; a point purchase goes to the store, which answers unpaid,
+		// so no points are added and nothing is sent.
+		[Fact]
+		public void ShopPurchaseChargesAndGivesAndAPointPurchaseStaysUnpaid()
 		{
 			m_Client.Press(MainScreen.self.m_MenuBtn[3].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<ShopStreetWnd>.m_Self != null, 10), "shop street");
 			// Buttons answer one press in a while (up to a few seconds after the last one).
 			m_Client.RunFor(3.5);
 			m_Client.Press(GeneralWnd<ShopStreetWnd>.m_Self.m_BuyShopBtn);
-			Assert.True(m_Client.RunUntil(() => GeneralWnd<BuyShopWnd>.m_Self != null, 10), "point shop");
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<BuyShopWnd>.m_Self != null && GeneralWnd<BuyShopWnd>.m_Self.GetComponentInChildren<ShopObj>() != null, 10), "point shop");
 
-			int points = GData.PlayerParams.GetPoints();
+			ShopObj goods = GeneralWnd<BuyShopWnd>.m_Self.GetComponentInChildren<ShopObj>();
+			int points = GData.PlayerParams.GetPoints(), items = ItemCount();
+			m_Client.RunFor(0.5);
+			m_Client.Press(goods.m_BuyBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<SelectNumWnd>.m_Self != null, 10), "how many");
+			m_Client.RunFor(0.5);
+			PressAndConfirm(GeneralWnd<SelectNumWnd>.m_Self.m_BuyBtn);
+			Assert.True(m_Client.RunUntil(() => ItemCount() == items + 1 && GData.PlayerParams.GetPoints() == points - int.Parse(goods.m_Price.text), 10), "bought");
+			Assert.Equal(ServerPlayer().FreePoints, GData.PlayerParams.GetPoints());
+
+			points = GData.PlayerParams.GetPoints();
 			m_Client.Press(MainScreen.self.m_MenuTitle.m_BuyPointBtn);
 			Assert.True(m_Client.RunUntil(() => BuyPointWnd.m_Self != null, 10), "point window");
 			m_Client.RunFor(0.5);
@@ -173,6 +251,36 @@ namespace Oblefen.Tests
 			Assert.Empty(BuyPointWnd.m_Iabs);
 			Assert.Equal(points, GData.PlayerParams.GetPoints());
 			Assert.Equal(ServerPlayer().FreePoints, GData.PlayerParams.GetPoints());
+		}
+
+		// Job 11: the main window's gift box gives its gifts, its mail button opens the mail, and a
+		// mail of the game gives its attachment once; the day's and week's gifts came with the login.
+		[Fact]
+		public void GiftBoxAndMailAttachmentsAreTakenAndTheDaysGiftsCameWithTheLogin()
+		{
+			Assert.Equal(1, GData.PlayerParams.m_SelfData.cDailyGiftCount);
+			Assert.Equal(ServerPlayer().WeeklyGiftCount, GData.PlayerParams.m_SelfData.cWeeklyGiftCount);
+
+			int money = ServerPlayer().Money, charm = ServerPlayer().Charm;
+			MainScreen.self.OpenMainWnd();
+			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<GiftBoxWnd>.m_Self != null && GeneralWnd<GiftBoxWnd>.m_Self.GetComponentInChildren<GiftBoxObj>() != null, 10), "gift box");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_AllReceiveBtn);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nCharms > charm && GData.PlayerParams.m_SelfData.nMoney > money, 10), "gifts taken");
+			Assert.Equal(ServerPlayer().Money, GData.PlayerParams.m_SelfData.nMoney);
+
+			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_MailBtn);
+			MailWnd mail = MainScreen.self.m_MailWnd;
+			Assert.True(m_Client.RunUntil(() => mail != null && Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.m_MailTitle.text == "Welcome"), 10), "mail list");
+			m_Client.RunFor(1);
+			m_Client.Press(Array.Find(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Welcome").gameObject);
+			Assert.True(m_Client.RunUntil(() => mail.m_MailRead.m_Title.text == "Welcome" && mail.m_MailRead.m_Respond.activeSelf, 10), "mail read");
+			money = GData.PlayerParams.m_SelfData.nMoney;
+			m_Client.RunFor(0.5);
+			m_Client.Press(mail.m_MailRead.m_Respond);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nMoney == money + 500 && !mail.m_MailRead.m_Respond.activeSelf, 10), "attachment taken");
+			Assert.Equal(ServerPlayer().Money, GData.PlayerParams.m_SelfData.nMoney);
 		}
 
 		// Job 11: a mail written in the mail window (to the player's own id, as the friend picker
@@ -213,6 +321,72 @@ namespace Oblefen.Tests
 			m_Client.Press(GeneralWnd<MsgBoardWnd>.m_Self.m_InputBtn);
 
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Count == 1, 10), "posted message");
+		}
+
+		// Job 12: another player's invitation reaches the started client on its own; accepted in the
+		// friend window, both are friends; the other's invite code is entered; removed, the friend is
+		// gone from both lists.
+		[Fact]
+		public void FriendInvitedAcceptedAndRemovedOnBothSides()
+		{
+			GameServerStandIn.Player pal = m_Client.Server.Players.Login("jobs-friend");
+			pal.CreateRole("Pal", 2, 1001, m_Client.Server.Players.NextID());
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AddNewFriend { lInviteID = GData.PlayerParams.m_SelfData.login_id }, pal, m_Client.Server.Players);
+			Assert.True(m_Client.RunUntil(() => Friend(pal) != null && Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FAID_UNACCEPT, 10), "invitation");
+
+			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
+			m_Client.RunFor(0.5);
+			m_Client.Press(MainScreen.self.m_FriendWnd.m_CheckFriendBtn);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(pal.LoginID), 10), "asked by Pal");
+			m_Client.RunFor(3.5);
+			m_Client.Press(MainScreen.self.m_FriendWnd.m_FriendObjList[pal.LoginID].m_Btn);
+			m_Client.Press(GeneralWnd<FriendDataTip>.m_Self.m_DeleteFriendBtn);
+			Assert.True(m_Client.RunUntil(() => Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND, 10), "accepted");
+			Assert.Equal(DB_FRIEND_DATA.FRIEND, GameServerStandIn.ShopsMailFriends.FriendDatas(pal)[0].dbFriendData.uStatus);
+
+			InviteRewardWnd.Create("InviteRewardWnd", "ResGUI/EventWnd/", false);
+			InviteRewardWnd.m_Self.ObjShow(true);
+			m_Client.RunFor(0.5);
+			m_Client.Press(InviteRewardWnd.m_Self.m_PutInviteCodeBtn.gameObject);
+			InputWnd code = UnityEngine.Object.FindObjectOfType<InputWnd>();
+			m_Client.RunFor(0.5);
+			code.m_Input.text = pal.LoginID.ToString();
+			m_Client.Press(code.m_OK);
+			Assert.True(m_Client.RunUntil(() => Array.Exists(InviteRewardWnd.m_Self.GetComponentsInChildren<InviteObj>(), q => q.m_QuestDBData.cStep == DB_QUEST_DATA.STEP_COMPLETE), 10), "invite code entered");
+			InviteRewardWnd.DestroyWnd();
+
+			MainScreen.self.m_FriendWnd.OpenFriendList(null);
+			m_Client.RunFor(3.5);
+			m_Client.Press(MainScreen.self.m_FriendWnd.m_FriendObjList[pal.LoginID].m_Btn);
+			PressAndConfirm(GeneralWnd<FriendDataTip>.m_Self.m_DeleteFriendBtn);
+			Assert.True(m_Client.RunUntil(() => Friend(pal) == null, 10), "removed");
+			Assert.Empty(GameServerStandIn.ShopsMailFriends.FriendDatas(pal));
+			Assert.False(MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(pal.LoginID));
+		}
+
+		CLIENT_FRIEND_DATA Friend(GameServerStandIn.Player other)
+		{
+			CLIENT_FRIEND_DATA friend;
+			return GData.PlayerParams.m_FriendDatas.TryGetValue(other.LoginID, out friend) ? friend : null;
+		}
+
+		// An empty friend id is refused by the friend window, an id that is no player's by the server.
+		[Fact]
+		public void EmptyAndUnknownFriendIdsAreRefused()
+		{
+			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
+			FriendWnd wnd = MainScreen.self.m_FriendWnd;
+			Assert.True(m_Client.RunUntil(() => wnd.m_MyInviteID.text != string.Empty, 10), "friend window");
+			m_Client.RunFor(0.5);
+			m_Client.Press(wnd.m_OpenInputWndBtn);
+			wnd.m_Input.text = string.Empty;
+			m_Client.Press(wnd.m_FindFriendBtn);
+			Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5240), Note());
+			CloseNote();
+
+			wnd.m_Input.text = "424242";
+			m_Client.Press(wnd.m_FindFriendBtn);
+			Assert.True(m_Client.RunUntil(() => wnd.m_InputStatus.text == TELRELIN.GameData._STRINGDATA_.GetString(5217), 10), "no such player");
 		}
 
 		// Job 12: the friend window, opened as the stamina window's friend button opens it, splits its
