@@ -170,6 +170,8 @@ namespace Oblefen.Tests
                 player.Flag = (long)(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS | PlayerDBData.NEW_HAND_FLAG.FIRST_TEAM_EDIT
                     | PlayerDBData.NEW_HAND_FLAG.BATTLE | PlayerDBData.NEW_HAND_FLAG.MAIN_WND
                     | PlayerDBData.NEW_HAND_FLAG.TEACH_DRAW_CARD | PlayerDBData.NEW_HAND_FLAG.FIRST_INVITE_CODE);
+                // Today's gifts were given, so the main window opens on the announcements.
+                player.DailyGiftTime = DateTime.Now.Ticks;
                 string account = PlayerPrefs.GetString("ESTSAccountToken1");
                 float bgm = PlayerPrefs.GetFloat("BGMValue", 1f);
                 PlayerPrefs.SetString("ESTSAccountToken1", "veteran");
