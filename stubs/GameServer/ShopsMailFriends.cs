@@ -513,20 +513,18 @@ namespace GameServerStandIn
 			return true;
 		}
 
-		// A purchase: the goods' price times the count is charged in its currency, and the goods are
-		// given (an item, or the hero a special item holds); the client takes what changed as an item
-		// use's reply (M2C_UseItem), with a note.
+		// A purchase of the shops' goods (other products are answered elsewhere, or as any request): the
+		// goods' price times the count is charged in its currency, and the goods are given (an item, or
+		// the hero a special item holds); the client takes what changed as an item use's reply
+		// (M2C_UseItem), with a note.
 		static ProtocolBase Buy(C2M_BuyShopItem request, Player player)
 		{
 			M2C_BuyShopItem reply = new M2C_BuyShopItem();
 			DB_SHOP_ITEM_DATA goods = Array.Find(s_Goods, g => g.uShopProductID == request.uShopID);
-			int cost = goods == null ? 0 : (int)(goods.uShopProductPrice * Math.Max(1u, request.uCount));
-			bool points = goods != null && goods.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS;
 			if (goods == null)
-			{
-				reply.cResult = (byte)M2C_BuyShopItem.Result.SHOP_NOT_EXIST;
-				return reply;
-			}
+				return null;
+			int cost = (int)(goods.uShopProductPrice * Math.Max(1u, request.uCount));
+			bool points = goods.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS;
 			if ((points ? player.FreePoints : player.Charm) < cost)
 			{
 				reply.cResult = (byte)M2C_BuyShopItem.Result.POINT_NOT_ENOUGH;
