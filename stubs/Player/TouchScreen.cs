@@ -1,7 +1,7 @@
 // Stands in for the Unity player's display and touch screen: finds the active objects by name or
-// path, presses and drags them as NGUI does (listener onClick and the OnClick message, onPress and
-// onDrag), types into UIInput, and prints the active objects as a tree with each label's text and
-// each sprite's name.
+// path (NAME#N: the Nth of those, in the order that Print shows them), presses and drags them as
+// NGUI does (listener onClick and the OnClick message, onPress and onDrag), types into UIInput, and
+// prints the active objects as a tree with each label's text and each sprite's name.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -10,10 +10,20 @@ public static class TouchScreen
 {
 	public static GameObject Find(string nameOrPath)
 	{
+		int place;
+		int mark = nameOrPath.LastIndexOf('#');
+		if (mark > 0 && int.TryParse(nameOrPath.Substring(mark + 1), out place) && place > 0)
+		{
+			nameOrPath = nameOrPath.Substring(0, mark);
+		}
+		else
+		{
+			place = 1;
+		}
 		string[] parts = nameOrPath.Split('/');
 		foreach (GameObject root in PlayerLoopStandIn.RootObjects)
 		{
-			GameObject found = Find(root.transform, parts);
+			GameObject found = Find(root.transform, parts, ref place);
 			if (found != null)
 			{
 				return found;
@@ -22,19 +32,20 @@ public static class TouchScreen
 		return null;
 	}
 
-	private static GameObject Find(Transform t, string[] parts)
+	// Counts the matches down from place in Print's order; the one that reaches zero is found.
+	private static GameObject Find(Transform t, string[] parts, ref int place)
 	{
 		if (!t.gameObject.activeSelf)
 		{
 			return null;
 		}
-		if (Matches(t, parts))
+		if (Matches(t, parts) && --place == 0)
 		{
 			return t.gameObject;
 		}
 		for (int i = 0; i < t.childCount; i++)
 		{
-			GameObject found = Find(t.GetChild(i), parts);
+			GameObject found = Find(t.GetChild(i), parts, ref place);
 			if (found != null)
 			{
 				return found;
