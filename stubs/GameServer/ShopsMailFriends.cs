@@ -45,7 +45,12 @@ namespace GameServerStandIn
 			Goods(503, 1, 1, 1014, "Revive Stone", 500),
 			Goods(511, 2, 2, 601, "Belis", 300),
 			Goods(512, 2, 1, 6001, "Potion", 20),
+			Goods(9013, 7, 1, SignTicket, "Sign Ticket", 50),
 		};
+		// The daily gift's sign ticket (a special product bought with points) signs in for a missed day.
+		const uint SignTicket = 253;
+		// The gift table of the month: specialitem 80000011 for January to 80000022.
+		static uint DailyGiftTable { get { return (uint)(80000011 + DateTime.Today.Month - 1); } }
 		// What each player bought (by product id), for the shops' limits.
 		static readonly Dictionary<Player, Dictionary<uint, int>> s_Bought = new Dictionary<Player, Dictionary<uint, int>>();
 
@@ -312,6 +317,35 @@ namespace GameServerStandIn
 					reply.selfData = player.SelfData();
 					return reply;
 				}
+			case ProtocolID.C2M_GetPreviousDailyGift:
+				{
+					// Signs in for days of this month that were missed, a sign ticket a day: each day's
+					// gift is given, and told.
+					C2M_GetPreviousDailyGift req = (C2M_GetPreviousDailyGift)request;
+					M2C_GetPreviousDailyGift reply = new M2C_GetPreviousDailyGift();
+					DB_ITEM_DATA tickets = player.Items.Find(i => i.uXID == SignTicket);
+					if (req.uDailyGiftSPID != DailyGiftTable)
+						reply.cResult = (byte)M2C_GetPreviousDailyGift.RESULT.BOOK_OUT_OF_DATE;
+					else if (req.iTimes <= 0 || player.DailyGiftCount + req.iTimes > DateTime.Today.Day)
+						reply.cResult = (byte)M2C_GetPreviousDailyGift.RESULT.TIMES_OUT_OF_RANGE;
+					else if (tickets == null || tickets.uNum < req.iTimes)
+						reply.cResult = (byte)M2C_GetPreviousDailyGift.RESULT.TICKET_NOT_ENOUGH;
+					else
+					{
+						tickets.uNum -= (uint)req.iTimes;
+						if (tickets.uNum == 0)
+							player.Items.Remove(tickets);
+						for (int i = 0; i < req.iTimes; i++)
+						{
+							uint item = Cell("specialitem.xml", DailyGiftTable, "item" + ++player.DailyGiftCount);
+							GiveItem(player, item, 1);
+							reply.pComment += (i > 0 ? "\n" : string.Empty) + Row("item.xml", item).GetAttribute("name") + " x1";
+						}
+					}
+					reply.selfData = player.SelfData();
+					reply.allItem = player.Items.ToArray();
+					return reply;
+				}
 			case ProtocolID.C2M_EnterInviteRewardCode:
 				{
 					// An invite code is another player's login id, and a player enters one code only:
@@ -497,8 +531,7 @@ namespace GameServerStandIn
 			reply.SelfData = player.SelfData();
 		}
 
-		// Gives the day's gift (the month's gift table, specialitem 80000011 for January to 80000022)
-		// and the week's next one (specialitem 80000004, one a day from Monday) unless today's were
+		// Gives the day's gift (the month's gift table) and the week's next one (specialitem 80000004, one a day from Monday) unless today's were
 		// given; true when they are given now.
 		static bool DailyGifts(Player player)
 		{
@@ -508,7 +541,7 @@ namespace GameServerStandIn
 			player.DailyGiftCount = (byte)(last.Year == today.Year && last.Month == today.Month ? player.DailyGiftCount + 1 : 1);
 			player.WeeklyGiftCount = (byte)(last >= today.AddDays(-(((int)today.DayOfWeek + 6) % 7)) ? Math.Min(7, player.WeeklyGiftCount + 1) : 1);
 			player.DailyGiftTime = DateTime.Now.Ticks;
-			GiveItem(player, Cell("specialitem.xml", (uint)(80000011 + today.Month - 1), "item" + player.DailyGiftCount), 1);
+			GiveItem(player, Cell("specialitem.xml", DailyGiftTable, "item" + player.DailyGiftCount), 1);
 			GiveItem(player, Cell("specialitem.xml", 80000004, "item" + player.WeeklyGiftCount), 1);
 			return true;
 		}
@@ -524,7 +557,7 @@ namespace GameServerStandIn
 			if (goods == null)
 				return null;
 			int cost = (int)(goods.uShopProductPrice * Math.Max(1u, request.uCount));
-			bool points = goods.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS;
+			bool points = goods.cShopProductCurrency != (byte)DB_SHOP_ITEM_DATA.Currency.CHARMS;
 			if ((points ? player.FreePoints : player.Charm) < cost)
 			{
 				reply.cResult = (byte)M2C_BuyShopItem.Result.POINT_NOT_ENOUGH;
@@ -619,13 +652,12 @@ namespace GameServerStandIn
 			return pics.ToArray();
 		}
 
-		// A number in a row of a table of the setting pack (0 where there is none).
+		// A row of a table of the setting pack (null where there is none), and a number in it (0).
 		static readonly Dictionary<string, Dictionary<uint, XmlElement>> s_Tables = new Dictionary<string, Dictionary<uint, XmlElement>>();
 
-		static uint Cell(string table, uint id, string column)
+		static XmlElement Row(string table, uint id)
 		{
 			XmlElement row;
-			uint value;
 			lock (s_Tables)
 			{
 				Dictionary<uint, XmlElement> rows;
@@ -637,13 +669,21 @@ namespace GameServerStandIn
 					{
 						XmlDocument doc = new XmlDocument();
 						doc.Load(file);
+						uint key;
 						foreach (XmlElement each in doc.GetElementsByTagName("row"))
-							if (uint.TryParse(each.GetAttribute("id"), out value))
-								rows[value] = each;
+							if (uint.TryParse(each.GetAttribute("id"), out key))
+								rows[key] = each;
 					}
 				}
 				rows.TryGetValue(id, out row);
 			}
+			return row;
+		}
+
+		static uint Cell(string table, uint id, string column)
+		{
+			XmlElement row = Row(table, id);
+			uint value;
 			return row != null && uint.TryParse(row.GetAttribute(column), out value) ? value : 0;
 		}
 
