@@ -17,6 +17,10 @@ namespace GameServerStandIn
 		public long Exp;
 		public int Money = 1000;
 		public int FreePoints = 100;
+		// The day's and the week's gifts given: how many this month and week, and when last.
+		public byte DailyGiftCount;
+		public byte WeeklyGiftCount;
+		public long DailyGiftTime;
 		// The achievement points the quests gave, spent on achievements, the achievements had and the casino's coins.
 		public int Achievement;
 		public List<DB_ACHIEVEMENT_DATA> Achievements = new List<DB_ACHIEVEMENT_DATA>();
@@ -49,6 +53,9 @@ namespace GameServerStandIn
 			data.nMoney = Money;
 			data.nFreePoints = FreePoints;
 			data.nTotalFreePoints = FreePoints;
+			data.cDailyGiftCount = DailyGiftCount;
+			data.cWeeklyGiftCount = WeeklyGiftCount;
+			data.lDailyGiftTime = DailyGiftTime;
 			data.nMeltingPotExp = MeltingPotExp;
 			data.nAchievement = Achievement;
 			data.nCasinoCoin = CasinoCoin;
@@ -68,13 +75,8 @@ namespace GameServerStandIn
 			data.ItemDatas = Items.ToArray();
 			data.HeroFeelings = Feelings.ToArray();
 			data.Party = Heroes.Count > 0 ? new DB_PARTY[] { Party } : new DB_PARTY[0];
-			List<uint> pics = new List<uint>();
-			foreach (DB_HERO_DATA hero in Heroes)
-			{
-				if (!pics.Contains(hero.uXID))
-					pics.Add(hero.uXID);
-			}
-			data.uHeroPicIDs = pics.ToArray();
+			data.uHeroPicIDs = ShopsMailFriends.HeroPics(this);
+			data.FriendDatas = ShopsMailFriends.FriendDatas(this);
 			data.AchievementDatas = Achievements.ToArray();
 			return data;
 		}
