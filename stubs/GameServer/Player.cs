@@ -36,6 +36,7 @@ namespace GameServerStandIn
 		public long Flag;
 		// The moment the stamina bar was empty; it counts up from there, so a new player starts full.
 		public long LastAPTime = DateTime.Now.Ticks - TimeSpan.TicksPerDay;
+		public long LoginTime;
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();
@@ -129,6 +130,7 @@ namespace GameServerStandIn
 					m_ByLoginID[player.LoginID] = player;
 				}
 				player.Verify = m_Random.Next(100000, 999999).ToString();
+				player.LoginTime = DateTime.Now.Ticks;
 				return player;
 			}
 		}

@@ -736,6 +736,7 @@ namespace GameServerStandIn
 			data.pFriendName = other.Name;
 			data.pMsg = other.Message;
 			data.nFriendLevel = other.Level;
+			data.lLastLoginTime = other.LoginTime;
 			if (other.Heroes.Count > 0)
 				data.friendDbHeroData = other.Heroes[0];
 			return data;
