@@ -554,17 +554,20 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_GetPointCollectionDef:
 					{
-						// Up to three other players defend with their party's heroes.
+						// Three defenders, as the client shows them: the other players with a party, met
+						// again in turn when fewer (the player's own party when there is none).
 						C2M_GetPointCollectionDef req = (C2M_GetPointCollectionDef)request;
 						M2C_GetPointCollectionDef reply = new M2C_GetPointCollectionDef();
 						EventPlay play = Play(player);
 						play.Attackers = req.lHeroIDs ?? new long[0];
 						List<DB_POINT_COLLECTION_HERO> defenders = new List<DB_POINT_COLLECTION_HERO>();
-						foreach (Player other in players.All())
+						List<Player> others = players.All().FindAll(o => o != player && !Array.TrueForAll(Team(o, new long[] { o.Party.lMain1, o.Party.lMain3, o.Party.lMain2, o.Party.lMain4 }), h => h.lUniqID == 0));
+						if (others.Count == 0)
+							others.Add(player);
+						while (defenders.Count < 3)
 						{
+							Player other = others[defenders.Count % others.Count];
 							DB_HERO_DATA[] team = Team(other, new long[] { other.Party.lMain1, other.Party.lMain3, other.Party.lMain2, other.Party.lMain4 });
-							if (other == player || defenders.Count == 3 || Array.TrueForAll(team, h => h.lUniqID == 0))
-								continue;
 							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = defenders.Count + 1, iStrength = other.Level,
 								cHeroData_UF = team[0], cHeroData_UB = team[1], cHeroData_DF = team[2], cHeroData_DB = team[3] });
 						}
