@@ -386,6 +386,10 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => Find<LittleTitleObj>() != null, 10), "chapters");
             Assert.Equal(new[] { "First Steps", "Guild Member" }, GData.m_MainPanel.GetComponentsInChildren<LittleTitleObj>().Select(t => t.m_Title.text).ToArray());
 
+            // The illustrations: each hero's picture walks once it is loaded.
+            VientianeBookWnd.m_Self.OpenHeroDataWnd();
+            Assert.True(m_Client.RunUntil(() => Find<HeroFourObj>("HeroFourObj(Clone)") != null && Find<HeroFourObj>("HeroFourObj(Clone)").m_Pics[0].GetComponent<UISpriteAnimation>().namePrefix.EndsWith("w-"), 10), "illustrations");
+
             MainScreen.self.OpenEventBookWnd();
             Assert.True(m_Client.RunUntil(() => Find<EventBookObj>("EventBookObj(Clone)") != null, 10), "event book");
             Assert.Equal(new[] { "Prologue", "First Arms" }, GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().Where(o => o.name == "EventBookObj(Clone)").Select(o => o.m_Title.text).ToArray());
@@ -403,6 +407,20 @@ namespace Oblefen.Tests
             PressMapPoint(22);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<HitWallWnd>.m_Self != null, 10), "magic wall");
             Assert.Equal(GData.PlayerParams.m_SelfData.login_id, GData.PlayerParams.m_HitWallData.iAID);
+        }
+
+        // Job 16: the point collection's window shows three defenders, however few the other
+        // players (here none: the player's own party).
+        [Fact]
+        public void PointCollectionShowsThreeDefenders()
+        {
+            // As its map point asks (MapWnd2.DoClickEvent).
+            NetworkTask.PostPacket(new C2M_GetPointCollection());
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<PointCollectionWnd>.m_Self != null, 10), "point collection");
+            long hero = Player().Heroes[0].lUniqID;
+            GeneralWnd<PointCollectionWnd>.m_Self.m_BattleHeroUID = new long[] { hero, hero, hero, hero };
+            PressLater(GeneralWnd<PointCollectionWnd>.m_Self.m_GetDefBtn);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<PointCollectionWnd>.m_Self.m_DefNameLabel[2].text == "Shopper", 10), "defenders");
         }
 
         // Job 17: the casino's point opens its two arenas; the peach tree's point opens the tree,
