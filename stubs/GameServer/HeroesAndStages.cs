@@ -114,6 +114,28 @@ namespace GameServerStandIn
 					reply.uAddendumBossID = req.bWin ? GuildsAndEvents.AddendumBoss(req.uMapID) : 0;
 					return reply;
 				}
+			case ProtocolID.C2M_BuyShopItem:
+				{
+					// The AP recovery window's stamina drinks (101 to 103, bought by their item id): one the
+					// player holds is drunk, else one is bought at its special product's price in points; its
+					// stamina (the item row's sp_val) is added. The money and points follow the reply.
+					C2M_BuyShopItem req = (C2M_BuyShopItem)request;
+					if (Array.IndexOf(s_StaminaDrinks, req.uShopID) < 0)
+						return null;
+					M2C_BuyShopItem reply = new M2C_BuyShopItem();
+					DB_ITEM_DATA drink = player.Items.Find(i => i.uXID == req.uShopID);
+					if (drink == null && player.FreePoints < SpecialProductPrice)
+					{
+						reply.cResult = (byte)M2C_BuyShopItem.Result.POINT_NOT_ENOUGH;
+						return reply;
+					}
+					if (drink == null)
+						player.FreePoints -= SpecialProductPrice;
+					else if (--drink.uNum == 0)
+						player.Items.Remove(drink);
+					SpendAP(player, -Int(Row("item.xml", req.uShopID), "sp_val"));
+					return reply;
+				}
 			case ProtocolID.C2M_Raids:
 				{
 					// A cleared stage played again at once: one raid ticket (item 252) and the stage's
@@ -248,11 +270,16 @@ namespace GameServerStandIn
 		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211,
 		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013).
 		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013 };
+		static readonly uint[] s_StaminaDrinks = { 101, 102, 103 };
+		const int SpecialProductPrice = 50;
 
 		// What the server sends on its own after a reply: the special products with the main window's data,
-		// or with the new role's data in the session where the role is created.
+		// or with the new role's data in the session where the role is created; the items after a drink.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
+			// After a stamina drink, the player's items (the drink held one fewer).
+			if (player != null && request.ID == ProtocolID.C2M_BuyShopItem && Array.IndexOf(s_StaminaDrinks, ((C2M_BuyShopItem)request).uShopID) >= 0)
+				yield return Answer(new C2M_ReloadItemData(), player);
 			if (player == null || (request.ID != ProtocolID.C2M_LoadMainWndData && request.ID != ProtocolID.C2M_CreateRole))
 				yield break;
 			M2C_GetShopProduct products = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
@@ -262,7 +289,10 @@ namespace GameServerStandIn
 			{
 				DB_SHOP_ITEM_DATA item = (DB_SHOP_ITEM_DATA)Replies.Create(typeof(DB_SHOP_ITEM_DATA), player);
 				item.uShopProductID = id;
-				item.uShopProductPrice = 50;
+				item.uShopProductPrice = SpecialProductPrice;
+				// Its name as the item table calls it (the stamina drinks), for the prompts that name it.
+				if (Row("item.xml", id) != null)
+					item.pShopProductName = Row("item.xml", id).GetAttribute("name");
 				item.uShopProductLimit = 10;
 				item.cShopProductCurrency = (byte)DB_SHOP_ITEM_DATA.Currency.POINTS;
 				special.Add(item);
