@@ -362,25 +362,25 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
-		// The main screen's buy AP: with no stamina and no drink held, the AP recovery window's first
+		// The main screen's buy AP: with no stamina and no drink held, the AP recovery window's second
 		// drink is named in its prompt, bought with points at its special product's price, and its
-		// stamina (item 101's sp_val) shows on the main screen.
+		// stamina (item 102's sp_val, 50) fills the bar on the main screen.
 		[Fact]
 		public void RecoverApWindowBuysADrinkThatRefillsStamina()
 		{
 			GameServerStandIn.Player player = ServerPlayer();
-			player.Items.RemoveAll(i => i.uXID == 101);
+			player.Items.RemoveAll(i => i.uXID == 102);
 			player.LastAPTime = GData.PlayerParams.m_SelfData.lLastAPTime = DateTime.Now.Ticks;
 			int points = player.FreePoints;
 			m_Client.Press(MainScreen.self.m_MenuTitle.m_BuyAPBtn);
 			Assert.True(m_Client.RunUntil(() => RecoverApWnd.m_Self != null, 10), "AP recovery window");
-			m_Client.Press(RecoverApWnd.m_Self.m_BuyBtns[0]);
+			m_Client.Press(RecoverApWnd.m_Self.m_BuyBtns[1]);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 10), "prompt");
-			Assert.Contains("Stamina Drink 10", GeneralWnd<AlertYesNo>.m_Self.m_Text.text);
+			Assert.Contains("Stamina Drink 50", GeneralWnd<AlertYesNo>.m_Self.m_Text.text);
 			// Buttons answer one press in a while.
 			m_Client.RunFor(3.5);
 			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
-			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_AP.text.StartsWith("10[-]"), 10), "stamina refilled");
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_AP.text.StartsWith("20[-]"), 10), "stamina refilled");
 			Assert.Equal(points - 50, player.FreePoints);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_Point.text == player.FreePoints.ToString(), 10), "points spent");
 			BackKeys.self.PlayBack(null);
