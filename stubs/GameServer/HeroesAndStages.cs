@@ -118,8 +118,7 @@ namespace GameServerStandIn
 				{
 					// The AP recovery window's stamina drinks (101 to 103, bought by their item id): one the
 					// player holds is drunk, else one is bought at its special product's price in points; its
-					// stamina (the item row's sp_val, no more than a full bar) is added. The money and points
-					// follow the reply.
+					// stamina (the item row's sp_val) is added. The money and points follow the reply.
 					C2M_BuyShopItem req = (C2M_BuyShopItem)request;
 					if (Array.IndexOf(s_StaminaDrinks, req.uShopID) < 0)
 						return null;
@@ -134,7 +133,7 @@ namespace GameServerStandIn
 						player.FreePoints -= SpecialProductPrice;
 					else if (--drink.uNum == 0)
 						player.Items.Remove(drink);
-					SpendAP(player, -Math.Min(MaxAP, Int(Row("item.xml", req.uShopID), "sp_val")));
+					SpendAP(player, -Int(Row("item.xml", req.uShopID), "sp_val"));
 					return reply;
 				}
 			case ProtocolID.C2M_Raids:

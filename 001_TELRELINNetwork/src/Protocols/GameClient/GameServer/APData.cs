@@ -167,7 +167,7 @@ public class APData : ProtocolBase
 			// starts from exactly max.
 			lLastAPTime = now-max*60*1000*1000*10L*nRemainMin;
 		}
-		lLastAPTime -= add*60*1000*1000*10L*nRemainMin;
+		lLastAPTime -= add*60L*1000*1000*10*nRemainMin;
 	}
 
 	/// <summary>
@@ -184,7 +184,7 @@ public class APData : ProtocolBase
 		{
 			lLastAPTime = now-max*60*1000*1000*10L*nRemainMin/2L;
 		}
-		lLastAPTime -= add*60*1000*1000*10L*nRemainMin/2L;
+		lLastAPTime -= add*60L*1000*1000*10*nRemainMin/2L;
 	}
 
 	/// <summary>
