@@ -386,5 +386,31 @@ namespace Oblefen.Tests
 			BackKeys.self.PlayBack(null);
 			player.LastAPTime = GData.PlayerParams.m_SelfData.lLastAPTime = DateTime.Now.Ticks - TimeSpan.TicksPerDay;
 		}
+	
+
+		class ImmediateBattle : TELRELIN.Battle.BattleCalc
+		{
+			public bool? RightWon;
+			public override void BattleWin() { RightWon = true; }
+			public override void BattleLose() { RightWon = false; }
+		}
+
+		// The immediate battle's end, as each side's calculation reaches it: the side whose team is
+		// down loses, whichever team struck last (the player who moves second sees the other side
+		// move first, as the left team).
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void ImmediateBattleIsLostByTheSideWhoseTeamIsDown(bool rightStrong)
+		{
+			byte right = TELRELIN.Battle.BattleCalc.TeamIndex(false), left = TELRELIN.Battle.BattleCalc.TeamIndex(true);
+			ImmediateBattle battle = new ImmediateBattle();
+			Assert.Equal(0, battle.StartImmediateBattle(7,
+				new[] { new TELRELIN.Battle.CHero(1001, rightStrong ? 80 : 1, CTeamPos.Main_1, null, right) },
+				new[] { new TELRELIN.Battle.CHero(1001, rightStrong ? 1 : 80, CTeamPos.Main_1, null, left) }, !rightStrong));
+			for (int i = 0; i < 200 && battle.RightWon == null; i++)
+				battle.TeamAction(new TELRELIN.Battle.TeamCmd(TELRELIN.Battle.BattleCmd.HERO_ATK, battle.cActTeam, battle.SearchToAct(battle.cActTeam)));
+			Assert.Equal(rightStrong, battle.RightWon);
+		}
 	}
 }

@@ -706,8 +706,9 @@ namespace TELRELIN.Battle
                         this.m_Log = this.m_Log + "TeamCmdVerify:true\t" + new TeamCmd(BattleCmd.CHECK_STATE).GetDebugInfo() + "\n";
                     }
                     // WaveEnd takes "left won". A win by the acting team is a left win only when
-                    // the left team is acting.
-                    this.WaveEnd(this.cActTeam == TeamIndex(true));
+                    // the left team is acting; in an immediate battle CheckWin means the left team
+                    // is down, a right win whoever acts.
+                    this.WaveEnd(this.battleType != BattleType.IMMEDIATE && this.cActTeam == TeamIndex(true));
                     if (this.battleType == BattleType.IMMEDIATE)
                     {
                         if (bImmediate_First)
@@ -728,7 +729,9 @@ namespace TELRELIN.Battle
                     {
                         this.m_Log = this.m_Log + "TeamCmdVerify:true\t" + new TeamCmd(BattleCmd.CHECK_STATE).GetDebugInfo() + "\n";
                     }
-                    this.WaveEnd(this.cActTeam == TeamIndex(false));
+                    // In an immediate battle CheckLose means the right team is down (or out of
+                    // rounds), a left win whoever acts.
+                    this.WaveEnd(this.battleType == BattleType.IMMEDIATE || this.cActTeam == TeamIndex(false));
                     if (this.battleType == BattleType.IMMEDIATE)
                     {
                         if (bImmediate_First)
