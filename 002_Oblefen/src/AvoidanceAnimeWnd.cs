@@ -15,6 +15,7 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 
 	private Action		CallBackFunction = null;
 	private bool		bSuccess = false;
+	private bool		bReady = false;
 
 	/// <summary>
 	/// With no hero data nothing plays and the callback never runs, as in the other scenes.
@@ -27,6 +28,17 @@ public class AvoidanceAnimeWnd : GeneralWnd<AvoidanceAnimeWnd>
 		if( dbHeroData == null )	return;
 
 		m_CharUnit.SetHero( dbHeroData , new ProtoHero( dbHeroData ) , false );
+		bReady = true;
+	}
+
+	/// <summary>
+	/// The script starts on the first frame the scene is shown, as in the other scenes: the
+	/// likeability window is shown after it is set up.
+	/// </summary>
+	private void Update()
+	{
+		if( !bReady )	return;
+		bReady = false;
 		StartCoroutine( GetActionScript() );
 	}
 

@@ -120,12 +120,12 @@ public class LikeAbilityWnd : GeneralWnd<LikeAbilityWnd>
 		default: break;
 		}
 		
-		// Order matters: the window is shown before OpenWnd, whose scene may start its script at
-		// once, and setValue fills the labels that SetResult later overwrites with raised values.
+		// Order matters: OpenWnd sets the result font before the scene starts, and setValue fills
+		// the labels that SetResult later overwrites with raised values.
 		if( eType != C2M_PrincessMaker.TYPE.NONE )
 		{
-			ObjShow( true );
 			OpenWnd( eType );
+			ObjShow( true );
 			setValue(iFeeling);
 		}
 	}
