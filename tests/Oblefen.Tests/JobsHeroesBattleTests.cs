@@ -175,8 +175,8 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
-		// Job 17, the princess: a lesson plays its scene and raises her feeling for the hero; with the
-		// day's interactions used up the window offers to buy more instead.
+		// Job 17, the princess: a lesson (training) plays its scene to the result and raises her
+		// feeling for the hero; with the day's interactions used up the window offers to buy more instead.
 		[Fact]
 		public void PrincessLessonPlaysItsSceneAndRaisesTheFeeling()
 		{
@@ -188,8 +188,8 @@ namespace Oblefen.Tests
 			MainScreen.self.OpenPrincessWnd(hero);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<PrincessWnd>.m_Self != null && GeneralWnd<PrincessWnd>.m_Self.gameObject.activeInHierarchy, 10), "princess");
 			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<PrincessWnd>.m_Self.m_GotoBtns[6]);
-			Assert.True(m_Client.RunUntil(() => GeneralWnd<MeditationAnimeWnd>.m_Self != null && GeneralWnd<MeditationAnimeWnd>.m_Self.gameObject.activeInHierarchy, 10), "meditation scene");
+			m_Client.Press(GeneralWnd<PrincessWnd>.m_Self.m_GotoBtns[3]);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<LikeAbilityWnd>.m_Self != null && GeneralWnd<LikeAbilityWnd>.m_Self.m_ResultBase[0].activeSelf, 10), "training scene played to its result");
 			Assert.Equal(favorability + 10, GData.PlayerParams.m_HeroFeelings[pic].iFavorability);
 			Assert.Equal(player.Interactive, GData.PlayerParams.m_SelfData.iInteractive);
 
