@@ -8,6 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using TELRELIN.Battle;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -48,6 +50,7 @@ namespace GameServerStandIn
 		{
 			public DB_BOSSFIGHT_DATA Boss;
 			public DB_HITWALL_DATA Wall;
+			public HITWALL_CREATE_BATTLE WallBattle;
 			public DB_POINT_COLLECTION_DATA Points;
 			public long[] Defenders = new long[0];
 			public long[] Attackers = new long[0];
@@ -523,16 +526,18 @@ namespace GameServerStandIn
 						reply.pBattle.cPlayerHeros = Team(player, req.lHeroIDs);
 						reply.pBattle.aWallHitData = Wall(player);
 						reply.pBattle.uMapID = HIT_WALL_MAP;
+						Play(player).WallBattle = reply.pBattle;
 						return reply;
 					}
 				case ProtocolID.C2M_HitWallVerifyBattle:
 					{
-						// The blows the battle dealt the wall are kept, the best and the total, and are the points.
+						// The blows the battle dealt the wall, replayed from its commands, are kept, the best and the total, and are the points.
 						C2M_HitWallVerifyBattle req = (C2M_HitWallVerifyBattle)request;
 						M2C_HitWallVerifyBattle reply = (M2C_HitWallVerifyBattle)Replies.Create(typeof(M2C_HitWallVerifyBattle), player);
 						DB_HITWALL_DATA wall = Wall(player);
 						reply.bWin = req.bWin;
-						reply.myInjure = Math.Max(0, req.aHitWalldata.iTotalHarm - wall.iTotalHarm);
+						reply.myInjure = WallInjure(Play(player).WallBattle, req.VerifyTeamCmds);
+						GameServer.Log("map", player.Name + " dealt the wall " + reply.myInjure);
 						wall.iHighestHarm = Math.Max(wall.iHighestHarm, reply.myInjure);
 						wall.iTotalHarm += reply.myInjure;
 						wall.bPlayOneFlag = 1;
@@ -1035,6 +1040,29 @@ namespace GameServerStandIn
 			if (play.Wall == null)
 				play.Wall = new DB_HITWALL_DATA { iAID = player.LoginID, lApTime = DateTime.Now.Ticks, pPlayerName = player.Name };
 			return play.Wall;
+		}
+
+		// The wall's battle as the client played it (MainTask.M2C_HitWallCreateBattleFunc,
+		// BattleWnd.OpenHitWallBattleAfterPreLoad), replayed from the commands it sent back.
+		static long WallInjure(HITWALL_CREATE_BATTLE fight, TeamCmdVerify[] commands)
+		{
+			if (fight == null)
+				return 0;
+			PvPAndRankings.LoadBattleTables();
+			List<CHero> heroes = new List<CHero>();
+			for (int i = 0; i < fight.cPlayerHeros.Length; i++)
+				if (fight.cPlayerHeros[i].lUniqID != 0)
+					heroes.Add(new CHero(fight.cPlayerHeros[i], _WORKSHOPDATA_.GetTechBonus(fight.uPlayerTechDataIDs), i, BattleCalc.TeamIndex(false)));
+			BattleCalc battle = new BattleCalc();
+			long injure = 0;
+			if (battle.StartHitWallBattle(fight.nSeed, fight.uMapID, heroes.ToArray(), 0f, fight.aWallHitData))
+			{
+				foreach (TeamCmdVerify c in commands ?? new TeamCmdVerify[0])
+					battle.TeamAction(new TeamCmd((BattleCmd)c.cBCmd, c.cActTeam, (CTeamPos)c.cActTeamPos, c.cTargetTeam, (CTeamPos)c.cTargetTeamPos, c.bubbleIndex));
+				injure = BattleCalc.nHitWallInjure;
+			}
+			BattleCalc.ReSetSpecialSkill();
+			return injure;
 		}
 
 		static DB_POINT_COLLECTION_DATA Points(Player player)

@@ -286,6 +286,7 @@ namespace GameServerStandIn
 			_GAMEDATA_<_EQUIPDATA_>.Load(rows("equip"), string.Empty);
 			_GAMEDATA_<_SKILLDATA_>.Load(rows("skill"), string.Empty);
 			_GAMEDATA_<_BUFFDATA_>.Load(rows("buff"), string.Empty);
+			_GAMEDATA_<_WAVEDATA_>.Load(rows("wave"), string.Empty);
 		}
 	}
 }

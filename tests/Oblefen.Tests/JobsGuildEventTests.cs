@@ -396,7 +396,7 @@ namespace Oblefen.Tests
         }
 
         // Job 16: the raid boss's map point shows the boss the player meets; the magic wall's
-        // point opens the wall.
+        // point opens the wall, and its battle's report shows the blows dealt.
         [Fact]
         public void RaidBossAndMagicWallPointsOpenTheirEvents()
         {
@@ -407,6 +407,13 @@ namespace Oblefen.Tests
             PressMapPoint(22);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<HitWallWnd>.m_Self != null, 10), "magic wall");
             Assert.Equal(GData.PlayerParams.m_SelfData.login_id, GData.PlayerParams.m_HitWallData.iAID);
+
+            // Its battle (as AlertPartyWnd asks): the report shows the blows dealt the wall.
+            NetworkTask.PostPacket(new C2M_HitWallCreateBattle { lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L } });
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "wall battle");
+            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
+            Assert.NotEqual("0", MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_HitWallInjureLabel.text);
         }
 
         // Job 16: the point collection's window shows three defenders, however few the other
