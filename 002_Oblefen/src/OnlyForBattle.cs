@@ -253,7 +253,7 @@ public class OnlyForBattle : MonoBehaviour {
 				break;
 			}
 			break;
-		case _NEWHAND_.GROUP.HELP_ITEMMENU:
+		case _NEWHAND_.GROUP.TEACH_HERO_RANK_UP:
 			switch(m_NewHandData.uOrder) {
 			case 2:
 				while(GeneralWnd<ItemMenu>.m_Self == null) { yield return null;}

@@ -39,7 +39,7 @@ namespace GameServerStandIn
 		// The requests answered here; the tables are loaded only for them, long after a client in this
 		// process has loaded its own.
 		static readonly ProtocolID[] s_Requests = { ProtocolID.C2M_LevelUpHero, ProtocolID.C2M_EatHero, ProtocolID.C2M_FireHero, ProtocolID.C2M_RankUp, ProtocolID.C2M_AwakeningRankUp,
-			ProtocolID.C2M_EquipItem, ProtocolID.C2M_ItemMeltingPot, ProtocolID.C2M_CombineItem, ProtocolID.C2M_TechResearch, ProtocolID.C2M_PrincessMaker, ProtocolID.C2M_BuyInteractiveTimes };
+			ProtocolID.C2M_EquipItem, ProtocolID.C2M_ItemMeltingPot, ProtocolID.C2M_CombineItem, ProtocolID.C2M_TechResearch, ProtocolID.C2M_PrincessMaker, ProtocolID.C2M_BuyInteractiveTimes, ProtocolID.C2M_UseItem };
 
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase Answer(ProtocolBase request, Player player)
@@ -91,6 +91,40 @@ namespace GameServerStandIn
 					player.Charm += _HERODATA_.GetTotalCharm(sold.ToArray());
 					player.Heroes.RemoveAll(sold.Contains);
 					reply.HerolUniqIDs = req.lUniqID;
+					return reply;
+				}
+			case ProtocolID.C2M_UseItem:
+				{
+					// A box (item type 3) opened, as many as asked: each gives one of its special item
+					// row's items, drawn by their probs; other items are used elsewhere.
+					C2M_UseItem req = (C2M_UseItem)request;
+					DB_ITEM_DATA item = player.Items.Find(i => i.lUniqID == req.lUniqID);
+					_ITEMDATA_ itemData = item == null ? null : _ITEMDATA_.GetData(item.uXID);
+					if (itemData == null || itemData.cType != 3)
+						return null;
+					_SPECIALITEMDATA_ box = _GAMEDATA_<uint, _SPECIALITEMDATA_>.GetData((uint)itemData.nSPVal);
+					M2C_UseItem reply = new M2C_UseItem();
+					int total = 0;
+					for (int i = 0; box != null && i < box.nItem.Length; i++)
+						total += box.nItem[i] > 0 ? box.nProbs[i] : 0;
+					if (total <= 0 || req.uUseNum == 0 || TakeItems(player, new uint[] { item.uXID }, new int[] { (int)req.uUseNum }) == null)
+					{
+						reply.cResult = (byte)M2C_UseItem.RESULT.DATA_ERROR;
+						return reply;
+					}
+					List<string> gifts = new List<string>();
+					for (int n = 0; n < req.uUseNum; n++)
+					{
+						int draw = s_Random.Next(total);
+						int i = 0;
+						while (box.nItem[i] <= 0 || (draw -= box.nProbs[i]) >= 0)
+							i++;
+						HeroesAndStages.GiveItem(player, (uint)box.nItem[i], 1);
+						gifts.Add(_ITEMDATA_.GetData((uint)box.nItem[i]).pName);
+					}
+					reply.pComment = string.Join("\n", gifts);
+					reply.UpdateItem = player.Items.ToArray();
+					reply.aAccResData = HeroesAndStages.AccResData(player);
 					return reply;
 				}
 			case ProtocolID.C2M_RankUp:

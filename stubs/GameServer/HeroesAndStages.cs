@@ -78,6 +78,7 @@ namespace GameServerStandIn
 						reply.nAddPlayerExp = Int(row, "player_exp");
 						reply.nAddMoney = Int(row, first + "money");
 						reply.nAddMeltingPotExp = Int(row, first + "meltingpot_exp");
+						int level = player.Level;
 						Reward(player, reply.nAddPlayerExp, reply.nAddMoney, reply.nAddMeltingPotExp);
 						if (reply.bFirstWin)
 						{
@@ -91,6 +92,9 @@ namespace GameServerStandIn
 							reply.FirstKillRewardItems = gifts.ToArray();
 							reply.AddRewardItems = gifts.ToArray();
 						}
+						// The rank-up lesson's gift (MainWnd starts the lesson from level 5), given as the player reaches it.
+						if (level < 5 && player.Level >= 5 && (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) == 0)
+							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { GiveItem(player, TELRELIN.GameData._NEWHAND_.RankUpPresentItemID, 1) }.ToArray();
 					}
 					if (req.bWin)
 					{
