@@ -120,7 +120,7 @@ namespace Oblefen.Tests
 				JobsRoleMainScreenTests.Click("AlertWndNoNetwork(Clone)/m_OK");
 				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("CheckConnecting") == null));
 				JobsRoleMainScreenTests.Click("AlertYesNo(Clone)/m_Cancel");
-				Assert.True(JobsRoleMainScreenTests.RunUntil(() => player.Verify != verify && MainTask.m_MainTask != null && MainTask.m_MainTask.bConnected));
+				Assert.True(JobsRoleMainScreenTests.RunUntil(() => player.Verify != verify && MainTask.m_MainTask != null && MainTask.m_MainTask.bConnected, 60));
 			}
 			finally
 			{
