@@ -120,7 +120,16 @@ namespace Oblefen.Tests
 				JobsRoleMainScreenTests.Click("AlertWndNoNetwork(Clone)/m_OK");
 				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("CheckConnecting") == null));
 				JobsRoleMainScreenTests.Click("AlertYesNo(Clone)/m_Cancel");
-				Assert.True(JobsRoleMainScreenTests.RunUntil(() => player.Verify != verify && MainTask.m_MainTask != null && MainTask.m_MainTask.bConnected, 60));
+				// A retry that met the server before it was up shows its alert again, and is pressed again.
+				Assert.True(JobsRoleMainScreenTests.RunUntil(() =>
+				{
+					foreach (string retry in new[] { "AlertWndNoNetwork(Clone)/m_OK", "AlertYesNo(Clone)/m_Cancel" })
+					{
+						if (TouchScreen.Find(retry) != null)
+							TouchScreen.Click(retry);
+					}
+					return player.Verify != verify && MainTask.m_MainTask != null && MainTask.m_MainTask.bConnected;
+				}, 60));
 			}
 			finally
 			{
