@@ -1048,7 +1048,7 @@ namespace GameServerStandIn
 		{
 			if (fight == null)
 				return 0;
-			PvPAndRankings.LoadBattleTables();
+			HeroesAndItems.LoadTables();
 			List<CHero> heroes = new List<CHero>();
 			for (int i = 0; i < fight.cPlayerHeros.Length; i++)
 				if (fight.cPlayerHeros[i].lUniqID != 0)

@@ -21,7 +21,7 @@ namespace GameServerStandIn
 		static readonly Random s_Random = new Random();
 
 		// The setting pack's tables, loaded once unless a client in this process has loaded them.
-		static void LoadTables()
+		public static void LoadTables()
 		{
 			lock (s_Lock)
 			{

@@ -239,7 +239,7 @@ namespace GameServerStandIn
 		// seed, the attackers losing past round 100.
 		static bool AttackerWins(PVP_CREATE_BATTLE fight)
 		{
-			LoadBattleTables();
+			HeroesAndItems.LoadTables();
 			PvPBattle battle = new PvPBattle();
 			Dictionary<byte, List<uint>> buffs = new Dictionary<byte, List<uint>>();
 			for (byte i = 0; i < 7; i++)
@@ -268,25 +268,6 @@ namespace GameServerStandIn
 			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
 			int place = Array.FindIndex(places, p => (flag & p) != 0);
 			return place < 0 ? 0 : place;
-		}
-
-		// The battle's tables from the setting pack, unless the client in this process has loaded them.
-		public static void LoadBattleTables()
-		{
-			if (_GAMEDATA_<uint, _HERODATA_>.GetMaxCount() > 0)
-				return;
-			string root = Program.FindRoot();
-			string[] heroTables = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), "hero.xml", SearchOption.AllDirectories);
-			if (heroTables.Length == 0)
-				return;
-			string folder = Path.GetDirectoryName(heroTables[0]);
-			Func<string, List<System.Collections.Hashtable>> rows = name => _GAMEDATA_.LoadData(new XmlTextReader(Path.Combine(folder, name + ".xml")));
-			_GAMEDATA_<_HEROGROUPDATA_>.Load(rows("herogroup"), string.Empty);
-			_GAMEDATA_<_HERODATA_>.Load(rows("hero"), string.Empty);
-			_GAMEDATA_<_EQUIPDATA_>.Load(rows("equip"), string.Empty);
-			_GAMEDATA_<_SKILLDATA_>.Load(rows("skill"), string.Empty);
-			_GAMEDATA_<_BUFFDATA_>.Load(rows("buff"), string.Empty);
-			_GAMEDATA_<_WAVEDATA_>.Load(rows("wave"), string.Empty);
 		}
 	}
 }

@@ -176,7 +176,7 @@ namespace Oblefen.Tests
             NetworkTask network = LoggedInClient();
             PvPWnd wnd = Open<PvPWnd>("PvPWnd", "ResGUI/MapWnd/");
             GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
-            GameServerStandIn.PvPAndRankings.LoadBattleTables();
+            GameServerStandIn.HeroesAndItems.LoadTables();
             GameServerStandIn.Player mine = Role(server, "Aria", 1003);
             Role(server, "Bryn", 1001);
             DB_HERO_DATA hero = mine.Heroes[0];
@@ -207,7 +207,7 @@ namespace Oblefen.Tests
             other.Level = 5;
             mine.Exp = 10;
             GData.PlayerParams.m_SelfData.pName = mine.Name;
-            GameServerStandIn.PvPAndRankings.LoadBattleTables();
+            GameServerStandIn.HeroesAndItems.LoadTables();
             wnd.nowType = C2M_GetRanking.RankingType.PLAYER_RANK;
 
             Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_GetRanking { eType = (byte)C2M_GetRanking.RankingType.PLAYER_RANK }, mine, server.Players));
