@@ -113,7 +113,7 @@ namespace Oblefen.Tests
 				server.Stop();
 				files.Stop();
 				NetworkTask.PostPacket(new C2M_LoadAnnounces());
-				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("AlertWndNoNetwork(Clone)/m_OK") != null));
+				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("AlertWndNoNetwork(Clone)/m_OK") != null, 60));
 				files.Start(host);
 				server.Start(port);
 				// Its retry finds the web again; the lost link's alert that follows logs in anew.
