@@ -1,4 +1,5 @@
-// Stands in for the Unity engine: the game clock, advanced by PlayerLoopStandIn.RunFrame.
+// Stands in for the Unity engine: the game clock, advanced by PlayerLoopStandIn.RunFrame; the real
+// time since startup runs on the wall clock, as in the engine, whatever the frames' steps.
 namespace UnityEngine
 {
 	public static class Time
@@ -6,10 +7,11 @@ namespace UnityEngine
 		static float s_TimeScale = 1f;
 		static bool s_InFixedStep;
 		static float s_DeltaTime;
+		static readonly System.Diagnostics.Stopwatch s_RealTime = System.Diagnostics.Stopwatch.StartNew();
 
 		public static float time { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get; private set; }
+		public static float realtimeSinceStartup { get { return (float)s_RealTime.Elapsed.TotalSeconds; } }
 		internal static int frameCount { get; private set; }
 		public static float fixedTime { get; private set; }
 		const float fixedDeltaTime = 0.02f;
@@ -28,7 +30,6 @@ namespace UnityEngine
 			if (dt < 0f) dt = 0f;
 			frameCount++;
 			unscaledDeltaTime = dt;
-			realtimeSinceStartup += dt;
 			s_DeltaTime = dt * s_TimeScale;
 			time += s_DeltaTime;
 		}
@@ -51,7 +52,8 @@ namespace UnityEngine
 
 		internal static void ResetClock()
 		{
-			time = unscaledDeltaTime = realtimeSinceStartup = fixedTime = s_DeltaTime = 0f;
+			time = unscaledDeltaTime = fixedTime = s_DeltaTime = 0f;
+			s_RealTime.Restart();
 			frameCount = 0;
 			s_TimeScale = 1f;
 			s_InFixedStep = false;
