@@ -13,17 +13,16 @@ namespace Oblefen.Tests
     // and a log target that keeps nothing.
     static class TestSupport
     {
-        // The first of count free ports in a row on 127.0.0.1.
+        // The first of count free ports in a row on 127.0.0.1, below the ephemeral range (32768 and
+        // up) that connects take their own ports from: a client that retries a stopped server's port
+        // in that range is now and then given that very port, and connects to itself.
         public static int FreePort(int count = 1)
         {
             for (int tries = 0; ; tries++)
             {
-                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                bool free = port + count < 65536;
-                for (int i = 1; i < count && free; i++)
+                int port = Random.Shared.Next(20000, 32768 - count);
+                bool free = true;
+                for (int i = 0; i < count && free; i++)
                 {
                     try
                     {
