@@ -113,23 +113,14 @@ namespace Oblefen.Tests
 				server.Stop();
 				files.Stop();
 				NetworkTask.PostPacket(new C2M_LoadAnnounces());
-				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("AlertWndNoNetwork(Clone)/m_OK") != null, 60));
+				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("AlertWndNoNetwork(Clone)/m_OK") != null));
 				files.Start(host);
 				server.Start(port);
 				// Its retry finds the web again; the lost link's alert that follows logs in anew.
 				JobsRoleMainScreenTests.Click("AlertWndNoNetwork(Clone)/m_OK");
 				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("CheckConnecting") == null));
 				JobsRoleMainScreenTests.Click("AlertYesNo(Clone)/m_Cancel");
-				// A retry that met the server before it was up shows its alert again, and is pressed again.
-				Assert.True(JobsRoleMainScreenTests.RunUntil(() =>
-				{
-					foreach (string retry in new[] { "AlertWndNoNetwork(Clone)/m_OK", "AlertYesNo(Clone)/m_Cancel" })
-					{
-						if (TouchScreen.Find(retry) != null)
-							TouchScreen.Click(retry);
-					}
-					return player.Verify != verify && MainTask.m_MainTask != null && MainTask.m_MainTask.bConnected;
-				}, 60));
+				Assert.True(JobsRoleMainScreenTests.RunUntil(() => player.Verify != verify && MainTask.m_MainTask != null && MainTask.m_MainTask.bConnected));
 			}
 			finally
 			{
