@@ -797,16 +797,6 @@ namespace GameServerStandIn
 						}
 						return reply;
 					}
-				case ProtocolID.C2M_PrincessMaker:
-					{
-						// The action succeeds (1) and the reply names the action and the portrait.
-						C2M_PrincessMaker req = (C2M_PrincessMaker)request;
-						M2C_PrincessMaker reply = (M2C_PrincessMaker)Replies.Create(typeof(M2C_PrincessMaker), player);
-						reply.result = 1;
-						reply.bAction = req.bAction;
-						reply.cHerofeeling.uPic_XID = req.uXID;
-						return reply;
-					}
 				}
 			}
 			return null;
