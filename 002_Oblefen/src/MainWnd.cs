@@ -635,6 +635,9 @@ void InitAnnounce(List<DB_Announces_DATA> aAnnounces)
 m_AnnounceArea.gameObject.transform.parent.gameObject.SetActive(true);
 m_AnnounceArea.gameObject.SetActive(true);
 
+// The old banners' slide and its timer stop with them (Init runs again on the open window).
+StopAllCoroutines();
+m_bIsMoving = false;
 // Destroy is deferred until the end of the frame, so the old banners are also detached. Otherwise
 // they would still count as children and stay mixed with the new ones this frame.
 for (int i = 0; i < m_AnnounceArea.gameObject.transform.childCount; i++)
