@@ -93,6 +93,32 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// Job 5: with a guide up, the hero list puts the main hero first, ranked up by the guide to
+		// rank 10 (Corin 1103) as it is, with that rank's effects on its ball.
+		[Fact]
+		public void GuidedHeroListLeadsWithTheRankedUpMainHero()
+		{
+			DB_HERO_DATA main = GData.PlayerParams.GetMainHero();
+			uint xid = main.uXID;
+			main.uXID = 1103;
+			try
+			{
+				NewHandWnd.ShowNewHand(45);
+				m_Client.Press(MainScreen.self.m_MenuBtn[2].gameObject);
+				Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.Count > 0, 10), "hero list");
+				HeroBall_Ver2 first = MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList[0];
+				Assert.Equal(main.lUniqID, first.m_HeroDBData.lUniqID);
+				Assert.True(first.m_EffectObj[14].activeSelf, "rank 10 effect");
+			}
+			finally
+			{
+				main.uXID = xid;
+				UnityEngine.Object.DestroyImmediate(NewHandWnd.m_Self.gameObject);
+				MainScreen.self.OpenMainWnd();
+				m_Client.RunFor(0.5);
+			}
+		}
+
 		// A new hero of the player's, as the server hands it over, and the client's copy of it.
 		DB_HERO_DATA NewHero(uint xid)
 		{
