@@ -156,6 +156,31 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// Job 5: a rank 10 hero's awakening window refuses while its items are short and sends nothing;
+		// with the Rank Stone, confirmed, it takes the stone and makes the hero its table's awakened form.
+		[Fact]
+		public void AwakeningTakesTheStoneAndMakesTheAwakenedHero()
+		{
+			DB_HERO_DATA hero = NewHero(1103);
+			MainScreen.self.OpenHeroRankUpAwakeningWnd(hero);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroRankUpAwakeningWnd>.m_Self != null && GeneralWnd<HeroRankUpAwakeningWnd>.m_Self.gameObject.activeInHierarchy, 10), "awakening window");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<HeroRankUpAwakeningWnd>.m_Self.m_AwakeningAccept);
+			m_Client.RunFor(0.5);
+			Assert.True(GeneralWnd<AlertYesNo>.m_Self == null, "no confirmation while the stone is short");
+
+			GiveItem(6002);
+			MainScreen.self.OpenHeroRankUpAwakeningWnd(GData.PlayerParams.m_HeroDatas[hero.lUniqID]);
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<HeroRankUpAwakeningWnd>.m_Self.m_AwakeningAccept);
+			PressYes();
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uXID == 1104, 10), "awakened");
+			Assert.Equal(0u, GData.PlayerParams.GetItemNum(6002));
+			Assert.True(m_Client.RunUntil(() => HeroAwakeAnimWnd.m_Self == null && MainScreen.self.gameObject.activeSelf, 15), "animation played to its end");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
 		// Job 6: the change window lists the bag's gear of the hero's colour; the chosen piece goes on
 		// the hero and the piece it replaces comes back into the bag.
 		[Fact]
