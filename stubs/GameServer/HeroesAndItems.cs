@@ -262,7 +262,8 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_CombineItem:
 				{
-					// A recipe takes its materials and its price (consume type 1 in points, 2 in money) Num times.
+					// A recipe takes its materials and its price Num times: consume type 1 in money, 2 in link points
+					// (the combine window's cost labels), which the stand-in's player does not earn.
 					C2M_CombineItem req = (C2M_CombineItem)request;
 					M2C_CombineItem reply = new M2C_CombineItem();
 					_COMBINEDATA_ data = _COMBINEDATA_.GetData(req.ItemID);
@@ -273,16 +274,14 @@ namespace GameServerStandIn
 						reply.cType = (byte)C2M_CombineItem.CombineType.F_CANT_COMBINE;
 					else if (data.uLimitCharID != 0 && !player.Heroes.Exists(h => _HERODATA_.GetData(h.uXID) != null && _HERODATA_.GetData(h.uXID).uPicid == req.HeroID))
 						reply.cType = (byte)C2M_CombineItem.CombineType.F_NO_HERO;
-					else if ((data.uConsumeType == 2 && player.Money < price) || (data.uConsumeType == 1 && player.FreePoints < price))
+					else if ((data.uConsumeType == 1 && player.Money < price) || (data.uConsumeType == 2 && price > 0))
 						reply.cType = (byte)C2M_CombineItem.CombineType.F_NOT_ENOUGH_MONEY;
 					else if ((taken = TakeItems(player, data.uItemID, Array.ConvertAll(data.nNums, n => n * num))) == null)
 						reply.cType = (byte)C2M_CombineItem.CombineType.F_NOT_ENOUGH_ITEMS;
 					else
 					{
-						if (data.uConsumeType == 2)
+						if (data.uConsumeType == 1)
 							player.Money -= price;
-						else if (data.uConsumeType == 1)
-							player.FreePoints -= price;
 						// The recipe's odds are in percent; a failed combine spends its materials and price too.
 						bool made = s_Random.NextDouble() * 100 < data.fOdds;
 						if (made)

@@ -225,6 +225,33 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// Job 6: the combine window's recipe (two potions into a rank stone, consume type 1, which its
+		// cost label shows as money) takes the potions and the money and gives the stone.
+		[Fact]
+		public void CombineTakesTheRecipesMaterialsAndMoney()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			GiveItem(6001);
+			GiveItem(6001);
+			player.Money = 100;
+			uint potions = GData.PlayerParams.GetItemNum(6001);
+			uint stones = GData.PlayerParams.GetItemNum(6002);
+			MainScreen.self.CreateAndOpenCombineWnd(null);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<CombineWnd>.m_Self != null && GeneralWnd<CombineWnd>.m_Self.gameObject.activeInHierarchy, 10), "combine window");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<CombineWnd>.m_Self.m_ItemBtns[0]);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<CombineWnd>.m_Self.GetComponentsInChildren<CombineItemViewObj>().Length == 1, 10), "the recipe");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<CombineWnd>.m_Self.GetComponentsInChildren<CombineItemViewObj>()[0].m_Bg.gameObject);
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<CombineWnd>.m_Self.m_CombineOne);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6002) == stones + 1, 10), "a rank stone");
+			Assert.Equal(potions - 2, GData.PlayerParams.GetItemNum(6001));
+			Assert.Equal(0, player.Money);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
 		// Job 7: the hero window's team button opens the party editor; a second hero is put in, the
 		// two trade places (one dropped on the other), one is taken out; leaving the editor saves the
 		// party on the server, and the editor opened again shows it.
