@@ -188,6 +188,9 @@ namespace Oblefen.Tests
 		public void AwakeningTakesTheStoneAndMakesTheAwakenedHero()
 		{
 			DB_HERO_DATA hero = NewHero(1103);
+			ServerPlayer().Items.RemoveAll(i => i.uXID == 6002);
+			NetworkTask.PostPacket(new C2M_ReloadItemData());
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6002) == 0, 10), "no stone left by an earlier test");
 			MainScreen.self.OpenHeroRankUpAwakeningWnd(hero);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroRankUpAwakeningWnd>.m_Self != null && GeneralWnd<HeroRankUpAwakeningWnd>.m_Self.gameObject.activeInHierarchy, 10), "awakening window");
 			m_Client.RunFor(0.5);
