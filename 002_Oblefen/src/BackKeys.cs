@@ -430,7 +430,7 @@ public class BackKeys : MonoBehaviour
 
         // 新手檢查
         if (null != NewHandWnd.m_Self
-            && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 43)
+            && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 43)
         {
             if (null != GeneralWnd<AlertPartyWnd>.m_Self
                 && GeneralWnd<AlertPartyWnd>.m_Self.CheckHeroEmpty()

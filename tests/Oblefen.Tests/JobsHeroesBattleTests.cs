@@ -208,7 +208,7 @@ namespace Oblefen.Tests
 		}
 
 		// Job 6: the change window lists the bag's gear of the hero's colour; the chosen piece goes on
-		// the hero and the piece it replaces comes back into the bag.
+		// the hero (the window shows it worn) and the piece it replaces comes back into the bag.
 		[Fact]
 		public void GearChangePutsTheItemOnAndTheOldPieceInTheBag()
 		{
@@ -222,6 +222,7 @@ namespace Oblefen.Tests
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uWeapon == 2011 && GData.PlayerParams.GetItemNum(305) > 0, 10), "blade on, old sword in the bag");
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(301));
+			Assert.Equal(_EQUIPDATA_.GetData(2011).pName, GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_HeroEquipName.text);
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
 		}

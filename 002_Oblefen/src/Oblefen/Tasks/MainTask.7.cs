@@ -252,6 +252,8 @@ namespace Oblefen.Tasks
 			if (recv.cResult == (byte)M2C_EquipItem.Result.SUCCESS)
 			{
 				GData.PlayerParams.UpdateHeroData(new DB_HERO_DATA[] { recv.aHeroDBData });
+				if (GeneralWnd<EquipChangeWnd_Ver2>.m_Self != null)
+					GeneralWnd<EquipChangeWnd_Ver2>.m_Self.Init(recv.aHeroDBData, recv.cEquipType);
 			}
 			ReFreshUIData();
 		}
