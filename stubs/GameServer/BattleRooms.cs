@@ -39,13 +39,13 @@ namespace GameServerStandIn
 			public Side Other(Side side) { return Sides[0] == side ? Sides[1] : Sides[0]; }
 		}
 
-		static readonly List<Room> s_Rooms = new List<Room>();
+		static List<Room> s_Rooms { get { return PlayerStore.Kept("BattleRooms.Rooms", () => new List<Room>()); } }
 		// The player whose match search waits for another.
-		static Side s_Searching;
-		static long s_NextRoomID = 1001;
+		static ref Side s_Searching { get { return ref PlayerStore.Kept("BattleRooms.Searching", () => new Held<Side>()).Value; } }
+		static ref long s_NextRoomID { get { return ref PlayerStore.Kept("BattleRooms.NextRoomID", () => new Held<long> { Value = 1001 }).Value; } }
 		static readonly Random s_Random = new Random();
 		// What goes out after the reply, to either side.
-		static readonly List<KeyValuePair<TcpEndPoint, ProtocolBase>> s_Outbox = new List<KeyValuePair<TcpEndPoint, ProtocolBase>>();
+		static List<KeyValuePair<TcpEndPoint, ProtocolBase>> s_Outbox { get { return PlayerStore.Kept("BattleRooms.Outbox", () => new List<KeyValuePair<TcpEndPoint, ProtocolBase>>()); } }
 
 		public static ProtocolBase Answer(TcpEndPoint endpoint, ProtocolBase request, PlayerStore players)
 		{

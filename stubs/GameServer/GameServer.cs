@@ -98,6 +98,7 @@ namespace GameServerStandIn
 
 		void Run()
 		{
+			Players.Use();
 			while (m_Running)
 			{
 				// A fault on one link is logged; the server keeps running.
@@ -121,6 +122,7 @@ namespace GameServerStandIn
 
 		void Received(string server, TcpEndPoint endpoint, byte[] data)
 		{
+			Players.Use();
 			ProtocolBase request = Replies.Unpack(data);
 			if (request == null)
 			{

@@ -65,13 +65,13 @@ namespace GameServerStandIn
 		const int PAGE_SIZE = 20;
 		const int MONEY_TREE_PLAYS = 3;
 		const uint TECH_POINT_ITEM = 251;	// what the workshop's techs are researched with (GuildWorkShopWnd)
-		static readonly List<Guild> s_Guilds = new List<Guild>();
-		static readonly Dictionary<long, Membership> s_Memberships = new Dictionary<long, Membership>();
+		static List<Guild> s_Guilds { get { return PlayerStore.Kept("GuildsAndEvents.Guilds", () => new List<Guild>()); } }
+		static Dictionary<long, Membership> s_Memberships { get { return PlayerStore.Kept("GuildsAndEvents.Memberships", () => new Dictionary<long, Membership>()); } }
 		static readonly Random s_Random = new Random();
-		static readonly Dictionary<long, EventPlay> s_Events = new Dictionary<long, EventPlay>();
+		static Dictionary<long, EventPlay> s_Events { get { return PlayerStore.Kept("GuildsAndEvents.Events", () => new Dictionary<long, EventPlay>()); } }
 		const uint BOSS_ID = 1, HIT_WALL_MAP = 502, PEACH_ITEM = 701;	// the schedule's boss (bossfight.xml) and the wall's stage (map.xml)
 		// Each player's quests (by login id), by quest id.
-		static readonly Dictionary<long, Dictionary<uint, DB_QUEST_DATA>> s_Quests = new Dictionary<long, Dictionary<uint, DB_QUEST_DATA>>();
+		static Dictionary<long, Dictionary<uint, DB_QUEST_DATA>> s_Quests { get { return PlayerStore.Kept("GuildsAndEvents.Quests", () => new Dictionary<long, Dictionary<uint, DB_QUEST_DATA>>()); } }
 
 		// The quest table's finish types that the server counts (_QUESTDATA_.FinType).
 		const byte MAP_PROGRESS = 1, MAP_PASS = 2, TECH_RESEARCH = 5, BATTLE_WIN_TIMES = 10, MONEY_TREE_TIMES = 22, ACTIVITY_POINT = 25, GUILD_MISSION_TIME = 46, GUILD_JOIN_TIME = 47,

@@ -13,7 +13,7 @@ namespace GameServerStandIn
 	public static class HeroesAndStages
 	{
 		// The maps each player has cleared (by login id), with their rate.
-		static readonly Dictionary<long, Dictionary<uint, DB_MAP_DATA>> s_Maps = new Dictionary<long, Dictionary<uint, DB_MAP_DATA>>();
+		static Dictionary<long, Dictionary<uint, DB_MAP_DATA>> s_Maps { get { return PlayerStore.Kept("HeroesAndStages.Maps", () => new Dictionary<long, Dictionary<uint, DB_MAP_DATA>>()); } }
 		static readonly Random s_Random = new Random();
 
 		// The reply, or null when the request is not one of these.
@@ -212,7 +212,7 @@ namespace GameServerStandIn
 			}
 		}
 
-		static long s_NextItemID = 1000000000;
+		static ref long s_NextItemID { get { return ref PlayerStore.Kept("HeroesAndStages.NextItemID", () => new Held<long> { Value = 1000000000 }).Value; } }
 
 		// The item added to the player's stack of that item (a new one when it has none); the stack
 		// as the client updates it.

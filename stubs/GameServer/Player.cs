@@ -102,7 +102,7 @@ namespace GameServerStandIn
 		}
 	}
 
-	public class PlayerStore
+	public partial class PlayerStore
 	{
 		readonly Dictionary<long, Player> m_ByLoginID = new Dictionary<long, Player>();
 		readonly Dictionary<string, Player> m_ByAccount = new Dictionary<string, Player>();
@@ -120,6 +120,7 @@ namespace GameServerStandIn
 		{
 			lock (this)
 			{
+				Use();
 				Player player;
 				if (string.IsNullOrEmpty(account) || !m_ByAccount.TryGetValue(account, out player))
 				{
@@ -139,6 +140,7 @@ namespace GameServerStandIn
 		{
 			lock (this)
 			{
+				Use();
 				Player player;
 				return m_ByLoginID.TryGetValue(loginID, out player) ? player : null;
 			}

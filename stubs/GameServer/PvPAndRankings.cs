@@ -31,9 +31,9 @@ namespace GameServerStandIn
 			public DB_HERO_DATA[] Team = new DB_HERO_DATA[0];
 		}
 
-		static readonly Dictionary<long, Arena> s_Arenas = new Dictionary<long, Arena>();
+		static Dictionary<long, Arena> s_Arenas { get { return PlayerStore.Kept("PvPAndRankings.Arenas", () => new Dictionary<long, Arena>()); } }
 		// The ladder, first place first: a player comes in at the bottom when first seen in the arena.
-		static readonly List<long> s_Ladder = new List<long>();
+		static List<long> s_Ladder { get { return PlayerStore.Kept("PvPAndRankings.Ladder", () => new List<long>()); } }
 		static readonly Random s_Random = new Random();
 
 		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players)

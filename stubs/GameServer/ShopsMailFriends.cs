@@ -33,7 +33,7 @@ namespace GameServerStandIn
 			new Pool { ID = 1, DrawType = 0, OnePrice = 100, TenPrice = 500, Heroes = new uint[] { 1003, 2150, 1001, 1002 } },
 			new Pool { ID = 2, DrawType = 13, OnePrice = 50, TenPrice = 250, Items = new uint[] { 6001, 6002, 1014 } },
 		};
-		static long s_NextUniqID = DateTime.Now.Ticks;
+		static ref long s_NextUniqID { get { return ref PlayerStore.Kept("ShopsMailFriends.NextUniqID", () => new Held<long> { Value = DateTime.Now.Ticks }).Value; } }
 
 		// A shop's goods: the point shop's (product type 1) priced in points, the charm shop's (2) in
 		// charms; a charm shop hero (cShopProductType 2) is a special item that holds the hero.
@@ -51,28 +51,28 @@ namespace GameServerStandIn
 		// The gift table of the month: specialitem 80000011 for January to 80000022.
 		static uint DailyGiftTable { get { return (uint)(80000011 + DateTime.Today.Month - 1); } }
 		// What each player bought (by product id), for the shops' limits.
-		static readonly Dictionary<Player, Dictionary<uint, int>> s_Bought = new Dictionary<Player, Dictionary<uint, int>>();
+		static Dictionary<Player, Dictionary<uint, int>> s_Bought { get { return PlayerStore.Kept("ShopsMailFriends.Bought", () => new Dictionary<Player, Dictionary<uint, int>>()); } }
 
 		// The message board's messages by board type.
-		static readonly Dictionary<long, List<DB_MSG_DATA>> s_Boards = new Dictionary<long, List<DB_MSG_DATA>>();
-		static int s_NextMsgID = 1;
+		static Dictionary<long, List<DB_MSG_DATA>> s_Boards { get { return PlayerStore.Kept("ShopsMailFriends.Boards", () => new Dictionary<long, List<DB_MSG_DATA>>()); } }
+		static ref int s_NextMsgID { get { return ref PlayerStore.Kept("ShopsMailFriends.NextMsgID", () => new Held<int> { Value = 1 }).Value; } }
 		// Each player's received mail, and the money a mail costs its sender, as the
 		// client's mail window states it. A new player finds two mails from the game (cType 1) with
 		// money, points and an item attached.
-		static readonly Dictionary<Player, List<DB_MAIL>> s_Mails = new Dictionary<Player, List<DB_MAIL>>();
-		static long s_NextMailID = 1;
+		static Dictionary<Player, List<DB_MAIL>> s_Mails { get { return PlayerStore.Kept("ShopsMailFriends.Mails", () => new Dictionary<Player, List<DB_MAIL>>()); } }
+		static ref long s_NextMailID { get { return ref PlayerStore.Kept("ShopsMailFriends.NextMailID", () => new Held<long> { Value = 1 }).Value; } }
 		const int MailCost = 100;
 		// Each player's gift box; a new player finds two gifts in it.
-		static readonly Dictionary<Player, List<DB_GIFTBOX_DATA>> s_GiftBoxes = new Dictionary<Player, List<DB_GIFTBOX_DATA>>();
+		static Dictionary<Player, List<DB_GIFTBOX_DATA>> s_GiftBoxes { get { return PlayerStore.Kept("ShopsMailFriends.GiftBoxes", () => new Dictionary<Player, List<DB_GIFTBOX_DATA>>()); } }
 		// Each player's friend entries: the other player and its state (DB_FRIEND_DATA.AID_UNACCEPT:
 		// asked, FAID_UNACCEPT: asked by the other, FRIEND).
-		static readonly Dictionary<Player, Dictionary<Player, uint>> s_Friends = new Dictionary<Player, Dictionary<Player, uint>>();
+		static Dictionary<Player, Dictionary<Player, uint>> s_Friends { get { return PlayerStore.Kept("ShopsMailFriends.Friends", () => new Dictionary<Player, Dictionary<Player, uint>>()); } }
 		// The invite quest (quest table type 7, INVITE_REWARD) that entering another player's invite
 		// code completes, and who entered whose code.
 		const uint InviteQuestID = 1801;
-		static readonly Dictionary<Player, Player> s_Invited = new Dictionary<Player, Player>();
+		static Dictionary<Player, Player> s_Invited { get { return PlayerStore.Kept("ShopsMailFriends.Invited", () => new Dictionary<Player, Player>()); } }
 		// What the server sends a player on its own, for what another player did.
-		static readonly Dictionary<Player, List<ProtocolBase>> s_Pushes = new Dictionary<Player, List<ProtocolBase>>();
+		static Dictionary<Player, List<ProtocolBase>> s_Pushes { get { return PlayerStore.Kept("ShopsMailFriends.Pushes", () => new Dictionary<Player, List<ProtocolBase>>()); } }
 
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players)
