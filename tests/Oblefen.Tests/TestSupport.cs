@@ -6,6 +6,11 @@ using System.Net.Sockets;
 using System.Xml;
 using TELRELIN.Debug.Loggers;
 using TELRELIN.GameData;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+// The tests' own framework: it gives them a data folder of their own before any test runs.
+[assembly: Xunit.TestFramework("Oblefen.Tests.TestDataFolder", "Oblefen.Tests")]
 
 namespace Oblefen.Tests
 {
@@ -60,6 +65,22 @@ namespace Oblefen.Tests
             public void Notice(string message) { }
             public void Warning(string message) { }
             public void Error(string message) { }
+        }
+    }
+
+    // The Unity stand-in keeps PlayerPrefs and the download cache in the user's data folder
+    // (XDG_DATA_HOME, else ~/.local/share): the tests' is a folder of the test build's, emptied at
+    // the start of each run, so that no test reads or writes the user's own.
+    public class TestDataFolder : XunitTestFramework
+    {
+        public TestDataFolder(IMessageSink sink) : base(sink)
+        {
+            string folder = Path.Combine(AppContext.BaseDirectory, "data");
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
         }
     }
 }
