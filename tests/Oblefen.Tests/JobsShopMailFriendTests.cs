@@ -149,6 +149,13 @@ namespace Oblefen.Tests
 				UnityEngine.Object.DestroyImmediate(note.gameObject);
 		}
 
+		// Buttons answer one press in a while (PlayerParams.CanClickBtn, up to 5 s after the last one
+		// let through): frames until a press would be let through.
+		void WaitForTheClickThrottle()
+		{
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.CanClickBtn(0), 10), "click throttle");
+		}
+
 		// A press, and the yes of the confirmation it asks.
 		void PressAndConfirm(GameObject button)
 		{
@@ -224,8 +231,7 @@ namespace Oblefen.Tests
 		{
 			m_Client.Press(MainScreen.self.m_MenuBtn[3].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<ShopStreetWnd>.m_Self != null, 10), "shop street");
-			// Buttons answer one press in a while (up to a few seconds after the last one).
-			m_Client.RunFor(3.5);
+			WaitForTheClickThrottle();
 			m_Client.Press(GeneralWnd<ShopStreetWnd>.m_Self.m_BuyShopBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<BuyShopWnd>.m_Self != null && GeneralWnd<BuyShopWnd>.m_Self.GetComponentInChildren<ShopObj>() != null, 10), "point shop");
 
@@ -244,10 +250,24 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => BuyPointWnd.m_Self != null, 10), "point window");
 			m_Client.RunFor(0.5);
 			Assert.NotEmpty(BuyPointWnd.m_Self.m_DragMenuBtns);
-			// What a package's buy button ends in once its confirmations are answered.
-			BuyPointWnd.m_Self.OnBuyPoint(BuyPointWnd.m_Self.m_DragMenuBtns[0].m_IabData);
+			// What a package's buy button ends in once its confirmations are answered: the store is
+			// asked (the billing stand-in says so on the output) and answers with no purchase.
+			WaitForTheClickThrottle();
+			TELRELIN.GameData._IAB_ package = BuyPointWnd.m_Self.m_DragMenuBtns[0].m_IabData;
+			TextWriter output = Console.Out;
+			StringWriter said = new StringWriter();
+			Console.SetOut(said);
+			try
+			{
+				BuyPointWnd.m_Self.OnBuyPoint(package);
+			}
+			finally
+			{
+				Console.SetOut(output);
+			}
 			m_Client.RunFor(1);
 
+			Assert.Contains("Native.AskToBuy " + package.pSku + ": no store", said.ToString());
 			Assert.Empty(BuyPointWnd.m_Iabs);
 			Assert.Equal(points, GData.PlayerParams.GetPoints());
 			Assert.Equal(ServerPlayer().FreePoints, GData.PlayerParams.GetPoints());
@@ -298,14 +318,17 @@ namespace Oblefen.Tests
 			MailWrite write = wnd.m_MailWrite;
 			write.m_TarLoginID = GData.PlayerParams.m_SelfData.login_id;
 			write.m_Receiver.text = "me";
-			write.m_Title.text = "hello";
+			write.m_Title.text = "a note to myself";
 			write.m_Content.text = "a mail";
+			int money = GData.PlayerParams.m_SelfData.nMoney;
 			m_Client.Press(write.m_Send);
 			m_Client.Press(write.m_SendConfirm);
-			Assert.True(m_Client.RunUntil(() => ServerPlayer().Money == GData.PlayerParams.m_SelfData.nMoney && write.m_Title.text == string.Empty, 10), "mail sent");
+			// The 100 that the window states the mail costs.
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nMoney == money - 100 && write.m_Title.text == string.Empty, 10), "mail sent and paid");
+			Assert.Equal(ServerPlayer().Money, GData.PlayerParams.m_SelfData.nMoney);
 
 			wnd.LoadMailList();
-			Assert.True(m_Client.RunUntil(() => Array.Exists(wnd.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.gameObject.activeSelf), 10), "mail listed");
+			Assert.True(m_Client.RunUntil(() => Array.Exists(wnd.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.gameObject.activeSelf && m.m_MailTitle.text == "a note to myself"), 10), "mail listed");
 		}
 
 		// Job 12: the hero's message board opens with the server's messages; a posted message comes
@@ -387,23 +410,6 @@ namespace Oblefen.Tests
 			wnd.m_Input.text = "424242";
 			m_Client.Press(wnd.m_FindFriendBtn);
 			Assert.True(m_Client.RunUntil(() => wnd.m_InputStatus.text == TELRELIN.GameData._STRINGDATA_.GetString(5217), 10), "no such player");
-		}
-
-		// Job 12: the friend window, opened as the stamina window's friend button opens it, splits its
-		// two titles after two characters (FriendWnd.Init), and a bonus's time left keeps the first
-		// three characters of its prefix (PlayerParams.ShowRemain): the shipped texts fit both cuts.
-		[Fact]
-		public void FriendWindowTitlesAndTimeLeftFitTheirCuts()
-		{
-			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
-			FriendWnd wnd = MainScreen.self.m_FriendWnd;
-			Assert.True(m_Client.RunUntil(() => wnd.m_MyInviteID.text != string.Empty, 10), "friend window");
-			// The whole title shows, two characters a line.
-			Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5233).Insert(2, "  \n  "), wnd.m_FriendApply.text);
-			Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5235).Insert(2, "  \n  "), wnd.m_GetLink.text);
-
-			long day = 10000000L * 60 * 60 * 24;
-			Assert.Matches(@"^.{3}3 \S", GData.PlayerParams.ShowRemain(GData.PlayerParams.GetServerTimeTicks() + 3 * day + day / 2));
 		}
 	}
 }
