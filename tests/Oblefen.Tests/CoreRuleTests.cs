@@ -250,8 +250,9 @@ namespace Oblefen.Tests
 			}
 		}
 
-		// A reply whose task isn't there is dropped; any reply but the map login's and the common
-		// one drops the backed-up clicks; a login-stage reply waits for the title task's frame.
+		// A reply whose task isn't there is dropped (the self data, before the login made the main
+		// task); any reply but the map login's and the common one drops the backed-up clicks; a
+		// login-stage reply waits for the title task's frame (RefusedLoginShowsItsAlertAndTheTitleAgain).
 		[Fact]
 		public void RepliesGoToTheirTaskAndClearTheResendBackup()
 		{
@@ -263,14 +264,22 @@ namespace Oblefen.Tests
 				BinaryPacker common = new BinaryPacker();
 				common.PackU32((uint)ProtocolID.M2C_Common);
 				net.RecvBinary(common.GetBuffer());
+				M2C_MapLogin login = new M2C_MapLogin();
+				login.SelfData = new M2C_SelfData();
+				login.version = TELRELIN.GameData._VERSION_.g_Version;
+				login.Pack();
+				net.RecvBinary(login.Data);
+				GData.taskScheduler.LateUpdate();
 				Assert.Single(NetworkTask.m_C2M_BackupList);
 
-				M2C_RandomName name = new M2C_RandomName();
-				name.pName = "Aria";
-				name.Pack();
-				net.RecvBinary(name.Data);
+				int money = GData.PlayerParams.m_SelfData.nMoney;
+				M2C_SelfData self = new M2C_SelfData();
+				self.nMoney = money + 777;
+				self.Pack();
+				net.RecvBinary(self.Data);
+				GData.taskScheduler.LateUpdate();
 				Assert.Empty(NetworkTask.m_C2M_BackupList);
-				Assert.Null(GData.GetTask(TaskType.MainTask));
+				Assert.Equal(money, GData.PlayerParams.m_SelfData.nMoney);
 			}
 			finally
 			{
