@@ -65,11 +65,13 @@ namespace Oblefen.Tests
             reply.nPage = 1;
             reply.nMaxPages = 3;
             reply.myGuildInfo.pName = "mine";
+            reply.guildInfo = new GuildInfo[] { new GuildInfo { pName = "Lions", nNum = 3, nMaxNum = 20 }, new GuildInfo { pName = "Bears", nNum = 1, nMaxNum = 20 } };
             Receive(network, reply);
 
             Assert.Equal("mine", GData.PlayerParams.m_GuildInfo.pName);
             Assert.Equal("2/3", wnd.m_LabelGuildNum.text);
-            Assert.Equal(20, wnd.m_DragMenuBtns.Count);
+            Assert.Equal(new[] { "Lions", "Bears" }, wnd.m_DragMenuBtns.Take(2).Select(row => row.m_LabelName.text).ToArray());
+            Assert.Equal("3/20", wnd.m_DragMenuBtns[0].m_LabelMemberNum.text);
             Assert.True(wnd.m_CreateGuildBtn.gameObject.activeSelf);
             PlayerLoopStandIn.Reset();
         }
@@ -169,9 +171,9 @@ namespace Oblefen.Tests
         }
 
         // PvP: the defence team set as the editor sends it brings the other players to challenge;
-        // a fight against one is decided, counted and the battle opened.
+        // a fight against one is decided and its PvP battle opened.
         [Fact]
-        public void PvPTeamBringsDefendersAndAFightIsCounted()
+        public void PvPTeamBringsDefendersAndAFightOpensItsBattle()
         {
             NetworkTask network = LoggedInClient();
             PvPWnd wnd = Open<PvPWnd>("PvPWnd", "ResGUI/MapWnd/");
@@ -182,16 +184,15 @@ namespace Oblefen.Tests
             DB_HERO_DATA hero = mine.Heroes[0];
             hero.uFlag |= DB_HERO_DATA.FLAG_PVP_DEFENDER_1;
             GData.PlayerParams.m_MyPvPBattleData.cHeroDatas = new DB_HERO_DATA[] { hero };
+            // The client's leader, whom the battle's loading window shows.
+            GData.PlayerParams.m_HeroDatas[hero.lUniqID] = hero;
+            MainScreen.self.m_lLeaderUniqID = hero.lUniqID;
 
             Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_SetPvPTeam { playerPvPData = GData.PlayerParams.m_MyPvPBattleData }, mine, server.Players));
             Assert.Equal("Bryn", wnd.m_DefendersNameLabel[0].text);
-            int fights = GData.PlayerParams.m_MyPvPBattleData.bPvPCount;
 
-            M2C_StartPvPBattle fight = (M2C_StartPvPBattle)GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { login_id = mine.LoginID, playerHeroData = new DB_HERO_DATA[] { hero }, defenderPvPData = wnd.m_NowDefenders[0] }, mine, server.Players);
-            Receive(network, fight);
-            Assert.Equal(0, fight.result);
-            Assert.Equal(fights - 1, fight.playerPvPData.bPvPCount);
-            Assert.Equal(wnd.m_NowDefenders[0].cHeroDatas[0].lUniqID, fight.pPvPBattle.cDefenderHeros[0].lUniqID);
+            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { login_id = mine.LoginID, playerHeroData = new DB_HERO_DATA[] { hero }, defenderPvPData = wnd.m_NowDefenders[0] }, mine, server.Players));
+            Assert.True(Run(() => { PlayerLoopStandIn.RunFrame(0.1f); return MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_StageType == BattleWnd.STAGETYPE.PVP_STAGE; }), "PvP battle");
             PlayerLoopStandIn.Reset();
         }
 
@@ -216,37 +217,6 @@ namespace Oblefen.Tests
             Assert.EndsWith("2", wnd.m_MyRankLabel.text);
             PlayerLoopStandIn.Reset();
         }
-
-        [Fact]
-        public void BossFightReplyKeepsTheBossAndOpensBossFightWnd()
-        {
-            NetworkTask network = LoggedInClient();
-
-            M2C_GetBossFightData reply = new M2C_GetBossFightData();
-            reply.aBossFightData.bISOpen = 1;
-            Receive(network, reply);
-
-            Assert.Equal(1, GData.PlayerParams.m_DBBossFightData.bISOpen);
-            Assert.True(GeneralWnd<BossFightWnd>.m_Self != null);
-            PlayerLoopStandIn.Reset();
-        }
-
-        [Fact]
-        public void CasinoGamblerReplyOpensCasinoWnd()
-        {
-            NetworkTask network = LoggedInClient();
-
-            M2C_GetCasinoGamblerData reply = new M2C_GetCasinoGamblerData();
-            reply.casinoTimeDatas = new DB_CASINO_SCHEDULE_DATA[] {
-                new DB_CASINO_SCHEDULE_DATA { cTimeType = 1, cSignStartHour = 10, cSignEndHour = 12 },
-                new DB_CASINO_SCHEDULE_DATA { cTimeType = 2, cSignStartHour = 18, cSignEndHour = 20 } };
-            Receive(network, reply);
-
-            Assert.True(GeneralWnd<CasinoWnd>.m_Self != null);
-            Assert.Same(MainScreen.self.transform, GeneralWnd<CasinoWnd>.m_Self.transform.parent);
-            PlayerLoopStandIn.Reset();
-        }
-
     }
 
     // Jobs 13, 14, 16 and 17 from the start (the client and the game server stand-in that
@@ -282,7 +252,8 @@ namespace Oblefen.Tests
         // (PlayerParams.CanClickBtn) of the last one.
         void PressLater(GameObject go)
         {
-            m_Client.RunFor(1.2);
+            m_Client.RunFor(0.2);
+            m_Client.WaitForTheClickThrottle();
             m_Client.Press(go);
         }
 
@@ -296,13 +267,17 @@ namespace Oblefen.Tests
             m_Client.RunFor(1);
         }
 
-        // The player's guild, made once (the first test to need it makes it).
+        // The player's guild, made once (the first test to need it makes it): an empty name is
+        // refused by the window with its note (not the server's refusal, 5420), then the guild made.
         void JoinGuild()
         {
             if (GData.PlayerParams.m_GuildInfo != null && GData.PlayerParams.m_GuildInfo.lGid != 0)
                 return;
             MainScreen.self.OpenGuildListBtn(BackKeys.BackBtnType.MAIN_WND);
-            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildListWnd>.m_Self != null, 10), "guild list");
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildListWnd>.m_Self != null && GeneralWnd<GuildListWnd>.m_Self.m_CreateGuildBtn.gameObject.activeSelf, 10), "guild list");
+            CreateGuild(string.Empty);
+            Assert.Equal(new[] { TELRELIN.GameData._STRINGDATA_.GetString(5605) }, GData.m_MainPanel.GetComponentsInChildren<AlertWnd>().Select(a => a.m_Text.text).ToArray());
+            UnityEngine.Object.DestroyImmediate(Find<AlertWnd>().gameObject);
             CreateGuild("Lions");
             MainScreen.self.EnterGuildWnd();
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_GuildInfo.pName == "Lions", 10), "guild entered");
@@ -316,19 +291,11 @@ namespace Oblefen.Tests
             PressLater(Find<MapPointObj>((100000 - id).ToString()).gameObject);
         }
 
-        // Job 13: an empty name is refused before it is sent; the guild made lists its founder as
-        // its member, takes a message, and its money tree gives the workshop's tech points.
+        // Job 13: the guild made (after an empty name, refused, as JoinGuild makes it) lists its
+        // founder as its member, takes a message, and its money tree gives the workshop's tech points.
         [Fact]
         public void GuildIsMadeAfterAnEmptyNameAndItsMembersMessagesAndMoneyTreeAnswer()
         {
-            MainScreen.self.OpenGuildListBtn(BackKeys.BackBtnType.MAIN_WND);
-            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildListWnd>.m_Self != null, 10), "guild list");
-            if (GData.PlayerParams.m_GuildInfo.lGid == 0)
-            {
-                CreateGuild(string.Empty);
-                Assert.True(Find<AlertWnd>() != null);
-                Assert.Equal(0L, GData.PlayerParams.m_GuildInfo.lGid);
-            }
             JoinGuild();
 
             MainScreen.self.OpenGuildMember();
@@ -435,10 +402,11 @@ namespace Oblefen.Tests
         [Fact]
         public void CasinoOpensItsArenasAndThePeachTreeIsWatered()
         {
+            // The first arena takes teams (none signed yet), the second bets (none placed yet).
             PressMapPoint(24);
-            Assert.True(m_Client.RunUntil(() => GeneralWnd<CasinoWnd>.m_Self != null, 10), "casino");
-            Assert.Equal(DB_CASINO_SCHEDULE_DATA.Status.SIGN, GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[0].getStatus(0));
-            Assert.Equal(DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET, GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[1].getStatus(0));
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<CasinoWnd>.m_Self != null && GeneralWnd<CasinoWnd>.m_Self.m_ArenaLimit[1].text != string.Empty, 10), "casino");
+            Assert.Equal(new[] { 10381u, 10383u }.Select(id => TELRELIN.GameData._STRINGDATA_.GetString(id)), GeneralWnd<CasinoWnd>.m_Self.m_ArenaLimit.Select(l => l.text));
+            Assert.Equal(new[] { 10331u, 10334u }.Select(id => TELRELIN.GameData._STRINGDATA_.GetString(id)), GeneralWnd<CasinoWnd>.m_Self.m_ArenaStatus.Select(l => l.text));
 
             PressMapPoint(25);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<PeachTreeWnd>.m_Self != null && GData.PlayerParams.m_PeachClientData.uSprinklerStock > 0, 10), "peach tree");

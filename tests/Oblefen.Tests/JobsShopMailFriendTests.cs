@@ -90,6 +90,13 @@ namespace Oblefen.Tests
 			RunUntil(() => false, seconds);
 		}
 
+		// Buttons answer one press in a while (PlayerParams.CanClickBtn, up to 5 s after the last one
+		// let through): frames until a press would be let through.
+		public void WaitForTheClickThrottle()
+		{
+			Assert.True(RunUntil(() => GData.PlayerParams.CanClickBtn(0), 10), "click throttle");
+		}
+
 		// A press as NGUI gives it: the listener's onClick and the OnClick message.
 		public void Press(GameObject go)
 		{
@@ -147,13 +154,6 @@ namespace Oblefen.Tests
 			AlertWnd note = UnityEngine.Object.FindObjectOfType<AlertWnd>();
 			if (note != null)
 				UnityEngine.Object.DestroyImmediate(note.gameObject);
-		}
-
-		// Buttons answer one press in a while (PlayerParams.CanClickBtn, up to 5 s after the last one
-		// let through): frames until a press would be let through.
-		void WaitForTheClickThrottle()
-		{
-			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.CanClickBtn(0), 10), "click throttle");
 		}
 
 		// A press, and the yes of the confirmation it asks.
@@ -231,7 +231,7 @@ namespace Oblefen.Tests
 		{
 			m_Client.Press(MainScreen.self.m_MenuBtn[3].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<ShopStreetWnd>.m_Self != null, 10), "shop street");
-			WaitForTheClickThrottle();
+			m_Client.WaitForTheClickThrottle();
 			m_Client.Press(GeneralWnd<ShopStreetWnd>.m_Self.m_BuyShopBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<BuyShopWnd>.m_Self != null && GeneralWnd<BuyShopWnd>.m_Self.GetComponentInChildren<ShopObj>() != null, 10), "point shop");
 
@@ -252,7 +252,7 @@ namespace Oblefen.Tests
 			Assert.NotEmpty(BuyPointWnd.m_Self.m_DragMenuBtns);
 			// What a package's buy button ends in once its confirmations are answered: the store is
 			// asked (the billing stand-in says so on the output) and answers with no purchase.
-			WaitForTheClickThrottle();
+			m_Client.WaitForTheClickThrottle();
 			TELRELIN.GameData._IAB_ package = BuyPointWnd.m_Self.m_DragMenuBtns[0].m_IabData;
 			TextWriter output = Console.Out;
 			StringWriter said = new StringWriter();

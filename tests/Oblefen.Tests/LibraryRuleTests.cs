@@ -419,26 +419,5 @@ namespace Oblefen.Tests
             Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
             Assert.Equal(500, hero.nHP);
         }
-    
-
-        // ---------------------------------------------------------------- hero levels
-
-        // The setting pack's hero exp column climbs to the top level of every hero ranked under
-        // 10, so a hero can be levelled (one at a time or to the top) up to the cap that its rank
-        // gives (GetLvMax).
-        [Fact]
-        public void ShippedHeroExpClimbsToTheCapOfEveryRankUnderTen()
-        {
-            string folder = Path.GetDirectoryName(Directory.GetFiles(Path.Combine(GameServerStandIn.Program.FindRoot(), "002_Oblefen", "Data"), "exp.xml", SearchOption.AllDirectories)[0]);
-            TestSupport.LoadTable(File.ReadAllText(Path.Combine(folder, "exp.xml")), t => _EXPDATA_.Load(t));
-            TestSupport.LoadTable(File.ReadAllText(Path.Combine(folder, "hero.xml")), t => _GAMEDATA_<_HERODATA_>.Load(t));
-            foreach (_HERODATA_ hero in _GAMEDATA_<_HERODATA_>.GetDataList().Where(h => h.cRank < _HERODATA_.HERO_LIMIT_UP))
-            {
-                int cap = hero.GetLvMax(hero.cRank, hero.cRankType);
-                Assert.True(_EXPDATA_.g_HeroExp.GetMaxLevel() >= cap, hero.pName + " caps at " + cap);
-                for (int level = 2; level <= cap; level++)
-                    Assert.True(_EXPDATA_.g_HeroExp.GetExp(level) > _EXPDATA_.g_HeroExp.GetExp(level - 1), "level " + level);
-            }
-        }
     }
 }

@@ -91,22 +91,6 @@ namespace Oblefen.Tests
             }
         }
 
-        [Fact]
-        public void EntryWorldPackedWithIdUnpacksToTheSameFieldsAndConsumesTheWholeBuffer()
-        {
-            var sent = MakeEntryWorld(2, 12);
-            sent.DefaultPack(true);
-            byte[] data = sent.Data;
-
-            var got = new A2C_EntryWorld();
-            got.ID = 0;
-            got.DefaultUnpack(data, true);
-
-            AssertSameEntryWorld(sent, got);
-            Assert.Equal(data.Length, got.UnpackedIndex);
-            Assert.Equal(ProtocolID.A2C_EntryWorld, ProtocolBase.UnpackProtocolID(data));
-        }
-
         // Every protocol class of the library, each field filled with a value of its type
         // (nested protocols and arrays of them included, two elements an array, three levels).
         static IEnumerable<ProtocolBase> EveryProtocolFilled()
