@@ -252,7 +252,6 @@ namespace Oblefen.Tests
         // (PlayerParams.CanClickBtn) of the last one.
         void PressLater(GameObject go)
         {
-            m_Client.RunFor(0.2);
             m_Client.WaitForTheClickThrottle();
             m_Client.Press(go);
         }

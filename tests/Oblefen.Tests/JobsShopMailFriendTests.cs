@@ -90,10 +90,12 @@ namespace Oblefen.Tests
 			RunUntil(() => false, seconds);
 		}
 
-		// Buttons answer one press in a while (PlayerParams.CanClickBtn, up to 5 s after the last one
-		// let through): frames until a press would be let through.
+		// A window's buttons answer once its Start has set their listeners, and one press in a while
+		// (PlayerParams.CanClickBtn, up to 5 s after the last one let through): frames until a press
+		// would be let through.
 		public void WaitForTheClickThrottle()
 		{
+			RunFor(0.2);
 			Assert.True(RunUntil(() => GData.PlayerParams.CanClickBtn(0), 10), "click throttle");
 		}
 
@@ -218,7 +220,7 @@ namespace Oblefen.Tests
 			}
 			finally
 			{
-				ServerPlayer().Money = money;
+				ServerPlayer().Money = GData.PlayerParams.m_SelfData.nMoney = money;
 				CloseNote();
 			}
 		}
@@ -320,7 +322,7 @@ namespace Oblefen.Tests
 			write.m_Receiver.text = "me";
 			write.m_Title.text = "a note to myself";
 			write.m_Content.text = "a mail";
-			int money = GData.PlayerParams.m_SelfData.nMoney;
+			int money = ServerPlayer().Money;
 			m_Client.Press(write.m_Send);
 			m_Client.Press(write.m_SendConfirm);
 			// The 100 that the window states the mail costs.
