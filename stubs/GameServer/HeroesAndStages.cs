@@ -271,9 +271,58 @@ namespace GameServerStandIn
 			return row != null && int.TryParse(row.GetAttribute(column), out value) ? value : 0;
 		}
 
-		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211,
-		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013).
-		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013 };
+		// The products that the client finds by id (GetSpecialProduct), each as ShopsMailFriends.Goods(id, currency, effect
+		// type, what one gives, name, price): currency 1 points, 5 money, 6 PvE points; effect 1 an item (of the item table),
+		// 5 and 6 hero and item slots (the slots one adds), 4 a service. The draw prices are the draw pools' own.
+		static readonly DB_SHOP_ITEM_DATA[] s_SpecialProducts =
+		{
+			ShopsMailFriends.Goods(101, 1, 1, 101, "Stamina Drink 10", SpecialProductPrice),	// the AP recovery window's drinks
+			ShopsMailFriends.Goods(102, 1, 1, 102, "Stamina Drink 50", SpecialProductPrice),
+			ShopsMailFriends.Goods(103, 1, 1, 103, "Stamina Drink 999", SpecialProductPrice),
+			ShopsMailFriends.Goods(201, 1, 5, 5, "Hero Slots", 50),	// the hero and item slot purchases, 5 slots each
+			ShopsMailFriends.Goods(202, 1, 5, 5, "Hero Slots", 50),
+			ShopsMailFriends.Goods(211, 1, 6, 5, "Item Slots", 50),
+			ShopsMailFriends.Goods(212, 1, 6, 5, "Item Slots", 50),
+			ShopsMailFriends.Goods(9003, 1, 5, 5, "Hero Slots", 50),
+			ShopsMailFriends.Goods(5001, 1, 4, 0, "Melting Pot", 10),
+			ShopsMailFriends.Goods(6002, 1, 4, 0, "Adventure Finish", 20),
+			ShopsMailFriends.Goods(9001, 1, 4, 0, "Point Draw", 100),	// the hero pool's single and ten draw, the item pool's
+			ShopsMailFriends.Goods(9002, 1, 4, 0, "Point Draw x10", 500),
+			ShopsMailFriends.Goods(9010, 1, 4, 0, "Item Draw", 50),
+			ShopsMailFriends.Goods(9011, 1, 4, 0, "Item Draw x10", 250),
+			ShopsMailFriends.Goods(9004, 1, 4, 0, "Workshop", 50),
+			ShopsMailFriends.Goods(9005, 1, 1, 1014, "Revive", 50),	// the battle revive, in points or a Revive Stone
+			ShopsMailFriends.Goods(9006, 1, 4, 0, "Explode", 20),
+			ShopsMailFriends.Goods(9007, 5, 4, 0, "Explode", 1000),
+			ShopsMailFriends.Goods(9008, 1, 4, 0, "Main Hero Change", 100),
+			ShopsMailFriends.Goods(9012, 5, 4, 0, "Awakening", 1000),
+			ShopsMailFriends.Goods(9013, 1, 1, 253, "Sign Ticket", 50),
+			ShopsMailFriends.Goods(9100, 4, 1, 6002, "Blessing Gift", 0),	// the random shop's gifts for 30 points of each
+			ShopsMailFriends.Goods(9101, 4, 1, 1014, "Lucky Gift", 0),
+			ShopsMailFriends.Goods(9201, 6, 4, 0, "Party Alert", 10),
+			ShopsMailFriends.Goods(9202, 1, 4, 0, "PvP Battles", 20),
+			ShopsMailFriends.Goods(9203, 5, 4, 0, "Defense Change", 100),	// the PvE defense change by wave, in money and points
+			ShopsMailFriends.Goods(9204, 5, 4, 0, "Defense Change", 200),
+			ShopsMailFriends.Goods(9205, 5, 4, 0, "Defense Change", 300),
+			ShopsMailFriends.Goods(9206, 5, 4, 0, "Defense Change", 400),
+			ShopsMailFriends.Goods(9207, 5, 4, 0, "Defense Change", 500),
+			ShopsMailFriends.Goods(9208, 5, 4, 0, "Defense Change", 600),
+			ShopsMailFriends.Goods(9209, 5, 4, 0, "Defense Change", 700),
+			ShopsMailFriends.Goods(9210, 1, 4, 0, "Defense Change", 10),
+			ShopsMailFriends.Goods(9211, 1, 4, 0, "Defense Change", 20),
+			ShopsMailFriends.Goods(9212, 1, 4, 0, "Defense Change", 30),
+			ShopsMailFriends.Goods(9213, 1, 4, 0, "Defense Change", 40),
+			ShopsMailFriends.Goods(9214, 1, 4, 0, "Defense Change", 50),
+			ShopsMailFriends.Goods(9215, 1, 4, 0, "Defense Change", 60),
+			ShopsMailFriends.Goods(9216, 1, 4, 0, "Defense Change", 70),
+			ShopsMailFriends.Goods(9501, 1, 4, 0, "Point Rally AP", 50),	// the events' AP, the magic wall's skill point
+			ShopsMailFriends.Goods(9601, 1, 4, 0, "Boss AP", 50),
+			ShopsMailFriends.Goods(9602, 1, 4, 0, "Magic Wall AP", 50),
+			ShopsMailFriends.Goods(9603, 1, 4, 0, "Skill Point", 20),
+			ShopsMailFriends.Goods(9604, 1, 4, 0, "Story B", 50),	// the trial tower's second story
+			ShopsMailFriends.Goods(9721, 1, 4, 0, "Keep Bonus", 30),	// the equipment change's kept bonus, the equipment window's
+			ShopsMailFriends.Goods(9722, 1, 4, 0, "Equipment", 20),
+		};
 		static readonly uint[] s_StaminaDrinks = { 101, 102, 103 };
 		const int SpecialProductPrice = 50;
 
@@ -289,16 +338,17 @@ namespace GameServerStandIn
 			M2C_GetShopProduct products = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
 			products.ProductType = 7;	// the client's ShopProductType.SpecialProduct
 			List<DB_SHOP_ITEM_DATA> special = new List<DB_SHOP_ITEM_DATA>();
-			foreach (uint id in s_SpecialProducts)
+			foreach (DB_SHOP_ITEM_DATA product in s_SpecialProducts)
 			{
 				DB_SHOP_ITEM_DATA item = (DB_SHOP_ITEM_DATA)Replies.Create(typeof(DB_SHOP_ITEM_DATA), player);
-				item.uShopProductID = id;
-				item.uShopProductPrice = SpecialProductPrice;
-				// Its name as the item table calls it (the stamina drinks), for the prompts that name it.
-				if (Row("item.xml", id) != null)
-					item.pShopProductName = Row("item.xml", id).GetAttribute("name");
+				item.uShopProductID = product.uShopProductID;
+				item.uShopProductPrice = item.uShopProductOriginalPrice = product.uShopProductPrice;
+				item.uShopItemID = product.uShopItemID;
+				item.cShopProductType = product.cShopProductType;
+				// Its name as the item table calls what it gives, for the prompts that name it.
+				item.pShopProductName = product.cShopProductType == 1 && Row("item.xml", product.uShopItemID) != null ? Row("item.xml", product.uShopItemID).GetAttribute("name") : product.pShopProductName;
 				item.uShopProductLimit = 10;
-				item.cShopProductCurrency = (byte)DB_SHOP_ITEM_DATA.Currency.POINTS;
+				item.cShopProductCurrency = product.cShopProductCurrency;
 				special.Add(item);
 			}
 			products.specialProducts = special.ToArray();

@@ -45,6 +45,15 @@ namespace GameServerStandIn
 			Goods(511, 2, 2, 601, "Belis", 300),
 			Goods(512, 2, 1, 6001, "Potion", 20),
 			Goods(9013, 7, 1, SignTicket, "Sign Ticket", 50),
+			// The PvP shop's (3) in PvP points, the random shop's (4), the PvE shop's (6) in PvE points, the
+			// casino's (9) in casino coins, items of the item table; the equipment buff draw's five groups (8)
+			// in recycling points, each giving its group's draw.
+			Goods(521, 3, 1, 1003, "Fish Oil", 100), Goods(522, 3, 1, 6177, "Awakening Seal", 500),
+			Goods(551, 4, 1, 6002, "Rank Stone", 20), Goods(552, 4, 1, 1003, "Fish Oil", 60),
+			Goods(531, 6, 1, 252, "Hero's Jerky", 50), Goods(532, 6, 1, 1015, "Friendship Flower", 100),
+			Goods(541, 9, 1, 301, "Flame Blade", 200), Goods(542, 9, 1, 303, "Flame Mail", 200),
+			Goods(561, 8, 8, 1, "Buff Draw 1", 10), Goods(562, 8, 8, 2, "Buff Draw 2", 20), Goods(563, 8, 8, 3, "Buff Draw 3", 30),
+			Goods(564, 8, 8, 4, "Buff Draw 4", 40), Goods(565, 8, 8, 5, "Buff Draw 5", 50),
 		};
 		// The daily gift's sign ticket (a special product bought with points) signs in for a missed day.
 		const uint SignTicket = 253;
@@ -140,6 +149,18 @@ namespace GameServerStandIn
 						reply.pointProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS);
 					else if (reply.ProductType == 2)
 						reply.charmProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.CHARMS);
+					// The other shops' lists, each of the goods priced in its currency (the product type's number).
+					DB_SHOP_ITEM_DATA[] goods = Array.FindAll(s_Goods, g => g.cShopProductCurrency == reply.ProductType);
+					if (reply.ProductType == 3)
+						reply.pvpProducts = goods;
+					else if (reply.ProductType == 4)
+						reply.randomProducts = goods;
+					else if (reply.ProductType == 6)
+						reply.pveProducts = goods;
+					else if (reply.ProductType == 8)
+						reply.recyclingProducts = goods;
+					else if (reply.ProductType == 9)
+						reply.casinoProducts = goods;
 					return reply;
 				}
 			case ProtocolID.C2M_BuyShopItem:
@@ -593,7 +614,7 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		static DB_SHOP_ITEM_DATA Goods(uint id, byte currency, byte type, uint item, string name, uint price)
+		public static DB_SHOP_ITEM_DATA Goods(uint id, byte currency, byte type, uint item, string name, uint price)
 		{
 			DB_SHOP_ITEM_DATA goods = new DB_SHOP_ITEM_DATA();
 			goods.uShopProductID = id;
