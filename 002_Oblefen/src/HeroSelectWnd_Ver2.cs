@@ -1995,26 +1995,26 @@ public class HeroSelectWnd_Ver2 : GeneralWnd<HeroSelectWnd_Ver2>
                 if(NewHandWnd.m_Self != null)
                 {
                     //最开始只显示不可选择的关羽，需要显示碰撞框
-                    if (NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 38)
+                    if (NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 38)
                     {
                         if (putHeroID.Contains(c.m_HeroDBData.uXID) && c.enabled)
                            NewHandWnd.AddTouchBox(c.transform, new Vector3(-55, 75, -100), new Vector3(150, 150, 1));
                     }
-                    else if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 13)
+                    else if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 13)
                     {
                         //最开始只显示关羽，需要显示碰撞框
                         ProtoHero protoHero = new ProtoHero(c.m_HeroDBData);
                         if (protoHero.XmlData.uCost == 0)
                             NewHandWnd.AddTouchBox(c.transform as Transform, new Vector3(-55, 75, -100), new Vector3(150, 150, 1));
                     }
-                    else if (NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 41)
+                    else if (NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 41)
                     {
                         //最开始只显示关羽，需要显示碰撞框
                         ProtoHero protoHero = new ProtoHero(c.m_HeroDBData);
                         if (protoHero.XmlData.uCost == 0)
                             NewHandWnd.AddTouchBox(c.transform as Transform, new Vector3(-55, 75, -100), new Vector3(150, 150, 1));
                     }
-                    else if (NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 42)
+                    else if (NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 42)
                     {
                         //最开始只显示关羽，需要显示碰撞框
                         ProtoHero protoHero = new ProtoHero(c.m_HeroDBData);

@@ -698,7 +698,7 @@ public class MainScreen : MonoBehaviour
         {
             NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(self.OpenMainWnd));
         }
-        else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_WORKSHOP) == false)
+        else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.SECOND_TEAM_EDIT) == false)
         {
             NewHandWnd.ShowNewHand(8);
         }
@@ -937,7 +937,7 @@ public class MainScreen : MonoBehaviour
             MapWnd2.m_MapPointData = _GAMEDATA_<uint, _MAPPOINTDATA_>.GetDataList().ToList().Find((_MAPPOINTDATA_ x) => x.cMapType == _MAPPOINTDATA_.MAP_TYPE.MAINSTAGE);
             NewHandWnd.ShowNewHand(3, new NewHandWnd.EndDo(() => self.OpenMapWndInner()));
         }
-        else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.FIRST_WORKSHOP) == false)
+        else if (GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.SECOND_TEAM_EDIT) == false)
         {
             NewHandWnd.ShowNewHand(8);
         }

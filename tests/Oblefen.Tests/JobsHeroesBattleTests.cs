@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using TELRELIN.GameData;
@@ -341,6 +342,42 @@ namespace Oblefen.Tests
 			places = OpenPartyEditor();
 			Assert.Equal(second.lUniqID, places[0].GetHeroUID());
 			Assert.Equal(0, places[1].GetHeroUID());
+			GeneralWnd<PartyWnd>.DestroyWnd();
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 7: the party guide (group 8) shows at the editor's opening until it has ended once; it
+		// ends with the hero list open, and nothing is thrown.
+		[Fact]
+		public void PartyGuideShowsOnceAndEndsOverTheHeroList()
+		{
+			GData.PlayerParams.m_SelfData.lFlag &= ~(long)PlayerDBData.NEW_HAND_FLAG.SECOND_TEAM_EDIT;
+			PartyHeroObj[] places = OpenPartyEditor();
+			Assert.True(NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group.Values[0].uGroup == 8, "group 8");
+			Touch(places[1].m_EventBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_HeroSelectWnd != null, 10), "hero list");
+			TextWriter output = Console.Out;
+			StringWriter seen = new StringWriter();
+			Console.SetOut(seen);
+			try
+			{
+				m_Client.RunFor(1.5);
+				m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
+				m_Client.RunFor(1.5);
+				m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
+				m_Client.RunFor(0.5);
+			}
+			finally
+			{
+				Console.SetOut(output);
+			}
+			Assert.DoesNotContain("Exception", seen.ToString());
+			Assert.True(NewHandWnd.m_Self == null, "group 8 ended");
+
+			GeneralWnd<PartyWnd>.DestroyWnd();
+			OpenPartyEditor();
+			Assert.True(NewHandWnd.m_Self == null, "group 8 shown once");
 			GeneralWnd<PartyWnd>.DestroyWnd();
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
