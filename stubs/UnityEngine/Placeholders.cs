@@ -18,8 +18,9 @@
 // and its line "self: field ..." the fields whose component sits on the object itself, and its line
 // "hidden: field ..." the fields hidden from the Inspector that the prefab still holds, and a line
 // "child.calls: Method" the message that the child's component (an NGUI tween) sends the object
-// when it is done (its eventReceiver and callWhenFinished); the lines of an array's slot that the
-// class sizes itself name it fieldN ("m_Face0.adds: ...").
+// when it is done (its eventReceiver and callWhenFinished), a line "child.text: words" the text of
+// the child's label; the lines of an array's slot that the class sizes itself name it fieldN
+// ("m_Face0.adds: ...").
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -251,6 +252,10 @@ namespace UnityEngine
 			// A GameObject the code names is, in an NGUI prefab, a touch target: it carries its collider.
 			if (isObject) { if (child.GetComponent(typeof(BoxCollider)) == null) child.AddComponent(typeof(BoxCollider)); return child; }
 			Component c = child.AddComponent(ft);
+			// The text that the prefab gives a label: "child.text: words ...".
+			string[] text;
+			if (arrays != null && arrays.TryGetValue("text", out text) && ft.GetProperty("text") != null)
+				ft.GetProperty("text").SetValue(c, string.Join(" ", text));
 			// The message the component sends its owner when it is done: "child.calls: Method".
 			string[] calls;
 			if (arrays != null && arrays.TryGetValue("calls", out calls) && calls.Length > 0)

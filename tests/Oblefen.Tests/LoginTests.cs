@@ -114,6 +114,7 @@ namespace Oblefen.Tests
 				files.Stop();
 				NetworkTask.PostPacket(new C2M_LoadAnnounces());
 				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("AlertWndNoNetwork(Clone)/m_OK") != null));
+				Assert.NotEqual(string.Empty, TouchScreen.Find("AlertWndNoNetwork(Clone)/m_Text").GetComponent<UILabel>().text);
 				files.Start(host);
 				server.Start(port);
 				// Its retry finds the web again; the lost link's alert that follows logs in anew.
