@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIInput, UISlider, UICheckbox and UITexture: they keep the value the game or the
-// player gives them.
+// player gives them (a slider tells its receiver when its value changes).
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
@@ -43,12 +43,15 @@ public class UISlider : MonoBehaviour
 {
 	[SerializeField] float mValue = 1f;
 	[SerializeField] int mSteps = 0;
+	// The message that tells the receiver of a new value (the value, a float), sent up to the window
+	// that holds the slider, the receiver its prefab names.
+	public string functionName = "OnSliderChange";
 
 	// The value, 0 to 1; with more than one step it snaps to the nearest step.
 	public float sliderValue
 	{
 		get { return mValue; }
-		set { mValue = Snap(value); }
+		set { Set(Snap(value)); }
 	}
 
 	public int numberOfSteps
@@ -57,8 +60,16 @@ public class UISlider : MonoBehaviour
 		set
 		{
 			mSteps = value;
-			mValue = Snap(mValue);
+			Set(Snap(mValue));
 		}
+	}
+
+	void Set(float v)
+	{
+		if (v == mValue) return;
+		mValue = v;
+		if (!string.IsNullOrEmpty(functionName))
+			gameObject.SendMessageUpwards(functionName, mValue, SendMessageOptions.DontRequireReceiver);
 	}
 
 	float Snap(float v)

@@ -235,6 +235,12 @@ namespace Oblefen.Tests
 			m_Client.Press(goods.m_BuyBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<SelectNumWnd>.m_Self != null, 10), "how many");
 			m_Client.RunFor(0.5);
+			// The count's buttons move its slider, which the total follows.
+			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_PlusBtn);
+			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_PlusBtn);
+			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_MinusBtn);
+			Assert.Equal((2 * int.Parse(goods.m_Price.text)).ToString(), GeneralWnd<SelectNumWnd>.m_Self.m_PriceTotle.text);
+			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_MinusBtn);
 			PressAndConfirm(GeneralWnd<SelectNumWnd>.m_Self.m_BuyBtn);
 			Assert.True(m_Client.RunUntil(() => ItemCount() == items + 1 && GData.PlayerParams.GetPoints() == points - int.Parse(goods.m_Price.text), 10), "bought");
 			Assert.Equal(ServerPlayer().FreePoints, GData.PlayerParams.GetPoints());
