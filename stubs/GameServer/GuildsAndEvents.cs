@@ -1095,9 +1095,15 @@ namespace GameServerStandIn
 			return quests;
 		}
 
+		// The player's quests as the client takes them.
+		public static DB_QUEST_DATA[] QuestDatas(Player player)
+		{
+			return new List<DB_QUEST_DATA>(Quests(player).Values).ToArray();
+		}
+
 		// Counts something the player did for the quests that ask for it (of that target, or of any
 		// when the quest names none); a quest whose counts are all reached is cleared.
-		static void Progress(Player player, byte finType, uint target, int count)
+		public static void Progress(Player player, byte finType, uint target, int count)
 		{
 			foreach (DB_QUEST_DATA quest in new List<DB_QUEST_DATA>(Quests(player).Values))
 			{

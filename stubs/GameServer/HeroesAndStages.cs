@@ -371,6 +371,8 @@ namespace GameServerStandIn
 			data.nCasinoCoin = player.CasinoCoin;
 			data.nCharm = player.Charm;
 			data.nRecyclingPoint = player.RecyclingPoint;
+			data.nLink = player.Link;
+			data.nLinkBox = player.LinkBox;
 			data.lLastAPTime = player.LastAPTime;
 			return data;
 		}

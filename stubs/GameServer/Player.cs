@@ -29,6 +29,11 @@ namespace GameServerStandIn
 		public int MeltingPotExp = 10000;
 		public int Charm;
 		public int RecyclingPoint;
+		// The link points the player has, those friends' gifts put in its link box, and its share
+		// record (the shares rewarded; null before the first).
+		public int Link;
+		public int LinkBox;
+		public DB_FBShare_DATA Share;
 		// The princess's interactions used today, her feelings for the heroes and the techs researched.
 		public int Interactive;
 		public List<DB_HERO_FEELING> Feelings = new List<DB_HERO_FEELING>();
@@ -62,6 +67,8 @@ namespace GameServerStandIn
 			data.nCasinoCoin = CasinoCoin;
 			data.nCharms = Charm;
 			data.nRecyclingPoint = RecyclingPoint;
+			data.nLink = Link;
+			data.nLinkBox = LinkBox;
 			data.iInteractive = Interactive;
 			data.pAccount = Account;
 			data.lServerTimeTicks = DateTime.Now.Ticks;

@@ -42,6 +42,8 @@ namespace GameServerStandIn
 			Goods(501, 1, 1, 6001, "Potion", 10),
 			Goods(502, 1, 1, 6002, "Rank Stone", 30),
 			Goods(503, 1, 1, 1014, "Revive Stone", 500),
+			Goods(504, 1, 1, FriendGift, "Link Gift", 10),
+			Goods(505, 1, 1, BigFriendGift, "Big Link Gift", 40),
 			Goods(511, 2, 2, 601, "Belis", 300),
 			Goods(512, 2, 1, 6001, "Potion", 20),
 			Goods(9013, 7, 1, SignTicket, "Sign Ticket", 50),
@@ -67,9 +69,13 @@ namespace GameServerStandIn
 		// Each player's friend entries: the other player and its state (DB_FRIEND_DATA.AID_UNACCEPT:
 		// asked, FAID_UNACCEPT: asked by the other, FRIEND).
 		static readonly Dictionary<Player, Dictionary<Player, uint>> s_Friends = new Dictionary<Player, Dictionary<Player, uint>>();
-		// The invite quest (quest table type 7, INVITE_REWARD) that entering another player's invite
-		// code completes, and who entered whose code.
-		const uint InviteQuestID = 1801;
+		// The friend gifts that a friend ticket spends (normal and big), and the points a share gives.
+		const uint FriendGift = 2001;
+		const uint BigFriendGift = 2002;
+		const int ShareGiftPoints = 10;
+		// The quests' finish type that entering another player's invite code counts for
+		// (_QUESTDATA_.FinType.INVITEE_TIMES, the invite quest's), and who entered whose code.
+		const byte InviteeTimes = 17;
 		static readonly Dictionary<Player, Player> s_Invited = new Dictionary<Player, Player>();
 		// What the server sends a player on its own, for what another player did.
 		static readonly Dictionary<Player, List<ProtocolBase>> s_Pushes = new Dictionary<Player, List<ProtocolBase>>();
@@ -300,6 +306,7 @@ namespace GameServerStandIn
 						player.Money += gift.iMoney;
 						player.FreePoints += gift.iFreepoints;
 						player.Charm += gift.iCharm;
+						player.Link += gift.iLink;
 						// The items as the client reads them: {"item id":count,...}.
 						foreach (Match item in Regex.Matches(gift.uItemIDs, "\"(\\d+)\":(\\d+)"))
 							GiveItem(player, uint.Parse(item.Groups[1].Value), uint.Parse(item.Groups[2].Value));
@@ -348,7 +355,9 @@ namespace GameServerStandIn
 			case ProtocolID.C2M_EnterInviteRewardCode:
 				{
 					// An invite code is another player's login id, and a player enters one code only:
-					// 3 answers a code that is no player's, the player's own or a second one.
+					// 3 answers a code that is no player's, the player's own or a second one. A code
+					// taken counts for the invite quest; the reply carries the player's quests, which
+					// the client takes in place of those it has.
 					Player inviter = players.Find(((C2M_EnterInviteRewardCode)request).lCode);
 					M2C_EnterInviteRewardCode reply = new M2C_EnterInviteRewardCode();
 					lock (s_Invited)
@@ -356,9 +365,12 @@ namespace GameServerStandIn
 						if (inviter == null || inviter == player || s_Invited.ContainsKey(player))
 							reply.cResult = 3;
 						else
+						{
 							s_Invited[player] = inviter;
+							GuildsAndEvents.Progress(player, InviteeTimes, 0, 1);
+						}
 						reply.nNumOfEnterIC = s_Invited.ContainsKey(player) ? 1 : 0;
-						reply.QuestData = InviteQuests(player);
+						reply.QuestData = GuildsAndEvents.QuestDatas(player);
 					}
 					return reply;
 				}
@@ -482,8 +494,127 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_PushAllFriend:
 				return Replies.Create(typeof(M2C_PushFriend), player);
+			case ProtocolID.C2M_FriendTicket:
+				return FriendTicket((C2M_FriendTicket)request, player, players);
+			case ProtocolID.C2M_GetRandomFriend:
+				{
+					// The search's candidates: other players with a role that are not on the player's list.
+					M2C_GetRandomFriend reply = new M2C_GetRandomFriend();
+					reply.login_id = player.LoginID;
+					reply.cOpenWhat = ((C2M_GetRandomFriend)request).cOpenWhat;
+					reply.RandomFriends = Strangers(player, players).ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_GetInviteBattleFriend:
+				{
+					// The helpers offered before a stage: the player's friends, then other players.
+					M2C_GetInviteBattleFriend reply = new M2C_GetInviteBattleFriend();
+					List<CLIENT_FRIEND_DATA> helpers = new List<CLIENT_FRIEND_DATA>(Array.FindAll(FriendDatas(player), f => f.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND));
+					helpers.AddRange(Strangers(player, players));
+					reply.Friends = helpers.FindAll(f => f.friendDbHeroData.lUniqID != 0).ToArray();
+					reply.stamp = DateTime.Now.Ticks;
+					return reply;
+				}
+			case ProtocolID.C2M_GetLinkBox:
+				{
+					// The link points that friends' gifts put in the link box go to the gift box.
+					M2C_GetLinkBox reply = new M2C_GetLinkBox();
+					reply.nTotalGet = player.LinkBox;
+					if (player.LinkBox > 0)
+						AddGift(player, new DB_GIFTBOX_DATA { pContent = "Link box", iLink = player.LinkBox });
+					player.LinkBox = 0;
+					reply.aAccResData = HeroesAndStages.AccResData(player);
+					return reply;
+				}
+			case ProtocolID.C2M_GetLineShareGift:
+			case ProtocolID.C2M_GetTwitterShareGift:
+				{
+					// A share's reward goes to the gift box once for each way of sharing; the player's
+					// share record says which were rewarded (3: taken before).
+					bool line = request.ID == ProtocolID.C2M_GetLineShareGift;
+					if (player.Share == null)
+						player.Share = new DB_FBShare_DATA { login_id = player.LoginID, cShareType = (byte)C2M_FBShare.TYPE.INVITE_CODE, cFBType = (byte)C2M_FBShare.FBTYPE.SUCCESS };
+					byte result = (line ? player.Share.cShareLine : player.Share.cShareTwitter) == 1 ? (byte)M2C_GetLineShareGift.RESULT.ISGET : (byte)M2C_GetLineShareGift.RESULT.SUCCESS;
+					if (result == (byte)M2C_GetLineShareGift.RESULT.SUCCESS)
+					{
+						if (line)
+							player.Share.cShareLine = 1;
+						else
+							player.Share.cShareTwitter = 1;
+						AddGift(player, new DB_GIFTBOX_DATA { pContent = line ? "LINE share" : "Twitter share", iFreepoints = ShareGiftPoints });
+					}
+					DB_FBShare_DATA[] shares = { player.Share };
+					if (line)
+						return new M2C_GetLineShareGift { cResult = result, fbShareData = shares };
+					return new M2C_GetTwitterShareGift { cResult = result, fbShareData = shares };
+				}
 			}
 			return null;
+		}
+
+		// A friend gift (the item a friend ticket spends: cCostType 0 the normal one, 1 the big one)
+		// gives the sender and the friend's link box the item's link points (its numerical value); the
+		// friend is told its link box.
+		static ProtocolBase FriendTicket(C2M_FriendTicket request, Player player, PlayerStore players)
+		{
+			M2C_FriendTicket reply = new M2C_FriendTicket();
+			Player other = players.Find(request.lInviteID);
+			uint state = 0;
+			uint xid = request.cCostType == 1 ? BigFriendGift : FriendGift;
+			DB_ITEM_DATA gift = player.Items.Find(i => i.uXID == xid && i.uNum > 0);
+			lock (s_Friends)
+			{
+				if (other == null || !Friends(player).TryGetValue(other, out state) || state != DB_FRIEND_DATA.FRIEND)
+					reply.cResult = (byte)M2C_FriendTicket.RESULT.NOT_FRIEND;
+				else if (request.cCostType > 1)
+					reply.cResult = (byte)M2C_FriendTicket.RESULT.DATA_ERROR;
+				else if (gift == null)
+					reply.cResult = (byte)(xid == BigFriendGift ? M2C_FriendTicket.RESULT.NO_BIG_TICKET : M2C_FriendTicket.RESULT.NO_TICKET);
+				else
+				{
+					int link = (int)Cell("item.xml", xid, "numerical");
+					if (--gift.uNum == 0)
+						player.Items.Remove(gift);
+					player.Link += link;
+					other.LinkBox += link;
+					Push(other, HeroesAndStages.AccResData(other));
+				}
+			}
+			reply.FriendData = FriendDatas(player);
+			reply.aAccResData = HeroesAndStages.AccResData(player);
+			reply.UpdateItem = player.Items.ToArray();
+			return reply;
+		}
+
+		// Other players with a role that are not on the player's friend list, as the client lists
+		// candidates (RANDOM), at most ten.
+		static List<CLIENT_FRIEND_DATA> Strangers(Player player, PlayerStore players)
+		{
+			List<CLIENT_FRIEND_DATA> found = new List<CLIENT_FRIEND_DATA>();
+			lock (s_Friends)
+			{
+				foreach (Player other in players.All())
+				{
+					if (other != player && other.Name.Length > 0 && !Friends(player).ContainsKey(other) && found.Count < 10)
+						found.Add(FriendData(player, other, DB_FRIEND_DATA.RANDOM));
+				}
+			}
+			return found;
+		}
+
+		// Puts a gift in the player's gift box, under an id of its own.
+		static void AddGift(Player player, DB_GIFTBOX_DATA gift)
+		{
+			lock (s_GiftBoxes)
+			{
+				List<DB_GIFTBOX_DATA> box = GiftBox(player);
+				foreach (DB_GIFTBOX_DATA had in box)
+					gift.lID = Math.Max(gift.lID, had.lID);
+				gift.lID++;
+				gift.lAID = player.LoginID;
+				gift.lCTime = DateTime.Now.Ticks;
+				box.Add(gift);
+			}
 		}
 
 		// What the server sends on its own after a reply: once the main screen is up (its first
@@ -673,20 +804,6 @@ namespace GameServerStandIn
 			else
 				data.getHeroList = Array.ConvertAll(gives, xid => new DrawCardInfo { uHeroID = xid });
 			return data;
-		}
-
-		// The invite quests as the player has them: the one that entering a code completes.
-		static DB_QUEST_DATA[] InviteQuests(Player player)
-		{
-			if (!s_Invited.ContainsKey(player))
-				return new DB_QUEST_DATA[0];
-			DB_QUEST_DATA quest = new DB_QUEST_DATA();
-			quest.lAID = player.LoginID;
-			quest.uQuestID = InviteQuestID;
-			quest.cStep = DB_QUEST_DATA.STEP_COMPLETE;
-			quest.uFinCnt1 = 1;
-			quest.lAccept = quest.lFinish = DateTime.Now.Ticks;
-			return new DB_QUEST_DATA[] { quest };
 		}
 
 		static void Push(Player player, ProtocolBase message)

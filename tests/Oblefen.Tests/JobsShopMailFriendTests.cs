@@ -346,6 +346,7 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(pal.LoginID), 10), "asked by Pal");
 			m_Client.RunFor(3.5);
 			m_Client.Press(MainScreen.self.m_FriendWnd.m_FriendObjList[pal.LoginID].m_Btn);
+			Assert.Equal("Accept", GeneralWnd<FriendDataTip>.m_Self.m_Btn2Labal.text);
 			m_Client.Press(GeneralWnd<FriendDataTip>.m_Self.m_DeleteFriendBtn);
 			Assert.True(m_Client.RunUntil(() => Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND, 10), "accepted");
 			Assert.Equal(DB_FRIEND_DATA.FRIEND, GameServerStandIn.ShopsMailFriends.FriendDatas(pal)[0].dbFriendData.uStatus);
@@ -353,11 +354,11 @@ namespace Oblefen.Tests
 			InviteRewardWnd.Create("InviteRewardWnd", "ResGUI/EventWnd/", false);
 			InviteRewardWnd.m_Self.ObjShow(true);
 			m_Client.RunFor(0.5);
-			m_Client.Press(InviteRewardWnd.m_Self.m_PutInviteCodeBtn.gameObject);
-			InputWnd code = UnityEngine.Object.FindObjectOfType<InputWnd>();
-			m_Client.RunFor(0.5);
-			code.m_Input.text = pal.LoginID.ToString();
-			m_Client.Press(code.m_OK);
+			// A code that is no player's is refused, and the invite quest's row stays.
+			EnterInviteCode("424242");
+			m_Client.RunFor(1);
+			Assert.NotEmpty(InviteRewardWnd.m_Self.GetComponentsInChildren<InviteObj>());
+			EnterInviteCode(pal.LoginID.ToString());
 			Assert.True(m_Client.RunUntil(() => Array.Exists(InviteRewardWnd.m_Self.GetComponentsInChildren<InviteObj>(), q => q.m_QuestDBData.cStep == DB_QUEST_DATA.STEP_COMPLETE), 10), "invite code entered");
 			InviteRewardWnd.DestroyWnd();
 
@@ -368,6 +369,102 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => Friend(pal) == null, 10), "removed");
 			Assert.Empty(GameServerStandIn.ShopsMailFriends.FriendDatas(pal));
 			Assert.False(MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(pal.LoginID));
+		}
+
+		void EnterInviteCode(string text)
+		{
+			m_Client.Press(InviteRewardWnd.m_Self.m_PutInviteCodeBtn.gameObject);
+			InputWnd code = UnityEngine.Object.FindObjectOfType<InputWnd>();
+			m_Client.RunFor(0.5);
+			code.m_Input.text = text;
+			m_Client.Press(code.m_OK);
+		}
+
+		// Job 12: a gift sent from a friend's card spends the gift and gives the sender and the
+		// friend's link box its link points; the friend's gift back fills the player's link box, which
+		// the friend window's link button empties into the gift box.
+		[Fact]
+		public void FriendGiftsFillTheLinkBoxThatGoesToTheGiftBox()
+		{
+			GameServerStandIn.Player me = ServerPlayer(), pal = OtherPlayer("jobs-gifts", "Giver");
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AddNewFriend { lInviteID = pal.LoginID }, me, m_Client.Server.Players);
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AgreeFriend { lInviteID = me.LoginID }, pal, m_Client.Server.Players);
+			GameServerStandIn.HeroesAndStages.GiveItem(me, 2001, 1);
+			GameServerStandIn.HeroesAndStages.GiveItem(pal, 2001, 1);
+			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_LoadMainWndData());
+			Assert.True(m_Client.RunUntil(() => Friend(pal) != null && Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND && GData.PlayerParams.GetItemNum(2001) == 1, 10), "a friend and a gift");
+			int link = GData.PlayerParams.m_SelfData.nLink;
+
+			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
+			m_Client.RunFor(3.5);
+			m_Client.Press(MainScreen.self.m_FriendWnd.m_FriendObjList[pal.LoginID].m_Btn);
+			m_Client.Press(GeneralWnd<FriendDataTip>.m_Self.m_SendFriendTicket);
+			Assert.True(m_Client.RunUntil(() => UnityEngine.Object.FindObjectOfType<AlertYesNo>() != null, 10), "which gift");
+			m_Client.RunFor(0.5);
+			// Its second button sends the normal gift.
+			m_Client.Press(UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_Cancel);
+			Assert.True(m_Client.RunUntil(() => Note() == string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5253), 10), 10), "gift sent");
+			Assert.Equal(link + 10, GData.PlayerParams.m_SelfData.nLink);
+			Assert.Equal(0u, GData.PlayerParams.GetItemNum(2001));
+			Assert.Equal(10, pal.LinkBox);
+			CloseNote();
+			FriendDataTip.DestroyWnd();
+
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_FriendTicket { lInviteID = me.LoginID }, pal, m_Client.Server.Players);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nLinkBox == 10, 10), "gift received");
+			PressAndConfirm(MainScreen.self.m_FriendWnd.m_GetLinkBtn);
+			Assert.True(m_Client.RunUntil(() => Note() == string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5224), 10), 10), "link box taken");
+			Assert.Equal(0, GData.PlayerParams.m_SelfData.nLinkBox);
+			CloseNote();
+		}
+
+		// Job 12: the friend search offers other players as candidates, and the helpers offered before
+		// a stage are the player's friends and other players.
+		[Fact]
+		public void OtherPlayersAreOfferedInTheSearchAndAsHelpers()
+		{
+			GameServerStandIn.Player stranger = OtherPlayer("jobs-stranger", "Stranger");
+			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
+			m_Client.RunFor(3.5);
+			m_Client.Press(MainScreen.self.m_FriendWnd.m_SearchFriendBtn);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a candidate");
+
+			MainScreen.self.OpenInviteFriendBattleWnd(0);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a helper");
+			GeneralWnd<InviteFriendBattleWnd>.DestroyWnd();
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 12: a share from the friend window's share panel is rewarded once (the player's share
+		// record says so), and refused the second time.
+		[Fact]
+		public void ShareGiftIsGivenOnce()
+		{
+			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
+			FriendWnd wnd = MainScreen.self.m_FriendWnd;
+			m_Client.RunFor(3.5);
+			m_Client.Press(wnd.m_OpenShareWndBtn);
+			m_Client.Press(wnd.m_ShareToTwitterBtn);
+			Assert.True(m_Client.RunUntil(() => Note() == TELRELIN.GameData._STRINGDATA_.GetString(5276), 10), "rewarded");
+			Assert.Equal(1, GData.PlayerParams.m_FbshareData[0].cShareTwitter);
+			CloseNote();
+
+			// A client that no longer holds the record (a new session) asks again.
+			GData.PlayerParams.m_FbshareData = new TELRELIN.Network.Protocols.GameClient.GameServer.DB_FBShare_DATA[0];
+			m_Client.Press(wnd.m_OpenShareWndBtn);
+			m_Client.Press(wnd.m_ShareToTwitterBtn);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_FbshareData.Length == 1, 10), "asked again");
+			m_Client.RunFor(0.5);
+			Assert.Null(Note());
+		}
+
+		GameServerStandIn.Player OtherPlayer(string account, string name)
+		{
+			GameServerStandIn.Player other = m_Client.Server.Players.Login(account);
+			if (other.Name.Length == 0)
+				other.CreateRole(name, 2, 1001, m_Client.Server.Players.NextID());
+			return other;
 		}
 
 		CLIENT_FRIEND_DATA Friend(GameServerStandIn.Player other)
