@@ -1365,7 +1365,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
         if (m_aMapHeroObj != null)
         	this.m_aMapHeroObj.gameObject.SetActive(false);
             
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 4)
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 4)
         {
 			StartCoroutine(MoveMainPoint(false));
 			m_Info.m_SelectSpMap = 0;
