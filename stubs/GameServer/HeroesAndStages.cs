@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using TELRELIN.Battle;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -59,7 +60,32 @@ namespace GameServerStandIn
 					SpendAP(player, Int(Row("map.xml", req.uMapID), "cost_ap"));
 					reply.accResData = AccResData(player);
 					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null);
+					player.StageHeroes = reply.RightHeros;
 					return reply;
+				}
+			case ProtocolID.C2M_BattleRebirth:
+				{
+					// The defeated party revived at the command count the client sends (BattleWnd.RequestReBirth): by a
+					// Revive Stone when one is held, else at the revive's special product price in points, as the
+					// client's prompt offers it; with neither the battle is refused.
+					C2M_BattleRebirth req = (C2M_BattleRebirth)request;
+					List<DB_ITEM_DATA> stone = HeroesAndItems.TakeItems(player, new uint[] { ReviveStone }, new int[] { 1 });
+					int price = SpecialPrice(Revive);
+					if (stone == null && player.FreePoints < price)
+						return new M2C_BattleError { cResult = (byte)M2C_BattleError.BATTLE_ERROR_TYPE.F_DATA_ERROR };
+					if (stone == null)
+						player.FreePoints -= price;
+					return new M2C_BattleRebirth { nThCmd = req.nThCmd, UpdateItem = (stone ?? new List<DB_ITEM_DATA>()).ToArray() };
+				}
+			case ProtocolID.C2M_AutoBattle:
+				{
+					// A cleared stage skipped (BattleWnd.RequestAutoBattle): the server plays its battle out from the
+					// client's seed with the heroes it was made with, and answers as the client's verification of
+					// that result, whose reply shows the battle's report.
+					C2M_AutoBattle req = (C2M_AutoBattle)request;
+					if (!Maps(player).ContainsKey(req.uMapID))
+						return new M2C_BattleError { cResult = (byte)M2C_BattleError.BATTLE_ERROR_TYPE.F_DATA_ERROR };
+					return Answer(new C2M_VerifyBattle { uMapID = req.uMapID, nSeed = req.nSeed, bWin = StageWon(req.nSeed, req.uMapID, player.StageHeroes ?? PartyHeroes(player, null)) }, player);
 				}
 			case ProtocolID.C2M_VerifyBattle:
 				{
@@ -353,6 +379,31 @@ namespace GameServerStandIn
 			}
 			products.specialProducts = special.ToArray();
 			yield return products;
+		}
+
+		// The price of a special product (in its currency).
+		public static int SpecialPrice(uint id)
+		{
+			return (int)Array.Find(s_SpecialProducts, p => p.uShopProductID == id).uShopProductPrice;
+		}
+
+		const uint Revive = 9005;
+		const uint ReviveStone = 1014;
+
+		// A stage's battle as the client plays it (BattleWnd.OpenBattle and its Update): the party at its places
+		// against the map's waves, the acting team's hero attacking on each pass until the battle ends.
+		static bool StageWon(int seed, uint mapID, CHeroData[] heroes)
+		{
+			HeroesAndItems.LoadTables();
+			BattleCalc.isBossFight = false;
+			BattleCalc.ReSetSpecialSkill();
+			PvPAndRankings.PvPBattle battle = new PvPAndRankings.PvPBattle();
+			CHero[] party = Array.ConvertAll(heroes, h => new CHero(h, BattleCalc.TeamIndex(false)));
+			if (!battle.StartNewMapBattle(seed, mapID, party, 0f, new byte[0]))
+				return false;
+			for (int step = 0; battle.bActive && step < 100000; step++)
+				battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, battle.cActTeam, battle.SearchToAct(battle.cActTeam)));
+			return battle.Won;
 		}
 
 		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).

@@ -40,6 +40,8 @@ namespace GameServerStandIn
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();
+		// The heroes of the stage battle made last, that a skip of it plays out.
+		public CHeroData[] StageHeroes;
 
 		public M2C_SelfData SelfData()
 		{

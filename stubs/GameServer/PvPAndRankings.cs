@@ -228,7 +228,7 @@ namespace GameServerStandIn
 			return rows;
 		}
 
-		class PvPBattle : BattleCalc
+		internal class PvPBattle : BattleCalc
 		{
 			public bool Won;
 			public override void BattleWin() { base.BattleWin(); Won = true; }

@@ -444,6 +444,77 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// A stage's battle as the party window asks for it (C2M_CreateBattle), at its start.
+		BattleWnd OpenBattle(uint mapID)
+		{
+			NetworkTask.PostPacket(new C2M_CreateBattle { uMapID = mapID });
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
+			return MainScreen.self.m_BattleWnd;
+		}
+
+		// Ends the battle at its report as the player does, the report tapped away.
+		void CloseBattle(BattleWnd battle)
+		{
+			Assert.True(m_Client.RunUntil(() =>
+			{
+				if (battle.m_BattleReportWnd != null)
+					battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				return MainScreen.self.m_BattleWnd == null;
+			}, 90), "battle closed");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// A lost stage (a level 1 party against Old Forest 2's level 30 waves): the defeat's prompt names
+		// the Revive Stone held, its OK takes the stone on the server and the party fights on from the
+		// command count sent (BattleWnd.RebirthAct).
+		[Fact]
+		public void LostStageIsRevivedWithAReviveStone()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			player.Heroes.ForEach(h => h.nLevel = 1);
+			player.Items.RemoveAll(i => i.uXID == 1014);
+			GameServerStandIn.HeroesAndStages.GiveItem(player, 1014, 1);
+			NetworkTask.PostPacket(new C2M_ReloadItemData());
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.FindItem(1014) != null, 10), "stone held");
+			int points = player.FreePoints;
+			BattleWnd battle = OpenBattle(302);
+			m_Client.Press(battle.m_StartBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 90), "revive prompt");
+			Assert.Contains("Revive Stone", GeneralWnd<AlertYesNo>.m_Self.m_Text.text);
+			int commands = battle.m_BattleAction.m_TeamCmd.Count;
+			// Buttons answer one press in a while.
+			m_Client.RunFor(3.5);
+			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
+			Assert.True(m_Client.RunUntil(() => battle.m_BattleAction.m_ReBirth.ContainsKey(commands), 10), "revived");
+			Assert.False(battle.m_bLose);
+			Assert.Null(player.Items.Find(i => i.uXID == 1014));
+			Assert.Null(GData.PlayerParams.FindItem(1014));
+			Assert.Equal(points, player.FreePoints);
+			// Quit as the battle menu does (BattleMenu.QuitBattle).
+			battle.CloseBattle(true);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "quit");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// A cleared stage skipped: the server plays its battle out and the verification's report shows the win.
+		[Fact]
+		public void SkippedStageEndsWithItsReport()
+		{
+			ServerPlayer().Heroes.ForEach(h => h.nLevel = 30);
+			BattleWnd battle = OpenBattle(201);
+			m_Client.Press(battle.m_StartBtn);
+			Assert.True(m_Client.RunUntil(() => battle.m_BattleReportWnd != null, 90), "first win");
+			CloseBattle(battle);
+			battle = OpenBattle(201);
+			m_Client.Press(battle.m_SkipBtn);
+			Assert.True(m_Client.RunUntil(() => battle.m_BattleReportWnd != null, 20), "report of the skip");
+			Assert.True(battle.m_BattleReportWnd.m_ptl.bWin);
+			Assert.Equal(201u, battle.m_MapID);
+			CloseBattle(battle);
+		}
+
 		// The main screen's buy AP: with no stamina and no drink held, the AP recovery window's second
 		// drink is named in its prompt, bought with points at its special product's price, and its
 		// stamina (item 102's sp_val, 50) fills the bar on the main screen.
