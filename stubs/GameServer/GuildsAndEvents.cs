@@ -15,7 +15,7 @@ using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 namespace GameServerStandIn
 {
-	public static class GuildsAndEvents
+	public static partial class GuildsAndEvents
 	{
 		class Guild
 		{
@@ -49,12 +49,19 @@ namespace GameServerStandIn
 		class EventPlay
 		{
 			public DB_BOSSFIGHT_DATA Boss;
+			public BOSS_CREATE_BATTLE BossBattle;
+			public List<DB_BOSSREPORT_DATA> BossReports = new List<DB_BOSSREPORT_DATA>();
+			// The friends called to the boss, the guild's rank and the rank rewards taken (EventRewards).
+			public long[] FriendHelp = new long[0];
+			public int GuildRank;
+			public bool BossRankTaken, GuildRankTaken, WallRankTaken, RallyRankTaken;
 			public DB_HITWALL_DATA Wall;
 			public HITWALL_CREATE_BATTLE WallBattle;
 			public DB_POINT_COLLECTION_DATA Points;
 			public long[] Defenders = new long[0];
 			public long[] Attackers = new long[0];
 			public int Defender = -1;
+			public int DefenderStrength;
 			public Dictionary<uint, DB_CHALLENGEMAP_DATA> Challenges = new Dictionary<uint, DB_CHALLENGEMAP_DATA>();
 			public DB_CHALLENGEMAP_DATA Challenge;
 			// The casino's record of the player in each arena: the team it signed, the bets it placed.
@@ -69,6 +76,7 @@ namespace GameServerStandIn
 		static readonly Dictionary<long, Membership> s_Memberships = new Dictionary<long, Membership>();
 		static readonly Random s_Random = new Random();
 		static readonly Dictionary<long, EventPlay> s_Events = new Dictionary<long, EventPlay>();
+		static readonly DateTime s_Started = DateTime.Now;
 		const uint BOSS_ID = 1, HIT_WALL_MAP = 502, PEACH_ITEM = 701;	// the schedule's boss (bossfight.xml) and the wall's stage (map.xml)
 		// Each player's quests (by login id), by quest id.
 		static readonly Dictionary<long, Dictionary<uint, DB_QUEST_DATA>> s_Quests = new Dictionary<long, Dictionary<uint, DB_QUEST_DATA>>();
@@ -452,7 +460,13 @@ namespace GameServerStandIn
 								guildBosses.Add(other.Boss);
 						}
 						reply.aGuildSupportData = guildBosses.ToArray();
-						reply.iMyRank = 1;
+						List<DB_BOSSFIGHT_DATA> friendBosses = new List<DB_BOSSFIGHT_DATA>();
+						foreach (EventPlay other in s_Events.Values)
+							if (other.Boss != null && Array.IndexOf(other.FriendHelp, player.LoginID) >= 0)
+								friendBosses.Add(other.Boss);
+						reply.FriendBossData = friendBosses.ToArray();
+						reply.iMyRank = BossRanks(play, mine, events);
+						reply.iGuildRank = play.GuildRank;
 						reply.lEndTime = events.aBossSchdule.lEndTime;
 						return reply;
 					}
@@ -475,29 +489,39 @@ namespace GameServerStandIn
 							reply.cResult = 6;	// the client asks for the boss data again
 							return reply;
 						}
+						if (Play(player).Boss != null && !SpendAP(ref Play(player).Boss.lApTime, BOSS_AP_MINUTES))
+						{
+							reply.cResult = (byte)M2C_BossCreateBattle.RESULT.NOAP;	// the client offers to buy AP
+							return reply;
+						}
 						reply.pBattle.uMapID = req.uMapID;
 						reply.pBattle.nSeed = s_Random.Next(1, int.MaxValue);
 						reply.pBattle.aAccResData = HeroesAndStages.AccResData(player);
 						reply.pBattle.uPlayerTechDataIDs = TechIDs(mine, player);
 						reply.pBattle.cPlayerHeros = Team(player, req.lHeroIDs);
 						reply.pBattle.BossData = boss;
+						Play(player).BossBattle = reply.pBattle;
 						return reply;
 					}
 				case ProtocolID.C2M_BossVerifyBattle:
 					{
-						// A won fight beats the boss; the blows dealt are the player's points.
+						// The blows the battle dealt the boss, replayed from its commands, take its HP; a tenth of them are the player's points.
 						C2M_BossVerifyBattle req = (C2M_BossVerifyBattle)request;
 						M2C_BossVerifyBattle reply = (M2C_BossVerifyBattle)Replies.Create(typeof(M2C_BossVerifyBattle), player);
 						DB_BOSSFIGHT_DATA boss = FindBoss(req.DBbossData.iAID);
 						EventPlay play = Play(player);
 						reply.bWin = req.bWin;
-						if (boss != null && req.bWin)
+						if (boss != null)
 						{
-							reply.myInjure = boss.iBossHP;
-							boss.iBossHP = 0;
-							boss.bISFinish = 1;
+							reply.myInjure = BossInjure(play.BossBattle, req.VerifyTeamCmds);
+							GameServer.Log("map", player.Name + " dealt the boss " + reply.myInjure);
+							boss.iBossHP -= reply.myInjure;
+							boss.bISFinish = (byte)(boss.iBossHP <= 0 ? 1 : 0);
+							play.BossReports.Add(new DB_BOSSREPORT_DATA { lAID = boss.iAID, lCreateTime = DateTime.Now.Ticks, iBossLv = boss.iBOssLV, iBossID = boss.iBossID, iGetPoint = reply.myInjure / 10,
+								bIsWin = boss.bISFinish, pInjureData = player.Name + ":" + reply.myInjure + ",", pDiscoverPlayer = boss.pPlayerName });
 						}
 						reply.iReward = reply.myInjure / 10;
+						play.BossBattle = null;
 						if (play.Boss != null)
 							play.Boss.iPoint += reply.iReward;
 						reply.BossHP = boss != null ? boss.iBossHP : 0;
@@ -511,7 +535,9 @@ namespace GameServerStandIn
 						M2C_GetBasicEventData events = BasicEventData(player);
 						reply.aHitWallData = Wall(player);
 						reply.aHitWallScheduleData = events.aHitWallSchdule;
-						reply.iMyRank = 1;
+						reply.iMyRank = WallRank(Play(player), events);
+						if (DateTime.Now.Ticks >= events.aHitWallSchdule.lCleartime)
+							reply.cResult = (byte)M2C_GetHitWallData.RESULT.CLEAR_TIME;
 						reply.iActID = events.aHitWallSchdule.iID;
 						reply.lEndTime = events.aHitWallSchdule.lEndTime;
 						return reply;
@@ -520,6 +546,11 @@ namespace GameServerStandIn
 					{
 						C2M_HitWallCreateBattle req = (C2M_HitWallCreateBattle)request;
 						M2C_HitWallCreateBattle reply = (M2C_HitWallCreateBattle)Replies.Create(typeof(M2C_HitWallCreateBattle), player);
+						if (!SpendAP(ref Wall(player).lApTime, WALL_AP_MINUTES))
+						{
+							reply.cResult = (byte)M2C_HitWallCreateBattle.RESULT.NOAP;
+							return reply;
+						}
 						reply.pBattle.nSeed = s_Random.Next(1, int.MaxValue);
 						reply.pBattle.aAccResData = HeroesAndStages.AccResData(player);
 						reply.pBattle.uPlayerTechDataIDs = TechIDs(mine, player);
@@ -540,6 +571,9 @@ namespace GameServerStandIn
 						GameServer.Log("map", player.Name + " dealt the wall " + reply.myInjure);
 						wall.iHighestHarm = Math.Max(wall.iHighestHarm, reply.myInjure);
 						wall.iTotalHarm += reply.myInjure;
+						// The first play gives a skill point, as entering did (SkillAssignWnd's buy limit counts both).
+						wall.iSkillPoint += 1 - wall.bPlayOneFlag;
+						wall.iTotalPoint += 1 - wall.bPlayOneFlag;
 						wall.bPlayOneFlag = 1;
 						reply.iReward = (int)(reply.myInjure / 10);
 						reply.aHitWalldata = wall;
@@ -553,7 +587,9 @@ namespace GameServerStandIn
 						reply.iActID = events.aPointCollectionSchdule.iID;
 						reply.iBannerPic = events.aPointCollectionSchdule.iBannerPic;
 						reply.cPointCollectionData = Points(player);
-						reply.iMyRank = 1;
+						reply.iMyRank = RallyRank(Play(player), events);
+						if (DateTime.Now.Ticks >= events.aPointCollectionSchdule.lClearTime)
+							reply.bResult = 2;	// the rally's end screen (PointCollectionWnd.Init type 2)
 						reply.lEndTime = events.aPointCollectionSchdule.lEndTime;
 						return reply;
 					}
@@ -573,7 +609,7 @@ namespace GameServerStandIn
 						{
 							Player other = others[defenders.Count % others.Count];
 							DB_HERO_DATA[] team = Team(other, new long[] { other.Party.lMain1, other.Party.lMain3, other.Party.lMain2, other.Party.lMain4 });
-							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = defenders.Count + 1, iStrength = other.Level,
+							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = defenders.Count + 1, iStrength = Strength(team, TechIDs(s_Guilds.Find(g => g.Members.Contains(other.LoginID)), other)),
 								cHeroData_UF = team[0], cHeroData_UB = team[1], cHeroData_DF = team[2], cHeroData_DB = team[3] });
 						}
 						play.Defenders = defenders.ConvertAll(d => d.lAID).ToArray();
@@ -591,7 +627,13 @@ namespace GameServerStandIn
 							reply.bResult = 1;
 							return reply;
 						}
+						if (!SpendAP(ref Points(player).lAP, RALLY_AP_MINUTES))
+						{
+							reply.bResult = 2;
+							return reply;
+						}
 						play.Defender = req.selete_id;
+						play.DefenderStrength = Strength(Team(defender, new long[] { defender.Party.lMain1, defender.Party.lMain3, defender.Party.lMain2, defender.Party.lMain4 }), TechIDs(s_Guilds.Find(g => g.Members.Contains(defender.LoginID)), defender));
 						DB_HERO_DATA[] mineTeam = Team(player, play.Attackers);
 						DB_HERO_DATA[] theirs = Team(defender, new long[] { defender.Party.lMain1, defender.Party.lMain3, defender.Party.lMain2, defender.Party.lMain4 });
 						reply.selete_id = req.selete_id;
@@ -606,7 +648,8 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_PointCollectionVerifyBattle:
 					{
-						// A win takes ten points and counts in the record of wins and losses.
+						// A win takes the points the defender's panel shows (PointCollectionWnd: the reward of its strength
+						// and the player's wins, and 50 more), and counts in the record of wins and losses.
 						C2M_PointCollectionVerifyBattle req = (C2M_PointCollectionVerifyBattle)request;
 						M2C_PointCollectionVerifyBattle reply = new M2C_PointCollectionVerifyBattle();
 						DB_POINT_COLLECTION_DATA points = Points(player);
@@ -614,7 +657,7 @@ namespace GameServerStandIn
 						int won = int.Parse(record[0]) + (req.bWin ? 1 : 0), lost = int.Parse(record[1]) + (req.bWin ? 0 : 1);
 						points.sRecord = won + "-" + lost;
 						reply.bWin = req.bWin;
-						reply.iReward = req.bWin ? 10 : 0;
+						reply.iReward = req.bWin ? CalculationsData.GetPointCollectionReward(Play(player).DefenderStrength, points.iWinCount, Play(player).Defender) + 50 : 0;
 						points.iPoint += reply.iReward;
 						points.iWinCount += req.bWin ? 1 : 0;
 						reply.cPointCollectionData = points;
@@ -832,10 +875,13 @@ namespace GameServerStandIn
 			yield return bonus;
 		}
 
-		// Every event opened a day ago, fights until six days from now and hands its rewards a day more.
+		// Every event opened a day ago, fights until six days from now and hands its rewards a day more
+		// (OBLEFEN_EVENT_MINUTES=N: the fights end N minutes after the server started, for plays of the rank rewards).
 		public static M2C_GetBasicEventData BasicEventData(Player player)
 		{
-			long start = DateTime.Now.AddDays(-1).Ticks, clear = DateTime.Now.AddDays(6).Ticks, end = DateTime.Now.AddDays(7).Ticks;
+			int minutes;
+			DateTime fightEnd = int.TryParse(Environment.GetEnvironmentVariable("OBLEFEN_EVENT_MINUTES"), out minutes) ? s_Started.AddMinutes(minutes) : DateTime.Now.AddDays(6);
+			long start = fightEnd.AddDays(-7).Ticks, clear = fightEnd.Ticks, end = fightEnd.AddDays(1).Ticks;
 			M2C_GetBasicEventData data = new M2C_GetBasicEventData();
 			data.aBossSchdule = new DB_BOSSFIGHTSCHEDULE_DATA { iID = 1, iBossID = 1, iPicID = 1, lStartTime = start, lCleartime = clear, lEndTime = end, iBossSurvivalTime = 24 };
 			data.aBossFightData = new DB_BOSSFIGHT_DATA { iAID = player.LoginID, lApTime = start, pPlayerName = player.Name, iBossID = 1 };
@@ -1028,7 +1074,7 @@ namespace GameServerStandIn
 		{
 			EventPlay play = Play(player);
 			if (play.Wall == null)
-				play.Wall = new DB_HITWALL_DATA { iAID = player.LoginID, lApTime = DateTime.Now.Ticks, pPlayerName = player.Name };
+				play.Wall = new DB_HITWALL_DATA { iAID = player.LoginID, lApTime = DateTime.Now.Ticks, pPlayerName = player.Name, bEnterFlag = 1, iSkillPoint = 1, iTotalPoint = 1, pSkillState = NoSkills() };
 			return play.Wall;
 		}
 
@@ -1038,21 +1084,47 @@ namespace GameServerStandIn
 		{
 			if (fight == null)
 				return 0;
-			HeroesAndItems.LoadTables();
-			List<CHero> heroes = new List<CHero>();
-			for (int i = 0; i < fight.cPlayerHeros.Length; i++)
-				if (fight.cPlayerHeros[i].lUniqID != 0)
-					heroes.Add(new CHero(fight.cPlayerHeros[i], _WORKSHOPDATA_.GetTechBonus(fight.uPlayerTechDataIDs), i, BattleCalc.TeamIndex(false)));
 			BattleCalc battle = new BattleCalc();
 			long injure = 0;
-			if (battle.StartHitWallBattle(fight.nSeed, fight.uMapID, heroes.ToArray(), 0f, fight.aWallHitData))
+			if (battle.StartHitWallBattle(fight.nSeed, fight.uMapID, Heroes(fight.cPlayerHeros, fight.uPlayerTechDataIDs), 0f, fight.aWallHitData))
 			{
-				foreach (TeamCmdVerify c in commands ?? new TeamCmdVerify[0])
-					battle.TeamAction(new TeamCmd((BattleCmd)c.cBCmd, c.cActTeam, (CTeamPos)c.cActTeamPos, c.cTargetTeam, (CTeamPos)c.cTargetTeamPos, c.bubbleIndex));
+				Replay(battle, commands);
 				injure = BattleCalc.nHitWallInjure;
 			}
 			BattleCalc.ReSetSpecialSkill();
 			return injure;
+		}
+
+		// The boss's battle as the client played it (MainTask.M2C_BossCreateBattleFunc,
+		// BattleWnd.OpenBossFightBattleAfterPreLoad), replayed from the commands it sent back: the HP it took from the boss.
+		static int BossInjure(BOSS_CREATE_BATTLE fight, TeamCmdVerify[] commands)
+		{
+			if (fight == null)
+				return 0;
+			BattleCalc battle = new BattleCalc();
+			int before = fight.BossData.iBossHP;
+			BattleCalc.nBossHP = before;
+			if (!battle.StartBossFightBattle(fight.nSeed, fight.uMapID, Heroes(fight.cPlayerHeros, fight.uPlayerTechDataIDs), 0f, fight.BossData, BasicEventData(new Player()).aBossSchdule))
+				return 0;
+			Replay(battle, commands);
+			return Math.Max(0, before - Math.Max(0, BattleCalc.nBossHP));
+		}
+
+		// A battle team's heroes as the client builds them, at their places.
+		static CHero[] Heroes(DB_HERO_DATA[] team, uint[] techs)
+		{
+			HeroesAndItems.LoadTables();
+			List<CHero> heroes = new List<CHero>();
+			for (int i = 0; i < team.Length; i++)
+				if (team[i].lUniqID != 0)
+					heroes.Add(new CHero(team[i], _WORKSHOPDATA_.GetTechBonus(techs), i, BattleCalc.TeamIndex(false)));
+			return heroes.ToArray();
+		}
+
+		static void Replay(BattleCalc battle, TeamCmdVerify[] commands)
+		{
+			foreach (TeamCmdVerify c in commands ?? new TeamCmdVerify[0])
+				battle.TeamAction(new TeamCmd((BattleCmd)c.cBCmd, c.cActTeam, (CTeamPos)c.cActTeamPos, c.cTargetTeam, (CTeamPos)c.cTargetTeamPos, c.bubbleIndex));
 		}
 
 		static DB_POINT_COLLECTION_DATA Points(Player player)

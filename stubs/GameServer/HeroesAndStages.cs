@@ -272,8 +272,9 @@ namespace GameServerStandIn
 		}
 
 		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211,
-		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013).
-		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013 };
+		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013, the AP of the point rally 9501,
+		// the raid boss 9601 and the magic wall 9602, the magic wall's skill point 9603).
+		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013, 9501, 9601, 9602, 9603 };
 		static readonly uint[] s_StaminaDrinks = { 101, 102, 103 };
 		const int SpecialProductPrice = 50;
 

@@ -140,6 +140,9 @@ namespace GameServerStandIn
 						reply.pointProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS);
 					else if (reply.ProductType == 2)
 						reply.charmProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.CHARMS);
+					else if (reply.ProductType == 7)	// the special products, as sent with the main window's data
+						foreach (ProtocolBase sent in HeroesAndStages.After(new C2M_LoadMainWndData(), player))
+							reply.specialProducts = ((M2C_GetShopProduct)sent).specialProducts;
 					return reply;
 				}
 			case ProtocolID.C2M_BuyShopItem:

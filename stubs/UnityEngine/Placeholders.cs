@@ -181,7 +181,8 @@ namespace UnityEngine
 					f.SetValue(component, component.gameObject.GetComponent(ft) ?? component.gameObject.AddComponent(ft));
 					continue;
 				}
-				if (value is Object && (Object)value != null) continue;
+				// A component the class makes with new (never on an object) is replaced by the prefab's, as in Unity.
+				if (value is Object && (Object)value != null && !(value is Component && ((Component)value).m_GameObject == null)) continue;
 				// A field of an enclosing object's class refers to that object, as a prefab's back-reference does.
 				Component owner = path.Contains(ft) ? Owner(component.transform, ft) : null;
 				if (owner != null) { f.SetValue(component, owner); continue; }

@@ -395,29 +395,103 @@ namespace Oblefen.Tests
             Assert.Equal(new[] { "Prologue", "First Arms" }, GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().Where(o => o.name == "EventBookObj(Clone)").Select(o => o.m_Title.text).ToArray());
         }
 
-        // Job 16: the raid boss's map point shows the boss the player meets; the magic wall's
-        // point opens the wall, and its battle's report shows the blows dealt.
-        [Fact]
-        public void RaidBossAndMagicWallPointsOpenTheirEvents()
+        // The battle that the server made, from its start button to its report.
+        BattleReportWnd Fight()
         {
-            PressMapPoint(20);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart && MainScreen.self.m_BattleWnd.m_BattleReportWnd == null, 20), "battle");
+            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
+            return MainScreen.self.m_BattleWnd.m_BattleReportWnd;
+        }
+
+        // The event's window on its end screen (the server's schedules end at its start), to take the rank reward of item
+        // as its button asks; the item comes into the bag.
+        void TakeRankReward(ProtocolBase open, Func<GameObject> endScreen, Func<GameObject> button, uint item)
+        {
+            uint had = GData.PlayerParams.GetItemNum(item);
+            Environment.SetEnvironmentVariable("OBLEFEN_EVENT_MINUTES", "0");
+            try
+            {
+                NetworkTask.PostPacket(open);
+                Assert.True(m_Client.RunUntil(() => endScreen() != null && endScreen().activeInHierarchy, 10), "end screen");
+                PressLater(button());
+                Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(item) == had + 1, 10), "rank reward");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("OBLEFEN_EVENT_MINUTES", null);
+            }
+        }
+
+        // Job 16: the raid boss's map point shows the boss the player meets; its battle takes the
+        // blows it dealt (replayed by the server) from the boss's HP, a tenth of them as points, and
+        // the boss's reports list it; AP is bought with points; once the fight is over, the rank's
+        // reward (specialitem.xml 95001001) comes into the bag.
+        [Fact]
+        public void RaidBossTakesTheBlowsDealtSellsAPAndGivesItsRankReward()
+        {
+            // As its map point asks (MapWnd2.DoClickEvent; the map's points wait for the magic wall's guide).
+            NetworkTask.PostPacket(new C2M_GetBossFightData());
             Assert.True(m_Client.RunUntil(() => Find<BossFightObj>() != null, 10), "raid boss");
             Assert.Equal("400/400", Find<BossFightObj>().m_HPText.text);
 
+            // Its battle, as AlertPartyWnd asks.
+            NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
+            BattleReportWnd report = Fight();
+            Assert.True(report.BossInjure > 0);
+            Assert.Equal(400 - report.BossInjure, report.BossHP);
+            Assert.Equal(report.BossInjure / 10, GData.PlayerParams.m_DBBossFightData.iPoint);
+            NetworkTask.PostPacket(new C2M_GetBossReport());
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BossReportData.Length == 1, 10), "boss report");
+            Assert.Equal("Shopper:" + report.BossInjure + ",", GData.PlayerParams.m_BossReportData[0].pInjureData);
+
+            NetworkTask.PostPacket(new C2M_GetBossFightData());
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<BossFightWnd>.m_Self != null && GeneralWnd<BossFightWnd>.m_Self.gameObject.activeInHierarchy, 10), "boss window");
+            int points = GData.PlayerParams.GetPoints();
+            PressLater(GeneralWnd<BossFightWnd>.m_Self.m_GetAPBtn);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetPoints() == points - 50, 10), "AP bought");
+            Assert.True(GData.PlayerParams.m_DBBossFightData.lApTime <= GData.PlayerParams.GetServerTimeTicks());
+
+            TakeRankReward(new C2M_GetBossFightData(), () => GeneralWnd<BossFightWnd>.m_Self.m_ClearWnd, () => GeneralWnd<BossFightWnd>.m_Self.m_GetRankBonusBtn, 1014);
+        }
+
+        // Job 16: the magic wall's point opens the wall; its battle's report shows the blows dealt;
+        // the skill point that entering gave raises a skill, the reset gives it back; the total
+        // damage takes its reward (specialitem.xml 96000001), and, the fight over, the rank its own.
+        [Fact]
+        public void MagicWallCountsItsBlowsItsSkillsAndItsRewards()
+        {
             PressMapPoint(22);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<HitWallWnd>.m_Self != null, 10), "magic wall");
             Assert.Equal(GData.PlayerParams.m_SelfData.login_id, GData.PlayerParams.m_HitWallData.iAID);
 
             // Its battle (as AlertPartyWnd asks): the report shows the blows dealt the wall.
             NetworkTask.PostPacket(new C2M_HitWallCreateBattle { lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L } });
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "wall battle");
-            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
-            Assert.NotEqual("0", MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_HitWallInjureLabel.text);
+            Assert.NotEqual("0", Fight().m_HitWallInjureLabel.text);
+
+            PressMapPoint(22);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<HitWallWnd>.m_Self != null && GeneralWnd<HitWallWnd>.m_Self.gameObject.activeInHierarchy, 10), "magic wall again");
+            PressLater(GeneralWnd<HitWallWnd>.m_Self.m_SkillAssignBtn);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<SkillAssignWnd>.m_Self != null, 10), "skills");
+            int skillPoints = GData.PlayerParams.m_HitWallData.iTotalPoint;
+            PressLater(GeneralWnd<SkillAssignWnd>.m_Self.m_UpgradeBtn);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HitWallData.iSkillPoint == skillPoints - 1, 10), "skill upgraded");
+            Assert.StartsWith("1:1;", GData.PlayerParams.m_HitWallData.pSkillState);
+            PressLater(GeneralWnd<SkillAssignWnd>.m_Self.m_ResetBtn);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HitWallData.iSkillPoint == skillPoints, 10), "skills reset");
+            Assert.StartsWith("1:0;", GData.PlayerParams.m_HitWallData.pSkillState);
+
+            uint potions = GData.PlayerParams.GetItemNum(6001);
+            NetworkTask.PostPacket(new C2M_GetHitWallAccItem { ItemID = 96000001 });
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "damage reward");
+
+            TakeRankReward(new C2M_GetHitWallData(), () => GeneralWnd<HitWallWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<HitWallWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 1014);
         }
 
         // Job 16: the point collection's window shows three defenders, however few the other
-        // players (here none: the player's own party).
+        // players (here none: the player's own party), and the reward that a win over each takes;
+        // the points gathered and, the fight over, the place take their rewards.
         [Fact]
         public void PointCollectionShowsThreeDefenders()
         {
@@ -428,6 +502,25 @@ namespace Oblefen.Tests
             GeneralWnd<PointCollectionWnd>.m_Self.m_BattleHeroUID = new long[] { hero, hero, hero, hero };
             PressLater(GeneralWnd<PointCollectionWnd>.m_Self.m_GetDefBtn);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<PointCollectionWnd>.m_Self.m_DefNameLabel[2].text == "Shopper", 10), "defenders");
+
+            // A won battle against the first defender takes what its panel shows, twice: the points
+            // reach the rally's first target (point_collection.xml) and take its reward.
+            string shown = GeneralWnd<PointCollectionWnd>.m_Self.m_DefPointLabel[0].text;
+            for (int i = 0; i < 2; i++)
+            {
+                GameServerStandIn.GuildsAndEvents.Answer(new C2M_PointCollectionCreateBattle { selete_id = 0 }, Player(), m_Client.Server.Players);
+                M2C_PointCollectionVerifyBattle won = (M2C_PointCollectionVerifyBattle)GameServerStandIn.GuildsAndEvents.Answer(new C2M_PointCollectionVerifyBattle { bWin = true }, Player(), m_Client.Server.Players);
+                Assert.Equal(shown, "Reward: " + won.iReward);
+            }
+            uint potions = GData.PlayerParams.GetItemNum(6001);
+            NetworkTask.PostPacket(new C2M_GetPointCollection());
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_MyPointCollectionData.iPoint >= 100, 10), "points");
+            PressLater(GeneralWnd<PointCollectionWnd>.m_Self.m_BonusBtn);
+            Assert.True(m_Client.RunUntil(() => Find<PointCollectionBonusItemBoard>() != null, 10), "points rewards");
+            PressLater(Find<PointCollectionBonusItemBoard>().m_GetRewardBtn);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "points reward");
+
+            TakeRankReward(new C2M_GetPointCollection(), () => GeneralWnd<PointCollectionWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<PointCollectionWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 6002);
         }
 
         // Job 17: the casino's point opens its two arenas; the peach tree's point opens the tree,

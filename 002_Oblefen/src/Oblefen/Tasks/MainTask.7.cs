@@ -592,13 +592,14 @@ namespace Oblefen.Tasks
 		#region Hit wall
 		public void M2C_GetHitWallDataFunc(M2C_GetHitWallData recv)
 		{
-			if (recv.cResult != (byte)M2C_GetHitWallData.RESULT.SUCCESS)
+			// After the fight (CLEAR_TIME) the window opens on its end screen (HitWallWnd.Init type 3).
+			if (recv.cResult != (byte)M2C_GetHitWallData.RESULT.SUCCESS && recv.cResult != (byte)M2C_GetHitWallData.RESULT.CLEAR_TIME)
 			{
 				return;
 			}
 			GData.PlayerParams.m_HitWallData = recv.aHitWallData;
 			GData.PlayerParams.m_HitWallSchedule = recv.aHitWallScheduleData;
-			MainScreen.self.OpenHitWallWnd(0, recv.cChampionData, recv.cChampionTalk, recv.lEndTime, recv.iMyRank, recv.iActID, recv.iReward);
+			MainScreen.self.OpenHitWallWnd(recv.cResult, recv.cChampionData, recv.cChampionTalk, recv.lEndTime, recv.iMyRank, recv.iActID, recv.iReward);
 		}
 
 		public void M2C_HitWallCreateBattleFunc(ProtocolBase protocol)
@@ -817,12 +818,13 @@ namespace Oblefen.Tasks
 		{
 			M2C_GetPointCollection recv = new M2C_GetPointCollection();
 			recv.Unpack(protocol.Data);
-			if (recv.bResult != 0)
+			// After the fight (2) the window opens on its end screen (PointCollectionWnd.Init type 2).
+			if (recv.bResult != 0 && recv.bResult != 2)
 			{
 				return;
 			}
 			GData.PlayerParams.m_MyPointCollectionData = recv.cPointCollectionData;
-			MainScreen.self.OpenPointCollectionWnd(recv.iActID, 0, recv.cChampionData, recv.cChampionTalk, recv.lEndTime, recv.iMyRank, recv.iBannerPic);
+			MainScreen.self.OpenPointCollectionWnd(recv.iActID, recv.bResult, recv.cChampionData, recv.cChampionTalk, recv.lEndTime, recv.iMyRank, recv.iBannerPic);
 		}
 
 		public void M2C_GetPointCollectionDef(ProtocolBase protocol)

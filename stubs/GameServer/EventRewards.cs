@@ -1,0 +1,414 @@
+// Stands in for the game's server: what the raid boss, the magic wall and the point rally sell and
+// give: their AP bought with an item or points, the boss's reports and its calls for help, the wall's
+// skills and skill points, the rewards of damage or points reached and, once an event's fight is over,
+// of the rank the player holds, each reward as the setting pack's tables name it.
+using System;
+using System.Collections.Generic;
+using TELRELIN.Battle;
+using TELRELIN.GameData;
+using TELRELIN.Network;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+using System.Xml;
+
+namespace GameServerStandIn
+{
+	public static partial class GuildsAndEvents
+	{
+		// What the events' AP and skill points cost in points (special products 9601, 9602, 9501 and 9603, at
+		// HeroesAndStages's price), the items that pay an AP instead, and the minutes each AP takes to come back.
+		const int EVENT_PRODUCT_PRICE = 50;
+		const uint BOSS_AP_ITEM = 401, WALL_AP_ITEM = 402, RALLY_AP_ITEM = 301;
+		const int BOSS_AP_MINUTES = 90, WALL_AP_MINUTES = 120, RALLY_AP_MINUTES = 120;
+		// The first rows of the rewards in specialitem.xml (CalculationsData.GetBossFightBonusList,
+		// GetHitWallRankingReward, GetHitWallAccumulateReward): each row's name is the rank it reaches down to, or the damage it asks.
+		const uint BOSS_RANK_BONUS = 95001001, BOSS_GUILD_RANK_BONUS = 95002001, WALL_DAMAGE_BONUS = 96000001, WALL_RANK_BONUS = 96001001;
+		// The wall's skills (SkillAssignWnd.KIND_OF_SKILL), each at level 0 at first.
+		const int WALL_SKILLS = 9;
+		// The point rally's reward rows in point_collection.xml (_POINTCOLLECTIONDATA_.Type).
+		const int RALLY_RANK_ROW = 1, RALLY_POINT_ROW = 2;
+
+		// The reply, or null when the request is not one of these.
+		public static ProtocolBase EventRewards(ProtocolBase request, Player player, PlayerStore players)
+		{
+			if (player == null)
+				return null;
+			lock (s_Guilds)
+			{
+				EventPlay play = Play(player);
+				Guild mine = s_Guilds.Find(g => g.Members.Contains(player.LoginID));
+				M2C_GetBasicEventData events = BasicEventData(player);
+				switch (request.ID)
+				{
+				case ProtocolID.C2M_BuyBossAP:
+					{
+						byte result = play.Boss != null ? BuyAP(player, BOSS_AP_ITEM, ref play.Boss.lApTime) : (byte)1;
+						return new M2C_BuyBossAP { bResult = result, cBossData = play.Boss ?? new DB_BOSSFIGHT_DATA(), aAllItems = player.Items.ToArray(), cPointsData = HeroesAndStages.PointsData(player) };
+					}
+				case ProtocolID.C2M_GetBossReport:
+					{
+						// The fights the player fought, each with the blows it dealt.
+						M2C_GetBossReport reply = new M2C_GetBossReport();
+						reply.cResult = (byte)(play.BossReports.Count == 0 ? M2C_GetBossReport.RESULT.NOREPORT : M2C_GetBossReport.RESULT.SUCCESS);
+						reply.BossReport = play.BossReports.ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_GetBossFightRankReward:
+				case ProtocolID.C2M_GetBossFightGuildRankReward:
+					{
+						// The reward of the rank the player (or its guild) holds, once the fight is over.
+						bool guild = request.ID == ProtocolID.C2M_GetBossFightGuildRankReward;
+						BossRanks(play, mine, events);
+						byte result = 0;
+						uint box = 0;
+						if (play.Boss == null || DateTime.Now.Ticks < events.aBossSchdule.lCleartime)
+							result = (byte)M2C_GetBossFightRankReward.RESULT_TYPE.NO_GET_TIME;
+						else if ((guild ? play.Boss.iGetGuildRankflag : play.Boss.iGetRankflag) == 0)
+							result = (byte)M2C_GetBossFightRankReward.RESULT_TYPE.ISGET;
+						else
+						{
+							box = GiveBox(player, (uint)(guild ? play.Boss.iGetGuildRankflag : play.Boss.iGetRankflag));
+							if (guild)
+								play.GuildRankTaken = true;
+							else
+								play.BossRankTaken = true;
+							BossRanks(play, mine, events);
+						}
+						if (guild)
+							return new M2C_GetBossFightGuildRankReward { bResult = result, guilditemID = box, aBossData = play.Boss ?? new DB_BOSSFIGHT_DATA(), aAllItems = player.Items.ToArray() };
+						return new M2C_GetBossFightRankReward { bResult = result, personitemID = box, aBossData = play.Boss ?? new DB_BOSSFIGHT_DATA(), aAllItems = player.Items.ToArray() };
+					}
+				case ProtocolID.C2M_BossFightForHelp:
+					{
+						// The player's own boss, still alive, is shown to its guild's members.
+						M2C_BossFightForHelp reply = new M2C_BossFightForHelp();
+						if (play.Boss == null || play.Boss.iBossHP <= 0)
+							reply.cResult = (byte)M2C_BossFightForHelp.RESULT.BOSSDIE;
+						else if (mine == null)
+							reply.cResult = (byte)M2C_BossFightForHelp.RESULT.NOGUILD;
+						else if (play.Boss.bISAppeal == 1)
+							reply.cResult = (byte)M2C_BossFightForHelp.RESULT.ISSUPPORT;
+						else
+						{
+							play.Boss.bISAppeal = 1;
+							play.Boss.lguildID = mine.Gid;
+						}
+						reply.BossData = play.Boss ?? reply.BossData;
+						return reply;
+					}
+				case ProtocolID.C2M_BossFightForFriendHelp:
+					{
+						// The friends the player may call to its boss.
+						M2C_BossFightForFriendHelp reply = new M2C_BossFightForFriendHelp();
+						reply.cResult = (byte)(play.Boss != null && play.Boss.bISFriendHelp == 0 ? M2C_BossFightForFriendHelp.RESULT.SUCCESS : M2C_BossFightForFriendHelp.RESULT.ISSUPPORT);
+						if (reply.cResult == 0)
+							reply.FriendData = ShopsMailFriends.FriendDatas(player);
+						return reply;
+					}
+				case ProtocolID.C2M_BossFightSendFriendHelp:
+					{
+						// The friends called see the player's boss among theirs (C2M_GetBossFightData).
+						M2C_BossFightSendFriendHelp reply = new M2C_BossFightSendFriendHelp();
+						C2M_BossFightSendFriendHelp req = (C2M_BossFightSendFriendHelp)request;
+						if (play.Boss == null || play.Boss.bISFriendHelp == 1 || req.FriendData == null || req.FriendData.Length == 0)
+							reply.cResult = (byte)M2C_BossFightSendFriendHelp.RESULT.ERROR;
+						else
+						{
+							play.Boss.bISFriendHelp = 1;
+							play.FriendHelp = Array.ConvertAll(req.FriendData, f => f.dbFriendData.lFAid);
+						}
+						reply.bossdata = play.Boss ?? reply.bossdata;
+						return reply;
+					}
+				case ProtocolID.C2M_BuyHitWallAP:
+					{
+						byte result = BuyAP(player, WALL_AP_ITEM, ref Wall(player).lApTime);
+						return new M2C_BuyHitWallAP { bResult = result, cHitWallData = Wall(player), aAllItems = player.Items.ToArray(), cPointsData = HeroesAndStages.PointsData(player) };
+					}
+				case ProtocolID.C2M_BuyPointCollectionAP:
+					{
+						byte result = BuyAP(player, RALLY_AP_ITEM, ref Points(player).lAP);
+						return new M2C_BuyPointCollectionAP { bResult = result, cPointCollectionData = Points(player), aAllItems = player.Items.ToArray(), cPointsData = HeroesAndStages.PointsData(player) };
+					}
+				case ProtocolID.C2M_GetHitWallAccItem:
+					{
+						// A reward of the wall's total damage, once each.
+						uint id = ((C2M_GetHitWallAccItem)request).ItemID;
+						DB_HITWALL_DATA wall = Wall(player);
+						XmlElement row = HeroesAndStages.Row("specialitem.xml", id);
+						uint bit = id >= WALL_DAMAGE_BONUS && id - WALL_DAMAGE_BONUS < 32 ? 1u << (int)(id - WALL_DAMAGE_BONUS) : 0;
+						M2C_GetHitWallAccItem reply = new M2C_GetHitWallAccItem { itemID = id, aHitWallData = wall };
+						if (row == null || bit == 0)
+							reply.cResult = (byte)M2C_GetHitWallAccItem.RESULT.DATA_ERROR;
+						else if (wall.iTotalHarm < HeroesAndStages.Int(row, "name"))
+							reply.cResult = (byte)M2C_GetHitWallAccItem.RESULT.NOPOINT;
+						else if ((wall.uGetRewardflag & bit) != 0)
+							reply.cResult = (byte)M2C_GetHitWallAccItem.RESULT.ISGET;
+						else
+						{
+							GiveBox(player, id);
+							wall.uGetRewardflag |= bit;
+						}
+						reply.aAllItems = player.Items.ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_GetHitWallRankReward:
+					{
+						DB_HITWALL_DATA wall = Wall(player);
+						WallRank(play, events);
+						M2C_GetHitWallRankReward reply = new M2C_GetHitWallRankReward { aHitWallData = wall };
+						if (DateTime.Now.Ticks < events.aHitWallSchdule.lCleartime)
+							reply.bResult = (byte)M2C_GetHitWallRankReward.RESULT_TYPE.NO_GET_TIME;
+						else if (wall.iGetRankflag == 0)
+							reply.bResult = (byte)M2C_GetHitWallRankReward.RESULT_TYPE.DATA_ERROR;
+						else
+						{
+							reply.personitemID = GiveBox(player, (uint)wall.iGetRankflag);
+							play.WallRankTaken = true;
+							WallRank(play, events);
+						}
+						reply.aAllItems = player.Items.ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_HitWallUpgradeSkill:
+					{
+						// A skill point raises the chosen skill a level.
+						C2M_HitWallUpgradeSkill req = (C2M_HitWallUpgradeSkill)request;
+						DB_HITWALL_DATA wall = Wall(player);
+						SortedList<byte, int> skills = CalculationsData.GetSkillStatus(wall.pSkillState);
+						M2C_HitWallUpgradeSkill reply = new M2C_HitWallUpgradeSkill { bType = req.bType, aHitWalldata = wall };
+						if (!skills.ContainsKey(req.bType))
+							reply.cResult = (byte)M2C_HitWallUpgradeSkill.RESULT.ERROR;
+						else if (wall.iSkillPoint <= 0)
+							reply.cResult = (byte)M2C_HitWallUpgradeSkill.RESULT.NOSKILLPOINT;
+						else
+						{
+							skills[req.bType]++;
+							wall.iSkillPoint--;
+							wall.pSkillState = SkillState(skills);
+						}
+						return reply;
+					}
+				case ProtocolID.C2M_HitWallReSetSkill:
+					{
+						// Every skill back to level 0, its points given back.
+						DB_HITWALL_DATA wall = Wall(player);
+						M2C_HitWallResetSkill reply = new M2C_HitWallResetSkill { aHitWalldata = wall };
+						if (wall.iSkillPoint >= wall.iTotalPoint)
+							reply.cResult = (byte)M2C_HitWallResetSkill.RESULT.NOUSESKILLPOINT;
+						else
+						{
+							wall.pSkillState = NoSkills();
+							wall.iSkillPoint = wall.iTotalPoint;
+						}
+						return reply;
+					}
+				case ProtocolID.C2M_HitWallBuySkillPoint:
+					{
+						// Skill points bought with points, as many as the schedule's limit leaves (SkillAssignWnd.SetBuyData).
+						int num = ((C2M_HitWallBuySkillPoint)request).num;
+						DB_HITWALL_DATA wall = Wall(player);
+						int canBuy = events.aHitWallSchdule.iLimitPoint - 2 - wall.iTotalPoint + wall.bPlayOneFlag + wall.bEnterFlag;
+						M2C_HitWallBuySkillPoint reply = new M2C_HitWallBuySkillPoint { skillnum = num, aHitWalldata = wall };
+						if (num <= 0 || num > canBuy)
+							reply.cResult = (byte)M2C_HitWallBuySkillPoint.RESULT.NOBUY;
+						else if (player.FreePoints < num * EVENT_PRODUCT_PRICE)
+							reply.cResult = (byte)M2C_HitWallBuySkillPoint.RESULT.NOPOINT;
+						else
+						{
+							player.FreePoints -= num * EVENT_PRODUCT_PRICE;
+							wall.iSkillPoint += num;
+							wall.iTotalPoint += num;
+						}
+						reply.pointData = HeroesAndStages.PointsData(player);
+						return reply;
+					}
+				case ProtocolID.C2M_GetPointCollectionAccItem:
+					{
+						// A reward of the points gathered, once each: the want_id-th target of the rally's points row.
+						int want = ((C2M_GetPointCollectionAccItem)request).want_id;
+						DB_POINT_COLLECTION_DATA points = Points(player);
+						XmlElement row = RallyRow(events, RALLY_POINT_ROW);
+						int target = HeroesAndStages.Int(row, "target" + (want + 1)), bonus = HeroesAndStages.Int(row, "bonus" + (want + 1));
+						M2C_GetPointCollectionAccItem reply = new M2C_GetPointCollectionAccItem { cPointCollectionData = points };
+						if (want < 0 || want >= 60 || target <= 0 || bonus <= 0 || points.iPoint < target || (points.uGetFlag & (1L << want)) != 0)
+							reply.bResult = 1;
+						else
+						{
+							reply.itemID = GiveBox(player, (uint)bonus);
+							points.uGetFlag |= 1L << want;
+						}
+						reply.aAllItems = player.Items.ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_GetPointCollectionRankReward:
+					{
+						// The reward of the place the player ended in: the first of the rank row's targets that reaches it.
+						DB_POINT_COLLECTION_DATA points = Points(player);
+						RallyRank(play, events);
+						XmlElement row = RallyRow(events, RALLY_RANK_ROW);
+						M2C_GetPointCollectionRankReward reply = new M2C_GetPointCollectionRankReward { cPointCollectionData = points };
+						int bonus = 0;
+						for (int i = 1; points.iPlace != 0 && bonus == 0 && HeroesAndStages.Int(row, "target" + i) != 0; i++)
+							if (HeroesAndStages.Int(row, "target" + i) >= points.iPlace)
+								bonus = HeroesAndStages.Int(row, "bonus" + i);
+						if (DateTime.Now.Ticks < events.aPointCollectionSchdule.lClearTime || bonus == 0)
+							reply.bResult = 1;
+						else
+						{
+							reply.itemID = GiveBox(player, (uint)bonus);
+							play.RallyRankTaken = true;
+							RallyRank(play, events);
+						}
+						reply.aAllItems = player.Items.ToArray();
+						return reply;
+					}
+				}
+			}
+			return null;
+		}
+
+		// An event's AP bar filled again (the time it is full is now), paid with the item that the
+		// event's window offers, or with points; 1 when neither is there.
+		static byte BuyAP(Player player, uint item, ref long fullTime)
+		{
+			if (HeroesAndItems.TakeItems(player, new uint[] { item }, new int[] { 1 }) == null)
+			{
+				if (player.FreePoints < EVENT_PRODUCT_PRICE)
+					return 1;
+				player.FreePoints -= EVENT_PRODUCT_PRICE;
+			}
+			fullTime = DateTime.Now.Ticks;
+			return 0;
+		}
+
+		// One AP of the four an event's bar holds (the time the bar is full again moves on by one AP's
+		// minutes); false when the bar is empty.
+		static bool SpendAP(ref long fullTime, int minutes)
+		{
+			long now = DateTime.Now.Ticks;
+			if (fullTime - now > 3 * minutes * TimeSpan.TicksPerMinute)
+				return false;
+			fullTime = Math.Max(fullTime, now) + minutes * TimeSpan.TicksPerMinute;
+			return true;
+		}
+
+		// Puts a reward box's items (specialitem.xml's item1, item2, ...) in the bag; the box's id.
+		static uint GiveBox(Player player, uint id)
+		{
+			XmlElement row = HeroesAndStages.Row("specialitem.xml", id);
+			for (int k = 1; row != null && row.HasAttribute("item" + k); k++)
+				if (HeroesAndStages.Int(row, "item" + k) != 0)
+					HeroesAndStages.GiveItem(player, (uint)HeroesAndStages.Int(row, "item" + k), 1);
+			return id;
+		}
+
+		// The reward box of a rank: the first of the consecutive rows from first on whose name (the
+		// rank it reaches down to) reaches it; 0 when the rank is 0 (not ranked) or none does.
+		static int RankBox(uint first, int rank)
+		{
+			for (uint id = first; rank > 0 && HeroesAndStages.Row("specialitem.xml", id) != null; id++)
+				if (HeroesAndStages.Int(HeroesAndStages.Row("specialitem.xml", id), "name") >= rank)
+					return (int)id;
+			return 0;
+		}
+
+		// The place of a score among the others' (1 for the best), 0 when the player has none.
+		static int Place(long score, IEnumerable<long> scores)
+		{
+			if (score <= 0)
+				return 0;
+			int place = 1;
+			foreach (long other in scores)
+				if (other > score)
+					place++;
+			return place;
+		}
+
+		// The player's place by a score of an event (null for those who have not come to it).
+		static int Rank(EventPlay play, Func<EventPlay, long?> score)
+		{
+			List<long> scores = new List<long>();
+			foreach (EventPlay other in s_Events.Values)
+				if (score(other).HasValue)
+					scores.Add(score(other).Value);
+			return score(play).HasValue ? Place(score(play).Value, scores) : 0;
+		}
+
+		// The player's rank and its guild's by the boss points (the damage table), and, once the fight is
+		// over, the rank rewards the data holds for them, until taken (the flags hold the reward's box).
+		static int BossRanks(EventPlay play, Guild mine, M2C_GetBasicEventData events)
+		{
+			Dictionary<Guild, long> guilds = new Dictionary<Guild, long>();
+			foreach (KeyValuePair<long, EventPlay> other in s_Events)
+			{
+				Guild guild = s_Guilds.Find(g => g.Members.Contains(other.Key));
+				if (other.Value.Boss != null && guild != null)
+					guilds[guild] = (guilds.ContainsKey(guild) ? guilds[guild] : 0) + other.Value.Boss.iPoint;
+			}
+			if (play.Boss == null)
+				return 0;
+			int rank = Rank(play, p => p.Boss != null ? p.Boss.iPoint : (long?)null);
+			int guildRank = mine != null && guilds.ContainsKey(mine) ? Place(guilds[mine], guilds.Values) : 0;
+			bool over = DateTime.Now.Ticks >= events.aBossSchdule.lCleartime;
+			play.Boss.iGetRankflag = over && !play.BossRankTaken ? RankBox(BOSS_RANK_BONUS, rank) : 0;
+			play.Boss.iGetGuildRankflag = over && !play.GuildRankTaken ? RankBox(BOSS_GUILD_RANK_BONUS, guildRank) : 0;
+			play.GuildRank = guildRank;
+			return rank;
+		}
+
+		// The player's rank by the wall's total damage, and its rank reward once the fight is over, until taken.
+		static int WallRank(EventPlay play, M2C_GetBasicEventData events)
+		{
+			int rank = Rank(play, p => p.Wall != null ? p.Wall.iTotalHarm : (long?)null);
+			if (play.Wall != null)
+				play.Wall.iGetRankflag = DateTime.Now.Ticks >= events.aHitWallSchdule.lCleartime && !play.WallRankTaken ? RankBox(WALL_RANK_BONUS, rank) : 0;
+			return rank;
+		}
+
+		// The player's rank by the rally's points; once the fight is over, the place its rank reward is
+		// given for, until taken.
+		static int RallyRank(EventPlay play, M2C_GetBasicEventData events)
+		{
+			int rank = Rank(play, p => p.Points != null ? p.Points.iPoint : (long?)null);
+			if (play.Points != null)
+				play.Points.iPlace = DateTime.Now.Ticks >= events.aPointCollectionSchdule.lClearTime && !play.RallyRankTaken ? rank : 0;
+			return rank;
+		}
+
+		// The rally's reward row of a type (point_collection.xml, of the schedule's activity).
+		static XmlElement RallyRow(M2C_GetBasicEventData events, int type)
+		{
+			foreach (XmlElement row in HeroesAndStages.Table("point_collection.xml").Values)
+				if (HeroesAndStages.Int(row, "act_id") == events.aPointCollectionSchdule.iID && HeroesAndStages.Int(row, "type") == type)
+					return row;
+			return null;
+		}
+
+		// A team's strength as the point rally's window reckons it (PointCollectionWnd.SetStrength).
+		static int Strength(DB_HERO_DATA[] team, uint[] techs)
+		{
+			int strength = 0;
+			foreach (CHero hero in Heroes(team, techs))
+				strength += CalculationsData.GetHeroStrength(hero.nHPMax, hero.nATK, hero.nDEF, hero.nLevel);
+			return strength;
+		}
+
+		// The wall's skills, each at level 0.
+		static string NoSkills()
+		{
+			SortedList<byte, int> skills = new SortedList<byte, int>();
+			for (byte skill = 1; skill <= WALL_SKILLS; skill++)
+				skills[skill] = 0;
+			return SkillState(skills);
+		}
+
+		// The wall's skills as pSkillState writes them ("1:0;2:3;...").
+		static string SkillState(SortedList<byte, int> skills)
+		{
+			List<string> pairs = new List<string>();
+			foreach (KeyValuePair<byte, int> skill in skills)
+				pairs.Add(skill.Key + ":" + skill.Value);
+			return string.Join(";", pairs.ToArray());
+		}
+	}
+}
