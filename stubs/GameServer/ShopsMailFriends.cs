@@ -167,6 +167,9 @@ namespace GameServerStandIn
 						reply.recyclingProducts = goods;
 					else if (reply.ProductType == 9)
 						reply.casinoProducts = goods;
+					if (reply.ProductType == 7)	// the special products, as sent with the main window's data
+						foreach (ProtocolBase sent in HeroesAndStages.After(new C2M_LoadMainWndData(), player))
+							reply.specialProducts = ((M2C_GetShopProduct)sent).specialProducts;
 					return reply;
 				}
 			case ProtocolID.C2M_BuyShopItem:
