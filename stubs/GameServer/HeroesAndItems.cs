@@ -16,7 +16,7 @@ namespace GameServerStandIn
 	public static class HeroesAndItems
 	{
 		// The melting pot's cap outside the CH, TI and JP regions (the client's GetMaxMelitingPotExp).
-		const int MeltingPotMax = 20000;
+		public const int MeltingPotMax = 20000;
 		static readonly object s_Lock = new object();
 		static readonly Random s_Random = new Random();
 

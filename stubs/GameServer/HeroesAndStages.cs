@@ -95,6 +95,8 @@ namespace GameServerStandIn
 						// The rank-up lesson's gift (MainWnd starts the lesson from level 5), given as the player reaches it.
 						if (level < 5 && player.Level >= 5 && (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) == 0)
 							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { GiveItem(player, TELRELIN.GameData._NEWHAND_.RankUpPresentItemID, 1) }.ToArray();
+						if (UpgradeGift(player, level) != null)
+							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { UpgradeGift(player, level) }.ToArray();
 					}
 					if (req.bWin)
 					{
@@ -166,8 +168,9 @@ namespace GameServerStandIn
 					reply.nAddPlayerExp = Int(row, "player_exp") * count;
 					reply.nAddMoney = Int(row, "money") * count;
 					reply.nAddMeltingPotExp = Int(row, "meltingpot_exp") * count;
+					int level = player.Level;
 					Reward(player, reply.nAddPlayerExp, reply.nAddMoney, reply.nAddMeltingPotExp);
-					reply.addRewardItems = new DB_ITEM_DATA[] { ticket };
+					reply.addRewardItems = UpgradeGift(player, level) == null ? new DB_ITEM_DATA[] { ticket } : new DB_ITEM_DATA[] { ticket, UpgradeGift(player, level) };
 					reply.accResData = AccResData(player);
 					return reply;
 				}
@@ -210,6 +213,16 @@ namespace GameServerStandIn
 				if (Int(level, "exp0") <= player.Exp && Int(level, "level") > player.Level)
 					player.Level = Int(level, "level");
 			}
+		}
+
+		// The equipment lesson's gifts of reinforcement stones (MainWnd starts the lesson from level 25),
+		// given as the player reaches it (and found again by the caller in the same reply).
+		static DB_ITEM_DATA UpgradeGift(Player player, int levelBefore)
+		{
+			uint gift = TELRELIN.GameData._NEWHAND_.EquipUpgradePresentItemID;
+			if (levelBefore >= 25 || player.Level < 25 || (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP) != 0)
+				return null;
+			return player.Items.Find(i => i.uXID == gift) ?? GiveItem(player, gift, 3);
 		}
 
 		static long s_NextItemID = 1000000000;
@@ -272,10 +285,10 @@ namespace GameServerStandIn
 		}
 
 		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211,
-		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013).
-		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013 };
+		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013, the workshop's reset 9004).
+		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013, 9004 };
 		static readonly uint[] s_StaminaDrinks = { 101, 102, 103 };
-		const int SpecialProductPrice = 50;
+		public const int SpecialProductPrice = 50;
 
 		// What the server sends on its own after a reply: the special products with the main window's data,
 		// or with the new role's data in the session where the role is created; the items after a drink.

@@ -615,7 +615,7 @@ namespace GameServerStandIn
 				HeroesAndStages.GiveItem(player, xid, (int)count);
 		}
 
-		static DB_HERO_DATA GiveHero(Player player, uint xid)
+		public static DB_HERO_DATA GiveHero(Player player, uint xid)
 		{
 			DB_HERO_DATA hero = new DB_HERO_DATA();
 			hero.lUniqID = Interlocked.Increment(ref s_NextUniqID);

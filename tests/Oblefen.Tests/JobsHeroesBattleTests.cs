@@ -230,6 +230,44 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// Job 6: the upgrade window's stones, chosen in the item select window (one stone pressed five
+		// more times spends six, whose summed odds make one point sure), cost what SmithEquip says: short
+		// of money the server refuses and keeps them; paid, it takes them and raises the gear.
+		[Fact]
+		public void UpgradeSpendsTheStonesAndMoneyAndRaisesTheGear()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			DB_HERO_DATA hero = NewHero(1001);
+			for (int i = 0; i < 6; i++)
+				GiveItem(6101);
+			player.Money = 100;
+			MainScreen.self.OpenEquipUpgradeWnd(hero, (byte)EquipWnd_Ver2.EquipType.WEAPON);
+			EquipUpgradeWnd2 wnd = GeneralWnd<EquipUpgradeWnd2>.m_Self;
+			m_Client.RunFor(0.5);
+			m_Client.Press(wnd.m_SelectBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemSelectWnd>.m_Self != null && GeneralWnd<ItemSelectWnd>.m_Self.m_Grid.GetComponentsInChildren<ItemObj>().Length == 1, 10), "the stones to choose");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<ItemSelectWnd>.m_Self.m_Grid.GetComponentsInChildren<ItemObj>()[0].m_Bg.gameObject);
+			m_Client.Press(GeneralWnd<ItemSelectWnd>.m_Self.m_BtnConfirm);
+			for (int i = 0; i < 5; i++)
+				m_Client.Press(wnd.m_ItemGrid.GetComponentsInChildren<ItemObj>()[0].m_Bg.gameObject);
+			int cost = Convert.ToInt32(2500 * 6 * Math.Pow(2f / 6f, 0.25));
+			Assert.Equal(string.Format(_STRINGDATA_.GetString(8621), cost), wnd.m_CostMoney.text);
+			m_Client.Press(wnd.m_UpgradeBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertWnd>.m_Self != null && GeneralWnd<AlertWnd>.m_Self.m_Text.text == _STRINGDATA_.GetString(1214), 10), "refused for money");
+			Assert.Equal(6u, GData.PlayerParams.GetItemNum(6101));
+
+			GeneralWnd<AlertWnd>.DestroyWnd();
+			player.Money = cost;
+			m_Client.Press(wnd.m_UpgradeBtn);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6101) == 0, 10), "stones spent");
+			DB_HERO_DATA upgraded = GData.PlayerParams.m_HeroDatas[hero.lUniqID];
+			Assert.True(upgraded.uWReinATK + upgraded.uWReinDEF + upgraded.uWReinHP + upgraded.uWReinCRIT >= 1, "a point won");
+			Assert.Equal(0, GData.PlayerParams.m_SelfData.nMoney);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
 		// Job 17, the princess: a lesson (training) plays its scene to the result and raises her
 		// feeling for the hero; with the day's interactions used up the window offers to buy more instead.
 		[Fact]

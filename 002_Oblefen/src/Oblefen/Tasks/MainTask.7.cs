@@ -267,6 +267,10 @@ namespace Oblefen.Tasks
 				UpdateItems(recv.dbItemDatas);
 			}
 			ReFreshUIData();
+			if (GeneralWnd<EquipUpgradeWnd2>.m_Self != null)
+			{
+				GeneralWnd<EquipUpgradeWnd2>.m_Self.ShowResult(recv);
+			}
 		}
 
 		public void M2C_CombineItem(ProtocolBase protocol)

@@ -1,0 +1,218 @@
+// Stands in for the game's server: the replies of the equipment upgrade (the client's own
+// CalculationsData.SmithEquip, its points drawn into the gear's open slots), worked out from the
+// player's heroes, items and money by the setting pack's tables.
+using System;
+using System.Collections.Generic;
+using TELRELIN.GameData;
+using TELRELIN.Network;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+
+namespace GameServerStandIn
+{
+	public static class ItemsAndUpgrades
+	{
+		static readonly Random s_Random = new Random();
+		// The workshop's reset item (WorkShopWnd.OnClickResetBtn).
+		const uint ResetItem = 1013;
+
+		// The requests answered here.
+		static readonly ProtocolID[] s_Requests = { ProtocolID.C2M_SmithEquip2, ProtocolID.C2M_SellItem, ProtocolID.C2M_InjectionItem, ProtocolID.C2M_UseAppointItemBox,
+			ProtocolID.C2M_UseAppointHeroBox, ProtocolID.C2M_TechReset };
+
+		// The reply, or null when the request is not one of these.
+		public static ProtocolBase Answer(ProtocolBase request, Player player)
+		{
+			if (player == null || Array.IndexOf(s_Requests, request.ID) < 0)
+				return null;
+			HeroesAndItems.LoadTables();
+			switch (request.ID)
+			{
+			case ProtocolID.C2M_SmithEquip2:
+				return SmithEquip((C2M_SmithEquip2)request, player);
+			case ProtocolID.C2M_SellItem:
+				{
+					// Sold at the item's money price each.
+					C2M_SellItem req = (C2M_SellItem)request;
+					M2C_SellItem reply = new M2C_SellItem();
+					_ITEMDATA_ data = Spend(player, req.lItemUniqueID, (int)req.uSellNum, d => true);
+					if (data == null)
+						reply.cResult = (byte)M2C_SellItem.RESULT.DATA_ERROR;
+					else
+						player.Money += data.nMoneyPrice * (int)req.uSellNum;
+					reply.aAccResData = HeroesAndStages.AccResData(player);
+					reply.UpdateItem = player.Items.ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_InjectionItem:
+				{
+					// An item's inject exp poured into the melting pot, as many as asked, up to the pot's limit
+					// (result 0; the client reads 1 as a refusal).
+					C2M_InjectionItem req = (C2M_InjectionItem)request;
+					M2C_InjectionItem reply = new M2C_InjectionItem();
+					TechBonus bonus = _WORKSHOPDATA_.GetTechBonus(player.Techs.ToArray());
+					_ITEMDATA_ data = Spend(player, req.lItemUniqueID, req.iInjectionNum, d => d.iInjectExp > 0);
+					if (data == null)
+						reply.cResult = 1;
+					else
+						player.MeltingPotExp = Math.Min(player.MeltingPotExp + (int)(data.iInjectExp * req.iInjectionNum * (1 + bonus.fMeltingPotChangeExpAdd)), HeroesAndItems.MeltingPotMax + (int)bonus.fMeltingPotMaxAdd);
+					reply.aAccResData = HeroesAndStages.AccResData(player);
+					reply.UpdateItem = player.Items.ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_UseAppointItemBox:
+				{
+					// A choose-one box: one box gives the item chosen among its special item row's.
+					C2M_UseAppointItemBox req = (C2M_UseAppointItemBox)request;
+					M2C_UseAppointItemBox reply = new M2C_UseAppointItemBox();
+					List<DB_ITEM_DATA> taken = Choose(player, req.AppointItemBoxID, (byte)_ITEMDATA_.Type.APPOINT_ITEM_BOX, req.ChoiceItemID);
+					if (taken == null || _ITEMDATA_.GetData(req.ChoiceItemID) == null)
+						reply.cType = (byte)C2M_UseAppointItemBox.AppointItemBoxType.F_NOT_ITEMS;
+					else
+						taken.Add(HeroesAndStages.GiveItem(player, req.ChoiceItemID, 1));
+					reply.itemData = taken == null ? new DB_ITEM_DATA[0] : taken.ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_TechReset:
+				{
+					// Every research undone (its tech points free again) for one reset item 1013, or the
+					// special product 9004's price in points when none is held.
+					M2C_TechReset reply = new M2C_TechReset();
+					if (player.Techs.Count == 0)
+						reply.cType = (byte)C2M_TechReset.TYPE.F_DENY_RESET;
+					else if (!player.Items.Exists(i => i.uXID == ResetItem) && player.FreePoints < HeroesAndStages.SpecialProductPrice)
+						reply.cType = (byte)C2M_TechReset.TYPE.F_POINT_NOT_ENOUGH;
+					else
+					{
+						if (HeroesAndItems.TakeItems(player, new uint[] { ResetItem }, new int[] { 1 }) == null)
+							player.FreePoints -= HeroesAndStages.SpecialProductPrice;
+						player.Techs.Clear();
+					}
+					reply.accResData = HeroesAndStages.AccResData(player);
+					reply.parties = new DB_PARTY[] { player.Party };
+					return reply;
+				}
+			case ProtocolID.C2M_UseAppointHeroBox:
+				{
+					// A choose-one hero box: one box gives the hero chosen among its special item row's.
+					C2M_UseAppointHeroBox req = (C2M_UseAppointHeroBox)request;
+					M2C_UseAppointHeroBox reply = new M2C_UseAppointHeroBox();
+					List<DB_ITEM_DATA> taken = Choose(player, req.AppointHeroBoxID, (byte)_ITEMDATA_.Type.APPOINT_HERO_BOX, req.ChoiceHeroID);
+					if (taken == null || _HERODATA_.GetData(req.ChoiceHeroID) == null)
+						reply.cType = (byte)C2M_UseAppointHeroBox.AppointItemBoxType.F_NOT_ITEMS;
+					else
+						reply.heroData = new DB_HERO_DATA[] { ShopsMailFriends.GiveHero(player, req.ChoiceHeroID) };
+					reply.itemData = taken == null ? new DB_ITEM_DATA[0] : taken.ToArray();
+					return reply;
+				}
+			}
+			return null;
+		}
+
+		// The chosen reinforcement items spent on the hero's weapon (1) or armour (2): SmithEquip gives
+		// the price and the points won, each put in one of the gear's open slots drawn at random.
+		static M2C_SmithEquip2 SmithEquip(C2M_SmithEquip2 req, Player player)
+		{
+			M2C_SmithEquip2 reply = new M2C_SmithEquip2();
+			reply.cEquipType = req.cEquipType;
+			DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lHeroUID);
+			Dictionary<DB_ITEM_DATA, int> costItems = new Dictionary<DB_ITEM_DATA, int>();
+			bool itemsOk = req.lUpgradeItemUIDs.Length > 0 && req.lUpgradeItemUIDs.Length == req.nUpgradeItemCounts.Length;
+			for (int i = 0; itemsOk && i < req.lUpgradeItemUIDs.Length; i++)
+			{
+				DB_ITEM_DATA item = player.Items.Find(it => it.lUniqID == req.lUpgradeItemUIDs[i]);
+				_ITEMDATA_ data = item == null ? null : _ITEMDATA_.GetData(item.uXID);
+				itemsOk = data != null && data.GetUpgradeCostMoneyRate() > 0 && req.nUpgradeItemCounts[i] > 0 && req.nUpgradeItemCounts[i] <= item.uNum && !costItems.ContainsKey(item);
+				if (itemsOk)
+					costItems[item] = req.nUpgradeItemCounts[i];
+			}
+			int cost;
+			float odds;
+			int points;
+			List<_EQUIPDATA_.EffectType> open;
+			if (hero == null)
+				reply.cResult = (byte)M2C_SmithEquip2.Result.HERO_ERROR;
+			else if (!itemsOk)
+				reply.cResult = (byte)M2C_SmithEquip2.Result.ITEM_ERROR;
+			else if ((req.cEquipType != (byte)_EQUIPDATA_.Type.WEAPON && req.cEquipType != (byte)_EQUIPDATA_.Type.ARMOR) || !CalculationsData.SmithEquip(req.cEquipType, hero, costItems, out cost, out odds, out points, out open))
+				reply.cResult = (byte)M2C_SmithEquip2.Result.NOW_EQUIP_ERROR;
+			else if (open.Count == 0)
+				reply.cResult = (byte)M2C_SmithEquip2.Result.NO_EMPTY_SLOT;
+			else if (player.Money < cost)
+				reply.cResult = (byte)M2C_SmithEquip2.Result.NO_MONEY_CAN_PAY;
+			else
+			{
+				player.Money -= cost;
+				List<uint> ids = new List<uint>();
+				List<int> nums = new List<int>();
+				foreach (KeyValuePair<DB_ITEM_DATA, int> pair in costItems)
+				{
+					ids.Add(pair.Key.uXID);
+					nums.Add(pair.Value);
+				}
+				reply.dbItemDatas = HeroesAndItems.TakeItems(player, ids.ToArray(), nums.ToArray()).ToArray();
+				List<uint> gained = new List<uint>();
+				for (int n = 0; n < points; n++)
+				{
+					int slot = s_Random.Next(open.Count);
+					gained.Add((uint)open[slot]);
+					AddPoint(hero, req.cEquipType == (byte)_EQUIPDATA_.Type.WEAPON, open[slot]);
+					open.RemoveAt(slot);
+				}
+				reply.uUpgradeStatus = gained.ToArray();
+				reply.uBouns = (uint)points;
+				reply.cResult = (byte)M2C_SmithEquip2.Result.SUCCESS;
+			}
+			reply.dbHeroData = hero ?? new DB_HERO_DATA();
+			reply.accResData = HeroesAndStages.AccResData(player);
+			return reply;
+		}
+
+		// What the server sends on its own after a reply: the points after a workshop reset (its reply
+		// carries none).
+		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
+		{
+			if (player != null && request.ID == ProtocolID.C2M_TechReset)
+				yield return HeroesAndStages.PointsData(player);
+		}
+
+		// The item's data when num of it (at least one) were taken from the player's stack of that id,
+		// or null, taking nothing, when it is not the player's, not usable so or too few.
+		static _ITEMDATA_ Spend(Player player, long uid, int num, Predicate<_ITEMDATA_> usable)
+		{
+			DB_ITEM_DATA item = player.Items.Find(i => i.lUniqID == uid);
+			_ITEMDATA_ data = item == null ? null : _ITEMDATA_.GetData(item.uXID);
+			if (data == null || num <= 0 || !usable(data) || HeroesAndItems.TakeItems(player, new uint[] { item.uXID }, new int[] { num }) == null)
+				return null;
+			return data;
+		}
+
+		// One box of that type taken when the choice is among its special item row's entries, or null.
+		static List<DB_ITEM_DATA> Choose(Player player, uint box, byte type, uint choice)
+		{
+			_ITEMDATA_ data = _ITEMDATA_.GetData(box);
+			_SPECIALITEMDATA_ spec = data == null || data.cType != type ? null : _SPECIALITEMDATA_.GetData((uint)data.nSPVal);
+			if (spec == null || choice == 0 || Array.IndexOf(spec.nItem, (int)choice) < 0)
+				return null;
+			return HeroesAndItems.TakeItems(player, new uint[] { box }, new int[] { 1 });
+		}
+
+		static void AddPoint(DB_HERO_DATA hero, bool weapon, _EQUIPDATA_.EffectType effect)
+		{
+			switch (effect)
+			{
+			case _EQUIPDATA_.EffectType.HP:
+				if (weapon) hero.uWReinHP++; else hero.uAReinHP++;
+				break;
+			case _EQUIPDATA_.EffectType.ATK:
+				if (weapon) hero.uWReinATK++; else hero.uAReinATK++;
+				break;
+			case _EQUIPDATA_.EffectType.DEF:
+				if (weapon) hero.uWReinDEF++; else hero.uAReinDEF++;
+				break;
+			case _EQUIPDATA_.EffectType.CRIT:
+				if (weapon) hero.uWReinCRIT++; else hero.uAReinCRIT++;
+				break;
+			}
+		}
+	}
+}
