@@ -60,9 +60,9 @@ public class HeroWnd : MonoBehaviour
 		m_EditTeamBtn.gameObject.SetActive(true);
 		m_AddHeroSlotBtn.gameObject.SetActive(true);
 		m_HelpBtn.gameObject.SetActive(true);
-		// The interactive count is shown only when its system switch is on and the player is level
+		// The interactive count is shown only when the princess system's switch is on and the player is level
 		// 20 or higher.
-		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.COMMUNITY_SHARE_BUTTON) && GData.PlayerParams.m_SelfData.nLevel >= 20)
+		if (GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.PRINCESSMAKER_SYSTEM) && GData.PlayerParams.m_SelfData.nLevel >= 20)
 		{
 			m_ProduceTime.text = _STRINGDATA_.GetString(8208) + GData.PlayerParams.GetInteractive();
 			m_ProduceTime.transform.parent.gameObject.SetActive(true);
