@@ -285,8 +285,9 @@ namespace GameServerStandIn
 		}
 
 		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211,
-		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013, the workshop's reset 9004).
-		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013, 9004 };
+		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013, the workshop's reset 9004,
+		// the explosion's price in points 9006 and in money 9007).
+		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013, 9004, 9006, 9007 };
 		static readonly uint[] s_StaminaDrinks = { 101, 102, 103 };
 		public const int SpecialProductPrice = 50;
 

@@ -17,7 +17,7 @@ namespace GameServerStandIn
 
 		// The requests answered here.
 		static readonly ProtocolID[] s_Requests = { ProtocolID.C2M_SmithEquip2, ProtocolID.C2M_SellItem, ProtocolID.C2M_InjectionItem, ProtocolID.C2M_UseAppointItemBox,
-			ProtocolID.C2M_UseAppointHeroBox, ProtocolID.C2M_TechReset };
+			ProtocolID.C2M_UseAppointHeroBox, ProtocolID.C2M_TechReset, ProtocolID.C2M_GetExplodeData, ProtocolID.C2M_Explode };
 
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase Answer(ProtocolBase request, Player player)
@@ -91,6 +91,25 @@ namespace GameServerStandIn
 					reply.parties = new DB_PARTY[] { player.Party };
 					return reply;
 				}
+			case ProtocolID.C2M_GetExplodeData:
+				{
+					// The explosion's rewards for the hero's level range: the certain items and the odds items.
+					M2C_GetExplodeData reply = new M2C_GetExplodeData();
+					DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == ((C2M_GetExplodeData)request).lExplodeHeroUID);
+					_EXPLODEDATA_ data = hero == null ? null : Explosion(hero);
+					if (hero == null)
+						reply.cType = (byte)C2M_GetExplodeData.ExplodeType.F_NO_HERO;
+					else if (data == null || !hero.CanFire())
+						reply.cType = (byte)C2M_GetExplodeData.ExplodeType.F_CANT_EXPLODE;
+					else
+					{
+						reply.uCertainlyGets = data.uCertainlyGet;
+						reply.uOddsGets = data.uItem;
+					}
+					return reply;
+				}
+			case ProtocolID.C2M_Explode:
+				return Explode((C2M_Explode)request, player);
 			case ProtocolID.C2M_UseAppointHeroBox:
 				{
 					// A choose-one hero box: one box gives the hero chosen among its special item row's.
@@ -164,6 +183,81 @@ namespace GameServerStandIn
 			}
 			reply.dbHeroData = hero ?? new DB_HERO_DATA();
 			reply.accResData = HeroesAndStages.AccResData(player);
+			return reply;
+		}
+
+		// The explosion table (explode.xml, which only the server reads), loaded once.
+		static readonly object s_ExplodeLock = new object();
+		static bool s_ExplodeLoaded;
+
+		static _EXPLODEDATA_ Explosion(DB_HERO_DATA hero)
+		{
+			lock (s_ExplodeLock)
+			{
+				string[] files = s_ExplodeLoaded || Program.FindRoot() == null ? new string[0] : System.IO.Directory.GetFiles(System.IO.Path.Combine(Program.FindRoot(), "002_Oblefen", "Data"), "explode.xml", System.IO.SearchOption.AllDirectories);
+				if (files.Length > 0)
+					_EXPLODEDATA_.Load(_GAMEDATA_.LoadData(new System.Xml.XmlTextReader(files[0])));
+				s_ExplodeLoaded = true;
+			}
+			return _EXPLODEDATA_.GetThisLevelData(hero.uXID, hero.nLevel);
+		}
+
+		// A hero exploded for the special product 9007's price in money (9006's in points), or one
+		// fragment 1016 (1017) in its place: the hero goes, its certain items and gear come into the
+		// bag, and each odds item by its odds in percent.
+		static M2C_Explode Explode(C2M_Explode req, Player player)
+		{
+			M2C_Explode reply = new M2C_Explode();
+			DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lExplodeHeroUID);
+			_EXPLODEDATA_ data = hero == null ? null : Explosion(hero);
+			bool money = req.cCurrecyType == (byte)C2M_Explode.CurrecyType.MONEY;
+			uint fragment = money ? 1016u : 1017u;
+			bool held = player.Items.Exists(i => i.uXID == fragment);
+			if (hero == null)
+				reply.cType = (byte)C2M_Explode.ExpoideType.F_NO_HERO;
+			else if (data == null || !hero.CanFire() || !_HERODATA_.CanDelete(hero.uXID) || !_HERODATA_.CanSell(hero.uXID))
+				reply.cType = (byte)C2M_Explode.ExpoideType.F_CANT_EXPLODE;
+			else if (!held && money && player.Money < HeroesAndStages.SpecialProductPrice)
+				reply.cType = (byte)C2M_Explode.ExpoideType.F_NOT_ENOUGH_MONEY;
+			else if (!held && !money && player.FreePoints < HeroesAndStages.SpecialProductPrice)
+				reply.cType = (byte)C2M_Explode.ExpoideType.F_NOT_ENOUGH_POINT;
+			else
+			{
+				if (held)
+					HeroesAndItems.TakeItems(player, new uint[] { fragment }, new int[] { 1 });
+				else if (money)
+					player.Money -= HeroesAndStages.SpecialProductPrice;
+				else
+					player.FreePoints -= HeroesAndStages.SpecialProductPrice;
+				player.Heroes.Remove(hero);
+				List<uint> gifts = new List<uint>(data.uCertainlyGet);
+				foreach (_ITEMDATA_ row in _ITEMDATA_.GetDataList())
+				{
+					if (row.cType == (byte)_ITEMDATA_.Type.EQUIP && (row.nSPVal == hero.uWeapon || row.nSPVal == hero.uArmor))
+						gifts.Add(row.id);
+				}
+				List<uint> won = new List<uint>();
+				for (int i = 0; i < data.uItem.Length && i < data.uOdds.Length; i++)
+				{
+					if (data.uItem[i] != 0 && s_Random.Next(100) < data.uOdds[i])
+						won.Add(data.uItem[i]);
+				}
+				gifts.AddRange(won);
+				List<string> names = new List<string>();
+				foreach (uint id in gifts)
+				{
+					if (_ITEMDATA_.GetData(id) == null)
+						continue;
+					HeroesAndStages.GiveItem(player, id, 1);
+					names.Add(_ITEMDATA_.GetData(id).pName);
+				}
+				reply.GetItemIDs = won.ToArray();
+				reply.pComment = string.Join("\n", names);
+			}
+			reply.HeroDBdata = hero ?? new DB_HERO_DATA();
+			reply.accResData = HeroesAndStages.AccResData(player);
+			reply.pointsData = HeroesAndStages.PointsData(player);
+			reply.UpdateItem = player.Items.ToArray();
 			return reply;
 		}
 

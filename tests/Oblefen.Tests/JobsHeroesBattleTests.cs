@@ -268,6 +268,30 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// Job 5: the explode window shows the hero's rewards from the server; exploded for money, the
+		// hero leaves the list and its certain items and its gear come into the bag.
+		[Fact]
+		public void ExplosionTakesTheHeroAndGivesItsRewards()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			DB_HERO_DATA hero = NewHero(2150);
+			player.Money = 50;
+			uint peaches = GData.PlayerParams.GetItemNum(701);
+			uint swords = GData.PlayerParams.GetItemNum(305);
+			MainScreen.self.OpenHeroExplodeWnd(hero);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ExplodeWnd>.m_Self.m_OddsGetItemIcon[0].gameObject.activeSelf, 10), "the rewards shown");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<ExplodeWnd>.m_Self.m_MoneyExplodeBtn.gameObject);
+			PressYes();
+			Assert.True(m_Client.RunUntil(() => !GData.PlayerParams.m_HeroDatas.ContainsKey(hero.lUniqID), 10), "hero gone");
+			Assert.Equal(peaches + 1, GData.PlayerParams.GetItemNum(701));
+			Assert.Equal(swords + 1, GData.PlayerParams.GetItemNum(305));
+			Assert.Equal(0, GData.PlayerParams.m_SelfData.nMoney);
+			m_Client.RunFor(3);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
 		// Job 17, the princess: a lesson (training) plays its scene to the result and raises her
 		// feeling for the hero; with the day's interactions used up the window offers to buy more instead.
 		[Fact]
