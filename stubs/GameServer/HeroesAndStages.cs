@@ -121,6 +121,8 @@ namespace GameServerStandIn
 						// The rank-up lesson's gift (MainWnd starts the lesson from level 5), given as the player reaches it.
 						if (level < 5 && player.Level >= 5 && (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) == 0)
 							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { GiveItem(player, TELRELIN.GameData._NEWHAND_.RankUpPresentItemID, 1) }.ToArray();
+						if (UpgradeGift(player, level) != null)
+							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { UpgradeGift(player, level) }.ToArray();
 					}
 					if (req.bWin)
 					{
@@ -192,8 +194,9 @@ namespace GameServerStandIn
 					reply.nAddPlayerExp = Int(row, "player_exp") * count;
 					reply.nAddMoney = Int(row, "money") * count;
 					reply.nAddMeltingPotExp = Int(row, "meltingpot_exp") * count;
+					int level = player.Level;
 					Reward(player, reply.nAddPlayerExp, reply.nAddMoney, reply.nAddMeltingPotExp);
-					reply.addRewardItems = new DB_ITEM_DATA[] { ticket };
+					reply.addRewardItems = UpgradeGift(player, level) == null ? new DB_ITEM_DATA[] { ticket } : new DB_ITEM_DATA[] { ticket, UpgradeGift(player, level) };
 					reply.accResData = AccResData(player);
 					return reply;
 				}
@@ -238,7 +241,17 @@ namespace GameServerStandIn
 			}
 		}
 
-		static ref long s_NextItemID { get { return ref PlayerStore.Kept("HeroesAndStages.NextItemID", () => new Held<long> { Value = 1000000000 }).Value; } }
+		// The equipment lesson's gifts of reinforcement stones (MainWnd starts the lesson from level 25),
+		// given as the player reaches it (and found again by the caller in the same reply).
+		static DB_ITEM_DATA UpgradeGift(Player player, int levelBefore)
+		{
+			uint gift = TELRELIN.GameData._NEWHAND_.EquipUpgradePresentItemID;
+			if (levelBefore >= 25 || player.Level < 25 || (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP) != 0)
+				return null;
+			return player.Items.Find(i => i.uXID == gift) ?? GiveItem(player, gift, 3);
+		}
+
+				static ref long s_NextItemID { get { return ref PlayerStore.Kept("HeroesAndStages.NextItemID", () => new Held<long> { Value = 1000000000 }).Value; } }
 
 		// The item added to the player's stack of that item (a new one when it has none); the stack
 		// as the client updates it.
