@@ -156,7 +156,7 @@ namespace GameServerStandIn
 			NetworkError sent = endpoint.SendProtocol(reply);
 			Log(server, "-> " + reply.GetType().Name + (sent == NetworkError.Success ? string.Empty : " (not sent: " + sent + ")"));
 			// What the server sends on its own after that reply.
-			foreach (ProtocolBase push in System.Linq.Enumerable.Concat(System.Linq.Enumerable.Concat(System.Linq.Enumerable.Concat(HeroesAndStages.After(request, endpoint.PrivateObject as Player), ShopsMailFriends.After(request, endpoint.PrivateObject as Player)), GuildsAndEvents.After(request, endpoint.PrivateObject as Player)), HeroesAndItems.After(request, endpoint.PrivateObject as Player)))
+			foreach (ProtocolBase push in System.Linq.Enumerable.Concat(System.Linq.Enumerable.Concat(System.Linq.Enumerable.Concat(System.Linq.Enumerable.Concat(HeroesAndStages.After(request, endpoint.PrivateObject as Player), ShopsMailFriends.After(request, endpoint.PrivateObject as Player)), GuildsAndEvents.After(request, endpoint.PrivateObject as Player)), HeroesAndItems.After(request, endpoint.PrivateObject as Player)), AdventuresAndPrincess.After(request, endpoint.PrivateObject as Player)))
 				Send(server, endpoint, push);
 			BattleRooms.SendOutbox();
 		}
@@ -308,6 +308,7 @@ namespace GameServerStandIn
 			if (request.GetType().Name.StartsWith("C2B_"))
 				return BattleRooms.Answer(endpoint, request, Players);
 			ProtocolBase answered = HeroesAndItems.Answer(request, player) ?? HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players) ?? PvPAndRankings.Answer(request, player, Players);
+			answered = answered ?? AdventuresAndPrincess.Answer(request, player);
 			if (answered != null)
 				return answered;
 			ProtocolBase generic = Replies.For(request, player);

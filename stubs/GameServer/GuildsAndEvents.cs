@@ -691,7 +691,7 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_GetCasinoGamblerData:
 					{
-						// The first arena takes teams all day; the second takes bets on the teams signed in the first.
+						// Each arena signs teams until two have signed, then takes bets on them (CasinoRound).
 						M2C_GetCasinoGamblerData reply = (M2C_GetCasinoGamblerData)Replies.Create(typeof(M2C_GetCasinoGamblerData), player);
 						reply.casinoTimeDatas = CasinoSchedule();
 						reply.playerGamblerDataA = Play(player).Casino[0];
@@ -703,13 +703,13 @@ namespace GameServerStandIn
 						C2M_SignCasinoKnockout req = (C2M_SignCasinoKnockout)request;
 						M2C_SignCasinoKnockout reply = (M2C_SignCasinoKnockout)Replies.Create(typeof(M2C_SignCasinoKnockout), player);
 						DB_HERO_DATA[] team = Team(player, req.SignBattleTeam);
-						// The team comes as FU, FD, BU, BD, for the first arena (0).
-						if (req.stageType != 0 || Array.TrueForAll(team, h => h.lUniqID == 0))
+						// The team comes as FU, FD, BU, BD, for the arena the window shows (0 or 1), while it signs teams.
+						if (req.stageType > 1 || s_Arenas[req.stageType].Status != (byte)DB_CASINO_SCHEDULE_DATA.Status.SIGN || Array.TrueForAll(team, h => h.lUniqID == 0))
 						{
 							reply.result = (int)M2C_SignCasinoKnockout.Result.ERROR_DATA;
 							return reply;
 						}
-						DB_CASINO_DATA signed = Play(player).Casino[0];
+						DB_CASINO_DATA signed = Play(player).Casino[req.stageType];
 						signed.lAid = player.LoginID;
 						signed.cHeroData_UF = team[0];
 						signed.cHeroData_DF = team[1];
@@ -719,6 +719,8 @@ namespace GameServerStandIn
 						signed.sNameString = player.Name;
 						signed.sLevelString = player.Level.ToString();
 						signed.nTeamPower = Array.FindAll(team, h => h.lUniqID != 0).Length;
+						if (CasinoFighters(players, req.stageType).Length >= 2)
+							s_Arenas[req.stageType].Status = (byte)DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET;
 						reply.playerGamblerData = signed;
 						reply.lNextChangeTeamTime = DateTime.Now.AddHours(1).Ticks;
 						Progress(player, CASINO_SIGN_TIME, 0, 1);
@@ -726,19 +728,24 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_GetBetFighterData:
 					{
+						// The arena's teams, with the draw of the bracket's first fights.
+						int arena = ArenaOf(((C2M_GetBetFighterData)request).casinoTimeData);
 						M2C_GetBetFighterData reply = (M2C_GetBetFighterData)Replies.Create(typeof(M2C_GetBetFighterData), player);
-						reply.FighterDatas = CasinoFighters(players);
+						reply.FighterDatas = arena < 0 ? new DB_CASINO_DATA[0] : CasinoFighters(players, arena);
+						reply.TopPlayerReview = Bracket(arena, reply.FighterDatas, false).FindAll(r => r.cGameTime == FIRST_FIGHTS).ToArray();
 						reply.result = reply.FighterDatas.Length > 0 ? 0 : 2;
 						return reply;
 					}
 				case ProtocolID.C2M_GamblerBetEntrant:
 					{
-						// A bet costs BASIC_BET_MONEY (SVR_DEFINE) a share; a player without the money is refused.
+						// A bet costs BASIC_BET_MONEY (SVR_DEFINE) a share; a player without the money is refused. The
+						// stand-in keeps no clock: the first bet closes the betting and the round is fought.
 						C2M_GamblerBetEntrant req = (C2M_GamblerBetEntrant)request;
 						M2C_GamblerBetEntrant reply = (M2C_GamblerBetEntrant)Replies.Create(typeof(M2C_GamblerBetEntrant), player);
-						DB_CASINO_DATA bet = Play(player).Casino[1];
+						int arena = ArenaOf(req.casinoTimeData);
+						DB_CASINO_DATA bet = Play(player).Casino[Math.Max(arena, 0)];
 						int cost = 1000 * req.nBetNum;
-						if (req.nBetNum <= 0 || !Array.Exists(CasinoFighters(players), f => f.lAid == req.lBetid) || player.Money < cost)
+						if (arena < 0 || s_Arenas[arena].Status != (byte)DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET || req.nBetNum <= 0 || !Array.Exists(CasinoFighters(players, arena), f => f.lAid == req.lBetid) || player.Money < cost)
 							reply.result = (int)M2C_GamblerBetEntrant.Result.ERROR_DATA;
 						else
 						{
@@ -748,11 +755,55 @@ namespace GameServerStandIn
 							bet.nBetPrice += req.nBetNum;
 							bet.nTotalBetPrice += cost;
 							Progress(player, CASINO_BET_TIME, 0, 1);
+							CasinoRound(players, arena);
 						}
 						reply.playerGamblerData = bet;
 						reply.accResData = HeroesAndStages.AccResData(player);
 						return reply;
 					}
+				case ProtocolID.C2M_GamblerGetReviewData:
+					{
+						// The bracket of the arena's last round, fought or drawn.
+						int arena = ArenaOf(((C2M_GamblerGetReviewData)request).casinoTimeData);
+						M2C_GamblerGetReviewData reply = new M2C_GamblerGetReviewData { result = 2 };
+						if (arena >= 0 && s_Arenas[arena].Fighters.Length > 0)
+						{
+							reply.result = 0;
+							reply.aTopEightDatas = s_Arenas[arena].Fighters;
+							reply.ReviewDatas = s_Arenas[arena].Reviews;
+						}
+						return reply;
+					}
+				case ProtocolID.C2M_GamblerGetResult:
+					{
+						// The champion of the round the player signed or bet in, the lucky bettor and the money bet.
+						int arena = ArenaOf(((C2M_GamblerGetResult)request).casinoTimeData);
+						M2C_GamblerGetResult reply = new M2C_GamblerGetResult { result = 2 };
+						if (arena >= 0 && s_Arenas[arena].Result != null && (Play(player).Casino[arena].cFlag & DB_CASINO_DATA.REWARDED) != 0)
+							reply = s_Arenas[arena].Result;
+						return reply;
+					}
+				case ProtocolID.C2M_GamblerGetReward:
+					{
+						// The coins of the player's part in the round: its bet's, the champion's and the lucky bettor's; the
+						// arena's record then starts over for the next round.
+						int arena = ArenaOf(((C2M_GamblerGetReward)request).casinoTimeData);
+						M2C_GamblerGetReward reply = new M2C_GamblerGetReward { result = (int)M2C_GamblerGetReward.Result.ERROR_DATA };
+						DB_CASINO_DATA part = arena < 0 ? null : Play(player).Casino[arena];
+						if (part != null && (part.cFlag & DB_CASINO_DATA.REWARDED) != 0)
+						{
+							reply.result = (int)M2C_GamblerGetReward.Result.SUCCESS;
+							reply.reward = part.nBetReward + part.nChampionReward + part.nLuckyReward;
+							player.CasinoCoin += reply.reward;
+							Play(player).Casino[arena] = new DB_CASINO_DATA { cStageType = part.cStageType, cBestBattleFlag = part.cBestBattleFlag };
+						}
+						reply.playerGamblerData = arena < 0 ? new DB_CASINO_DATA() : Play(player).Casino[arena];
+						reply.aAccResData = HeroesAndStages.AccResData(player);
+						return reply;
+					}
+				case ProtocolID.C2M_CasinoGetHistory:
+					// The rounds fought, each with its champion and runner-up; none yet is the casino closed (2).
+					return new M2C_CasinoGetHistory { result = s_CasinoHistory.Count > 0 ? 0 : 2, aHistoryDatas = s_CasinoHistory.ToArray() };
 				case ProtocolID.C2M_UpdatePeachClientData:
 					return new M2C_UpdatePeachClientData { PeachClientData = Peach(player) };
 				case ProtocolID.C2M_PeachTreeGetWater:
@@ -976,28 +1027,167 @@ namespace GameServerStandIn
 			return map != null && uint.TryParse(map.GetAttribute("addendum_boss"), out boss) && Row("addendum_boss", boss) != null ? boss : 0;
 		}
 
-		// The day of the two arenas: the first signs teams from 0 to 23 o'clock, the second takes bets.
+		// The day of the two arenas (stage types 1 and 2), each in the state of its round; a round's coins go 70% to
+		// the winning bets, 20% to the champion and 10% to a lucky bettor.
 		static DB_CASINO_SCHEDULE_DATA[] CasinoSchedule()
 		{
 			DateTime today = DateTime.Today;
-			return new DB_CASINO_SCHEDULE_DATA[]
-			{
-				new DB_CASINO_SCHEDULE_DATA { id = 1, cTimeType = 1, cStageType = 1, cSignStartHour = 0, cSignEndHour = 23, lStartTime = today.Ticks, lEndTime = today.AddDays(1).Ticks, lCloseime = today.AddDays(1).Ticks, cStatus = (byte)DB_CASINO_SCHEDULE_DATA.Status.SIGN },
-				new DB_CASINO_SCHEDULE_DATA { id = 2, cTimeType = 2, cStageType = 2, cSignStartHour = 0, cSignEndHour = 23, lStartTime = today.Ticks, lEndTime = today.AddDays(1).Ticks, lCloseime = today.AddDays(1).Ticks, cStatus = (byte)DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET },
-			};
+			DB_CASINO_SCHEDULE_DATA[] days = new DB_CASINO_SCHEDULE_DATA[2];
+			for (int i = 0; i < days.Length; i++)
+				days[i] = new DB_CASINO_SCHEDULE_DATA { id = i + 1, cTimeType = (byte)(i + 1), cStageType = (byte)(i + 1), cSignStartHour = 0, cSignEndHour = 23, lStartTime = today.Ticks, lEndTime = today.AddDays(1).Ticks, lCloseime = today.AddDays(1).Ticks, nBasePersent = 70, nChapionPersent = 20, nLuckyPersent = 10, cStatus = s_Arenas[i].Status };
+			return days;
 		}
 
-		// The teams signed in the first arena, which the second arena's bets are on.
-		static DB_CASINO_DATA[] CasinoFighters(PlayerStore players)
+		// The arena (0 or 1) of a schedule the client sends back, -1 for none.
+		static int ArenaOf(DB_CASINO_SCHEDULE_DATA day)
+		{
+			return day != null && day.cTimeType >= 1 && day.cTimeType <= 2 ? day.cTimeType - 1 : -1;
+		}
+
+		// The teams signed in that arena for its round.
+		static DB_CASINO_DATA[] CasinoFighters(PlayerStore players, int arena)
 		{
 			List<DB_CASINO_DATA> fighters = new List<DB_CASINO_DATA>();
 			foreach (Player other in players.All())
 			{
 				EventPlay play;
-				if (s_Events.TryGetValue(other.LoginID, out play) && play.Casino[0].lAid != 0)
-					fighters.Add(play.Casino[0]);
+				if (s_Events.TryGetValue(other.LoginID, out play) && play.Casino[arena].uMainHeroID != 0 && (play.Casino[arena].cFlag & DB_CASINO_DATA.REWARDED) == 0)
+					fighters.Add(play.Casino[arena]);
 			}
 			return fighters.ToArray();
+		}
+
+		// An arena's round: its teams and bracket when last fought, its result; and the rounds of both arenas.
+		class CasinoArena
+		{
+			public byte Status = (byte)DB_CASINO_SCHEDULE_DATA.Status.SIGN;
+			public DB_CASINO_DATA[] Fighters = new DB_CASINO_DATA[0];
+			public DB_CASINO_REVIEW[] Reviews = new DB_CASINO_REVIEW[0];
+			public M2C_GamblerGetResult Result;
+		}
+		static readonly CasinoArena[] s_Arenas = { new CasinoArena(), new CasinoArena() };
+		static readonly List<DB_CASINO_HISTORY> s_CasinoHistory = new List<DB_CASINO_HISTORY>();
+		// The bracket's stages as the client reads a review's cGameTime (CasinoWnd): the first fights of eight
+		// places, the semi-finals, the final; the coins a share bet puts in the round.
+		const int FIRST_FIGHTS = 1 | 2 | 4 | 8, SEMI_FINALS = FIRST_FIGHTS | 16, FINAL = SEMI_FINALS | 32, SHARE_COINS = 100;
+
+		// The teams drawn into eight places in the order they signed; each fight of a stage fought through the
+		// library's battle calculation when asked, else only drawn (a team without a foe goes on unfought). The
+		// teams' records take the stage they reached (IN_8, IN_4, IN_2); the last fight is the final.
+		static List<DB_CASINO_REVIEW> Bracket(int arena, DB_CASINO_DATA[] fighters, bool fight)
+		{
+			List<DB_CASINO_REVIEW> reviews = new List<DB_CASINO_REVIEW>();
+			DB_CASINO_DATA[] places = new DB_CASINO_DATA[8];
+			Array.Copy(fighters, places, Math.Min(fighters.Length, places.Length));
+			int[] stages = { FIRST_FIGHTS, SEMI_FINALS, FINAL };
+			for (int stage = 0; places.Length > 1; stage++)
+			{
+				DB_CASINO_DATA[] next = new DB_CASINO_DATA[places.Length / 2];
+				for (int m = 0; m < next.Length; m++)
+				{
+					DB_CASINO_DATA a = places[2 * m], d = places[2 * m + 1];
+					foreach (DB_CASINO_DATA f in fight ? new DB_CASINO_DATA[] { a, d } : new DB_CASINO_DATA[0])
+						if (f != null)
+							f.cBattleFlag = stages[stage] & ~(stages[stage] >> 1);
+					next[m] = a ?? d;
+					if (a == null || d == null)
+						continue;
+					DB_CASINO_REVIEW review = new DB_CASINO_REVIEW { cStageType = (byte)(arena + 1), cGameTime = stages[stage], cGameRound = (byte)(m + 1), lTime = DateTime.Now.Ticks,
+						lAttack = a.lAid, uAMainHeroID = a.uMainHeroID, sANameString = a.sNameString, lDefence = d.lAid, uDMainHeroID = d.uMainHeroID, sDNameString = d.sNameString };
+					reviews.Add(review);
+					if (!fight)
+						continue;
+					review.cResult = (byte)(PvPAndRankings.AttackerWins(new PVP_CREATE_BATTLE { nSeed = s_Random.Next(1, int.MaxValue), cPlayerHeros = CasinoTeam(a), cDefenderHeros = CasinoTeam(d) }) ? 1 : 2);
+					next[m] = review.cResult == 1 ? a : d;
+				}
+				places = next;
+			}
+			return reviews;
+		}
+
+		// A signed team as the battle calculation places it (PvPAndRankings), its four places in the order signed.
+		static DB_HERO_DATA[] CasinoTeam(DB_CASINO_DATA signed)
+		{
+			DB_HERO_DATA[] team = { signed.cHeroData_UF, signed.cHeroData_DF, signed.cHeroData_UB, signed.cHeroData_DB };
+			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
+			List<DB_HERO_DATA> heroes = new List<DB_HERO_DATA>();
+			for (int i = 0; i < team.Length; i++)
+			{
+				if (team[i] == null || team[i].lUniqID == 0)
+					continue;
+				team[i].Pack();
+				DB_HERO_DATA copy = new DB_HERO_DATA();
+				copy.Unpack(team[i].Data);
+				copy.uFlag |= places[i];
+				heroes.Add(copy);
+			}
+			return heroes.ToArray();
+		}
+
+		// The arena's round fought: the champion's bettors share the coins of the bets by their shares, the
+		// champion and a lucky bettor take theirs, everyone in the round finds its result (REWARDED, which the
+		// client reads as a result to see), and the arena signs teams for its next round.
+		static void CasinoRound(PlayerStore players, int arena)
+		{
+			CasinoArena round = s_Arenas[arena];
+			round.Fighters = CasinoFighters(players, arena);
+			List<DB_CASINO_REVIEW> reviews = Bracket(arena, round.Fighters, true);
+			round.Reviews = reviews.ToArray();
+			if (reviews.Count == 0)
+				return;
+			DB_CASINO_REVIEW final = reviews[reviews.Count - 1];
+			long champion = final.cResult == 1 ? final.lAttack : final.lDefence;
+			List<DB_CASINO_DATA> bettors = new List<DB_CASINO_DATA>();
+			foreach (Player other in players.All())
+			{
+				EventPlay play;
+				if (s_Events.TryGetValue(other.LoginID, out play) && play.Casino[arena].lBetid != 0 && (play.Casino[arena].cFlag & DB_CASINO_DATA.REWARDED) == 0)
+					bettors.Add(play.Casino[arena]);
+			}
+			int pool = 0, winning = 0;
+			bettors.ForEach(b => { pool += b.nBetPrice * SHARE_COINS; winning += b.lBetid == champion ? b.nBetPrice : 0; });
+			DB_CASINO_SCHEDULE_DATA day = CasinoSchedule()[arena];
+			round.Result = new M2C_GamblerGetResult();
+			foreach (DB_CASINO_DATA b in bettors)
+			{
+				if (b.lBetid == champion)
+				{
+					b.cFlag |= DB_CASINO_DATA.BET_WIN;
+					b.nBetReward = pool * day.nBasePersent / 100 * b.nBetPrice / winning;
+				}
+				round.Result.TotalBetPrice += b.nTotalBetPrice;
+			}
+			if (bettors.Count > 0)
+			{
+				DB_CASINO_DATA lucky = bettors[s_Random.Next(bettors.Count)];
+				lucky.cFlag |= DB_CASINO_DATA.LUCKY;
+				lucky.nLuckyReward = pool * day.nLuckyPersent / 100;
+				round.Result.LuckierName = players.Find(lucky.lAid).Name;
+			}
+			foreach (DB_CASINO_DATA f in round.Fighters)
+			{
+				if (f.lAid == champion)
+				{
+					f.cFlag |= DB_CASINO_DATA.CHAMPION;
+					f.cBattleFlag = DB_CASINO_DATA.WINNER;
+					f.nChampionReward = pool * day.nChapionPersent / 100;
+					round.Result.WinnerData = f;
+					round.Result.ChampionTalk = players.Find(f.lAid).Message;
+				}
+				f.cBestBattleFlag = Math.Max(f.cBestBattleFlag, f.cBattleFlag);
+			}
+			bettors.ForEach(b => b.cFlag |= DB_CASINO_DATA.REWARDED);
+			Array.ForEach(round.Fighters, f => f.cFlag |= DB_CASINO_DATA.REWARDED);
+			DB_CASINO_DATA second = Array.Find(round.Fighters, f => f.lAid == (final.cResult == 1 ? final.lDefence : final.lAttack)) ?? new DB_CASINO_DATA();
+			s_CasinoHistory.Add(new DB_CASINO_HISTORY
+			{
+				lCreateTimeTick = DateTime.Now.Ticks, cStageType = (byte)(arena + 1), lFirstAid = champion, lSecondAid = second.lAid,
+				uFirstMainHeroID = round.Result.WinnerData.uMainHeroID, uSecondMainHeroID = second.uMainHeroID,
+				aFirstTeam = Array.ConvertAll(CasinoTeam(round.Result.WinnerData), h => h.uXID), aSecondTeam = Array.ConvertAll(CasinoTeam(second), h => h.uXID),
+				pFirstName = round.Result.WinnerData.sNameString, pFirstMessage = round.Result.ChampionTalk,
+				pSecondName = second.sNameString, pSecondMessage = second.lAid != 0 ? players.Find(second.lAid).Message : string.Empty,
+			});
+			round.Status = (byte)DB_CASINO_SCHEDULE_DATA.Status.SIGN;
 		}
 
 		// The player's peach tree: three sprinklers and a weapon a day.

@@ -390,7 +390,7 @@ namespace GameServerStandIn
 		const int RecyclingPointMax = 100000;
 
 		// The player's feeling record of a hero picture the player has a hero of (a new one at first).
-		static DB_HERO_FEELING Feeling(Player player, uint pic)
+		public static DB_HERO_FEELING Feeling(Player player, uint pic)
 		{
 			if (!player.Heroes.Exists(h => _HERODATA_.GetData(h.uXID) != null && _HERODATA_.GetData(h.uXID).uPicid == pic))
 				return null;

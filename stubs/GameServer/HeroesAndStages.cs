@@ -272,10 +272,10 @@ namespace GameServerStandIn
 		}
 
 		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211,
-		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013).
-		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013 };
+		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013, an adventure's speed-up 6002).
+		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013, 6002 };
 		static readonly uint[] s_StaminaDrinks = { 101, 102, 103 };
-		const int SpecialProductPrice = 50;
+		public const int SpecialProductPrice = 50;
 
 		// What the server sends on its own after a reply: the special products with the main window's data,
 		// or with the new role's data in the session where the role is created; the items after a drink.

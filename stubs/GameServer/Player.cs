@@ -40,6 +40,9 @@ namespace GameServerStandIn
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();
+		// The adventures under way, each with its finish time, and the event codes used (AdventuresAndPrincess).
+		public List<DB_ADVANTURE_DATA> Adventures = new List<DB_ADVANTURE_DATA>();
+		public List<string> UsedCodes = new List<string>();
 
 		public M2C_SelfData SelfData()
 		{
@@ -79,6 +82,7 @@ namespace GameServerStandIn
 			data.uHeroPicIDs = ShopsMailFriends.HeroPics(this);
 			data.FriendDatas = ShopsMailFriends.FriendDatas(this);
 			data.AchievementDatas = Achievements.ToArray();
+			data.AdvantureDatas = AdventuresAndPrincess.Sent(this);
 			return data;
 		}
 

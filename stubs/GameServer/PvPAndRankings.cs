@@ -237,7 +237,7 @@ namespace GameServerStandIn
 		// The fight as the client replays it (MainTask.M2C_StartPvPBattle, BattleWnd.OpenPvPBattle and
 		// its AutoProcess): the heroes at their flagged places, both sides attacking by turns from the
 		// seed, the attackers losing past round 100.
-		static bool AttackerWins(PVP_CREATE_BATTLE fight)
+		public static bool AttackerWins(PVP_CREATE_BATTLE fight)
 		{
 			HeroesAndItems.LoadTables();
 			PvPBattle battle = new PvPBattle();

@@ -37,6 +37,13 @@ public class UIInput : MonoBehaviour
 				gameObject.SendMessageUpwards(tipfunctionName, null, SendMessageOptions.DontRequireReceiver);
 		}
 	}
+
+	// The keyboard's return: OnSubmit goes to the window that holds the input (NGUI's eventReceiver,
+	// which the prefabs point at their window).
+	public void Submit()
+	{
+		gameObject.SendMessageUpwards("OnSubmit", mText, SendMessageOptions.DontRequireReceiver);
+	}
 }
 
 public class UISlider : MonoBehaviour

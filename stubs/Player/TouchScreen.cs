@@ -120,6 +120,7 @@ public static class TouchScreen
 			return false;
 		}
 		input.text = text;
+		input.Submit();
 		return true;
 	}
 

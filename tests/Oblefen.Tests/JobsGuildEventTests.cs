@@ -438,7 +438,7 @@ namespace Oblefen.Tests
             PressMapPoint(24);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<CasinoWnd>.m_Self != null, 10), "casino");
             Assert.Equal(DB_CASINO_SCHEDULE_DATA.Status.SIGN, GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[0].getStatus(0));
-            Assert.Equal(DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET, GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[1].getStatus(0));
+            Assert.Equal(DB_CASINO_SCHEDULE_DATA.Status.SIGN, GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[1].getStatus(0));
 
             PressMapPoint(25);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<PeachTreeWnd>.m_Self != null && GData.PlayerParams.m_PeachClientData.uSprinklerStock > 0, 10), "peach tree");
@@ -447,6 +447,91 @@ namespace Oblefen.Tests
             PressLater(Find<AlertYesNo>().m_OK);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_PeachClientData.uSprinklerStock == water - 1, 10), "watered");
             Assert.Equal("50%", GeneralWnd<PeachTreeWnd>.m_Self.m_Maturity.text);
+            Assert.Equal("20%", GeneralWnd<PeachTreeWnd>.m_Self.m_TreeGrowth.text);
+            Assert.Equal("Lv.1", GeneralWnd<PeachTreeWnd>.m_Self.m_TreeLevel.text);
+        }
+
+        // Job 17: two teams signed in the first arena open its bets; the bet fights the round, whose
+        // result shows its champion, pays the bettor's coins and goes into the casino's history.
+        [Fact]
+        public void CasinoRoundIsFoughtForABetAndPaysItsCoins()
+        {
+            GameServerStandIn.Player rival = m_Client.Server.Players.Login("rival");
+            rival.CreateRole("Rival", 1, 1003, m_Client.Server.Players.NextID());
+            foreach (GameServerStandIn.Player p in new[] { rival, Player() })
+                GameServerStandIn.GuildsAndEvents.Answer(new C2M_SignCasinoKnockout { SignBattleTeam = new long[] { p.Heroes[0].lUniqID, 0, 0, 0 } }, p, m_Client.Server.Players);
+            Player().Money = 1000;
+            PressMapPoint(24);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<CasinoWnd>.m_Self != null && GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[0].getStatus(0) == DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET, 10), "bets open");
+            CasinoWnd casino = GeneralWnd<CasinoWnd>.m_Self;
+            PressLater(casino.m_FirstArenaBtn);
+            Assert.True(m_Client.RunUntil(() => casino.m_CompetitionEventArea.activeSelf, 10), "fighters");
+            NetworkTask.PostPacket(new C2M_GamblerBetEntrant { lBetid = rival.LoginID, nBetNum = 1, playerGamblerData = casino.m_GamblerDatas[0], casinoTimeData = casino.m_CasinoDatas[0] });
+            Assert.True(m_Client.RunUntil(() => casino.m_GamblerDatas[0].lBetid == rival.LoginID, 10), "bet");
+            PressMapPoint(24);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<CasinoWnd>.m_Self != null && (GeneralWnd<CasinoWnd>.m_Self.m_GamblerDatas[0].cFlag & DB_CASINO_DATA.REWARDED) != 0, 10), "fought");
+            casino = GeneralWnd<CasinoWnd>.m_Self;
+            PressLater(casino.m_FirstArenaBtn);
+            Assert.True(m_Client.RunUntil(() => casino.m_ChampionName.text != string.Empty, 10), "result");
+            PressLater(casino.m_GetRewardBtn);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nCasinoCoin > 0, 10), "coins");
+            PressLater(casino.m_RankHistoryBtn);
+            Assert.True(m_Client.RunUntil(() => casino.m_NowHistoryLabel.text.EndsWith("(First stage)"), 10), "history");
+        }
+
+        // Job 17: a peach given to the princess raises her favour and the stat of its gift type; the
+        // stat reached puts the title on the hero.
+        [Fact]
+        public void PrincessTakesAPeachAndTheHeroTakesItsTitle()
+        {
+            GameServerStandIn.HeroesAndStages.GiveItem(Player(), 701, 1);
+            DB_HERO_DATA hero = GData.PlayerParams.m_HeroDatas.Values.First();
+            uint pic = TELRELIN.GameData._HERODATA_.GetData(hero.uXID).uPicid;
+            int favour = GData.PlayerParams.m_HeroFeelings.ContainsKey(pic) ? GData.PlayerParams.m_HeroFeelings[pic].iFavorability : 0;
+            NetworkTask.PostPacket(new C2M_GivePresentToHero { lGiftXID = 701, uPicXID = pic, iGiftNum = 1 });
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroFeelings.ContainsKey(pic) && GData.PlayerParams.m_HeroFeelings[pic].iFavorability == favour + 10, 10), "present");
+            NetworkTask.PostPacket(new C2M_ChangeSpecialName { lHeroID = hero.lUniqID, uSPNameXID = 1 });
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uSPNameXID == 1, 10), "title");
+        }
+
+        // The event window's code tab: a code the server doesn't hold is refused in its own words; the
+        // event's code gives its item.
+        [Fact]
+        public void EventCodeGivesItsItemAndAWrongOneIsRefused()
+        {
+            uint potions = GData.PlayerParams.FindItem(6001) != null ? GData.PlayerParams.FindItem(6001).uNum : 0;
+            TakeVItemWnd.Create("TakeVItemWnd", "ResGUI/EventWnd/").transform.parent = GData.m_MainPanel.transform;
+            TakeVItemWnd.m_Self.ObjShow(true);
+            TakeVItemWnd.m_Self.m_Input.text = "NOSUCHCODE";
+            PressLater(TakeVItemWnd.m_Self.m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.m_MainPanel.GetComponentsInChildren<AlertWnd>().Any(a => a.m_Text.text == "That code is wrong."), 10), "refused");
+            TakeVItemWnd.m_Self.m_Input.text = "WELCOME2026";
+            PressLater(TakeVItemWnd.m_Self.m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.m_MainPanel.GetComponentsInChildren<AlertWnd>().Any(a => a.m_Text.text == "Welcome event: you got Potion!"), 10), "given");
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.FindItem(6001) != null && GData.PlayerParams.FindItem(6001).uNum == potions + 1, 10), "item");
+        }
+
+        // The adventure: a hero sent on the table's adventure is finished at once for the speed-up's
+        // price and comes back with the adventure's exp.
+        [Fact]
+        public void AdventureIsSentSpedUpAndClaimed()
+        {
+            MainScreen.self.OpenAdvantureWnd();
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_AdvantureWnd != null && MainScreen.self.m_AdvantureWnd.AdvantureList.Count > 0, 10), "adventure");
+            AdvantureObj slot = MainScreen.self.m_AdvantureWnd.AdvantureList[0];
+            DB_HERO_DATA hero = GData.PlayerParams.m_HeroDatas.Values.First();
+            long exp = hero.lExp;
+            slot.SetData(hero, TELRELIN.GameData._ADVANTRUE_.GetAdvantureData(1, hero.nLevel), 1);
+            PressLater(slot.m_GoOrGetBtn.gameObject);
+            Assert.True(m_Client.RunUntil(() => slot.m_AdvantureDBData != null, 10), "sent");
+            PressLater(slot.m_AddSpeedBtn);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => slot.m_EndMark.activeSelf, 10), "sped up");
+            PressLater(slot.m_GoOrGetBtn.gameObject);
+            Assert.True(m_Client.RunUntil(() => slot.m_AdvantureDBData == null, 10), "claimed");
+            Assert.False(GData.PlayerParams.m_HeroDatas[hero.lUniqID].IsAdvanture());
+            Assert.True(GData.PlayerParams.m_HeroDatas[hero.lUniqID].lExp > exp);
         }
     }
 }

@@ -134,6 +134,9 @@ namespace Oblefen.Tasks
 		{
 			M2C_GetVitem recv = new M2C_GetVitem();
 			recv.Unpack(protocol.Data);
+			// The code's result (C2M_SendVitemCardno.RESULT) in its own words, the event and its item named on success.
+			_ITEMDATA_ item = _GAMEDATA_<uint, _ITEMDATA_>.GetData(recv.uVitemID);
+			SendNote(string.Format(_STRINGDATA_.GetString(21030u + recv.cSendVitemCardnoResult), recv.pEventName, item != null ? item.pName : string.Empty));
 		}
 
 		public void M2C_GetEventVitem(ProtocolBase protocol)
@@ -326,6 +329,12 @@ namespace Oblefen.Tasks
 			ReFreshUIData();
 			if (MainScreen.self.m_AdvantureWnd != null)
 			{
+				// The slots sent out show their adventure under way.
+				foreach (DB_ADVANTURE_DATA data in recv.AdvantureDBDatas)
+				{
+					MainScreen.self.m_AdvantureWnd.AdvantureList[data.cAdvantureIndex].m_AdvantureDBData = data;
+					MainScreen.self.m_AdvantureWnd.AdvantureList[data.cAdvantureIndex].SetData();
+				}
 				MainScreen.self.m_AdvantureWnd.UpdateAdvantureNum();
 			}
 		}
