@@ -105,8 +105,9 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_ClearFavorabilityQuest:
 					{
-						// The princess's quests for a hero's picture go in order from its group's first (hero_quest); a
-						// quest that costs money takes it, and each gives its favour, money and items.
+						// The princess's quests for a hero's picture go in order from its group's first (hero_quest), each
+						// open from its favour (favorability); a quest that costs money takes it, and each gives its money
+						// and items.
 						C2M_ClearFavorabilityQuest req = (C2M_ClearFavorabilityQuest)request;
 						M2C_ClearFavorabilityQuest reply = new M2C_ClearFavorabilityQuest { result = 2 };
 						HeroesAndItems.LoadTables();
@@ -117,7 +118,9 @@ namespace GameServerStandIn
 							return reply;
 						uint next = group.uHeroQuestID + feeling.uTaskProgres;
 						reply.result = (byte)(quest == null || group.uHeroQuestID == 0 ? 1 : req.uQuestID < next ? 9 : req.uQuestID > next ? 4 : 0);
-						if (reply.result == 0 && quest.cFinType1 == (byte)_QUESTDATA_.FinType.COST_MONEY && player.Money < quest.uFinCnt1)
+						if (reply.result == 0 && feeling.iFavorability < quest.iFavorability)
+							reply.result = 4;
+						else if (reply.result == 0 && quest.cFinType1 == (byte)_QUESTDATA_.FinType.COST_MONEY && player.Money < quest.uFinCnt1)
 							reply.result = 5;
 						else if (reply.result == 0 && quest.cFinType1 != (byte)_QUESTDATA_.FinType.COST_MONEY)
 							reply.result = 4;
@@ -125,7 +128,6 @@ namespace GameServerStandIn
 							return reply;
 						player.Money -= (int)quest.uFinCnt1 - (int)quest.uMoney;
 						Array.ForEach(quest.uItems, id => { if (id != 0) HeroesAndStages.GiveItem(player, id, 1); });
-						feeling.iFavorability = Math.Min(feeling.iFavorability + quest.iFavorability, 1000);
 						feeling.uTaskProgres++;
 						reply.cHerofeeling = feeling;
 						reply.cItemData = player.Items.ToArray();

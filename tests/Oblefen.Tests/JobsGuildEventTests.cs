@@ -480,17 +480,21 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => casino.m_NowHistoryLabel.text.EndsWith("(First stage)"), 10), "history");
         }
 
-        // Job 17: a peach given to the princess raises her favour and the stat of its gift type; the
-        // stat reached puts the title on the hero.
+        // Job 17: peaches given to the princess raise her favour and the stat of their gift type; the
+        // favour reached opens her quest, which takes its money and gives its item, and the stat
+        // reached puts the title on the hero.
         [Fact]
-        public void PrincessTakesAPeachAndTheHeroTakesItsTitle()
+        public void PrincessTakesPeachesClearsHerQuestAndTheHeroTakesItsTitle()
         {
-            GameServerStandIn.HeroesAndStages.GiveItem(Player(), 701, 1);
+            GameServerStandIn.HeroesAndStages.GiveItem(Player(), 701, 5);
+            Player().Money = 1000;
             DB_HERO_DATA hero = GData.PlayerParams.m_HeroDatas.Values.First();
             uint pic = TELRELIN.GameData._HERODATA_.GetData(hero.uXID).uPicid;
             int favour = GData.PlayerParams.m_HeroFeelings.ContainsKey(pic) ? GData.PlayerParams.m_HeroFeelings[pic].iFavorability : 0;
-            NetworkTask.PostPacket(new C2M_GivePresentToHero { lGiftXID = 701, uPicXID = pic, iGiftNum = 1 });
-            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroFeelings.ContainsKey(pic) && GData.PlayerParams.m_HeroFeelings[pic].iFavorability == favour + 10, 10), "present");
+            NetworkTask.PostPacket(new C2M_GivePresentToHero { lGiftXID = 701, uPicXID = pic, iGiftNum = 5 });
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroFeelings.ContainsKey(pic) && GData.PlayerParams.m_HeroFeelings[pic].iFavorability == favour + 50, 10), "present");
+            NetworkTask.PostPacket(new C2M_ClearFavorabilityQuest { uPicXID = pic, uQuestID = 9801 });
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroFeelings[pic].uTaskProgres == 1 && GData.PlayerParams.m_SelfData.nMoney == 900, 10), "quest");
             NetworkTask.PostPacket(new C2M_ChangeSpecialName { lHeroID = hero.lUniqID, uSPNameXID = 1 });
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uSPNameXID == 1, 10), "title");
         }
