@@ -499,6 +499,19 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uSPNameXID == 1, 10), "title");
         }
 
+        // The main hero's window: the message typed goes with the keyboard's return and is kept.
+        [Fact]
+        public void MainHeroMessageIsSentOnReturnAndKept()
+        {
+            MainScreen.self.OpenChangeMainHeroWnd();
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_ChangeMainHeroWnd != null, 10), "window");
+            m_Client.RunFor(1);
+            MainScreen.self.m_ChangeMainHeroWnd.m_Input.text = "Hello";
+            MainScreen.self.m_ChangeMainHeroWnd.m_Input.Submit();
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.pMessage == "Hello", 10), "message");
+            Assert.Equal("Hello", Player().Message);
+        }
+
         // The event window's code tab: a code the server doesn't hold is refused in its own words; the
         // event's code gives its item.
         [Fact]
