@@ -47,6 +47,9 @@ namespace GameServerStandIn
 		public DB_PARTY Party = new DB_PARTY();
 		// The heroes of the stage battle made last, that a skip of it plays out.
 		public CHeroData[] StageHeroes;
+		// The adventures under way, each with its finish time, and the event codes used (AdventuresAndPrincess).
+		public List<DB_ADVANTURE_DATA> Adventures = new List<DB_ADVANTURE_DATA>();
+		public List<string> UsedCodes = new List<string>();
 
 		public M2C_SelfData SelfData()
 		{
@@ -88,6 +91,7 @@ namespace GameServerStandIn
 			data.uHeroPicIDs = ShopsMailFriends.HeroPics(this);
 			data.FriendDatas = ShopsMailFriends.FriendDatas(this);
 			data.AchievementDatas = Achievements.ToArray();
+			data.AdvantureDatas = AdventuresAndPrincess.Sent(this);
 			return data;
 		}
 
