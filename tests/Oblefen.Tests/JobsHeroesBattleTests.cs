@@ -200,12 +200,14 @@ namespace Oblefen.Tests
 			Assert.True(GeneralWnd<AlertYesNo>.m_Self == null, "no confirmation while the stone is short");
 
 			GiveItem(6002);
+			ServerPlayer().Money = GData.PlayerParams.m_SelfData.nMoney = GameServerStandIn.HeroesAndStages.SpecialPrice(9012);
 			MainScreen.self.OpenHeroRankUpAwakeningWnd(GData.PlayerParams.m_HeroDatas[hero.lUniqID]);
 			m_Client.RunFor(0.5);
 			m_Client.Press(GeneralWnd<HeroRankUpAwakeningWnd>.m_Self.m_AwakeningAccept);
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uXID == 1104, 10), "awakened");
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(6002));
+			Assert.Equal(0, ServerPlayer().Money);
 			Assert.True(m_Client.RunUntil(() => HeroAwakeAnimWnd.m_Self == null && MainScreen.self.gameObject.activeSelf, 15), "animation played to its end");
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
@@ -276,7 +278,7 @@ namespace Oblefen.Tests
 		{
 			GameServerStandIn.Player player = ServerPlayer();
 			DB_HERO_DATA hero = NewHero(2150);
-			player.Money = 50;
+			player.Money = GameServerStandIn.HeroesAndStages.SpecialPrice(9007);
 			uint peaches = GData.PlayerParams.GetItemNum(701);
 			uint swords = GData.PlayerParams.GetItemNum(305);
 			MainScreen.self.OpenHeroExplodeWnd(hero);
