@@ -292,6 +292,70 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// Job 6: the item window sells the whole stack for the item's money price each.
+		[Fact]
+		public void SellingPaysTheItemsPrice()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			GameServerStandIn.HeroesAndStages.GiveItem(player, 6001, 1);
+			GiveItem(6001);
+			player.Money = 0;
+			ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(GData.PlayerParams.FindItem(6001));
+			m_Client.RunFor(0.5);
+			uint potions = GData.PlayerParams.GetItemNum(6001);
+			m_Client.Press(GeneralWnd<ItemDataWnd>.m_Self.m_SellBtn);
+			PressYes();
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == 0, 10), "potions sold");
+			Assert.Equal((int)potions * _ITEMDATA_.GetData(6001).nMoneyPrice, GData.PlayerParams.m_SelfData.nMoney);
+			GeneralWnd<ItemDataWnd>.DestroyWnd();
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 6: a choice box (type 20) opens its window of the box's items; the one chosen and
+		// received comes into the bag for the box.
+		[Fact]
+		public void ChoiceBoxGivesTheChosenItem()
+		{
+			GiveItem(7001);
+			uint stones = GData.PlayerParams.GetItemNum(6002);
+			ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(GData.PlayerParams.FindItem(7001));
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<ItemDataWnd>.m_Self.m_UseBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemAppointWnd>.m_Self != null && GeneralWnd<ItemAppointWnd>.m_Self.m_ItemObjList.Count == 3, 10), "the box's items");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<ItemAppointWnd>.m_Self.m_ItemObjList.Find(o => o.m_ItemID == 6002).m_Bg.gameObject);
+			m_Client.Press(GeneralWnd<ItemAppointWnd>.m_Self.m_ReceiveButton);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6002) == stones + 1, 10), "the stone chosen");
+			Assert.Equal(0u, GData.PlayerParams.GetItemNum(7001));
+			GeneralWnd<ItemAppointWnd>.DestroyWnd();
+			GeneralWnd<ItemDataWnd>.DestroyWnd();
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 6: the workshop's reset, paid in points without a reset scroll, undoes every research.
+		[Fact]
+		public void WorkshopResetUndoesTheResearch()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			player.Money = 1000;
+			player.Level = Math.Max(player.Level, 3);
+			NetworkTask.PostPacket(new C2M_TechResearch() { uTechID = 901 });
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_TechDatas.ContainsKey(901) && GData.PlayerParams.m_SelfData.nLevel >= 3, 10), "a research");
+			int points = player.FreePoints;
+			MainScreen.self.OpenWorkShopWnd();
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<WorkShopWnd>.m_Self != null && GeneralWnd<WorkShopWnd>.m_Self.gameObject.activeInHierarchy, 10), "workshop");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<WorkShopWnd>.m_Self.m_ResetTectPointsBtn);
+			PressYes();
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_TechDatas.Count == 0, 10), "research undone");
+			Assert.Empty(player.Techs);
+			Assert.Equal(points - GameServerStandIn.HeroesAndStages.SpecialProductPrice, player.FreePoints);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
 		// Job 17, the princess: a lesson (training) plays its scene to the result and raises her
 		// feeling for the hero; with the day's interactions used up the window offers to buy more instead.
 		[Fact]
