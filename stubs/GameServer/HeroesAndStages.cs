@@ -272,17 +272,19 @@ namespace GameServerStandIn
 		}
 
 		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211,
-		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013).
-		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013 };
+		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013, the
+		// guild survival's rebirth 9201 and its defender changes 9203 to 9216, the PvP fights bought again 9202).
+		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013, 9201, 9202, 9203, 9204, 9205, 9206, 9207, 9208, 9209, 9210, 9211, 9212, 9213, 9214, 9215, 9216 };
 		static readonly uint[] s_StaminaDrinks = { 101, 102, 103 };
-		const int SpecialProductPrice = 50;
+		public const int SpecialProductPrice = 50;
 
 		// What the server sends on its own after a reply: the special products with the main window's data,
 		// or with the new role's data in the session where the role is created; the items after a drink.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
-			// After a stamina drink, the player's items (the drink held one fewer).
-			if (player != null && request.ID == ProtocolID.C2M_BuyShopItem && Array.IndexOf(s_StaminaDrinks, ((C2M_BuyShopItem)request).uShopID) >= 0)
+			// After a stamina drink, the player's items (the drink held one fewer); after an article of
+			// the PvP or PvE shop or a guild survival chest, with what it gave.
+			if (player != null && (request.ID == ProtocolID.C2M_BuyShopItem && Array.IndexOf(s_StaminaDrinks, ((C2M_BuyShopItem)request).uShopID) >= 0 || request.ID == ProtocolID.C2M_BuyPvPArticle || request.ID == ProtocolID.C2M_BuyPvEArticle || request.ID == ProtocolID.C2M_PvEGetChest))
 				yield return Answer(new C2M_ReloadItemData(), player);
 			if (player == null || (request.ID != ProtocolID.C2M_LoadMainWndData && request.ID != ProtocolID.C2M_CreateRole))
 				yield break;

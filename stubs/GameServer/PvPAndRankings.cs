@@ -21,12 +21,26 @@ namespace GameServerStandIn
 		const int LosePoints = 2;
 		// M2C_StartPvPBattle.result as the client reads it (its E_PVP_BATTLE_RESULT).
 		const int Success = 0, NoMoreLimit = 4, AttackSelf = 5, InvalidData = 6;
+		// The ladder's reward (PvP points to claim, iPvPReward) that a fight brings by the rank it
+		// leaves the player at, up to the cap the window shows it against; the fights' purchases a
+		// day (special product 9202), each of a day's fights; the fights a player's review list keeps.
+		const int RewardCap = 10000;
+		const int DailyPurchases = 3;
+		const int KeptReviews = 10;
+		// M2C_BuyPvPBattleCount.result as the client reads it: bought, none left to buy today,
+		// fights still left, points short (the charge window).
+		const int Bought = 0, NoPurchaseLeft = 1, FightsLeft = 2, PointsShort = 4;
 
 		class Arena
 		{
 			public int Fights = DailyFights;
 			public int Points;
 			public int BestRank;
+			public int Reward;
+			public int Purchases;
+			// The fights the player fought or defended, the newest last, each with its whole battle
+			// (PVP_CREATE_BATTLE as text) for its replay.
+			public readonly List<PVP_REVIEW_DATA> Reviews = new List<PVP_REVIEW_DATA>();
 			// The defence team the player set, with its places' flags; none until it is set.
 			public DB_HERO_DATA[] Team = new DB_HERO_DATA[0];
 		}
@@ -68,6 +82,71 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_StartPvPBattle:
 					return StartPvPBattle((C2M_StartPvPBattle)request, player, players);
+				case ProtocolID.C2M_GetPvPReward:
+					{
+						// The ladder's reward is claimed into the PvP points.
+						Arena arena = ArenaOf(player);
+						M2C_GetPvPReward reply = new M2C_GetPvPReward();
+						reply.result = (byte)(arena.Reward > 0 ? 0 : 1);
+						arena.Points += arena.Reward;
+						arena.Reward = 0;
+						reply.playerPvPData = PvPData(player, false);
+						return reply;
+					}
+				case ProtocolID.C2M_GetPvPReview:
+					{
+						// The list names each fight by its place in the player's list and its side
+						// (PvPReviewObj reads "index,status sprite"), the other player shown.
+						List<PVP_REVIEW_DATA> reviews = ArenaOf(player).Reviews;
+						M2C_GetPvPReview reply = new M2C_GetPvPReview();
+						reply.cPvPReviewDatas = reviews.Select((r, i) => Review(r, player, players, i + "," + (r.lChallenger == player.LoginID ? "Attack" : "Defend"))).Reverse().ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_SelectPvPReview:
+					{
+						List<PVP_REVIEW_DATA> reviews = ArenaOf(player).Reviews;
+						int index = ((C2M_SelectPvPReview)request).index;
+						M2C_SelectPvPReview reply = new M2C_SelectPvPReview();
+						reply.result = index >= 0 && index < reviews.Count;
+						if (reply.result)
+							reply.cPvPReviewData = Review(reviews[index], player, players, reviews[index].pBattle);
+						return reply;
+					}
+				case ProtocolID.C2M_BuyPvPBattleCount:
+					{
+						// The day's fights bought again at special product 9202's price in points.
+						Arena arena = ArenaOf(player);
+						M2C_BuyPvPBattleCount reply = new M2C_BuyPvPBattleCount();
+						reply.result = arena.Fights > 0 ? FightsLeft : arena.Purchases >= DailyPurchases ? NoPurchaseLeft : player.FreePoints < HeroesAndStages.SpecialProductPrice ? PointsShort : Bought;
+						if (reply.result == Bought)
+						{
+							player.FreePoints -= HeroesAndStages.SpecialProductPrice;
+							arena.Fights += DailyFights;
+							arena.Purchases++;
+						}
+						reply.playerPvPData = PvPData(player, false);
+						reply.aAccResData = HeroesAndStages.AccResData(player);
+						return reply;
+					}
+				case ProtocolID.C2M_BuyPvPArticle:
+					{
+						// The PvP shop's goods, paid in PvP points.
+						C2M_BuyPvPArticle req = (C2M_BuyPvPArticle)request;
+						Arena arena = ArenaOf(player);
+						DB_SHOP_ITEM_DATA goods = ShopsMailFriends.Article((uint)req.iArticleID, (byte)DB_SHOP_ITEM_DATA.Currency.PVPPOINTS);
+						int cost = goods != null ? (int)goods.uShopProductPrice * Math.Max(1, req.iCount) : 0;
+						M2C_BuyPvPArticle reply = new M2C_BuyPvPArticle();
+						reply.iArticleID = req.iArticleID;
+						reply.iCount = req.iCount;
+						reply.result = goods == null || req.iCount < 1 || arena.Points < cost ? 1 : 0;
+						if (reply.result == 0)
+						{
+							arena.Points -= cost;
+							HeroesAndStages.GiveItem(player, goods.uShopItemID, req.iCount);
+						}
+						reply.playerPvPData = PvPData(player, false);
+						return reply;
+					}
 				case ProtocolID.C2M_GetRanking:
 					{
 						C2M_GetRanking req = (C2M_GetRanking)request;
@@ -122,7 +201,15 @@ namespace GameServerStandIn
 			reply.pPvPBattle.nSeed = s_Random.Next(1, int.MaxValue);
 			reply.pPvPBattle.cPlayerHeros = attackers;
 			reply.pPvPBattle.cDefenderHeros = PvPData(defender, true).cHeroDatas;
-			reply.bWinOrLose = AttackerWins(reply.pPvPBattle);
+			bool? won = AttackerWins(reply.pPvPBattle);
+			if (won == null)
+			{
+				// The battle calculation cannot start this fight: nothing is counted.
+				reply.result = InvalidData;
+				reply.playerPvPData = PvPData(player, false);
+				return reply;
+			}
+			reply.bWinOrLose = won.Value;
 			arena.Fights--;
 			arena.Points += reply.bWinOrLose ? WinPoints : LosePoints;
 			// A win over a player placed higher takes that player's place.
@@ -131,7 +218,16 @@ namespace GameServerStandIn
 			{
 				s_Ladder[rank] = defender.LoginID;
 				s_Ladder[defenderRank] = player.LoginID;
-				reply.iChangeRank = rank - defenderRank;
+				// The report shows the rank reached (string 8227).
+				reply.iChangeRank = defenderRank + 1;
+			}
+			arena.Reward = Math.Min(RewardCap, arena.Reward + 10 * Math.Max(1, 11 - (s_Ladder.IndexOf(player.LoginID) + 1)));
+			PVP_REVIEW_DATA review = new PVP_REVIEW_DATA { lChallenger = player.LoginID, lDefender = defender.LoginID, iRankingInt = reply.iChangeRank, bResult = reply.bWinOrLose, pBattle = reply.pPvPBattle.ToString(), lTime = DateTime.Now.Ticks };
+			foreach (Arena side in new[] { arena, ArenaOf(defender) })
+			{
+				side.Reviews.Add(review);
+				if (side.Reviews.Count > KeptReviews)
+					side.Reviews.RemoveAt(0);
 			}
 			reply.playerPvPData = PvPData(player, false);
 			reply.defenderPvPDatas = Defenders(player, players);
@@ -162,6 +258,8 @@ namespace GameServerStandIn
 			data.iHistoryRank = arena.BestRank;
 			data.iPvPPoint = arena.Points;
 			data.bPvPCount = (byte)arena.Fights;
+			data.iCanBuy = arena.Purchases < DailyPurchases ? DailyFights : 0;
+			data.iPvPReward = arena.Reward;
 			data.cHeroDatas = arena.Team.Length > 0 || !defending ? arena.Team : PartyTeam(player);
 			data.uMainHeroID = data.cHeroDatas.Length > 0 ? data.cHeroDatas[0].uXID : player.Heroes.Count > 0 ? player.Heroes[0].uXID : 0;
 			data.sNameString = player.Name;
@@ -191,6 +289,18 @@ namespace GameServerStandIn
 				team.Add(copy);
 			}
 			return team.ToArray();
+		}
+
+		// A kept fight as the player's list shows it: the other player's name, level and main hero.
+		static PVP_REVIEW_DATA Review(PVP_REVIEW_DATA fight, Player player, PlayerStore players, string battle)
+		{
+			PVP_REVIEW_DATA review = fight.CloneData();
+			Player other = players.Find(fight.lChallenger == player.LoginID ? fight.lDefender : fight.lChallenger);
+			review.pBattle = battle;
+			review.sNameString = other.Name;
+			review.sLevelString = other.Level.ToString();
+			review.uMainHeroID = other.Heroes[0].uXID;
+			return review;
 		}
 
 		// The other players with heroes, the ones placed nearest above first.
@@ -236,8 +346,8 @@ namespace GameServerStandIn
 
 		// The fight as the client replays it (MainTask.M2C_StartPvPBattle, BattleWnd.OpenPvPBattle and
 		// its AutoProcess): the heroes at their flagged places, both sides attacking by turns from the
-		// seed, the attackers losing past round 100.
-		static bool AttackerWins(PVP_CREATE_BATTLE fight)
+		// seed, the attackers losing past round 100; null when the fight cannot start.
+		static bool? AttackerWins(PVP_CREATE_BATTLE fight)
 		{
 			HeroesAndItems.LoadTables();
 			PvPBattle battle = new PvPBattle();
@@ -245,7 +355,7 @@ namespace GameServerStandIn
 			for (byte i = 0; i < 7; i++)
 				buffs[i] = new List<uint>();
 			if (battle.StartNewPvPBattle(fight.nSeed, Heroes(fight.cPlayerHeros, false), Heroes(fight.cDefenderHeros, true), buffs) != 0)
-				return true;
+				return null;
 			for (int step = 0; battle.bActive && step < 100000; step++)
 			{
 				battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, battle.cActTeam, battle.SearchToAct(battle.cActTeam)));

@@ -36,7 +36,8 @@ namespace GameServerStandIn
 		static long s_NextUniqID = DateTime.Now.Ticks;
 
 		// A shop's goods: the point shop's (product type 1) priced in points, the charm shop's (2) in
-		// charms; a charm shop hero (cShopProductType 2) is a special item that holds the hero.
+		// charms; a charm shop hero (cShopProductType 2) is a special item that holds the hero; the PvP
+		// shop's (3) in PvP points, the guild survival's (6) in PvE points.
 		static readonly DB_SHOP_ITEM_DATA[] s_Goods =
 		{
 			Goods(501, 1, 1, 6001, "Potion", 10),
@@ -45,6 +46,10 @@ namespace GameServerStandIn
 			Goods(511, 2, 2, 601, "Belis", 300),
 			Goods(512, 2, 1, 6001, "Potion", 20),
 			Goods(9013, 7, 1, SignTicket, "Sign Ticket", 50),
+			Goods(521, 3, 1, 6001, "Potion", 5),
+			Goods(522, 3, 1, 6002, "Rank Stone", 20),
+			Goods(531, 6, 1, 6001, "Potion", 5),
+			Goods(532, 6, 1, 1014, "Revive Stone", 30),
 		};
 		// The daily gift's sign ticket (a special product bought with points) signs in for a missed day.
 		const uint SignTicket = 253;
@@ -140,6 +145,10 @@ namespace GameServerStandIn
 						reply.pointProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS);
 					else if (reply.ProductType == 2)
 						reply.charmProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.CHARMS);
+					else if (reply.ProductType == 3)
+						reply.pvpProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.PVPPOINTS);
+					else if (reply.ProductType == 6)
+						reply.pveProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.PVEPOINTS);
 					return reply;
 				}
 			case ProtocolID.C2M_BuyShopItem:
@@ -494,7 +503,7 @@ namespace GameServerStandIn
 		{
 			if (player == null)
 				yield break;
-			if (request.ID == ProtocolID.C2M_DrawCardNew || request.ID == ProtocolID.C2M_DrawItem || request.ID == ProtocolID.C2M_BuyShopItem)
+			if (request.ID == ProtocolID.C2M_DrawCardNew || request.ID == ProtocolID.C2M_DrawItem || request.ID == ProtocolID.C2M_BuyShopItem || request.ID == ProtocolID.C2M_BuyPvPBattleCount || request.ID == ProtocolID.C2M_PvEChangeDef)
 			{
 				yield return HeroesAndStages.AccResData(player);
 				yield return HeroesAndStages.PointsData(player);
@@ -591,6 +600,12 @@ namespace GameServerStandIn
 			use.aAccResData = HeroesAndStages.AccResData(player);
 			Push(player, use);
 			return reply;
+		}
+
+		// The goods of that id sold in that currency (the PvP and PvE shops' articles), or null.
+		public static DB_SHOP_ITEM_DATA Article(uint id, byte currency)
+		{
+			return Array.Find(s_Goods, g => g.uShopProductID == id && g.cShopProductCurrency == currency);
 		}
 
 		static DB_SHOP_ITEM_DATA Goods(uint id, byte currency, byte type, uint item, string name, uint price)

@@ -195,6 +195,76 @@ namespace Oblefen.Tests
             PlayerLoopStandIn.Reset();
         }
 
+        // PvP from the bottom of the ladder: a won fight against the first reports the rank reached,
+        // brings a reward claimed into the points, is kept for its replay, and the points buy an article.
+        [Fact]
+        public void PvPWinReportsTheRankReachedItsRewardIsClaimedAndItsFightReplays()
+        {
+            NetworkTask network = LoggedInClient();
+            PvPWnd wnd = Open<PvPWnd>("PvPWnd", "ResGUI/MapWnd/");
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            GameServerStandIn.HeroesAndItems.LoadTables();
+            // The arena outlives a server: players of ids of their own come in at the ladder's bottom.
+            while (server.Players.NextID() < 20000) { }
+            GameServerStandIn.Player first = Role(server, "Bryn", 1001);
+            Role(server, "Cato", 1002);
+            GameServerStandIn.Player mine = Role(server, "Aria", 1003);
+            DB_HERO_DATA hero = mine.Heroes[0];
+            hero.nLevel = 99;
+            PVP_BATTLE_DATA defender = ((M2C_GetPvPBattleData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPBattleData(), mine, server.Players)).defenderPvPDatas.First(d => d.laid == first.LoginID);
+
+            M2C_StartPvPBattle fight = (M2C_StartPvPBattle)GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { playerHeroData = new DB_HERO_DATA[] { hero }, defenderPvPData = defender }, mine, server.Players);
+            Assert.True(fight.bWinOrLose);
+            Assert.Equal(defender.iRank, fight.iChangeRank);
+            Assert.Equal(defender.iRank, fight.playerPvPData.iRank);
+            int reward = fight.playerPvPData.iPvPReward;
+            Assert.True(reward > 0);
+            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPReward(), mine, server.Players));
+            Assert.Equal(fight.playerPvPData.iPvPPoint + reward, GData.PlayerParams.m_MyPvPBattleData.iPvPPoint);
+            Assert.Equal("The PvP reward was claimed.", GeneralWnd<AlertWnd>.m_Self.m_Text.text);
+            Assert.Equal(1, ((M2C_GetPvPReward)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPReward(), mine, server.Players)).result);
+
+            M2C_GetPvPReview reviews = (M2C_GetPvPReview)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPReview(), first, server.Players);
+            Receive(network, reviews);
+            Assert.Equal("Aria", wnd.m_PvPReviewGrid.GetComponentsInChildren<PvPReviewObj>().Single().m_PlayerName.text);
+            M2C_SelectPvPReview replay = (M2C_SelectPvPReview)GameServerStandIn.PvPAndRankings.Answer(new C2M_SelectPvPReview { index = int.Parse(reviews.cPvPReviewDatas[0].pBattle.Split(',')[0]) }, first, server.Players);
+            PVP_CREATE_BATTLE battle = new PVP_CREATE_BATTLE();
+            Assert.True(replay.result && battle.Parse(replay.cPvPReviewData.pBattle));
+            Assert.Equal(fight.pPvPBattle.nSeed, battle.nSeed);
+            Assert.Equal(hero.lUniqID, battle.cPlayerHeros[0].lUniqID);
+
+            M2C_BuyPvPArticle bought = (M2C_BuyPvPArticle)GameServerStandIn.PvPAndRankings.Answer(new C2M_BuyPvPArticle { iArticleID = 521, iCount = 2 }, mine, server.Players);
+            Assert.Equal(0, bought.result);
+            Assert.Equal(GData.PlayerParams.m_MyPvPBattleData.iPvPPoint - 10, bought.playerPvPData.iPvPPoint);
+            Assert.Contains(mine.Items, i => i.uXID == 6001);
+            PlayerLoopStandIn.Reset();
+        }
+
+        // PvP fights bought again once the day's are used: refused while some are left and for want
+        // of points, then bought at special product 9202's price.
+        [Fact]
+        public void PvPFightsAreBoughtOnceUsedUpForPoints()
+        {
+            NetworkTask network = LoggedInClient();
+            Open<PvPWnd>("PvPWnd", "ResGUI/MapWnd/");
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            GameServerStandIn.HeroesAndItems.LoadTables();
+            while (server.Players.NextID() < 30000) { }
+            GameServerStandIn.Player mine = Role(server, "Aria", 1003), other = Role(server, "Bryn", 1001);
+            C2M_StartPvPBattle attack = new C2M_StartPvPBattle { playerHeroData = new DB_HERO_DATA[] { mine.Heroes[0] }, defenderPvPData = new PVP_BATTLE_DATA { laid = other.LoginID } };
+            Func<int> buy = () => ((M2C_BuyPvPBattleCount)GameServerStandIn.PvPAndRankings.Answer(new C2M_BuyPvPBattleCount(), mine, server.Players)).result;
+            Assert.Equal(2, buy());
+            for (int fights = 5; fights > 0; fights--)
+                GameServerStandIn.PvPAndRankings.Answer(attack, mine, server.Players);
+            mine.FreePoints = 40;
+            Assert.Equal(4, buy());
+            mine.FreePoints = 100;
+            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_BuyPvPBattleCount(), mine, server.Players));
+            Assert.Equal(5, GData.PlayerParams.m_MyPvPBattleData.bPvPCount);
+            Assert.Equal(50, mine.FreePoints);
+            PlayerLoopStandIn.Reset();
+        }
+
         // Rankings: the board lists the players the server holds, the player's own place among them.
         [Fact]
         public void RankingBoardListsTheServersPlayers()
