@@ -1143,7 +1143,7 @@ namespace GameServerStandIn
 					reviews.Add(review);
 					if (!fight)
 						continue;
-					review.cResult = (byte)(PvPAndRankings.AttackerWins(new PVP_CREATE_BATTLE { nSeed = s_Random.Next(1, int.MaxValue), cPlayerHeros = CasinoTeam(a), cDefenderHeros = CasinoTeam(d) }) ? 1 : 2);
+					review.cResult = (byte)(PvPAndRankings.AttackerWins(new PVP_CREATE_BATTLE { nSeed = s_Random.Next(1, int.MaxValue), cPlayerHeros = CasinoTeam(a), cDefenderHeros = CasinoTeam(d) }) == true ? 1 : 2);
 					next[m] = review.cResult == 1 ? a : d;
 				}
 				places = next;

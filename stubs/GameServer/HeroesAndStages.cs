@@ -369,8 +369,9 @@ namespace GameServerStandIn
 		// or with the new role's data in the session where the role is created; the items after a drink.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
-			// After a stamina drink, the player's items (the drink held one fewer).
-			if (player != null && request.ID == ProtocolID.C2M_BuyShopItem && Array.IndexOf(s_StaminaDrinks, ((C2M_BuyShopItem)request).uShopID) >= 0)
+			// After a stamina drink, the player's items (the drink held one fewer); after an article of
+			// the PvP or PvE shop or a guild survival chest, with what it gave.
+			if (player != null && (request.ID == ProtocolID.C2M_BuyShopItem && Array.IndexOf(s_StaminaDrinks, ((C2M_BuyShopItem)request).uShopID) >= 0 || request.ID == ProtocolID.C2M_BuyPvPArticle || request.ID == ProtocolID.C2M_BuyPvEArticle || request.ID == ProtocolID.C2M_PvEGetChest))
 				yield return Answer(new C2M_ReloadItemData(), player);
 			if (player == null || (request.ID != ProtocolID.C2M_LoadMainWndData && request.ID != ProtocolID.C2M_CreateRole))
 				yield break;

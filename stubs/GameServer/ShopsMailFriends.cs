@@ -50,9 +50,9 @@ namespace GameServerStandIn
 			// The PvP shop's (3) in PvP points, the random shop's (4), the PvE shop's (6) in PvE points, the
 			// casino's (9) in casino coins, items of the item table; the equipment buff draw's five groups (8)
 			// in recycling points, each giving its group's draw.
-			Goods(521, 3, 1, 1003, "Fish Oil", 100), Goods(522, 3, 1, 6177, "Awakening Seal", 500),
+			Goods(521, 3, 1, 6001, "Potion", 5), Goods(522, 3, 1, 6002, "Rank Stone", 20),
 			Goods(551, 4, 1, 6002, "Rank Stone", 20), Goods(552, 4, 1, 1003, "Fish Oil", 60),
-			Goods(531, 6, 1, 252, "Hero's Jerky", 50), Goods(532, 6, 1, 1015, "Friendship Flower", 100),
+			Goods(531, 6, 1, 6001, "Potion", 5), Goods(532, 6, 1, 1014, "Revive Stone", 30),
 			Goods(541, 9, 1, 301, "Flame Blade", 200), Goods(542, 9, 1, 303, "Flame Mail", 200),
 			Goods(561, 8, 8, 1, "Buff Draw 1", 10), Goods(562, 8, 8, 2, "Buff Draw 2", 20), Goods(563, 8, 8, 3, "Buff Draw 3", 30),
 			Goods(564, 8, 8, 4, "Buff Draw 4", 40), Goods(565, 8, 8, 5, "Buff Draw 5", 50),
@@ -649,7 +649,7 @@ namespace GameServerStandIn
 		{
 			if (player == null)
 				yield break;
-			if (request.ID == ProtocolID.C2M_DrawCardNew || request.ID == ProtocolID.C2M_DrawItem || request.ID == ProtocolID.C2M_BuyShopItem)
+			if (request.ID == ProtocolID.C2M_DrawCardNew || request.ID == ProtocolID.C2M_DrawItem || request.ID == ProtocolID.C2M_BuyShopItem || request.ID == ProtocolID.C2M_BuyPvPBattleCount || request.ID == ProtocolID.C2M_PvEChangeDef)
 			{
 				yield return HeroesAndStages.AccResData(player);
 				yield return HeroesAndStages.PointsData(player);
@@ -746,6 +746,12 @@ namespace GameServerStandIn
 			use.aAccResData = HeroesAndStages.AccResData(player);
 			Push(player, use);
 			return reply;
+		}
+
+		// The goods of that id sold in that currency (the PvP and PvE shops' articles), or null.
+		public static DB_SHOP_ITEM_DATA Article(uint id, byte currency)
+		{
+			return Array.Find(s_Goods, g => g.uShopProductID == id && g.cShopProductCurrency == currency);
 		}
 
 		public static DB_SHOP_ITEM_DATA Goods(uint id, byte currency, byte type, uint item, string name, uint price)

@@ -354,7 +354,7 @@ namespace Oblefen.Tests
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_TechDatas.Count == 0, 10), "research undone");
 			Assert.Empty(player.Techs);
-			Assert.Equal(points - GameServerStandIn.HeroesAndStages.SpecialProductPrice, player.FreePoints);
+			Assert.Equal(points - GameServerStandIn.HeroesAndStages.SpecialPrice(9004), player.FreePoints);
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
 		}
