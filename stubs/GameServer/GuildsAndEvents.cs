@@ -22,6 +22,8 @@ namespace GameServerStandIn
 			public long Gid;
 			public string Name;
 			public long Leader;
+			// The reserve leader (sub-leader), 0 when none.
+			public long Reserve;
 			public bool AutoJoin;
 			public string Recruit = string.Empty;
 			public string Bulletin = string.Empty;
@@ -42,6 +44,8 @@ namespace GameServerStandIn
 			public int Battles;
 			public int Contribution;
 			public uint MissionMap;
+			// The money other members paid to hire the player's main hero, until it is taken.
+			public int Commission;
 		}
 
 		// What a player has of the events: its boss, its blows on the wall, its points gathered, the
@@ -64,6 +68,9 @@ namespace GameServerStandIn
 
 		const int PAGE_SIZE = 20;
 		const int MONEY_TREE_PLAYS = 3;
+		const int USURP_DAYS = 7;	// how long the leader is away before the reserve leader may take over
+		const uint BATTLE_COUNT_ITEM = 1019;	// gives one more mission battle (GuildMissionWnd)
+		const byte GUILD_MEMBER_TYPE_VICELEADER = 99, GUILD_MEMBER_TYPE_LEADER = 100, GUILD_MEMBER_TYPE_MEMBER = 1;	// MemberObj.cType (GuildMemberObj)
 		const uint TECH_POINT_ITEM = 251;	// what the workshop's techs are researched with (GuildWorkShopWnd)
 		static readonly List<Guild> s_Guilds = new List<Guild>();
 		static readonly Dictionary<long, Membership> s_Memberships = new Dictionary<long, Membership>();
@@ -182,6 +189,132 @@ namespace GameServerStandIn
 						reply.memberObjs = Members(mine, members ? mine.Members : mine.Askers, players);
 						return reply;
 					}
+				case ProtocolID.C2M_ChangeMemberType:
+					{
+						// The leader (or the reserve leader, a plain member) removes a member with new
+						// type 0; the leader makes one the reserve leader (99) or a plain member.
+						C2M_ChangeMemberType req = (C2M_ChangeMemberType)request;
+						M2C_ChangeMemberType reply = new M2C_ChangeMemberType { cNewType = req.cNewType };
+						if (mine == null)
+							reply.aResult = (byte)C2M_ChangeMemberType.RESULT_TYPE.F_NO_GUILD;
+						else if (!mine.Members.Contains(req.lMemberAID) || req.lMemberAID == player.LoginID)
+							reply.aResult = (byte)C2M_ChangeMemberType.RESULT_TYPE.F_NO_MEMBER;
+						else if (mine.Leader != player.LoginID && (mine.Reserve != player.LoginID || req.cNewType != 0 || req.lMemberAID == mine.Leader))
+							reply.aResult = (byte)C2M_ChangeMemberType.RESULT_TYPE.F_NOT_LEADER;
+						else if (req.cNewType == 0)
+						{
+							Leave(mine, req.lMemberAID);
+							reply.aResult = (byte)C2M_ChangeMemberType.RESULT_TYPE.SUCCESS_KICKOUT;
+						}
+						else
+							mine.Reserve = req.cNewType == (byte)GUILD_MEMBER_TYPE_VICELEADER ? req.lMemberAID : mine.Reserve == req.lMemberAID ? 0 : mine.Reserve;
+						reply.memberObjs = mine != null ? Members(mine, mine.Members, players) : new MemberObj[0];
+						return reply;
+					}
+				case ProtocolID.C2M_SetReserveLeader:
+				case ProtocolID.C2M_RecallReserveLeader:
+					{
+						// The leader names one member its reserve leader (4: there is one already, 5: it
+						// is that one), or recalls it (4: that member is not the reserve leader).
+						bool set = request.ID == ProtocolID.C2M_SetReserveLeader;
+						long target = set ? ((C2M_SetReserveLeader)request).tarAID : ((C2M_RecallReserveLeader)request).tarAID;
+						byte result = Refusal(mine, player, target);
+						if (result == 0 && set)
+							result = (byte)(mine.Reserve == target ? 5 : mine.Reserve != 0 ? 4 : 0);
+						else if (result == 0)
+							result = (byte)(mine.Reserve != target ? 4 : 0);
+						if (result == 0)
+							mine.Reserve = set ? target : 0;
+						MemberObj[] members = mine != null ? Members(mine, mine.Members, players) : new MemberObj[0];
+						if (set)
+							return new M2C_SetReserveLeader { result = result, cMemberObjs = members };
+						return new M2C_RecallReserveLeader { result = result, cMemberObjs = members };
+					}
+				case ProtocolID.C2M_ResetLeader:
+				case ProtocolID.C2M_DoUsurpTheThrone:
+					{
+						// The leader hands the guild to a member; the reserve leader takes it from a
+						// leader who has been away for USURP_DAYS (4 before then).
+						bool reset = request.ID == ProtocolID.C2M_ResetLeader;
+						long target = reset ? ((C2M_ResetLeader)request).tarAID : player.LoginID;
+						Player leader = mine != null ? players.Find(mine.Leader) : null;
+						byte result = reset ? Refusal(mine, player, target) : (byte)(mine == null ? 1 : mine.Reserve != player.LoginID ? 2 : 0);
+						if (result == 0 && !reset && leader != null && DateTime.Now.Ticks - leader.LoginTime < TimeSpan.TicksPerDay * USURP_DAYS)
+							result = 4;
+						if (result == 0)
+						{
+							mine.Leader = target;
+							mine.Reserve = mine.Reserve == target ? 0 : mine.Reserve;
+						}
+						GuildInfo info = mine != null ? Info(mine, player, players) : new GuildInfo();
+						MemberObj[] members = mine != null ? Members(mine, mine.Members, players) : new MemberObj[0];
+						if (reset)
+							return new M2C_ResetLeader { result = result, newGuildInfo = info, cMemberObjs = members };
+						return new M2C_DoUsurpTheThrone { result = result, newGuildInfo = info, cMemberObjs = members };
+					}
+				case ProtocolID.C2M_DropGuild:
+					{
+						// A member leaves (1); the leader disbands the guild, its members all leave (0).
+						M2C_DropGuild reply = new M2C_DropGuild();
+						if (mine == null)
+							reply.aResult = (byte)C2M_DropGuild.RESULT_TYPE.F_NO_GUILD;
+						else if (mine.Leader == player.LoginID)
+						{
+							s_Guilds.Remove(mine);
+							reply.aResult = (byte)C2M_DropGuild.RESULT_TYPE.SUCCESS_DISBAND;
+						}
+						else
+						{
+							Leave(mine, player.LoginID);
+							reply.aResult = (byte)C2M_DropGuild.RESULT_TYPE.SUCCESS_EXIT;
+						}
+						return reply;
+					}
+				case ProtocolID.C2M_RenameGuild:
+					{
+						// The leader renames the guild: 1 an empty name, 3 another guild's name, 2 no guild to lead.
+						string name = ((C2M_RenameGuild)request).name;
+						M2C_RenameGuild reply = new M2C_RenameGuild();
+						if (string.IsNullOrEmpty(name))
+							reply.result = M2C_RenameGuild.BAD_NAME;
+						else if (mine == null || mine.Leader != player.LoginID)
+							reply.result = M2C_RenameGuild.ERROR;
+						else if (s_Guilds.Exists(g => g != mine && g.Name == name))
+							reply.result = M2C_RenameGuild.REPEAT;
+						else
+							reply.name = mine.Name = name;
+						return reply;
+					}
+				case ProtocolID.C2M_GetGuildCommission:
+					{
+						// The member takes the commission its hired hero earned (1: there is none).
+						M2C_GetGuildCommission reply = new M2C_GetGuildCommission();
+						Membership membership = mine != null ? Of(player) : null;
+						reply.iResult = membership == null || membership.Commission <= 0 ? 1 : 0;
+						if (reply.iResult == 0)
+						{
+							reply.iCost = membership.Commission;
+							player.Money += membership.Commission;
+							membership.Commission = 0;
+						}
+						reply.aAccResData = HeroesAndStages.AccResData(player);
+						return reply;
+					}
+				case ProtocolID.C2M_AddGuildBattleCount:
+					{
+						// An item BATTLE_COUNT_ITEM gives the member one more mission battle today.
+						M2C_AddGuildBattleCount reply = new M2C_AddGuildBattleCount();
+						List<DB_ITEM_DATA> used = mine != null ? HeroesAndItems.TakeItems(player, new uint[] { BATTLE_COUNT_ITEM }, new int[] { 1 }) : null;
+						reply.aResult = (byte)(mine == null ? 1 : used == null ? 2 : 0);
+						if (used != null)
+						{
+							Membership membership = Of(player);
+							membership.Battles = Math.Max(0, membership.Battles - 1);
+							reply.iCount = membership.Battles;
+						}
+						reply.newItemDatas = player.Items.ToArray();
+						return reply;
+					}
 				case ProtocolID.C2M_SetAutoJoinSwitch:
 					{
 						// The leader switches taking all comers on and off.
@@ -258,9 +391,9 @@ namespace GameServerStandIn
 						M2C_PlayMoneyTree reply = (M2C_PlayMoneyTree)Replies.Create(typeof(M2C_PlayMoneyTree), player);
 						Membership membership = mine != null ? Of(player) : null;
 						if (mine == null)
-							reply.aResult = 4;
+							reply.aResult = (byte)C2M_PlayMoneyTree.RESULT_TYPE.F_NO_GUILD;
 						else if (membership.MoneyTreePlays >= MONEY_TREE_PLAYS)
-							reply.aResult = 3;
+							reply.aResult = (byte)C2M_PlayMoneyTree.RESULT_TYPE.F_NOT_ENOUGH_COUNT;
 						else
 						{
 							membership.MoneyTreePlays++;
@@ -817,19 +950,42 @@ namespace GameServerStandIn
 					Progress(player, BATTLE_WIN_TIMES, 0, 1);
 				}
 			}
-			// The items a play put in the bag, which its reply only names.
+			// The items a play put in the bag, which its reply only names, and the shakes left.
 			if (player != null && request.ID == ProtocolID.C2M_PlayMoneyTree)
+			{
 				yield return new M2C_ReloadItemData { ItemData = player.Items.ToArray() };
+				yield return DailyPlays(player);
+			}
 			if (player == null || request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			yield return BasicEventData(player);
+			yield return DailyPlays(player);
+		}
+
+		// The player's daily plays: the money tree's shakes left today.
+		static M2C_GetCHVIPBounsData DailyPlays(Player player)
+		{
 			M2C_GetCHVIPBounsData bonus = new M2C_GetCHVIPBounsData();
 			bonus.CHVIPBounsData = new DB_CHVIP_BOUNS_DATA();
 			bonus.CHVIPBounsData.login_id = player.LoginID;
 			lock (s_Guilds)
 				bonus.CHVIPBounsData.nMoneyTreeTimes = MONEY_TREE_PLAYS - Of(player).MoneyTreePlays;
 			bonus.CHVIPBounsData.lResetTime = DateTime.Today.AddDays(1).Ticks;
-			yield return bonus;
+			return bonus;
+		}
+
+		// The guild's badges: the askers its leaders answer, and the others' messages since the time the
+		// player last read the board.
+		public static void Badges(Player player, long readTime, M2C_GetCountByBtnMenuWnd counts)
+		{
+			lock (s_Guilds)
+			{
+				Guild mine = s_Guilds.Find(g => g.Members.Contains(player.LoginID));
+				if (mine == null)
+					return;
+				counts.nGuildApplyCount = mine.Leader == player.LoginID || mine.Reserve == player.LoginID ? mine.Askers.Count : 0;
+				counts.nGuildMagCount = mine.Messages.FindAll(m => m.lTime > readTime && m.lAid != player.LoginID).Count;
+			}
 		}
 
 		// Every event opened a day ago, fights until six days from now and hands its rewards a day more.
@@ -851,6 +1007,21 @@ namespace GameServerStandIn
 			s_Guilds.ForEach(g => g.Askers.Remove(player.LoginID));
 			s_Memberships[player.LoginID] = new Membership();
 			Progress(player, GUILD_JOIN_TIME, 0, 1);
+		}
+
+		// A member out of the guild (and out of its reserve leader's place).
+		static void Leave(Guild guild, long id)
+		{
+			guild.Members.Remove(id);
+			if (guild.Reserve == id)
+				guild.Reserve = 0;
+		}
+
+		// Why the player can't change the rank of that member: 1 no guild, 2 not its leader, 3 no such
+		// other member; 0 when it can.
+		static byte Refusal(Guild mine, Player player, long target)
+		{
+			return (byte)(mine == null ? 1 : mine.Leader != player.LoginID ? 2 : !mine.Members.Contains(target) || target == player.LoginID ? 3 : 0);
 		}
 
 		static Membership Of(Player player)
@@ -891,6 +1062,7 @@ namespace GameServerStandIn
 			info.bMember = info.bGuild = guild.Members.Contains(viewer.LoginID);
 			info.bAsker = guild.Askers.Contains(viewer.LoginID);
 			info.bLeader = guild.Leader == viewer.LoginID;
+			info.bReserveLeader = guild.Reserve == viewer.LoginID;
 			info.bAutoJoin = guild.AutoJoin;
 			info.sRecruitBoard = guild.Recruit;
 			info.sBulletinBoard = guild.Bulletin;
@@ -923,8 +1095,10 @@ namespace GameServerStandIn
 			member.cMoneyTreeCount = (byte)membership.MoneyTreePlays;
 			member.nContribution = membership.Contribution;
 			member.iGuildBattleCount = membership.Battles;
-			// The client's member rank: 100 is the leader.
-			member.cType = (byte)(guild.Leader == player.LoginID ? 100 : 0);
+			member.iCommission = membership.Commission;
+			// The client's member rank: 100 the leader, 99 the reserve leader, 1 a member, 0 an asker.
+			member.cType = guild.Leader == player.LoginID ? GUILD_MEMBER_TYPE_LEADER : guild.Reserve == player.LoginID ? GUILD_MEMBER_TYPE_VICELEADER
+				: guild.Members.Contains(player.LoginID) ? GUILD_MEMBER_TYPE_MEMBER : (byte)0;
 			member.mainHeroDBData = MainHero(player);
 			return member;
 		}

@@ -42,6 +42,7 @@ namespace GameServerStandIn
 			Goods(501, 1, 1, 6001, "Potion", 10),
 			Goods(502, 1, 1, 6002, "Rank Stone", 30),
 			Goods(503, 1, 1, 1014, "Revive Stone", 500),
+			Goods(504, 1, 1, 1019, "Mission Ticket", 30),
 			Goods(511, 2, 2, 601, "Belis", 300),
 			Goods(512, 2, 1, 6001, "Potion", 20),
 			Goods(9013, 7, 1, SignTicket, "Sign Ticket", 50),

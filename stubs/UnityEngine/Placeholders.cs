@@ -18,7 +18,8 @@
 // and its line "self: field ..." the fields whose component sits on the object itself, and its line
 // "hidden: field ..." the fields hidden from the Inspector that the prefab still holds, and a line
 // "child.calls: Method" the message that the child's component (an NGUI tween) sends the object
-// when it is done (its eventReceiver and callWhenFinished); the lines of an array's slot that the
+// when it is done (its eventReceiver and callWhenFinished), or that its button (a UIButtonMessage
+// it adds) sends the object when pressed; the lines of an array's slot that the
 // class sizes itself name it fieldN ("m_Face0.adds: ...").
 using System;
 using System.Collections;
@@ -249,10 +250,25 @@ namespace UnityEngine
 			// The components the child's object carries besides its field's type: "child.adds: Name ...".
 			Adds(child, arrays);
 			// A GameObject the code names is, in an NGUI prefab, a touch target: it carries its collider.
-			if (isObject) { if (child.GetComponent(typeof(BoxCollider)) == null) child.AddComponent(typeof(BoxCollider)); return child; }
+			// Its button (an NGUI UIButtonMessage that it adds) sends the owner "child.calls: Method".
+			string[] calls;
+			if (isObject)
+			{
+				if (child.GetComponent(typeof(BoxCollider)) == null) child.AddComponent(typeof(BoxCollider));
+				if (arrays != null && arrays.TryGetValue("calls", out calls) && calls.Length > 0)
+					foreach (Component b in child.m_Components)
+					{
+						FieldInfo target = b.GetType().GetField("target"), function = b.GetType().GetField("functionName");
+						if (target != null && function != null)
+						{
+							target.SetValue(b, component.gameObject);
+							function.SetValue(b, calls[0]);
+						}
+					}
+				return child;
+			}
 			Component c = child.AddComponent(ft);
 			// The message the component sends its owner when it is done: "child.calls: Method".
-			string[] calls;
 			if (arrays != null && arrays.TryGetValue("calls", out calls) && calls.Length > 0)
 			{
 				FieldInfo receiver = ft.GetField("eventReceiver"), message = ft.GetField("callWhenFinished");

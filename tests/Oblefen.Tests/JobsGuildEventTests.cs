@@ -345,9 +345,135 @@ namespace Oblefen.Tests
             MainScreen.self.OpenGuildWnd();
             PressLater(GeneralWnd<GuildWnd_Ver2>.m_Self.m_GuildMoneyTreeBtn);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildMoneyTreeWnd>.m_Self != null, 10), "money tree");
-            PressLater(GeneralWnd<GuildMoneyTreeWnd>.m_Self.gameObject);
-            PressLater(Find<AlertYesNo>().m_OK);
+            GuildMoneyTreeWnd tree = GeneralWnd<GuildMoneyTreeWnd>.m_Self;
+            ShakeTree(tree);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(251) == points + 5, 10), "tech points");
+
+            // Shaken until no shake is left, the count shown falls with each; the next is refused.
+            for (int left = GData.PlayerParams.m_CHVIPBounsData.nMoneyTreeTimes; left >= 0; left--)
+            {
+                Assert.True(m_Client.RunUntil(() => tree.m_RemainTimes.text == string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5496), left), 15), "shakes left " + left);
+                ShakeTree(tree);
+            }
+            Assert.True(m_Client.RunUntil(() => GData.m_MainPanel.GetComponentsInChildren<AlertWnd>().Any(a => a.m_Text.text == TELRELIN.GameData._STRINGDATA_.GetString(5494)), 10), "no shakes left");
+        }
+
+        // A shake of the money tree, asked once the last one has played and its note is closed, and
+        // confirmed.
+        void ShakeTree(GuildMoneyTreeWnd tree)
+        {
+            Assert.True(m_Client.RunUntil(() =>
+            {
+                if (Find<AlertWnd>() != null)
+                    m_Client.Press(Find<AlertWnd>().m_OK);
+                else if (Find<AlertYesNo>() == null)
+                    m_Client.Press(tree.gameObject);
+                return Find<AlertYesNo>() != null;
+            }, 20), "shake asked");
+            PressLater(Find<AlertYesNo>().m_OK);
+        }
+
+        // A member the server takes in (asked and accepted as the guild windows send it), with a
+        // rank-10 main hero, whose ball shows all its rank effects.
+        GameServerStandIn.Player Member(string account)
+        {
+            GameServerStandIn.Player pal = m_Client.Server.Players.Login(account);
+            pal.CreateRole(account, 2, 1103, m_Client.Server.Players.NextID());
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_GuildAsk { lGid = GData.PlayerParams.m_GuildInfo.lGid }, pal, m_Client.Server.Players);
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_ReplyGuildRecruit { lAskerAID = pal.LoginID, cReplyType = (byte)C2M_ReplyGuildRecruit.REPLY_TYPE.AGREE }, Player(), m_Client.Server.Players);
+            return pal;
+        }
+
+        // The member's row in the member window, touched as a finger does (GuildMemberObj's press),
+        // and the menu button of that index answered yes.
+        void MemberMenu(string name, int button)
+        {
+            MainScreen.self.OpenGuildMember();
+            Assert.True(m_Client.RunUntil(() => Find<GuildMemberObj>() != null && GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().Any(o => o.m_MemberName.text == name), 10), "member " + name);
+            m_Client.RunFor(1.2);
+            GameObject row = GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().First(o => o.m_MemberName.text == name).gameObject;
+            row.GetComponent<UIEventListener>().onPress(row, true);
+            row.GetComponent<UIEventListener>().onPress(row, false);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<SocialMenuWnd>.m_Self != null, 10), "member menu");
+            PressLater(GeneralWnd<SocialMenuWnd>.m_Self.m_Btns[button].gameObject);
+            PressLater(Find<AlertYesNo>().m_OK);
+        }
+
+        string RankOf(string name)
+        {
+            GuildMemberObj row = GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().FirstOrDefault(o => o.m_MemberName.text == name);
+            return row == null ? null : row.m_GuildRankTitle.text;
+        }
+
+        // Job 13: a member is listed by name; the leader's member menu makes it the reserve leader,
+        // recalls it, and removes it from the guild.
+        [Fact]
+        public void GuildMemberIsMadeReserveLeaderRecalledAndRemoved()
+        {
+            JoinGuild();
+            GameServerStandIn.Player pal = Member("Mate");
+            string member = TELRELIN.GameData._STRINGDATA_.GetString(0x1b6c), reserve = TELRELIN.GameData._STRINGDATA_.GetString(0x1b80);
+
+            MemberMenu("Mate", 3);
+            Assert.True(m_Client.RunUntil(() => RankOf("Mate") == reserve, 10), "reserve leader");
+            MemberMenu("Mate", 3);
+            Assert.True(m_Client.RunUntil(() => RankOf("Mate") == member, 10), "recalled");
+            MemberMenu("Mate", 1);
+            Assert.True(m_Client.RunUntil(() => RankOf("Mate") == null && RankOf("Shopper") != null, 10), "removed");
+            // 1: the removed member has no guild to enter.
+            Assert.Equal(1, ((M2C_EnterGuild)GameServerStandIn.GuildsAndEvents.Answer(new C2M_EnterGuild(), pal, m_Client.Server.Players)).aResult);
+        }
+
+        // Job 13: the leader hands the guild to a member and leaves it; the new leader's list no
+        // longer holds it, and the new leader disbands the guild.
+        [Fact]
+        public void LeaderHandsTheGuildOverAndLeaves()
+        {
+            JoinGuild();
+            GameServerStandIn.Player heir = Member("Heir");
+            MemberMenu("Heir", 2);
+            Assert.True(m_Client.RunUntil(() => !GData.PlayerParams.m_GuildInfo.bLeader && RankOf("Heir") == TELRELIN.GameData._STRINGDATA_.GetString(0x1b6b), 10), "handed over");
+            PressLater(GeneralWnd<GuildMemberWnd>.m_Self.m_DropGuildBtn.gameObject);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_GuildInfo.lGid == 0, 10), "left");
+
+            M2C_GetMemberList list = (M2C_GetMemberList)GameServerStandIn.GuildsAndEvents.Answer(new C2M_GetMemberList { aMemberType = 1 }, heir, m_Client.Server.Players);
+            Assert.Equal(new[] { "Heir" }, list.memberObjs.Select(m => m.pName).ToArray());
+            Assert.Equal(0, ((M2C_DropGuild)GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), heir, m_Client.Server.Players)).aResult);
+        }
+
+        // Job 13: a merged guild's leader renames it in the guild window (the rename button shows for
+        // such a guild); the guild list then finds it by its new name.
+        [Fact]
+        public void MergedGuildIsRenamed()
+        {
+            JoinGuild();
+            GData.PlayerParams.m_GuildInfo.flag |= GuildInfo.FLAG_MERGE_RENAME;
+            MainScreen.self.OpenGuildWnd();
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildWnd_Ver2>.m_Self != null && GeneralWnd<GuildWnd_Ver2>.m_Self.m_Rename.activeSelf, 10), "rename button");
+            PressLater(GeneralWnd<GuildWnd_Ver2>.m_Self.m_Rename);
+            InputWnd input = GeneralWnd<GuildWnd_Ver2>.m_Self.m_InputRenameWnd;
+            Assert.True(input != null, "name window");
+            input.m_Input.text = "Tigers";
+            PressLater(input.m_OK);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildWnd_Ver2>.m_Self.m_GuildName.text == "Tigers", 10), "renamed");
+            M2C_GetGuildList found = (M2C_GetGuildList)GameServerStandIn.GuildsAndEvents.Answer(new C2M_GetGuildList { pFilterStr = "Tigers" }, Player(), m_Client.Server.Players);
+            Assert.Single(found.guildInfo);
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_RenameGuild { name = "Lions" }, Player(), m_Client.Server.Players);
+            GData.PlayerParams.m_GuildInfo.pName = "Lions";
+        }
+
+        // Job 13: a won mission's report shows the exp and money the mission map gives.
+        [Fact]
+        public void WonMissionReportShowsItsExpAndMoney()
+        {
+            JoinGuild();
+            NetworkTask.PostPacket(new C2M_GuildCreateBattle { uMapID = 3001001, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L } });
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "mission battle");
+            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
+            Assert.Equal("100", MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_PlayerMoney.text);
+            Assert.Equal("10", MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_PlayerExp.text);
         }
 
         // Job 14: joining a guild clears its quest; claimed, it gives its money and an achievement
