@@ -153,6 +153,8 @@ namespace GameServerStandIn
 				Log(server, "!! cannot pack " + reply.GetType().Name + ": " + e.Message);
 				return;
 			}
+			foreach (ProtocolBase push in ShopsMailFriends.Before(request, endpoint.PrivateObject as Player))
+				Send(server, endpoint, push);
 			NetworkError sent = endpoint.SendProtocol(reply);
 			Log(server, "-> " + reply.GetType().Name + (sent == NetworkError.Success ? string.Empty : " (not sent: " + sent + ")"));
 			// What the server sends on its own after that reply.

@@ -63,7 +63,8 @@ namespace GameServerStandIn
 		static readonly Dictionary<Player, List<DB_MAIL>> s_Mails = new Dictionary<Player, List<DB_MAIL>>();
 		static long s_NextMailID = 1;
 		const int MailCost = 100;
-		// Each player's gift box; a new player finds two gifts in it.
+		// Each player's gift box; a new player finds two gifts in it. The window shows ten a page.
+		const int GiftBoxPage = 10;
 		static readonly Dictionary<Player, List<DB_GIFTBOX_DATA>> s_GiftBoxes = new Dictionary<Player, List<DB_GIFTBOX_DATA>>();
 		// Each player's friend entries: the other player and its state (DB_FRIEND_DATA.AID_UNACCEPT:
 		// asked, FAID_UNACCEPT: asked by the other, FRIEND).
@@ -273,27 +274,51 @@ namespace GameServerStandIn
 					reply.aPointsData = HeroesAndStages.PointsData(player);
 					return reply;
 				}
+			case ProtocolID.C2M_DeleteMail:
+				{
+					// The mails asked go, but for those whose gift is not taken yet (canNotDelete).
+					long[] ids = ((C2M_DeleteMail)request).lMaiIDs ?? new long[0];
+					M2C_DeleteMail reply = new M2C_DeleteMail();
+					lock (s_Mails)
+					{
+						reply.canNotDelete = Mails(player).Exists(m => Array.IndexOf(ids, m.lID) >= 0 && m.cType == 1 && !m.bIsGet);
+						Mails(player).RemoveAll(m => Array.IndexOf(ids, m.lID) >= 0 && !(m.cType == 1 && !m.bIsGet));
+					}
+					return reply;
+				}
+			case ProtocolID.C2M_GetCountByBtnMenuWnd:
+				{
+					// The main window's badges: unread mails, gifts, and the guild's askers and new messages.
+					M2C_GetCountByBtnMenuWnd reply = new M2C_GetCountByBtnMenuWnd();
+					lock (s_Mails)
+						reply.nNewMailCount = Mails(player).FindAll(m => !m.bIsRead).Count;
+					lock (s_GiftBoxes)
+						reply.nNewGiftCount = GiftBox(player).Count;
+					GuildsAndEvents.Badges(player, ((C2M_GetCountByBtnMenuWnd)request).lIsReadTime, reply);
+					return reply;
+				}
 			case ProtocolID.C2M_LoadGiftBoxList:
 				{
+					// The page asked for (GiftBoxPage gifts a page, from 1) and the number of gifts.
 					M2C_LoadGiftBoxList reply = new M2C_LoadGiftBoxList();
 					lock (s_GiftBoxes)
 					{
 						reply.iTotalCount = GiftBox(player).Count;
-						reply.cGiftBoxDatas = GiftBox(player).ToArray();
+						reply.cGiftBoxDatas = GiftPage(player, ((C2M_LoadGiftBoxList)request).nPage).ToArray();
 					}
 					return reply;
 				}
 			case ProtocolID.C2M_GetGiftBox:
 				{
-					// One gift by its id, or (id 0) every gift of the box; 1 answers a gift that is gone.
-					long id = ((C2M_GetGiftBox)request).lID;
+					// One gift by its id, or (id 0) every gift of the page shown; 1 answers a gift that is gone.
+					C2M_GetGiftBox req = (C2M_GetGiftBox)request;
 					M2C_GetGiftBox reply = new M2C_GetGiftBox();
 					List<DB_GIFTBOX_DATA> taken;
 					lock (s_GiftBoxes)
 					{
-						taken = GiftBox(player).FindAll(g => id == 0 || g.lID == id);
+						taken = req.lID == 0 ? GiftPage(player, req.nPage) : GiftBox(player).FindAll(g => g.lID == req.lID);
 						GiftBox(player).RemoveAll(g => taken.Contains(g));
-						reply.cGiftBoxDatas = GiftBox(player).ToArray();
+						reply.cGiftBoxDatas = GiftPage(player, req.nPage).ToArray();
 					}
 					reply.bResult = (byte)(taken.Count == 0 ? 1 : 0);
 					foreach (DB_GIFTBOX_DATA gift in taken)
@@ -489,8 +514,7 @@ namespace GameServerStandIn
 
 		// What the server sends on its own after a reply: once the main screen is up (its first
 		// request, which every player's main screen sends), the player's shop flags (its random shop
-		// closed: no close time yet); after a draw or a purchase, the player's money and points, and
-		// after a draw its flags.
+		// closed: no close time yet); after a draw or a purchase, the player's money and points.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
 			if (player == null)
@@ -500,14 +524,20 @@ namespace GameServerStandIn
 				yield return HeroesAndStages.AccResData(player);
 				yield return HeroesAndStages.PointsData(player);
 			}
-			if (request.ID == ProtocolID.C2M_DrawCardNew)
-				yield return player.SelfData();
 			if (request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			M2C_GetShopFlag flags = new M2C_GetShopFlag();
 			flags.DbShopFlag = new DB_SHOP_FLAG();
 			flags.DbShopFlag.lAccID = player.LoginID;
 			yield return flags;
+		}
+
+		// What the server sends before its reply: after a draw, the player's flags (the free draw
+		// taken), which the draw window reads when the reply redraws its pools.
+		public static IEnumerable<ProtocolBase> Before(ProtocolBase request, Player player)
+		{
+			if (player != null && request.ID == ProtocolID.C2M_DrawCardNew)
+				yield return player.SelfData();
 		}
 
 		// What is waiting to be sent to the player on its own (taken once).
@@ -765,6 +795,14 @@ namespace GameServerStandIn
 				list.Add(new DB_GIFTBOX_DATA { lID = 2, lAID = player.LoginID, lCTime = DateTime.Now.Ticks, uPicID = 6002, pContent = "Charm gift", iCharm = 400, uItemIDs = "{\"6002\":1}" });
 			}
 			return list;
+		}
+
+		// The gifts of one page of the box (from 1), as GiftBoxWnd shows them.
+		static List<DB_GIFTBOX_DATA> GiftPage(Player player, int page)
+		{
+			List<DB_GIFTBOX_DATA> box = GiftBox(player);
+			int skip = Math.Min(box.Count, Math.Max(0, page - 1) * GiftBoxPage);
+			return box.GetRange(skip, Math.Min(GiftBoxPage, box.Count - skip));
 		}
 
 		static List<DB_MSG_DATA> Messages(long type)

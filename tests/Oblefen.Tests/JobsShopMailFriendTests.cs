@@ -308,6 +308,59 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => Array.Exists(wnd.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.gameObject.activeSelf), 10), "mail listed");
 		}
 
+		// Job 11: a mail from another player makes the gift box's mail badge show; read and
+		// deleted in the mail window, it is gone from the list the window asks for anew.
+		[Fact]
+		public void MailIsBadgedReadAndDeleted()
+		{
+			GameServerStandIn.Player pal = m_Client.Server.Players.Login("jobs-mailer");
+			pal.CreateRole("Mailer", 2, 1001, m_Client.Server.Players.NextID());
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_SendMail { lFAid = GData.PlayerParams.m_SelfData.login_id, pTitle = "Bye", pContent = "delete me" }, pal, m_Client.Server.Players);
+			MainScreen.self.OpenMainWnd();
+			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
+			Assert.True(m_Client.RunUntil(() => CountObj.g_CountObjList.ContainsKey(CountObj.CountType.GIFT_BOX_MAIL), 10), "new mail badge");
+
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_MailBtn);
+			MailWnd mail = MainScreen.self.m_MailWnd;
+			Assert.True(m_Client.RunUntil(() => mail != null && Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye"), 10), "mail listed");
+			m_Client.RunFor(1);
+			m_Client.Press(Array.Find(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye").gameObject);
+			Assert.True(m_Client.RunUntil(() => mail.m_MailRead.m_Title.text == "Bye", 10), "mail read");
+			m_Client.RunFor(0.5);
+			m_Client.Press(mail.m_MailRead.m_Delete);
+			Assert.True(m_Client.RunUntil(() => !Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye" && m.lMailID != 0), 10), "mail deleted");
+		}
+
+		// Job 9: a new player's free draw is shown free and charged nothing; the window then shows the
+		// draw's price, and the next draw is charged it.
+		[Fact]
+		public void FreeDrawIsTakenOnceAndThenPriced()
+		{
+			long flag = (long)PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD;
+			ServerPlayer().Flag &= ~flag;
+			GData.PlayerParams.m_SelfData.lFlag &= ~flag;
+			try
+			{
+				DrawCardObj heroPool = Array.Find(OpenDrawWindow().m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 0);
+				Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(1279), heroPool.m_DrawPrice.text);
+				int heroes = GData.PlayerParams.m_HeroDatas.Count, money = ServerPlayer().Money;
+				m_Client.Press(heroPool.m_DrawCardBtn);
+				Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count == heroes + 1, 20), "free draw");
+				heroPool = Array.Find(GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 0);
+				Assert.Equal(heroPool.m_DrawcardDataEx.drawcardSchedule.onedrawPrice.ToString(), heroPool.m_DrawPrice.text);
+				Assert.Equal(money, ServerPlayer().Money);
+			}
+			finally
+			{
+				ServerPlayer().Flag |= flag;
+				GData.PlayerParams.m_SelfData.lFlag |= flag;
+				if (DrawCardAnim.self != null)
+					UnityEngine.Object.DestroyImmediate(DrawCardAnim.self.gameObject);
+				GeneralWnd<DrawCardWnd_New>.m_Self.CloseDrawAnim();
+			}
+		}
+
 		// Job 12: the hero's message board opens with the server's messages; a posted message comes
 		// back from the server and is listed.
 		[Fact]
