@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
+using TELRELIN.Battle;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -59,7 +60,32 @@ namespace GameServerStandIn
 					SpendAP(player, Int(Row("map.xml", req.uMapID), "cost_ap"));
 					reply.accResData = AccResData(player);
 					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null);
+					player.StageHeroes = reply.RightHeros;
 					return reply;
+				}
+			case ProtocolID.C2M_BattleRebirth:
+				{
+					// The defeated party revived at the command count the client sends (BattleWnd.RequestReBirth): by a
+					// Revive Stone when one is held, else at the revive's special product price in points, as the
+					// client's prompt offers it; with neither the battle is refused.
+					C2M_BattleRebirth req = (C2M_BattleRebirth)request;
+					List<DB_ITEM_DATA> stone = HeroesAndItems.TakeItems(player, new uint[] { ReviveStone }, new int[] { 1 });
+					int price = SpecialPrice(Revive);
+					if (stone == null && player.FreePoints < price)
+						return new M2C_BattleError { cResult = (byte)M2C_BattleError.BATTLE_ERROR_TYPE.F_DATA_ERROR };
+					if (stone == null)
+						player.FreePoints -= price;
+					return new M2C_BattleRebirth { nThCmd = req.nThCmd, UpdateItem = (stone ?? new List<DB_ITEM_DATA>()).ToArray() };
+				}
+			case ProtocolID.C2M_AutoBattle:
+				{
+					// A cleared stage skipped (BattleWnd.RequestAutoBattle): the server plays its battle out from the
+					// client's seed with the heroes it was made with, and answers as the client's verification of
+					// that result, whose reply shows the battle's report.
+					C2M_AutoBattle req = (C2M_AutoBattle)request;
+					if (!Maps(player).ContainsKey(req.uMapID))
+						return new M2C_BattleError { cResult = (byte)M2C_BattleError.BATTLE_ERROR_TYPE.F_DATA_ERROR };
+					return Answer(new C2M_VerifyBattle { uMapID = req.uMapID, nSeed = req.nSeed, bWin = StageWon(req.nSeed, req.uMapID, player.StageHeroes ?? PartyHeroes(player, null)) }, player);
 				}
 			case ProtocolID.C2M_VerifyBattle:
 				{
@@ -95,6 +121,8 @@ namespace GameServerStandIn
 						// The rank-up lesson's gift (MainWnd starts the lesson from level 5), given as the player reaches it.
 						if (level < 5 && player.Level >= 5 && (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) == 0)
 							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { GiveItem(player, TELRELIN.GameData._NEWHAND_.RankUpPresentItemID, 1) }.ToArray();
+						if (UpgradeGift(player, level) != null)
+							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { UpgradeGift(player, level) }.ToArray();
 					}
 					if (req.bWin)
 					{
@@ -166,8 +194,9 @@ namespace GameServerStandIn
 					reply.nAddPlayerExp = Int(row, "player_exp") * count;
 					reply.nAddMoney = Int(row, "money") * count;
 					reply.nAddMeltingPotExp = Int(row, "meltingpot_exp") * count;
+					int level = player.Level;
 					Reward(player, reply.nAddPlayerExp, reply.nAddMoney, reply.nAddMeltingPotExp);
-					reply.addRewardItems = new DB_ITEM_DATA[] { ticket };
+					reply.addRewardItems = UpgradeGift(player, level) == null ? new DB_ITEM_DATA[] { ticket } : new DB_ITEM_DATA[] { ticket, UpgradeGift(player, level) };
 					reply.accResData = AccResData(player);
 					return reply;
 				}
@@ -212,7 +241,17 @@ namespace GameServerStandIn
 			}
 		}
 
-		static ref long s_NextItemID { get { return ref PlayerStore.Kept("HeroesAndStages.NextItemID", () => new Held<long> { Value = 1000000000 }).Value; } }
+		// The equipment lesson's gifts of reinforcement stones (MainWnd starts the lesson from level 25),
+		// given as the player reaches it (and found again by the caller in the same reply).
+		static DB_ITEM_DATA UpgradeGift(Player player, int levelBefore)
+		{
+			uint gift = TELRELIN.GameData._NEWHAND_.EquipUpgradePresentItemID;
+			if (levelBefore >= 25 || player.Level < 25 || (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP) != 0)
+				return null;
+			return player.Items.Find(i => i.uXID == gift) ?? GiveItem(player, gift, 3);
+		}
+
+				static ref long s_NextItemID { get { return ref PlayerStore.Kept("HeroesAndStages.NextItemID", () => new Held<long> { Value = 1000000000 }).Value; } }
 
 		// The item added to the player's stack of that item (a new one when it has none); the stack
 		// as the client updates it.
@@ -271,9 +310,58 @@ namespace GameServerStandIn
 			return row != null && int.TryParse(row.GetAttribute(column), out value) ? value : 0;
 		}
 
-		// The products bought with points that the client finds by id (the hero slot 9003, the battle revive 9005, the item slot 211,
-		// the stamina drinks 101 to 103 of the AP recovery window, the daily gift's sign ticket 9013).
-		static readonly uint[] s_SpecialProducts = { 9003, 9005, 211, 101, 102, 103, 9013 };
+		// The products that the client finds by id (GetSpecialProduct), each as ShopsMailFriends.Goods(id, currency, effect
+		// type, what one gives, name, price): currency 1 points, 5 money, 6 PvE points; effect 1 an item (of the item table),
+		// 5 and 6 hero and item slots (the slots one adds), 4 a service. The draw prices are the draw pools' own.
+		static readonly DB_SHOP_ITEM_DATA[] s_SpecialProducts =
+		{
+			ShopsMailFriends.Goods(101, 1, 1, 101, "Stamina Drink 10", SpecialProductPrice),	// the AP recovery window's drinks
+			ShopsMailFriends.Goods(102, 1, 1, 102, "Stamina Drink 50", SpecialProductPrice),
+			ShopsMailFriends.Goods(103, 1, 1, 103, "Stamina Drink 999", SpecialProductPrice),
+			ShopsMailFriends.Goods(201, 1, 5, 5, "Hero Slots", 50),	// the hero and item slot purchases, 5 slots each
+			ShopsMailFriends.Goods(202, 1, 5, 5, "Hero Slots", 50),
+			ShopsMailFriends.Goods(211, 1, 6, 5, "Item Slots", 50),
+			ShopsMailFriends.Goods(212, 1, 6, 5, "Item Slots", 50),
+			ShopsMailFriends.Goods(9003, 1, 5, 5, "Hero Slots", 50),
+			ShopsMailFriends.Goods(5001, 1, 4, 0, "Melting Pot", 10),
+			ShopsMailFriends.Goods(6002, 1, 4, 0, "Adventure Finish", 20),
+			ShopsMailFriends.Goods(9001, 1, 4, 0, "Point Draw", 100),	// the hero pool's single and ten draw, the item pool's
+			ShopsMailFriends.Goods(9002, 1, 4, 0, "Point Draw x10", 500),
+			ShopsMailFriends.Goods(9010, 1, 4, 0, "Item Draw", 50),
+			ShopsMailFriends.Goods(9011, 1, 4, 0, "Item Draw x10", 250),
+			ShopsMailFriends.Goods(9004, 1, 4, 0, "Workshop", 50),
+			ShopsMailFriends.Goods(9005, 1, 1, 1014, "Revive", 50),	// the battle revive, in points or a Revive Stone
+			ShopsMailFriends.Goods(9006, 1, 4, 0, "Explode", 20),
+			ShopsMailFriends.Goods(9007, 5, 4, 0, "Explode", 1000),
+			ShopsMailFriends.Goods(9008, 1, 4, 0, "Main Hero Change", 100),
+			ShopsMailFriends.Goods(9012, 5, 4, 0, "Awakening", 1000),
+			ShopsMailFriends.Goods(9013, 1, 1, 253, "Sign Ticket", 50),
+			ShopsMailFriends.Goods(9100, 4, 1, 6002, "Blessing Gift", 0),	// the random shop's gifts for 30 points of each
+			ShopsMailFriends.Goods(9101, 4, 1, 1014, "Lucky Gift", 0),
+			ShopsMailFriends.Goods(9201, 6, 4, 0, "Party Alert", 10),
+			ShopsMailFriends.Goods(9202, 1, 4, 0, "PvP Battles", 20),
+			ShopsMailFriends.Goods(9203, 5, 4, 0, "Defense Change", 100),	// the PvE defense change by wave, in money and points
+			ShopsMailFriends.Goods(9204, 5, 4, 0, "Defense Change", 200),
+			ShopsMailFriends.Goods(9205, 5, 4, 0, "Defense Change", 300),
+			ShopsMailFriends.Goods(9206, 5, 4, 0, "Defense Change", 400),
+			ShopsMailFriends.Goods(9207, 5, 4, 0, "Defense Change", 500),
+			ShopsMailFriends.Goods(9208, 5, 4, 0, "Defense Change", 600),
+			ShopsMailFriends.Goods(9209, 5, 4, 0, "Defense Change", 700),
+			ShopsMailFriends.Goods(9210, 1, 4, 0, "Defense Change", 10),
+			ShopsMailFriends.Goods(9211, 1, 4, 0, "Defense Change", 20),
+			ShopsMailFriends.Goods(9212, 1, 4, 0, "Defense Change", 30),
+			ShopsMailFriends.Goods(9213, 1, 4, 0, "Defense Change", 40),
+			ShopsMailFriends.Goods(9214, 1, 4, 0, "Defense Change", 50),
+			ShopsMailFriends.Goods(9215, 1, 4, 0, "Defense Change", 60),
+			ShopsMailFriends.Goods(9216, 1, 4, 0, "Defense Change", 70),
+			ShopsMailFriends.Goods(9501, 1, 4, 0, "Point Rally AP", 50),	// the events' AP, the magic wall's skill point
+			ShopsMailFriends.Goods(9601, 1, 4, 0, "Boss AP", 50),
+			ShopsMailFriends.Goods(9602, 1, 4, 0, "Magic Wall AP", 50),
+			ShopsMailFriends.Goods(9603, 1, 4, 0, "Skill Point", 20),
+			ShopsMailFriends.Goods(9604, 1, 4, 0, "Story B", 50),	// the trial tower's second story
+			ShopsMailFriends.Goods(9721, 1, 4, 0, "Keep Bonus", 30),	// the equipment change's kept bonus, the equipment window's
+			ShopsMailFriends.Goods(9722, 1, 4, 0, "Equipment", 20),
+		};
 		static readonly uint[] s_StaminaDrinks = { 101, 102, 103 };
 		const int SpecialProductPrice = 50;
 
@@ -281,28 +369,55 @@ namespace GameServerStandIn
 		// or with the new role's data in the session where the role is created; the items after a drink.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
-			// After a stamina drink, the player's items (the drink held one fewer).
-			if (player != null && request.ID == ProtocolID.C2M_BuyShopItem && Array.IndexOf(s_StaminaDrinks, ((C2M_BuyShopItem)request).uShopID) >= 0)
+			// After a stamina drink, the player's items (the drink held one fewer); after an article of
+			// the PvP or PvE shop or a guild survival chest, with what it gave.
+			if (player != null && (request.ID == ProtocolID.C2M_BuyShopItem && Array.IndexOf(s_StaminaDrinks, ((C2M_BuyShopItem)request).uShopID) >= 0 || request.ID == ProtocolID.C2M_BuyPvPArticle || request.ID == ProtocolID.C2M_BuyPvEArticle || request.ID == ProtocolID.C2M_PvEGetChest))
 				yield return Answer(new C2M_ReloadItemData(), player);
 			if (player == null || (request.ID != ProtocolID.C2M_LoadMainWndData && request.ID != ProtocolID.C2M_CreateRole))
 				yield break;
 			M2C_GetShopProduct products = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
 			products.ProductType = 7;	// the client's ShopProductType.SpecialProduct
 			List<DB_SHOP_ITEM_DATA> special = new List<DB_SHOP_ITEM_DATA>();
-			foreach (uint id in s_SpecialProducts)
+			foreach (DB_SHOP_ITEM_DATA product in s_SpecialProducts)
 			{
 				DB_SHOP_ITEM_DATA item = (DB_SHOP_ITEM_DATA)Replies.Create(typeof(DB_SHOP_ITEM_DATA), player);
-				item.uShopProductID = id;
-				item.uShopProductPrice = SpecialProductPrice;
-				// Its name as the item table calls it (the stamina drinks), for the prompts that name it.
-				if (Row("item.xml", id) != null)
-					item.pShopProductName = Row("item.xml", id).GetAttribute("name");
+				item.uShopProductID = product.uShopProductID;
+				item.uShopProductPrice = item.uShopProductOriginalPrice = product.uShopProductPrice;
+				item.uShopItemID = product.uShopItemID;
+				item.cShopProductType = product.cShopProductType;
+				// Its name as the item table calls what it gives, for the prompts that name it.
+				item.pShopProductName = product.cShopProductType == 1 && Row("item.xml", product.uShopItemID) != null ? Row("item.xml", product.uShopItemID).GetAttribute("name") : product.pShopProductName;
 				item.uShopProductLimit = 10;
-				item.cShopProductCurrency = (byte)DB_SHOP_ITEM_DATA.Currency.POINTS;
+				item.cShopProductCurrency = product.cShopProductCurrency;
 				special.Add(item);
 			}
 			products.specialProducts = special.ToArray();
 			yield return products;
+		}
+
+		// The price of a special product (in its currency).
+		public static int SpecialPrice(uint id)
+		{
+			return (int)Array.Find(s_SpecialProducts, p => p.uShopProductID == id).uShopProductPrice;
+		}
+
+		const uint Revive = 9005;
+		const uint ReviveStone = 1014;
+
+		// A stage's battle as the client plays it (BattleWnd.OpenBattle and its Update): the party at its places
+		// against the map's waves, the acting team's hero attacking on each pass until the battle ends.
+		static bool StageWon(int seed, uint mapID, CHeroData[] heroes)
+		{
+			HeroesAndItems.LoadTables();
+			BattleCalc.isBossFight = false;
+			BattleCalc.ReSetSpecialSkill();
+			PvPAndRankings.PvPBattle battle = new PvPAndRankings.PvPBattle();
+			CHero[] party = Array.ConvertAll(heroes, h => new CHero(h, BattleCalc.TeamIndex(false)));
+			if (!battle.StartNewMapBattle(seed, mapID, party, 0f, new byte[0]))
+				return false;
+			for (int step = 0; battle.bActive && step < 100000; step++)
+				battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, battle.cActTeam, battle.SearchToAct(battle.cActTeam)));
+			return battle.Won;
 		}
 
 		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).
@@ -371,6 +486,8 @@ namespace GameServerStandIn
 			data.nCasinoCoin = player.CasinoCoin;
 			data.nCharm = player.Charm;
 			data.nRecyclingPoint = player.RecyclingPoint;
+			data.nLink = player.Link;
+			data.nLinkBox = player.LinkBox;
 			data.lLastAPTime = player.LastAPTime;
 			return data;
 		}

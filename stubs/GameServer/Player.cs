@@ -29,6 +29,11 @@ namespace GameServerStandIn
 		public int MeltingPotExp = 10000;
 		public int Charm;
 		public int RecyclingPoint;
+		// The link points the player has, those friends' gifts put in its link box, and its share
+		// record (the shares rewarded; null before the first).
+		public int Link;
+		public int LinkBox;
+		public DB_FBShare_DATA Share;
 		// The princess's interactions used today, her feelings for the heroes and the techs researched.
 		public int Interactive;
 		public List<DB_HERO_FEELING> Feelings = new List<DB_HERO_FEELING>();
@@ -40,6 +45,11 @@ namespace GameServerStandIn
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();
+		// The heroes of the stage battle made last, that a skip of it plays out.
+		public CHeroData[] StageHeroes;
+		// The adventures under way, each with its finish time, and the event codes used (AdventuresAndPrincess).
+		public List<DB_ADVANTURE_DATA> Adventures = new List<DB_ADVANTURE_DATA>();
+		public List<string> UsedCodes = new List<string>();
 
 		public M2C_SelfData SelfData()
 		{
@@ -62,6 +72,8 @@ namespace GameServerStandIn
 			data.nCasinoCoin = CasinoCoin;
 			data.nCharms = Charm;
 			data.nRecyclingPoint = RecyclingPoint;
+			data.nLink = Link;
+			data.nLinkBox = LinkBox;
 			data.iInteractive = Interactive;
 			data.pAccount = Account;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
@@ -79,6 +91,7 @@ namespace GameServerStandIn
 			data.uHeroPicIDs = ShopsMailFriends.HeroPics(this);
 			data.FriendDatas = ShopsMailFriends.FriendDatas(this);
 			data.AchievementDatas = Achievements.ToArray();
+			data.AdvantureDatas = AdventuresAndPrincess.Sent(this);
 			return data;
 		}
 

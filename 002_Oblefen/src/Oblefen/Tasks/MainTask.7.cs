@@ -134,6 +134,9 @@ namespace Oblefen.Tasks
 		{
 			M2C_GetVitem recv = new M2C_GetVitem();
 			recv.Unpack(protocol.Data);
+			// The code's result (C2M_SendVitemCardno.RESULT) in its own words, the event and its item named on success.
+			_ITEMDATA_ item = _GAMEDATA_<uint, _ITEMDATA_>.GetData(recv.uVitemID);
+			SendNote(string.Format(_STRINGDATA_.GetString(21030u + recv.cSendVitemCardnoResult), recv.pEventName, item != null ? item.pName : string.Empty));
 		}
 
 		public void M2C_GetEventVitem(ProtocolBase protocol)
@@ -267,6 +270,10 @@ namespace Oblefen.Tasks
 				UpdateItems(recv.dbItemDatas);
 			}
 			ReFreshUIData();
+			if (GeneralWnd<EquipUpgradeWnd2>.m_Self != null)
+			{
+				GeneralWnd<EquipUpgradeWnd2>.m_Self.ShowResult(recv);
+			}
 		}
 
 		public void M2C_CombineItem(ProtocolBase protocol)
@@ -326,6 +333,12 @@ namespace Oblefen.Tasks
 			ReFreshUIData();
 			if (MainScreen.self.m_AdvantureWnd != null)
 			{
+				// The slots sent out show their adventure under way.
+				foreach (DB_ADVANTURE_DATA data in recv.AdvantureDBDatas)
+				{
+					MainScreen.self.m_AdvantureWnd.AdvantureList[data.cAdvantureIndex].m_AdvantureDBData = data;
+					MainScreen.self.m_AdvantureWnd.AdvantureList[data.cAdvantureIndex].SetData();
+				}
 				MainScreen.self.m_AdvantureWnd.UpdateAdvantureNum();
 			}
 		}
@@ -468,7 +481,9 @@ namespace Oblefen.Tasks
 			GData.PlayerParams.SetAccResData(recv.AccResData);
 			GData.PlayerParams.UpdateGuildInfo(recv.guildInfo);
 			GData.PlayerParams.UpdateGuildMyInfo(recv.guildMyInfo);
-			ShowReport(BattleReportWnd.Create(BattleTransform, ReportPos, recv.bWin, 0));
+			// The report shows what the mission gave as it shows a stage's (its verify reply's gains).
+			ShowReport(BattleReportWnd.Create(BattleTransform, ReportPos, new M2C_VerifyBattle { bWin = recv.bWin, nAddMoney = recv.nAddMoney, nAddPlayerExp = recv.nAddPlayerExp,
+				nAddMeltingPotExp = recv.nAddMeltingPotExp, uExtraItem = recv.uExtraItem, AddRewardItems = recv.AddRewardItems, AddHeros = recv.AddHeros, AccResData = recv.AccResData, PointsData = recv.PointsData }));
 		}
 
 		public void M2C_AddendumBossVerifyBattleFunc(ProtocolBase protocol)
@@ -592,13 +607,14 @@ namespace Oblefen.Tasks
 		#region Hit wall
 		public void M2C_GetHitWallDataFunc(M2C_GetHitWallData recv)
 		{
-			if (recv.cResult != (byte)M2C_GetHitWallData.RESULT.SUCCESS)
+			// After the fight (CLEAR_TIME) the window opens on its end screen (HitWallWnd.Init type 3).
+			if (recv.cResult != (byte)M2C_GetHitWallData.RESULT.SUCCESS && recv.cResult != (byte)M2C_GetHitWallData.RESULT.CLEAR_TIME)
 			{
 				return;
 			}
 			GData.PlayerParams.m_HitWallData = recv.aHitWallData;
 			GData.PlayerParams.m_HitWallSchedule = recv.aHitWallScheduleData;
-			MainScreen.self.OpenHitWallWnd(0, recv.cChampionData, recv.cChampionTalk, recv.lEndTime, recv.iMyRank, recv.iActID, recv.iReward);
+			MainScreen.self.OpenHitWallWnd(recv.cResult, recv.cChampionData, recv.cChampionTalk, recv.lEndTime, recv.iMyRank, recv.iActID, recv.iReward);
 		}
 
 		public void M2C_HitWallCreateBattleFunc(ProtocolBase protocol)
@@ -817,12 +833,13 @@ namespace Oblefen.Tasks
 		{
 			M2C_GetPointCollection recv = new M2C_GetPointCollection();
 			recv.Unpack(protocol.Data);
-			if (recv.bResult != 0)
+			// After the fight (2) the window opens on its end screen (PointCollectionWnd.Init type 2).
+			if (recv.bResult != 0 && recv.bResult != 2)
 			{
 				return;
 			}
 			GData.PlayerParams.m_MyPointCollectionData = recv.cPointCollectionData;
-			MainScreen.self.OpenPointCollectionWnd(recv.iActID, 0, recv.cChampionData, recv.cChampionTalk, recv.lEndTime, recv.iMyRank, recv.iBannerPic);
+			MainScreen.self.OpenPointCollectionWnd(recv.iActID, recv.bResult, recv.cChampionData, recv.cChampionTalk, recv.lEndTime, recv.iMyRank, recv.iBannerPic);
 		}
 
 		public void M2C_GetPointCollectionDef(ProtocolBase protocol)
