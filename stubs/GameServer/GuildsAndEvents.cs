@@ -1285,8 +1285,8 @@ namespace GameServerStandIn
 			public DB_CASINO_REVIEW[] Reviews = new DB_CASINO_REVIEW[0];
 			public M2C_GamblerGetResult Result;
 		}
-		static readonly CasinoArena[] s_Arenas = { new CasinoArena(), new CasinoArena() };
-		static readonly List<DB_CASINO_HISTORY> s_CasinoHistory = new List<DB_CASINO_HISTORY>();
+		static CasinoArena[] s_Arenas { get { return PlayerStore.Kept("GuildsAndEvents.CasinoArenas", () => new CasinoArena[] { new CasinoArena(), new CasinoArena() }); } }
+		static List<DB_CASINO_HISTORY> s_CasinoHistory { get { return PlayerStore.Kept("GuildsAndEvents.CasinoHistory", () => new List<DB_CASINO_HISTORY>()); } }
 		// The bracket's stages as the client reads a review's cGameTime (CasinoWnd): the first fights of eight
 		// places, the semi-finals, the final; the coins a share bet puts in the round.
 		const int FIRST_FIGHTS = 1 | 2 | 4 | 8, SEMI_FINALS = FIRST_FIGHTS | 16, FINAL = SEMI_FINALS | 32, SHARE_COINS = 100;
