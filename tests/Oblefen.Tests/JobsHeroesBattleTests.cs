@@ -303,12 +303,14 @@ namespace Oblefen.Tests
 			GameServerStandIn.HeroesAndStages.GiveItem(player, 6001, 1);
 			GiveItem(6001);
 			player.Money = 0;
-			ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(GData.PlayerParams.FindItem(6001));
+			// The bag may hold potions in more than one stack (other jobs' rewards): the one shown is sold.
+			DB_ITEM_DATA stack = GData.PlayerParams.FindItem(6001);
+			uint potions = stack.uNum, left = GData.PlayerParams.GetItemNum(6001) - potions;
+			ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(stack);
 			m_Client.RunFor(0.5);
-			uint potions = GData.PlayerParams.GetItemNum(6001);
 			m_Client.Press(GeneralWnd<ItemDataWnd>.m_Self.m_SellBtn);
 			PressYes();
-			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == 0, 10), "potions sold");
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == left, 10), "potions sold");
 			Assert.Equal((int)potions * _ITEMDATA_.GetData(6001).nMoneyPrice, GData.PlayerParams.m_SelfData.nMoney);
 			GeneralWnd<ItemDataWnd>.DestroyWnd();
 			MainScreen.self.OpenMainWnd();
