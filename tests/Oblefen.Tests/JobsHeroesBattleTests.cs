@@ -241,6 +241,8 @@ namespace Oblefen.Tests
 		{
 			GameServerStandIn.Player player = ServerPlayer();
 			DB_HERO_DATA hero = NewHero(1001);
+			// Other reinforcing stones in the bag (an explosion's rewards) go, so that the six given are the only choice.
+			player.Items.RemoveAll(i => _ITEMDATA_.GetData(i.uXID) != null && _ITEMDATA_.GetData(i.uXID).cType >= 9 && _ITEMDATA_.GetData(i.uXID).cType <= 11);
 			for (int i = 0; i < 6; i++)
 				GiveItem(6101);
 			player.Money = 100;
