@@ -85,6 +85,7 @@ namespace GameServerStandIn
 			data.Party = Heroes.Count > 0 ? new DB_PARTY[] { Party } : new DB_PARTY[0];
 			data.uHeroPicIDs = ShopsMailFriends.HeroPics(this);
 			data.FriendDatas = ShopsMailFriends.FriendDatas(this);
+			data.FBShareDatas = Share == null ? new DB_FBShare_DATA[0] : new DB_FBShare_DATA[] { Share };
 			data.AchievementDatas = Achievements.ToArray();
 			return data;
 		}

@@ -620,7 +620,7 @@ namespace GameServerStandIn
 		// What the server sends on its own after a reply: once the main screen is up (its first
 		// request, which every player's main screen sends), the player's shop flags (its random shop
 		// closed: no close time yet); after a draw or a purchase, the player's money and points, and
-		// after a draw its flags.
+		// after a draw its flags; after the main window's data, the friend list.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
 			if (player == null)
@@ -632,6 +632,9 @@ namespace GameServerStandIn
 			}
 			if (request.ID == ProtocolID.C2M_DrawCardNew)
 				yield return player.SelfData();
+			// The client keeps no friend list of the main window's data: its list is sent after it.
+			if (request.ID == ProtocolID.C2M_LoadMainWndData)
+				yield return new M2C_GetFriendDatas { friendDatas = FriendDatas(player) };
 			if (request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			M2C_GetShopFlag flags = new M2C_GetShopFlag();

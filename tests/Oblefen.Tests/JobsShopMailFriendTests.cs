@@ -391,6 +391,9 @@ namespace Oblefen.Tests
 			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AgreeFriend { lInviteID = me.LoginID }, pal, m_Client.Server.Players);
 			GameServerStandIn.HeroesAndStages.GiveItem(me, 2001, 1);
 			GameServerStandIn.HeroesAndStages.GiveItem(pal, 2001, 1);
+			// The friend list comes after the main window's data, as at a login.
+			m_Client.RunFor(1);
+			GData.PlayerParams.m_FriendDatas.Clear();
 			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_LoadMainWndData());
 			Assert.True(m_Client.RunUntil(() => Friend(pal) != null && Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND && GData.PlayerParams.GetItemNum(2001) == 1, 10), "a friend and a gift");
 			int link = GData.PlayerParams.m_SelfData.nLink;
@@ -457,6 +460,10 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_FbshareData.Length == 1, 10), "asked again");
 			m_Client.RunFor(0.5);
 			Assert.Null(Note());
+			// A login brings the record with the main window's data.
+			GData.PlayerParams.m_FbshareData = new TELRELIN.Network.Protocols.GameClient.GameServer.DB_FBShare_DATA[0];
+			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_LoadMainWndData());
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_FbshareData.Length == 1, 10), "record at login");
 		}
 
 		GameServerStandIn.Player OtherPlayer(string account, string name)
