@@ -521,7 +521,7 @@ namespace GameServerStandIn
 					M2C_GetLinkBox reply = new M2C_GetLinkBox();
 					reply.nTotalGet = player.LinkBox;
 					if (player.LinkBox > 0)
-						AddGift(player, new DB_GIFTBOX_DATA { pContent = "Link box", iLink = player.LinkBox });
+						AddGift(player, new DB_GIFTBOX_DATA { uPicID = FriendGift, pContent = "Link box", iLink = player.LinkBox });
 					player.LinkBox = 0;
 					reply.aAccResData = HeroesAndStages.AccResData(player);
 					return reply;
@@ -541,7 +541,7 @@ namespace GameServerStandIn
 							player.Share.cShareLine = 1;
 						else
 							player.Share.cShareTwitter = 1;
-						AddGift(player, new DB_GIFTBOX_DATA { pContent = line ? "LINE share" : "Twitter share", iFreepoints = ShareGiftPoints });
+						AddGift(player, new DB_GIFTBOX_DATA { uPicID = FriendGift, pContent = line ? "LINE share" : "Twitter share", iFreepoints = ShareGiftPoints });
 					}
 					DB_FBShare_DATA[] shares = { player.Share };
 					if (line)
@@ -602,7 +602,7 @@ namespace GameServerStandIn
 			return found;
 		}
 
-		// Puts a gift in the player's gift box, under an id of its own.
+		// Puts a gift in the player's gift box, under an id of its own (its picture is an item's).
 		static void AddGift(Player player, DB_GIFTBOX_DATA gift)
 		{
 			lock (s_GiftBoxes)

@@ -419,6 +419,14 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => Note() == string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5224), 10), 10), "link box taken");
 			Assert.Equal(0, GData.PlayerParams.m_SelfData.nLinkBox);
 			CloseNote();
+
+			link = GData.PlayerParams.m_SelfData.nLink;
+			MainScreen.self.OpenMainWnd();
+			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<GiftBoxWnd>.m_Self != null && GeneralWnd<GiftBoxWnd>.m_Self.GetComponentInChildren<GiftBoxObj>() != null, 10), "gift box");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_AllReceiveBtn);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nLink == link + 10, 10), "link points taken");
 		}
 
 		// Job 12: the friend search offers other players as candidates, and the helpers offered before
