@@ -178,6 +178,28 @@ namespace GameServerStandIn
 						}
 						return reply;
 					}
+				case ProtocolID.C2M_GetEventVitem:
+					{
+						// The return events asked for that the player has and hasn't claimed give their money, points and
+						// item; the list goes back with them claimed (FINISH).
+						M2C_GetEventVitem reply = new M2C_GetEventVitem();
+						foreach (uint id in ((C2M_GetEventVitem)request).uBKEventID ?? new uint[0])
+						{
+							BKEventClient won = Array.Find(AccountEvents(player), e => e.uID == id && e.cState == (byte)BKEventClient.STATE.COMPLETE);
+							if (won == null)
+								continue;
+							player.ClaimedEvents.Add(id);
+							player.Money += won.nMoney;
+							player.FreePoints += won.nFreePoints;
+							if (won.uVitemID != 0)
+								HeroesAndStages.GiveItem(player, won.uVitemID, 1);
+						}
+						reply.allItems = player.Items.ToArray();
+						reply.allBKEventData = AccountEvents(player);
+						reply.accResData = HeroesAndStages.AccResData(player);
+						reply.pointsData = HeroesAndStages.PointsData(player);
+						return reply;
+					}
 				case ProtocolID.C2M_InAppBilling:
 					// The stand-in can ask no store about a receipt, so none is confirmed and no point is added.
 					return new M2C_InAppBilling { bSuccess = false, pointsData = HeroesAndStages.PointsData(player) };
@@ -193,6 +215,16 @@ namespace GameServerStandIn
 			public uint Item;
 		}
 		static readonly EventCode[] s_Codes = { new EventCode { Code = "WELCOME2026", Event = "Welcome event", Item = 6001 } };
+
+		// The return event (BK events, the quest list's return tab): a player back after a week or more away
+		// gets a gift for the week after its return, claimed once.
+		public static BKEventClient[] AccountEvents(Player player)
+		{
+			BKEventClient back = new BKEventClient { uID = 1, pName = "Welcome back", pDescription = "A gift for coming back after a week away.", lStarttime = player.ReturnTime,
+				lExpiretime = player.ReturnTime + TimeSpan.TicksPerDay * 7, nMoney = 500, nFreePoints = 10, uVitemID = 6001 };
+			back.cState = (byte)(player.ClaimedEvents.Contains(back.uID) ? BKEventClient.STATE.FINISH : BKEventClient.STATE.COMPLETE);
+			return player.ReturnTime != 0 && DateTime.Now.Ticks < back.lExpiretime ? new BKEventClient[] { back } : new BKEventClient[0];
+		}
 
 		// What the server sends on its own: the bag after an event code gave an item (its reply only names it).
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)

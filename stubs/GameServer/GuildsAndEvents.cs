@@ -370,6 +370,7 @@ namespace GameServerStandIn
 						M2C_UpdateQuest reply = new M2C_UpdateQuest();
 						reply.update_type = ((C2M_UpdateQuest)request).update_type;
 						reply.UpdateQuestData = new List<DB_QUEST_DATA>(Quests(player).Values).ToArray();
+						reply.BKEventData = AdventuresAndPrincess.AccountEvents(player);
 						return reply;
 					}
 				case ProtocolID.C2M_FinishQuest:

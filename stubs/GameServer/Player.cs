@@ -37,12 +37,15 @@ namespace GameServerStandIn
 		// The moment the stamina bar was empty; it counts up from there, so a new player starts full.
 		public long LastAPTime = DateTime.Now.Ticks - TimeSpan.TicksPerDay;
 		public long LoginTime;
+		// The login that came after a week or more away (0 for none): the return event's start.
+		public long ReturnTime;
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();
-		// The adventures under way, each with its finish time, and the event codes used (AdventuresAndPrincess).
+		// The adventures under way, each with its finish time, the event codes used and the return events claimed (AdventuresAndPrincess).
 		public List<DB_ADVANTURE_DATA> Adventures = new List<DB_ADVANTURE_DATA>();
 		public List<string> UsedCodes = new List<string>();
+		public List<uint> ClaimedEvents = new List<uint>();
 
 		public M2C_SelfData SelfData()
 		{
@@ -134,6 +137,8 @@ namespace GameServerStandIn
 					m_ByLoginID[player.LoginID] = player;
 				}
 				player.Verify = m_Random.Next(100000, 999999).ToString();
+				if (player.LoginTime != 0 && DateTime.Now.Ticks - player.LoginTime >= TimeSpan.TicksPerDay * 7)
+					player.ReturnTime = DateTime.Now.Ticks;
 				player.LoginTime = DateTime.Now.Ticks;
 				return player;
 			}

@@ -529,6 +529,20 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.FindItem(6001) != null && GData.PlayerParams.FindItem(6001).uNum == potions + 1, 10), "item");
         }
 
+        // The quest list's return tab: a player back after a week away finds the return event with the
+        // quests and claims its gift once.
+        [Fact]
+        public void ReturnEventIsListedAndClaimedOnce()
+        {
+            Player().ReturnTime = DateTime.Now.Ticks;
+            int money = Player().Money;
+            NetworkTask.PostPacket(new C2M_UpdateQuest { update_type = 1 });
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BKEvents.ContainsKey(1) && GData.PlayerParams.m_BKEvents[1].cState == (byte)BKEventClient.STATE.COMPLETE, 10), "listed");
+            NetworkTask.PostPacket(new C2M_GetEventVitem { uBKEventID = new uint[] { 1 } });
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BKEvents[1].cState == (byte)BKEventClient.STATE.FINISH, 10), "claimed");
+            Assert.Equal(money + 500, GData.PlayerParams.m_SelfData.nMoney);
+        }
+
         // The adventure: a hero sent on the table's adventure is finished at once for the speed-up's
         // price and comes back with the adventure's exp.
         [Fact]
