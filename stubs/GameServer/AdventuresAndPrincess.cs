@@ -1,7 +1,7 @@
 // Stands in for the game's server: the adventures (expeditions) that a player sends its heroes on, as
 // the setting pack's advanture.xml gives them: started for their money or gems, finished at once for
 // a speed-up's price, called off, and claimed for their exp and item once their time is up; the
-// princess's presents, quests and the heroes' titles; the event codes; the store's receipts.
+// princess's presents, quests and the heroes' titles; the event codes and the return event; the store's receipts.
 using System;
 using System.Collections.Generic;
 using TELRELIN.GameData;
