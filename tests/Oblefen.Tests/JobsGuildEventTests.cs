@@ -257,12 +257,13 @@ namespace Oblefen.Tests
             Assert.Equal(2, buy());
             for (int fights = 5; fights > 0; fights--)
                 GameServerStandIn.PvPAndRankings.Answer(attack, mine, server.Players);
-            mine.FreePoints = 40;
+            int price = GameServerStandIn.HeroesAndStages.SpecialPrice(9202);
+            mine.FreePoints = price - 1;
             Assert.Equal(4, buy());
             mine.FreePoints = 100;
             Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_BuyPvPBattleCount(), mine, server.Players));
             Assert.Equal(5, GData.PlayerParams.m_MyPvPBattleData.bPvPCount);
-            Assert.Equal(50, mine.FreePoints);
+            Assert.Equal(100 - price, mine.FreePoints);
             PlayerLoopStandIn.Reset();
         }
 
