@@ -790,6 +790,9 @@ public class ChallengeWnd : GeneralWnd<ChallengeWnd>
 
     public void SetMapObj(bool buyBStory = false)
     {
+        // After story B is bought, its record as the purchase reply left it in PlayerParams.
+        if (buyBStory)
+            m_ChallengeData = GData.PlayerParams.m_ChallengeData[m_SpMapID];
         m_DraggablePanel.panel.clipRange = new Vector4(0, -60, m_DraggablePanel.panel.clipRange.z, m_DraggablePanel.panel.clipRange.w);
         m_DraggablePanel.gameObject.transform.localPosition = new Vector3(0, 0, m_DraggablePanel.gameObject.transform.localPosition.z);
         uint lastMapId = 0;

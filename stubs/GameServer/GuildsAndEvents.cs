@@ -15,7 +15,7 @@ using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 namespace GameServerStandIn
 {
-	public static class GuildsAndEvents
+	public static partial class GuildsAndEvents
 	{
 		class Guild
 		{
@@ -57,6 +57,12 @@ namespace GameServerStandIn
 			public int Defender = -1;
 			public Dictionary<uint, DB_CHALLENGEMAP_DATA> Challenges = new Dictionary<uint, DB_CHALLENGEMAP_DATA>();
 			public DB_CHALLENGEMAP_DATA Challenge;
+			// The trial tower's record (story B, star rewards taken) and its battle made last.
+			public DB_CHALLENGE_DATA Tower;
+			public CHALLENGE_CREATE_BATTLE TowerBattle;
+			// Each activity's record and the day its box was last taken.
+			public Dictionary<uint, DB_ACTIVITY_DATA> Activities = new Dictionary<uint, DB_ACTIVITY_DATA>();
+			public Dictionary<uint, DateTime> ActivityBoxes = new Dictionary<uint, DateTime>();
 			// The casino's record of the player in each arena: the team it signed, the bets it placed.
 			public PEACH_TREE_CLIENT_DATA Peach;
 			public DB_CASINO_DATA[] Casino = { new DB_CASINO_DATA { cStageType = 1 }, new DB_CASINO_DATA { cStageType = 2 } };
@@ -627,8 +633,7 @@ namespace GameServerStandIn
 						C2M_GetChallengeMapData req = (C2M_GetChallengeMapData)request;
 						M2C_GetChallengeMapData reply = (M2C_GetChallengeMapData)Replies.Create(typeof(M2C_GetChallengeMapData), player);
 						EventPlay play = Play(player);
-						reply.aChallengeData.lAid = player.LoginID;
-						reply.aChallengeData.uSpMapID = req.uMapID;
+						reply.aChallengeData = Tower(player, req.uMapID);
 						List<DB_CHALLENGEMAP_DATA> cleared = new List<DB_CHALLENGEMAP_DATA>(play.Challenges.Values).FindAll(c => c.uSpMapID == req.uMapID);
 						reply.bFirstIn = play.Challenge == null;
 						play.Challenge = play.Challenge ?? new DB_CHALLENGEMAP_DATA { lAid = player.LoginID, uSpMapID = req.uMapID };
@@ -659,6 +664,7 @@ namespace GameServerStandIn
 							HeroesAndStages.DefaultGear(lent);
 							reply.pBattle.cPlayerHeros[i] = lent;
 						}
+						Play(player).TowerBattle = reply.pBattle;
 						return reply;
 					}
 				case ProtocolID.C2M_ChallengeVerifyBattle:
@@ -672,6 +678,10 @@ namespace GameServerStandIn
 						{
 							reply.bFirstWin = !play.Challenges.ContainsKey(req.aChallengeMapdata.uMapID);
 							req.aChallengeMapdata.lAid = player.LoginID;
+							// Cleared, with the stars its battle met and those it had.
+							DB_CHALLENGEMAP_DATA before;
+							play.Challenges.TryGetValue(req.aChallengeMapdata.uMapID, out before);
+							req.aChallengeMapdata.nConditionFlag = TowerFlags(play.TowerBattle, req.VerifyTeamCmds) | (before == null ? 0 : before.nConditionFlag);
 							play.Challenges[req.aChallengeMapdata.uMapID] = req.aChallengeMapdata;
 						}
 						return reply;
@@ -823,6 +833,7 @@ namespace GameServerStandIn
 			if (player == null || request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			yield return BasicEventData(player);
+			yield return ActivityMap();
 			M2C_GetCHVIPBounsData bonus = new M2C_GetCHVIPBounsData();
 			bonus.CHVIPBounsData = new DB_CHVIP_BOUNS_DATA();
 			bonus.CHVIPBounsData.login_id = player.LoginID;

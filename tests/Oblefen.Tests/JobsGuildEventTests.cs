@@ -430,6 +430,68 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => GeneralWnd<PointCollectionWnd>.m_Self.m_DefNameLabel[2].text == "Shopper", 10), "defenders");
         }
 
+        // Job 16: the trial tower's first floor, won (as its party window asks, with two lent heroes),
+        // keeps its stars; story B, locked behind it, is bought with points; a star reward gives its item.
+        [Fact]
+        public void TrialTowerKeepsItsStarsSellsStoryBAndGivesAStarReward()
+        {
+            // As its map point asks (MapWnd2.GoFromMapPoint).
+            NetworkTask.PostPacket(new C2M_GetChallengeMapData { uMapID = 101 });
+            Assert.True(m_Client.RunUntil(() => ChallengeWnd.m_Self != null && ChallengeWnd.m_Self.m_NowChallengeMap.uMapID == 1, 10), "trial tower");
+            NetworkTask.PostPacket(new C2M_ChallengeCreateBattle { lHeroXIDs = new uint[] { 1001, 1002, 0, 0 }, aChallengeMap = ChallengeWnd.m_Self.m_NowChallengeMap });
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "tower battle");
+            BattleWnd battle = MainScreen.self.m_BattleWnd;
+            m_Client.Press(battle.m_StartBtn);
+            Assert.True(m_Client.RunUntil(() => battle.m_BattleReportWnd != null, 90), "report");
+            Func<ChallengeMapObj> storyB = () => ChallengeWnd.m_Self == null ? null : ChallengeWnd.m_Self.m_StoryBGrid.GetComponentInChildren<ChallengeMapObj>();
+            Func<ChallengeMapObj> tower1 = () => ChallengeWnd.m_Self.m_AllStoryGrid.GetComponentInChildren<ChallengeMapObj>();
+            // The report tapped through to the tower again.
+            Assert.True(m_Client.RunUntil(() =>
+            {
+                if (battle != null && battle.m_BattleReportWnd != null)
+                    battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                return storyB() != null && tower1().m_StarPics[0].spriteName == "MissionStar_L";
+            }, 30), "stars kept");
+            Assert.Equal("MissionStar_L", tower1().m_StarPics[1].spriteName);
+
+            int points = Player().FreePoints;
+            PressLater(storyB().m_ClickObj);
+            Assert.True(m_Client.RunUntil(() => Find<AlertYesNo>() != null, 10), "story B prompt");
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_ChallengeData[101].cBuyFlag == 1, 10), "story B bought");
+            Assert.Equal(points - 50, Player().FreePoints);
+
+            int potions = (int)GData.PlayerParams.GetItemNum(6001);
+            PressLater(ChallengeWnd.m_Self.m_RewardBtn);
+            PressLater(ChallengeWnd.m_Self.m_StarBonusBtn);
+            Assert.True(m_Client.RunUntil(() => Find<ChallengeBonusItemBoard>() != null && Find<ChallengeBonusItemBoard>().bGetType == 1, 10), "star rewards");
+            PressLater(Find<ChallengeBonusItemBoard>().m_GetRewardBtn);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "star reward taken");
+        }
+
+        // Job 16: the activity's map point opens its map; its box gives the day's points, with which
+        // the first tier of its rewards is taken.
+        [Fact]
+        public void ActivityMapsBoxGivesPointsThatTakeItsReward()
+        {
+            // As its map point asks (MapWnd2.DoClickEvent).
+            NetworkTask.PostPacket(new C2M_GetActivityData { uActivityID = 1 });
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<ActivityMapWnd>.m_Self != null, 10), "activity map");
+            PressLater(GeneralWnd<ActivityMapWnd>.m_Self.m_GetBonusBtn);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_MyActivityData.ContainsKey(1) && GData.PlayerParams.m_MyActivityData[1].points == 10, 10), "box points");
+
+            // Opened again, as the window reads the points it opens with.
+            NetworkTask.PostPacket(new C2M_GetActivityData { uActivityID = 1 });
+            m_Client.RunFor(1);
+            int potions = (int)GData.PlayerParams.GetItemNum(6001);
+            PressLater(GeneralWnd<ActivityMapWnd>.m_Self.m_ChangeBonusBtn);
+            PressLater(GeneralWnd<ActivityMapWnd>.m_Self.m_OpenChangeBonusWnd);
+            Assert.True(m_Client.RunUntil(() => Find<ActivityBounsItemBoard>() != null, 10), "rewards");
+            PressLater(Find<ActivityBounsItemBoard>().m_GetRewardBtn);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "reward taken");
+            Assert.Equal(1L, GData.PlayerParams.m_MyActivityData[1].flag);
+        }
+
         // Job 17: the casino's point opens its two arenas; the peach tree's point opens the tree,
         // whose watering the server counts.
         [Fact]
