@@ -156,7 +156,8 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_AwakeningRankUp:
 				{
-					// Awakening takes its table items, or the special item 6177 (6178 for the magic one) in their place.
+					// Awakening takes its table items, or the special item 6177 (6178 for the magic one) in their place,
+					// and the money its window shows (special product 9012).
 					C2M_AwakeningRankUp req = (C2M_AwakeningRankUp)request;
 					M2C_AwakeningRankUp reply = new M2C_AwakeningRankUp();
 					reply.lRankUpHeroUID = req.lRankUpHeroUID;
@@ -170,11 +171,14 @@ namespace GameServerStandIn
 						reply.cResult = (byte)M2C_AwakeningRankUp.RankUpResult.F_NO_HERO;
 					else if (data.cRank < _HERODATA_.HERO_LIMIT_UP || target == 0 || _HERODATA_.GetData(target) == null)
 						reply.cResult = (byte)M2C_AwakeningRankUp.RankUpResult.F_CANT_RANKUP;
+					else if (player.Money < HeroesAndStages.SpecialPrice(9012))
+						reply.cResult = (byte)M2C_AwakeningRankUp.RankUpResult.F_NOT_ENOUGH_MONEY;
 					else if ((taken = req.bUseSpecilItem ? TakeItems(player, new uint[] { magic ? 6178u : 6177u }, new int[] { 1 }) : TakeItems(player, magic ? data.uRankUp3Items : data.uRankUp2Items, magic ? data.uRankUp3ItemNum : data.uRankUp2ItemNum)) == null)
 						reply.cResult = (byte)M2C_AwakeningRankUp.RankUpResult.F_NOT_ENOUGH_ITEMS;
 					else
 					{
 						hero.uXID = target;
+						player.Money -= HeroesAndStages.SpecialPrice(9012);
 						reply.cResult = (byte)M2C_AwakeningRankUp.RankUpResult.Success;
 					}
 					reply.HeroDBdata = hero ?? new DB_HERO_DATA();

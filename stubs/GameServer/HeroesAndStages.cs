@@ -321,7 +321,7 @@ namespace GameServerStandIn
 			ShopsMailFriends.Goods(9006, 1, 4, 0, "Explode", 20),
 			ShopsMailFriends.Goods(9007, 5, 4, 0, "Explode", 1000),
 			ShopsMailFriends.Goods(9008, 1, 4, 0, "Main Hero Change", 100),
-			ShopsMailFriends.Goods(9012, 5, 4, 0, "Awakening", 1000),
+			ShopsMailFriends.Goods(9012, 5, 4, 0, "Awakening", 100),
 			ShopsMailFriends.Goods(9013, 1, 1, 253, "Sign Ticket", 50),
 			ShopsMailFriends.Goods(9100, 4, 1, 6002, "Blessing Gift", 0),	// the random shop's gifts for 30 points of each
 			ShopsMailFriends.Goods(9101, 4, 1, 1014, "Lucky Gift", 0),

@@ -474,6 +474,9 @@ namespace Oblefen.Tests
         [Fact]
         public void ActivityMapsBoxGivesPointsThatTakeItsReward()
         {
+            // A guide that another test left up holds the window back (MainTask.M2C_GetActivityData).
+            if (NewHandWnd.m_Self != null)
+                UnityEngine.Object.DestroyImmediate(NewHandWnd.m_Self.gameObject);
             // As its map point asks (MapWnd2.DoClickEvent).
             NetworkTask.PostPacket(new C2M_GetActivityData { uActivityID = 1 });
             Assert.True(m_Client.RunUntil(() => GeneralWnd<ActivityMapWnd>.m_Self != null, 10), "activity map");
