@@ -238,6 +238,7 @@ namespace Oblefen.Tests
 		{
 			GameServerStandIn.Player player = ServerPlayer();
 			DB_HERO_DATA hero = NewHero(1001);
+			player.Items.RemoveAll(i => i.uXID == 6101);
 			for (int i = 0; i < 6; i++)
 				GiveItem(6101);
 			player.Money = 100;
@@ -297,6 +298,7 @@ namespace Oblefen.Tests
 		public void SellingPaysTheItemsPrice()
 		{
 			GameServerStandIn.Player player = ServerPlayer();
+			player.Items.RemoveAll(i => i.uXID == 6001);
 			GameServerStandIn.HeroesAndStages.GiveItem(player, 6001, 1);
 			GiveItem(6001);
 			player.Money = 0;
