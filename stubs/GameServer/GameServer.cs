@@ -307,7 +307,7 @@ namespace GameServerStandIn
 			// The battle server's requests: a room's messages go to both its players.
 			if (request.GetType().Name.StartsWith("C2B_"))
 				return BattleRooms.Answer(endpoint, request, Players);
-			ProtocolBase answered = HeroesAndItems.Answer(request, player) ?? HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players) ?? PvPAndRankings.Answer(request, player, Players);
+			ProtocolBase answered = HeroesAndItems.Answer(request, player) ?? HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players) ?? PvPAndRankings.Answer(request, player, Players) ?? GuildSurvival.Answer(request, player, Players);
 			if (answered != null)
 				return answered;
 			ProtocolBase generic = Replies.For(request, player);

@@ -910,6 +910,16 @@ namespace GameServerStandIn
 			return members.ToArray();
 		}
 
+		// The members of the player's guild (the player among them), none without a guild.
+		public static MemberObj[] GuildMembers(Player player, PlayerStore players)
+		{
+			lock (s_Guilds)
+			{
+				Guild mine = s_Guilds.Find(g => g.Members.Contains(player.LoginID));
+				return mine != null ? Members(mine, mine.Members, players) : new MemberObj[0];
+			}
+		}
+
 		static MemberObj Member(Guild guild, Player player)
 		{
 			Membership membership = Of(player);

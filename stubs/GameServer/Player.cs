@@ -40,6 +40,8 @@ namespace GameServerStandIn
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();
+		// The guild survival's run, none until it is first opened.
+		public GuildSurvival.Run Survival;
 
 		public M2C_SelfData SelfData()
 		{

@@ -19,7 +19,8 @@
 // "hidden: field ..." the fields hidden from the Inspector that the prefab still holds, and a line
 // "child.calls: Method" the message that the child's component (an NGUI tween) sends the object
 // when it is done (its eventReceiver and callWhenFinished); the lines of an array's slot that the
-// class sizes itself name it fieldN ("m_Face0.adds: ...").
+// class sizes itself name it fieldN ("m_Face0.adds: ..."), those of a slot the prefab names by
+// that name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -139,7 +140,7 @@ namespace UnityEngine
 				if (ft.IsArray && arrays != null && arrays.TryGetValue(f.Name, out names))
 				{
 					Array elements = Array.CreateInstance(ft.GetElementType(), names.Length);
-					for (int i = 0; i < names.Length; i++) elements.SetValue(Child(component, names[i], ft.GetElementType(), depth, path, ref count), i);
+					for (int i = 0; i < names.Length; i++) elements.SetValue(Child(component, names[i], ft.GetElementType(), depth, path, ref count, Nested(arrays, names[i])), i);
 					f.SetValue(component, elements);
 					continue;
 				}

@@ -467,6 +467,46 @@ namespace Oblefen.Tests
 
         // Job 16: the raid boss's map point shows the boss the player meets; the magic wall's
         // point opens the wall, and its battle's report shows the blows dealt.
+        // Job 15's guild survival: its window opens at level 30 on the first wave; a won wave
+        // leads back to the next one, whose chest gives its items and PvE points, and a reset starts
+        // the run again.
+        [Fact]
+        public void GuildSurvivalWaveIsWonItsChestOpenedAndTheRunReset()
+        {
+            Player().Level = 30;
+            GData.PlayerParams.m_SelfData.nLevel = 30;
+            // The point as the map's SURVIVAL point asks for it.
+            NetworkTask.PostPacket(new C2M_PvEData());
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<PvEWnd>.m_Self != null, 10), "guild survival");
+            Assert.Equal(1, GData.PlayerParams.m_MyPvEBattleData.iWave);
+
+            // The wave's defenders all but down, so that the fight is won.
+            PVE_DATA run = Player().Survival.Data;
+            foreach (DB_HERO_DATA defender in new[] { run.cDefenderHeroFU, run.cDefenderHeroBU, run.cDefenderHeroFD, run.cDefenderHeroBD })
+                defender.iPvE_HP = defender.lUniqID != 0 ? 1 : 0;
+            NetworkTask.PostPacket(new C2M_PvECreateBattle { lHeroiIDFU = Player().Heroes[0].lUniqID });
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "survival battle");
+            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
+            BattleWnd battle = MainScreen.self.m_BattleWnd;
+            Assert.True(m_Client.RunUntil(() =>
+            {
+                if (battle.m_BattleReportWnd != null)
+                    battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                return GeneralWnd<PvEWnd>.m_Self != null && GData.PlayerParams.m_MyPvEBattleData.iWave == 2;
+            }, 30), "next wave");
+
+            uint potions = GData.PlayerParams.GetItemNum(6001);
+            PressLater(GeneralWnd<PvEWnd>.m_Self.m_WaveChest[0].gameObject);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_MyPvEBattleData.iChest == 1 && GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "chest");
+            Assert.Equal(10, GData.PlayerParams.m_MyPvEBattleData.iPvEPoint);
+
+            PressLater(GeneralWnd<PvEWnd>.m_Self.m_ResetBtn);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_MyPvEBattleData.iWave == 1, 10), "reset");
+            Assert.Equal(2, GData.PlayerParams.m_MyPvEBattleData.iResetCount);
+        }
+
         [Fact]
         public void RaidBossAndMagicWallPointsOpenTheirEvents()
         {
