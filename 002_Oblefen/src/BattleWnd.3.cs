@@ -478,7 +478,8 @@ public partial class BattleWnd : MonoBehaviour
         OpenPtlProtector(BATTLE_CALC_TYPE.NORMAL_WIN);
 
         if (m_StageType == STAGETYPE.PVP_STAGE ||
-            m_StageType == STAGETYPE.CASINO_STAGE)
+            m_StageType == STAGETYPE.CASINO_STAGE ||
+            m_StageType == STAGETYPE.IMMEDIATE_STAGE)
         {
             BattleFinish(false);
         }

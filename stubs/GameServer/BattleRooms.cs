@@ -4,8 +4,12 @@
 // time limit and, when the acting side ends it, hands both sides the round's commands, closed by the
 // acting team's attack; a skill or a switch of places goes to both sides at once. Each side sees
 // itself as the right team, so the other side's commands reach it with the teams turned round.
+// The server plays the fight along with them, as the room's first side plays it, so that it knows
+// when and how it ends: the room closes then, and each player's immediate points and record keep
+// the result.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TELRELIN.Battle;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
@@ -35,8 +39,17 @@ namespace GameServerStandIn
 			public int Seed;
 			public int Round;
 			public readonly List<Side> Sides = new List<Side>();
+			public Fight Fight;
 
 			public Side Other(Side side) { return Sides[0] == side ? Sides[1] : Sides[0]; }
+		}
+
+		// The room's fight as its first side's client plays it, the first side's own team on the right.
+		class Fight : BattleCalc
+		{
+			public bool? FirstWon;
+			public override void BattleWin() { base.BattleWin(); FirstWon = true; }
+			public override void BattleLose() { base.BattleLose(); FirstWon = false; }
 		}
 
 		static readonly List<Room> s_Rooms = new List<Room>();
@@ -139,6 +152,8 @@ namespace GameServerStandIn
 						commands.Add(new TeamCmdVerify { cBCmd = (byte)BattleCmd.HERO_ATK, cActTeam = BattleCalc.TeamIndex(false) });
 						foreach (Side each in room.Sides)
 							Send(each, new B2C_Immediate_RoundTimeEnd { teamCmds = Seen(commands.ToArray(), each != side) });
+						if (Play(room, Seen(commands.ToArray(), room.Sides[0] != side)))
+							return null;
 						if (++room.Round < MaxRounds)
 							GoRound(room);
 						else
@@ -165,6 +180,7 @@ namespace GameServerStandIn
 							else
 								Send(each, new B2C_Immediate_Switch_Pos { teamCmds = Seen(command, each != side) });
 						}
+						Play(room, Seen(command, room.Sides[0] != side));
 						return null;
 					}
 				}
@@ -223,6 +239,43 @@ namespace GameServerStandIn
 				match.bRoomType = room.Type;
 				Send(each, match);
 			}
+			Start(room);
+		}
+
+		// The fight starts as the first side's client starts it (C2BTask's match, BattleWnd.OpenImmediateBattle).
+		static void Start(Room room)
+		{
+			HeroesAndItems.LoadTables();
+			TELRELIN.Network.Protocols.GameClient.GameServer.TechBonus bonus = TELRELIN.GameData._WORKSHOPDATA_.GetTechBonus(new uint[0]);
+			Func<Side, bool, CHero[]> heroes = (side, left) => Battle(room, side).cPlayerHeros.Select((h, place) => new CHero(h, bonus, place, BattleCalc.TeamIndex(left))).ToArray();
+			room.Fight = new Fight();
+			room.Fight.StartImmediateBattle(room.Seed, heroes(room.Sides[0], false), heroes(room.Sides[1], true), true, (BattleCalc.ImmediateRoomType)room.Type);
+		}
+
+		// The commands as the first side's client runs them (BattleWnd's immediate pass): the attack
+		// stands for the acting team's attacks until its turn is over. True when the fight is over:
+		// the room closes and the players keep its result.
+		static bool Play(Room room, TeamCmdVerify[] commands)
+		{
+			foreach (TeamCmdVerify c in commands)
+			{
+				TeamCmd command = new TeamCmd((BattleCmd)c.cBCmd, c.cActTeam, (TELRELIN.GameData.CTeamPos)c.cActTeamPos, c.cTargetTeam, (TELRELIN.GameData.CTeamPos)c.cTargetTeamPos, c.bubbleIndex);
+				if (command.BCmd != BattleCmd.HERO_ATK)
+					room.Fight.TeamAction(command);
+				for (int i = 0; command.BCmd == BattleCmd.HERO_ATK && room.Fight.bActive && room.Fight.cActTeam == command.cActTeam && i < 100; i++)
+					room.Fight.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, command.cActTeam, room.Fight.SearchToAct(command.cActTeam)));
+			}
+			if (room.Fight.FirstWon == null)
+				return false;
+			Side winner = room.Fight.FirstWon.Value ? room.Sides[0] : room.Sides[1];
+			foreach (Side each in room.Sides)
+			{
+				PvPAndRankings.ImmediateResult(each.Player, each == winner);
+				Send(each, new B2C_Immediate_Result { cResult = (byte)(each == winner ? B2C_Immediate_Result.RESULT.WIN : B2C_Immediate_Result.RESULT.LOSE) });
+			}
+			s_Rooms.Remove(room);
+			GameServer.Log("battle", "room " + room.ID + ": " + winner.Player.Name + " won after " + room.Round + " rounds, the room closes");
+			return true;
 		}
 
 		static IMMEDIATE_CREATE_BATTLE Battle(Room room, Side side)

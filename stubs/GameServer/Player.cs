@@ -40,6 +40,11 @@ namespace GameServerStandIn
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();
+		// The immediate battle's points, and the fights fought and won there.
+		public int ImmediatePoint, ImmediateFights, ImmediateWins;
+		// When the immediate battle's daily rank gift can next be taken, and whether its quest gift was.
+		public long ImmediateGiftTime;
+		public bool ImmediateQuestGiftTaken;
 		// The guild survival's run, none until it is first opened.
 		public GuildSurvival.Run Survival;
 

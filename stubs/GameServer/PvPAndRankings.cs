@@ -15,6 +15,10 @@ namespace GameServerStandIn
 {
 	public static class PvPAndRankings
 	{
+		// The points an immediate battle's win and loss bring.
+		const int ImmediateWinPoints = 100, ImmediateLosePoints = 20;
+		// The special item that the day's immediate quests give.
+		const uint QuestGift = 97100001;
 		// The fights a player has a day, and the PvP points a win and a loss bring.
 		const int DailyFights = 5;
 		const int WinPoints = 10;
@@ -166,19 +170,93 @@ namespace GameServerStandIn
 						reply.aImmediateScheduleData = GuildsAndEvents.BasicEventData(player).aImmdiateSchdule;
 						reply.lEndTime = reply.aImmediateScheduleData.lCleartime;
 						reply.iActID = reply.aImmediateScheduleData.iPicID;
-						reply.aImmediateData.lAID = player.LoginID;
-						reply.aImmediateData.pName = player.Name;
-						reply.aImmediateData.ilevel = player.Level;
-						reply.aImmediateData.lMainHeroXID = player.Heroes.Count > 0 ? player.Heroes[0].uXID : 0;
-						// The day's three quests of the immediate battle (quest.xml's type 17 rows).
-						reply.aImmediateData.lRandomQuest1 = 9901;
-						reply.aImmediateData.lRandomQuest2 = 9902;
-						reply.aImmediateData.lRandomQuest3 = 9903;
+						reply.aImmediateData = ImmediateData(player);
+						// The player's place among those who fought (none before a fight).
+						List<Player> fought = players.All().FindAll(p => p.ImmediateFights > 0);
+						fought.Sort((a, b) => b.ImmediatePoint.CompareTo(a.ImmediatePoint));
+						reply.iMyRank = fought.IndexOf(player) + 1;
+						return reply;
+					}
+				case ProtocolID.C2M_GetImmediateDailyRankData:
+					{
+						// The day's gift of the player's points rank (special item 97000000 + the rank),
+						// once a day: the items its row holds.
+						C2M_GetImmediateDailyRankData req = (C2M_GetImmediateDailyRankData)request;
+						M2C_GetImmediateDailyRankData reply = new M2C_GetImmediateDailyRankData();
+						XmlElement gift = HeroesAndStages.Row("specialitem.xml", req.uSPItemID);
+						if (player.ImmediateGiftTime > DateTime.Now.Ticks)
+							reply.cResult = (byte)M2C_GetImmediateDailyRankData.RESULT.NOTTIME;
+						else if (gift == null || req.uSPItemID != 97000000 + CalculationsData.CheckImmediateRank(player.ImmediatePoint))
+							reply.cResult = (byte)M2C_GetImmediateDailyRankData.RESULT.ERROR;
+						else
+						{
+							GiveGift(player, gift);
+							player.ImmediateGiftTime = DateTime.Today.AddDays(1).Ticks;
+						}
+						reply.uSPItemID = req.uSPItemID;
+						reply.aImmediateData = ImmediateData(player);
+						reply.aAllItems = player.Items.ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_GetImmediateDailyQuestReward:
+					{
+						// The day's quest gift once two of its three quests are done.
+						M2C_GetImmediateDailyQuestReward reply = new M2C_GetImmediateDailyQuestReward();
+						DB_IMMEDIATE_FIGHT_DATA data = ImmediateData(player);
+						int done = (data.iQuest1Times >= 1 ? 1 : 0) + (data.iQuest2Times >= 3 ? 1 : 0);
+						reply.cResult = (byte)(player.ImmediateQuestGiftTaken ? M2C_GetImmediateDailyQuestReward.RESULT.ALREADYGET : done < 2 ? M2C_GetImmediateDailyQuestReward.RESULT.NOTFINISH : M2C_GetImmediateDailyQuestReward.RESULT.SUCCESS);
+						if (reply.cResult == (byte)M2C_GetImmediateDailyQuestReward.RESULT.SUCCESS)
+						{
+							GiveGift(player, HeroesAndStages.Row("specialitem.xml", QuestGift));
+							player.ImmediateQuestGiftTaken = true;
+						}
+						reply.uItemID = QuestGift;
+						reply.aImmediateData = ImmediateData(player);
+						reply.aAllItems = player.Items.ToArray();
 						return reply;
 					}
 				}
 			}
 			return null;
+		}
+
+		// The player's immediate data: its points, the day's gift taken, and the day's three quests
+		// (quest.xml's type 17 rows: a win, three fights) as far as the player's fights took them.
+		static DB_IMMEDIATE_FIGHT_DATA ImmediateData(Player player)
+		{
+			DB_IMMEDIATE_FIGHT_DATA data = new DB_IMMEDIATE_FIGHT_DATA();
+			data.lAID = player.LoginID;
+			data.pName = player.Name;
+			data.ilevel = player.Level;
+			data.lMainHeroXID = player.Heroes.Count > 0 ? player.Heroes[0].uXID : 0;
+			data.iPoint = player.ImmediatePoint;
+			data.lGetGiftTime = player.ImmediateGiftTime;
+			data.lRandomQuest1 = 9901;
+			data.iQuest1Times = player.ImmediateWins;
+			data.lRandomQuest2 = 9902;
+			data.iQuest2Times = player.ImmediateFights;
+			data.lRandomQuest3 = 9903;
+			data.cQuestGetFlag = (byte)(player.ImmediateQuestGiftTaken ? 1 : 0);
+			return data;
+		}
+
+		// The items a gift's special item row holds (item1 to item5).
+		static void GiveGift(Player player, XmlElement gift)
+		{
+			foreach (string column in new[] { "item1", "item2", "item3", "item4", "item5" })
+			{
+				if (HeroesAndStages.Int(gift, column) > 0)
+					HeroesAndStages.GiveItem(player, (uint)HeroesAndStages.Int(gift, column), 1);
+			}
+		}
+
+		// An immediate battle's end, as the battle server played it: its points and record.
+		public static void ImmediateResult(Player player, bool won)
+		{
+			player.ImmediatePoint += won ? ImmediateWinPoints : ImmediateLosePoints;
+			player.ImmediateFights++;
+			if (won)
+				player.ImmediateWins++;
 		}
 
 		static M2C_StartPvPBattle StartPvPBattle(C2M_StartPvPBattle req, Player player, PlayerStore players)

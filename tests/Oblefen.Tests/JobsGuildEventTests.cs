@@ -168,6 +168,84 @@ namespace Oblefen.Tests
             }
         }
 
+        // The immediate fight as the battle server plays it along with the rounds its two sides
+        // end: its end closes the room and gives each side its result, and the immediate data then
+        // carries the points and the place it brought.
+        [Fact]
+        public void ImmediateFightEndClosesTheRoomAndGivesItsPointsAndPlace()
+        {
+            LoggedInClient(false);
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            server.Start(TestSupport.FreePort(3));
+            Link first = new Link((ushort)server.BattlePort), second = new Link((ushort)server.BattlePort);
+            try
+            {
+                GameServerStandIn.Player maker = Role(server, "Aria", 1003), joiner = Role(server, "Bryn", 1001);
+                Assert.True(Run(() => { first.Update(); second.Update(); return first.CheckConnecting() && second.CheckConnecting(); }), "links");
+                first.PostPacket(new C2B_CreateBattleRoom { lAID = maker.LoginID, lHeroID = new long[] { maker.Heroes[0].lUniqID, 0, 0, 0 } });
+                Assert.True(Run(() => { first.Update(); return first.Find<B2C_CreateBattleRoom>() != null; }), "room made");
+                second.PostPacket(new C2B_SearchBattleRoom { lAID = joiner.LoginID, lHeroID = new long[] { joiner.Heroes[0].lUniqID, 0, 0, 0 }, lRoomID = first.Find<B2C_CreateBattleRoom>().lRoomID });
+                Assert.True(Run(() => { first.Update(); return first.Find<B2C_Immediate_matchResult>() != null; }), "matched");
+                long key = first.Find<B2C_Immediate_matchResult>().aThreadKey;
+
+                // The sides end their rounds by turns, the room's maker first.
+                int rounds = 0;
+                while (rounds < 40 && first.Find<B2C_Immediate_Result>() == null)
+                {
+                    (rounds % 2 == 0 ? first : second).PostPacket(new C2B_RoundSwitchCheck { lThreadKey = key });
+                    rounds++;
+                    Assert.True(Run(() => { first.Update(); return first.Got.Count(m => m.ID == ProtocolID.B2C_Immediate_RoundTimeEnd) == rounds; }), "round " + rounds);
+                }
+                Assert.True(Run(() => { first.Update(); second.Update(); return first.Find<B2C_Immediate_Result>() != null && second.Find<B2C_Immediate_Result>() != null; }), "result");
+                bool makerWon = first.Find<B2C_Immediate_Result>().cResult == (byte)B2C_Immediate_Result.RESULT.WIN;
+                Assert.NotEqual(makerWon, second.Find<B2C_Immediate_Result>().cResult == (byte)B2C_Immediate_Result.RESULT.WIN);
+                M2C_GetImmediateData won = (M2C_GetImmediateData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateData(), makerWon ? maker : joiner, server.Players);
+                M2C_GetImmediateData lost = (M2C_GetImmediateData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateData(), makerWon ? joiner : maker, server.Players);
+                Assert.Equal(new[] { 100, 1, 1 }, new[] { won.aImmediateData.iPoint, won.iMyRank, won.aImmediateData.iQuest1Times });
+                Assert.Equal(new[] { 20, 2, 0 }, new[] { lost.aImmediateData.iPoint, lost.iMyRank, lost.aImmediateData.iQuest1Times });
+
+                // The room is closed: a further round end goes nowhere.
+                first.PostPacket(new C2B_RoundSwitchCheck { lThreadKey = key });
+                for (int i = 0; i < 50; i++, Thread.Sleep(10))
+                    first.Update();
+                Assert.Equal(rounds, first.Got.Count(m => m.ID == ProtocolID.B2C_Immediate_RoundTimeEnd));
+            }
+            finally
+            {
+                first.CloseConnect();
+                second.CloseConnect();
+                server.Stop();
+                GData.taskScheduler.ReleaseAllTask();
+                PlayerLoopStandIn.Reset();
+            }
+        }
+
+        // The immediate battle's day gifts: the rank's gift once a day, the quests' gift once two of
+        // the day's quests are done; the client keeps the items and the data they changed.
+        [Fact]
+        public void ImmediateDailyGiftsAreGivenOnceEarned()
+        {
+            NetworkTask network = LoggedInClient();
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            GameServerStandIn.HeroesAndItems.LoadTables();
+            GameServerStandIn.Player mine = Role(server, "Aria", 1003);
+            M2C_GetImmediateDailyRankData gift = (M2C_GetImmediateDailyRankData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateDailyRankData { uSPItemID = 97000001 }, mine, server.Players);
+            Receive(network, gift);
+            Assert.Equal(1u, GData.PlayerParams.GetItemNum(6001));
+            Assert.True(GData.PlayerParams.m_ImmediateData.lGetGiftTime > DateTime.Now.Ticks);
+            Assert.Equal((byte)M2C_GetImmediateDailyRankData.RESULT.NOTTIME, ((M2C_GetImmediateDailyRankData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateDailyRankData { uSPItemID = 97000001 }, mine, server.Players)).cResult);
+
+            C2M_GetImmediateDailyQuestReward claim = new C2M_GetImmediateDailyQuestReward();
+            Assert.Equal((byte)M2C_GetImmediateDailyQuestReward.RESULT.NOTFINISH, ((M2C_GetImmediateDailyQuestReward)GameServerStandIn.PvPAndRankings.Answer(claim, mine, server.Players)).cResult);
+            GameServerStandIn.PvPAndRankings.ImmediateResult(mine, true);
+            GameServerStandIn.PvPAndRankings.ImmediateResult(mine, false);
+            GameServerStandIn.PvPAndRankings.ImmediateResult(mine, false);
+            Receive(network, GameServerStandIn.PvPAndRankings.Answer(claim, mine, server.Players));
+            Assert.Equal(1, GData.PlayerParams.m_ImmediateData.cQuestGetFlag);
+            Assert.Equal(1u, GData.PlayerParams.GetItemNum(6002));
+            PlayerLoopStandIn.Reset();
+        }
+
         // PvP: the defence team set as the editor sends it brings the other players to challenge;
         // a fight against one is decided, counted and the battle opened.
         [Fact]
