@@ -53,6 +53,13 @@ namespace GameServerStandIn
 		public List<DB_ADVANTURE_DATA> Adventures = new List<DB_ADVANTURE_DATA>();
 		public List<string> UsedCodes = new List<string>();
 		public List<uint> ClaimedEvents = new List<uint>();
+		// The immediate battle's points, and the fights fought and won there.
+		public int ImmediatePoint, ImmediateFights, ImmediateWins;
+		// When the immediate battle's daily rank gift can next be taken, and whether its quest gift was.
+		public long ImmediateGiftTime;
+		public bool ImmediateQuestGiftTaken;
+		// The guild survival's run, none until it is first opened.
+		public GuildSurvival.Run Survival;
 
 		public M2C_SelfData SelfData()
 		{

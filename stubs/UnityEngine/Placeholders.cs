@@ -20,7 +20,8 @@
 // "child.calls: Method" the message that the child's component (an NGUI tween) sends the object
 // when it is done (its eventReceiver and callWhenFinished), or that its button (a UIButtonMessage
 // it adds) sends the object when pressed, a line "child.text: words" the text of the child's label;
-// the lines of an array's slot that the class sizes itself name it fieldN ("m_Face0.adds: ...").
+// the lines of an array's slot that the class sizes itself name it fieldN ("m_Face0.adds: ..."),
+// those of a slot the prefab names by that name.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -140,7 +141,7 @@ namespace UnityEngine
 				if (ft.IsArray && arrays != null && arrays.TryGetValue(f.Name, out names))
 				{
 					Array elements = Array.CreateInstance(ft.GetElementType(), names.Length);
-					for (int i = 0; i < names.Length; i++) elements.SetValue(Child(component, names[i], ft.GetElementType(), depth, path, ref count), i);
+					for (int i = 0; i < names.Length; i++) elements.SetValue(Child(component, names[i], ft.GetElementType(), depth, path, ref count, Nested(arrays, names[i])), i);
 					f.SetValue(component, elements);
 					continue;
 				}

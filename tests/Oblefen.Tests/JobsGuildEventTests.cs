@@ -170,6 +170,84 @@ namespace Oblefen.Tests
             }
         }
 
+        // The immediate fight as the battle server plays it along with the rounds its two sides
+        // end: its end closes the room and gives each side its result, and the immediate data then
+        // carries the points and the place it brought.
+        [Fact]
+        public void ImmediateFightEndClosesTheRoomAndGivesItsPointsAndPlace()
+        {
+            LoggedInClient(false);
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            server.Start(TestSupport.FreePort(3));
+            Link first = new Link((ushort)server.BattlePort), second = new Link((ushort)server.BattlePort);
+            try
+            {
+                GameServerStandIn.Player maker = Role(server, "Aria", 1003), joiner = Role(server, "Bryn", 1001);
+                Assert.True(Run(() => { first.Update(); second.Update(); return first.CheckConnecting() && second.CheckConnecting(); }), "links");
+                first.PostPacket(new C2B_CreateBattleRoom { lAID = maker.LoginID, lHeroID = new long[] { maker.Heroes[0].lUniqID, 0, 0, 0 } });
+                Assert.True(Run(() => { first.Update(); return first.Find<B2C_CreateBattleRoom>() != null; }), "room made");
+                second.PostPacket(new C2B_SearchBattleRoom { lAID = joiner.LoginID, lHeroID = new long[] { joiner.Heroes[0].lUniqID, 0, 0, 0 }, lRoomID = first.Find<B2C_CreateBattleRoom>().lRoomID });
+                Assert.True(Run(() => { first.Update(); return first.Find<B2C_Immediate_matchResult>() != null; }), "matched");
+                long key = first.Find<B2C_Immediate_matchResult>().aThreadKey;
+
+                // The sides end their rounds by turns, the room's maker first.
+                int rounds = 0;
+                while (rounds < 40 && first.Find<B2C_Immediate_Result>() == null)
+                {
+                    (rounds % 2 == 0 ? first : second).PostPacket(new C2B_RoundSwitchCheck { lThreadKey = key });
+                    rounds++;
+                    Assert.True(Run(() => { first.Update(); return first.Got.Count(m => m.ID == ProtocolID.B2C_Immediate_RoundTimeEnd) == rounds; }), "round " + rounds);
+                }
+                Assert.True(Run(() => { first.Update(); second.Update(); return first.Find<B2C_Immediate_Result>() != null && second.Find<B2C_Immediate_Result>() != null; }), "result");
+                bool makerWon = first.Find<B2C_Immediate_Result>().cResult == (byte)B2C_Immediate_Result.RESULT.WIN;
+                Assert.NotEqual(makerWon, second.Find<B2C_Immediate_Result>().cResult == (byte)B2C_Immediate_Result.RESULT.WIN);
+                M2C_GetImmediateData won = (M2C_GetImmediateData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateData(), makerWon ? maker : joiner, server.Players);
+                M2C_GetImmediateData lost = (M2C_GetImmediateData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateData(), makerWon ? joiner : maker, server.Players);
+                Assert.Equal(new[] { 100, 1, 1 }, new[] { won.aImmediateData.iPoint, won.iMyRank, won.aImmediateData.iQuest1Times });
+                Assert.Equal(new[] { 20, 2, 0 }, new[] { lost.aImmediateData.iPoint, lost.iMyRank, lost.aImmediateData.iQuest1Times });
+
+                // The room is closed: a further round end goes nowhere.
+                first.PostPacket(new C2B_RoundSwitchCheck { lThreadKey = key });
+                for (int i = 0; i < 50; i++, Thread.Sleep(10))
+                    first.Update();
+                Assert.Equal(rounds, first.Got.Count(m => m.ID == ProtocolID.B2C_Immediate_RoundTimeEnd));
+            }
+            finally
+            {
+                first.CloseConnect();
+                second.CloseConnect();
+                server.Stop();
+                GData.taskScheduler.ReleaseAllTask();
+                PlayerLoopStandIn.Reset();
+            }
+        }
+
+        // The immediate battle's day gifts: the rank's gift once a day, the quests' gift once two of
+        // the day's quests are done; the client keeps the items and the data they changed.
+        [Fact]
+        public void ImmediateDailyGiftsAreGivenOnceEarned()
+        {
+            NetworkTask network = LoggedInClient();
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            GameServerStandIn.HeroesAndItems.LoadTables();
+            GameServerStandIn.Player mine = Role(server, "Aria", 1003);
+            M2C_GetImmediateDailyRankData gift = (M2C_GetImmediateDailyRankData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateDailyRankData { uSPItemID = 97000001 }, mine, server.Players);
+            Receive(network, gift);
+            Assert.Equal(1u, GData.PlayerParams.GetItemNum(6001));
+            Assert.True(GData.PlayerParams.m_ImmediateData.lGetGiftTime > DateTime.Now.Ticks);
+            Assert.Equal((byte)M2C_GetImmediateDailyRankData.RESULT.NOTTIME, ((M2C_GetImmediateDailyRankData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateDailyRankData { uSPItemID = 97000001 }, mine, server.Players)).cResult);
+
+            C2M_GetImmediateDailyQuestReward claim = new C2M_GetImmediateDailyQuestReward();
+            Assert.Equal((byte)M2C_GetImmediateDailyQuestReward.RESULT.NOTFINISH, ((M2C_GetImmediateDailyQuestReward)GameServerStandIn.PvPAndRankings.Answer(claim, mine, server.Players)).cResult);
+            GameServerStandIn.PvPAndRankings.ImmediateResult(mine, true);
+            GameServerStandIn.PvPAndRankings.ImmediateResult(mine, false);
+            GameServerStandIn.PvPAndRankings.ImmediateResult(mine, false);
+            Receive(network, GameServerStandIn.PvPAndRankings.Answer(claim, mine, server.Players));
+            Assert.Equal(1, GData.PlayerParams.m_ImmediateData.cQuestGetFlag);
+            Assert.Equal(1u, GData.PlayerParams.GetItemNum(6002));
+            PlayerLoopStandIn.Reset();
+        }
+
         // PvP: the defence team set as the editor sends it brings the other players to challenge;
         // a fight against one is decided and its PvP battle opened.
         [Fact]
@@ -556,6 +634,46 @@ namespace Oblefen.Tests
             MainScreen.self.OpenEventBookWnd();
             Assert.True(m_Client.RunUntil(() => Find<EventBookObj>("EventBookObj(Clone)") != null, 10), "event book");
             Assert.Equal(new[] { "Prologue", "First Arms" }, GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().Where(o => o.name == "EventBookObj(Clone)").Select(o => o.m_Title.text).ToArray());
+        }
+
+        // Job 15's guild survival: its window opens at level 30 on the first wave; a won wave
+        // leads back to the next one, whose chest gives its items and PvE points, and a reset starts
+        // the run again.
+        [Fact]
+        public void GuildSurvivalWaveIsWonItsChestOpenedAndTheRunReset()
+        {
+            Player().Level = 30;
+            GData.PlayerParams.m_SelfData.nLevel = 30;
+            // The point as the map's SURVIVAL point asks for it.
+            NetworkTask.PostPacket(new C2M_PvEData());
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<PvEWnd>.m_Self != null, 10), "guild survival");
+            Assert.Equal(1, GData.PlayerParams.m_MyPvEBattleData.iWave);
+
+            // The wave's defenders all but down, so that the fight is won.
+            PVE_DATA run = Player().Survival.Data;
+            foreach (DB_HERO_DATA defender in new[] { run.cDefenderHeroFU, run.cDefenderHeroBU, run.cDefenderHeroFD, run.cDefenderHeroBD })
+                defender.iPvE_HP = defender.lUniqID != 0 ? 1 : 0;
+            NetworkTask.PostPacket(new C2M_PvECreateBattle { lHeroiIDFU = Player().Heroes[0].lUniqID });
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "survival battle");
+            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
+            BattleWnd battle = MainScreen.self.m_BattleWnd;
+            Assert.True(m_Client.RunUntil(() =>
+            {
+                if (battle.m_BattleReportWnd != null)
+                    battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                return GeneralWnd<PvEWnd>.m_Self != null && GData.PlayerParams.m_MyPvEBattleData.iWave == 2;
+            }, 30), "next wave");
+
+            uint potions = GData.PlayerParams.GetItemNum(6001);
+            PressLater(GeneralWnd<PvEWnd>.m_Self.m_WaveChest[0].gameObject);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_MyPvEBattleData.iChest == 1 && GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "chest");
+            Assert.Equal(10, GData.PlayerParams.m_MyPvEBattleData.iPvEPoint);
+
+            PressLater(GeneralWnd<PvEWnd>.m_Self.m_ResetBtn);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_MyPvEBattleData.iWave == 1, 10), "reset");
+            Assert.Equal(2, GData.PlayerParams.m_MyPvEBattleData.iResetCount);
         }
 
         // The battle that the server made, from its start button to its report.
