@@ -56,7 +56,7 @@ namespace GameServerStandIn
 						byte index = ((C2M_UsePointFinishAdvanture)request).cIndexs;
 						DB_ADVANTURE_DATA running = player.Adventures.Find(a => a.cAdvantureIndex == index);
 						DB_ITEM_DATA item = player.Items.Find(i => i.uXID == SPEED_UP_ITEM && i.uNum > 0);
-						int price = HeroesAndStages.SpecialProductPrice;
+						int price = HeroesAndStages.SpecialPrice(6002);
 						if (running == null)
 							return new M2C_FinishAdvanture { GetAndSetResult = M2C_FinishAdvanture.RESULT.DATA_ERROR };
 						if (item == null && player.FreePoints < price)
@@ -276,7 +276,7 @@ namespace GameServerStandIn
 				{
 					// A gem adventure's cost number names the special product whose price it costs.
 					money += data.cCostType == _ADVANTRUE_.CostType.MONEY ? data.nCostNum : 0;
-					points += data.cCostType == _ADVANTRUE_.CostType.POINT ? HeroesAndStages.SpecialProductPrice : 0;
+					points += data.cCostType == _ADVANTRUE_.CostType.POINT ? HeroesAndStages.SpecialPrice((uint)data.nCostNum) : 0;
 					heroes.Add(hero);
 					started.Add(new DB_ADVANTURE_DATA { login_id = player.LoginID, lHeroUniqueID = hero.lUniqID, uAdvantureGroupID = (uint)data.nGroup, cAdvantureIndex = index, lFinishTime = DateTime.Now.AddHours(data.nCostTime).Ticks });
 				}

@@ -15,13 +15,15 @@ using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 namespace GameServerStandIn
 {
-	public static class GuildsAndEvents
+	public static partial class GuildsAndEvents
 	{
 		class Guild
 		{
 			public long Gid;
 			public string Name;
 			public long Leader;
+			// The reserve leader (sub-leader), 0 when none.
+			public long Reserve;
 			public bool AutoJoin;
 			public string Recruit = string.Empty;
 			public string Bulletin = string.Empty;
@@ -42,6 +44,8 @@ namespace GameServerStandIn
 			public int Battles;
 			public int Contribution;
 			public uint MissionMap;
+			// The money other members paid to hire the player's main hero, until it is taken.
+			public int Commission;
 		}
 
 		// What a player has of the events: its boss, its blows on the wall, its points gathered, the
@@ -49,12 +53,19 @@ namespace GameServerStandIn
 		class EventPlay
 		{
 			public DB_BOSSFIGHT_DATA Boss;
+			public BOSS_CREATE_BATTLE BossBattle;
+			public List<DB_BOSSREPORT_DATA> BossReports = new List<DB_BOSSREPORT_DATA>();
+			// The friends called to the boss, the guild's rank and the rank rewards taken (EventRewards).
+			public long[] FriendHelp = new long[0];
+			public int GuildRank;
+			public bool BossRankTaken, GuildRankTaken, WallRankTaken, RallyRankTaken;
 			public DB_HITWALL_DATA Wall;
 			public HITWALL_CREATE_BATTLE WallBattle;
 			public DB_POINT_COLLECTION_DATA Points;
 			public long[] Defenders = new long[0];
 			public long[] Attackers = new long[0];
 			public int Defender = -1;
+			public int DefenderStrength;
 			public Dictionary<uint, DB_CHALLENGEMAP_DATA> Challenges = new Dictionary<uint, DB_CHALLENGEMAP_DATA>();
 			public DB_CHALLENGEMAP_DATA Challenge;
 			// The casino's record of the player in each arena: the team it signed, the bets it placed.
@@ -64,14 +75,18 @@ namespace GameServerStandIn
 
 		const int PAGE_SIZE = 20;
 		const int MONEY_TREE_PLAYS = 3;
+		const int USURP_DAYS = 7;	// how long the leader is away before the reserve leader may take over
+		const uint BATTLE_COUNT_ITEM = 1019;	// gives one more mission battle (GuildMissionWnd)
+		const byte GUILD_MEMBER_TYPE_VICELEADER = 99, GUILD_MEMBER_TYPE_LEADER = 100, GUILD_MEMBER_TYPE_MEMBER = 1;	// MemberObj.cType (GuildMemberObj)
 		const uint TECH_POINT_ITEM = 251;	// what the workshop's techs are researched with (GuildWorkShopWnd)
-		static readonly List<Guild> s_Guilds = new List<Guild>();
-		static readonly Dictionary<long, Membership> s_Memberships = new Dictionary<long, Membership>();
+		static List<Guild> s_Guilds { get { return PlayerStore.Kept("GuildsAndEvents.Guilds", () => new List<Guild>()); } }
+		static Dictionary<long, Membership> s_Memberships { get { return PlayerStore.Kept("GuildsAndEvents.Memberships", () => new Dictionary<long, Membership>()); } }
 		static readonly Random s_Random = new Random();
-		static readonly Dictionary<long, EventPlay> s_Events = new Dictionary<long, EventPlay>();
+		static Dictionary<long, EventPlay> s_Events { get { return PlayerStore.Kept("GuildsAndEvents.Events", () => new Dictionary<long, EventPlay>()); } }
+		static readonly DateTime s_Started = DateTime.Now;
 		const uint BOSS_ID = 1, HIT_WALL_MAP = 502, PEACH_ITEM = 701;	// the schedule's boss (bossfight.xml) and the wall's stage (map.xml)
 		// Each player's quests (by login id), by quest id.
-		static readonly Dictionary<long, Dictionary<uint, DB_QUEST_DATA>> s_Quests = new Dictionary<long, Dictionary<uint, DB_QUEST_DATA>>();
+		static Dictionary<long, Dictionary<uint, DB_QUEST_DATA>> s_Quests { get { return PlayerStore.Kept("GuildsAndEvents.Quests", () => new Dictionary<long, Dictionary<uint, DB_QUEST_DATA>>()); } }
 
 		// The quest table's finish types that the server counts (_QUESTDATA_.FinType).
 		const byte MAP_PROGRESS = 1, MAP_PASS = 2, TECH_RESEARCH = 5, BATTLE_WIN_TIMES = 10, MONEY_TREE_TIMES = 22, ACTIVITY_POINT = 25, GUILD_MISSION_TIME = 46, GUILD_JOIN_TIME = 47,
@@ -182,6 +197,132 @@ namespace GameServerStandIn
 						reply.memberObjs = Members(mine, members ? mine.Members : mine.Askers, players);
 						return reply;
 					}
+				case ProtocolID.C2M_ChangeMemberType:
+					{
+						// The leader (or the reserve leader, a plain member) removes a member with new
+						// type 0; the leader makes one the reserve leader (99) or a plain member.
+						C2M_ChangeMemberType req = (C2M_ChangeMemberType)request;
+						M2C_ChangeMemberType reply = new M2C_ChangeMemberType { cNewType = req.cNewType };
+						if (mine == null)
+							reply.aResult = (byte)C2M_ChangeMemberType.RESULT_TYPE.F_NO_GUILD;
+						else if (!mine.Members.Contains(req.lMemberAID) || req.lMemberAID == player.LoginID)
+							reply.aResult = (byte)C2M_ChangeMemberType.RESULT_TYPE.F_NO_MEMBER;
+						else if (mine.Leader != player.LoginID && (mine.Reserve != player.LoginID || req.cNewType != 0 || req.lMemberAID == mine.Leader))
+							reply.aResult = (byte)C2M_ChangeMemberType.RESULT_TYPE.F_NOT_LEADER;
+						else if (req.cNewType == 0)
+						{
+							Leave(mine, req.lMemberAID);
+							reply.aResult = (byte)C2M_ChangeMemberType.RESULT_TYPE.SUCCESS_KICKOUT;
+						}
+						else
+							mine.Reserve = req.cNewType == (byte)GUILD_MEMBER_TYPE_VICELEADER ? req.lMemberAID : mine.Reserve == req.lMemberAID ? 0 : mine.Reserve;
+						reply.memberObjs = mine != null ? Members(mine, mine.Members, players) : new MemberObj[0];
+						return reply;
+					}
+				case ProtocolID.C2M_SetReserveLeader:
+				case ProtocolID.C2M_RecallReserveLeader:
+					{
+						// The leader names one member its reserve leader (4: there is one already, 5: it
+						// is that one), or recalls it (4: that member is not the reserve leader).
+						bool set = request.ID == ProtocolID.C2M_SetReserveLeader;
+						long target = set ? ((C2M_SetReserveLeader)request).tarAID : ((C2M_RecallReserveLeader)request).tarAID;
+						byte result = Refusal(mine, player, target);
+						if (result == 0 && set)
+							result = (byte)(mine.Reserve == target ? 5 : mine.Reserve != 0 ? 4 : 0);
+						else if (result == 0)
+							result = (byte)(mine.Reserve != target ? 4 : 0);
+						if (result == 0)
+							mine.Reserve = set ? target : 0;
+						MemberObj[] members = mine != null ? Members(mine, mine.Members, players) : new MemberObj[0];
+						if (set)
+							return new M2C_SetReserveLeader { result = result, cMemberObjs = members };
+						return new M2C_RecallReserveLeader { result = result, cMemberObjs = members };
+					}
+				case ProtocolID.C2M_ResetLeader:
+				case ProtocolID.C2M_DoUsurpTheThrone:
+					{
+						// The leader hands the guild to a member; the reserve leader takes it from a
+						// leader who has been away for USURP_DAYS (4 before then).
+						bool reset = request.ID == ProtocolID.C2M_ResetLeader;
+						long target = reset ? ((C2M_ResetLeader)request).tarAID : player.LoginID;
+						Player leader = mine != null ? players.Find(mine.Leader) : null;
+						byte result = reset ? Refusal(mine, player, target) : (byte)(mine == null ? 1 : mine.Reserve != player.LoginID ? 2 : 0);
+						if (result == 0 && !reset && leader != null && DateTime.Now.Ticks - leader.LoginTime < TimeSpan.TicksPerDay * USURP_DAYS)
+							result = 4;
+						if (result == 0)
+						{
+							mine.Leader = target;
+							mine.Reserve = mine.Reserve == target ? 0 : mine.Reserve;
+						}
+						GuildInfo info = mine != null ? Info(mine, player, players) : new GuildInfo();
+						MemberObj[] members = mine != null ? Members(mine, mine.Members, players) : new MemberObj[0];
+						if (reset)
+							return new M2C_ResetLeader { result = result, newGuildInfo = info, cMemberObjs = members };
+						return new M2C_DoUsurpTheThrone { result = result, newGuildInfo = info, cMemberObjs = members };
+					}
+				case ProtocolID.C2M_DropGuild:
+					{
+						// A member leaves (1); the leader disbands the guild, its members all leave (0).
+						M2C_DropGuild reply = new M2C_DropGuild();
+						if (mine == null)
+							reply.aResult = (byte)C2M_DropGuild.RESULT_TYPE.F_NO_GUILD;
+						else if (mine.Leader == player.LoginID)
+						{
+							s_Guilds.Remove(mine);
+							reply.aResult = (byte)C2M_DropGuild.RESULT_TYPE.SUCCESS_DISBAND;
+						}
+						else
+						{
+							Leave(mine, player.LoginID);
+							reply.aResult = (byte)C2M_DropGuild.RESULT_TYPE.SUCCESS_EXIT;
+						}
+						return reply;
+					}
+				case ProtocolID.C2M_RenameGuild:
+					{
+						// The leader renames the guild: 1 an empty name, 3 another guild's name, 2 no guild to lead.
+						string name = ((C2M_RenameGuild)request).name;
+						M2C_RenameGuild reply = new M2C_RenameGuild();
+						if (string.IsNullOrEmpty(name))
+							reply.result = M2C_RenameGuild.BAD_NAME;
+						else if (mine == null || mine.Leader != player.LoginID)
+							reply.result = M2C_RenameGuild.ERROR;
+						else if (s_Guilds.Exists(g => g != mine && g.Name == name))
+							reply.result = M2C_RenameGuild.REPEAT;
+						else
+							reply.name = mine.Name = name;
+						return reply;
+					}
+				case ProtocolID.C2M_GetGuildCommission:
+					{
+						// The member takes the commission its hired hero earned (1: there is none).
+						M2C_GetGuildCommission reply = new M2C_GetGuildCommission();
+						Membership membership = mine != null ? Of(player) : null;
+						reply.iResult = membership == null || membership.Commission <= 0 ? 1 : 0;
+						if (reply.iResult == 0)
+						{
+							reply.iCost = membership.Commission;
+							player.Money += membership.Commission;
+							membership.Commission = 0;
+						}
+						reply.aAccResData = HeroesAndStages.AccResData(player);
+						return reply;
+					}
+				case ProtocolID.C2M_AddGuildBattleCount:
+					{
+						// An item BATTLE_COUNT_ITEM gives the member one more mission battle today.
+						M2C_AddGuildBattleCount reply = new M2C_AddGuildBattleCount();
+						List<DB_ITEM_DATA> used = mine != null ? HeroesAndItems.TakeItems(player, new uint[] { BATTLE_COUNT_ITEM }, new int[] { 1 }) : null;
+						reply.aResult = (byte)(mine == null ? 1 : used == null ? 2 : 0);
+						if (used != null)
+						{
+							Membership membership = Of(player);
+							membership.Battles = Math.Max(0, membership.Battles - 1);
+							reply.iCount = membership.Battles;
+						}
+						reply.newItemDatas = player.Items.ToArray();
+						return reply;
+					}
 				case ProtocolID.C2M_SetAutoJoinSwitch:
 					{
 						// The leader switches taking all comers on and off.
@@ -258,9 +399,9 @@ namespace GameServerStandIn
 						M2C_PlayMoneyTree reply = (M2C_PlayMoneyTree)Replies.Create(typeof(M2C_PlayMoneyTree), player);
 						Membership membership = mine != null ? Of(player) : null;
 						if (mine == null)
-							reply.aResult = 4;
+							reply.aResult = (byte)C2M_PlayMoneyTree.RESULT_TYPE.F_NO_GUILD;
 						else if (membership.MoneyTreePlays >= MONEY_TREE_PLAYS)
-							reply.aResult = 3;
+							reply.aResult = (byte)C2M_PlayMoneyTree.RESULT_TYPE.F_NOT_ENOUGH_COUNT;
 						else
 						{
 							membership.MoneyTreePlays++;
@@ -453,7 +594,13 @@ namespace GameServerStandIn
 								guildBosses.Add(other.Boss);
 						}
 						reply.aGuildSupportData = guildBosses.ToArray();
-						reply.iMyRank = 1;
+						List<DB_BOSSFIGHT_DATA> friendBosses = new List<DB_BOSSFIGHT_DATA>();
+						foreach (EventPlay other in s_Events.Values)
+							if (other.Boss != null && Array.IndexOf(other.FriendHelp, player.LoginID) >= 0)
+								friendBosses.Add(other.Boss);
+						reply.FriendBossData = friendBosses.ToArray();
+						reply.iMyRank = BossRanks(play, mine, events);
+						reply.iGuildRank = play.GuildRank;
 						reply.lEndTime = events.aBossSchdule.lEndTime;
 						return reply;
 					}
@@ -476,29 +623,39 @@ namespace GameServerStandIn
 							reply.cResult = 6;	// the client asks for the boss data again
 							return reply;
 						}
+						if (Play(player).Boss != null && !SpendAP(ref Play(player).Boss.lApTime, BOSS_AP_MINUTES))
+						{
+							reply.cResult = (byte)M2C_BossCreateBattle.RESULT.NOAP;	// the client offers to buy AP
+							return reply;
+						}
 						reply.pBattle.uMapID = req.uMapID;
 						reply.pBattle.nSeed = s_Random.Next(1, int.MaxValue);
 						reply.pBattle.aAccResData = HeroesAndStages.AccResData(player);
 						reply.pBattle.uPlayerTechDataIDs = TechIDs(mine, player);
 						reply.pBattle.cPlayerHeros = Team(player, req.lHeroIDs);
 						reply.pBattle.BossData = boss;
+						Play(player).BossBattle = reply.pBattle;
 						return reply;
 					}
 				case ProtocolID.C2M_BossVerifyBattle:
 					{
-						// A won fight beats the boss; the blows dealt are the player's points.
+						// The blows the battle dealt the boss, replayed from its commands, take its HP; a tenth of them are the player's points.
 						C2M_BossVerifyBattle req = (C2M_BossVerifyBattle)request;
 						M2C_BossVerifyBattle reply = (M2C_BossVerifyBattle)Replies.Create(typeof(M2C_BossVerifyBattle), player);
 						DB_BOSSFIGHT_DATA boss = FindBoss(req.DBbossData.iAID);
 						EventPlay play = Play(player);
 						reply.bWin = req.bWin;
-						if (boss != null && req.bWin)
+						if (boss != null)
 						{
-							reply.myInjure = boss.iBossHP;
-							boss.iBossHP = 0;
-							boss.bISFinish = 1;
+							reply.myInjure = BossInjure(play.BossBattle, req.VerifyTeamCmds);
+							GameServer.Log("map", player.Name + " dealt the boss " + reply.myInjure);
+							boss.iBossHP -= reply.myInjure;
+							boss.bISFinish = (byte)(boss.iBossHP <= 0 ? 1 : 0);
+							play.BossReports.Add(new DB_BOSSREPORT_DATA { lAID = boss.iAID, lCreateTime = DateTime.Now.Ticks, iBossLv = boss.iBOssLV, iBossID = boss.iBossID, iGetPoint = reply.myInjure / 10,
+								bIsWin = boss.bISFinish, pInjureData = player.Name + ":" + reply.myInjure + ",", pDiscoverPlayer = boss.pPlayerName });
 						}
 						reply.iReward = reply.myInjure / 10;
+						play.BossBattle = null;
 						if (play.Boss != null)
 							play.Boss.iPoint += reply.iReward;
 						reply.BossHP = boss != null ? boss.iBossHP : 0;
@@ -512,7 +669,9 @@ namespace GameServerStandIn
 						M2C_GetBasicEventData events = BasicEventData(player);
 						reply.aHitWallData = Wall(player);
 						reply.aHitWallScheduleData = events.aHitWallSchdule;
-						reply.iMyRank = 1;
+						reply.iMyRank = WallRank(Play(player), events);
+						if (DateTime.Now.Ticks >= events.aHitWallSchdule.lCleartime)
+							reply.cResult = (byte)M2C_GetHitWallData.RESULT.CLEAR_TIME;
 						reply.iActID = events.aHitWallSchdule.iID;
 						reply.lEndTime = events.aHitWallSchdule.lEndTime;
 						return reply;
@@ -521,6 +680,11 @@ namespace GameServerStandIn
 					{
 						C2M_HitWallCreateBattle req = (C2M_HitWallCreateBattle)request;
 						M2C_HitWallCreateBattle reply = (M2C_HitWallCreateBattle)Replies.Create(typeof(M2C_HitWallCreateBattle), player);
+						if (!SpendAP(ref Wall(player).lApTime, WALL_AP_MINUTES))
+						{
+							reply.cResult = (byte)M2C_HitWallCreateBattle.RESULT.NOAP;
+							return reply;
+						}
 						reply.pBattle.nSeed = s_Random.Next(1, int.MaxValue);
 						reply.pBattle.aAccResData = HeroesAndStages.AccResData(player);
 						reply.pBattle.uPlayerTechDataIDs = TechIDs(mine, player);
@@ -541,6 +705,9 @@ namespace GameServerStandIn
 						GameServer.Log("map", player.Name + " dealt the wall " + reply.myInjure);
 						wall.iHighestHarm = Math.Max(wall.iHighestHarm, reply.myInjure);
 						wall.iTotalHarm += reply.myInjure;
+						// The first play gives a skill point, as entering did (SkillAssignWnd's buy limit counts both).
+						wall.iSkillPoint += 1 - wall.bPlayOneFlag;
+						wall.iTotalPoint += 1 - wall.bPlayOneFlag;
 						wall.bPlayOneFlag = 1;
 						reply.iReward = (int)(reply.myInjure / 10);
 						reply.aHitWalldata = wall;
@@ -554,7 +721,9 @@ namespace GameServerStandIn
 						reply.iActID = events.aPointCollectionSchdule.iID;
 						reply.iBannerPic = events.aPointCollectionSchdule.iBannerPic;
 						reply.cPointCollectionData = Points(player);
-						reply.iMyRank = 1;
+						reply.iMyRank = RallyRank(Play(player), events);
+						if (DateTime.Now.Ticks >= events.aPointCollectionSchdule.lClearTime)
+							reply.bResult = 2;	// the rally's end screen (PointCollectionWnd.Init type 2)
 						reply.lEndTime = events.aPointCollectionSchdule.lEndTime;
 						return reply;
 					}
@@ -574,7 +743,7 @@ namespace GameServerStandIn
 						{
 							Player other = others[defenders.Count % others.Count];
 							DB_HERO_DATA[] team = Team(other, new long[] { other.Party.lMain1, other.Party.lMain3, other.Party.lMain2, other.Party.lMain4 });
-							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = defenders.Count + 1, iStrength = other.Level,
+							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = defenders.Count + 1, iStrength = Strength(team, TechIDs(s_Guilds.Find(g => g.Members.Contains(other.LoginID)), other)),
 								cHeroData_UF = team[0], cHeroData_UB = team[1], cHeroData_DF = team[2], cHeroData_DB = team[3] });
 						}
 						play.Defenders = defenders.ConvertAll(d => d.lAID).ToArray();
@@ -592,7 +761,13 @@ namespace GameServerStandIn
 							reply.bResult = 1;
 							return reply;
 						}
+						if (!SpendAP(ref Points(player).lAP, RALLY_AP_MINUTES))
+						{
+							reply.bResult = 2;
+							return reply;
+						}
 						play.Defender = req.selete_id;
+						play.DefenderStrength = Strength(Team(defender, new long[] { defender.Party.lMain1, defender.Party.lMain3, defender.Party.lMain2, defender.Party.lMain4 }), TechIDs(s_Guilds.Find(g => g.Members.Contains(defender.LoginID)), defender));
 						DB_HERO_DATA[] mineTeam = Team(player, play.Attackers);
 						DB_HERO_DATA[] theirs = Team(defender, new long[] { defender.Party.lMain1, defender.Party.lMain3, defender.Party.lMain2, defender.Party.lMain4 });
 						reply.selete_id = req.selete_id;
@@ -607,7 +782,8 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_PointCollectionVerifyBattle:
 					{
-						// A win takes ten points and counts in the record of wins and losses.
+						// A win takes the points the defender's panel shows (PointCollectionWnd: the reward of its strength
+						// and the player's wins, and 50 more), and counts in the record of wins and losses.
 						C2M_PointCollectionVerifyBattle req = (C2M_PointCollectionVerifyBattle)request;
 						M2C_PointCollectionVerifyBattle reply = new M2C_PointCollectionVerifyBattle();
 						DB_POINT_COLLECTION_DATA points = Points(player);
@@ -615,7 +791,7 @@ namespace GameServerStandIn
 						int won = int.Parse(record[0]) + (req.bWin ? 1 : 0), lost = int.Parse(record[1]) + (req.bWin ? 0 : 1);
 						points.sRecord = won + "-" + lost;
 						reply.bWin = req.bWin;
-						reply.iReward = req.bWin ? 10 : 0;
+						reply.iReward = req.bWin ? CalculationsData.GetPointCollectionReward(Play(player).DefenderStrength, points.iWinCount, Play(player).Defender) + 50 : 0;
 						points.iPoint += reply.iReward;
 						points.iWinCount += req.bWin ? 1 : 0;
 						reply.cPointCollectionData = points;
@@ -869,25 +1045,51 @@ namespace GameServerStandIn
 					Progress(player, BATTLE_WIN_TIMES, 0, 1);
 				}
 			}
-			// The items a play put in the bag, which its reply only names.
+			// The items a play put in the bag, which its reply only names, and the shakes left.
 			if (player != null && request.ID == ProtocolID.C2M_PlayMoneyTree)
+			{
 				yield return new M2C_ReloadItemData { ItemData = player.Items.ToArray() };
+				yield return DailyPlays(player);
+			}
 			if (player == null || request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			yield return BasicEventData(player);
+			yield return DailyPlays(player);
+		}
+
+		// The player's daily plays: the money tree's shakes left today.
+		static M2C_GetCHVIPBounsData DailyPlays(Player player)
+		{
 			M2C_GetCHVIPBounsData bonus = new M2C_GetCHVIPBounsData();
 			bonus.CHVIPBounsData = new DB_CHVIP_BOUNS_DATA();
 			bonus.CHVIPBounsData.login_id = player.LoginID;
 			lock (s_Guilds)
 				bonus.CHVIPBounsData.nMoneyTreeTimes = MONEY_TREE_PLAYS - Of(player).MoneyTreePlays;
 			bonus.CHVIPBounsData.lResetTime = DateTime.Today.AddDays(1).Ticks;
-			yield return bonus;
+			return bonus;
 		}
 
-		// Every event opened a day ago, fights until six days from now and hands its rewards a day more.
+		// The guild's badges: the askers its leaders answer, and the others' messages since the time the
+		// player last read the board.
+		public static void Badges(Player player, long readTime, M2C_GetCountByBtnMenuWnd counts)
+		{
+			lock (s_Guilds)
+			{
+				Guild mine = s_Guilds.Find(g => g.Members.Contains(player.LoginID));
+				if (mine == null)
+					return;
+				counts.nGuildApplyCount = mine.Leader == player.LoginID || mine.Reserve == player.LoginID ? mine.Askers.Count : 0;
+				counts.nGuildMagCount = mine.Messages.FindAll(m => m.lTime > readTime && m.lAid != player.LoginID).Count;
+			}
+		}
+
+		// Every event opened a day ago, fights until six days from now and hands its rewards a day more
+		// (OBLEFEN_EVENT_MINUTES=N: the fights end N minutes after the server started, for plays of the rank rewards).
 		public static M2C_GetBasicEventData BasicEventData(Player player)
 		{
-			long start = DateTime.Now.AddDays(-1).Ticks, clear = DateTime.Now.AddDays(6).Ticks, end = DateTime.Now.AddDays(7).Ticks;
+			int minutes;
+			DateTime fightEnd = int.TryParse(Environment.GetEnvironmentVariable("OBLEFEN_EVENT_MINUTES"), out minutes) ? s_Started.AddMinutes(minutes) : DateTime.Now.AddDays(6);
+			long start = fightEnd.AddDays(-7).Ticks, clear = fightEnd.Ticks, end = fightEnd.AddDays(1).Ticks;
 			M2C_GetBasicEventData data = new M2C_GetBasicEventData();
 			data.aBossSchdule = new DB_BOSSFIGHTSCHEDULE_DATA { iID = 1, iBossID = 1, iPicID = 1, lStartTime = start, lCleartime = clear, lEndTime = end, iBossSurvivalTime = 24 };
 			data.aBossFightData = new DB_BOSSFIGHT_DATA { iAID = player.LoginID, lApTime = start, pPlayerName = player.Name, iBossID = 1 };
@@ -903,6 +1105,21 @@ namespace GameServerStandIn
 			s_Guilds.ForEach(g => g.Askers.Remove(player.LoginID));
 			s_Memberships[player.LoginID] = new Membership();
 			Progress(player, GUILD_JOIN_TIME, 0, 1);
+		}
+
+		// A member out of the guild (and out of its reserve leader's place).
+		static void Leave(Guild guild, long id)
+		{
+			guild.Members.Remove(id);
+			if (guild.Reserve == id)
+				guild.Reserve = 0;
+		}
+
+		// Why the player can't change the rank of that member: 1 no guild, 2 not its leader, 3 no such
+		// other member; 0 when it can.
+		static byte Refusal(Guild mine, Player player, long target)
+		{
+			return (byte)(mine == null ? 1 : mine.Leader != player.LoginID ? 2 : !mine.Members.Contains(target) || target == player.LoginID ? 3 : 0);
 		}
 
 		static Membership Of(Player player)
@@ -943,6 +1160,7 @@ namespace GameServerStandIn
 			info.bMember = info.bGuild = guild.Members.Contains(viewer.LoginID);
 			info.bAsker = guild.Askers.Contains(viewer.LoginID);
 			info.bLeader = guild.Leader == viewer.LoginID;
+			info.bReserveLeader = guild.Reserve == viewer.LoginID;
 			info.bAutoJoin = guild.AutoJoin;
 			info.sRecruitBoard = guild.Recruit;
 			info.sBulletinBoard = guild.Bulletin;
@@ -975,8 +1193,10 @@ namespace GameServerStandIn
 			member.cMoneyTreeCount = (byte)membership.MoneyTreePlays;
 			member.nContribution = membership.Contribution;
 			member.iGuildBattleCount = membership.Battles;
-			// The client's member rank: 100 is the leader.
-			member.cType = (byte)(guild.Leader == player.LoginID ? 100 : 0);
+			member.iCommission = membership.Commission;
+			// The client's member rank: 100 the leader, 99 the reserve leader, 1 a member, 0 an asker.
+			member.cType = guild.Leader == player.LoginID ? GUILD_MEMBER_TYPE_LEADER : guild.Reserve == player.LoginID ? GUILD_MEMBER_TYPE_VICELEADER
+				: guild.Members.Contains(player.LoginID) ? GUILD_MEMBER_TYPE_MEMBER : (byte)0;
 			member.mainHeroDBData = MainHero(player);
 			return member;
 		}
@@ -1066,8 +1286,8 @@ namespace GameServerStandIn
 			public DB_CASINO_REVIEW[] Reviews = new DB_CASINO_REVIEW[0];
 			public M2C_GamblerGetResult Result;
 		}
-		static readonly CasinoArena[] s_Arenas = { new CasinoArena(), new CasinoArena() };
-		static readonly List<DB_CASINO_HISTORY> s_CasinoHistory = new List<DB_CASINO_HISTORY>();
+		static CasinoArena[] s_Arenas { get { return PlayerStore.Kept("GuildsAndEvents.Arenas", () => new CasinoArena[] { new CasinoArena(), new CasinoArena() }); } }
+		static List<DB_CASINO_HISTORY> s_CasinoHistory { get { return PlayerStore.Kept("GuildsAndEvents.CasinoHistory", () => new List<DB_CASINO_HISTORY>()); } }
 		// The bracket's stages as the client reads a review's cGameTime (CasinoWnd): the first fights of eight
 		// places, the semi-finals, the final; the coins a share bet puts in the round.
 		const int FIRST_FIGHTS = 1 | 2 | 4 | 8, SEMI_FINALS = FIRST_FIGHTS | 16, FINAL = SEMI_FINALS | 32, SHARE_COINS = 100;
@@ -1098,7 +1318,7 @@ namespace GameServerStandIn
 					reviews.Add(review);
 					if (!fight)
 						continue;
-					review.cResult = (byte)(PvPAndRankings.AttackerWins(new PVP_CREATE_BATTLE { nSeed = s_Random.Next(1, int.MaxValue), cPlayerHeros = CasinoTeam(a), cDefenderHeros = CasinoTeam(d) }) ? 1 : 2);
+					review.cResult = (byte)(PvPAndRankings.AttackerWins(new PVP_CREATE_BATTLE { nSeed = s_Random.Next(1, int.MaxValue), cPlayerHeros = CasinoTeam(a), cDefenderHeros = CasinoTeam(d) }) == true ? 1 : 2);
 					next[m] = review.cResult == 1 ? a : d;
 				}
 				places = next;
@@ -1219,7 +1439,7 @@ namespace GameServerStandIn
 		{
 			EventPlay play = Play(player);
 			if (play.Wall == null)
-				play.Wall = new DB_HITWALL_DATA { iAID = player.LoginID, lApTime = DateTime.Now.Ticks, pPlayerName = player.Name };
+				play.Wall = new DB_HITWALL_DATA { iAID = player.LoginID, lApTime = DateTime.Now.Ticks, pPlayerName = player.Name, bEnterFlag = 1, iSkillPoint = 1, iTotalPoint = 1, pSkillState = NoSkills() };
 			return play.Wall;
 		}
 
@@ -1229,21 +1449,47 @@ namespace GameServerStandIn
 		{
 			if (fight == null)
 				return 0;
-			HeroesAndItems.LoadTables();
-			List<CHero> heroes = new List<CHero>();
-			for (int i = 0; i < fight.cPlayerHeros.Length; i++)
-				if (fight.cPlayerHeros[i].lUniqID != 0)
-					heroes.Add(new CHero(fight.cPlayerHeros[i], _WORKSHOPDATA_.GetTechBonus(fight.uPlayerTechDataIDs), i, BattleCalc.TeamIndex(false)));
 			BattleCalc battle = new BattleCalc();
 			long injure = 0;
-			if (battle.StartHitWallBattle(fight.nSeed, fight.uMapID, heroes.ToArray(), 0f, fight.aWallHitData))
+			if (battle.StartHitWallBattle(fight.nSeed, fight.uMapID, Heroes(fight.cPlayerHeros, fight.uPlayerTechDataIDs), 0f, fight.aWallHitData))
 			{
-				foreach (TeamCmdVerify c in commands ?? new TeamCmdVerify[0])
-					battle.TeamAction(new TeamCmd((BattleCmd)c.cBCmd, c.cActTeam, (CTeamPos)c.cActTeamPos, c.cTargetTeam, (CTeamPos)c.cTargetTeamPos, c.bubbleIndex));
+				Replay(battle, commands);
 				injure = BattleCalc.nHitWallInjure;
 			}
 			BattleCalc.ReSetSpecialSkill();
 			return injure;
+		}
+
+		// The boss's battle as the client played it (MainTask.M2C_BossCreateBattleFunc,
+		// BattleWnd.OpenBossFightBattleAfterPreLoad), replayed from the commands it sent back: the HP it took from the boss.
+		static int BossInjure(BOSS_CREATE_BATTLE fight, TeamCmdVerify[] commands)
+		{
+			if (fight == null)
+				return 0;
+			BattleCalc battle = new BattleCalc();
+			int before = fight.BossData.iBossHP;
+			BattleCalc.nBossHP = before;
+			if (!battle.StartBossFightBattle(fight.nSeed, fight.uMapID, Heroes(fight.cPlayerHeros, fight.uPlayerTechDataIDs), 0f, fight.BossData, BasicEventData(new Player()).aBossSchdule))
+				return 0;
+			Replay(battle, commands);
+			return Math.Max(0, before - Math.Max(0, BattleCalc.nBossHP));
+		}
+
+		// A battle team's heroes as the client builds them, at their places.
+		static CHero[] Heroes(DB_HERO_DATA[] team, uint[] techs)
+		{
+			HeroesAndItems.LoadTables();
+			List<CHero> heroes = new List<CHero>();
+			for (int i = 0; i < team.Length; i++)
+				if (team[i].lUniqID != 0)
+					heroes.Add(new CHero(team[i], _WORKSHOPDATA_.GetTechBonus(techs), i, BattleCalc.TeamIndex(false)));
+			return heroes.ToArray();
+		}
+
+		static void Replay(BattleCalc battle, TeamCmdVerify[] commands)
+		{
+			foreach (TeamCmdVerify c in commands ?? new TeamCmdVerify[0])
+				battle.TeamAction(new TeamCmd((BattleCmd)c.cBCmd, c.cActTeam, (CTeamPos)c.cActTeamPos, c.cTargetTeam, (CTeamPos)c.cTargetTeamPos, c.bubbleIndex));
 		}
 
 		static DB_POINT_COLLECTION_DATA Points(Player player)
@@ -1286,9 +1532,15 @@ namespace GameServerStandIn
 			return quests;
 		}
 
+		// The player's quests as the client takes them.
+		public static DB_QUEST_DATA[] QuestDatas(Player player)
+		{
+			return new List<DB_QUEST_DATA>(Quests(player).Values).ToArray();
+		}
+
 		// Counts something the player did for the quests that ask for it (of that target, or of any
 		// when the quest names none); a quest whose counts are all reached is cleared.
-		static void Progress(Player player, byte finType, uint target, int count)
+		public static void Progress(Player player, byte finType, uint target, int count)
 		{
 			foreach (DB_QUEST_DATA quest in new List<DB_QUEST_DATA>(Quests(player).Values))
 			{

@@ -29,6 +29,11 @@ namespace GameServerStandIn
 		public int MeltingPotExp = 10000;
 		public int Charm;
 		public int RecyclingPoint;
+		// The link points the player has, those friends' gifts put in its link box, and its share
+		// record (the shares rewarded; null before the first).
+		public int Link;
+		public int LinkBox;
+		public DB_FBShare_DATA Share;
 		// The princess's interactions used today, her feelings for the heroes and the techs researched.
 		public int Interactive;
 		public List<DB_HERO_FEELING> Feelings = new List<DB_HERO_FEELING>();
@@ -42,6 +47,8 @@ namespace GameServerStandIn
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();
+		// The heroes of the stage battle made last, that a skip of it plays out.
+		public CHeroData[] StageHeroes;
 		// The adventures under way, each with its finish time, the event codes used and the return events claimed (AdventuresAndPrincess).
 		public List<DB_ADVANTURE_DATA> Adventures = new List<DB_ADVANTURE_DATA>();
 		public List<string> UsedCodes = new List<string>();
@@ -68,6 +75,8 @@ namespace GameServerStandIn
 			data.nCasinoCoin = CasinoCoin;
 			data.nCharms = Charm;
 			data.nRecyclingPoint = RecyclingPoint;
+			data.nLink = Link;
+			data.nLinkBox = LinkBox;
 			data.iInteractive = Interactive;
 			data.pAccount = Account;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
@@ -109,7 +118,7 @@ namespace GameServerStandIn
 		}
 	}
 
-	public class PlayerStore
+	public partial class PlayerStore
 	{
 		readonly Dictionary<long, Player> m_ByLoginID = new Dictionary<long, Player>();
 		readonly Dictionary<string, Player> m_ByAccount = new Dictionary<string, Player>();
@@ -127,6 +136,7 @@ namespace GameServerStandIn
 		{
 			lock (this)
 			{
+				Use();
 				Player player;
 				if (string.IsNullOrEmpty(account) || !m_ByAccount.TryGetValue(account, out player))
 				{
@@ -148,6 +158,7 @@ namespace GameServerStandIn
 		{
 			lock (this)
 			{
+				Use();
 				Player player;
 				return m_ByLoginID.TryGetValue(loginID, out player) ? player : null;
 			}

@@ -33,7 +33,7 @@ namespace GameServerStandIn
 			new Pool { ID = 1, DrawType = 0, OnePrice = 100, TenPrice = 500, Heroes = new uint[] { 1003, 2150, 1001, 1002 } },
 			new Pool { ID = 2, DrawType = 13, OnePrice = 50, TenPrice = 250, Items = new uint[] { 6001, 6002, 1014 } },
 		};
-		static long s_NextUniqID = DateTime.Now.Ticks;
+		static ref long s_NextUniqID { get { return ref PlayerStore.Kept("ShopsMailFriends.NextUniqID", () => new Held<long> { Value = DateTime.Now.Ticks }).Value; } }
 
 		// A shop's goods: the point shop's (product type 1) priced in points, the charm shop's (2) in
 		// charms; a charm shop hero (cShopProductType 2) is a special item that holds the hero.
@@ -42,37 +42,54 @@ namespace GameServerStandIn
 			Goods(501, 1, 1, 6001, "Potion", 10),
 			Goods(502, 1, 1, 6002, "Rank Stone", 30),
 			Goods(503, 1, 1, 1014, "Revive Stone", 500),
+			Goods(504, 1, 1, FriendGift, "Link Gift", 10),
+			Goods(505, 1, 1, BigFriendGift, "Big Link Gift", 40),
+			Goods(506, 1, 1, 1019, "Mission Ticket", 30),
 			Goods(511, 2, 2, 601, "Belis", 300),
 			Goods(512, 2, 1, 6001, "Potion", 20),
 			Goods(9013, 7, 1, SignTicket, "Sign Ticket", 50),
+			// The PvP shop's (3) in PvP points, the random shop's (4), the PvE shop's (6) in PvE points, the
+			// casino's (9) in casino coins, items of the item table; the equipment buff draw's five groups (8)
+			// in recycling points, each giving its group's draw.
+			Goods(521, 3, 1, 6001, "Potion", 5), Goods(522, 3, 1, 6002, "Rank Stone", 20),
+			Goods(551, 4, 1, 6002, "Rank Stone", 20), Goods(552, 4, 1, 1003, "Fish Oil", 60),
+			Goods(531, 6, 1, 6001, "Potion", 5), Goods(532, 6, 1, 1014, "Revive Stone", 30),
+			Goods(541, 9, 1, 301, "Flame Blade", 200), Goods(542, 9, 1, 303, "Flame Mail", 200),
+			Goods(561, 8, 8, 1, "Buff Draw 1", 10), Goods(562, 8, 8, 2, "Buff Draw 2", 20), Goods(563, 8, 8, 3, "Buff Draw 3", 30),
+			Goods(564, 8, 8, 4, "Buff Draw 4", 40), Goods(565, 8, 8, 5, "Buff Draw 5", 50),
 		};
 		// The daily gift's sign ticket (a special product bought with points) signs in for a missed day.
 		const uint SignTicket = 253;
 		// The gift table of the month: specialitem 80000011 for January to 80000022.
 		static uint DailyGiftTable { get { return (uint)(80000011 + DateTime.Today.Month - 1); } }
 		// What each player bought (by product id), for the shops' limits.
-		static readonly Dictionary<Player, Dictionary<uint, int>> s_Bought = new Dictionary<Player, Dictionary<uint, int>>();
+		static Dictionary<Player, Dictionary<uint, int>> s_Bought { get { return PlayerStore.Kept("ShopsMailFriends.Bought", () => new Dictionary<Player, Dictionary<uint, int>>()); } }
 
 		// The message board's messages by board type.
-		static readonly Dictionary<long, List<DB_MSG_DATA>> s_Boards = new Dictionary<long, List<DB_MSG_DATA>>();
-		static int s_NextMsgID = 1;
+		static Dictionary<long, List<DB_MSG_DATA>> s_Boards { get { return PlayerStore.Kept("ShopsMailFriends.Boards", () => new Dictionary<long, List<DB_MSG_DATA>>()); } }
+		static ref int s_NextMsgID { get { return ref PlayerStore.Kept("ShopsMailFriends.NextMsgID", () => new Held<int> { Value = 1 }).Value; } }
 		// Each player's received mail, and the money a mail costs its sender, as the
 		// client's mail window states it. A new player finds two mails from the game (cType 1) with
 		// money, points and an item attached.
-		static readonly Dictionary<Player, List<DB_MAIL>> s_Mails = new Dictionary<Player, List<DB_MAIL>>();
-		static long s_NextMailID = 1;
+		static Dictionary<Player, List<DB_MAIL>> s_Mails { get { return PlayerStore.Kept("ShopsMailFriends.Mails", () => new Dictionary<Player, List<DB_MAIL>>()); } }
+		static ref long s_NextMailID { get { return ref PlayerStore.Kept("ShopsMailFriends.NextMailID", () => new Held<long> { Value = 1 }).Value; } }
 		const int MailCost = 100;
-		// Each player's gift box; a new player finds two gifts in it.
-		static readonly Dictionary<Player, List<DB_GIFTBOX_DATA>> s_GiftBoxes = new Dictionary<Player, List<DB_GIFTBOX_DATA>>();
+		// Each player's gift box; a new player finds two gifts in it. The window shows ten a page.
+		const int GiftBoxPage = 10;
+		static Dictionary<Player, List<DB_GIFTBOX_DATA>> s_GiftBoxes { get { return PlayerStore.Kept("ShopsMailFriends.GiftBoxes", () => new Dictionary<Player, List<DB_GIFTBOX_DATA>>()); } }
 		// Each player's friend entries: the other player and its state (DB_FRIEND_DATA.AID_UNACCEPT:
 		// asked, FAID_UNACCEPT: asked by the other, FRIEND).
-		static readonly Dictionary<Player, Dictionary<Player, uint>> s_Friends = new Dictionary<Player, Dictionary<Player, uint>>();
-		// The invite quest (quest table type 7, INVITE_REWARD) that entering another player's invite
-		// code completes, and who entered whose code.
-		const uint InviteQuestID = 1801;
-		static readonly Dictionary<Player, Player> s_Invited = new Dictionary<Player, Player>();
+		static Dictionary<Player, Dictionary<Player, uint>> s_Friends { get { return PlayerStore.Kept("ShopsMailFriends.Friends", () => new Dictionary<Player, Dictionary<Player, uint>>()); } }
+		// The friend gifts that a friend ticket spends (normal and big), and the points a share gives.
+		const uint FriendGift = 2001;
+		const uint BigFriendGift = 2002;
+		const int ShareGiftPoints = 10;
+		// The quests' finish type that entering another player's invite code counts for
+		// (_QUESTDATA_.FinType.INVITEE_TIMES, the invite quest's), and who entered whose code.
+		const byte InviteeTimes = 17;
+		static Dictionary<Player, Player> s_Invited { get { return PlayerStore.Kept("ShopsMailFriends.Invited", () => new Dictionary<Player, Player>()); } }
 		// What the server sends a player on its own, for what another player did.
-		static readonly Dictionary<Player, List<ProtocolBase>> s_Pushes = new Dictionary<Player, List<ProtocolBase>>();
+		static Dictionary<Player, List<ProtocolBase>> s_Pushes { get { return PlayerStore.Kept("ShopsMailFriends.Pushes", () => new Dictionary<Player, List<ProtocolBase>>()); } }
 
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players)
@@ -140,6 +157,21 @@ namespace GameServerStandIn
 						reply.pointProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS);
 					else if (reply.ProductType == 2)
 						reply.charmProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.CHARMS);
+					// The other shops' lists, each of the goods priced in its currency (the product type's number).
+					DB_SHOP_ITEM_DATA[] goods = Array.FindAll(s_Goods, g => g.cShopProductCurrency == reply.ProductType);
+					if (reply.ProductType == 3)
+						reply.pvpProducts = goods;
+					else if (reply.ProductType == 4)
+						reply.randomProducts = goods;
+					else if (reply.ProductType == 6)
+						reply.pveProducts = goods;
+					else if (reply.ProductType == 8)
+						reply.recyclingProducts = goods;
+					else if (reply.ProductType == 9)
+						reply.casinoProducts = goods;
+					if (reply.ProductType == 7)	// the special products, as sent with the main window's data
+						foreach (ProtocolBase sent in HeroesAndStages.After(new C2M_LoadMainWndData(), player))
+							reply.specialProducts = ((M2C_GetShopProduct)sent).specialProducts;
 					return reply;
 				}
 			case ProtocolID.C2M_BuyShopItem:
@@ -272,27 +304,51 @@ namespace GameServerStandIn
 					reply.aPointsData = HeroesAndStages.PointsData(player);
 					return reply;
 				}
+			case ProtocolID.C2M_DeleteMail:
+				{
+					// The mails asked go, but for those whose gift is not taken yet (canNotDelete).
+					long[] ids = ((C2M_DeleteMail)request).lMaiIDs ?? new long[0];
+					M2C_DeleteMail reply = new M2C_DeleteMail();
+					lock (s_Mails)
+					{
+						reply.canNotDelete = Mails(player).Exists(m => Array.IndexOf(ids, m.lID) >= 0 && m.cType == 1 && !m.bIsGet);
+						Mails(player).RemoveAll(m => Array.IndexOf(ids, m.lID) >= 0 && !(m.cType == 1 && !m.bIsGet));
+					}
+					return reply;
+				}
+			case ProtocolID.C2M_GetCountByBtnMenuWnd:
+				{
+					// The main window's badges: unread mails, gifts, and the guild's askers and new messages.
+					M2C_GetCountByBtnMenuWnd reply = new M2C_GetCountByBtnMenuWnd();
+					lock (s_Mails)
+						reply.nNewMailCount = Mails(player).FindAll(m => !m.bIsRead).Count;
+					lock (s_GiftBoxes)
+						reply.nNewGiftCount = GiftBox(player).Count;
+					GuildsAndEvents.Badges(player, ((C2M_GetCountByBtnMenuWnd)request).lIsReadTime, reply);
+					return reply;
+				}
 			case ProtocolID.C2M_LoadGiftBoxList:
 				{
+					// The page asked for (GiftBoxPage gifts a page, from 1) and the number of gifts.
 					M2C_LoadGiftBoxList reply = new M2C_LoadGiftBoxList();
 					lock (s_GiftBoxes)
 					{
 						reply.iTotalCount = GiftBox(player).Count;
-						reply.cGiftBoxDatas = GiftBox(player).ToArray();
+						reply.cGiftBoxDatas = GiftPage(player, ((C2M_LoadGiftBoxList)request).nPage).ToArray();
 					}
 					return reply;
 				}
 			case ProtocolID.C2M_GetGiftBox:
 				{
-					// One gift by its id, or (id 0) every gift of the box; 1 answers a gift that is gone.
-					long id = ((C2M_GetGiftBox)request).lID;
+					// One gift by its id, or (id 0) every gift of the page shown; 1 answers a gift that is gone.
+					C2M_GetGiftBox req = (C2M_GetGiftBox)request;
 					M2C_GetGiftBox reply = new M2C_GetGiftBox();
 					List<DB_GIFTBOX_DATA> taken;
 					lock (s_GiftBoxes)
 					{
-						taken = GiftBox(player).FindAll(g => id == 0 || g.lID == id);
+						taken = req.lID == 0 ? GiftPage(player, req.nPage) : GiftBox(player).FindAll(g => g.lID == req.lID);
 						GiftBox(player).RemoveAll(g => taken.Contains(g));
-						reply.cGiftBoxDatas = GiftBox(player).ToArray();
+						reply.cGiftBoxDatas = GiftPage(player, req.nPage).ToArray();
 					}
 					reply.bResult = (byte)(taken.Count == 0 ? 1 : 0);
 					foreach (DB_GIFTBOX_DATA gift in taken)
@@ -300,6 +356,7 @@ namespace GameServerStandIn
 						player.Money += gift.iMoney;
 						player.FreePoints += gift.iFreepoints;
 						player.Charm += gift.iCharm;
+						player.Link += gift.iLink;
 						// The items as the client reads them: {"item id":count,...}.
 						foreach (Match item in Regex.Matches(gift.uItemIDs, "\"(\\d+)\":(\\d+)"))
 							GiveItem(player, uint.Parse(item.Groups[1].Value), uint.Parse(item.Groups[2].Value));
@@ -348,7 +405,9 @@ namespace GameServerStandIn
 			case ProtocolID.C2M_EnterInviteRewardCode:
 				{
 					// An invite code is another player's login id, and a player enters one code only:
-					// 3 answers a code that is no player's, the player's own or a second one.
+					// 3 answers a code that is no player's, the player's own or a second one. A code
+					// taken counts for the invite quest; the reply carries the player's quests, which
+					// the client takes in place of those it has.
 					Player inviter = players.Find(((C2M_EnterInviteRewardCode)request).lCode);
 					M2C_EnterInviteRewardCode reply = new M2C_EnterInviteRewardCode();
 					lock (s_Invited)
@@ -356,9 +415,12 @@ namespace GameServerStandIn
 						if (inviter == null || inviter == player || s_Invited.ContainsKey(player))
 							reply.cResult = 3;
 						else
+						{
 							s_Invited[player] = inviter;
+							GuildsAndEvents.Progress(player, InviteeTimes, 0, 1);
+						}
 						reply.nNumOfEnterIC = s_Invited.ContainsKey(player) ? 1 : 0;
-						reply.QuestData = InviteQuests(player);
+						reply.QuestData = GuildsAndEvents.QuestDatas(player);
 					}
 					return reply;
 				}
@@ -482,31 +544,155 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_PushAllFriend:
 				return Replies.Create(typeof(M2C_PushFriend), player);
+			case ProtocolID.C2M_FriendTicket:
+				return FriendTicket((C2M_FriendTicket)request, player, players);
+			case ProtocolID.C2M_GetRandomFriend:
+				{
+					// The search's candidates: other players with a role that are not on the player's list.
+					M2C_GetRandomFriend reply = new M2C_GetRandomFriend();
+					reply.login_id = player.LoginID;
+					reply.cOpenWhat = ((C2M_GetRandomFriend)request).cOpenWhat;
+					reply.RandomFriends = Strangers(player, players).ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_GetInviteBattleFriend:
+				{
+					// The helpers offered before a stage: the player's friends, then other players.
+					M2C_GetInviteBattleFriend reply = new M2C_GetInviteBattleFriend();
+					List<CLIENT_FRIEND_DATA> helpers = new List<CLIENT_FRIEND_DATA>(Array.FindAll(FriendDatas(player), f => f.dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND));
+					helpers.AddRange(Strangers(player, players));
+					reply.Friends = helpers.FindAll(f => f.friendDbHeroData.lUniqID != 0).ToArray();
+					reply.stamp = DateTime.Now.Ticks;
+					return reply;
+				}
+			case ProtocolID.C2M_GetLinkBox:
+				{
+					// The link points that friends' gifts put in the link box go to the gift box.
+					M2C_GetLinkBox reply = new M2C_GetLinkBox();
+					reply.nTotalGet = player.LinkBox;
+					if (player.LinkBox > 0)
+						AddGift(player, new DB_GIFTBOX_DATA { pContent = "Link box", iLink = player.LinkBox });
+					player.LinkBox = 0;
+					reply.aAccResData = HeroesAndStages.AccResData(player);
+					return reply;
+				}
+			case ProtocolID.C2M_GetLineShareGift:
+			case ProtocolID.C2M_GetTwitterShareGift:
+				{
+					// A share's reward goes to the gift box once for each way of sharing; the player's
+					// share record says which were rewarded (3: taken before).
+					bool line = request.ID == ProtocolID.C2M_GetLineShareGift;
+					if (player.Share == null)
+						player.Share = new DB_FBShare_DATA { login_id = player.LoginID, cShareType = (byte)C2M_FBShare.TYPE.INVITE_CODE, cFBType = (byte)C2M_FBShare.FBTYPE.SUCCESS };
+					byte result = (line ? player.Share.cShareLine : player.Share.cShareTwitter) == 1 ? (byte)M2C_GetLineShareGift.RESULT.ISGET : (byte)M2C_GetLineShareGift.RESULT.SUCCESS;
+					if (result == (byte)M2C_GetLineShareGift.RESULT.SUCCESS)
+					{
+						if (line)
+							player.Share.cShareLine = 1;
+						else
+							player.Share.cShareTwitter = 1;
+						AddGift(player, new DB_GIFTBOX_DATA { pContent = line ? "LINE share" : "Twitter share", iFreepoints = ShareGiftPoints });
+					}
+					DB_FBShare_DATA[] shares = { player.Share };
+					if (line)
+						return new M2C_GetLineShareGift { cResult = result, fbShareData = shares };
+					return new M2C_GetTwitterShareGift { cResult = result, fbShareData = shares };
+				}
 			}
 			return null;
 		}
 
+		// A friend gift (the item a friend ticket spends: cCostType 0 the normal one, 1 the big one)
+		// gives the sender and the friend's link box the item's link points (its numerical value); the
+		// friend is told its link box.
+		static ProtocolBase FriendTicket(C2M_FriendTicket request, Player player, PlayerStore players)
+		{
+			M2C_FriendTicket reply = new M2C_FriendTicket();
+			Player other = players.Find(request.lInviteID);
+			uint state = 0;
+			uint xid = request.cCostType == 1 ? BigFriendGift : FriendGift;
+			DB_ITEM_DATA gift = player.Items.Find(i => i.uXID == xid && i.uNum > 0);
+			lock (s_Friends)
+			{
+				if (other == null || !Friends(player).TryGetValue(other, out state) || state != DB_FRIEND_DATA.FRIEND)
+					reply.cResult = (byte)M2C_FriendTicket.RESULT.NOT_FRIEND;
+				else if (request.cCostType > 1)
+					reply.cResult = (byte)M2C_FriendTicket.RESULT.DATA_ERROR;
+				else if (gift == null)
+					reply.cResult = (byte)(xid == BigFriendGift ? M2C_FriendTicket.RESULT.NO_BIG_TICKET : M2C_FriendTicket.RESULT.NO_TICKET);
+				else
+				{
+					int link = (int)Cell("item.xml", xid, "numerical");
+					if (--gift.uNum == 0)
+						player.Items.Remove(gift);
+					player.Link += link;
+					other.LinkBox += link;
+					Push(other, HeroesAndStages.AccResData(other));
+				}
+			}
+			reply.FriendData = FriendDatas(player);
+			reply.aAccResData = HeroesAndStages.AccResData(player);
+			reply.UpdateItem = player.Items.ToArray();
+			return reply;
+		}
+
+		// Other players with a role that are not on the player's friend list, as the client lists
+		// candidates (RANDOM), at most ten.
+		static List<CLIENT_FRIEND_DATA> Strangers(Player player, PlayerStore players)
+		{
+			List<CLIENT_FRIEND_DATA> found = new List<CLIENT_FRIEND_DATA>();
+			lock (s_Friends)
+			{
+				foreach (Player other in players.All())
+				{
+					if (other != player && other.Name.Length > 0 && !Friends(player).ContainsKey(other) && found.Count < 10)
+						found.Add(FriendData(player, other, DB_FRIEND_DATA.RANDOM));
+				}
+			}
+			return found;
+		}
+
+		// Puts a gift in the player's gift box, under an id of its own.
+		static void AddGift(Player player, DB_GIFTBOX_DATA gift)
+		{
+			lock (s_GiftBoxes)
+			{
+				List<DB_GIFTBOX_DATA> box = GiftBox(player);
+				foreach (DB_GIFTBOX_DATA had in box)
+					gift.lID = Math.Max(gift.lID, had.lID);
+				gift.lID++;
+				gift.lAID = player.LoginID;
+				gift.lCTime = DateTime.Now.Ticks;
+				box.Add(gift);
+			}
+		}
+
 		// What the server sends on its own after a reply: once the main screen is up (its first
 		// request, which every player's main screen sends), the player's shop flags (its random shop
-		// closed: no close time yet); after a draw or a purchase, the player's money and points, and
-		// after a draw its flags.
+		// closed: no close time yet); after a draw or a purchase, the player's money and points.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
 			if (player == null)
 				yield break;
-			if (request.ID == ProtocolID.C2M_DrawCardNew || request.ID == ProtocolID.C2M_DrawItem || request.ID == ProtocolID.C2M_BuyShopItem)
+			if (request.ID == ProtocolID.C2M_DrawCardNew || request.ID == ProtocolID.C2M_DrawItem || request.ID == ProtocolID.C2M_BuyShopItem || request.ID == ProtocolID.C2M_BuyPvPBattleCount || request.ID == ProtocolID.C2M_PvEChangeDef)
 			{
 				yield return HeroesAndStages.AccResData(player);
 				yield return HeroesAndStages.PointsData(player);
 			}
-			if (request.ID == ProtocolID.C2M_DrawCardNew)
-				yield return player.SelfData();
 			if (request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			M2C_GetShopFlag flags = new M2C_GetShopFlag();
 			flags.DbShopFlag = new DB_SHOP_FLAG();
 			flags.DbShopFlag.lAccID = player.LoginID;
 			yield return flags;
+		}
+
+		// What the server sends before its reply: after a draw, the player's flags (the free draw
+		// taken), which the draw window reads when the reply redraws its pools.
+		public static IEnumerable<ProtocolBase> Before(ProtocolBase request, Player player)
+		{
+			if (player != null && request.ID == ProtocolID.C2M_DrawCardNew)
+				yield return player.SelfData();
 		}
 
 		// What is waiting to be sent to the player on its own (taken once).
@@ -593,7 +779,13 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		static DB_SHOP_ITEM_DATA Goods(uint id, byte currency, byte type, uint item, string name, uint price)
+		// The goods of that id sold in that currency (the PvP and PvE shops' articles), or null.
+		public static DB_SHOP_ITEM_DATA Article(uint id, byte currency)
+		{
+			return Array.Find(s_Goods, g => g.uShopProductID == id && g.cShopProductCurrency == currency);
+		}
+
+		public static DB_SHOP_ITEM_DATA Goods(uint id, byte currency, byte type, uint item, string name, uint price)
 		{
 			DB_SHOP_ITEM_DATA goods = new DB_SHOP_ITEM_DATA();
 			goods.uShopProductID = id;
@@ -615,7 +807,7 @@ namespace GameServerStandIn
 				HeroesAndStages.GiveItem(player, xid, (int)count);
 		}
 
-		static DB_HERO_DATA GiveHero(Player player, uint xid)
+		public static DB_HERO_DATA GiveHero(Player player, uint xid)
 		{
 			DB_HERO_DATA hero = new DB_HERO_DATA();
 			hero.lUniqID = Interlocked.Increment(ref s_NextUniqID);
@@ -673,20 +865,6 @@ namespace GameServerStandIn
 			else
 				data.getHeroList = Array.ConvertAll(gives, xid => new DrawCardInfo { uHeroID = xid });
 			return data;
-		}
-
-		// The invite quests as the player has them: the one that entering a code completes.
-		static DB_QUEST_DATA[] InviteQuests(Player player)
-		{
-			if (!s_Invited.ContainsKey(player))
-				return new DB_QUEST_DATA[0];
-			DB_QUEST_DATA quest = new DB_QUEST_DATA();
-			quest.lAID = player.LoginID;
-			quest.uQuestID = InviteQuestID;
-			quest.cStep = DB_QUEST_DATA.STEP_COMPLETE;
-			quest.uFinCnt1 = 1;
-			quest.lAccept = quest.lFinish = DateTime.Now.Ticks;
-			return new DB_QUEST_DATA[] { quest };
 		}
 
 		static void Push(Player player, ProtocolBase message)
@@ -764,6 +942,14 @@ namespace GameServerStandIn
 				list.Add(new DB_GIFTBOX_DATA { lID = 2, lAID = player.LoginID, lCTime = DateTime.Now.Ticks, uPicID = 6002, pContent = "Charm gift", iCharm = 400, uItemIDs = "{\"6002\":1}" });
 			}
 			return list;
+		}
+
+		// The gifts of one page of the box (from 1), as GiftBoxWnd shows them.
+		static List<DB_GIFTBOX_DATA> GiftPage(Player player, int page)
+		{
+			List<DB_GIFTBOX_DATA> box = GiftBox(player);
+			int skip = Math.Min(box.Count, Math.Max(0, page - 1) * GiftBoxPage);
+			return box.GetRange(skip, Math.Min(GiftBoxPage, box.Count - skip));
 		}
 
 		static List<DB_MSG_DATA> Messages(long type)

@@ -195,6 +195,76 @@ namespace Oblefen.Tests
             PlayerLoopStandIn.Reset();
         }
 
+        // PvP from the bottom of the ladder: a won fight against the first reports the rank reached,
+        // brings a reward claimed into the points, is kept for its replay, and the points buy an article.
+        [Fact]
+        public void PvPWinReportsTheRankReachedItsRewardIsClaimedAndItsFightReplays()
+        {
+            NetworkTask network = LoggedInClient();
+            PvPWnd wnd = Open<PvPWnd>("PvPWnd", "ResGUI/MapWnd/");
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            GameServerStandIn.HeroesAndItems.LoadTables();
+            // The arena outlives a server: players of ids of their own come in at the ladder's bottom.
+            while (server.Players.NextID() < 20000) { }
+            GameServerStandIn.Player first = Role(server, "Bryn", 1001);
+            Role(server, "Cato", 1002);
+            GameServerStandIn.Player mine = Role(server, "Aria", 1003);
+            DB_HERO_DATA hero = mine.Heroes[0];
+            hero.nLevel = 99;
+            PVP_BATTLE_DATA defender = ((M2C_GetPvPBattleData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPBattleData(), mine, server.Players)).defenderPvPDatas.First(d => d.laid == first.LoginID);
+
+            M2C_StartPvPBattle fight = (M2C_StartPvPBattle)GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { playerHeroData = new DB_HERO_DATA[] { hero }, defenderPvPData = defender }, mine, server.Players);
+            Assert.True(fight.bWinOrLose);
+            Assert.Equal(defender.iRank, fight.iChangeRank);
+            Assert.Equal(defender.iRank, fight.playerPvPData.iRank);
+            int reward = fight.playerPvPData.iPvPReward;
+            Assert.True(reward > 0);
+            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPReward(), mine, server.Players));
+            Assert.Equal(fight.playerPvPData.iPvPPoint + reward, GData.PlayerParams.m_MyPvPBattleData.iPvPPoint);
+            Assert.Equal("The PvP reward was claimed.", GeneralWnd<AlertWnd>.m_Self.m_Text.text);
+            Assert.Equal(1, ((M2C_GetPvPReward)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPReward(), mine, server.Players)).result);
+
+            M2C_GetPvPReview reviews = (M2C_GetPvPReview)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPReview(), first, server.Players);
+            Receive(network, reviews);
+            Assert.Equal("Aria", wnd.m_PvPReviewGrid.GetComponentsInChildren<PvPReviewObj>().Single().m_PlayerName.text);
+            M2C_SelectPvPReview replay = (M2C_SelectPvPReview)GameServerStandIn.PvPAndRankings.Answer(new C2M_SelectPvPReview { index = int.Parse(reviews.cPvPReviewDatas[0].pBattle.Split(',')[0]) }, first, server.Players);
+            PVP_CREATE_BATTLE battle = new PVP_CREATE_BATTLE();
+            Assert.True(replay.result && battle.Parse(replay.cPvPReviewData.pBattle));
+            Assert.Equal(fight.pPvPBattle.nSeed, battle.nSeed);
+            Assert.Equal(hero.lUniqID, battle.cPlayerHeros[0].lUniqID);
+
+            M2C_BuyPvPArticle bought = (M2C_BuyPvPArticle)GameServerStandIn.PvPAndRankings.Answer(new C2M_BuyPvPArticle { iArticleID = 521, iCount = 2 }, mine, server.Players);
+            Assert.Equal(0, bought.result);
+            Assert.Equal(GData.PlayerParams.m_MyPvPBattleData.iPvPPoint - 10, bought.playerPvPData.iPvPPoint);
+            Assert.Contains(mine.Items, i => i.uXID == 6001);
+            PlayerLoopStandIn.Reset();
+        }
+
+        // PvP fights bought again once the day's are used: refused while some are left and for want
+        // of points, then bought at special product 9202's price.
+        [Fact]
+        public void PvPFightsAreBoughtOnceUsedUpForPoints()
+        {
+            NetworkTask network = LoggedInClient();
+            Open<PvPWnd>("PvPWnd", "ResGUI/MapWnd/");
+            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
+            GameServerStandIn.HeroesAndItems.LoadTables();
+            while (server.Players.NextID() < 30000) { }
+            GameServerStandIn.Player mine = Role(server, "Aria", 1003), other = Role(server, "Bryn", 1001);
+            C2M_StartPvPBattle attack = new C2M_StartPvPBattle { playerHeroData = new DB_HERO_DATA[] { mine.Heroes[0] }, defenderPvPData = new PVP_BATTLE_DATA { laid = other.LoginID } };
+            Func<int> buy = () => ((M2C_BuyPvPBattleCount)GameServerStandIn.PvPAndRankings.Answer(new C2M_BuyPvPBattleCount(), mine, server.Players)).result;
+            Assert.Equal(2, buy());
+            for (int fights = 5; fights > 0; fights--)
+                GameServerStandIn.PvPAndRankings.Answer(attack, mine, server.Players);
+            mine.FreePoints = 40;
+            Assert.Equal(4, buy());
+            mine.FreePoints = 100;
+            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_BuyPvPBattleCount(), mine, server.Players));
+            Assert.Equal(5, GData.PlayerParams.m_MyPvPBattleData.bPvPCount);
+            Assert.Equal(50, mine.FreePoints);
+            PlayerLoopStandIn.Reset();
+        }
+
         // Rankings: the board lists the players the server holds, the player's own place among them.
         [Fact]
         public void RankingBoardListsTheServersPlayers()
@@ -345,9 +415,135 @@ namespace Oblefen.Tests
             MainScreen.self.OpenGuildWnd();
             PressLater(GeneralWnd<GuildWnd_Ver2>.m_Self.m_GuildMoneyTreeBtn);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildMoneyTreeWnd>.m_Self != null, 10), "money tree");
-            PressLater(GeneralWnd<GuildMoneyTreeWnd>.m_Self.gameObject);
-            PressLater(Find<AlertYesNo>().m_OK);
+            GuildMoneyTreeWnd tree = GeneralWnd<GuildMoneyTreeWnd>.m_Self;
+            ShakeTree(tree);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(251) == points + 5, 10), "tech points");
+
+            // Shaken until no shake is left, the count shown falls with each; the next is refused.
+            for (int left = GData.PlayerParams.m_CHVIPBounsData.nMoneyTreeTimes; left >= 0; left--)
+            {
+                Assert.True(m_Client.RunUntil(() => tree.m_RemainTimes.text == string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5496), left), 15), "shakes left " + left);
+                ShakeTree(tree);
+            }
+            Assert.True(m_Client.RunUntil(() => GData.m_MainPanel.GetComponentsInChildren<AlertWnd>().Any(a => a.m_Text.text == TELRELIN.GameData._STRINGDATA_.GetString(5494)), 10), "no shakes left");
+        }
+
+        // A shake of the money tree, asked once the last one has played and its note is closed, and
+        // confirmed.
+        void ShakeTree(GuildMoneyTreeWnd tree)
+        {
+            Assert.True(m_Client.RunUntil(() =>
+            {
+                if (Find<AlertWnd>() != null)
+                    m_Client.Press(Find<AlertWnd>().m_OK);
+                else if (Find<AlertYesNo>() == null)
+                    m_Client.Press(tree.gameObject);
+                return Find<AlertYesNo>() != null;
+            }, 20), "shake asked");
+            PressLater(Find<AlertYesNo>().m_OK);
+        }
+
+        // A member the server takes in (asked and accepted as the guild windows send it), with a
+        // rank-10 main hero, whose ball shows all its rank effects.
+        GameServerStandIn.Player Member(string account)
+        {
+            GameServerStandIn.Player pal = m_Client.Server.Players.Login(account);
+            pal.CreateRole(account, 2, 1103, m_Client.Server.Players.NextID());
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_GuildAsk { lGid = GData.PlayerParams.m_GuildInfo.lGid }, pal, m_Client.Server.Players);
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_ReplyGuildRecruit { lAskerAID = pal.LoginID, cReplyType = (byte)C2M_ReplyGuildRecruit.REPLY_TYPE.AGREE }, Player(), m_Client.Server.Players);
+            return pal;
+        }
+
+        // The member's row in the member window, touched as a finger does (GuildMemberObj's press),
+        // and the menu button of that index answered yes.
+        void MemberMenu(string name, int button)
+        {
+            MainScreen.self.OpenGuildMember();
+            Assert.True(m_Client.RunUntil(() => Find<GuildMemberObj>() != null && GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().Any(o => o.m_MemberName.text == name), 10), "member " + name);
+            m_Client.RunFor(1.2);
+            GameObject row = GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().First(o => o.m_MemberName.text == name).gameObject;
+            row.GetComponent<UIEventListener>().onPress(row, true);
+            row.GetComponent<UIEventListener>().onPress(row, false);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<SocialMenuWnd>.m_Self != null, 10), "member menu");
+            PressLater(GeneralWnd<SocialMenuWnd>.m_Self.m_Btns[button].gameObject);
+            PressLater(Find<AlertYesNo>().m_OK);
+        }
+
+        string RankOf(string name)
+        {
+            GuildMemberObj row = GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().FirstOrDefault(o => o.m_MemberName.text == name);
+            return row == null ? null : row.m_GuildRankTitle.text;
+        }
+
+        // Job 13: a member is listed by name; the leader's member menu makes it the reserve leader,
+        // recalls it, and removes it from the guild.
+        [Fact]
+        public void GuildMemberIsMadeReserveLeaderRecalledAndRemoved()
+        {
+            JoinGuild();
+            GameServerStandIn.Player pal = Member("Mate");
+            string member = TELRELIN.GameData._STRINGDATA_.GetString(0x1b6c), reserve = TELRELIN.GameData._STRINGDATA_.GetString(0x1b80);
+
+            MemberMenu("Mate", 3);
+            Assert.True(m_Client.RunUntil(() => RankOf("Mate") == reserve, 10), "reserve leader");
+            MemberMenu("Mate", 3);
+            Assert.True(m_Client.RunUntil(() => RankOf("Mate") == member, 10), "recalled");
+            MemberMenu("Mate", 1);
+            Assert.True(m_Client.RunUntil(() => RankOf("Mate") == null && RankOf("Shopper") != null, 10), "removed");
+            // 1: the removed member has no guild to enter.
+            Assert.Equal(1, ((M2C_EnterGuild)GameServerStandIn.GuildsAndEvents.Answer(new C2M_EnterGuild(), pal, m_Client.Server.Players)).aResult);
+        }
+
+        // Job 13: the leader hands the guild to a member and leaves it; the new leader's list no
+        // longer holds it, and the new leader disbands the guild.
+        [Fact]
+        public void LeaderHandsTheGuildOverAndLeaves()
+        {
+            JoinGuild();
+            GameServerStandIn.Player heir = Member("Heir");
+            MemberMenu("Heir", 2);
+            Assert.True(m_Client.RunUntil(() => !GData.PlayerParams.m_GuildInfo.bLeader && RankOf("Heir") == TELRELIN.GameData._STRINGDATA_.GetString(0x1b6b), 10), "handed over");
+            PressLater(GeneralWnd<GuildMemberWnd>.m_Self.m_DropGuildBtn.gameObject);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_GuildInfo.lGid == 0, 10), "left");
+
+            M2C_GetMemberList list = (M2C_GetMemberList)GameServerStandIn.GuildsAndEvents.Answer(new C2M_GetMemberList { aMemberType = 1 }, heir, m_Client.Server.Players);
+            Assert.Equal(new[] { "Heir" }, list.memberObjs.Select(m => m.pName).ToArray());
+            Assert.Equal(0, ((M2C_DropGuild)GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), heir, m_Client.Server.Players)).aResult);
+        }
+
+        // Job 13: a merged guild's leader renames it in the guild window (the rename button shows for
+        // such a guild); the guild list then finds it by its new name.
+        [Fact]
+        public void MergedGuildIsRenamed()
+        {
+            JoinGuild();
+            GData.PlayerParams.m_GuildInfo.flag |= GuildInfo.FLAG_MERGE_RENAME;
+            MainScreen.self.OpenGuildWnd();
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildWnd_Ver2>.m_Self != null && GeneralWnd<GuildWnd_Ver2>.m_Self.m_Rename.activeSelf, 10), "rename button");
+            PressLater(GeneralWnd<GuildWnd_Ver2>.m_Self.m_Rename);
+            InputWnd input = GeneralWnd<GuildWnd_Ver2>.m_Self.m_InputRenameWnd;
+            Assert.True(input != null, "name window");
+            input.m_Input.text = "Tigers";
+            PressLater(input.m_OK);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildWnd_Ver2>.m_Self.m_GuildName.text == "Tigers", 10), "renamed");
+            M2C_GetGuildList found = (M2C_GetGuildList)GameServerStandIn.GuildsAndEvents.Answer(new C2M_GetGuildList { pFilterStr = "Tigers" }, Player(), m_Client.Server.Players);
+            Assert.Single(found.guildInfo);
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_RenameGuild { name = "Lions" }, Player(), m_Client.Server.Players);
+            GData.PlayerParams.m_GuildInfo.pName = "Lions";
+        }
+
+        // Job 13: a won mission's report shows the exp and money the mission map gives.
+        [Fact]
+        public void WonMissionReportShowsItsExpAndMoney()
+        {
+            JoinGuild();
+            NetworkTask.PostPacket(new C2M_GuildCreateBattle { uMapID = 3001001, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L } });
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "mission battle");
+            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
+            Assert.Equal("100", MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_PlayerMoney.text);
+            Assert.Equal("10", MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_PlayerExp.text);
         }
 
         // Job 14: joining a guild clears its quest; claimed, it gives its money and an achievement
@@ -395,29 +591,103 @@ namespace Oblefen.Tests
             Assert.Equal(new[] { "Prologue", "First Arms" }, GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().Where(o => o.name == "EventBookObj(Clone)").Select(o => o.m_Title.text).ToArray());
         }
 
-        // Job 16: the raid boss's map point shows the boss the player meets; the magic wall's
-        // point opens the wall, and its battle's report shows the blows dealt.
-        [Fact]
-        public void RaidBossAndMagicWallPointsOpenTheirEvents()
+        // The battle that the server made, from its start button to its report.
+        BattleReportWnd Fight()
         {
-            PressMapPoint(20);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart && MainScreen.self.m_BattleWnd.m_BattleReportWnd == null, 20), "battle");
+            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
+            return MainScreen.self.m_BattleWnd.m_BattleReportWnd;
+        }
+
+        // The event's window on its end screen (the server's schedules end at its start), to take the rank reward of item
+        // as its button asks; the item comes into the bag.
+        void TakeRankReward(ProtocolBase open, Func<GameObject> endScreen, Func<GameObject> button, uint item)
+        {
+            uint had = GData.PlayerParams.GetItemNum(item);
+            Environment.SetEnvironmentVariable("OBLEFEN_EVENT_MINUTES", "0");
+            try
+            {
+                NetworkTask.PostPacket(open);
+                Assert.True(m_Client.RunUntil(() => endScreen() != null && endScreen().activeInHierarchy, 10), "end screen");
+                PressLater(button());
+                Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(item) == had + 1, 10), "rank reward");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("OBLEFEN_EVENT_MINUTES", null);
+            }
+        }
+
+        // Job 16: the raid boss's map point shows the boss the player meets; its battle takes the
+        // blows it dealt (replayed by the server) from the boss's HP, a tenth of them as points, and
+        // the boss's reports list it; AP is bought with points; once the fight is over, the rank's
+        // reward (specialitem.xml 95001001) comes into the bag.
+        [Fact]
+        public void RaidBossTakesTheBlowsDealtSellsAPAndGivesItsRankReward()
+        {
+            // As its map point asks (MapWnd2.DoClickEvent; the map's points wait for the magic wall's guide).
+            NetworkTask.PostPacket(new C2M_GetBossFightData());
             Assert.True(m_Client.RunUntil(() => Find<BossFightObj>() != null, 10), "raid boss");
             Assert.Equal("400/400", Find<BossFightObj>().m_HPText.text);
 
+            // Its battle, as AlertPartyWnd asks.
+            NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
+            BattleReportWnd report = Fight();
+            Assert.True(report.BossInjure > 0);
+            Assert.Equal(400 - report.BossInjure, report.BossHP);
+            Assert.Equal(report.BossInjure / 10, GData.PlayerParams.m_DBBossFightData.iPoint);
+            NetworkTask.PostPacket(new C2M_GetBossReport());
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BossReportData.Length == 1, 10), "boss report");
+            Assert.Equal("Shopper:" + report.BossInjure + ",", GData.PlayerParams.m_BossReportData[0].pInjureData);
+
+            NetworkTask.PostPacket(new C2M_GetBossFightData());
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<BossFightWnd>.m_Self != null && GeneralWnd<BossFightWnd>.m_Self.gameObject.activeInHierarchy, 10), "boss window");
+            int points = GData.PlayerParams.GetPoints();
+            PressLater(GeneralWnd<BossFightWnd>.m_Self.m_GetAPBtn);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetPoints() == points - 50, 10), "AP bought");
+            Assert.True(GData.PlayerParams.m_DBBossFightData.lApTime <= GData.PlayerParams.GetServerTimeTicks());
+
+            TakeRankReward(new C2M_GetBossFightData(), () => GeneralWnd<BossFightWnd>.m_Self.m_ClearWnd, () => GeneralWnd<BossFightWnd>.m_Self.m_GetRankBonusBtn, 1014);
+        }
+
+        // Job 16: the magic wall's point opens the wall; its battle's report shows the blows dealt;
+        // the skill point that entering gave raises a skill, the reset gives it back; the total
+        // damage takes its reward (specialitem.xml 96000001), and, the fight over, the rank its own.
+        [Fact]
+        public void MagicWallCountsItsBlowsItsSkillsAndItsRewards()
+        {
             PressMapPoint(22);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<HitWallWnd>.m_Self != null, 10), "magic wall");
             Assert.Equal(GData.PlayerParams.m_SelfData.login_id, GData.PlayerParams.m_HitWallData.iAID);
 
             // Its battle (as AlertPartyWnd asks): the report shows the blows dealt the wall.
             NetworkTask.PostPacket(new C2M_HitWallCreateBattle { lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L } });
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "wall battle");
-            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
-            Assert.NotEqual("0", MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_HitWallInjureLabel.text);
+            Assert.NotEqual("0", Fight().m_HitWallInjureLabel.text);
+
+            PressMapPoint(22);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<HitWallWnd>.m_Self != null && GeneralWnd<HitWallWnd>.m_Self.gameObject.activeInHierarchy, 10), "magic wall again");
+            PressLater(GeneralWnd<HitWallWnd>.m_Self.m_SkillAssignBtn);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<SkillAssignWnd>.m_Self != null, 10), "skills");
+            int skillPoints = GData.PlayerParams.m_HitWallData.iTotalPoint;
+            PressLater(GeneralWnd<SkillAssignWnd>.m_Self.m_UpgradeBtn);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HitWallData.iSkillPoint == skillPoints - 1, 10), "skill upgraded");
+            Assert.StartsWith("1:1;", GData.PlayerParams.m_HitWallData.pSkillState);
+            PressLater(GeneralWnd<SkillAssignWnd>.m_Self.m_ResetBtn);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HitWallData.iSkillPoint == skillPoints, 10), "skills reset");
+            Assert.StartsWith("1:0;", GData.PlayerParams.m_HitWallData.pSkillState);
+
+            uint potions = GData.PlayerParams.GetItemNum(6001);
+            NetworkTask.PostPacket(new C2M_GetHitWallAccItem { ItemID = 96000001 });
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "damage reward");
+
+            TakeRankReward(new C2M_GetHitWallData(), () => GeneralWnd<HitWallWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<HitWallWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 1014);
         }
 
         // Job 16: the point collection's window shows three defenders, however few the other
-        // players (here none: the player's own party).
+        // players (here none: the player's own party), and the reward that a win over each takes;
+        // the points gathered and, the fight over, the place take their rewards.
         [Fact]
         public void PointCollectionShowsThreeDefenders()
         {
@@ -428,6 +698,25 @@ namespace Oblefen.Tests
             GeneralWnd<PointCollectionWnd>.m_Self.m_BattleHeroUID = new long[] { hero, hero, hero, hero };
             PressLater(GeneralWnd<PointCollectionWnd>.m_Self.m_GetDefBtn);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<PointCollectionWnd>.m_Self.m_DefNameLabel[2].text == "Shopper", 10), "defenders");
+
+            // A won battle against the first defender takes what its panel shows, twice: the points
+            // reach the rally's first target (point_collection.xml) and take its reward.
+            string shown = GeneralWnd<PointCollectionWnd>.m_Self.m_DefPointLabel[0].text;
+            for (int i = 0; i < 2; i++)
+            {
+                GameServerStandIn.GuildsAndEvents.Answer(new C2M_PointCollectionCreateBattle { selete_id = 0 }, Player(), m_Client.Server.Players);
+                M2C_PointCollectionVerifyBattle won = (M2C_PointCollectionVerifyBattle)GameServerStandIn.GuildsAndEvents.Answer(new C2M_PointCollectionVerifyBattle { bWin = true }, Player(), m_Client.Server.Players);
+                Assert.Equal(shown, "Reward: " + won.iReward);
+            }
+            uint potions = GData.PlayerParams.GetItemNum(6001);
+            NetworkTask.PostPacket(new C2M_GetPointCollection());
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_MyPointCollectionData.iPoint >= 100, 10), "points");
+            PressLater(GeneralWnd<PointCollectionWnd>.m_Self.m_BonusBtn);
+            Assert.True(m_Client.RunUntil(() => Find<PointCollectionBonusItemBoard>() != null, 10), "points rewards");
+            PressLater(Find<PointCollectionBonusItemBoard>().m_GetRewardBtn);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "points reward");
+
+            TakeRankReward(new C2M_GetPointCollection(), () => GeneralWnd<PointCollectionWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<PointCollectionWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 6002);
         }
 
         // Job 17: the casino's point opens its two arenas; the peach tree's point opens the tree,

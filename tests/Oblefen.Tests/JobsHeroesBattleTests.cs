@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using TELRELIN.GameData;
@@ -199,12 +200,14 @@ namespace Oblefen.Tests
 			Assert.True(GeneralWnd<AlertYesNo>.m_Self == null, "no confirmation while the stone is short");
 
 			GiveItem(6002);
+			ServerPlayer().Money = GData.PlayerParams.m_SelfData.nMoney = GameServerStandIn.HeroesAndStages.SpecialPrice(9012);
 			MainScreen.self.OpenHeroRankUpAwakeningWnd(GData.PlayerParams.m_HeroDatas[hero.lUniqID]);
 			m_Client.RunFor(0.5);
 			m_Client.Press(GeneralWnd<HeroRankUpAwakeningWnd>.m_Self.m_AwakeningAccept);
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uXID == 1104, 10), "awakened");
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(6002));
+			Assert.Equal(0, ServerPlayer().Money);
 			Assert.True(m_Client.RunUntil(() => HeroAwakeAnimWnd.m_Self == null && MainScreen.self.gameObject.activeSelf, 15), "animation played to its end");
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
@@ -226,6 +229,132 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uWeapon == 2011 && GData.PlayerParams.GetItemNum(305) > 0, 10), "blade on, old sword in the bag");
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(301));
 			Assert.Equal(_EQUIPDATA_.GetData(2011).pName, GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_HeroEquipName.text);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 6: the upgrade window's stones, chosen in the item select window (one stone pressed five
+		// more times spends six, whose summed odds make one point sure), cost what SmithEquip says: short
+		// of money the server refuses and keeps them; paid, it takes them and raises the gear.
+		[Fact]
+		public void UpgradeSpendsTheStonesAndMoneyAndRaisesTheGear()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			DB_HERO_DATA hero = NewHero(1001);
+			for (int i = 0; i < 6; i++)
+				GiveItem(6101);
+			player.Money = 100;
+			MainScreen.self.OpenEquipUpgradeWnd(hero, (byte)EquipWnd_Ver2.EquipType.WEAPON);
+			EquipUpgradeWnd2 wnd = GeneralWnd<EquipUpgradeWnd2>.m_Self;
+			m_Client.RunFor(0.5);
+			m_Client.Press(wnd.m_SelectBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemSelectWnd>.m_Self != null && GeneralWnd<ItemSelectWnd>.m_Self.m_Grid.GetComponentsInChildren<ItemObj>().Length == 1, 10), "the stones to choose");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<ItemSelectWnd>.m_Self.m_Grid.GetComponentsInChildren<ItemObj>()[0].m_Bg.gameObject);
+			m_Client.Press(GeneralWnd<ItemSelectWnd>.m_Self.m_BtnConfirm);
+			for (int i = 0; i < 5; i++)
+				m_Client.Press(wnd.m_ItemGrid.GetComponentsInChildren<ItemObj>()[0].m_Bg.gameObject);
+			int cost = Convert.ToInt32(2500 * 6 * Math.Pow(2f / 6f, 0.25));
+			Assert.Equal(string.Format(_STRINGDATA_.GetString(8621), cost), wnd.m_CostMoney.text);
+			m_Client.Press(wnd.m_UpgradeBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertWnd>.m_Self != null && GeneralWnd<AlertWnd>.m_Self.m_Text.text == _STRINGDATA_.GetString(1214), 10), "refused for money");
+			Assert.Equal(6u, GData.PlayerParams.GetItemNum(6101));
+
+			GeneralWnd<AlertWnd>.DestroyWnd();
+			player.Money = cost;
+			m_Client.Press(wnd.m_UpgradeBtn);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6101) == 0, 10), "stones spent");
+			DB_HERO_DATA upgraded = GData.PlayerParams.m_HeroDatas[hero.lUniqID];
+			Assert.True(upgraded.uWReinATK + upgraded.uWReinDEF + upgraded.uWReinHP + upgraded.uWReinCRIT >= 1, "a point won");
+			Assert.Equal(0, GData.PlayerParams.m_SelfData.nMoney);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 5: the explode window shows the hero's rewards from the server; exploded for money, the
+		// hero leaves the list and its certain items and its gear come into the bag.
+		[Fact]
+		public void ExplosionTakesTheHeroAndGivesItsRewards()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			DB_HERO_DATA hero = NewHero(2150);
+			player.Money = GameServerStandIn.HeroesAndStages.SpecialPrice(9007);
+			uint peaches = GData.PlayerParams.GetItemNum(701);
+			uint swords = GData.PlayerParams.GetItemNum(305);
+			MainScreen.self.OpenHeroExplodeWnd(hero);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ExplodeWnd>.m_Self.m_OddsGetItemIcon[0].gameObject.activeSelf, 10), "the rewards shown");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<ExplodeWnd>.m_Self.m_MoneyExplodeBtn.gameObject);
+			PressYes();
+			Assert.True(m_Client.RunUntil(() => !GData.PlayerParams.m_HeroDatas.ContainsKey(hero.lUniqID), 10), "hero gone");
+			Assert.Equal(peaches + 1, GData.PlayerParams.GetItemNum(701));
+			Assert.Equal(swords + 1, GData.PlayerParams.GetItemNum(305));
+			Assert.Equal(0, GData.PlayerParams.m_SelfData.nMoney);
+			m_Client.RunFor(3);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 6: the item window sells the whole stack for the item's money price each.
+		[Fact]
+		public void SellingPaysTheItemsPrice()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			GameServerStandIn.HeroesAndStages.GiveItem(player, 6001, 1);
+			GiveItem(6001);
+			player.Money = 0;
+			ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(GData.PlayerParams.FindItem(6001));
+			m_Client.RunFor(0.5);
+			uint potions = GData.PlayerParams.GetItemNum(6001);
+			m_Client.Press(GeneralWnd<ItemDataWnd>.m_Self.m_SellBtn);
+			PressYes();
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == 0, 10), "potions sold");
+			Assert.Equal((int)potions * _ITEMDATA_.GetData(6001).nMoneyPrice, GData.PlayerParams.m_SelfData.nMoney);
+			GeneralWnd<ItemDataWnd>.DestroyWnd();
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 6: a choice box (type 20) opens its window of the box's items; the one chosen and
+		// received comes into the bag for the box.
+		[Fact]
+		public void ChoiceBoxGivesTheChosenItem()
+		{
+			GiveItem(7001);
+			uint stones = GData.PlayerParams.GetItemNum(6002);
+			ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(GData.PlayerParams.FindItem(7001));
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<ItemDataWnd>.m_Self.m_UseBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemAppointWnd>.m_Self != null && GeneralWnd<ItemAppointWnd>.m_Self.m_ItemObjList.Count == 3, 10), "the box's items");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<ItemAppointWnd>.m_Self.m_ItemObjList.Find(o => o.m_ItemID == 6002).m_Bg.gameObject);
+			m_Client.Press(GeneralWnd<ItemAppointWnd>.m_Self.m_ReceiveButton);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6002) == stones + 1, 10), "the stone chosen");
+			Assert.Equal(0u, GData.PlayerParams.GetItemNum(7001));
+			GeneralWnd<ItemAppointWnd>.DestroyWnd();
+			GeneralWnd<ItemDataWnd>.DestroyWnd();
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 6: the workshop's reset, paid in points without a reset scroll, undoes every research.
+		[Fact]
+		public void WorkshopResetUndoesTheResearch()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			player.Money = 1000;
+			player.Level = Math.Max(player.Level, 3);
+			NetworkTask.PostPacket(new C2M_TechResearch() { uTechID = 901 });
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_TechDatas.ContainsKey(901) && GData.PlayerParams.m_SelfData.nLevel >= 3, 10), "a research");
+			int points = player.FreePoints;
+			MainScreen.self.OpenWorkShopWnd();
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<WorkShopWnd>.m_Self != null && GeneralWnd<WorkShopWnd>.m_Self.gameObject.activeInHierarchy, 10), "workshop");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<WorkShopWnd>.m_Self.m_ResetTectPointsBtn);
+			PressYes();
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_TechDatas.Count == 0, 10), "research undone");
+			Assert.Empty(player.Techs);
+			Assert.Equal(points - GameServerStandIn.HeroesAndStages.SpecialPrice(9004), player.FreePoints);
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
 		}
@@ -346,6 +475,42 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// Job 7: the party guide (group 8) shows at the editor's opening until it has ended once; it
+		// ends with the hero list open, and nothing is thrown.
+		[Fact]
+		public void PartyGuideShowsOnceAndEndsOverTheHeroList()
+		{
+			GData.PlayerParams.m_SelfData.lFlag &= ~(long)PlayerDBData.NEW_HAND_FLAG.SECOND_TEAM_EDIT;
+			PartyHeroObj[] places = OpenPartyEditor();
+			Assert.True(NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group.Values[0].uGroup == 8, "group 8");
+			Touch(places[1].m_EventBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_HeroSelectWnd != null, 10), "hero list");
+			TextWriter output = Console.Out;
+			StringWriter seen = new StringWriter();
+			Console.SetOut(seen);
+			try
+			{
+				m_Client.RunFor(1.5);
+				m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
+				m_Client.RunFor(1.5);
+				m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
+				m_Client.RunFor(0.5);
+			}
+			finally
+			{
+				Console.SetOut(output);
+			}
+			Assert.DoesNotContain("Exception", seen.ToString());
+			Assert.True(NewHandWnd.m_Self == null, "group 8 ended");
+
+			GeneralWnd<PartyWnd>.DestroyWnd();
+			OpenPartyEditor();
+			Assert.True(NewHandWnd.m_Self == null, "group 8 shown once");
+			GeneralWnd<PartyWnd>.DestroyWnd();
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
 		PartyHeroObj[] OpenPartyEditor()
 		{
 			MainScreen.self.OpenHeroWnd();
@@ -442,6 +607,77 @@ namespace Oblefen.Tests
 			}, 30), "back on the map's stages");
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
+		}
+
+		// A stage's battle as the party window asks for it (C2M_CreateBattle), at its start.
+		BattleWnd OpenBattle(uint mapID)
+		{
+			NetworkTask.PostPacket(new C2M_CreateBattle { uMapID = mapID });
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
+			return MainScreen.self.m_BattleWnd;
+		}
+
+		// Ends the battle at its report as the player does, the report tapped away.
+		void CloseBattle(BattleWnd battle)
+		{
+			Assert.True(m_Client.RunUntil(() =>
+			{
+				if (battle.m_BattleReportWnd != null)
+					battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				return MainScreen.self.m_BattleWnd == null;
+			}, 90), "battle closed");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// A lost stage (a level 1 party against Old Forest 2's level 30 waves): the defeat's prompt names
+		// the Revive Stone held, its OK takes the stone on the server and the party fights on from the
+		// command count sent (BattleWnd.RebirthAct).
+		[Fact]
+		public void LostStageIsRevivedWithAReviveStone()
+		{
+			GameServerStandIn.Player player = ServerPlayer();
+			player.Heroes.ForEach(h => h.nLevel = 1);
+			player.Items.RemoveAll(i => i.uXID == 1014);
+			GameServerStandIn.HeroesAndStages.GiveItem(player, 1014, 1);
+			NetworkTask.PostPacket(new C2M_ReloadItemData());
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.FindItem(1014) != null, 10), "stone held");
+			int points = player.FreePoints;
+			BattleWnd battle = OpenBattle(302);
+			m_Client.Press(battle.m_StartBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 90), "revive prompt");
+			Assert.Contains("Revive Stone", GeneralWnd<AlertYesNo>.m_Self.m_Text.text);
+			int commands = battle.m_BattleAction.m_TeamCmd.Count;
+			// Buttons answer one press in a while.
+			m_Client.RunFor(3.5);
+			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
+			Assert.True(m_Client.RunUntil(() => battle.m_BattleAction.m_ReBirth.ContainsKey(commands), 10), "revived");
+			Assert.False(battle.m_bLose);
+			Assert.Null(player.Items.Find(i => i.uXID == 1014));
+			Assert.Null(GData.PlayerParams.FindItem(1014));
+			Assert.Equal(points, player.FreePoints);
+			// Quit as the battle menu does (BattleMenu.QuitBattle).
+			battle.CloseBattle(true);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "quit");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// A cleared stage skipped: the server plays its battle out and the verification's report shows the win.
+		[Fact]
+		public void SkippedStageEndsWithItsReport()
+		{
+			ServerPlayer().Heroes.ForEach(h => h.nLevel = 30);
+			BattleWnd battle = OpenBattle(201);
+			m_Client.Press(battle.m_StartBtn);
+			Assert.True(m_Client.RunUntil(() => battle.m_BattleReportWnd != null, 90), "first win");
+			CloseBattle(battle);
+			battle = OpenBattle(201);
+			m_Client.Press(battle.m_SkipBtn);
+			Assert.True(m_Client.RunUntil(() => battle.m_BattleReportWnd != null, 20), "report of the skip");
+			Assert.True(battle.m_BattleReportWnd.m_ptl.bWin);
+			Assert.Equal(201u, battle.m_MapID);
+			CloseBattle(battle);
 		}
 
 		// The main screen's buy AP: with no stamina and no drink held, the AP recovery window's second

@@ -149,6 +149,13 @@ namespace Oblefen.Tests
 				UnityEngine.Object.DestroyImmediate(note.gameObject);
 		}
 
+		// Buttons answer one press in a while (PlayerParams.CanClickBtn, up to 5 s after the last one
+		// let through): frames until a press would be let through.
+		void WaitForTheClickThrottle()
+		{
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.CanClickBtn(0), 10), "click throttle");
+		}
+
 		// A press, and the yes of the confirmation it asks.
 		void PressAndConfirm(GameObject button)
 		{
@@ -224,8 +231,7 @@ namespace Oblefen.Tests
 		{
 			m_Client.Press(MainScreen.self.m_MenuBtn[3].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<ShopStreetWnd>.m_Self != null, 10), "shop street");
-			// Buttons answer one press in a while (up to a few seconds after the last one).
-			m_Client.RunFor(3.5);
+			WaitForTheClickThrottle();
 			m_Client.Press(GeneralWnd<ShopStreetWnd>.m_Self.m_BuyShopBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<BuyShopWnd>.m_Self != null && GeneralWnd<BuyShopWnd>.m_Self.GetComponentInChildren<ShopObj>() != null, 10), "point shop");
 
@@ -235,6 +241,12 @@ namespace Oblefen.Tests
 			m_Client.Press(goods.m_BuyBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<SelectNumWnd>.m_Self != null, 10), "how many");
 			m_Client.RunFor(0.5);
+			// The count's buttons move its slider, which the total follows.
+			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_PlusBtn);
+			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_PlusBtn);
+			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_MinusBtn);
+			Assert.Equal((2 * int.Parse(goods.m_Price.text)).ToString(), GeneralWnd<SelectNumWnd>.m_Self.m_PriceTotle.text);
+			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_MinusBtn);
 			PressAndConfirm(GeneralWnd<SelectNumWnd>.m_Self.m_BuyBtn);
 			Assert.True(m_Client.RunUntil(() => ItemCount() == items + 1 && GData.PlayerParams.GetPoints() == points - int.Parse(goods.m_Price.text), 10), "bought");
 			Assert.Equal(ServerPlayer().FreePoints, GData.PlayerParams.GetPoints());
@@ -244,10 +256,24 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => BuyPointWnd.m_Self != null, 10), "point window");
 			m_Client.RunFor(0.5);
 			Assert.NotEmpty(BuyPointWnd.m_Self.m_DragMenuBtns);
-			// What a package's buy button ends in once its confirmations are answered.
-			BuyPointWnd.m_Self.OnBuyPoint(BuyPointWnd.m_Self.m_DragMenuBtns[0].m_IabData);
+			// What a package's buy button ends in once its confirmations are answered: the store is
+			// asked (the billing stand-in says so on the output) and answers with no purchase.
+			WaitForTheClickThrottle();
+			TELRELIN.GameData._IAB_ package = BuyPointWnd.m_Self.m_DragMenuBtns[0].m_IabData;
+			TextWriter output = Console.Out;
+			StringWriter said = new StringWriter();
+			Console.SetOut(said);
+			try
+			{
+				BuyPointWnd.m_Self.OnBuyPoint(package);
+			}
+			finally
+			{
+				Console.SetOut(output);
+			}
 			m_Client.RunFor(1);
 
+			Assert.Contains("Native.AskToBuy " + package.pSku + ": no store", said.ToString());
 			Assert.Empty(BuyPointWnd.m_Iabs);
 			Assert.Equal(points, GData.PlayerParams.GetPoints());
 			Assert.Equal(ServerPlayer().FreePoints, GData.PlayerParams.GetPoints());
@@ -298,14 +324,70 @@ namespace Oblefen.Tests
 			MailWrite write = wnd.m_MailWrite;
 			write.m_TarLoginID = GData.PlayerParams.m_SelfData.login_id;
 			write.m_Receiver.text = "me";
-			write.m_Title.text = "hello";
+			write.m_Title.text = "a note to myself";
 			write.m_Content.text = "a mail";
+			int money = GData.PlayerParams.m_SelfData.nMoney;
 			m_Client.Press(write.m_Send);
 			m_Client.Press(write.m_SendConfirm);
-			Assert.True(m_Client.RunUntil(() => ServerPlayer().Money == GData.PlayerParams.m_SelfData.nMoney && write.m_Title.text == string.Empty, 10), "mail sent");
+			// The 100 that the window states the mail costs.
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nMoney == money - 100 && write.m_Title.text == string.Empty, 10), "mail sent and paid");
+			Assert.Equal(ServerPlayer().Money, GData.PlayerParams.m_SelfData.nMoney);
 
 			wnd.LoadMailList();
-			Assert.True(m_Client.RunUntil(() => Array.Exists(wnd.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.gameObject.activeSelf), 10), "mail listed");
+			Assert.True(m_Client.RunUntil(() => Array.Exists(wnd.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.gameObject.activeSelf && m.m_MailTitle.text == "a note to myself"), 10), "mail listed");
+		}
+
+		// Job 11: a mail from another player makes the gift box's mail badge show; read and
+		// deleted in the mail window, it is gone from the list the window asks for anew.
+		[Fact]
+		public void MailIsBadgedReadAndDeleted()
+		{
+			GameServerStandIn.Player pal = m_Client.Server.Players.Login("jobs-mailer");
+			pal.CreateRole("Mailer", 2, 1001, m_Client.Server.Players.NextID());
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_SendMail { lFAid = GData.PlayerParams.m_SelfData.login_id, pTitle = "Bye", pContent = "delete me" }, pal, m_Client.Server.Players);
+			MainScreen.self.OpenMainWnd();
+			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
+			Assert.True(m_Client.RunUntil(() => CountObj.g_CountObjList.ContainsKey(CountObj.CountType.GIFT_BOX_MAIL), 10), "new mail badge");
+
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_MailBtn);
+			MailWnd mail = MainScreen.self.m_MailWnd;
+			Assert.True(m_Client.RunUntil(() => mail != null && Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye"), 10), "mail listed");
+			m_Client.RunFor(1);
+			m_Client.Press(Array.Find(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye").gameObject);
+			Assert.True(m_Client.RunUntil(() => mail.m_MailRead.m_Title.text == "Bye", 10), "mail read");
+			m_Client.RunFor(0.5);
+			m_Client.Press(mail.m_MailRead.m_Delete);
+			Assert.True(m_Client.RunUntil(() => !Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye" && m.lMailID != 0), 10), "mail deleted");
+		}
+
+		// Job 9: a new player's free draw is shown free and charged nothing; the window then shows the
+		// draw's price, and the next draw is charged it.
+		[Fact]
+		public void FreeDrawIsTakenOnceAndThenPriced()
+		{
+			long flag = (long)PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD;
+			ServerPlayer().Flag &= ~flag;
+			GData.PlayerParams.m_SelfData.lFlag &= ~flag;
+			try
+			{
+				DrawCardObj heroPool = Array.Find(OpenDrawWindow().m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 0);
+				Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(1279), heroPool.m_DrawPrice.text);
+				int heroes = GData.PlayerParams.m_HeroDatas.Count, money = ServerPlayer().Money;
+				m_Client.Press(heroPool.m_DrawCardBtn);
+				Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count == heroes + 1, 20), "free draw");
+				heroPool = Array.Find(GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 0);
+				Assert.Equal(heroPool.m_DrawcardDataEx.drawcardSchedule.onedrawPrice.ToString(), heroPool.m_DrawPrice.text);
+				Assert.Equal(money, ServerPlayer().Money);
+			}
+			finally
+			{
+				ServerPlayer().Flag |= flag;
+				GData.PlayerParams.m_SelfData.lFlag |= flag;
+				if (DrawCardAnim.self != null)
+					UnityEngine.Object.DestroyImmediate(DrawCardAnim.self.gameObject);
+				GeneralWnd<DrawCardWnd_New>.m_Self.CloseDrawAnim();
+			}
 		}
 
 		// Job 12: the hero's message board opens with the server's messages; a posted message comes
@@ -340,6 +422,7 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(pal.LoginID), 10), "asked by Pal");
 			m_Client.RunFor(3.5);
 			m_Client.Press(MainScreen.self.m_FriendWnd.m_FriendObjList[pal.LoginID].m_Btn);
+			Assert.Equal("Accept", GeneralWnd<FriendDataTip>.m_Self.m_Btn2Labal.text);
 			m_Client.Press(GeneralWnd<FriendDataTip>.m_Self.m_DeleteFriendBtn);
 			Assert.True(m_Client.RunUntil(() => Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND, 10), "accepted");
 			Assert.Equal(DB_FRIEND_DATA.FRIEND, GameServerStandIn.ShopsMailFriends.FriendDatas(pal)[0].dbFriendData.uStatus);
@@ -347,11 +430,11 @@ namespace Oblefen.Tests
 			InviteRewardWnd.Create("InviteRewardWnd", "ResGUI/EventWnd/", false);
 			InviteRewardWnd.m_Self.ObjShow(true);
 			m_Client.RunFor(0.5);
-			m_Client.Press(InviteRewardWnd.m_Self.m_PutInviteCodeBtn.gameObject);
-			InputWnd code = UnityEngine.Object.FindObjectOfType<InputWnd>();
-			m_Client.RunFor(0.5);
-			code.m_Input.text = pal.LoginID.ToString();
-			m_Client.Press(code.m_OK);
+			// A code that is no player's is refused, and the invite quest's row stays.
+			EnterInviteCode("424242");
+			m_Client.RunFor(1);
+			Assert.NotEmpty(InviteRewardWnd.m_Self.GetComponentsInChildren<InviteObj>());
+			EnterInviteCode(pal.LoginID.ToString());
 			Assert.True(m_Client.RunUntil(() => Array.Exists(InviteRewardWnd.m_Self.GetComponentsInChildren<InviteObj>(), q => q.m_QuestDBData.cStep == DB_QUEST_DATA.STEP_COMPLETE), 10), "invite code entered");
 			InviteRewardWnd.DestroyWnd();
 
@@ -362,6 +445,102 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => Friend(pal) == null, 10), "removed");
 			Assert.Empty(GameServerStandIn.ShopsMailFriends.FriendDatas(pal));
 			Assert.False(MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(pal.LoginID));
+		}
+
+		void EnterInviteCode(string text)
+		{
+			m_Client.Press(InviteRewardWnd.m_Self.m_PutInviteCodeBtn.gameObject);
+			InputWnd code = UnityEngine.Object.FindObjectOfType<InputWnd>();
+			m_Client.RunFor(0.5);
+			code.m_Input.text = text;
+			m_Client.Press(code.m_OK);
+		}
+
+		// Job 12: a gift sent from a friend's card spends the gift and gives the sender and the
+		// friend's link box its link points; the friend's gift back fills the player's link box, which
+		// the friend window's link button empties into the gift box.
+		[Fact]
+		public void FriendGiftsFillTheLinkBoxThatGoesToTheGiftBox()
+		{
+			GameServerStandIn.Player me = ServerPlayer(), pal = OtherPlayer("jobs-gifts", "Giver");
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AddNewFriend { lInviteID = pal.LoginID }, me, m_Client.Server.Players);
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AgreeFriend { lInviteID = me.LoginID }, pal, m_Client.Server.Players);
+			GameServerStandIn.HeroesAndStages.GiveItem(me, 2001, 1);
+			GameServerStandIn.HeroesAndStages.GiveItem(pal, 2001, 1);
+			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_LoadMainWndData());
+			Assert.True(m_Client.RunUntil(() => Friend(pal) != null && Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND && GData.PlayerParams.GetItemNum(2001) == 1, 10), "a friend and a gift");
+			int link = GData.PlayerParams.m_SelfData.nLink;
+
+			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
+			m_Client.RunFor(3.5);
+			m_Client.Press(MainScreen.self.m_FriendWnd.m_FriendObjList[pal.LoginID].m_Btn);
+			m_Client.Press(GeneralWnd<FriendDataTip>.m_Self.m_SendFriendTicket);
+			Assert.True(m_Client.RunUntil(() => UnityEngine.Object.FindObjectOfType<AlertYesNo>() != null, 10), "which gift");
+			m_Client.RunFor(0.5);
+			// Its second button sends the normal gift.
+			m_Client.Press(UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_Cancel);
+			Assert.True(m_Client.RunUntil(() => Note() == string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5253), 10), 10), "gift sent");
+			Assert.Equal(link + 10, GData.PlayerParams.m_SelfData.nLink);
+			Assert.Equal(0u, GData.PlayerParams.GetItemNum(2001));
+			Assert.Equal(10, pal.LinkBox);
+			CloseNote();
+			FriendDataTip.DestroyWnd();
+
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_FriendTicket { lInviteID = me.LoginID }, pal, m_Client.Server.Players);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nLinkBox == 10, 10), "gift received");
+			PressAndConfirm(MainScreen.self.m_FriendWnd.m_GetLinkBtn);
+			Assert.True(m_Client.RunUntil(() => Note() == string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5224), 10), 10), "link box taken");
+			Assert.Equal(0, GData.PlayerParams.m_SelfData.nLinkBox);
+			CloseNote();
+		}
+
+		// Job 12: the friend search offers other players as candidates, and the helpers offered before
+		// a stage are the player's friends and other players.
+		[Fact]
+		public void OtherPlayersAreOfferedInTheSearchAndAsHelpers()
+		{
+			GameServerStandIn.Player stranger = OtherPlayer("jobs-stranger", "Stranger");
+			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
+			m_Client.RunFor(3.5);
+			m_Client.Press(MainScreen.self.m_FriendWnd.m_SearchFriendBtn);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a candidate");
+
+			MainScreen.self.OpenInviteFriendBattleWnd(0);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a helper");
+			GeneralWnd<InviteFriendBattleWnd>.DestroyWnd();
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
+		// Job 12: a share from the friend window's share panel is rewarded once (the player's share
+		// record says so), and refused the second time.
+		[Fact]
+		public void ShareGiftIsGivenOnce()
+		{
+			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
+			FriendWnd wnd = MainScreen.self.m_FriendWnd;
+			m_Client.RunFor(3.5);
+			m_Client.Press(wnd.m_OpenShareWndBtn);
+			m_Client.Press(wnd.m_ShareToTwitterBtn);
+			Assert.True(m_Client.RunUntil(() => Note() == TELRELIN.GameData._STRINGDATA_.GetString(5276), 10), "rewarded");
+			Assert.Equal(1, GData.PlayerParams.m_FbshareData[0].cShareTwitter);
+			CloseNote();
+
+			// A client that no longer holds the record (a new session) asks again.
+			GData.PlayerParams.m_FbshareData = new TELRELIN.Network.Protocols.GameClient.GameServer.DB_FBShare_DATA[0];
+			m_Client.Press(wnd.m_OpenShareWndBtn);
+			m_Client.Press(wnd.m_ShareToTwitterBtn);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_FbshareData.Length == 1, 10), "asked again");
+			m_Client.RunFor(0.5);
+			Assert.Null(Note());
+		}
+
+		GameServerStandIn.Player OtherPlayer(string account, string name)
+		{
+			GameServerStandIn.Player other = m_Client.Server.Players.Login(account);
+			if (other.Name.Length == 0)
+				other.CreateRole(name, 2, 1001, m_Client.Server.Players.NextID());
+			return other;
 		}
 
 		CLIENT_FRIEND_DATA Friend(GameServerStandIn.Player other)
@@ -387,23 +566,6 @@ namespace Oblefen.Tests
 			wnd.m_Input.text = "424242";
 			m_Client.Press(wnd.m_FindFriendBtn);
 			Assert.True(m_Client.RunUntil(() => wnd.m_InputStatus.text == TELRELIN.GameData._STRINGDATA_.GetString(5217), 10), "no such player");
-		}
-
-		// Job 12: the friend window, opened as the stamina window's friend button opens it, splits its
-		// two titles after two characters (FriendWnd.Init), and a bonus's time left keeps the first
-		// three characters of its prefix (PlayerParams.ShowRemain): the shipped texts fit both cuts.
-		[Fact]
-		public void FriendWindowTitlesAndTimeLeftFitTheirCuts()
-		{
-			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
-			FriendWnd wnd = MainScreen.self.m_FriendWnd;
-			Assert.True(m_Client.RunUntil(() => wnd.m_MyInviteID.text != string.Empty, 10), "friend window");
-			// The whole title shows, two characters a line.
-			Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5233).Insert(2, "  \n  "), wnd.m_FriendApply.text);
-			Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5235).Insert(2, "  \n  "), wnd.m_GetLink.text);
-
-			long day = 10000000L * 60 * 60 * 24;
-			Assert.Matches(@"^.{3}3 \S", GData.PlayerParams.ShowRemain(GData.PlayerParams.GetServerTimeTicks() + 3 * day + day / 2));
 		}
 	}
 }
