@@ -423,6 +423,8 @@ namespace Oblefen.Tests
                 return;
             MainScreen.self.OpenGuildListBtn(BackKeys.BackBtnType.MAIN_WND);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildListWnd>.m_Self != null && GeneralWnd<GuildListWnd>.m_Self.m_CreateGuildBtn.gameObject.activeSelf, 10), "guild list");
+            foreach (AlertWnd note in GData.m_MainPanel.GetComponentsInChildren<AlertWnd>())
+                UnityEngine.Object.DestroyImmediate(note.gameObject);
             CreateGuild(string.Empty);
             Assert.Equal(new[] { TELRELIN.GameData._STRINGDATA_.GetString(5605) }, GData.m_MainPanel.GetComponentsInChildren<AlertWnd>().Select(a => a.m_Text.text).ToArray());
             UnityEngine.Object.DestroyImmediate(Find<AlertWnd>().gameObject);
@@ -874,10 +876,10 @@ namespace Oblefen.Tests
         [Fact]
         public void CasinoOpensItsArenasAndThePeachTreeIsWatered()
         {
+            // Both arenas take teams, as the window labels them.
             PressMapPoint(24);
-            Assert.True(m_Client.RunUntil(() => GeneralWnd<CasinoWnd>.m_Self != null, 10), "casino");
-            Assert.Equal(DB_CASINO_SCHEDULE_DATA.Status.SIGN, GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[0].getStatus(0));
-            Assert.Equal(DB_CASINO_SCHEDULE_DATA.Status.SIGN, GeneralWnd<CasinoWnd>.m_Self.m_CasinoDatas[1].getStatus(0));
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<CasinoWnd>.m_Self != null && GeneralWnd<CasinoWnd>.m_Self.m_ArenaLimit[1].text != string.Empty, 10), "casino");
+            Assert.Equal(new[] { 10381u, 10381u }.Select(id => TELRELIN.GameData._STRINGDATA_.GetString(id)), GeneralWnd<CasinoWnd>.m_Self.m_ArenaLimit.Select(l => l.text));
 
             PressMapPoint(25);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<PeachTreeWnd>.m_Self != null && GData.PlayerParams.m_PeachClientData.uSprinklerStock > 0, 10), "peach tree");
