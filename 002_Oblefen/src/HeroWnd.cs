@@ -124,14 +124,14 @@ public class HeroWnd : MonoBehaviour
 				return;
 			}
 
-			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == (uint)_NEWHAND_.GROUP.FIRST_TEAM_EDIT &&
+			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == (uint)_NEWHAND_.GROUP.FIRST_TEAM_EDIT &&
 				_GAMEDATA_<uint, _HERODATA_>.GetData(list[0].uXID).uCost != 0)
 			{
 				// 영웅 타입 선택에서 피아식별 튜토리얼
 				return;
 			}
 
-			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == (uint)_NEWHAND_.GROUP.SECOND_TEAM_EDIT &&
+			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == (uint)_NEWHAND_.GROUP.SECOND_TEAM_EDIT &&
 				_GAMEDATA_<uint, _HERODATA_>.GetData(list[0].uXID).uCost != 0)
 			{
 				// 영웅 타입 선택에서 배치 튜토리얼
