@@ -68,6 +68,12 @@ namespace GameServerStandIn
 			public int DefenderStrength;
 			public Dictionary<uint, DB_CHALLENGEMAP_DATA> Challenges = new Dictionary<uint, DB_CHALLENGEMAP_DATA>();
 			public DB_CHALLENGEMAP_DATA Challenge;
+			// The trial tower's record (story B, star rewards taken) and its battle made last.
+			public DB_CHALLENGE_DATA Tower;
+			public CHALLENGE_CREATE_BATTLE TowerBattle;
+			// Each activity's record and the day its box was last taken.
+			public Dictionary<uint, DB_ACTIVITY_DATA> Activities = new Dictionary<uint, DB_ACTIVITY_DATA>();
+			public Dictionary<uint, DateTime> ActivityBoxes = new Dictionary<uint, DateTime>();
 			// The casino's record of the player in each arena: the team it signed, the bets it placed.
 			public PEACH_TREE_CLIENT_DATA Peach;
 			public DB_CASINO_DATA[] Casino = { new DB_CASINO_DATA { cStageType = 1 }, new DB_CASINO_DATA { cStageType = 2 } };
@@ -511,6 +517,7 @@ namespace GameServerStandIn
 						M2C_UpdateQuest reply = new M2C_UpdateQuest();
 						reply.update_type = ((C2M_UpdateQuest)request).update_type;
 						reply.UpdateQuestData = new List<DB_QUEST_DATA>(Quests(player).Values).ToArray();
+						reply.BKEventData = AdventuresAndPrincess.AccountEvents(player);
 						return reply;
 					}
 				case ProtocolID.C2M_FinishQuest:
@@ -803,8 +810,7 @@ namespace GameServerStandIn
 						C2M_GetChallengeMapData req = (C2M_GetChallengeMapData)request;
 						M2C_GetChallengeMapData reply = (M2C_GetChallengeMapData)Replies.Create(typeof(M2C_GetChallengeMapData), player);
 						EventPlay play = Play(player);
-						reply.aChallengeData.lAid = player.LoginID;
-						reply.aChallengeData.uSpMapID = req.uMapID;
+						reply.aChallengeData = Tower(player, req.uMapID);
 						List<DB_CHALLENGEMAP_DATA> cleared = new List<DB_CHALLENGEMAP_DATA>(play.Challenges.Values).FindAll(c => c.uSpMapID == req.uMapID);
 						reply.bFirstIn = play.Challenge == null;
 						play.Challenge = play.Challenge ?? new DB_CHALLENGEMAP_DATA { lAid = player.LoginID, uSpMapID = req.uMapID };
@@ -835,6 +841,7 @@ namespace GameServerStandIn
 							HeroesAndStages.DefaultGear(lent);
 							reply.pBattle.cPlayerHeros[i] = lent;
 						}
+						Play(player).TowerBattle = reply.pBattle;
 						return reply;
 					}
 				case ProtocolID.C2M_ChallengeVerifyBattle:
@@ -848,6 +855,10 @@ namespace GameServerStandIn
 						{
 							reply.bFirstWin = !play.Challenges.ContainsKey(req.aChallengeMapdata.uMapID);
 							req.aChallengeMapdata.lAid = player.LoginID;
+							// Cleared, with the stars its battle met and those it had.
+							DB_CHALLENGEMAP_DATA before;
+							play.Challenges.TryGetValue(req.aChallengeMapdata.uMapID, out before);
+							req.aChallengeMapdata.nConditionFlag = TowerFlags(play.TowerBattle, req.VerifyTeamCmds) | (before == null ? 0 : before.nConditionFlag);
 							play.Challenges[req.aChallengeMapdata.uMapID] = req.aChallengeMapdata;
 						}
 						return reply;
@@ -1053,6 +1064,7 @@ namespace GameServerStandIn
 			if (player == null || request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			yield return BasicEventData(player);
+			yield return ActivityMap();
 			yield return DailyPlays(player);
 		}
 
@@ -1179,6 +1191,16 @@ namespace GameServerStandIn
 			return members.ToArray();
 		}
 
+		// The members of the player's guild (the player among them), none without a guild.
+		public static MemberObj[] GuildMembers(Player player, PlayerStore players)
+		{
+			lock (s_Guilds)
+			{
+				Guild mine = s_Guilds.Find(g => g.Members.Contains(player.LoginID));
+				return mine != null ? Members(mine, mine.Members, players) : new MemberObj[0];
+			}
+		}
+
 		static MemberObj Member(Guild guild, Player player)
 		{
 			Membership membership = Of(player);
@@ -1285,7 +1307,7 @@ namespace GameServerStandIn
 			public DB_CASINO_REVIEW[] Reviews = new DB_CASINO_REVIEW[0];
 			public M2C_GamblerGetResult Result;
 		}
-		static CasinoArena[] s_Arenas { get { return PlayerStore.Kept("GuildsAndEvents.CasinoArenas", () => new CasinoArena[] { new CasinoArena(), new CasinoArena() }); } }
+		static CasinoArena[] s_Arenas { get { return PlayerStore.Kept("GuildsAndEvents.Arenas", () => new CasinoArena[] { new CasinoArena(), new CasinoArena() }); } }
 		static List<DB_CASINO_HISTORY> s_CasinoHistory { get { return PlayerStore.Kept("GuildsAndEvents.CasinoHistory", () => new List<DB_CASINO_HISTORY>()); } }
 		// The bracket's stages as the client reads a review's cGameTime (CasinoWnd): the first fights of eight
 		// places, the semi-finals, the final; the coins a share bet puts in the round.

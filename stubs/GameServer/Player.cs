@@ -42,14 +42,24 @@ namespace GameServerStandIn
 		// The moment the stamina bar was empty; it counts up from there, so a new player starts full.
 		public long LastAPTime = DateTime.Now.Ticks - TimeSpan.TicksPerDay;
 		public long LoginTime;
+		// The login that came after a week or more away (0 for none): the return event's start.
+		public long ReturnTime;
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();
 		// The heroes of the stage battle made last, that a skip of it plays out.
 		public CHeroData[] StageHeroes;
-		// The adventures under way, each with its finish time, and the event codes used (AdventuresAndPrincess).
+		// The adventures under way, each with its finish time, the event codes used and the return events claimed (AdventuresAndPrincess).
 		public List<DB_ADVANTURE_DATA> Adventures = new List<DB_ADVANTURE_DATA>();
 		public List<string> UsedCodes = new List<string>();
+		public List<uint> ClaimedEvents = new List<uint>();
+		// The immediate battle's points, and the fights fought and won there.
+		public int ImmediatePoint, ImmediateFights, ImmediateWins;
+		// When the immediate battle's daily rank gift can next be taken, and whether its quest gift was.
+		public long ImmediateGiftTime;
+		public bool ImmediateQuestGiftTaken;
+		// The guild survival's run, none until it is first opened.
+		public GuildSurvival.Run Survival;
 
 		public M2C_SelfData SelfData()
 		{
@@ -90,6 +100,7 @@ namespace GameServerStandIn
 			data.Party = Heroes.Count > 0 ? new DB_PARTY[] { Party } : new DB_PARTY[0];
 			data.uHeroPicIDs = ShopsMailFriends.HeroPics(this);
 			data.FriendDatas = ShopsMailFriends.FriendDatas(this);
+			data.FBShareDatas = Share == null ? new DB_FBShare_DATA[0] : new DB_FBShare_DATA[] { Share };
 			data.AchievementDatas = Achievements.ToArray();
 			data.AdvantureDatas = AdventuresAndPrincess.Sent(this);
 			return data;
@@ -144,6 +155,8 @@ namespace GameServerStandIn
 					m_ByLoginID[player.LoginID] = player;
 				}
 				player.Verify = m_Random.Next(100000, 999999).ToString();
+				if (player.LoginTime != 0 && DateTime.Now.Ticks - player.LoginTime >= TimeSpan.TicksPerDay * 7)
+					player.ReturnTime = DateTime.Now.Ticks;
 				player.LoginTime = DateTime.Now.Ticks;
 				return player;
 			}

@@ -571,7 +571,7 @@ namespace GameServerStandIn
 					M2C_GetLinkBox reply = new M2C_GetLinkBox();
 					reply.nTotalGet = player.LinkBox;
 					if (player.LinkBox > 0)
-						AddGift(player, new DB_GIFTBOX_DATA { pContent = "Link box", iLink = player.LinkBox });
+						AddGift(player, new DB_GIFTBOX_DATA { uPicID = FriendGift, pContent = "Link box", iLink = player.LinkBox });
 					player.LinkBox = 0;
 					reply.aAccResData = HeroesAndStages.AccResData(player);
 					return reply;
@@ -591,7 +591,7 @@ namespace GameServerStandIn
 							player.Share.cShareLine = 1;
 						else
 							player.Share.cShareTwitter = 1;
-						AddGift(player, new DB_GIFTBOX_DATA { pContent = line ? "LINE share" : "Twitter share", iFreepoints = ShareGiftPoints });
+						AddGift(player, new DB_GIFTBOX_DATA { uPicID = FriendGift, pContent = line ? "LINE share" : "Twitter share", iFreepoints = ShareGiftPoints });
 					}
 					DB_FBShare_DATA[] shares = { player.Share };
 					if (line)
@@ -652,7 +652,7 @@ namespace GameServerStandIn
 			return found;
 		}
 
-		// Puts a gift in the player's gift box, under an id of its own.
+		// Puts a gift in the player's gift box, under an id of its own (its picture is an item's).
 		static void AddGift(Player player, DB_GIFTBOX_DATA gift)
 		{
 			lock (s_GiftBoxes)
@@ -669,7 +669,8 @@ namespace GameServerStandIn
 
 		// What the server sends on its own after a reply: once the main screen is up (its first
 		// request, which every player's main screen sends), the player's shop flags (its random shop
-		// closed: no close time yet); after a draw or a purchase, the player's money and points.
+		// closed: no close time yet); after a draw or a purchase, the player's money and points; after
+		// the main window's data, the friend list.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
 			if (player == null)
@@ -679,6 +680,9 @@ namespace GameServerStandIn
 				yield return HeroesAndStages.AccResData(player);
 				yield return HeroesAndStages.PointsData(player);
 			}
+			// The client keeps no friend list of the main window's data: its list is sent after it.
+			if (request.ID == ProtocolID.C2M_LoadMainWndData)
+				yield return new M2C_GetFriendDatas { friendDatas = FriendDatas(player) };
 			if (request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			M2C_GetShopFlag flags = new M2C_GetShopFlag();

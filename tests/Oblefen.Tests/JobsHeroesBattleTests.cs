@@ -302,17 +302,16 @@ namespace Oblefen.Tests
 		public void SellingPaysTheItemsPrice()
 		{
 			GameServerStandIn.Player player = ServerPlayer();
+			player.Items.RemoveAll(i => i.uXID == 6001);
 			GameServerStandIn.HeroesAndStages.GiveItem(player, 6001, 1);
 			GiveItem(6001);
 			player.Money = 0;
-			// The bag may hold potions in more than one stack (other jobs' rewards): the one shown is sold.
-			DB_ITEM_DATA stack = GData.PlayerParams.FindItem(6001);
-			uint potions = stack.uNum, left = GData.PlayerParams.GetItemNum(6001) - potions;
-			ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(stack);
+			ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(GData.PlayerParams.FindItem(6001));
 			m_Client.RunFor(0.5);
+			uint potions = GData.PlayerParams.GetItemNum(6001);
 			m_Client.Press(GeneralWnd<ItemDataWnd>.m_Self.m_SellBtn);
 			PressYes();
-			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == left, 10), "potions sold");
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == 0, 10), "potions sold");
 			Assert.Equal((int)potions * _ITEMDATA_.GetData(6001).nMoneyPrice, GData.PlayerParams.m_SelfData.nMoney);
 			GeneralWnd<ItemDataWnd>.DestroyWnd();
 			MainScreen.self.OpenMainWnd();

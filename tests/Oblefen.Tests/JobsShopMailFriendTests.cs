@@ -469,6 +469,9 @@ namespace Oblefen.Tests
 			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AgreeFriend { lInviteID = me.LoginID }, pal, m_Client.Server.Players);
 			GameServerStandIn.HeroesAndStages.GiveItem(me, 2001, 1);
 			GameServerStandIn.HeroesAndStages.GiveItem(pal, 2001, 1);
+			// The friend list comes after the main window's data, as at a login.
+			m_Client.RunFor(1);
+			GData.PlayerParams.m_FriendDatas.Clear();
 			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_LoadMainWndData());
 			Assert.True(m_Client.RunUntil(() => Friend(pal) != null && Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND && GData.PlayerParams.GetItemNum(2001) == 1, 10), "a friend and a gift");
 			int link = GData.PlayerParams.m_SelfData.nLink;
@@ -494,6 +497,14 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => Note() == string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5224), 10), 10), "link box taken");
 			Assert.Equal(0, GData.PlayerParams.m_SelfData.nLinkBox);
 			CloseNote();
+
+			link = GData.PlayerParams.m_SelfData.nLink;
+			MainScreen.self.OpenMainWnd();
+			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<GiftBoxWnd>.m_Self != null && GeneralWnd<GiftBoxWnd>.m_Self.GetComponentInChildren<GiftBoxObj>() != null, 10), "gift box");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_AllReceiveBtn);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nLink == link + 10, 10), "link points taken");
 		}
 
 		// Job 12: the friend search offers other players as candidates, and the helpers offered before
@@ -535,6 +546,10 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_FbshareData.Length == 1, 10), "asked again");
 			m_Client.RunFor(0.5);
 			Assert.Null(Note());
+			// A login brings the record with the main window's data.
+			GData.PlayerParams.m_FbshareData = new TELRELIN.Network.Protocols.GameClient.GameServer.DB_FBShare_DATA[0];
+			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_LoadMainWndData());
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_FbshareData.Length == 1, 10), "record at login");
 		}
 
 		GameServerStandIn.Player OtherPlayer(string account, string name)
