@@ -14,9 +14,9 @@ namespace GameServerStandIn
 {
 	public static partial class GuildsAndEvents
 	{
-		// What the events' AP and skill points cost in points (special products 9601, 9602, 9501 and 9603, at
-		// HeroesAndStages's price), the items that pay an AP instead, and the minutes each AP takes to come back.
-		const int EVENT_PRODUCT_PRICE = 50;
+		// The special products that the events' AP and skill points are bought as (in points), the items that pay
+		// an AP instead, and the minutes each AP takes to come back.
+		const uint BOSS_AP = 9601, WALL_AP = 9602, RALLY_AP = 9501, WALL_SKILL_POINT = 9603;
 		const uint BOSS_AP_ITEM = 401, WALL_AP_ITEM = 402, RALLY_AP_ITEM = 301;
 		const int BOSS_AP_MINUTES = 90, WALL_AP_MINUTES = 120, RALLY_AP_MINUTES = 120;
 		// The first rows of the rewards in specialitem.xml (CalculationsData.GetBossFightBonusList,
@@ -41,7 +41,7 @@ namespace GameServerStandIn
 				{
 				case ProtocolID.C2M_BuyBossAP:
 					{
-						byte result = play.Boss != null ? BuyAP(player, BOSS_AP_ITEM, ref play.Boss.lApTime) : (byte)1;
+						byte result = play.Boss != null ? BuyAP(player, BOSS_AP, BOSS_AP_ITEM, ref play.Boss.lApTime) : (byte)1;
 						return new M2C_BuyBossAP { bResult = result, cBossData = play.Boss ?? new DB_BOSSFIGHT_DATA(), aAllItems = player.Items.ToArray(), cPointsData = HeroesAndStages.PointsData(player) };
 					}
 				case ProtocolID.C2M_GetBossReport:
@@ -121,12 +121,12 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_BuyHitWallAP:
 					{
-						byte result = BuyAP(player, WALL_AP_ITEM, ref Wall(player).lApTime);
+						byte result = BuyAP(player, WALL_AP, WALL_AP_ITEM, ref Wall(player).lApTime);
 						return new M2C_BuyHitWallAP { bResult = result, cHitWallData = Wall(player), aAllItems = player.Items.ToArray(), cPointsData = HeroesAndStages.PointsData(player) };
 					}
 				case ProtocolID.C2M_BuyPointCollectionAP:
 					{
-						byte result = BuyAP(player, RALLY_AP_ITEM, ref Points(player).lAP);
+						byte result = BuyAP(player, RALLY_AP, RALLY_AP_ITEM, ref Points(player).lAP);
 						return new M2C_BuyPointCollectionAP { bResult = result, cPointCollectionData = Points(player), aAllItems = player.Items.ToArray(), cPointsData = HeroesAndStages.PointsData(player) };
 					}
 				case ProtocolID.C2M_GetHitWallAccItem:
@@ -211,11 +211,11 @@ namespace GameServerStandIn
 						M2C_HitWallBuySkillPoint reply = new M2C_HitWallBuySkillPoint { skillnum = num, aHitWalldata = wall };
 						if (num <= 0 || num > canBuy)
 							reply.cResult = (byte)M2C_HitWallBuySkillPoint.RESULT.NOBUY;
-						else if (player.FreePoints < num * EVENT_PRODUCT_PRICE)
+						else if (player.FreePoints < num * HeroesAndStages.SpecialPrice(WALL_SKILL_POINT))
 							reply.cResult = (byte)M2C_HitWallBuySkillPoint.RESULT.NOPOINT;
 						else
 						{
-							player.FreePoints -= num * EVENT_PRODUCT_PRICE;
+							player.FreePoints -= num * HeroesAndStages.SpecialPrice(WALL_SKILL_POINT);
 							wall.iSkillPoint += num;
 							wall.iTotalPoint += num;
 						}
@@ -268,14 +268,14 @@ namespace GameServerStandIn
 		}
 
 		// An event's AP bar filled again (the time it is full is now), paid with the item that the
-		// event's window offers, or with points; 1 when neither is there.
-		static byte BuyAP(Player player, uint item, ref long fullTime)
+		// event's window offers, or with the special product's price in points; 1 when neither is there.
+		static byte BuyAP(Player player, uint product, uint item, ref long fullTime)
 		{
 			if (HeroesAndItems.TakeItems(player, new uint[] { item }, new int[] { 1 }) == null)
 			{
-				if (player.FreePoints < EVENT_PRODUCT_PRICE)
+				if (player.FreePoints < HeroesAndStages.SpecialPrice(product))
 					return 1;
-				player.FreePoints -= EVENT_PRODUCT_PRICE;
+				player.FreePoints -= HeroesAndStages.SpecialPrice(product);
 			}
 			fullTime = DateTime.Now.Ticks;
 			return 0;

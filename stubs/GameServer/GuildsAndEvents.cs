@@ -585,6 +585,8 @@ namespace GameServerStandIn
 							play.Boss = new DB_BOSSFIGHT_DATA { iAID = player.LoginID, lguildID = mine != null ? mine.Gid : 0, lApTime = DateTime.Now.Ticks, pPlayerName = player.Name, iBossID = (int)BOSS_ID, iBOssLV = 1, iBossHP = Int(row, "hp"), bISOpen = 1,
 								lBossSurvivalTime = DateTime.Now.AddHours(events.aBossSchdule.iBossSurvivalTime).Ticks };
 						reply.aBossFightData = play.Boss ?? events.aBossFightData;
+						if (play.Boss != null)
+							play.Boss.lguildID = mine != null ? mine.Gid : 0;	// the guild its finder is in, which its call for help reaches
 						reply.aBossScheduleData = events.aBossSchdule;
 						List<DB_BOSSFIGHT_DATA> guildBosses = new List<DB_BOSSFIGHT_DATA>();
 						foreach (long id in mine != null ? mine.Members : new List<long>())

@@ -603,6 +603,9 @@ namespace Oblefen.Tests
             Assert.True(report.BossInjure > 0);
             Assert.Equal(400 - report.BossInjure, report.BossHP);
             Assert.Equal(report.BossInjure / 10, GData.PlayerParams.m_DBBossFightData.iPoint);
+            // The report's call to friends opens the friend picker that the server's answer fills.
+            PressLater(report.m_FriendHelpBtn);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<BossFriendWnd>.m_Self != null, 10), "friend picker");
             NetworkTask.PostPacket(new C2M_GetBossReport());
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BossReportData.Length == 1, 10), "boss report");
             Assert.Equal("Shopper:" + report.BossInjure + ",", GData.PlayerParams.m_BossReportData[0].pInjureData);
