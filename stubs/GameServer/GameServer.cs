@@ -315,7 +315,8 @@ namespace GameServerStandIn
 			if (request.GetType().Name.StartsWith("C2B_"))
 				return BattleRooms.Answer(endpoint, request, Players);
 			ProtocolBase answered = HeroesAndItems.Answer(request, player) ?? ItemsAndUpgrades.Answer(request, player) ?? HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players) ?? PvPAndRankings.Answer(request, player, Players)
-				?? GuildsAndEvents.EventRewards(request, player, Players) ?? AdventuresAndPrincess.Answer(request, player);
+				?? GuildsAndEvents.EventRewards(request, player, Players) ?? AdventuresAndPrincess.Answer(request, player)
+				?? GuildsAndEvents.MenusAndCharges(request, player, Players, Announces);
 			if (answered != null)
 				return answered;
 			ProtocolBase generic = Replies.For(request, player);

@@ -618,6 +618,25 @@ namespace Oblefen.Tests
             TakeRankReward(new C2M_GetBossFightData(), () => GeneralWnd<BossFightWnd>.m_Self.m_ClearWnd, () => GeneralWnd<BossFightWnd>.m_Self.m_GetRankBonusBtn, 1014);
         }
 
+        // Job 16: a raid boss battle quit from its battle menu (BattleMenu.QuitBattle) ends as a lost
+        // fight that dealt the boss no blow: the boss's reports list it, its HP stays whole.
+        [Fact]
+        public void QuitRaidBossBattleIsReportedLost()
+        {
+            NetworkTask.PostPacket(new C2M_GetBossFightData());
+            Assert.True(m_Client.RunUntil(() => Find<BossFightObj>() != null, 10), "raid boss");
+            NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
+            PressLater(MainScreen.self.m_BattleWnd.m_MenuBtn);
+            Find<BattleMenu>().OpenCWnd03(null);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "quit");
+            NetworkTask.PostPacket(new C2M_GetBossReport());
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BossReportData.Length == 1, 10), "boss report");
+            Assert.Equal("Shopper:0,", GData.PlayerParams.m_BossReportData[0].pInjureData);
+            Assert.Equal(0, GData.PlayerParams.m_BossReportData[0].bIsWin);
+        }
+
         // Job 16: the magic wall's point opens the wall; its battle's report shows the blows dealt;
         // the skill point that entering gave raises a skill, the reset gives it back; the total
         // damage takes its reward (specialitem.xml 96000001), and, the fight over, the rank its own.

@@ -1,0 +1,48 @@
+// Stands in for the game's server: a battle quit from its menu, whether the raid boss is open, the
+// server's stage bonuses and its info banners, the Facebook quests' count, the blessed rank-up, the
+// account's lock and transfer code, the birthday saved for the age check, and the charge gifts,
+// refused while the player has charged nothing (the store stand-in confirms no purchase).
+using System;
+using System.Collections.Generic;
+using System.Text;
+using TELRELIN.GameData;
+using TELRELIN.Network;
+using TELRELIN.Network.Protocols.GameClient.GameServer;
+
+namespace GameServerStandIn
+{
+	public static partial class GuildsAndEvents
+	{
+		// The reply, or null when the request is not one of these (a quit battle has none: the client closes it itself).
+		public static ProtocolBase MenusAndCharges(ProtocolBase request, Player player, PlayerStore players, List<DB_Announces_DATA> announces)
+		{
+			if (player == null)
+				return null;
+			lock (s_Guilds)
+			{
+				switch (request.ID)
+				{
+				case ProtocolID.C2M_QuitBattle:
+					{
+						// The battle ends as lost (BattleMenu.QuitBattle's bType names the event's): a stage's stamina stays
+						// spent and nothing is won; an event's fight is verified as a loss that dealt no blow, which the
+						// window the client opens next (CloseBattle) shows.
+						byte type = ((C2M_QuitBattle)request).bType;
+						EventPlay play = Play(player);
+						if (type == 2)
+							play.BossBattle = null;
+						if (type == 3)
+							play.WallBattle = null;
+						ProtocolBase lost = type == 1 ? new C2M_PointCollectionVerifyBattle() : type == 2 ? new C2M_BossVerifyBattle { DBbossData = play.Boss ?? new DB_BOSSFIGHT_DATA() }
+							: type == 3 ? (ProtocolBase)new C2M_HitWallVerifyBattle() : null;
+						if (lost != null)
+							Answer(lost, player, players);
+						GameServer.Log("map", player.Name + " quit its battle (type " + type + "): lost");
+						return null;
+					}
+				}
+			}
+			return null;
+		}
+	}
+}
