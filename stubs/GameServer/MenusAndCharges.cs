@@ -40,6 +40,20 @@ namespace GameServerStandIn
 						GameServer.Log("map", player.Name + " quit its battle (type " + type + "): lost");
 						return null;
 					}
+				case ProtocolID.C2M_CheckBossOpen:
+					{
+						// The player's raid boss is open while it lives, within its survival time, on a map the tables know.
+						C2M_CheckBossOpen req = (C2M_CheckBossOpen)request;
+						DB_BOSSFIGHT_DATA boss = Play(player).Boss;
+						M2C_CheckBossOpen reply = new M2C_CheckBossOpen();
+						if (HeroesAndStages.Row("map.xml", req.uMapID) == null)
+							reply.cResult = (byte)M2C_CheckBossOpen.RESULT.ERROR;
+						else if (boss == null || boss.bISFinish != 0 || boss.iBossHP <= 0 || DateTime.Now.Ticks >= boss.lBossSurvivalTime)
+							reply.cResult = (byte)M2C_CheckBossOpen.RESULT.CLOSE;
+						else
+							reply.bossdata = boss;
+						return reply;
+					}
 				}
 			}
 			return null;
