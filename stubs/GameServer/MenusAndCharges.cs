@@ -54,6 +54,10 @@ namespace GameServerStandIn
 							reply.bossdata = boss;
 						return reply;
 					}
+				case ProtocolID.C2M_LoadServerSet:
+					// The stand-in's stages take their tables' money, items and stamina (HeroesAndStages) with no
+					// server-wide bonus, so no set is open.
+					return new M2C_LoadServerSet { serversets = new ServerSet[0] };
 				}
 			}
 			return null;
