@@ -58,6 +58,15 @@ namespace GameServerStandIn
 					// The stand-in's stages take their tables' money, items and stamina (HeroesAndStages) with no
 					// server-wide bonus, so no set is open.
 					return new M2C_LoadServerSet { serversets = new ServerSet[0] };
+				case ProtocolID.C2M_GetVariousInfo:
+					{
+						// A banner for each of the server's announcements, in their order, its picture named by the announcement's id.
+						List<VariousInfo> infos = new List<VariousInfo>();
+						lock (announces)
+							foreach (DB_Announces_DATA announce in announces)
+								infos.Add(new VariousInfo { nOrder = infos.Count + 1, pUrl = announce.pUrl, nPicID = (int)announce.uID });
+						return new M2C_GetVariousInfo { variousInfos = infos.ToArray() };
+					}
 				}
 			}
 			return null;
