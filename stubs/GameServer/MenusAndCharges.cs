@@ -67,6 +67,16 @@ namespace GameServerStandIn
 								infos.Add(new VariousInfo { nOrder = infos.Count + 1, pUrl = announce.pUrl, nPicID = (int)announce.uID });
 						return new M2C_GetVariousInfo { variousInfos = infos.ToArray() };
 					}
+				case ProtocolID.C2M_RefreshFBQuestStatus:
+					{
+						// The Facebook friends who play and an invitation sent count for the Facebook quests (FBQuestWnd).
+						C2M_RefreshFBQuestStatus req = (C2M_RefreshFBQuestStatus)request;
+						if (req.nFBFriends > 0)
+							Progress(player, (byte)_QUESTDATA_.FinType.FB_FRIENDS, 0, req.nFBFriends);
+						if (req.invite)
+							Progress(player, (byte)_QUESTDATA_.FinType.FB_INVITE, 0, 1);
+						return new M2C_RefreshFBQuestStatus();
+					}
 				}
 			}
 			return null;
