@@ -77,9 +77,38 @@ namespace GameServerStandIn
 							Progress(player, (byte)_QUESTDATA_.FinType.FB_INVITE, 0, 1);
 						return new M2C_RefreshFBQuestStatus();
 					}
+				case ProtocolID.C2M_BlessRankUp:
+					return BlessRankUp((C2M_BlessRankUp)request, player);
 				}
 			}
 			return null;
+		}
+
+		// A rank-up at the price the client's prompt names (HeroRankUpWnd.EnterBlessRankUpYes) with the items the hero's row asks.
+		static M2C_BlessRankUp BlessRankUp(C2M_BlessRankUp req, Player player)
+		{
+			M2C_BlessRankUp reply = new M2C_BlessRankUp { itemData = new DB_ITEM_DATA() };
+			DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lRankUpHeroUID);
+			_HERODATA_ data = hero == null ? null : _HERODATA_.GetData(hero.uXID);
+			List<DB_ITEM_DATA> taken = null;
+			if (data == null)
+				reply.cType = (byte)C2M_BlessRankUp.RankUpType.F_NO_HERO;
+			else if (data.uRankUp == 0 || _HERODATA_.GetData(data.uRankUp) == null)
+				reply.cType = (byte)C2M_BlessRankUp.RankUpType.F_CANT_RANKUP;
+			else if (req.nCostMoney < 0 || player.Money < req.nCostMoney)
+				reply.cType = (byte)C2M_BlessRankUp.RankUpType.F_NOT_ENOUGH_MONEY;
+			else if ((taken = HeroesAndItems.TakeItems(player, data.uRankUpItems, data.nRankUpItemNum)) == null)
+				reply.cType = (byte)C2M_BlessRankUp.RankUpType.F_NOT_ENOUGH_ITEMS;
+			else
+			{
+				player.Money -= req.nCostMoney;
+				hero.uXID = data.uRankUp;
+				if (taken.Count > 0)
+					reply.itemData = taken[0];
+			}
+			reply.HeroDBdata = hero ?? new DB_HERO_DATA();
+			reply.accResData = HeroesAndStages.AccResData(player);
+			return reply;
 		}
 	}
 }
