@@ -13,6 +13,11 @@ namespace GameServerStandIn
 {
 	public static partial class GuildsAndEvents
 	{
+		static readonly Random s_CodeRandom = new Random();
+		// The characters of a transfer code (MenuInfo.CloseAndSendMail shows its 16 in four groups of four) and the days it holds.
+		const string CODE_CHARACTERS = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
+		const int CODE_LENGTH = 16, CODE_DAYS = 7;
+
 		// The reply, or null when the request is not one of these (a quit battle has none: the client closes it itself).
 		public static ProtocolBase MenusAndCharges(ProtocolBase request, Player player, PlayerStore players, List<DB_Announces_DATA> announces)
 		{
@@ -79,6 +84,35 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_BlessRankUp:
 					return BlessRankUp((C2M_BlessRankUp)request, player);
+				case ProtocolID.C2M_AccountLock:
+					{
+						// The account named becomes this player's (MenuInfo.GaltevikLogin), once, and not one another player has.
+						C2M_AccountLock req = (C2M_AccountLock)request;
+						M2C_AccountLock reply = new M2C_AccountLock { cLockType = req.cLockType, pNewAccount = string.Empty };
+						if (string.IsNullOrEmpty(req.pLockID) || req.lLoginID != player.LoginID || players.All().Exists(p => p != player && p.Account == req.pLockID))
+							reply.cResult = (byte)C2M_AccountLock.TYPE.F_FAILED;
+						else if (player.AccountLocked)
+							reply.cResult = (byte)C2M_AccountLock.TYPE.F_REPEAT_1;
+						else
+						{
+							player.Account = reply.pNewAccount = req.pLockID;
+							player.AccountLocked = true;
+						}
+						return reply;
+					}
+				case ProtocolID.C2M_ProduceContinueCode:
+					{
+						// The player's transfer code, a new one once the last has expired.
+						if (player.ContinueCode == null || DateTime.Now.Ticks >= player.ContinueCodeDeadline)
+						{
+							StringBuilder code = new StringBuilder();
+							while (code.Length < CODE_LENGTH)
+								code.Append(CODE_CHARACTERS[s_CodeRandom.Next(CODE_CHARACTERS.Length)]);
+							player.ContinueCode = code.ToString();
+							player.ContinueCodeDeadline = DateTime.Now.AddDays(CODE_DAYS).Ticks;
+						}
+						return new M2C_ProduceContinueCode { pPassword = player.ContinueCode, lDeadLine = player.ContinueCodeDeadline };
+					}
 				}
 			}
 			return null;

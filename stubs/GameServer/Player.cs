@@ -53,6 +53,10 @@ namespace GameServerStandIn
 		public List<DB_ADVANTURE_DATA> Adventures = new List<DB_ADVANTURE_DATA>();
 		public List<string> UsedCodes = new List<string>();
 		public List<uint> ClaimedEvents = new List<uint>();
+		// The account bound to the player once (C2M_AccountLock), its transfer code and when that expires, and its birthday (MenusAndCharges).
+		public bool AccountLocked;
+		public string ContinueCode;
+		public long ContinueCodeDeadline;
 
 		public M2C_SelfData SelfData()
 		{
