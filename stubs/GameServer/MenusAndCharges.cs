@@ -113,6 +113,10 @@ namespace GameServerStandIn
 						}
 						return new M2C_ProduceContinueCode { pPassword = player.ContinueCode, lDeadLine = player.ContinueCodeDeadline };
 					}
+				case ProtocolID.C2M_SaveBirthDayTicks:
+					// Kept for the age check of the next purchase (BuyPointBtn), so that it is asked once.
+					player.BirthdayTicks = ((C2M_SaveBirthDayTicks)request).lBirthDayTicks;
+					return new M2C_SaveBirthDayTicks();
 				}
 			}
 			return null;

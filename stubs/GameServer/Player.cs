@@ -57,6 +57,7 @@ namespace GameServerStandIn
 		public bool AccountLocked;
 		public string ContinueCode;
 		public long ContinueCodeDeadline;
+		public long BirthdayTicks;
 
 		public M2C_SelfData SelfData()
 		{
@@ -83,6 +84,7 @@ namespace GameServerStandIn
 			data.nLinkBox = LinkBox;
 			data.iInteractive = Interactive;
 			data.pAccount = Account;
+			data.lBirthdayTicks = BirthdayTicks;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
 			data.lLastAPTime = LastAPTime;
 			return data;
