@@ -17,6 +17,8 @@ namespace GameServerStandIn
 		// The characters of a transfer code (MenuInfo.CloseAndSendMail shows its 16 in four groups of four) and the days it holds.
 		const string CODE_CHARACTERS = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
 		const int CODE_LENGTH = 16, CODE_DAYS = 7;
+		// SelfData's flag of the first charge's bonus taken (FirstChargeBonusWnd.ResetBonus).
+		const long FIRST_CHARGE_TAKEN = 0x4000000000000000L;
 
 		// The reply, or null when the request is not one of these (a quit battle has none: the client closes it itself).
 		public static ProtocolBase MenusAndCharges(ProtocolBase request, Player player, PlayerStore players, List<DB_Announces_DATA> announces)
@@ -117,6 +119,22 @@ namespace GameServerStandIn
 					// Kept for the age check of the next purchase (BuyPointBtn), so that it is asked once.
 					player.BirthdayTicks = ((C2M_SaveBirthDayTicks)request).lBirthDayTicks;
 					return new M2C_SaveBirthDayTicks();
+				case ProtocolID.C2M_GetFirstChargeBonus:
+					{
+						// The bonus of a first charge, not earned: no charge is ever on record (the store stand-in
+						// confirms no purchase, so SelfData's nTotalPoints stays 0).
+						bool taken = (player.Flag & FIRST_CHARGE_TAKEN) != 0;
+						return new M2C_GetFirstChargeBonus { cResult = (byte)(taken ? C2M_GetFirstChargeBonus.RESULT_TYPE.F_ALREADY_RECEIVED : C2M_GetFirstChargeBonus.RESULT_TYPE.F_NO_CHARGE_RECORD) };
+					}
+				case ProtocolID.C2M_GetAccChargeGift:
+					{
+						// A gift of the points charged in all, not earned: none is charged (the store stand-in confirms no
+						// purchase, so SelfData's nAccPoints stays 0); the player's resources and its gifts taken (none) stand.
+						M2C_GetAccChargeGift reply = new M2C_GetAccChargeGift { nAccPoints = player.SelfData().nAccPoints, accResData = HeroesAndStages.AccResData(player), aPointsData = HeroesAndStages.PointsData(player),
+							pRewardString = string.Empty, UpdateItem = new DB_ITEM_DATA[0], dbAccChargeDatas = new DB_ACC_CHARGE_DATA[0], accChargeGifts = new AccChargeGift[0] };
+						reply.GetAndSetResult = M2C_GetAccChargeGift.RESULT.UNACCOMPLISH;
+						return reply;
+					}
 				}
 			}
 			return null;
