@@ -316,7 +316,7 @@ namespace GameServerStandIn
 				return BattleRooms.Answer(endpoint, request, Players);
 			ProtocolBase answered = HeroesAndItems.Answer(request, player) ?? ItemsAndUpgrades.Answer(request, player) ?? HeroesAndStages.Answer(request, player) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players) ?? GuildsAndEvents.TowerAnswer(request, player) ?? PvPAndRankings.Answer(request, player, Players)
 				?? GuildsAndEvents.EventRewards(request, player, Players) ?? AdventuresAndPrincess.Answer(request, player)
-				?? GuildSurvival.Answer(request, player, Players);
+				?? GuildSurvival.Answer(request, player, Players) ?? GuildsAndEvents.MenusAndCharges(request, player, Players, Announces);
 			if (answered != null)
 				return answered;
 			ProtocolBase generic = Replies.For(request, player);

@@ -60,6 +60,11 @@ namespace GameServerStandIn
 		public bool ImmediateQuestGiftTaken;
 		// The guild survival's run, none until it is first opened.
 		public GuildSurvival.Run Survival;
+		// The account bound to the player once (C2M_AccountLock), its transfer code and when that expires, and its birthday (MenusAndCharges).
+		public bool AccountLocked;
+		public string ContinueCode;
+		public long ContinueCodeDeadline;
+		public long BirthdayTicks;
 
 		public M2C_SelfData SelfData()
 		{
@@ -86,6 +91,7 @@ namespace GameServerStandIn
 			data.nLinkBox = LinkBox;
 			data.iInteractive = Interactive;
 			data.pAccount = Account;
+			data.lBirthdayTicks = BirthdayTicks;
 			data.lServerTimeTicks = DateTime.Now.Ticks;
 			data.lLastAPTime = LastAPTime;
 			return data;
