@@ -304,7 +304,7 @@ namespace GameServerStandIn
 
 		// The reward box of a rank: the first of the consecutive rows from first on whose name (the
 		// rank it reaches down to) reaches it; 0 when the rank is 0 (not ranked) or none does.
-		static int RankBox(uint first, int rank)
+		public static int RankBox(uint first, int rank)
 		{
 			for (uint id = first; rank > 0 && HeroesAndStages.Row("specialitem.xml", id) != null; id++)
 				if (HeroesAndStages.Int(HeroesAndStages.Row("specialitem.xml", id), "name") >= rank)

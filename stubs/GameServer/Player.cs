@@ -55,9 +55,10 @@ namespace GameServerStandIn
 		public List<uint> ClaimedEvents = new List<uint>();
 		// The immediate battle's points, and the fights fought and won there.
 		public int ImmediatePoint, ImmediateFights, ImmediateWins;
-		// When the immediate battle's daily rank gift can next be taken, and whether its quest gift was.
+		// When the immediate battle's daily rank gift can next be taken, and whether its quest gift and its
+		// place reward were.
 		public long ImmediateGiftTime;
-		public bool ImmediateQuestGiftTaken;
+		public bool ImmediateQuestGiftTaken, ImmediatePlaceTaken;
 		// The guild survival's run, none until it is first opened.
 		public GuildSurvival.Run Survival;
 		// The account bound to the player once (C2M_AccountLock), its transfer code and when that expires, and its birthday (MenusAndCharges).

@@ -171,10 +171,29 @@ namespace GameServerStandIn
 						reply.lEndTime = reply.aImmediateScheduleData.lCleartime;
 						reply.iActID = reply.aImmediateScheduleData.iPicID;
 						reply.aImmediateData = ImmediateData(player);
-						// The player's place among those who fought (none before a fight).
-						List<Player> fought = players.All().FindAll(p => p.ImmediateFights > 0);
-						fought.Sort((a, b) => b.ImmediatePoint.CompareTo(a.ImmediatePoint));
-						reply.iMyRank = fought.IndexOf(player) + 1;
+						reply.iMyRank = ImmediatePlace(player, players);
+						return reply;
+					}
+				case ProtocolID.C2M_GetImmediatePlaceReward:
+					{
+						// Once the event's fights are over, the reward of the place held (the first of
+						// specialitem.xml's rows from 97001001 whose name, the place it reaches down to, reaches it), once.
+						M2C_GetImmediatePlaceReward reply = new M2C_GetImmediatePlaceReward();
+						uint box = (uint)GuildsAndEvents.RankBox(97001001, ImmediatePlace(player, players));
+						if (GuildsAndEvents.BasicEventData(player).aImmdiateSchdule.lCleartime > DateTime.Now.Ticks)
+							reply.bResult = (byte)M2C_GetImmediatePlaceReward.RESULT_TYPE.NO_GET_TIME;
+						else if (player.ImmediatePlaceTaken)
+							reply.bResult = (byte)M2C_GetImmediatePlaceReward.RESULT_TYPE.ISGET;
+						else if (box == 0)
+							reply.bResult = (byte)M2C_GetImmediatePlaceReward.RESULT_TYPE.NOGIFT;
+						else
+						{
+							GiveGift(player, HeroesAndStages.Row("specialitem.xml", box));
+							player.ImmediatePlaceTaken = true;
+							reply.personitemID = box;
+						}
+						reply.aImmediateData = ImmediateData(player);
+						reply.aAllItems = player.Items.ToArray();
 						return reply;
 					}
 				case ProtocolID.C2M_GetImmediateDailyRankData:
@@ -238,6 +257,14 @@ namespace GameServerStandIn
 			data.lRandomQuest3 = 9903;
 			data.cQuestGetFlag = (byte)(player.ImmediateQuestGiftTaken ? 1 : 0);
 			return data;
+		}
+
+		// The player's place among those who fought (none before a fight).
+		static int ImmediatePlace(Player player, PlayerStore players)
+		{
+			List<Player> fought = players.All().FindAll(p => p.ImmediateFights > 0);
+			fought.Sort((a, b) => b.ImmediatePoint.CompareTo(a.ImmediatePoint));
+			return fought.IndexOf(player) + 1;
 		}
 
 		// The items a gift's special item row holds (item1 to item5).

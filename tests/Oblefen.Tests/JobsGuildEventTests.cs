@@ -245,6 +245,20 @@ namespace Oblefen.Tests
             Receive(network, GameServerStandIn.PvPAndRankings.Answer(claim, mine, server.Players));
             Assert.Equal(1, GData.PlayerParams.m_ImmediateData.cQuestGetFlag);
             Assert.Equal(1u, GData.PlayerParams.GetItemNum(6002));
+
+            // The place's reward (first place: a revive stone and a rank stone) once the event is over, once.
+            C2M_GetImmediatePlaceReward place = new C2M_GetImmediatePlaceReward();
+            Environment.SetEnvironmentVariable("OBLEFEN_EVENT_MINUTES", "0");
+            try
+            {
+                Receive(network, GameServerStandIn.PvPAndRankings.Answer(place, mine, server.Players));
+                Assert.Equal(new[] { 1u, 2u }, new[] { GData.PlayerParams.GetItemNum(1014), GData.PlayerParams.GetItemNum(6002) });
+                Assert.Equal((byte)M2C_GetImmediatePlaceReward.RESULT_TYPE.ISGET, ((M2C_GetImmediatePlaceReward)GameServerStandIn.PvPAndRankings.Answer(place, mine, server.Players)).bResult);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("OBLEFEN_EVENT_MINUTES", null);
+            }
             PlayerLoopStandIn.Reset();
         }
 
