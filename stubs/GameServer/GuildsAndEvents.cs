@@ -1224,7 +1224,7 @@ namespace GameServerStandIn
 
 		static DB_HERO_DATA MainHero(Player player)
 		{
-			return player.Heroes.Find(h => h.uFlag == DB_HERO_DATA.FLAG_MAIN_HERO) ?? new DB_HERO_DATA();
+			return player.Heroes.Find(h => h.IsMainHero()) ?? new DB_HERO_DATA();
 		}
 
 		static DB_TECH_GUILD_DATA[] GuildTechs(Guild guild)
