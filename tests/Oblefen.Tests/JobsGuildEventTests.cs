@@ -417,10 +417,15 @@ namespace Oblefen.Tests
 
         // The player's guild, made once (the first test to need it makes it): an empty name is
         // refused by the window with its note (not the server's refusal, 5420), then the guild made.
+        // A guild the client shows is kept only when the server agrees that the player leads it (a
+        // test that hands the guild over may stop half-way); another guild the player is in is left.
         void JoinGuild()
         {
-            if (GData.PlayerParams.m_GuildInfo != null && GData.PlayerParams.m_GuildInfo.lGid != 0)
+            M2C_EnterGuild entered = (M2C_EnterGuild)GameServerStandIn.GuildsAndEvents.Answer(new C2M_EnterGuild(), Player(), m_Client.Server.Players);
+            if (GData.PlayerParams.m_GuildInfo != null && GData.PlayerParams.m_GuildInfo.lGid != 0 && entered.aResult == 0 && entered.guildInfo.lGid == GData.PlayerParams.m_GuildInfo.lGid && entered.guildInfo.lLeader == Player().LoginID)
                 return;
+            if (entered.aResult == 0)
+                GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), Player(), m_Client.Server.Players);
             MainScreen.self.OpenGuildListBtn(BackKeys.BackBtnType.MAIN_WND);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildListWnd>.m_Self != null && GeneralWnd<GuildListWnd>.m_Self.m_CreateGuildBtn.gameObject.activeSelf, 10), "guild list");
             foreach (AlertWnd note in GData.m_MainPanel.GetComponentsInChildren<AlertWnd>())
@@ -989,6 +994,8 @@ namespace Oblefen.Tests
         [Fact]
         public void AdventureIsSentSpedUpAndClaimed()
         {
+            // The speed-up's price in points (the class's other tests spend theirs).
+            Player().FreePoints = 100;
             MainScreen.self.OpenAdvantureWnd();
             Assert.True(m_Client.RunUntil(() => MainScreen.self.m_AdvantureWnd != null && MainScreen.self.m_AdvantureWnd.AdvantureList.Count > 0, 10), "adventure");
             AdvantureObj slot = MainScreen.self.m_AdvantureWnd.AdvantureList[0];
