@@ -251,7 +251,7 @@ namespace GameServerStandIn
 			return player.Items.Find(i => i.uXID == gift) ?? GiveItem(player, gift, 3);
 		}
 
-				static ref long s_NextItemID { get { return ref PlayerStore.Kept("HeroesAndStages.NextItemID", () => new Held<long> { Value = 1000000000 }).Value; } }
+				internal static ref long s_NextItemID { get { return ref PlayerStore.Kept("HeroesAndStages.NextItemID", () => new Held<long> { Value = 1000000000 }).Value; } }
 
 		// The item added to the player's stack of that item (a new one when it has none); the stack
 		// as the client updates it.
@@ -360,7 +360,7 @@ namespace GameServerStandIn
 			ShopsMailFriends.Goods(9603, 1, 4, 0, "Skill Point", 20),
 			ShopsMailFriends.Goods(9604, 1, 4, 0, "Story B", 50),	// the trial tower's second story
 			ShopsMailFriends.Goods(9721, 1, 4, 0, "Keep Bonus", 30),	// the equipment change's kept bonus, the equipment window's
-			ShopsMailFriends.Goods(9722, 1, 4, 0, "Equipment", 20),
+			ShopsMailFriends.Goods(9722, 8, 4, 0, "Equipment", 20),	// buff extraction, in recycling points
 		};
 		static readonly uint[] s_StaminaDrinks = { 101, 102, 103 };
 		const int SpecialProductPrice = 50;

@@ -17,7 +17,8 @@ namespace GameServerStandIn
 
 		// The requests answered here.
 		static readonly ProtocolID[] s_Requests = { ProtocolID.C2M_SmithEquip2, ProtocolID.C2M_SellItem, ProtocolID.C2M_InjectionItem, ProtocolID.C2M_UseAppointItemBox,
-			ProtocolID.C2M_UseAppointHeroBox, ProtocolID.C2M_TechReset, ProtocolID.C2M_GetExplodeData, ProtocolID.C2M_Explode };
+			ProtocolID.C2M_UseAppointHeroBox, ProtocolID.C2M_TechReset, ProtocolID.C2M_GetExplodeData, ProtocolID.C2M_Explode, ProtocolID.C2M_DrawEquipBuff,
+			ProtocolID.C2M_ChangeEquipBuff, ProtocolID.C2M_InjectEquipBuff, ProtocolID.C2M_ExtractEquipBuff, ProtocolID.C2M_LoadEquipBuffData, ProtocolID.C2M_GetSkillBall };
 
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase Answer(ProtocolBase request, Player player)
@@ -110,6 +111,83 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_Explode:
 				return Explode((C2M_Explode)request, player);
+			case ProtocolID.C2M_DrawEquipBuff:
+				return DrawBuff((C2M_DrawEquipBuff)request, player);
+			case ProtocolID.C2M_ChangeEquipBuff:
+				{
+					// The draw answered "keep old": the buff that the last draw replaced goes back on.
+					M2C_ChangeEquipBuff reply = new M2C_ChangeEquipBuff();
+					if (player.BuffReplaced == null || !player.Heroes.Contains(player.BuffDrawnHero))
+						reply.result = (byte)M2C_ChangeEquipBuff.Result.DATA_ERROR;
+					else
+					{
+						SetBuff(player.BuffDrawnHero, player.BuffDrawnType, player.BuffReplaced);
+						reply.newEquipBuff = player.BuffReplaced;
+						reply.heroDBData = player.BuffDrawnHero;
+					}
+					player.BuffReplaced = null;
+					return reply;
+				}
+			case ProtocolID.C2M_InjectEquipBuff:
+				return InjectBuff((C2M_InjectEquipBuff)request, player);
+			case ProtocolID.C2M_ExtractEquipBuff:
+				{
+					// The gear's buff taken off into a skill ball for special product 9722's price in recycling points.
+					C2M_ExtractEquipBuff req = (C2M_ExtractEquipBuff)request;
+					M2C_ExtractEquipBuff reply = new M2C_ExtractEquipBuff();
+					DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lUniqueID);
+					DB_EQUIP_BUFF_DATA buff = Buff(hero, req.cType);
+					if (hero == null)
+						reply.result = (byte)M2C_ExtractEquipBuff.Result.DATA_ERROR;	// note 7622, no such hero
+					else if (buff == null || buff.cBufftype == 0)
+						reply.result = (byte)M2C_ExtractEquipBuff.Result.F_EQUIP_NOT_FOUND;
+					else if (player.RecyclingPoint < HeroesAndStages.SpecialPrice(ExtractProduct))
+						reply.result = (byte)M2C_ExtractEquipBuff.Result.F_NOT_ENOUGH_RECYCLING_POINT;
+					else
+					{
+						player.RecyclingPoint -= HeroesAndStages.SpecialPrice(ExtractProduct);
+						GiveBall(player, buff);
+						SetBuff(hero, req.cType, new DB_EQUIP_BUFF_DATA());
+						player.BuffReplaced = null;
+					}
+					reply.heroDBData = hero ?? new DB_HERO_DATA();
+					reply.accResData = HeroesAndStages.AccResData(player);
+					reply.UpdateItem = player.Items.ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_LoadEquipBuffData:
+				{
+					// A skill ball box's choices: the draw table's buffs of its grade group (its sp_val) or better.
+					M2C_LoadEquipBuffData reply = new M2C_LoadEquipBuffData();
+					DB_ITEM_DATA box = player.Items.Find(i => i.lUniqID == ((C2M_LoadEquipBuffData)request).lItemUniqueID);
+					_ITEMDATA_ data = box == null ? null : _ITEMDATA_.GetData(box.uXID);
+					LoadServerTables();
+					if (data == null || data.cType != (byte)_ITEMDATA_.Type.APPOINT_SKILLBALL_BOX)
+						reply.result = (byte)M2C_LoadEquipBuffData.Result.DATA_ERROR;
+					else
+						reply.aBuffSpecDatas = _DRAWEQUIPBUFF_.GetBetterProbListByBall((byte)data.nSPVal).ConvertAll(Spec).ToArray();
+					return reply;
+				}
+			case ProtocolID.C2M_GetSkillBall:
+				{
+					// One skill ball box taken for the chosen buff's ball, its values drawn within the buff's ranges.
+					C2M_GetSkillBall req = (C2M_GetSkillBall)request;
+					M2C_GetSkillBall reply = new M2C_GetSkillBall();
+					_ITEMDATA_ data = _ITEMDATA_.GetData(req.uItemID);
+					LoadServerTables();
+					_DRAWEQUIPBUFF_ row = _DRAWEQUIPBUFF_.GetData(req.uGetSkillDataID);
+					DB_EQUIP_BUFF_DATA buff = row == null ? null : _DRAWEQUIPBUFF_.GetBuffAttribute(row.id);
+					if (data == null || data.cType != (byte)_ITEMDATA_.Type.APPOINT_SKILLBALL_BOX || buff == null || row.cGroup > data.nSPVal
+						|| HeroesAndItems.TakeItems(player, new uint[] { req.uItemID }, new int[] { 1 }) == null)
+						reply.cType = (byte)M2C_GetSkillBall.RESULT.F_NOT_ITEMS;
+					else
+					{
+						GiveBall(player, buff);
+						reply.cType = (byte)M2C_GetSkillBall.RESULT.SUCCESS;
+					}
+					reply.itemData = player.Items.ToArray();
+					return reply;
+				}
 			case ProtocolID.C2M_UseAppointHeroBox:
 				{
 					// A choose-one hero box: one box gives the hero chosen among its special item row's.
@@ -186,20 +264,160 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		// The explosion table (explode.xml, which only the server reads), loaded once.
+		// The tables that only the server reads (explode.xml, drawequipbuff.xml), loaded once.
 		static readonly object s_ExplodeLock = new object();
 		static bool s_ExplodeLoaded;
 
-		static _EXPLODEDATA_ Explosion(DB_HERO_DATA hero)
+		static void LoadServerTables()
 		{
 			lock (s_ExplodeLock)
 			{
-				string[] files = s_ExplodeLoaded || Program.FindRoot() == null ? new string[0] : System.IO.Directory.GetFiles(System.IO.Path.Combine(Program.FindRoot(), "002_Oblefen", "Data"), "explode.xml", System.IO.SearchOption.AllDirectories);
-				if (files.Length > 0)
-					_EXPLODEDATA_.Load(_GAMEDATA_.LoadData(new System.Xml.XmlTextReader(files[0])));
+				foreach (string name in s_ExplodeLoaded || Program.FindRoot() == null ? new string[0] : new[] { "explode.xml", "drawequipbuff.xml" })
+				{
+					string[] files = System.IO.Directory.GetFiles(System.IO.Path.Combine(Program.FindRoot(), "002_Oblefen", "Data"), name, System.IO.SearchOption.AllDirectories);
+					if (files.Length > 0 && name == "explode.xml")
+						_EXPLODEDATA_.Load(_GAMEDATA_.LoadData(new System.Xml.XmlTextReader(files[0])));
+					else if (files.Length > 0)
+						_DRAWEQUIPBUFF_.Load(_GAMEDATA_.LoadData(new System.Xml.XmlTextReader(files[0])));
+				}
 				s_ExplodeLoaded = true;
 			}
+		}
+
+		static _EXPLODEDATA_ Explosion(DB_HERO_DATA hero)
+		{
+			LoadServerTables();
 			return _EXPLODEDATA_.GetThisLevelData(hero.uXID, hero.nLevel);
+		}
+
+		// The equipment buff extraction's price (special product 9722), in recycling points.
+		const uint ExtractProduct = 9722;
+
+		// A buff drawn onto the hero's weapon (1) or armour (2) from the draw table's rows of the group or
+		// better, paid as the request says at the recycling shop's price of the group (the point shop's in
+		// points), group 1 also taking a Fire Stone (1028), group 2 a Holy Stone (1027). When the gear had
+		// a buff, the reply asks the player which to keep and the old one is kept for C2M_ChangeEquipBuff.
+		static M2C_DrawEquipBuff DrawBuff(C2M_DrawEquipBuff req, Player player)
+		{
+			M2C_DrawEquipBuff reply = new M2C_DrawEquipBuff();
+			DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lUniqueID);
+			DB_EQUIP_BUFF_DATA old = Buff(hero, req.cType);
+			uint stone = req.cGroup == 1 ? 1028u : req.cGroup == 2 ? 1027u : 0u;
+			LoadServerTables();
+			DB_EQUIP_BUFF_DATA drawn = _DRAWEQUIPBUFF_.GetBuffAttribute(_DRAWEQUIPBUFF_.GetDrawBuffID(req.cType, req.cGroup));
+			if (hero == null)
+				reply.result = (byte)M2C_DrawEquipBuff.Result.DATA_ERROR;	// note 7622, no such hero
+			else if (old == null)
+				reply.result = (byte)M2C_DrawEquipBuff.Result.F_EQUIP_NOT_FOUND;
+			else if (stone != 0 && !player.Items.Exists(i => i.uXID == stone))
+				reply.result = 2;	// note 1249, the materials missing
+			else if (drawn == null)
+				reply.result = (byte)M2C_DrawEquipBuff.Result.DATA_ERROR;
+			else if ((reply.result = Pay(player, req.cGroup, req.cWayToDraw)) == 0)
+			{
+				HeroesAndItems.TakeItems(player, new uint[] { stone }, new int[] { 1 });
+				SetBuff(hero, req.cType, drawn);
+				reply.confirm = old.cBufftype != 0;
+				player.BuffReplaced = reply.confirm ? old : null;
+				player.BuffDrawnHero = hero;
+				player.BuffDrawnType = req.cType;
+				reply.newEquipBuff = drawn;
+			}
+			reply.heroDBData = hero ?? new DB_HERO_DATA();
+			reply.accResData = HeroesAndStages.AccResData(player);
+			reply.pointData = HeroesAndStages.PointsData(player);
+			reply.UpdateItem = player.Items.ToArray();
+			return reply;
+		}
+
+		// A skill ball's buff put on the hero's gear of its type, paid at the draw price of the ball's group;
+		// the ball is used up.
+		static M2C_InjectEquipBuff InjectBuff(C2M_InjectEquipBuff req, Player player)
+		{
+			M2C_InjectEquipBuff reply = new M2C_InjectEquipBuff();
+			DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lHeroUniqueID);
+			DB_ITEM_DATA ball = player.Items.Find(i => i.lUniqID == req.lItemUniqueID);
+			_ITEMDATA_ data = ball == null ? null : _ITEMDATA_.GetData(ball.uXID);
+			if (hero == null)
+				reply.result = (byte)M2C_InjectEquipBuff.Result.DATA_ERROR;	// note 7622, no such hero
+			else if (Buff(hero, req.cType) == null)
+				reply.result = (byte)M2C_InjectEquipBuff.Result.F_EQUIP_NOT_FOUND;
+			else if (data == null || data.cType != (byte)_ITEMDATA_.Type.SKILLBALL || ball.aBuffdata.cItemType != req.cType)
+				reply.result = 2;	// note 1249, the materials missing
+			else if ((reply.result = Pay(player, ball.aBuffdata.cGroup, req.cWayToDraw)) == 0)
+			{
+				if (--ball.uNum == 0)
+					player.Items.Remove(ball);
+				SetBuff(hero, req.cType, ball.aBuffdata);
+				player.BuffReplaced = null;
+			}
+			reply.UpdateItem = player.Items.ToArray();
+			reply.heroDBData = hero ?? new DB_HERO_DATA();
+			reply.accResData = HeroesAndStages.AccResData(player);
+			reply.pointData = HeroesAndStages.PointsData(player);
+			return reply;
+		}
+
+		// Pays a buff draw of the group (the shop's type 8 goods of that group): in points when the way
+		// says so, else in recycling points. 0 when paid, else the result both draw replies read (1 no such
+		// group, 5 too few recycling points, 6 too few points), nothing taken.
+		static byte Pay(Player player, byte group, byte way)
+		{
+			bool points = way == (byte)C2M_DrawEquipBuff.WayToDraw.POINT;
+			byte currency = (byte)(points ? DB_SHOP_ITEM_DATA.Currency.POINTS : DB_SHOP_ITEM_DATA.Currency.RECYCLINGPOINT);
+			DB_SHOP_ITEM_DATA goods = ShopsMailFriends.FindGoods(g => g.cShopProductType == 8 && g.cShopProductCurrency == currency && g.uShopItemID == group);
+			if (goods == null)
+				return 1;
+			int price = (int)goods.uShopProductPrice;
+			if ((points ? player.FreePoints : player.RecyclingPoint) < price)
+				return (byte)(points ? 6 : 5);
+			if (points)
+				player.FreePoints -= price;
+			else
+				player.RecyclingPoint -= price;
+			return 0;
+		}
+
+		// The buff of the hero's weapon (1) or armour (2), or null for no hero, no such gear or another type.
+		static DB_EQUIP_BUFF_DATA Buff(DB_HERO_DATA hero, byte type)
+		{
+			if (hero == null)
+				return null;
+			return type == (byte)_EQUIPDATA_.Type.WEAPON && hero.uWeapon != 0 ? hero.pWBuff : type == (byte)_EQUIPDATA_.Type.ARMOR && hero.uArmor != 0 ? hero.pABuff : null;
+		}
+
+		static void SetBuff(DB_HERO_DATA hero, byte type, DB_EQUIP_BUFF_DATA buff)
+		{
+			if (type == (byte)_EQUIPDATA_.Type.WEAPON)
+				hero.pWBuff = buff;
+			else
+				hero.pABuff = buff;
+		}
+
+		// A skill ball of its own (each carries its buff), the item the library names for the buff.
+		static void GiveBall(Player player, DB_EQUIP_BUFF_DATA buff)
+		{
+			DB_ITEM_DATA ball = new DB_ITEM_DATA();
+			ball.lUniqID = System.Threading.Interlocked.Increment(ref HeroesAndStages.s_NextItemID);
+			ball.lAccID = player.LoginID;
+			ball.uXID = TransData.GetSkillBallID(buff);
+			ball.uNum = 1;
+			ball.aBuffdata = buff;
+			player.Items.Add(ball);
+		}
+
+		// A draw table row as the skill ball box lists it: chance and scale in percent (SP in points), turns.
+		static EQUIP_BUFF_SPEC_DATA Spec(_DRAWEQUIPBUFF_ row)
+		{
+			int unit = _DRAWEQUIPBUFF_.ScaleMustNoDecimal(row.cBufftype) ? 1 : 100;
+			EQUIP_BUFF_SPEC_DATA spec = new EQUIP_BUFF_SPEC_DATA();
+			spec.uID = row.id;
+			spec.cBuffType = row.cBufftype;
+			spec.cItemType = row.cItemType;
+			spec.pProbSpec = ((int)Math.Round(row.fMaxBuffProb * 100)).ToString();
+			spec.pScaleSpec = (int)Math.Round(row.fMinBuffScale * unit) + "~" + (int)Math.Round(row.fMaxBuffScale * unit);
+			spec.pDuringSpec = row.fMinBuffDuring + "~" + row.fMaxBuffDuring;
+			return spec;
 		}
 
 		// A hero exploded for the special product 9007's price in money (9006's in points), or one

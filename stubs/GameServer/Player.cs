@@ -44,6 +44,11 @@ namespace GameServerStandIn
 		public long LoginTime;
 		// The login that came after a week or more away (0 for none): the return event's start.
 		public long ReturnTime;
+		// The hero and gear type (1 weapon, 2 armour) of the last equipment buff draw, and the buff it
+		// replaced while the player may still keep that one (C2M_ChangeEquipBuff).
+		public DB_HERO_DATA BuffDrawnHero;
+		public byte BuffDrawnType;
+		public DB_EQUIP_BUFF_DATA BuffReplaced;
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
 		public DB_PARTY Party = new DB_PARTY();

@@ -57,6 +57,9 @@ namespace GameServerStandIn
 			Goods(541, 9, 1, 301, "Flame Blade", 200), Goods(542, 9, 1, 303, "Flame Mail", 200),
 			Goods(561, 8, 8, 1, "Buff Draw 1", 10), Goods(562, 8, 8, 2, "Buff Draw 2", 20), Goods(563, 8, 8, 3, "Buff Draw 3", 30),
 			Goods(564, 8, 8, 4, "Buff Draw 4", 40), Goods(565, 8, 8, 5, "Buff Draw 5", 50),
+			// The same draws in the point shop (its list leaves type 8 out; the draw window reads their prices).
+			Goods(566, 1, 8, 1, "Buff Draw 1", 10), Goods(567, 1, 8, 2, "Buff Draw 2", 20), Goods(568, 1, 8, 3, "Buff Draw 3", 30),
+			Goods(569, 1, 8, 4, "Buff Draw 4", 40), Goods(570, 1, 8, 5, "Buff Draw 5", 50),
 		};
 		// The daily gift's sign ticket (a special product bought with points) signs in for a missed day.
 		const uint SignTicket = 253;
@@ -787,6 +790,12 @@ namespace GameServerStandIn
 		public static DB_SHOP_ITEM_DATA Article(uint id, byte currency)
 		{
 			return Array.Find(s_Goods, g => g.uShopProductID == id && g.cShopProductCurrency == currency);
+		}
+
+		// The first of the shops' goods that matches (the buff draws' prices).
+		public static DB_SHOP_ITEM_DATA FindGoods(Predicate<DB_SHOP_ITEM_DATA> match)
+		{
+			return Array.Find(s_Goods, match);
 		}
 
 		public static DB_SHOP_ITEM_DATA Goods(uint id, byte currency, byte type, uint item, string name, uint price)

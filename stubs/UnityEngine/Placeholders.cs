@@ -146,7 +146,8 @@ namespace UnityEngine
 				}
 				if (ft.IsArray)
 				{
-					if (value == null) f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0));
+					// One that the prefab leaves empty ("none: field") stays null, as one of a kind the engine does not save.
+					if (value == null) { if (!(arrays != null && arrays.TryGetValue("none", out names) && Array.IndexOf(names, f.Name) >= 0)) f.SetValue(component, Array.CreateInstance(ft.GetElementType(), 0)); }
 					// An array the class sizes itself (new T[4]) has its empty slots set in the Inspector.
 					else if (!f.IsDefined(typeof(HideInInspector), false) || (arrays != null && arrays.TryGetValue("hidden", out names) && Array.IndexOf(names, f.Name) >= 0))
 						for (int i = 0; i < ((Array)value).Length && count < MaxObjects; i++)

@@ -339,6 +339,46 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// Job 6: the equipment window's buff draw (group 5, in recycling points) puts a buff on the weapon;
+		// a second draw over it, answered "keep old", puts the first back; extracted for special product
+		// 9722's price, it comes into the bag as a skill ball and leaves the weapon bare.
+		[Fact]
+		public void EquipBuffIsDrawnKeptAndExtractedIntoASkillBall()
+		{
+			DB_HERO_DATA hero = NewHero(1001);
+			ServerPlayer().RecyclingPoint = GData.PlayerParams.m_SelfData.nRecyclingPoint = 100 + GameServerStandIn.HeroesAndStages.SpecialPrice(9722);
+			MainScreen.self.OpenEquipWnd(hero);
+			m_Client.RunFor(1);
+			m_Client.Press(GeneralWnd<EquipWnd_Ver2>.m_Self.m_DrawBuffBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<DrawEquipBuffWnd>.m_Self != null && GeneralWnd<DrawEquipBuffWnd>.m_Self.gameObject.activeInHierarchy, 10), "draw window");
+			m_Client.RunFor(1);
+			DB_EQUIP_BUFF_DATA first = null;
+			for (int draw = 0; draw < 2; draw++)
+			{
+				DB_EQUIP_BUFF_DATA before = GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff;
+				m_Client.Press(GeneralWnd<DrawEquipBuffWnd>.m_Self.m_DrawBtns[4]);
+				PressYes();
+				Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff != before && !GeneralWnd<DrawEquipBuffWnd>.m_Self.m_bAnim, 15), "buff drawn");
+				first = first ?? GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff;
+			}
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_Cancel);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff.fProb == first.fProb && GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff.cBufftype == first.cBufftype, 10), "old buff kept");
+			Assert.Equal(first.fScale, ServerPlayer().Heroes.Find(h => h.lUniqID == hero.lUniqID).pWBuff.fScale);
+
+			uint ball = TransData.GetSkillBallID(first);
+			uint balls = GData.PlayerParams.GetItemNum(ball);
+			GameObject.DestroyImmediate(GeneralWnd<DrawEquipBuffWnd>.m_Self.gameObject);
+			GeneralWnd<EquipWnd_Ver2>.m_Self.gameObject.SetActive(true);
+			m_Client.Press(GeneralWnd<EquipWnd_Ver2>.m_Self.m_ExtractBtn);
+			PressYes();
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(ball) == balls + 1, 10), "skill ball in the bag");
+			Assert.Equal(0, GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff.cBufftype);
+			Assert.Equal(0, GData.PlayerParams.m_SelfData.nRecyclingPoint);
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
 		// Job 6: the workshop's reset, paid in points without a reset scroll, undoes every research.
 		[Fact]
 		public void WorkshopResetUndoesTheResearch()
