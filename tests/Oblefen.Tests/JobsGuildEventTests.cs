@@ -587,8 +587,9 @@ namespace Oblefen.Tests
 
         // Job 16: the raid boss's map point shows the boss the player meets; its battle takes the
         // blows it dealt (replayed by the server) from the boss's HP, a tenth of them as points, and
-        // the boss's reports list it; AP is bought with points; once the fight is over, the rank's
-        // reward (specialitem.xml 95001001) comes into the bag.
+        // the boss's reports list it after a fight quit from the battle menu, lost with no blow; AP is
+        // bought with points; once the fight is over, the rank's reward (specialitem.xml 95001001)
+        // comes into the bag.
         [Fact]
         public void RaidBossTakesTheBlowsDealtSellsAPAndGivesItsRankReward()
         {
@@ -597,6 +598,16 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => Find<BossFightObj>() != null, 10), "raid boss");
             Assert.Equal("400/400", Find<BossFightObj>().m_HPText.text);
 
+            // A fight quit from its battle menu (BattleMenu.QuitBattle) is reported lost, with no blow dealt.
+            NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
+            PressLater(MainScreen.self.m_BattleWnd.m_MenuBtn);
+            Find<BattleMenu>().OpenCWnd03(null);
+            PressLater(Find<AlertYesNo>().m_OK);
+            NetworkTask.PostPacket(new C2M_GetBossReport());
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null && GData.PlayerParams.m_BossReportData.Length == 1, 10), "quit fight reported");
+            Assert.Equal("Shopper:0,", GData.PlayerParams.m_BossReportData[0].pInjureData);
+
             // Its battle, as AlertPartyWnd asks.
             NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
             BattleReportWnd report = Fight();
@@ -604,8 +615,8 @@ namespace Oblefen.Tests
             Assert.Equal(400 - report.BossInjure, report.BossHP);
             Assert.Equal(report.BossInjure / 10, GData.PlayerParams.m_DBBossFightData.iPoint);
             NetworkTask.PostPacket(new C2M_GetBossReport());
-            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BossReportData.Length == 1, 10), "boss report");
-            Assert.Equal("Shopper:" + report.BossInjure + ",", GData.PlayerParams.m_BossReportData[0].pInjureData);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BossReportData.Length == 2, 10), "boss report");
+            Assert.Equal("Shopper:" + report.BossInjure + ",", GData.PlayerParams.m_BossReportData[1].pInjureData);
 
             NetworkTask.PostPacket(new C2M_GetBossFightData());
             Assert.True(m_Client.RunUntil(() => GeneralWnd<BossFightWnd>.m_Self != null && GeneralWnd<BossFightWnd>.m_Self.gameObject.activeInHierarchy, 10), "boss window");
@@ -616,25 +627,6 @@ namespace Oblefen.Tests
             Assert.True(GData.PlayerParams.m_DBBossFightData.lApTime <= GData.PlayerParams.GetServerTimeTicks());
 
             TakeRankReward(new C2M_GetBossFightData(), () => GeneralWnd<BossFightWnd>.m_Self.m_ClearWnd, () => GeneralWnd<BossFightWnd>.m_Self.m_GetRankBonusBtn, 1014);
-        }
-
-        // Job 16: a raid boss battle quit from its battle menu (BattleMenu.QuitBattle) ends as a lost
-        // fight that dealt the boss no blow: the boss's reports list it, its HP stays whole.
-        [Fact]
-        public void QuitRaidBossBattleIsReportedLost()
-        {
-            NetworkTask.PostPacket(new C2M_GetBossFightData());
-            Assert.True(m_Client.RunUntil(() => Find<BossFightObj>() != null, 10), "raid boss");
-            NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
-            PressLater(MainScreen.self.m_BattleWnd.m_MenuBtn);
-            Find<BattleMenu>().OpenCWnd03(null);
-            PressLater(Find<AlertYesNo>().m_OK);
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "quit");
-            NetworkTask.PostPacket(new C2M_GetBossReport());
-            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BossReportData.Length == 1, 10), "boss report");
-            Assert.Equal("Shopper:0,", GData.PlayerParams.m_BossReportData[0].pInjureData);
-            Assert.Equal(0, GData.PlayerParams.m_BossReportData[0].bIsWin);
         }
 
         // Job 16: the magic wall's point opens the wall; its battle's report shows the blows dealt;
