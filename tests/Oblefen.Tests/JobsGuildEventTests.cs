@@ -385,6 +385,10 @@ namespace Oblefen.Tests
             GData.PlayerParams.m_SelfData.nLevel = 20;
             Player().Flag |= (long)PlayerDBData.NEW_HAND_FLAG.BATTLE;
             GData.PlayerParams.m_SelfData.lFlag = Player().Flag;
+            // A question or note that an earlier test left open (a refusal's, as the point shop's
+            // offer) would take this test's presses.
+            foreach (Component note in GData.m_MainPanel.GetComponentsInChildren<AlertYesNo>().Cast<Component>().Concat(GData.m_MainPanel.GetComponentsInChildren<AlertWnd>()))
+                UnityEngine.Object.DestroyImmediate(note.gameObject);
         }
 
         GameServerStandIn.Player Player()
