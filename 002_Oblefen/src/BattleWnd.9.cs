@@ -254,14 +254,15 @@ public partial class BattleWnd : MonoBehaviour
     }
 
     /// <summary>
-    /// End of a battle that the server does not verify (PvP, casino, immediate): PvP and casino
-    /// show the report with the result the server sent beforehand; the others close at once.
+    /// End of a battle that the server does not verify (PvP, casino, immediate): the report shows
+    /// the result the server sent beforehand.
     /// </summary>
     public void BattleFinish(bool bIsPvE)
     {
-        if (m_StageType == STAGETYPE.PVP_STAGE || m_StageType == STAGETYPE.CASINO_STAGE)
+        if (m_StageType == STAGETYPE.PVP_STAGE || m_StageType == STAGETYPE.CASINO_STAGE || m_StageType == STAGETYPE.IMMEDIATE_STAGE)
         {
-            m_BattleReportWnd = BattleReportWnd.Create(transform, new Vector3(0, 0, -200), m_WinOrLose, m_Rank, bIsPvE, m_StageType == STAGETYPE.CASINO_STAGE);
+            // The immediate battle's report names no rank: its points show in the window after it.
+            m_BattleReportWnd = BattleReportWnd.Create(transform, new Vector3(0, 0, -200), m_WinOrLose, m_StageType == STAGETYPE.IMMEDIATE_STAGE ? 0 : m_Rank, bIsPvE, m_StageType == STAGETYPE.CASINO_STAGE);
         }
         else
         {

@@ -266,7 +266,7 @@ public partial class BattleWnd : MonoBehaviour
     // 极速战报相关变量
     //###################
     public bool m_ForCheckBossOpen;
-    private bool m_WinOrLose;
+    public bool m_WinOrLose;
     private bool m_EndToPlay;
     private bool m_Review;
     public List<TeamCmd> m_ImmediateTeamCmd = new List<TeamCmd>();

@@ -236,6 +236,18 @@ namespace Oblefen.Tasks
 				}
 				break;
 
+			case ProtocolID.B2C_Immediate_Result:
+				{
+					// The fight's result, as the battle server saw it: the report shows it when the battle ends.
+					B2C_Immediate_Result recv = new B2C_Immediate_Result();
+					recv.Unpack(protocol.Data);
+					if (MainScreen.self != null && MainScreen.self.m_BattleWnd != null)
+					{
+						MainScreen.self.m_BattleWnd.m_WinOrLose = recv.cResult == (byte)B2C_Immediate_Result.RESULT.WIN || recv.cResult == (byte)B2C_Immediate_Result.RESULT.DISCONNECTIONWIN;
+					}
+				}
+				break;
+
 			case ProtocolID.B2C_Immediate_Click_SKillUse:
 				{
 					B2C_Immediate_Click_SKillUse recv = new B2C_Immediate_Click_SKillUse();
