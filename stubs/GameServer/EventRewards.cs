@@ -293,7 +293,7 @@ namespace GameServerStandIn
 		}
 
 		// Puts a reward box's items (specialitem.xml's item1, item2, ...) in the bag; the box's id.
-		static uint GiveBox(Player player, uint id)
+		public static uint GiveBox(Player player, uint id)
 		{
 			XmlElement row = HeroesAndStages.Row("specialitem.xml", id);
 			for (int k = 1; row != null && row.HasAttribute("item" + k); k++)

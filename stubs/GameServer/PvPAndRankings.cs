@@ -188,7 +188,7 @@ namespace GameServerStandIn
 							reply.bResult = (byte)M2C_GetImmediatePlaceReward.RESULT_TYPE.NOGIFT;
 						else
 						{
-							GiveGift(player, HeroesAndStages.Row("specialitem.xml", box));
+							GuildsAndEvents.GiveBox(player, box);
 							player.ImmediatePlaceTaken = true;
 							reply.personitemID = box;
 						}
@@ -209,7 +209,7 @@ namespace GameServerStandIn
 							reply.cResult = (byte)M2C_GetImmediateDailyRankData.RESULT.ERROR;
 						else
 						{
-							GiveGift(player, gift);
+							GuildsAndEvents.GiveBox(player, req.uSPItemID);
 							player.ImmediateGiftTime = DateTime.Today.AddDays(1).Ticks;
 						}
 						reply.uSPItemID = req.uSPItemID;
@@ -226,7 +226,7 @@ namespace GameServerStandIn
 						reply.cResult = (byte)(player.ImmediateQuestGiftTaken ? M2C_GetImmediateDailyQuestReward.RESULT.ALREADYGET : done < 2 ? M2C_GetImmediateDailyQuestReward.RESULT.NOTFINISH : M2C_GetImmediateDailyQuestReward.RESULT.SUCCESS);
 						if (reply.cResult == (byte)M2C_GetImmediateDailyQuestReward.RESULT.SUCCESS)
 						{
-							GiveGift(player, HeroesAndStages.Row("specialitem.xml", QuestGift));
+							GuildsAndEvents.GiveBox(player, QuestGift);
 							player.ImmediateQuestGiftTaken = true;
 						}
 						reply.uItemID = QuestGift;
@@ -265,16 +265,6 @@ namespace GameServerStandIn
 			List<Player> fought = players.All().FindAll(p => p.ImmediateFights > 0);
 			fought.Sort((a, b) => b.ImmediatePoint.CompareTo(a.ImmediatePoint));
 			return fought.IndexOf(player) + 1;
-		}
-
-		// The items a gift's special item row holds (item1 to item5).
-		static void GiveGift(Player player, XmlElement gift)
-		{
-			foreach (string column in new[] { "item1", "item2", "item3", "item4", "item5" })
-			{
-				if (HeroesAndStages.Int(gift, column) > 0)
-					HeroesAndStages.GiveItem(player, (uint)HeroesAndStages.Int(gift, column), 1);
-			}
 		}
 
 		// An immediate battle's end, as the battle server played it: its points and record.
