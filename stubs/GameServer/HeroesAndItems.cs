@@ -333,19 +333,21 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_PrincessMaker:
 				{
-					// A lesson spends one of the day's interactions and raises the princess's feeling for the hero.
+					// A lesson, or a stroke of her head (InteractiveWnd's Head), spends one of the day's interactions
+					// and raises the princess's feeling for the hero.
 					C2M_PrincessMaker req = (C2M_PrincessMaker)request;
 					M2C_PrincessMaker reply = new M2C_PrincessMaker();
 					reply.bAction = req.bAction;
 					DB_HERO_FEELING feeling = Feeling(player, req.uXID);
-					if (feeling == null || req.bAction < (byte)C2M_PrincessMaker.TYPE.RACE || req.bAction > (byte)C2M_PrincessMaker.TYPE.MEDITATION)
+					if (feeling == null || req.bAction < (byte)C2M_PrincessMaker.TYPE.RACE || req.bAction > (byte)C2M_PrincessMaker.TYPE.Head)
 						reply.result = 3;
 					else if (player.Interactive >= Interactions)
 						reply.result = 4;
 					else
 					{
 						player.Interactive++;
-						// Race, adventure, storm, training and prayer each raise one of the five values; meditation all of them.
+						// Race, adventure, storm, training and prayer each raise one of the five values; meditation all of
+						// them; the head only her favour.
 						int[] up = new int[5];
 						for (int i = 0; i < up.Length; i++)
 							up[i] = req.bAction == (byte)C2M_PrincessMaker.TYPE.MEDITATION || req.bAction == i + 1 ? LessonGain : 0;

@@ -1,6 +1,6 @@
 // Stands in for the Unity player: builds the first scene, then runs frames in real time until
 // Application.Quit or the end of standard input, reading commands from standard input:
-//   click NAME | drag NAME DX | input NAME TEXT | wait SECONDS | screen | quit
+//   click NAME | drag NAME DX | stroke NAME SECONDS X Y | input NAME TEXT | wait SECONDS | screen | quit
 // (NAME#N picks the Nth active object of that name, in the order that screen prints them)
 using System;
 using System.Collections.Concurrent;
@@ -37,6 +37,7 @@ public static class Program
 		while (!PlayerLoopStandIn.QuitRequested)
 		{
 			double now = clock.Elapsed.TotalSeconds;
+			TouchScreen.Stroking(now);
 			PlayerLoopStandIn.RunFrame((float)(now - last));
 			last = now;
 
@@ -93,6 +94,24 @@ public static class Program
 			if (words.Length < 3 || !float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dx) || !TouchScreen.Drag(words[1], dx))
 			{
 				Console.WriteLine("[player] no draggable object: " + line);
+			}
+			break;
+		case "stroke":
+			// A press held on NAME for SECONDS while the pointer strokes around the screen point X, Y.
+			string[] stroke = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			float[] args = new float[3];
+			bool read = stroke.Length == 5;
+			for (int i = 0; read && i < 3; i++)
+			{
+				read = float.TryParse(stroke[i + 2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out args[i]);
+			}
+			if (!read || !TouchScreen.Stroke(stroke[1], args[1], args[2], now + args[0]))
+			{
+				Console.WriteLine("[player] no pressable object: " + line);
+			}
+			else
+			{
+				waitUntil = now + args[0];
 			}
 			break;
 		case "input":

@@ -1,7 +1,8 @@
 // Stands in for the Unity player's display and touch screen: finds the active objects by name or
 // path (NAME#N: the Nth of those, in the order that Print shows them), presses and drags them as
-// NGUI does (listener onClick and the OnClick message, onPress and onDrag), types into UIInput, and
-// prints the active objects as a tree with each label's text and each sprite's name.
+// NGUI does (listener onClick and the OnClick message, onPress and onDrag), holds a press while the
+// pointer strokes over frames, types into UIInput, and prints the active objects as a tree with
+// each label's text and each sprite's name.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -109,6 +110,49 @@ public static class TouchScreen
 			listener.onPress(go, false);
 		}
 		return true;
+	}
+
+	// The object a stroke holds pressed, the screen point the pointer strokes around, and the time
+	// the finger is lifted.
+	private static GameObject s_Held;
+	private static Vector3 s_StrokeAt;
+	private static double s_LiftAt;
+
+	// A finger put down on the object at the screen point (x, y), moved by Stroking each frame and
+	// lifted at liftAt, as NGUI tells the listener.
+	public static bool Stroke(string nameOrPath, float x, float y, double liftAt)
+	{
+		GameObject go = Find(nameOrPath);
+		UIEventListener listener = go == null ? null : go.GetComponent<UIEventListener>();
+		if (listener == null || listener.onPress == null)
+		{
+			return false;
+		}
+		s_Held = go;
+		s_StrokeAt = new Vector3(x, y, 0f);
+		s_LiftAt = liftAt;
+		UnityEngine.Input.mousePosition = s_StrokeAt;
+		listener.onPress(go, true);
+		return true;
+	}
+
+	// Called before each frame: the held finger moves 8 pixels to one side of the point, then to the
+	// other, until its time is up and it is lifted.
+	public static void Stroking(double now)
+	{
+		if (s_Held == null)
+		{
+			return;
+		}
+		GameObject go = s_Held;
+		if (now >= s_LiftAt)
+		{
+			s_Held = null;
+			go.GetComponent<UIEventListener>().onPress(go, false);
+			return;
+		}
+		float side = UnityEngine.Input.mousePosition.x > s_StrokeAt.x ? -8f : 8f;
+		UnityEngine.Input.mousePosition = new Vector3(s_StrokeAt.x + side, s_StrokeAt.y, 0f);
 	}
 
 	public static bool Input(string nameOrPath, string text)

@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: the device (screen, input, system information, the clipboard,
 // the Android bridge and the immediate-mode GUI). There is no touch screen or sensor here: the
-// members keep their state, and input reads as idle.
+// members keep their state, and input reads as idle but for the pointer, which the player
+// stand-in moves.
 using System;
 using System.Collections.Generic;
 
@@ -59,7 +60,7 @@ namespace UnityEngine
 		static readonly Gyroscope s_Gyro = new Gyroscope();
 
 		public static bool multiTouchEnabled = true;
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static Vector3 mousePosition { get; set; }
 		public static Vector3 acceleration { get { return Vector3.zero; } }
 		public static Gyroscope gyro { get { return s_Gyro; } }
 		public static int touchCount { get { return 0; } }

@@ -432,6 +432,33 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// Job 17, the princess's head: a press held on it while the pointer moves over the hero's touch
+		// area (herogroup.xml) for a second strokes it, which spends an interaction and raises her favour.
+		[Fact]
+		public void PrincessHeadStrokedRaisesTheFavour()
+		{
+			DB_HERO_DATA hero = GData.PlayerParams.GetMainHero();
+			uint pic = _HERODATA_.GetData(hero.uXID).uPicid;
+			DB_HERO_FEELING feeling;
+			int favorability = GData.PlayerParams.m_HeroFeelings.TryGetValue(pic, out feeling) ? feeling.iFavorability : 0;
+			InteractiveWnd wnd = InteractiveWnd.Create(GData.m_MainPanel.transform, Vector3.zero, hero);
+			m_Client.RunFor(0.5);
+			UIEventListener.Get(wnd.m_TouchHeadBtn).onPress(wnd.m_TouchHeadBtn, true);
+			// To and fro each frame over the middle of the touch area "0 300 240 200" (from the screen's centre).
+			Assert.True(m_Client.RunUntil(delegate
+			{
+				Input.mousePosition = new Vector3(Input.mousePosition.x == 350f ? 370f : 350f, 940f, 0f);
+				return GData.PlayerParams.m_HeroFeelings.TryGetValue(pic, out feeling) && feeling.iFavorability == favorability + 10;
+			}, 10), "stroked");
+			Assert.Equal(ServerPlayer().Interactive, GData.PlayerParams.m_SelfData.iInteractive);
+			UIEventListener.Get(wnd.m_TouchHeadBtn).onPress(wnd.m_TouchHeadBtn, false);
+			Input.mousePosition = Vector3.zero;
+			ServerPlayer().Interactive = 0;
+			GeneralWnd<InteractiveWnd>.DestroyWnd();
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
 		// Job 6: items changed on the server are reloaded (C2M_ReloadItemData) before the item menu opens.
 		[Fact]
 		public void ItemMenuOpensWithTheServersItems()
