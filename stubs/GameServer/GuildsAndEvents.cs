@@ -1043,7 +1043,7 @@ namespace GameServerStandIn
 		}
 
 		// What the server sends on its own: the events' schedules and the player's daily plays,
-		// when the main screen asks its first data, and the bag after a play that filled it.
+		// when the main screen asks its first data, and the bag after a play or a harvest that filled it.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
 			// A won stage counts for the quests that ask for it.
@@ -1063,6 +1063,9 @@ namespace GameServerStandIn
 				yield return new M2C_ReloadItemData { ItemData = player.Items.ToArray() };
 				yield return DailyPlays(player);
 			}
+			// The peach a harvest put in the bag, which its reply only names.
+			if (player != null && request.ID == ProtocolID.C2M_PeachTreeGetItem)
+				yield return new M2C_ReloadItemData { ItemData = player.Items.ToArray() };
 			if (player == null || request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
 			yield return BasicEventData(player);

@@ -909,7 +909,7 @@ namespace Oblefen.Tests
         }
 
         // Job 17: the casino's point opens its two arenas; the peach tree's point opens the tree,
-        // whose watering the server counts.
+        // whose watering the server counts and whose peach goes into the bag.
         [Fact]
         public void CasinoOpensItsArenasAndThePeachTreeIsWatered()
         {
@@ -927,6 +927,11 @@ namespace Oblefen.Tests
             Assert.Equal("50%", GeneralWnd<PeachTreeWnd>.m_Self.m_Maturity.text);
             Assert.Equal("20%", GeneralWnd<PeachTreeWnd>.m_Self.m_TreeGrowth.text);
             Assert.Equal("Lv.1", GeneralWnd<PeachTreeWnd>.m_Self.m_TreeLevel.text);
+            // Ripe at the second watering, the tree gives a peach, which the client finds in its bag.
+            uint peaches = GData.PlayerParams.GetItemNum(701);
+            NetworkTask.PostPacket(new C2M_PeachTreeGetWater());
+            NetworkTask.PostPacket(new C2M_PeachTreeGetItem());
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(701) == peaches + 1, 10), "peach");
         }
 
         // Job 17: two teams signed in the first arena open its bets; the bet fights the round, whose
