@@ -980,6 +980,7 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroFeelings[pic].uTaskProgres == 1 && GData.PlayerParams.m_SelfData.nMoney == 900, 10), "quest");
             NetworkTask.PostPacket(new C2M_ChangeSpecialName { lHeroID = hero.lUniqID, uSPNameXID = 1 });
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uSPNameXID == 1, 10), "title");
+            Assert.True(m_Client.RunUntil(() => GData.m_MainPanel.GetComponentsInChildren<AlertWnd>().Any(a => a.m_Text.text == "The title was changed."), 10), "title's note");
         }
 
         // The main hero's window: the message typed goes with the keyboard's return and is kept.
