@@ -661,18 +661,29 @@ namespace Oblefen.Tests
             Assert.Equal(new[] { "Prologue", "First Arms" }, GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().Where(o => o.name == "EventBookObj(Clone)").Select(o => o.m_Title.text).ToArray());
         }
 
-        // Job 15's guild survival: its window opens at level 30 on the first wave; a won wave
-        // leads back to the next one, whose chest gives its items and PvE points, and a reset starts
-        // the run again.
+        // Job 15's guild survival: its window opens at level 30 on the first wave; a guild member's
+        // main hero is hired for the commission its row shows; a won wave leads back to the next
+        // one, whose chest gives its items and PvE points, and a reset starts the run again.
         [Fact]
         public void GuildSurvivalWaveIsWonItsChestOpenedAndTheRunReset()
         {
+            JoinGuild();
+            Member("Mate");
+            Player().Money = GData.PlayerParams.m_SelfData.nMoney = 200000;
             Player().Level = 30;
             GData.PlayerParams.m_SelfData.nLevel = 30;
             // The point as the map's SURVIVAL point asks for it.
             NetworkTask.PostPacket(new C2M_PvEData());
             Assert.True(m_Client.RunUntil(() => GeneralWnd<PvEWnd>.m_Self != null, 10), "guild survival");
             Assert.Equal(1, GData.PlayerParams.m_MyPvEBattleData.iWave);
+
+            PressLater(GeneralWnd<PvEWnd>.m_Self.m_EmploymentBtn);
+            Assert.True(m_Client.RunUntil(() => Find<PvEGuildObj>() != null && Find<PvEGuildObj>().m_Commission.text != string.Empty, 10), "guild members");
+            int fee = int.Parse(Find<PvEGuildObj>().m_Commission.text);
+            PressLater(Find<PvEGuildObj>().m_InviteBtn);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_MyPvEBattleData.cFriendHeroData != string.Empty, 10), "hired");
+            Assert.Equal(200000 - fee, GData.PlayerParams.m_SelfData.nMoney);
 
             // The wave's defenders all but down, so that the fight is won.
             PVE_DATA run = Player().Survival.Data;
