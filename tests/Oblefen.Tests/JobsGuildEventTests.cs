@@ -668,7 +668,7 @@ namespace Oblefen.Tests
         public void GuildSurvivalWaveIsWonItsChestOpenedAndTheRunReset()
         {
             JoinGuild();
-            Member("Mate");
+            GameServerStandIn.Player mate = Member("Mate");
             Player().Money = GData.PlayerParams.m_SelfData.nMoney = 200000;
             Player().Level = 30;
             GData.PlayerParams.m_SelfData.nLevel = 30;
@@ -684,6 +684,7 @@ namespace Oblefen.Tests
             PressLater(Find<AlertYesNo>().m_OK);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_MyPvEBattleData.cFriendHeroData != string.Empty, 10), "hired");
             Assert.Equal(200000 - fee, GData.PlayerParams.m_SelfData.nMoney);
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), mate, m_Client.Server.Players);
 
             // The wave's defenders all but down, so that the fight is won.
             PVE_DATA run = Player().Survival.Data;
