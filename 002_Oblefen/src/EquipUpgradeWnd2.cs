@@ -28,7 +28,6 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
 
     // The chosen items and how many of each are spent.
     Dictionary<DB_ITEM_DATA, int> m_CostItems = new Dictionary<DB_ITEM_DATA, int>();
-    int m_nCostMoney = 0;
 
     void Start()
     {
@@ -65,11 +64,12 @@ public class EquipUpgradeWnd2 : GeneralWnd<EquipUpgradeWnd2>
             m_ReinStatus[2].text = (weapon ? m_HeroDBData.uWReinHP : m_HeroDBData.uAReinHP) + "/" + equipData.uHPCap;
             m_ReinStatus[3].text = (weapon ? m_HeroDBData.uWReinCRIT : m_HeroDBData.uAReinCRIT) + "/" + equipData.uCRITCap;
         }
+        int nCostMoney;
         float fOdds;
         int nRein;
         List<_EQUIPDATA_.EffectType> emptyList;
-        CalculationsData.SmithEquip(cEquipType, m_HeroDBData, m_CostItems, out m_nCostMoney, out fOdds, out nRein, out emptyList);
-        m_CostMoney.text = string.Format(_STRINGDATA_.GetString(8621), m_nCostMoney);
+        CalculationsData.SmithEquip(cEquipType, m_HeroDBData, m_CostItems, out nCostMoney, out fOdds, out nRein, out emptyList);
+        m_CostMoney.text = string.Format(_STRINGDATA_.GetString(8621), nCostMoney);
         m_SuccessOdds.text = _STRINGDATA_.GetString(8641) + Mathf.RoundToInt(fOdds * 100f) + "%";
     }
 
