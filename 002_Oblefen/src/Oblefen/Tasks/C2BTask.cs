@@ -166,7 +166,7 @@ namespace Oblefen.Tasks
 					{
 						SetImmediateState(ImmediateWnd.BattleState.SEARCHROOM);
 					}
-					else if (recv.cResult == (byte)B2C_SearchBattleRoom.RESULT.NOROOM && GData.m_MainPanel != null)
+					else if (recv.cResult == (byte)B2C_SearchBattleRoom.RESULT.NOROOM)
 					{
 						AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1500), _STRINGDATA_.GetString(10435));
 					}
