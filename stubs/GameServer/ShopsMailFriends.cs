@@ -156,13 +156,13 @@ namespace GameServerStandIn
 				{
 					M2C_GetShopProduct reply = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
 					reply.ProductType = ((C2M_GetShopProduct)request).ProductType;
-					if (reply.ProductType == 1)
-						reply.pointProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS);
-					else if (reply.ProductType == 2)
-						reply.charmProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.CHARMS);
-					// The other shops' lists, each of the goods priced in its currency (the product type's number).
+					// The shops' lists, each of the goods priced in its currency (the product type's number).
 					DB_SHOP_ITEM_DATA[] goods = Array.FindAll(s_Goods, g => g.cShopProductCurrency == reply.ProductType);
-					if (reply.ProductType == 3)
+					if (reply.ProductType == 1)
+						reply.pointProducts = goods;
+					else if (reply.ProductType == 2)
+						reply.charmProducts = goods;
+					else if (reply.ProductType == 3)
 						reply.pvpProducts = goods;
 					else if (reply.ProductType == 4)
 						reply.randomProducts = goods;
