@@ -614,20 +614,17 @@ namespace GameServerStandIn
 			Player other = players.Find(request.lInviteID);
 			uint state = 0;
 			uint xid = request.cCostType == 1 ? BigFriendGift : FriendGift;
-			DB_ITEM_DATA gift = player.Items.Find(i => i.uXID == xid && i.uNum > 0);
 			lock (s_Friends)
 			{
 				if (other == null || !Friends(player).TryGetValue(other, out state) || state != DB_FRIEND_DATA.FRIEND)
 					reply.cResult = (byte)M2C_FriendTicket.RESULT.NOT_FRIEND;
 				else if (request.cCostType > 1)
 					reply.cResult = (byte)M2C_FriendTicket.RESULT.DATA_ERROR;
-				else if (gift == null)
+				else if (HeroesAndItems.TakeItems(player, new uint[] { xid }, new int[] { 1 }) == null)
 					reply.cResult = (byte)(xid == BigFriendGift ? M2C_FriendTicket.RESULT.NO_BIG_TICKET : M2C_FriendTicket.RESULT.NO_TICKET);
 				else
 				{
 					int link = (int)Cell("item.xml", xid, "numerical");
-					if (--gift.uNum == 0)
-						player.Items.Remove(gift);
 					player.Link += link;
 					other.LinkBox += link;
 					Push(other, HeroesAndStages.AccResData(other));
