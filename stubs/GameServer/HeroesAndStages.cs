@@ -377,6 +377,13 @@ namespace GameServerStandIn
 				yield break;
 			M2C_GetShopProduct products = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
 			products.ProductType = 7;	// the client's ShopProductType.SpecialProduct
+			products.specialProducts = SpecialProducts(player);
+			yield return products;
+		}
+
+		// The special products as the player's shop lists them (product type 7).
+		public static DB_SHOP_ITEM_DATA[] SpecialProducts(Player player)
+		{
 			List<DB_SHOP_ITEM_DATA> special = new List<DB_SHOP_ITEM_DATA>();
 			foreach (DB_SHOP_ITEM_DATA product in s_SpecialProducts)
 			{
@@ -391,8 +398,7 @@ namespace GameServerStandIn
 				item.cShopProductCurrency = product.cShopProductCurrency;
 				special.Add(item);
 			}
-			products.specialProducts = special.ToArray();
-			yield return products;
+			return special.ToArray();
 		}
 
 		// The price of a special product (in its currency).

@@ -173,8 +173,7 @@ namespace GameServerStandIn
 					else if (reply.ProductType == 9)
 						reply.casinoProducts = goods;
 					if (reply.ProductType == 7)	// the special products, as sent with the main window's data
-						foreach (ProtocolBase sent in HeroesAndStages.After(new C2M_LoadMainWndData(), player))
-							reply.specialProducts = ((M2C_GetShopProduct)sent).specialProducts;
+						reply.specialProducts = HeroesAndStages.SpecialProducts(player);
 					return reply;
 				}
 			case ProtocolID.C2M_BuyShopItem:
