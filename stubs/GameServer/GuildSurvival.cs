@@ -180,15 +180,8 @@ namespace GameServerStandIn
 					// The PvE shop's goods, paid in PvE points.
 					C2M_BuyPvEArticle req = (C2M_BuyPvEArticle)request;
 					Run run = RunOf(player, players);
-					DB_SHOP_ITEM_DATA goods = ShopsMailFriends.Article((uint)req.iArticleID, (byte)DB_SHOP_ITEM_DATA.Currency.PVEPOINTS);
-					int cost = goods != null ? (int)goods.uShopProductPrice * Math.Max(1, req.iCount) : 0;
 					M2C_BuyPvEArticle reply = new M2C_BuyPvEArticle();
-					reply.iResult = goods == null || req.iCount < 1 || run.Data.iPvEPoint < cost ? 1 : 0;
-					if (reply.iResult == 0)
-					{
-						run.Data.iPvEPoint -= cost;
-						HeroesAndStages.GiveItem(player, goods.uShopItemID, req.iCount);
-					}
+					reply.iResult = ShopsMailFriends.BuyArticle(player, req.iArticleID, req.iCount, (byte)DB_SHOP_ITEM_DATA.Currency.PVEPOINTS, ref run.Data.iPvEPoint);
 					reply.cMyPvEData = run.Data;
 					return reply;
 				}

@@ -137,17 +137,10 @@ namespace GameServerStandIn
 						// The PvP shop's goods, paid in PvP points.
 						C2M_BuyPvPArticle req = (C2M_BuyPvPArticle)request;
 						Arena arena = ArenaOf(player);
-						DB_SHOP_ITEM_DATA goods = ShopsMailFriends.Article((uint)req.iArticleID, (byte)DB_SHOP_ITEM_DATA.Currency.PVPPOINTS);
-						int cost = goods != null ? (int)goods.uShopProductPrice * Math.Max(1, req.iCount) : 0;
 						M2C_BuyPvPArticle reply = new M2C_BuyPvPArticle();
 						reply.iArticleID = req.iArticleID;
 						reply.iCount = req.iCount;
-						reply.result = goods == null || req.iCount < 1 || arena.Points < cost ? 1 : 0;
-						if (reply.result == 0)
-						{
-							arena.Points -= cost;
-							HeroesAndStages.GiveItem(player, goods.uShopItemID, req.iCount);
-						}
+						reply.result = ShopsMailFriends.BuyArticle(player, req.iArticleID, req.iCount, (byte)DB_SHOP_ITEM_DATA.Currency.PVPPOINTS, ref arena.Points);
 						reply.playerPvPData = PvPData(player, false);
 						return reply;
 					}

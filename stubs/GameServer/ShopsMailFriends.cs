@@ -788,6 +788,20 @@ namespace GameServerStandIn
 			return Array.Find(s_Goods, g => g.uShopProductID == id && g.cShopProductCurrency == currency);
 		}
 
+		// Buys count of the article of that id sold in that currency (the PvP and PvE shops'), paid
+		// from the balance kept in that currency; the result code the shops send: 0 bought, 1 no such
+		// article, a count under one or the balance short of the price.
+		public static int BuyArticle(Player player, int id, int count, byte currency, ref int balance)
+		{
+			DB_SHOP_ITEM_DATA goods = Article((uint)id, currency);
+			int cost = goods != null ? (int)goods.uShopProductPrice * Math.Max(1, count) : 0;
+			if (goods == null || count < 1 || balance < cost)
+				return 1;
+			balance -= cost;
+			HeroesAndStages.GiveItem(player, goods.uShopItemID, count);
+			return 0;
+		}
+
 		// The first of the shops' goods that matches (the buff draws' prices).
 		public static DB_SHOP_ITEM_DATA FindGoods(Predicate<DB_SHOP_ITEM_DATA> match)
 		{
