@@ -145,9 +145,7 @@ namespace GameServerStandIn
 					if (reply.iResult == 0)
 					{
 						player.Money -= hero.GetCommission(member.mainHeroDBData);
-						member.mainHeroDBData.Pack();
-						run.Hired = new DB_HERO_DATA();
-						run.Hired.Unpack(member.mainHeroDBData.Data);
+						run.Hired = PvPAndRankings.Copy(member.mainHeroDBData);
 						run.Hired.iPvE_HP = -1;
 						run.Data.cFriendHeroData = run.Hired.ToString();
 					}
@@ -244,25 +242,16 @@ namespace GameServerStandIn
 		}
 
 		// Copies of a player's party heroes at its four places (the main hero alone when the party is
-		// empty), each whole.
+		// empty), each whole, at their full health (iPvE_HP -1).
 		static DB_HERO_DATA[] Party(Player player)
 		{
-			DB_PARTY party = player.Party;
-			long[] ids = { party.lMain1, party.lMain2, party.lMain3, party.lMain4 };
-			if (Array.TrueForAll(ids, id => id == 0))
-				ids[0] = player.Heroes[0].lUniqID;
-			return ids.Select(id =>
+			DB_HERO_DATA[] team = PvPAndRankings.PartyCopies(player);
+			foreach (DB_HERO_DATA hero in team)
 			{
-				DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == id && id != 0);
-				DB_HERO_DATA copy = new DB_HERO_DATA();
-				if (hero != null)
-				{
-					hero.Pack();
-					copy.Unpack(hero.Data);
-					copy.iPvE_HP = -1;
-				}
-				return copy;
-			}).ToArray();
+				if (hero.lUniqID != 0)
+					hero.iPvE_HP = -1;
+			}
+			return team;
 		}
 	}
 }

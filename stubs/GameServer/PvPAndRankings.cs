@@ -359,24 +359,41 @@ namespace GameServerStandIn
 		// hero alone when the party is empty.
 		static DB_HERO_DATA[] PartyTeam(Player player)
 		{
+			DB_HERO_DATA[] copies = PartyCopies(player);
+			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
+			List<DB_HERO_DATA> team = new List<DB_HERO_DATA>();
+			for (int i = 0; i < copies.Length; i++)
+			{
+				if (copies[i].lUniqID == 0)
+					continue;
+				copies[i].uFlag |= places[i];
+				team.Add(copies[i]);
+			}
+			return team.ToArray();
+		}
+
+		// Copies of a player's party heroes at its four places, Main1 to Main4 (the main hero alone when
+		// the party is empty), each whole; an empty hero (no unique id) at an empty place.
+		public static DB_HERO_DATA[] PartyCopies(Player player)
+		{
 			DB_PARTY party = player.Party;
 			long[] ids = { party.lMain1, party.lMain2, party.lMain3, party.lMain4 };
 			if (Array.TrueForAll(ids, id => id == 0))
 				ids[0] = player.Heroes[0].lUniqID;
-			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
-			List<DB_HERO_DATA> team = new List<DB_HERO_DATA>();
-			for (int i = 0; i < ids.Length; i++)
+			return ids.Select(id =>
 			{
-				DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == ids[i] && ids[i] != 0);
-				if (hero == null)
-					continue;
-				hero.Pack();
-				DB_HERO_DATA copy = new DB_HERO_DATA();
-				copy.Unpack(hero.Data);
-				copy.uFlag |= places[i];
-				team.Add(copy);
-			}
-			return team.ToArray();
+				DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == id && id != 0);
+				return hero != null ? Copy(hero) : new DB_HERO_DATA();
+			}).ToArray();
+		}
+
+		// A copy of a hero, whole (packed and unpacked), that can change without changing the hero.
+		public static DB_HERO_DATA Copy(DB_HERO_DATA hero)
+		{
+			hero.Pack();
+			DB_HERO_DATA copy = new DB_HERO_DATA();
+			copy.Unpack(hero.Data);
+			return copy;
 		}
 
 		// A kept fight as the player's list shows it: the other player's name, level and main hero.
