@@ -156,13 +156,13 @@ namespace GameServerStandIn
 				{
 					M2C_GetShopProduct reply = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
 					reply.ProductType = ((C2M_GetShopProduct)request).ProductType;
-					if (reply.ProductType == 1)
-						reply.pointProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.POINTS);
-					else if (reply.ProductType == 2)
-						reply.charmProducts = Array.FindAll(s_Goods, g => g.cShopProductCurrency == (byte)DB_SHOP_ITEM_DATA.Currency.CHARMS);
-					// The other shops' lists, each of the goods priced in its currency (the product type's number).
+					// The shops' lists, each of the goods priced in its currency (the product type's number).
 					DB_SHOP_ITEM_DATA[] goods = Array.FindAll(s_Goods, g => g.cShopProductCurrency == reply.ProductType);
-					if (reply.ProductType == 3)
+					if (reply.ProductType == 1)
+						reply.pointProducts = goods;
+					else if (reply.ProductType == 2)
+						reply.charmProducts = goods;
+					else if (reply.ProductType == 3)
 						reply.pvpProducts = goods;
 					else if (reply.ProductType == 4)
 						reply.randomProducts = goods;
@@ -173,8 +173,7 @@ namespace GameServerStandIn
 					else if (reply.ProductType == 9)
 						reply.casinoProducts = goods;
 					if (reply.ProductType == 7)	// the special products, as sent with the main window's data
-						foreach (ProtocolBase sent in HeroesAndStages.After(new C2M_LoadMainWndData(), player))
-							reply.specialProducts = ((M2C_GetShopProduct)sent).specialProducts;
+						reply.specialProducts = HeroesAndStages.SpecialProducts(player);
 					return reply;
 				}
 			case ProtocolID.C2M_BuyShopItem:
@@ -614,20 +613,17 @@ namespace GameServerStandIn
 			Player other = players.Find(request.lInviteID);
 			uint state = 0;
 			uint xid = request.cCostType == 1 ? BigFriendGift : FriendGift;
-			DB_ITEM_DATA gift = player.Items.Find(i => i.uXID == xid && i.uNum > 0);
 			lock (s_Friends)
 			{
 				if (other == null || !Friends(player).TryGetValue(other, out state) || state != DB_FRIEND_DATA.FRIEND)
 					reply.cResult = (byte)M2C_FriendTicket.RESULT.NOT_FRIEND;
 				else if (request.cCostType > 1)
 					reply.cResult = (byte)M2C_FriendTicket.RESULT.DATA_ERROR;
-				else if (gift == null)
+				else if (HeroesAndItems.TakeItems(player, new uint[] { xid }, new int[] { 1 }) == null)
 					reply.cResult = (byte)(xid == BigFriendGift ? M2C_FriendTicket.RESULT.NO_BIG_TICKET : M2C_FriendTicket.RESULT.NO_TICKET);
 				else
 				{
 					int link = (int)Cell("item.xml", xid, "numerical");
-					if (--gift.uNum == 0)
-						player.Items.Remove(gift);
 					player.Link += link;
 					other.LinkBox += link;
 					Push(other, HeroesAndStages.AccResData(other));
@@ -790,6 +786,20 @@ namespace GameServerStandIn
 		public static DB_SHOP_ITEM_DATA Article(uint id, byte currency)
 		{
 			return Array.Find(s_Goods, g => g.uShopProductID == id && g.cShopProductCurrency == currency);
+		}
+
+		// Buys count of the article of that id sold in that currency (the PvP and PvE shops'), paid
+		// from the balance kept in that currency; the result code the shops send: 0 bought, 1 no such
+		// article, a count under one or the balance short of the price.
+		public static int BuyArticle(Player player, int id, int count, byte currency, ref int balance)
+		{
+			DB_SHOP_ITEM_DATA goods = Article((uint)id, currency);
+			int cost = goods != null ? (int)goods.uShopProductPrice * Math.Max(1, count) : 0;
+			if (goods == null || count < 1 || balance < cost)
+				return 1;
+			balance -= cost;
+			HeroesAndStages.GiveItem(player, goods.uShopItemID, count);
+			return 0;
 		}
 
 		// The first of the shops' goods that matches (the buff draws' prices).
