@@ -609,11 +609,9 @@ namespace Oblefen.Tests
         {
             JoinGuild();
             NetworkTask.PostPacket(new C2M_GuildCreateBattle { uMapID = 3001001, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L } });
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "mission battle");
-            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
-            Assert.Equal("100", MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_PlayerMoney.text);
-            Assert.Equal("10", MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_PlayerExp.text);
+            BattleReportWnd report = Fight();
+            Assert.Equal("100", report.m_PlayerMoney.text);
+            Assert.Equal("10", report.m_PlayerExp.text);
         }
 
         // Job 14: joining a guild clears its quest; claimed, it gives its money and an achievement
@@ -691,9 +689,7 @@ namespace Oblefen.Tests
             foreach (DB_HERO_DATA defender in new[] { run.cDefenderHeroFU, run.cDefenderHeroBU, run.cDefenderHeroFD, run.cDefenderHeroBD })
                 defender.iPvE_HP = defender.lUniqID != 0 ? 1 : 0;
             NetworkTask.PostPacket(new C2M_PvECreateBattle { lHeroiIDFU = Player().Heroes[0].lUniqID });
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "survival battle");
-            m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
+            Fight();
             BattleWnd battle = MainScreen.self.m_BattleWnd;
             Assert.True(m_Client.RunUntil(() =>
             {
@@ -864,10 +860,8 @@ namespace Oblefen.Tests
             NetworkTask.PostPacket(new C2M_GetChallengeMapData { uMapID = 101 });
             Assert.True(m_Client.RunUntil(() => ChallengeWnd.m_Self != null && ChallengeWnd.m_Self.m_NowChallengeMap.uMapID == 1, 10), "trial tower");
             NetworkTask.PostPacket(new C2M_ChallengeCreateBattle { lHeroXIDs = new uint[] { 1001, 1002, 0, 0 }, aChallengeMap = ChallengeWnd.m_Self.m_NowChallengeMap });
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "tower battle");
+            Fight();
             BattleWnd battle = MainScreen.self.m_BattleWnd;
-            m_Client.Press(battle.m_StartBtn);
-            Assert.True(m_Client.RunUntil(() => battle.m_BattleReportWnd != null, 90), "report");
             Func<ChallengeMapObj> storyB = () => ChallengeWnd.m_Self == null ? null : ChallengeWnd.m_Self.m_StoryBGrid.GetComponentInChildren<ChallengeMapObj>();
             Func<ChallengeMapObj> tower1 = () => ChallengeWnd.m_Self.m_AllStoryGrid.GetComponentInChildren<ChallengeMapObj>();
             // The report tapped through to the tower again.
