@@ -530,7 +530,7 @@ namespace Oblefen.Tests
         {
             MainScreen.self.OpenGuildMember();
             Assert.True(m_Client.RunUntil(() => Find<GuildMemberObj>() != null && GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().Any(o => o.m_MemberName.text == name), 10), "member " + name);
-            m_Client.RunFor(1.2);
+            m_Client.WaitForTheClickThrottle();
             GameObject row = GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().First(o => o.m_MemberName.text == name).gameObject;
             row.GetComponent<UIEventListener>().onPress(row, true);
             row.GetComponent<UIEventListener>().onPress(row, false);

@@ -634,8 +634,7 @@ namespace Oblefen.Tests
 			ServerPlayer().Heroes.ForEach(h => h.nLevel = 30);
 			m_Client.Press(MainScreen.self.m_MenuBtn[1].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<MapWnd2>.m_Self != null && Child(GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.transform).GetComponent<MapPointObj>() != null, 10), "map points");
-			// Buttons answer one press in a while (up to a few seconds after the last one).
-			m_Client.RunFor(3.5);
+			m_Client.WaitForTheClickThrottle();
 			MapPointObj point = GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.GetComponentsInChildren<MapPointObj>().First();
 			Touch(point.gameObject);
 			Assert.True(m_Client.RunUntil(() => Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform) != null, 10), "areas");
@@ -718,8 +717,7 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 90), "revive prompt");
 			Assert.Contains("Revive Stone", GeneralWnd<AlertYesNo>.m_Self.m_Text.text);
 			int commands = battle.m_BattleAction.m_TeamCmd.Count;
-			// Buttons answer one press in a while.
-			m_Client.RunFor(3.5);
+			m_Client.WaitForTheClickThrottle();
 			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
 			Assert.True(m_Client.RunUntil(() => battle.m_BattleAction.m_ReBirth.ContainsKey(commands), 10), "revived");
 			Assert.False(battle.m_bLose);
@@ -765,8 +763,7 @@ namespace Oblefen.Tests
 			m_Client.Press(RecoverApWnd.m_Self.m_BuyBtns[1]);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 10), "prompt");
 			Assert.Contains("Stamina Drink 50", GeneralWnd<AlertYesNo>.m_Self.m_Text.text);
-			// Buttons answer one press in a while.
-			m_Client.RunFor(3.5);
+			m_Client.WaitForTheClickThrottle();
 			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_AP.text.StartsWith("20[-]"), 10), "stamina refilled");
 			Assert.Equal(points - 50, player.FreePoints);
