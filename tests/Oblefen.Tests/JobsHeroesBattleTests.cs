@@ -708,9 +708,7 @@ namespace Oblefen.Tests
 			GameServerStandIn.Player player = ServerPlayer();
 			player.Heroes.ForEach(h => h.nLevel = 1);
 			player.Items.RemoveAll(i => i.uXID == 1014);
-			GameServerStandIn.HeroesAndStages.GiveItem(player, 1014, 1);
-			NetworkTask.PostPacket(new C2M_ReloadItemData());
-			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.FindItem(1014) != null, 10), "stone held");
+			GiveItem(1014);
 			int points = player.FreePoints;
 			BattleWnd battle = OpenBattle(302);
 			m_Client.Press(battle.m_StartBtn);
