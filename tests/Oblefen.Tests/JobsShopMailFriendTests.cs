@@ -344,8 +344,7 @@ namespace Oblefen.Tests
 		[Fact]
 		public void MailIsBadgedReadAndDeleted()
 		{
-			GameServerStandIn.Player pal = m_Client.Server.Players.Login("jobs-mailer");
-			pal.CreateRole("Mailer", 2, 1001, m_Client.Server.Players.NextID());
+			GameServerStandIn.Player pal = OtherPlayer("jobs-mailer", "Mailer");
 			GameServerStandIn.ShopsMailFriends.Answer(new C2M_SendMail { lFAid = GData.PlayerParams.m_SelfData.login_id, pTitle = "Bye", pContent = "delete me" }, pal, m_Client.Server.Players);
 			MainScreen.self.OpenMainWnd();
 			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
