@@ -691,12 +691,7 @@ namespace Oblefen.Tests
             NetworkTask.PostPacket(new C2M_PvECreateBattle { lHeroiIDFU = Player().Heroes[0].lUniqID });
             Fight();
             BattleWnd battle = MainScreen.self.m_BattleWnd;
-            Assert.True(m_Client.RunUntil(() =>
-            {
-                if (battle.m_BattleReportWnd != null)
-                    battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                return GeneralWnd<PvEWnd>.m_Self != null && GData.PlayerParams.m_MyPvEBattleData.iWave == 2;
-            }, 30), "next wave");
+            Assert.True(m_Client.TapTheReportUntil(battle, () => GeneralWnd<PvEWnd>.m_Self != null && GData.PlayerParams.m_MyPvEBattleData.iWave == 2, 30), "next wave");
 
             uint potions = GData.PlayerParams.GetItemNum(6001);
             PressLater(GeneralWnd<PvEWnd>.m_Self.m_WaveChest[0].gameObject);
@@ -865,12 +860,7 @@ namespace Oblefen.Tests
             Func<ChallengeMapObj> storyB = () => ChallengeWnd.m_Self == null ? null : ChallengeWnd.m_Self.m_StoryBGrid.GetComponentInChildren<ChallengeMapObj>();
             Func<ChallengeMapObj> tower1 = () => ChallengeWnd.m_Self.m_AllStoryGrid.GetComponentInChildren<ChallengeMapObj>();
             // The report tapped through to the tower again.
-            Assert.True(m_Client.RunUntil(() =>
-            {
-                if (battle != null && battle.m_BattleReportWnd != null)
-                    battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                return storyB() != null && tower1().m_StarPics[0].spriteName == "MissionStar_L";
-            }, 30), "stars kept");
+            Assert.True(m_Client.TapTheReportUntil(battle, () => storyB() != null && tower1().m_StarPics[0].spriteName == "MissionStar_L", 30), "stars kept");
             Assert.Equal("MissionStar_L", tower1().m_StarPics[1].spriteName);
 
             int points = Player().FreePoints;

@@ -689,12 +689,7 @@ namespace Oblefen.Tests
 		// Ends the battle at its report as the player does, the report tapped away.
 		void CloseBattle(BattleWnd battle)
 		{
-			Assert.True(m_Client.RunUntil(() =>
-			{
-				if (battle.m_BattleReportWnd != null)
-					battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-				return MainScreen.self.m_BattleWnd == null;
-			}, 90), "battle closed");
+			Assert.True(m_Client.TapTheReportUntil(battle, () => MainScreen.self.m_BattleWnd == null, 90), "battle closed");
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
 		}

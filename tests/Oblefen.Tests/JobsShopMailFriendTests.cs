@@ -108,6 +108,17 @@ namespace Oblefen.Tests
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 
+		// The battle's report tapped away, as the player does, in frames until done holds.
+		public bool TapTheReportUntil(BattleWnd battle, Func<bool> done, double seconds)
+		{
+			return RunUntil(() =>
+			{
+				if (battle.m_BattleReportWnd != null)
+					battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				return done();
+			}, seconds);
+		}
+
 		public void Dispose()
 		{
 			if (GData.taskScheduler != null)
