@@ -108,6 +108,17 @@ namespace Oblefen.Tests
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		}
 
+		// The battle's report tapped away, as the player does, in frames until done holds.
+		public bool TapTheReportUntil(BattleWnd battle, Func<bool> done, double seconds)
+		{
+			return RunUntil(() =>
+			{
+				if (battle.m_BattleReportWnd != null)
+					battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				return done();
+			}, seconds);
+		}
+
 		public void Dispose()
 		{
 			if (GData.taskScheduler != null)
@@ -344,8 +355,7 @@ namespace Oblefen.Tests
 		[Fact]
 		public void MailIsBadgedReadAndDeleted()
 		{
-			GameServerStandIn.Player pal = m_Client.Server.Players.Login("jobs-mailer");
-			pal.CreateRole("Mailer", 2, 1001, m_Client.Server.Players.NextID());
+			GameServerStandIn.Player pal = OtherPlayer("jobs-mailer", "Mailer");
 			GameServerStandIn.ShopsMailFriends.Answer(new C2M_SendMail { lFAid = GData.PlayerParams.m_SelfData.login_id, pTitle = "Bye", pContent = "delete me" }, pal, m_Client.Server.Players);
 			MainScreen.self.OpenMainWnd();
 			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
