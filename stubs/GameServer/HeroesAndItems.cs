@@ -16,7 +16,7 @@ namespace GameServerStandIn
 	public static class HeroesAndItems
 	{
 		// The melting pot's cap outside the CH, TI and JP regions (the client's GetMaxMelitingPotExp).
-		public const int MeltingPotMax = 20000;
+		const int MeltingPotMax = 20000;
 		static readonly object s_Lock = new object();
 		static readonly Random s_Random = new Random();
 
@@ -34,6 +34,16 @@ namespace GameServerStandIn
 				string folder = Path.GetDirectoryName(heroes[0]);
 				_GAMEDATA_.LoadDataFromXML(name => File.Exists(Path.Combine(folder, name + ".xml")) ? new XmlTextReader(Path.Combine(folder, name + ".xml")) : null);
 			}
+		}
+
+		// The melting's exp, raised by the researched techs' bonus, poured into the melting pot up to its
+		// cap (raised by the techs too); the raised exp is returned.
+		public static int AddPotExp(Player player, int baseExp)
+		{
+			TechBonus bonus = _WORKSHOPDATA_.GetTechBonus(player.Techs.ToArray());
+			int exp = (int)(baseExp * (1 + bonus.fMeltingPotChangeExpAdd));
+			player.MeltingPotExp = Math.Min(player.MeltingPotExp + exp, MeltingPotMax + (int)bonus.fMeltingPotMaxAdd);
+			return exp;
 		}
 
 		// The requests answered here; the tables are loaded only for them, long after a client in this
@@ -69,8 +79,7 @@ namespace GameServerStandIn
 						// Paid in points, the pot's price is the special product 5001's, which the stand-in does not offer.
 						if (req.cType == (byte)C2M_EatHero.COST_TYPE.MONEY)
 							player.Money -= cost;
-						reply.nExp = (int)(_HERODATA_.GetMeltingExp(fed.ToArray(), (C2M_EatHero.COST_TYPE)req.cType) * (1 + _WORKSHOPDATA_.GetTechBonus(player.Techs.ToArray()).fMeltingPotChangeExpAdd));
-						player.MeltingPotExp = Math.Min(player.MeltingPotExp + reply.nExp, MeltingPotMax + (int)_WORKSHOPDATA_.GetTechBonus(player.Techs.ToArray()).fMeltingPotMaxAdd);
+						reply.nExp = AddPotExp(player, _HERODATA_.GetMeltingExp(fed.ToArray(), (C2M_EatHero.COST_TYPE)req.cType));
 						player.Heroes.RemoveAll(fed.Contains);
 						reply.removeHeroUID = req.HeroUniqIDs;
 						reply.cResultType = req.cType;

@@ -50,12 +50,11 @@ namespace GameServerStandIn
 					// (result 0; the client reads 1 as a refusal).
 					C2M_InjectionItem req = (C2M_InjectionItem)request;
 					M2C_InjectionItem reply = new M2C_InjectionItem();
-					TechBonus bonus = _WORKSHOPDATA_.GetTechBonus(player.Techs.ToArray());
 					_ITEMDATA_ data = Spend(player, req.lItemUniqueID, req.iInjectionNum, d => d.iInjectExp > 0);
 					if (data == null)
 						reply.cResult = 1;
 					else
-						player.MeltingPotExp = Math.Min(player.MeltingPotExp + (int)(data.iInjectExp * req.iInjectionNum * (1 + bonus.fMeltingPotChangeExpAdd)), HeroesAndItems.MeltingPotMax + (int)bonus.fMeltingPotMaxAdd);
+						HeroesAndItems.AddPotExp(player, data.iInjectExp * req.iInjectionNum);
 					reply.aAccResData = HeroesAndStages.AccResData(player);
 					reply.UpdateItem = player.Items.ToArray();
 					return reply;
