@@ -121,8 +121,9 @@ namespace GameServerStandIn
 						// The rank-up lesson's gift (MainWnd starts the lesson from level 5), given as the player reaches it.
 						if (level < 5 && player.Level >= 5 && (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) == 0)
 							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { GiveItem(player, TELRELIN.GameData._NEWHAND_.RankUpPresentItemID, 1) }.ToArray();
-						if (UpgradeGift(player, level) != null)
-							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { UpgradeGift(player, level) }.ToArray();
+						DB_ITEM_DATA stones = UpgradeGift(player, level);
+						if (stones != null)
+							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { stones }.ToArray();
 					}
 					if (req.bWin)
 					{
@@ -196,7 +197,8 @@ namespace GameServerStandIn
 					reply.nAddMeltingPotExp = Int(row, "meltingpot_exp") * count;
 					int level = player.Level;
 					Reward(player, reply.nAddPlayerExp, reply.nAddMoney, reply.nAddMeltingPotExp);
-					reply.addRewardItems = UpgradeGift(player, level) == null ? new DB_ITEM_DATA[] { ticket } : new DB_ITEM_DATA[] { ticket, UpgradeGift(player, level) };
+					DB_ITEM_DATA stones = UpgradeGift(player, level);
+					reply.addRewardItems = stones == null ? new DB_ITEM_DATA[] { ticket } : new DB_ITEM_DATA[] { ticket, stones };
 					reply.accResData = AccResData(player);
 					return reply;
 				}
@@ -242,7 +244,7 @@ namespace GameServerStandIn
 		}
 
 		// The equipment lesson's gifts of reinforcement stones (MainWnd starts the lesson from level 25),
-		// given as the player reaches it (and found again by the caller in the same reply).
+		// given as the player reaches it; a stack of them already held is returned as it is, none added.
 		static DB_ITEM_DATA UpgradeGift(Player player, int levelBefore)
 		{
 			uint gift = TELRELIN.GameData._NEWHAND_.EquipUpgradePresentItemID;
