@@ -26,6 +26,7 @@ namespace GameServerStandIn
 			if (player == null || Array.IndexOf(s_Requests, request.ID) < 0)
 				return null;
 			HeroesAndItems.LoadTables();
+			LoadServerTables();
 			switch (request.ID)
 			{
 			case ProtocolID.C2M_SmithEquip2:
@@ -160,7 +161,6 @@ namespace GameServerStandIn
 					M2C_LoadEquipBuffData reply = new M2C_LoadEquipBuffData();
 					DB_ITEM_DATA box = player.Items.Find(i => i.lUniqID == ((C2M_LoadEquipBuffData)request).lItemUniqueID);
 					_ITEMDATA_ data = box == null ? null : _ITEMDATA_.GetData(box.uXID);
-					LoadServerTables();
 					if (data == null || data.cType != (byte)_ITEMDATA_.Type.APPOINT_SKILLBALL_BOX)
 						reply.result = (byte)M2C_LoadEquipBuffData.Result.DATA_ERROR;
 					else
@@ -173,7 +173,6 @@ namespace GameServerStandIn
 					C2M_GetSkillBall req = (C2M_GetSkillBall)request;
 					M2C_GetSkillBall reply = new M2C_GetSkillBall();
 					_ITEMDATA_ data = _ITEMDATA_.GetData(req.uItemID);
-					LoadServerTables();
 					_DRAWEQUIPBUFF_ row = _DRAWEQUIPBUFF_.GetData(req.uGetSkillDataID);
 					DB_EQUIP_BUFF_DATA buff = row == null ? null : _DRAWEQUIPBUFF_.GetBuffAttribute(row.id);
 					if (data == null || data.cType != (byte)_ITEMDATA_.Type.APPOINT_SKILLBALL_BOX || buff == null || row.cGroup > data.nSPVal
@@ -285,7 +284,6 @@ namespace GameServerStandIn
 
 		static _EXPLODEDATA_ Explosion(DB_HERO_DATA hero)
 		{
-			LoadServerTables();
 			return _EXPLODEDATA_.GetThisLevelData(hero.uXID, hero.nLevel);
 		}
 
@@ -302,7 +300,6 @@ namespace GameServerStandIn
 			DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lUniqueID);
 			DB_EQUIP_BUFF_DATA old = Buff(hero, req.cType);
 			uint stone = req.cGroup == 1 ? 1028u : req.cGroup == 2 ? 1027u : 0u;
-			LoadServerTables();
 			DB_EQUIP_BUFF_DATA drawn = _DRAWEQUIPBUFF_.GetBuffAttribute(_DRAWEQUIPBUFF_.GetDrawBuffID(req.cType, req.cGroup));
 			if (hero == null)
 				reply.result = (byte)M2C_DrawEquipBuff.Result.DATA_ERROR;	// note 7622, no such hero
