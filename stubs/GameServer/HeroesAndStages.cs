@@ -253,22 +253,25 @@ namespace GameServerStandIn
 			return player.Items.Find(i => i.uXID == gift) ?? GiveItem(player, gift, 3);
 		}
 
-				internal static ref long s_NextItemID { get { return ref PlayerStore.Kept("HeroesAndStages.NextItemID", () => new Held<long> { Value = 1000000000 }).Value; } }
+		static ref long s_NextItemID { get { return ref PlayerStore.Kept("HeroesAndStages.NextItemID", () => new Held<long> { Value = 1000000000 }).Value; } }
 
 		// The item added to the player's stack of that item (a new one when it has none); the stack
 		// as the client updates it.
 		public static DB_ITEM_DATA GiveItem(Player player, uint xid, int num)
 		{
-			DB_ITEM_DATA item = player.Items.Find(i => i.uXID == xid);
-			if (item == null)
-			{
-				item = new DB_ITEM_DATA();
-				item.lUniqID = System.Threading.Interlocked.Increment(ref s_NextItemID);
-				item.lAccID = player.LoginID;
-				item.uXID = xid;
-				player.Items.Add(item);
-			}
+			DB_ITEM_DATA item = player.Items.Find(i => i.uXID == xid) ?? NewItem(player, xid);
 			item.uNum += (uint)num;
+			return item;
+		}
+
+		// A new item of that id (none of it yet, under a new unique id) put in the player's bag.
+		public static DB_ITEM_DATA NewItem(Player player, uint xid)
+		{
+			DB_ITEM_DATA item = new DB_ITEM_DATA();
+			item.lUniqID = System.Threading.Interlocked.Increment(ref s_NextItemID);
+			item.lAccID = player.LoginID;
+			item.uXID = xid;
+			player.Items.Add(item);
 			return item;
 		}
 

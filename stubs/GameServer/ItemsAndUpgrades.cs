@@ -393,13 +393,9 @@ namespace GameServerStandIn
 		// A skill ball of its own (each carries its buff), the item the library names for the buff.
 		static void GiveBall(Player player, DB_EQUIP_BUFF_DATA buff)
 		{
-			DB_ITEM_DATA ball = new DB_ITEM_DATA();
-			ball.lUniqID = System.Threading.Interlocked.Increment(ref HeroesAndStages.s_NextItemID);
-			ball.lAccID = player.LoginID;
-			ball.uXID = TransData.GetSkillBallID(buff);
+			DB_ITEM_DATA ball = HeroesAndStages.NewItem(player, TransData.GetSkillBallID(buff));
 			ball.uNum = 1;
 			ball.aBuffdata = buff;
-			player.Items.Add(ball);
 		}
 
 		// A draw table row as the skill ball box lists it: chance and scale in percent (SP in points), turns.
