@@ -98,6 +98,7 @@ namespace GameServerStandIn
 
 		void Run()
 		{
+			// The parts' state is this server's on this thread, where the listeners' Think receives every request.
 			Players.Use();
 			while (m_Running)
 			{
@@ -122,7 +123,6 @@ namespace GameServerStandIn
 
 		void Received(string server, TcpEndPoint endpoint, byte[] data)
 		{
-			Players.Use();
 			ProtocolBase request = Replies.Unpack(data);
 			if (request == null)
 			{
