@@ -62,11 +62,12 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_UseAppointItemBox:
 				{
-					// A choose-one box: one box gives the item chosen among its special item row's.
+					// A choose-one box: one box gives the item chosen among its special item row's
+					// (a choice with no item row is refused with the box kept).
 					C2M_UseAppointItemBox req = (C2M_UseAppointItemBox)request;
 					M2C_UseAppointItemBox reply = new M2C_UseAppointItemBox();
-					List<DB_ITEM_DATA> taken = Choose(player, req.AppointItemBoxID, (byte)_ITEMDATA_.Type.APPOINT_ITEM_BOX, req.ChoiceItemID);
-					if (taken == null || _ITEMDATA_.GetData(req.ChoiceItemID) == null)
+					List<DB_ITEM_DATA> taken = _ITEMDATA_.GetData(req.ChoiceItemID) == null ? null : Choose(player, req.AppointItemBoxID, (byte)_ITEMDATA_.Type.APPOINT_ITEM_BOX, req.ChoiceItemID);
+					if (taken == null)
 						reply.cType = (byte)C2M_UseAppointItemBox.AppointItemBoxType.F_NOT_ITEMS;
 					else
 						taken.Add(HeroesAndStages.GiveItem(player, req.ChoiceItemID, 1));
@@ -188,11 +189,12 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_UseAppointHeroBox:
 				{
-					// A choose-one hero box: one box gives the hero chosen among its special item row's.
+					// A choose-one hero box: one box gives the hero chosen among its special item row's
+					// (a choice with no hero row is refused with the box kept).
 					C2M_UseAppointHeroBox req = (C2M_UseAppointHeroBox)request;
 					M2C_UseAppointHeroBox reply = new M2C_UseAppointHeroBox();
-					List<DB_ITEM_DATA> taken = Choose(player, req.AppointHeroBoxID, (byte)_ITEMDATA_.Type.APPOINT_HERO_BOX, req.ChoiceHeroID);
-					if (taken == null || _HERODATA_.GetData(req.ChoiceHeroID) == null)
+					List<DB_ITEM_DATA> taken = _HERODATA_.GetData(req.ChoiceHeroID) == null ? null : Choose(player, req.AppointHeroBoxID, (byte)_ITEMDATA_.Type.APPOINT_HERO_BOX, req.ChoiceHeroID);
+					if (taken == null)
 						reply.cType = (byte)C2M_UseAppointHeroBox.AppointItemBoxType.F_NOT_ITEMS;
 					else
 						reply.heroData = new DB_HERO_DATA[] { ShopsMailFriends.GiveHero(player, req.ChoiceHeroID) };
