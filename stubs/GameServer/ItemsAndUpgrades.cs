@@ -26,6 +26,7 @@ namespace GameServerStandIn
 			if (player == null || Array.IndexOf(s_Requests, request.ID) < 0)
 				return null;
 			HeroesAndItems.LoadTables();
+			LoadServerTables();
 			switch (request.ID)
 			{
 			case ProtocolID.C2M_SmithEquip2:
@@ -50,23 +51,23 @@ namespace GameServerStandIn
 					// (result 0; the client reads 1 as a refusal).
 					C2M_InjectionItem req = (C2M_InjectionItem)request;
 					M2C_InjectionItem reply = new M2C_InjectionItem();
-					TechBonus bonus = _WORKSHOPDATA_.GetTechBonus(player.Techs.ToArray());
 					_ITEMDATA_ data = Spend(player, req.lItemUniqueID, req.iInjectionNum, d => d.iInjectExp > 0);
 					if (data == null)
 						reply.cResult = 1;
 					else
-						player.MeltingPotExp = Math.Min(player.MeltingPotExp + (int)(data.iInjectExp * req.iInjectionNum * (1 + bonus.fMeltingPotChangeExpAdd)), HeroesAndItems.MeltingPotMax + (int)bonus.fMeltingPotMaxAdd);
+						HeroesAndItems.AddPotExp(player, data.iInjectExp * req.iInjectionNum);
 					reply.aAccResData = HeroesAndStages.AccResData(player);
 					reply.UpdateItem = player.Items.ToArray();
 					return reply;
 				}
 			case ProtocolID.C2M_UseAppointItemBox:
 				{
-					// A choose-one box: one box gives the item chosen among its special item row's.
+					// A choose-one box: one box gives the item chosen among its special item row's
+					// (a choice with no item row is refused with the box kept).
 					C2M_UseAppointItemBox req = (C2M_UseAppointItemBox)request;
 					M2C_UseAppointItemBox reply = new M2C_UseAppointItemBox();
-					List<DB_ITEM_DATA> taken = Choose(player, req.AppointItemBoxID, (byte)_ITEMDATA_.Type.APPOINT_ITEM_BOX, req.ChoiceItemID);
-					if (taken == null || _ITEMDATA_.GetData(req.ChoiceItemID) == null)
+					List<DB_ITEM_DATA> taken = _ITEMDATA_.GetData(req.ChoiceItemID) == null ? null : Choose(player, req.AppointItemBoxID, (byte)_ITEMDATA_.Type.APPOINT_ITEM_BOX, req.ChoiceItemID);
+					if (taken == null)
 						reply.cType = (byte)C2M_UseAppointItemBox.AppointItemBoxType.F_NOT_ITEMS;
 					else
 						taken.Add(HeroesAndStages.GiveItem(player, req.ChoiceItemID, 1));
@@ -161,7 +162,6 @@ namespace GameServerStandIn
 					M2C_LoadEquipBuffData reply = new M2C_LoadEquipBuffData();
 					DB_ITEM_DATA box = player.Items.Find(i => i.lUniqID == ((C2M_LoadEquipBuffData)request).lItemUniqueID);
 					_ITEMDATA_ data = box == null ? null : _ITEMDATA_.GetData(box.uXID);
-					LoadServerTables();
 					if (data == null || data.cType != (byte)_ITEMDATA_.Type.APPOINT_SKILLBALL_BOX)
 						reply.result = (byte)M2C_LoadEquipBuffData.Result.DATA_ERROR;
 					else
@@ -174,7 +174,6 @@ namespace GameServerStandIn
 					C2M_GetSkillBall req = (C2M_GetSkillBall)request;
 					M2C_GetSkillBall reply = new M2C_GetSkillBall();
 					_ITEMDATA_ data = _ITEMDATA_.GetData(req.uItemID);
-					LoadServerTables();
 					_DRAWEQUIPBUFF_ row = _DRAWEQUIPBUFF_.GetData(req.uGetSkillDataID);
 					DB_EQUIP_BUFF_DATA buff = row == null ? null : _DRAWEQUIPBUFF_.GetBuffAttribute(row.id);
 					if (data == null || data.cType != (byte)_ITEMDATA_.Type.APPOINT_SKILLBALL_BOX || buff == null || row.cGroup > data.nSPVal
@@ -190,11 +189,12 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_UseAppointHeroBox:
 				{
-					// A choose-one hero box: one box gives the hero chosen among its special item row's.
+					// A choose-one hero box: one box gives the hero chosen among its special item row's
+					// (a choice with no hero row is refused with the box kept).
 					C2M_UseAppointHeroBox req = (C2M_UseAppointHeroBox)request;
 					M2C_UseAppointHeroBox reply = new M2C_UseAppointHeroBox();
-					List<DB_ITEM_DATA> taken = Choose(player, req.AppointHeroBoxID, (byte)_ITEMDATA_.Type.APPOINT_HERO_BOX, req.ChoiceHeroID);
-					if (taken == null || _HERODATA_.GetData(req.ChoiceHeroID) == null)
+					List<DB_ITEM_DATA> taken = _HERODATA_.GetData(req.ChoiceHeroID) == null ? null : Choose(player, req.AppointHeroBoxID, (byte)_ITEMDATA_.Type.APPOINT_HERO_BOX, req.ChoiceHeroID);
+					if (taken == null)
 						reply.cType = (byte)C2M_UseAppointHeroBox.AppointItemBoxType.F_NOT_ITEMS;
 					else
 						reply.heroData = new DB_HERO_DATA[] { ShopsMailFriends.GiveHero(player, req.ChoiceHeroID) };
@@ -286,7 +286,6 @@ namespace GameServerStandIn
 
 		static _EXPLODEDATA_ Explosion(DB_HERO_DATA hero)
 		{
-			LoadServerTables();
 			return _EXPLODEDATA_.GetThisLevelData(hero.uXID, hero.nLevel);
 		}
 
@@ -303,7 +302,6 @@ namespace GameServerStandIn
 			DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lUniqueID);
 			DB_EQUIP_BUFF_DATA old = Buff(hero, req.cType);
 			uint stone = req.cGroup == 1 ? 1028u : req.cGroup == 2 ? 1027u : 0u;
-			LoadServerTables();
 			DB_EQUIP_BUFF_DATA drawn = _DRAWEQUIPBUFF_.GetBuffAttribute(_DRAWEQUIPBUFF_.GetDrawBuffID(req.cType, req.cGroup));
 			if (hero == null)
 				reply.result = (byte)M2C_DrawEquipBuff.Result.DATA_ERROR;	// note 7622, no such hero
@@ -397,13 +395,9 @@ namespace GameServerStandIn
 		// A skill ball of its own (each carries its buff), the item the library names for the buff.
 		static void GiveBall(Player player, DB_EQUIP_BUFF_DATA buff)
 		{
-			DB_ITEM_DATA ball = new DB_ITEM_DATA();
-			ball.lUniqID = System.Threading.Interlocked.Increment(ref HeroesAndStages.s_NextItemID);
-			ball.lAccID = player.LoginID;
-			ball.uXID = TransData.GetSkillBallID(buff);
+			DB_ITEM_DATA ball = HeroesAndStages.NewItem(player, TransData.GetSkillBallID(buff));
 			ball.uNum = 1;
 			ball.aBuffdata = buff;
-			player.Items.Add(ball);
 		}
 
 		// A draw table row as the skill ball box lists it: chance and scale in percent (SP in points), turns.
