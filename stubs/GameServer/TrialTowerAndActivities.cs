@@ -100,7 +100,7 @@ namespace GameServerStandIn
 						M2C_GetActivityAccItem reply = new M2C_GetActivityAccItem { act_id = req.act_id };
 						XmlElement tiers = ActivityRow(req.act_id, TELRELIN.GameData._ACTIVITYDATA_.Type.INTEGRAL_BONUS);
 						int tier = req.want_id + 1;
-						XmlElement reward = tiers == null ? null : Row("specialitem", (uint)Int(tiers, "bonus" + tier));
+						XmlElement reward = tiers == null ? null : HeroesAndStages.Row("specialitem.xml", (uint)Int(tiers, "bonus" + tier));
 						DB_ACTIVITY_DATA mine = Play(player).Activities.ContainsKey(req.act_id) ? Activity(player, req.act_id) : null;
 						if (reward == null || req.want_id < 0)
 							reply.bResult = 2;
@@ -113,9 +113,8 @@ namespace GameServerStandIn
 						else
 						{
 							mine.flag |= 1L << req.want_id;
-							GiveSpecialItem(player, reward);
+							reply.itemID = GiveBox(player, (uint)Int(tiers, "bonus" + tier));
 							reply.cActivityData = mine;
-							reply.itemID = (uint)Int(tiers, "bonus" + tier);
 							reply.aAllItems = player.Items.ToArray();
 						}
 						return reply;
@@ -202,7 +201,7 @@ namespace GameServerStandIn
 		{
 			tower = Tower(player, spMapID);
 			XmlElement range = Table("challenge").Values.FirstOrDefault(r => Int(r, "sp_mapid") == spMapID && Int(r, "type") == (everyone ? 9 : 6));
-			XmlElement reward = Row("specialitem", itemID);
+			XmlElement reward = HeroesAndStages.Row("specialitem.xml", itemID);
 			if (range == null || reward == null || itemID < Int(range, "outpost1") || itemID > Int(range, "outpost2"))
 				return (byte)M2C_GetChallengeAccItem.RESULT.DATA_ERROR;
 			uint bit = 1u << (int)(itemID - Int(range, "outpost1"));
@@ -215,18 +214,8 @@ namespace GameServerStandIn
 				tower.uAllStarGetflag |= bit;
 			else
 				tower.uGetflag |= bit;
-			GiveSpecialItem(player, reward);
+			GiveBox(player, itemID);
 			return (byte)M2C_GetChallengeAccItem.RESULT.SUCCESS;
-		}
-
-		// One of each item that a special item holds.
-		static void GiveSpecialItem(Player player, XmlElement special)
-		{
-			for (int i = 1; i <= 5; i++)
-			{
-				if (Int(special, "item" + i) > 0)
-					HeroesAndStages.GiveItem(player, (uint)Int(special, "item" + i), 1);
-			}
 		}
 
 		// The won tower map's cleared bit and the stars of the conditions its battle met, replayed from the
