@@ -224,16 +224,12 @@ namespace GameServerStandIn
 		{
 			if (fight == null)
 				return TOWER_CLEARED;
-			HeroesAndItems.LoadTables();
-			DB_HERO_DATA[] team = fight.cPlayerHeros;
-			CHero[] heroes = Enumerable.Range(0, team.Length).Where(i => team[i] != null && team[i].lUniqID != 0)
-				.Select(i => new CHero(team[i], TELRELIN.GameData._WORKSHOPDATA_.GetTechBonus(fight.uPlayerTechDataIDs), i, BattleCalc.TeamIndex(false))).ToArray();
+			CHero[] heroes = Heroes(fight.cPlayerHeros, fight.uPlayerTechDataIDs);
 			BattleCalc battle = new BattleCalc();
 			int flags = TOWER_CLEARED;
 			if (battle.StartChallengeBattle(fight.nSeed, fight.aChallengeMapData, heroes))
 			{
-				foreach (TeamCmdVerify c in commands ?? new TeamCmdVerify[0])
-					battle.TeamAction(new TeamCmd((BattleCmd)c.cBCmd, c.cActTeam, (TELRELIN.GameData.CTeamPos)c.cActTeamPos, c.cTargetTeam, (TELRELIN.GameData.CTeamPos)c.cTargetTeamPos, c.bubbleIndex));
+				Replay(battle, commands);
 				bool[] met = { BattleCalc.m_ChallengeCondition1, BattleCalc.m_ChallengeCondition2, BattleCalc.m_ChallengeCondition3 };
 				for (int i = 0; i < met.Length; i++)
 					flags |= met[i] ? s_TowerStars[i] : 0;
