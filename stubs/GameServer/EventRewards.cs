@@ -67,11 +67,17 @@ namespace GameServerStandIn
 						else
 						{
 							box = GiveBox(player, (uint)(guild ? play.Boss.iGetGuildRankflag : play.Boss.iGetRankflag));
+							// Taken: its flag holds no box any more, as BossRanks now reckons it.
 							if (guild)
+							{
 								play.GuildRankTaken = true;
+								play.Boss.iGetGuildRankflag = 0;
+							}
 							else
+							{
 								play.BossRankTaken = true;
-							BossRanks(play, mine, events);
+								play.Boss.iGetRankflag = 0;
+							}
 						}
 						if (guild)
 							return new M2C_GetBossFightGuildRankReward { bResult = result, guilditemID = box, aBossData = play.Boss ?? new DB_BOSSFIGHT_DATA(), aAllItems = player.Items.ToArray() };
@@ -164,7 +170,7 @@ namespace GameServerStandIn
 						{
 							reply.personitemID = GiveBox(player, (uint)wall.iGetRankflag);
 							play.WallRankTaken = true;
-							WallRank(play, events);
+							wall.iGetRankflag = 0;
 						}
 						reply.aAllItems = player.Items.ToArray();
 						return reply;
@@ -257,7 +263,7 @@ namespace GameServerStandIn
 						{
 							reply.itemID = GiveBox(player, (uint)bonus);
 							play.RallyRankTaken = true;
-							RallyRank(play, events);
+							points.iPlace = 0;
 						}
 						reply.aAllItems = player.Items.ToArray();
 						return reply;
