@@ -70,8 +70,7 @@ namespace GameServerStandIn
 							return reply;
 						}
 						reply.cMyAcrivityData = Activity(player, req.uActivityID);
-						int total = reply.cMyAcrivityData.totalpoints;
-						reply.nRank = total == 0 ? 0 : 1 + s_Events.Values.Count(p => p.Activities.ContainsKey(req.uActivityID) && p.Activities[req.uActivityID].totalpoints > total);
+						reply.nRank = Rank(Play(player), p => p.Activities.ContainsKey(req.uActivityID) ? p.Activities[req.uActivityID].totalpoints : (long?)null);
 						return reply;
 					}
 				case ProtocolID.C2M_GetActivityPointBox:
