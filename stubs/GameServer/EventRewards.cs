@@ -34,19 +34,18 @@ namespace GameServerStandIn
 				return null;
 			lock (s_Guilds)
 			{
-				EventPlay play = Play(player);
-				Guild mine = s_Guilds.Find(g => g.Members.Contains(player.LoginID));
-				M2C_GetBasicEventData events = BasicEventData(player);
 				switch (request.ID)
 				{
 				case ProtocolID.C2M_BuyBossAP:
 					{
+						EventPlay play = Play(player);
 						byte result = play.Boss != null ? BuyAP(player, BOSS_AP, BOSS_AP_ITEM, ref play.Boss.lApTime) : (byte)1;
 						return new M2C_BuyBossAP { bResult = result, cBossData = play.Boss ?? new DB_BOSSFIGHT_DATA(), aAllItems = player.Items.ToArray(), cPointsData = HeroesAndStages.PointsData(player) };
 					}
 				case ProtocolID.C2M_GetBossReport:
 					{
 						// The fights the player fought, each with the blows it dealt.
+						EventPlay play = Play(player);
 						M2C_GetBossReport reply = new M2C_GetBossReport();
 						reply.cResult = (byte)(play.BossReports.Count == 0 ? M2C_GetBossReport.RESULT.NOREPORT : M2C_GetBossReport.RESULT.SUCCESS);
 						reply.BossReport = play.BossReports.ToArray();
@@ -56,6 +55,9 @@ namespace GameServerStandIn
 				case ProtocolID.C2M_GetBossFightGuildRankReward:
 					{
 						// The reward of the rank the player (or its guild) holds, once the fight is over.
+						EventPlay play = Play(player);
+						Guild mine = s_Guilds.Find(g => g.Members.Contains(player.LoginID));
+						M2C_GetBasicEventData events = BasicEventData(player);
 						bool guild = request.ID == ProtocolID.C2M_GetBossFightGuildRankReward;
 						BossRanks(play, mine, events);
 						byte result = 0;
@@ -86,6 +88,8 @@ namespace GameServerStandIn
 				case ProtocolID.C2M_BossFightForHelp:
 					{
 						// The player's own boss, still alive, is shown to its guild's members.
+						EventPlay play = Play(player);
+						Guild mine = s_Guilds.Find(g => g.Members.Contains(player.LoginID));
 						M2C_BossFightForHelp reply = new M2C_BossFightForHelp();
 						if (play.Boss == null || play.Boss.iBossHP <= 0)
 							reply.cResult = (byte)M2C_BossFightForHelp.RESULT.BOSSDIE;
@@ -104,6 +108,7 @@ namespace GameServerStandIn
 				case ProtocolID.C2M_BossFightForFriendHelp:
 					{
 						// The friends the player may call to its boss.
+						EventPlay play = Play(player);
 						M2C_BossFightForFriendHelp reply = new M2C_BossFightForFriendHelp();
 						reply.cResult = (byte)(play.Boss != null && play.Boss.bISFriendHelp == 0 ? M2C_BossFightForFriendHelp.RESULT.SUCCESS : M2C_BossFightForFriendHelp.RESULT.ISSUPPORT);
 						if (reply.cResult == 0)
@@ -113,6 +118,7 @@ namespace GameServerStandIn
 				case ProtocolID.C2M_BossFightSendFriendHelp:
 					{
 						// The friends called see the player's boss among theirs (C2M_GetBossFightData).
+						EventPlay play = Play(player);
 						M2C_BossFightSendFriendHelp reply = new M2C_BossFightSendFriendHelp();
 						C2M_BossFightSendFriendHelp req = (C2M_BossFightSendFriendHelp)request;
 						if (play.Boss == null || play.Boss.bISFriendHelp == 1 || req.FriendData == null || req.FriendData.Length == 0)
@@ -159,6 +165,8 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_GetHitWallRankReward:
 					{
+						EventPlay play = Play(player);
+						M2C_GetBasicEventData events = BasicEventData(player);
 						DB_HITWALL_DATA wall = Wall(player);
 						WallRank(play, events);
 						M2C_GetHitWallRankReward reply = new M2C_GetHitWallRankReward { aHitWallData = wall };
@@ -211,6 +219,7 @@ namespace GameServerStandIn
 				case ProtocolID.C2M_HitWallBuySkillPoint:
 					{
 						// Skill points bought with points, as many as the schedule's limit leaves (SkillAssignWnd.SetBuyData).
+						M2C_GetBasicEventData events = BasicEventData(player);
 						int num = ((C2M_HitWallBuySkillPoint)request).num;
 						DB_HITWALL_DATA wall = Wall(player);
 						int canBuy = events.aHitWallSchdule.iLimitPoint - 2 - wall.iTotalPoint + wall.bPlayOneFlag + wall.bEnterFlag;
@@ -231,6 +240,7 @@ namespace GameServerStandIn
 				case ProtocolID.C2M_GetPointCollectionAccItem:
 					{
 						// A reward of the points gathered, once each: the want_id-th target of the rally's points row.
+						M2C_GetBasicEventData events = BasicEventData(player);
 						int want = ((C2M_GetPointCollectionAccItem)request).want_id;
 						DB_POINT_COLLECTION_DATA points = Points(player);
 						XmlElement row = RallyRow(events, RALLY_POINT_ROW);
@@ -249,6 +259,8 @@ namespace GameServerStandIn
 				case ProtocolID.C2M_GetPointCollectionRankReward:
 					{
 						// The reward of the place the player ended in: the first of the rank row's targets that reaches it.
+						EventPlay play = Play(player);
+						M2C_GetBasicEventData events = BasicEventData(player);
 						DB_POINT_COLLECTION_DATA points = Points(player);
 						RallyRank(play, events);
 						XmlElement row = RallyRow(events, RALLY_RANK_ROW);
