@@ -744,13 +744,13 @@ namespace GameServerStandIn
 						EventPlay play = Play(player);
 						play.Attackers = req.lHeroIDs ?? new long[0];
 						List<DB_POINT_COLLECTION_HERO> defenders = new List<DB_POINT_COLLECTION_HERO>();
-						List<Player> others = players.All().FindAll(o => o != player && !Array.TrueForAll(Team(o, new long[] { o.Party.lMain1, o.Party.lMain3, o.Party.lMain2, o.Party.lMain4 }), h => h.lUniqID == 0));
+						List<Player> others = players.All().FindAll(o => o != player && !Array.TrueForAll(PartyTeam(o), h => h.lUniqID == 0));
 						if (others.Count == 0)
 							others.Add(player);
 						while (defenders.Count < 3)
 						{
 							Player other = others[defenders.Count % others.Count];
-							DB_HERO_DATA[] team = Team(other, new long[] { other.Party.lMain1, other.Party.lMain3, other.Party.lMain2, other.Party.lMain4 });
+							DB_HERO_DATA[] team = PartyTeam(other);
 							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = defenders.Count + 1, iStrength = Strength(team, TechIDs(s_Guilds.Find(g => g.Members.Contains(other.LoginID)), other)),
 								cHeroData_UF = team[0], cHeroData_UB = team[1], cHeroData_DF = team[2], cHeroData_DB = team[3] });
 						}
@@ -775,9 +775,9 @@ namespace GameServerStandIn
 							return reply;
 						}
 						play.Defender = req.selete_id;
-						play.DefenderStrength = Strength(Team(defender, new long[] { defender.Party.lMain1, defender.Party.lMain3, defender.Party.lMain2, defender.Party.lMain4 }), TechIDs(s_Guilds.Find(g => g.Members.Contains(defender.LoginID)), defender));
+						DB_HERO_DATA[] theirs = PartyTeam(defender);
+						play.DefenderStrength = Strength(theirs, TechIDs(s_Guilds.Find(g => g.Members.Contains(defender.LoginID)), defender));
 						DB_HERO_DATA[] mineTeam = Team(player, play.Attackers);
-						DB_HERO_DATA[] theirs = Team(defender, new long[] { defender.Party.lMain1, defender.Party.lMain3, defender.Party.lMain2, defender.Party.lMain4 });
 						reply.selete_id = req.selete_id;
 						reply.nSeed = s_Random.Next(1, int.MaxValue);
 						reply.uPlayerTechDataIDs = TechIDs(mine, player);
@@ -1533,6 +1533,12 @@ namespace GameServerStandIn
 			for (int i = 0; i < heroes.Length; i++)
 				heroes[i] = (ids != null && i < ids.Length && ids[i] != 0 ? player.Heroes.Find(h => h.lUniqID == ids[i]) : null) ?? new DB_HERO_DATA();
 			return heroes;
+		}
+
+		// The player's party as a battle team: its four main heroes at the places the point rally shows them.
+		static DB_HERO_DATA[] PartyTeam(Player player)
+		{
+			return Team(player, new long[] { player.Party.lMain1, player.Party.lMain3, player.Party.lMain2, player.Party.lMain4 });
 		}
 
 		static uint[] TechIDs(Guild guild, Player player)
