@@ -516,7 +516,7 @@ namespace GameServerStandIn
 					{
 						M2C_UpdateQuest reply = new M2C_UpdateQuest();
 						reply.update_type = ((C2M_UpdateQuest)request).update_type;
-						reply.UpdateQuestData = new List<DB_QUEST_DATA>(Quests(player).Values).ToArray();
+						reply.UpdateQuestData = QuestDatas(player);
 						reply.BKEventData = AdventuresAndPrincess.AccountEvents(player);
 						return reply;
 					}
@@ -549,7 +549,7 @@ namespace GameServerStandIn
 							return reply;
 						}
 						reply.pRewardString = rewards;
-						reply.UpdateQuestData = new List<DB_QUEST_DATA>(Quests(player).Values).ToArray();
+						reply.UpdateQuestData = QuestDatas(player);
 						reply.accResData = HeroesAndStages.AccResData(player);
 						reply.aPointsData = HeroesAndStages.PointsData(player);
 						reply.UpdateItem = player.Items.ToArray();
