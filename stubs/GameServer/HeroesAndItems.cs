@@ -131,24 +131,11 @@ namespace GameServerStandIn
 				{
 					C2M_RankUp req = (C2M_RankUp)request;
 					M2C_RankUp reply = new M2C_RankUp();
-					DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lRankUpHeroUID);
-					_HERODATA_ data = hero == null ? null : _HERODATA_.GetData(hero.uXID);
 					// The price is waived until the rank-up lesson is done, as the window shows it.
 					int cost = (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) == 0 ? 0 : C2M_RankUp.COST_MONEY;
-					if (data == null)
-						reply.cType = (byte)C2M_RankUp.RankUpType.F_NO_HERO;
-					else if (data.uRankUp == 0 || _HERODATA_.GetData(data.uRankUp) == null)
-						reply.cType = (byte)C2M_RankUp.RankUpType.F_CANT_RANKUP;
-					else if (player.Money < cost)
-						reply.cType = (byte)C2M_RankUp.RankUpType.F_NOT_ENOUGH_MONEY;
-					else if (TakeItems(player, data.uRankUpItems, data.nRankUpItemNum) == null)
-						reply.cType = (byte)C2M_RankUp.RankUpType.F_NOT_ENOUGH_ITEMS;
-					else
-					{
-						player.Money -= cost;
-						hero.uXID = data.uRankUp;
-						reply.cType = (byte)C2M_RankUp.RankUpType.Success;
-					}
+					DB_HERO_DATA hero;
+					List<DB_ITEM_DATA> taken;
+					reply.cType = RankUp(player, req.lRankUpHeroUID, cost, out hero, out taken);
 					reply.HeroDBdata = hero ?? new DB_HERO_DATA();
 					reply.accResData = HeroesAndStages.AccResData(player);
 					reply.itemData = player.Items.ToArray();
@@ -485,6 +472,27 @@ namespace GameServerStandIn
 				heroes.Add(hero);
 			}
 			return heroes.Count > 0 ? heroes : null;
+		}
+
+		// Ranks a hero of the player up at a price in money, with the items the hero's row asks (C2M_RankUp and
+		// C2M_BlessRankUp): the result as both name it, the hero (null when the player has none of that id) and
+		// the items taken (null unless it ranked up).
+		public static byte RankUp(Player player, long heroUID, int cost, out DB_HERO_DATA hero, out List<DB_ITEM_DATA> taken)
+		{
+			hero = player.Heroes.Find(h => h.lUniqID == heroUID);
+			_HERODATA_ data = hero == null ? null : _HERODATA_.GetData(hero.uXID);
+			taken = null;
+			if (data == null)
+				return (byte)C2M_RankUp.RankUpType.F_NO_HERO;
+			if (data.uRankUp == 0 || _HERODATA_.GetData(data.uRankUp) == null)
+				return (byte)C2M_RankUp.RankUpType.F_CANT_RANKUP;
+			if (cost < 0 || player.Money < cost)
+				return (byte)C2M_RankUp.RankUpType.F_NOT_ENOUGH_MONEY;
+			if ((taken = TakeItems(player, data.uRankUpItems, data.nRankUpItemNum)) == null)
+				return (byte)C2M_RankUp.RankUpType.F_NOT_ENOUGH_ITEMS;
+			player.Money -= cost;
+			hero.uXID = data.uRankUp;
+			return (byte)C2M_RankUp.RankUpType.Success;
 		}
 
 		// Takes nums[i] of each item ids[i] (id 0 takes nothing) and returns the changed items (a used-up

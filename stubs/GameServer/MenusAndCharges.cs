@@ -144,24 +144,11 @@ namespace GameServerStandIn
 		static M2C_BlessRankUp BlessRankUp(C2M_BlessRankUp req, Player player)
 		{
 			M2C_BlessRankUp reply = new M2C_BlessRankUp { itemData = new DB_ITEM_DATA() };
-			DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lRankUpHeroUID);
-			_HERODATA_ data = hero == null ? null : _HERODATA_.GetData(hero.uXID);
-			List<DB_ITEM_DATA> taken = null;
-			if (data == null)
-				reply.cType = (byte)C2M_BlessRankUp.RankUpType.F_NO_HERO;
-			else if (data.uRankUp == 0 || _HERODATA_.GetData(data.uRankUp) == null)
-				reply.cType = (byte)C2M_BlessRankUp.RankUpType.F_CANT_RANKUP;
-			else if (req.nCostMoney < 0 || player.Money < req.nCostMoney)
-				reply.cType = (byte)C2M_BlessRankUp.RankUpType.F_NOT_ENOUGH_MONEY;
-			else if ((taken = HeroesAndItems.TakeItems(player, data.uRankUpItems, data.nRankUpItemNum)) == null)
-				reply.cType = (byte)C2M_BlessRankUp.RankUpType.F_NOT_ENOUGH_ITEMS;
-			else
-			{
-				player.Money -= req.nCostMoney;
-				hero.uXID = data.uRankUp;
-				if (taken.Count > 0)
-					reply.itemData = taken[0];
-			}
+			DB_HERO_DATA hero;
+			List<DB_ITEM_DATA> taken;
+			reply.cType = HeroesAndItems.RankUp(player, req.lRankUpHeroUID, req.nCostMoney, out hero, out taken);
+			if (taken != null && taken.Count > 0)
+				reply.itemData = taken[0];
 			reply.HeroDBdata = hero ?? new DB_HERO_DATA();
 			reply.accResData = HeroesAndStages.AccResData(player);
 			return reply;
