@@ -70,8 +70,7 @@ namespace GameServerStandIn
 							return reply;
 						}
 						reply.cMyAcrivityData = Activity(player, req.uActivityID);
-						int total = reply.cMyAcrivityData.totalpoints;
-						reply.nRank = total == 0 ? 0 : 1 + s_Events.Values.Count(p => p.Activities.ContainsKey(req.uActivityID) && p.Activities[req.uActivityID].totalpoints > total);
+						reply.nRank = Rank(Play(player), p => p.Activities.ContainsKey(req.uActivityID) ? p.Activities[req.uActivityID].totalpoints : (long?)null);
 						return reply;
 					}
 				case ProtocolID.C2M_GetActivityPointBox:
@@ -100,7 +99,7 @@ namespace GameServerStandIn
 						M2C_GetActivityAccItem reply = new M2C_GetActivityAccItem { act_id = req.act_id };
 						XmlElement tiers = ActivityRow(req.act_id, TELRELIN.GameData._ACTIVITYDATA_.Type.INTEGRAL_BONUS);
 						int tier = req.want_id + 1;
-						XmlElement reward = tiers == null ? null : Row("specialitem", (uint)Int(tiers, "bonus" + tier));
+						XmlElement reward = tiers == null ? null : HeroesAndStages.Row("specialitem.xml", (uint)Int(tiers, "bonus" + tier));
 						DB_ACTIVITY_DATA mine = Play(player).Activities.ContainsKey(req.act_id) ? Activity(player, req.act_id) : null;
 						if (reward == null || req.want_id < 0)
 							reply.bResult = 2;
@@ -113,9 +112,8 @@ namespace GameServerStandIn
 						else
 						{
 							mine.flag |= 1L << req.want_id;
-							GiveSpecialItem(player, reward);
+							reply.itemID = GiveBox(player, (uint)Int(tiers, "bonus" + tier));
 							reply.cActivityData = mine;
-							reply.itemID = (uint)Int(tiers, "bonus" + tier);
 							reply.aAllItems = player.Items.ToArray();
 						}
 						return reply;
@@ -202,7 +200,7 @@ namespace GameServerStandIn
 		{
 			tower = Tower(player, spMapID);
 			XmlElement range = Table("challenge").Values.FirstOrDefault(r => Int(r, "sp_mapid") == spMapID && Int(r, "type") == (everyone ? 9 : 6));
-			XmlElement reward = Row("specialitem", itemID);
+			XmlElement reward = HeroesAndStages.Row("specialitem.xml", itemID);
 			if (range == null || reward == null || itemID < Int(range, "outpost1") || itemID > Int(range, "outpost2"))
 				return (byte)M2C_GetChallengeAccItem.RESULT.DATA_ERROR;
 			uint bit = 1u << (int)(itemID - Int(range, "outpost1"));
@@ -215,18 +213,8 @@ namespace GameServerStandIn
 				tower.uAllStarGetflag |= bit;
 			else
 				tower.uGetflag |= bit;
-			GiveSpecialItem(player, reward);
+			GiveBox(player, itemID);
 			return (byte)M2C_GetChallengeAccItem.RESULT.SUCCESS;
-		}
-
-		// One of each item that a special item holds.
-		static void GiveSpecialItem(Player player, XmlElement special)
-		{
-			for (int i = 1; i <= 5; i++)
-			{
-				if (Int(special, "item" + i) > 0)
-					HeroesAndStages.GiveItem(player, (uint)Int(special, "item" + i), 1);
-			}
 		}
 
 		// The won tower map's cleared bit and the stars of the conditions its battle met, replayed from the
@@ -235,16 +223,12 @@ namespace GameServerStandIn
 		{
 			if (fight == null)
 				return TOWER_CLEARED;
-			HeroesAndItems.LoadTables();
-			DB_HERO_DATA[] team = fight.cPlayerHeros;
-			CHero[] heroes = Enumerable.Range(0, team.Length).Where(i => team[i] != null && team[i].lUniqID != 0)
-				.Select(i => new CHero(team[i], TELRELIN.GameData._WORKSHOPDATA_.GetTechBonus(fight.uPlayerTechDataIDs), i, BattleCalc.TeamIndex(false))).ToArray();
+			CHero[] heroes = Heroes(fight.cPlayerHeros, fight.uPlayerTechDataIDs);
 			BattleCalc battle = new BattleCalc();
 			int flags = TOWER_CLEARED;
 			if (battle.StartChallengeBattle(fight.nSeed, fight.aChallengeMapData, heroes))
 			{
-				foreach (TeamCmdVerify c in commands ?? new TeamCmdVerify[0])
-					battle.TeamAction(new TeamCmd((BattleCmd)c.cBCmd, c.cActTeam, (TELRELIN.GameData.CTeamPos)c.cActTeamPos, c.cTargetTeam, (TELRELIN.GameData.CTeamPos)c.cTargetTeamPos, c.bubbleIndex));
+				Replay(battle, commands);
 				bool[] met = { BattleCalc.m_ChallengeCondition1, BattleCalc.m_ChallengeCondition2, BattleCalc.m_ChallengeCondition3 };
 				for (int i = 0; i < met.Length; i++)
 					flags |= met[i] ? s_TowerStars[i] : 0;
