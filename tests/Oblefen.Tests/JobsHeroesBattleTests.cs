@@ -364,7 +364,9 @@ namespace Oblefen.Tests
 			}
 			m_Client.RunFor(0.5);
 			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_Cancel);
-			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff.fProb == first.fProb && GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff.cBufftype == first.cBufftype, 10), "old buff kept");
+			// The server has taken the answer once it holds no replaced buff: a second draw of the same kind and odds as
+			// the first would otherwise pass the wait before the answer is sent.
+			Assert.True(m_Client.RunUntil(() => ServerPlayer().BuffReplaced == null && GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff.fProb == first.fProb && GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff.cBufftype == first.cBufftype, 10), "old buff kept");
 			Assert.Equal(first.fScale, ServerPlayer().Heroes.Find(h => h.lUniqID == hero.lUniqID).pWBuff.fScale);
 
 			uint ball = TransData.GetSkillBallID(first);
