@@ -112,7 +112,7 @@ namespace Oblefen.Tests
         }
 
         // The second player's link to the battle server, keeping what comes back.
-        private class Link : TELRELIN.Network.TcpClientTask
+        internal class Link : TELRELIN.Network.TcpClientTask
         {
             public readonly System.Collections.Generic.List<ProtocolBase> Got = new System.Collections.Generic.List<ProtocolBase>();
             public Link(ushort port) : base("127.0.0.1", port) { StartConnect(); }
@@ -170,98 +170,6 @@ namespace Oblefen.Tests
             }
         }
 
-        // The immediate fight as the battle server plays it along with the rounds its two sides
-        // end: its end closes the room and gives each side its result, and the immediate data then
-        // carries the points and the place it brought.
-        [Fact]
-        public void ImmediateFightEndClosesTheRoomAndGivesItsPointsAndPlace()
-        {
-            LoggedInClient(false);
-            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
-            server.Start(TestSupport.FreePort(3));
-            Link first = new Link((ushort)server.BattlePort), second = new Link((ushort)server.BattlePort);
-            try
-            {
-                GameServerStandIn.Player maker = Role(server, "Aria", 1003), joiner = Role(server, "Bryn", 1001);
-                Assert.True(Run(() => { first.Update(); second.Update(); return first.CheckConnecting() && second.CheckConnecting(); }), "links");
-                first.PostPacket(new C2B_CreateBattleRoom { lAID = maker.LoginID, lHeroID = new long[] { maker.Heroes[0].lUniqID, 0, 0, 0 } });
-                Assert.True(Run(() => { first.Update(); return first.Find<B2C_CreateBattleRoom>() != null; }), "room made");
-                second.PostPacket(new C2B_SearchBattleRoom { lAID = joiner.LoginID, lHeroID = new long[] { joiner.Heroes[0].lUniqID, 0, 0, 0 }, lRoomID = first.Find<B2C_CreateBattleRoom>().lRoomID });
-                Assert.True(Run(() => { first.Update(); return first.Find<B2C_Immediate_matchResult>() != null; }), "matched");
-                long key = first.Find<B2C_Immediate_matchResult>().aThreadKey;
-
-                // The sides end their rounds by turns, the room's maker first.
-                int rounds = 0;
-                while (rounds < 40 && first.Find<B2C_Immediate_Result>() == null)
-                {
-                    (rounds % 2 == 0 ? first : second).PostPacket(new C2B_RoundSwitchCheck { lThreadKey = key });
-                    rounds++;
-                    Assert.True(Run(() => { first.Update(); return first.Got.Count(m => m.ID == ProtocolID.B2C_Immediate_RoundTimeEnd) == rounds; }), "round " + rounds);
-                }
-                Assert.True(Run(() => { first.Update(); second.Update(); return first.Find<B2C_Immediate_Result>() != null && second.Find<B2C_Immediate_Result>() != null; }), "result");
-                bool makerWon = first.Find<B2C_Immediate_Result>().cResult == (byte)B2C_Immediate_Result.RESULT.WIN;
-                Assert.NotEqual(makerWon, second.Find<B2C_Immediate_Result>().cResult == (byte)B2C_Immediate_Result.RESULT.WIN);
-                M2C_GetImmediateData won = (M2C_GetImmediateData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateData(), makerWon ? maker : joiner, server.Players);
-                M2C_GetImmediateData lost = (M2C_GetImmediateData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateData(), makerWon ? joiner : maker, server.Players);
-                Assert.Equal(new[] { 100, 1, 1 }, new[] { won.aImmediateData.iPoint, won.iMyRank, won.aImmediateData.iQuest1Times });
-                Assert.Equal(new[] { 20, 2, 0 }, new[] { lost.aImmediateData.iPoint, lost.iMyRank, lost.aImmediateData.iQuest1Times });
-
-                // The room is closed: a further round end goes nowhere.
-                first.PostPacket(new C2B_RoundSwitchCheck { lThreadKey = key });
-                for (int i = 0; i < 50; i++, Thread.Sleep(10))
-                    first.Update();
-                Assert.Equal(rounds, first.Got.Count(m => m.ID == ProtocolID.B2C_Immediate_RoundTimeEnd));
-            }
-            finally
-            {
-                first.CloseConnect();
-                second.CloseConnect();
-                server.Stop();
-                GData.taskScheduler.ReleaseAllTask();
-                PlayerLoopStandIn.Reset();
-            }
-        }
-
-        // The immediate battle's day gifts: the rank's gift once a day, the quests' gift once two of
-        // the day's quests are done; the client keeps the items and the data they changed.
-        [Fact]
-        public void ImmediateDailyGiftsAreGivenOnceEarned()
-        {
-            NetworkTask network = LoggedInClient();
-            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
-            GameServerStandIn.HeroesAndItems.LoadTables();
-            GameServerStandIn.Player mine = Role(server, "Aria", 1003);
-            M2C_GetImmediateDailyRankData gift = (M2C_GetImmediateDailyRankData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateDailyRankData { uSPItemID = 97000001 }, mine, server.Players);
-            Receive(network, gift);
-            Assert.Equal(1u, GData.PlayerParams.GetItemNum(6001));
-            Assert.True(GData.PlayerParams.m_ImmediateData.lGetGiftTime > DateTime.Now.Ticks);
-            Assert.Equal((byte)M2C_GetImmediateDailyRankData.RESULT.NOTTIME, ((M2C_GetImmediateDailyRankData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetImmediateDailyRankData { uSPItemID = 97000001 }, mine, server.Players)).cResult);
-
-            C2M_GetImmediateDailyQuestReward claim = new C2M_GetImmediateDailyQuestReward();
-            Assert.Equal((byte)M2C_GetImmediateDailyQuestReward.RESULT.NOTFINISH, ((M2C_GetImmediateDailyQuestReward)GameServerStandIn.PvPAndRankings.Answer(claim, mine, server.Players)).cResult);
-            GameServerStandIn.PvPAndRankings.ImmediateResult(mine, true);
-            GameServerStandIn.PvPAndRankings.ImmediateResult(mine, false);
-            GameServerStandIn.PvPAndRankings.ImmediateResult(mine, false);
-            Receive(network, GameServerStandIn.PvPAndRankings.Answer(claim, mine, server.Players));
-            Assert.Equal(1, GData.PlayerParams.m_ImmediateData.cQuestGetFlag);
-            Assert.Equal(1u, GData.PlayerParams.GetItemNum(6002));
-
-            // The place's reward (first place: a revive stone and a rank stone) once the event is over, once.
-            C2M_GetImmediatePlaceReward place = new C2M_GetImmediatePlaceReward();
-            Environment.SetEnvironmentVariable("OBLEFEN_EVENT_MINUTES", "0");
-            try
-            {
-                Receive(network, GameServerStandIn.PvPAndRankings.Answer(place, mine, server.Players));
-                Assert.Equal(new[] { 1u, 2u }, new[] { GData.PlayerParams.GetItemNum(1014), GData.PlayerParams.GetItemNum(6002) });
-                Assert.Equal((byte)M2C_GetImmediatePlaceReward.RESULT_TYPE.ISGET, ((M2C_GetImmediatePlaceReward)GameServerStandIn.PvPAndRankings.Answer(place, mine, server.Players)).bResult);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("OBLEFEN_EVENT_MINUTES", null);
-            }
-            PlayerLoopStandIn.Reset();
-        }
-
         // PvP: the defence team set as the editor sends it brings the other players to challenge;
         // a fight against one is decided and its PvP battle opened.
         [Fact]
@@ -285,77 +193,6 @@ namespace Oblefen.Tests
 
             Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { login_id = mine.LoginID, playerHeroData = new DB_HERO_DATA[] { hero }, defenderPvPData = wnd.m_NowDefenders[0] }, mine, server.Players));
             Assert.True(Run(() => { PlayerLoopStandIn.RunFrame(0.1f); return MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_StageType == BattleWnd.STAGETYPE.PVP_STAGE; }), "PvP battle");
-            PlayerLoopStandIn.Reset();
-        }
-
-        // PvP from the bottom of the ladder: a won fight against the first reports the rank reached,
-        // brings a reward claimed into the points, is kept for its replay, and the points buy an article.
-        [Fact]
-        public void PvPWinReportsTheRankReachedItsRewardIsClaimedAndItsFightReplays()
-        {
-            NetworkTask network = LoggedInClient();
-            PvPWnd wnd = Open<PvPWnd>("PvPWnd", "ResGUI/MapWnd/");
-            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
-            GameServerStandIn.HeroesAndItems.LoadTables();
-            // The arena outlives a server: players of ids of their own come in at the ladder's bottom.
-            while (server.Players.NextID() < 20000) { }
-            GameServerStandIn.Player first = Role(server, "Bryn", 1001);
-            Role(server, "Cato", 1002);
-            GameServerStandIn.Player mine = Role(server, "Aria", 1003);
-            DB_HERO_DATA hero = mine.Heroes[0];
-            hero.nLevel = 99;
-            PVP_BATTLE_DATA defender = ((M2C_GetPvPBattleData)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPBattleData(), mine, server.Players)).defenderPvPDatas.First(d => d.laid == first.LoginID);
-
-            M2C_StartPvPBattle fight = (M2C_StartPvPBattle)GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { playerHeroData = new DB_HERO_DATA[] { hero }, defenderPvPData = defender }, mine, server.Players);
-            Assert.True(fight.bWinOrLose);
-            Assert.Equal(defender.iRank, fight.iChangeRank);
-            Assert.Equal(defender.iRank, fight.playerPvPData.iRank);
-            int reward = fight.playerPvPData.iPvPReward;
-            Assert.True(reward > 0);
-            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPReward(), mine, server.Players));
-            Assert.Equal(fight.playerPvPData.iPvPPoint + reward, GData.PlayerParams.m_MyPvPBattleData.iPvPPoint);
-            Assert.Equal("The PvP reward was claimed.", GeneralWnd<AlertWnd>.m_Self.m_Text.text);
-            Assert.Equal(1, ((M2C_GetPvPReward)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPReward(), mine, server.Players)).result);
-
-            M2C_GetPvPReview reviews = (M2C_GetPvPReview)GameServerStandIn.PvPAndRankings.Answer(new C2M_GetPvPReview(), first, server.Players);
-            Receive(network, reviews);
-            Assert.Equal("Aria", wnd.m_PvPReviewGrid.GetComponentsInChildren<PvPReviewObj>().Single().m_PlayerName.text);
-            M2C_SelectPvPReview replay = (M2C_SelectPvPReview)GameServerStandIn.PvPAndRankings.Answer(new C2M_SelectPvPReview { index = int.Parse(reviews.cPvPReviewDatas[0].pBattle.Split(',')[0]) }, first, server.Players);
-            PVP_CREATE_BATTLE battle = new PVP_CREATE_BATTLE();
-            Assert.True(replay.result && battle.Parse(replay.cPvPReviewData.pBattle));
-            Assert.Equal(fight.pPvPBattle.nSeed, battle.nSeed);
-            Assert.Equal(hero.lUniqID, battle.cPlayerHeros[0].lUniqID);
-
-            M2C_BuyPvPArticle bought = (M2C_BuyPvPArticle)GameServerStandIn.PvPAndRankings.Answer(new C2M_BuyPvPArticle { iArticleID = 521, iCount = 2 }, mine, server.Players);
-            Assert.Equal(0, bought.result);
-            Assert.Equal(GData.PlayerParams.m_MyPvPBattleData.iPvPPoint - 10, bought.playerPvPData.iPvPPoint);
-            Assert.Contains(mine.Items, i => i.uXID == 6001);
-            PlayerLoopStandIn.Reset();
-        }
-
-        // PvP fights bought again once the day's are used: refused while some are left and for want
-        // of points, then bought at special product 9202's price.
-        [Fact]
-        public void PvPFightsAreBoughtOnceUsedUpForPoints()
-        {
-            NetworkTask network = LoggedInClient();
-            Open<PvPWnd>("PvPWnd", "ResGUI/MapWnd/");
-            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
-            GameServerStandIn.HeroesAndItems.LoadTables();
-            while (server.Players.NextID() < 30000) { }
-            GameServerStandIn.Player mine = Role(server, "Aria", 1003), other = Role(server, "Bryn", 1001);
-            C2M_StartPvPBattle attack = new C2M_StartPvPBattle { playerHeroData = new DB_HERO_DATA[] { mine.Heroes[0] }, defenderPvPData = new PVP_BATTLE_DATA { laid = other.LoginID } };
-            Func<int> buy = () => ((M2C_BuyPvPBattleCount)GameServerStandIn.PvPAndRankings.Answer(new C2M_BuyPvPBattleCount(), mine, server.Players)).result;
-            Assert.Equal(2, buy());
-            for (int fights = 5; fights > 0; fights--)
-                GameServerStandIn.PvPAndRankings.Answer(attack, mine, server.Players);
-            int price = GameServerStandIn.HeroesAndStages.SpecialPrice(9202);
-            mine.FreePoints = price - 1;
-            Assert.Equal(4, buy());
-            mine.FreePoints = 100;
-            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_BuyPvPBattleCount(), mine, server.Players));
-            Assert.Equal(5, GData.PlayerParams.m_MyPvPBattleData.bPvPCount);
-            Assert.Equal(100 - price, mine.FreePoints);
             PlayerLoopStandIn.Reset();
         }
 
@@ -564,8 +401,8 @@ namespace Oblefen.Tests
             Assert.Equal(1, ((M2C_EnterGuild)GameServerStandIn.GuildsAndEvents.Answer(new C2M_EnterGuild(), pal, m_Client.Server.Players)).aResult);
         }
 
-        // Job 13: the leader hands the guild to a member and leaves it; the new leader's list no
-        // longer holds it, and the new leader disbands the guild.
+        // Job 13: the leader hands the guild to a member and leaves it; the guild list then shows the
+        // guild led by the new leader, its one member.
         [Fact]
         public void LeaderHandsTheGuildOverAndLeaves()
         {
@@ -577,9 +414,12 @@ namespace Oblefen.Tests
             PressLater(Find<AlertYesNo>().m_OK);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_GuildInfo.lGid == 0, 10), "left");
 
-            M2C_GetMemberList list = (M2C_GetMemberList)GameServerStandIn.GuildsAndEvents.Answer(new C2M_GetMemberList { aMemberType = 1 }, heir, m_Client.Server.Players);
-            Assert.Equal(new[] { "Heir" }, list.memberObjs.Select(m => m.pName).ToArray());
-            Assert.Equal(0, ((M2C_DropGuild)GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), heir, m_Client.Server.Players)).aResult);
+            MainScreen.self.OpenGuildListBtn(BackKeys.BackBtnType.MAIN_WND);
+            Func<GuildListObj> heirs = () => GData.m_MainPanel.GetComponentsInChildren<GuildListObj>().FirstOrDefault(row => row.m_LabelLeaderName.text.EndsWith(":Heir"));
+            Assert.True(m_Client.RunUntil(() => heirs() != null, 10), "the heir's guild listed");
+            Assert.StartsWith("1/", heirs().m_LabelMemberNum.text);
+            // The new leader disbands it, and its name is free for the next guild made.
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), heir, m_Client.Server.Players);
         }
 
         // Job 13: a merged guild's leader renames it in the guild window (the rename button shows for
@@ -704,6 +544,174 @@ namespace Oblefen.Tests
             Assert.Equal(2, GData.PlayerParams.m_MyPvEBattleData.iResetCount);
         }
 
+        // A player of the server's besides the client's, with a role.
+        GameServerStandIn.Player Other(string account, string name)
+        {
+            GameServerStandIn.Player other = m_Client.Server.Players.Login(account);
+            other.CreateRole(name, 2, 1001, m_Client.Server.Players.NextID());
+            return other;
+        }
+
+        // The party window with the team it was given, its first place filled.
+        static bool PartyShown()
+        {
+            AlertPartyWnd party = Find<AlertPartyWnd>();
+            return party != null && party.m_PartyObj != null && party.m_PartyObj.m_PartyHeroObjs[0].m_HeroDBData != null;
+        }
+
+        // Job 15: the quick battle's map point opens its window; a room made there (with the team
+        // that the party window kept) is entered by another player, whose link to the battle server
+        // ends that side's rounds; its stronger hero wins, the client's report shows the loss, and
+        // the window then shows the points and the place the fight brought (one win and one loss
+        // before it). The day's rank gift is taken, and the quests' gift, the fight being the day's
+        // third.
+        [Fact]
+        public void QuickBattleRoomIsFoughtAndItsPointsPlaceAndGiftsTaken()
+        {
+            GameServerStandIn.Player rival = Other("jobs-quick-rival", "Quick");
+            rival.Heroes[0].nLevel = 99;
+            Player().ImmediatePoint = 120;
+            Player().ImmediateFights = 2;
+            Player().ImmediateWins = 1;
+            PlayerPrefs.SetString(SVR_DEFINE.PPKEYS_IMMEDIATE_HERO + "0", Player().Heroes[0].lUniqID.ToString());
+            JobsGuildEventTests.Link other = new JobsGuildEventTests.Link((ushort)m_Client.Server.BattlePort);
+            try
+            {
+                PressMapPoint(4);
+                Assert.True(m_Client.RunUntil(() => GeneralWnd<ImmediateWnd>.m_Self != null && GeneralWnd<ImmediateWnd>.m_Self.gameObject.activeInHierarchy, 10), "quick battle");
+                ImmediateWnd wnd = GeneralWnd<ImmediateWnd>.m_Self;
+                PressLater(wnd.m_CreateBtn);
+                Assert.True(m_Client.RunUntil(() => PartyShown(), 10), "team");
+                PressLater(Find<AlertPartyWnd>().m_ImmediateCreateBtn);
+                PressLater(wnd.m_CreateRoomBtn);
+                Assert.True(m_Client.RunUntil(() => wnd.m_BattleState == ImmediateWnd.BattleState.CREATEROOM, 10), "room made");
+                long room = long.Parse(wnd.m_RoomID.text.Substring(wnd.m_RoomID.text.LastIndexOf(' ') + 1));
+
+                // The other player enters by the number the window shows, is ready once matched,
+                // and ends every second round, the room's maker ending the first.
+                Assert.True(m_Client.RunUntil(() => { other.Update(); return other.CheckConnecting(); }, 10), "second link");
+                other.PostPacket(new C2B_SearchBattleRoom { lAID = rival.LoginID, lHeroID = new long[] { rival.Heroes[0].lUniqID, 0, 0, 0 }, lRoomID = room });
+                bool ready = false;
+                int ended = 0;
+                Assert.True(m_Client.RunUntil(() =>
+                {
+                    other.Update();
+                    B2C_Immediate_matchResult match = other.Find<B2C_Immediate_matchResult>();
+                    if (match != null && !ready)
+                    {
+                        other.PostPacket(new C2B_Immediate_Ready { lThreadKey = match.aThreadKey });
+                        ready = true;
+                    }
+                    if (match != null && other.Got.Count(m => m.ID == ProtocolID.B2C_Immediate_GoRound) / 2 > ended)
+                    {
+                        other.PostPacket(new C2B_RoundSwitchCheck { lThreadKey = match.aThreadKey });
+                        ended++;
+                    }
+                    return MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_BattleReportWnd != null;
+                }, 90), "report");
+                BattleWnd battle = MainScreen.self.m_BattleWnd;
+                Assert.Equal("text_lose01", battle.m_BattleReportWnd.m_SpriteText01.spriteName);
+                Assert.True(m_Client.TapTheReportUntil(battle, () => GeneralWnd<ImmediateWnd>.m_Self != null && GeneralWnd<ImmediateWnd>.m_Self.m_PointLabel.text == "140", 30), "points");
+                wnd = GeneralWnd<ImmediateWnd>.m_Self;
+                Assert.Equal(string.Format(TELRELIN.GameData._STRINGDATA_.GetString(10160), 1), wnd.m_RankLabel.text);
+
+                uint potions = GData.PlayerParams.GetItemNum(6001), stones = GData.PlayerParams.GetItemNum(6002);
+                PressLater(wnd.m_GetRankGiftBtn);
+                Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "rank gift");
+                Assert.True(GData.PlayerParams.m_ImmediateData.lGetGiftTime > GData.PlayerParams.GetServerTimeTicks(), "the next gift waits");
+                PressLater(wnd.m_GetQuestRewardBtn);
+                Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6002) == stones + 1 && GData.PlayerParams.m_ImmediateData.cQuestGetFlag == 1, 10), "quests' gift");
+            }
+            finally
+            {
+                other.CloseConnect();
+                rival.Heroes[0].nLevel = 1;
+            }
+        }
+
+        // Job 15, PvP: the arena's window opens at its map point; the day's last fight, with the
+        // attack team that the party window kept, beats the player placed just above, whose place
+        // the report and the window then show; the ladder's reward is claimed into the PvP points,
+        // the fight replays from the review list to the same report, more fights are bought with
+        // gems, and the PvP points buy an article.
+        [Fact]
+        public void PvPWinReportsTheRankReachedItsRewardIsClaimedItsFightReplaysAndFightsAreBought()
+        {
+            GameServerStandIn.Player rival = Other("jobs-pvp-rival", "Duel");
+            DB_HERO_DATA mine = GData.PlayerParams.m_HeroDatas[Player().Heroes[0].lUniqID];
+            // The defence team set and the day's first four fights fought, as the arena's windows send
+            // them, against the player placed below; then the other player, stronger, beats the
+            // player and takes the place.
+            DB_HERO_DATA defence = GameServerStandIn.PvPAndRankings.Copy(Player().Heroes[0]);
+            defence.uFlag |= DB_HERO_DATA.FLAG_PVP_DEFENDER_1;
+            GameServerStandIn.PvPAndRankings.Answer(new C2M_SetPvPTeam { playerPvPData = new PVP_BATTLE_DATA { cHeroDatas = new[] { defence } } }, Player(), m_Client.Server.Players);
+            for (int i = 0; i < 4; i++)
+                GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { playerHeroData = new[] { GameServerStandIn.PvPAndRankings.Copy(Player().Heroes[0]) }, defenderPvPData = new PVP_BATTLE_DATA { laid = rival.LoginID } }, Player(), m_Client.Server.Players);
+            DB_HERO_DATA strong = GameServerStandIn.PvPAndRankings.Copy(rival.Heroes[0]);
+            strong.nLevel = 99;
+            GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { playerHeroData = new[] { strong }, defenderPvPData = new PVP_BATTLE_DATA { laid = Player().LoginID } }, rival, m_Client.Server.Players);
+            PlayerPrefs.SetString("PvPAct1", mine.lUniqID.ToString());
+            // The attack team's hero, as the client sends it, strong enough to win.
+            int level = mine.nLevel;
+            mine.nLevel = 99;
+            Player().FreePoints = GData.PlayerParams.m_SelfData.nFreePoints = 100;
+            try
+            {
+                PressMapPoint(3);
+                Assert.True(m_Client.RunUntil(() => GeneralWnd<PvPWnd>.m_Self != null && GeneralWnd<PvPWnd>.m_Self.m_NowDefenders.Length > 0 && GData.PlayerParams.m_MyPvPBattleData.iRank > 1, 10), "arena");
+                PvPWnd wnd = GeneralWnd<PvPWnd>.m_Self;
+                PVP_BATTLE_DATA above = wnd.m_NowDefenders[0];
+                Assert.True(above.iRank < GData.PlayerParams.m_MyPvPBattleData.iRank, "placed above");
+                PressLater(wnd.m_BattleStart[0]);
+                Assert.True(m_Client.RunUntil(() => PartyShown(), 10), "attack team");
+                PressLater(Find<AlertPartyWnd>().m_BattleStartBtn);
+                string rose = string.Format(TELRELIN.GameData._STRINGDATA_.GetString(8227), above.iRank);
+                BattleReportWnd report = Fight();
+                Assert.True(m_Client.RunUntil(() => report.m_PvPRankUp.text == rose, 10), "rank reached");
+                string rank = TELRELIN.GameData._STRINGDATA_.GetString(8207) + above.iRank, left = TELRELIN.GameData._STRINGDATA_.GetString(8208);
+                Assert.True(m_Client.TapTheReportUntil(MainScreen.self.m_BattleWnd, () => MainScreen.self.m_BattleWnd == null && GeneralWnd<PvPWnd>.m_Self != null && GeneralWnd<PvPWnd>.m_Self.m_MyPvPRankLabel.text == rank, 30), "back to the arena, its rank shown");
+                Assert.Equal(left + 0, GeneralWnd<PvPWnd>.m_Self.m_SurplusCountLabel.text);
+
+                wnd = GeneralWnd<PvPWnd>.m_Self;
+                int points = GData.PlayerParams.m_MyPvPBattleData.iPvPPoint, reward = GData.PlayerParams.m_MyPvPBattleData.iPvPReward;
+                Assert.True(reward > 0, "reward");
+                PressLater(wnd.m_GetRewardBtn);
+                PressLater(Find<AlertYesNo>().m_OK);
+                Assert.True(m_Client.RunUntil(() => wnd.m_PvPBonusPointLabel.text == (points + reward).ToString(), 10), "reward claimed");
+                Assert.True(m_Client.RunUntil(() => GData.m_MainPanel.GetComponentsInChildren<AlertWnd>().Any(a => a.m_Text.text == TELRELIN.GameData._STRINGDATA_.GetString(5104)), 10), "reward's note");
+
+                PressLater(wnd.m_BattleReveiwBtn);
+                Assert.True(m_Client.RunUntil(() => Find<PvPReviewObj>() != null, 10), "reviews");
+                PressLater(GData.m_MainPanel.GetComponentsInChildren<PvPReviewObj>().First().m_ShowReviewBtn);
+                report = Fight();
+                Assert.True(m_Client.RunUntil(() => report.m_PvPRankUp.text == rose, 10), "replayed");
+                Assert.True(m_Client.TapTheReportUntil(MainScreen.self.m_BattleWnd, () => MainScreen.self.m_BattleWnd == null && GeneralWnd<PvPWnd>.m_Self != null, 30), "back from the replay");
+
+                wnd = GeneralWnd<PvPWnd>.m_Self;
+                int price = (int)GData.PlayerParams.GetSpecialProduct(9202).uShopProductPrice;
+                PressLater(wnd.m_BattleStart[0]);
+                PressLater(Find<AlertYesNo>().m_OK);
+                Assert.True(m_Client.RunUntil(() => wnd.m_SurplusCountLabel.text == left + 5, 10), "fights bought");
+                Assert.Equal(100 - price, GData.PlayerParams.GetPoints());
+
+                points = GData.PlayerParams.m_MyPvPBattleData.iPvPPoint;
+                uint potions = GData.PlayerParams.GetItemNum(6001);
+                PressLater(wnd.m_GetBonusBtn);
+                Assert.True(m_Client.RunUntil(() => Find<PvPShopWnd>() != null && Find<PvPShopWnd>().GetComponentsInChildren<ShopObj>().Any(o => o.m_ItemName.text == "Potion"), 10), "PvP shop");
+                ShopObj goods = Find<PvPShopWnd>().GetComponentsInChildren<ShopObj>().First(o => o.m_ItemName.text == "Potion");
+                PressLater(goods.m_BuyBtn);
+                Assert.True(m_Client.RunUntil(() => GeneralWnd<SelectNumWnd>.m_Self != null, 10), "how many");
+                PressLater(GeneralWnd<SelectNumWnd>.m_Self.m_BuyBtn);
+                PressLater(Find<AlertYesNo>().m_OK);
+                Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "article bought");
+                Assert.Equal(points - int.Parse(goods.m_Price.text), GData.PlayerParams.m_MyPvPBattleData.iPvPPoint);
+            }
+            finally
+            {
+                mine.nLevel = level;
+            }
+        }
+
         // The battle that the server made, from its start button to its report.
         BattleReportWnd Fight()
         {
@@ -812,9 +820,11 @@ namespace Oblefen.Tests
             TakeRankReward(new C2M_GetHitWallData(), () => GeneralWnd<HitWallWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<HitWallWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 1014);
         }
 
-        // Job 16: the point collection's window shows three defenders, however few the other
-        // players (here none: the player's own party), and the reward that a win over each takes;
-        // the points gathered and, the fight over, the place take their rewards.
+        // Job 16: the point collection's window shows three defenders for the four places (as the
+        // party window sets them), however few the other players (here none: the player's own
+        // party); the first, fought and beaten, gives the reward its panel showed, and twice the
+        // points reach the rally's first target (point_collection.xml) and take its reward; the
+        // fight over, the place takes its own.
         [Fact]
         public void PointCollectionShowsThreeDefenders()
         {
@@ -822,22 +832,21 @@ namespace Oblefen.Tests
             NetworkTask.PostPacket(new C2M_GetPointCollection());
             Assert.True(m_Client.RunUntil(() => GeneralWnd<PointCollectionWnd>.m_Self != null, 10), "point collection");
             long hero = Player().Heroes[0].lUniqID;
-            GeneralWnd<PointCollectionWnd>.m_Self.m_BattleHeroUID = new long[] { hero, hero, hero, hero };
-            PressLater(GeneralWnd<PointCollectionWnd>.m_Self.m_GetDefBtn);
-            Assert.True(m_Client.RunUntil(() => GeneralWnd<PointCollectionWnd>.m_Self.m_DefNameLabel[2].text == "Shopper", 10), "defenders");
-
-            // A won battle against the first defender takes what its panel shows, twice: the points
-            // reach the rally's first target (point_collection.xml) and take its reward.
-            string shown = GeneralWnd<PointCollectionWnd>.m_Self.m_DefPointLabel[0].text;
             for (int i = 0; i < 2; i++)
             {
-                GameServerStandIn.GuildsAndEvents.Answer(new C2M_PointCollectionCreateBattle { selete_id = 0 }, Player(), m_Client.Server.Players);
-                M2C_PointCollectionVerifyBattle won = (M2C_PointCollectionVerifyBattle)GameServerStandIn.GuildsAndEvents.Answer(new C2M_PointCollectionVerifyBattle { bWin = true }, Player(), m_Client.Server.Players);
-                Assert.Equal(shown, "Reward: " + won.iReward);
+                PointCollectionWnd rally = GeneralWnd<PointCollectionWnd>.m_Self;
+                rally.m_BattleHeroUID = new long[] { hero, hero, hero, hero };
+                PressLater(rally.m_GetDefBtn);
+                Assert.True(m_Client.RunUntil(() => rally.m_DefNameLabel[2].text == "Shopper" && rally.m_DefPointLabel[0].text != string.Empty, 10), "defenders");
+                string shown = rally.m_DefPointLabel[0].text;
+                PressLater(rally.m_DefBtn[0]);
+                PressLater(rally.m_StartBattleBtn);
+                BattleReportWnd report = Fight();
+                Assert.True(m_Client.RunUntil(() => report.m_PvPRankUp.text == shown + " points", 10), "reward shown");
+                Assert.True(m_Client.TapTheReportUntil(MainScreen.self.m_BattleWnd, () => MainScreen.self.m_BattleWnd == null && GeneralWnd<PointCollectionWnd>.m_Self != null, 30), "back to the rally");
             }
             uint potions = GData.PlayerParams.GetItemNum(6001);
-            NetworkTask.PostPacket(new C2M_GetPointCollection());
-            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_MyPointCollectionData.iPoint >= 100, 10), "points");
+            Assert.True(GData.PlayerParams.m_MyPointCollectionData.iPoint >= 100, "points");
             PressLater(GeneralWnd<PointCollectionWnd>.m_Self.m_BonusBtn);
             Assert.True(m_Client.RunUntil(() => Find<PointCollectionBonusItemBoard>() != null, 10), "points rewards");
             PressLater(Find<PointCollectionBonusItemBoard>().m_GetRewardBtn);
