@@ -903,7 +903,7 @@ namespace Oblefen.Tests
 
             // Opened again, as the window reads the points it opens with.
             NetworkTask.PostPacket(new C2M_GetActivityData { uActivityID = 1 });
-            m_Client.RunFor(1);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<ActivityMapWnd>.m_Self != null && GeneralWnd<ActivityMapWnd>.m_Self.m_MyActivityPoint.text == GData.PlayerParams.m_MyActivityData[1].totalpoints.ToString(), 10), "opened with the points");
             int potions = (int)GData.PlayerParams.GetItemNum(6001);
             PressLater(GeneralWnd<ActivityMapWnd>.m_Self.m_ChangeBonusBtn);
             PressLater(GeneralWnd<ActivityMapWnd>.m_Self.m_OpenChangeBonusWnd);

@@ -562,11 +562,8 @@ namespace Oblefen.Tests
 			Console.SetOut(seen);
 			try
 			{
-				m_Client.RunFor(1.5);
-				m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
-				m_Client.RunFor(1.5);
-				m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
-				m_Client.RunFor(0.5);
+				NextGuideStep();
+				NextGuideStep();
 			}
 			finally
 			{
@@ -581,6 +578,16 @@ namespace Oblefen.Tests
 			GeneralWnd<PartyWnd>.DestroyWnd();
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
+		}
+
+		// The guide's next button, pressed once the step shown has played (NewHandWnd.CanNext), and
+		// frames until the guide has gone on to its next step or ended.
+		void NextGuideStep()
+		{
+			Assert.True(m_Client.RunUntil(() => NewHandWnd.m_Self.CanNext(), 10), "guide step played");
+			uint step = NewHandWnd.m_Self.m_uPlayIndex;
+			m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
+			Assert.True(m_Client.RunUntil(() => NewHandWnd.m_Self == null || NewHandWnd.m_Self.m_uPlayIndex != step, 10), "next guide step");
 		}
 
 		PartyHeroObj[] OpenPartyEditor()

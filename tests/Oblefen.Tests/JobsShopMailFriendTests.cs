@@ -361,14 +361,14 @@ namespace Oblefen.Tests
 			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
 			Assert.True(m_Client.RunUntil(() => CountObj.g_CountObjList.ContainsKey(CountObj.CountType.GIFT_BOX_MAIL), 10), "new mail badge");
 
-			m_Client.RunFor(0.5);
+			m_Client.WaitForTheClickThrottle();
 			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_MailBtn);
 			MailWnd mail = MainScreen.self.m_MailWnd;
 			Assert.True(m_Client.RunUntil(() => mail != null && Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye"), 10), "mail listed");
-			m_Client.RunFor(1);
+			m_Client.WaitForTheClickThrottle();
 			m_Client.Press(Array.Find(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye").gameObject);
 			Assert.True(m_Client.RunUntil(() => mail.m_MailRead.m_Title.text == "Bye", 10), "mail read");
-			m_Client.RunFor(0.5);
+			m_Client.WaitForTheClickThrottle();
 			m_Client.Press(mail.m_MailRead.m_Delete);
 			Assert.True(m_Client.RunUntil(() => !Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye" && m.lMailID != 0), 10), "mail deleted");
 		}
@@ -431,9 +431,7 @@ namespace Oblefen.Tests
 			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
 			m_Client.RunFor(0.5);
 			m_Client.Press(MainScreen.self.m_FriendWnd.m_CheckFriendBtn);
-			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(pal.LoginID), 10), "asked by Pal");
-			m_Client.RunFor(3.5);
-			m_Client.Press(MainScreen.self.m_FriendWnd.m_FriendObjList[pal.LoginID].m_Btn);
+			PressFriendRow(pal);
 			Assert.Equal("Accept", GeneralWnd<FriendDataTip>.m_Self.m_Btn2Labal.text);
 			m_Client.Press(GeneralWnd<FriendDataTip>.m_Self.m_DeleteFriendBtn);
 			Assert.True(m_Client.RunUntil(() => Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND, 10), "accepted");
@@ -451,12 +449,20 @@ namespace Oblefen.Tests
 			InviteRewardWnd.DestroyWnd();
 
 			MainScreen.self.m_FriendWnd.OpenFriendList(null);
-			m_Client.RunFor(3.5);
-			m_Client.Press(MainScreen.self.m_FriendWnd.m_FriendObjList[pal.LoginID].m_Btn);
+			PressFriendRow(pal);
 			PressAndConfirm(GeneralWnd<FriendDataTip>.m_Self.m_DeleteFriendBtn);
 			Assert.True(m_Client.RunUntil(() => Friend(pal) == null, 10), "removed");
 			Assert.Empty(GameServerStandIn.ShopsMailFriends.FriendDatas(pal));
 			Assert.False(MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(pal.LoginID));
+		}
+
+		// The other player's row in the friend window, pressed once it has come into view, when the
+		// window binds its button (FriendWnd.UpdateWidges).
+		void PressFriendRow(GameServerStandIn.Player other)
+		{
+			FriendObj row = null;
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.TryGetValue(other.LoginID, out row) && row.enabled, 10), "row of " + other.Name);
+			m_Client.Press(row.m_Btn);
 		}
 
 		void EnterInviteCode(string text)
@@ -487,8 +493,7 @@ namespace Oblefen.Tests
 			int link = GData.PlayerParams.m_SelfData.nLink;
 
 			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
-			m_Client.RunFor(3.5);
-			m_Client.Press(MainScreen.self.m_FriendWnd.m_FriendObjList[pal.LoginID].m_Btn);
+			PressFriendRow(pal);
 			m_Client.Press(GeneralWnd<FriendDataTip>.m_Self.m_SendFriendTicket);
 			Assert.True(m_Client.RunUntil(() => UnityEngine.Object.FindObjectOfType<AlertYesNo>() != null, 10), "which gift");
 			m_Client.RunFor(0.5);
@@ -524,7 +529,7 @@ namespace Oblefen.Tests
 		{
 			GameServerStandIn.Player stranger = OtherPlayer("jobs-stranger", "Stranger");
 			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
-			m_Client.RunFor(3.5);
+			m_Client.WaitForTheClickThrottle();
 			m_Client.Press(MainScreen.self.m_FriendWnd.m_SearchFriendBtn);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a candidate");
 
@@ -542,7 +547,7 @@ namespace Oblefen.Tests
 		{
 			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
 			FriendWnd wnd = MainScreen.self.m_FriendWnd;
-			m_Client.RunFor(3.5);
+			m_Client.WaitForTheClickThrottle();
 			m_Client.Press(wnd.m_OpenShareWndBtn);
 			m_Client.Press(wnd.m_ShareToTwitterBtn);
 			Assert.True(m_Client.RunUntil(() => Note() == TELRELIN.GameData._STRINGDATA_.GetString(5276), 10), "rewarded");
