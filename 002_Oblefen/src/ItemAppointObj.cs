@@ -83,8 +83,8 @@ public class ItemAppointObj : GeneralWnd<ItemAppointObj>
 	}
 
 	/// <summary>
-	/// Gives the part name for weapon or armor buffs; null data or any other type gives an empty
-	/// string.
+	/// Gives the target of the buff, as the other windows word it: one enemy for a weapon's, self
+	/// for an armor's; null data or any other type gives an empty string.
 	/// </summary>
 	public static void ToPartBuffData(EQUIP_BUFF_SPEC_DATA data,out string target)
 	{
@@ -94,10 +94,10 @@ public class ItemAppointObj : GeneralWnd<ItemAppointObj>
 					switch (data.cItemType)
 					{
 						case (byte)C2M_EquipItem.EQUIPTYPE.WEAPON:
-							target = _STRINGDATA_.GetString(4411);
+							target = _STRINGDATA_.GetString(4413);
 							break;
 						case (byte)C2M_EquipItem.EQUIPTYPE.ARMOR:
-							target = _STRINGDATA_.GetString(4413);
+							target = _STRINGDATA_.GetString(4411);
 							break;
 						default:
 							break;
