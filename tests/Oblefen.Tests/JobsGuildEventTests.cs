@@ -1023,28 +1023,49 @@ namespace Oblefen.Tests
             Assert.Equal(money + 500, GData.PlayerParams.m_SelfData.nMoney);
         }
 
-        // The adventure: a hero sent on the table's adventure is finished at once for the speed-up's
-        // price and comes back with the adventure's exp.
+        // The adventure: once the workshop's research of its second slot is done, two heroes are sent
+        // at once with the window's send-all, each finished at once for the speed-up's price, and both
+        // claimed together, each with the exp of its adventure.
         [Fact]
-        public void AdventureIsSentSpedUpAndClaimed()
+        public void TwoAdventuresAreSentAtOnceSpedUpAndClaimed()
         {
-            // The speed-up's price in points (the class's other tests spend theirs).
+            // The speed-ups' price in points (the class's other tests spend theirs), the research's money.
             Player().FreePoints = 100;
+            Player().Money = 1000;
+            NetworkTask.PostPacket(new C2M_TechResearch { uTechID = 701 });
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetAdvantureLimit() == 2, 10), "second slot");
+            if (Player().Heroes.Count < 2)
+            {
+                DB_HERO_DATA second = new DB_HERO_DATA { lUniqID = m_Client.Server.Players.NextID(), lAccID = Player().LoginID, uXID = 1001, nLevel = 1 };
+                GameServerStandIn.HeroesAndStages.DefaultGear(second);
+                Player().Heroes.Add(second);
+                NetworkTask.PostPacket(new C2M_LoadMainWndData());
+                Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.ContainsKey(second.lUniqID), 10), "second hero");
+            }
             MainScreen.self.OpenAdvantureWnd();
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_AdvantureWnd != null && MainScreen.self.m_AdvantureWnd.AdvantureList.Count > 0, 10), "adventure");
-            AdvantureObj slot = MainScreen.self.m_AdvantureWnd.AdvantureList[0];
-            DB_HERO_DATA hero = GData.PlayerParams.m_HeroDatas.Values.First();
-            long exp = hero.lExp;
-            slot.SetData(hero, TELRELIN.GameData._ADVANTRUE_.GetAdvantureData(1, hero.nLevel), 1);
-            PressLater(slot.m_GoOrGetBtn.gameObject);
-            Assert.True(m_Client.RunUntil(() => slot.m_AdvantureDBData != null, 10), "sent");
-            PressLater(slot.m_AddSpeedBtn);
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_AdvantureWnd != null && MainScreen.self.m_AdvantureWnd.AdvantureList.Count == 2, 10), "two slots");
+            AdvantureObj[] slots = MainScreen.self.m_AdvantureWnd.AdvantureList.Values.ToArray();
+            DB_HERO_DATA[] heroes = GData.PlayerParams.m_HeroDatas.Values.Take(2).ToArray();
+            long[] exp = heroes.Select(hero => hero.lExp).ToArray();
+            for (int i = 0; i < 2; i++)
+                slots[i].SetData(heroes[i], TELRELIN.GameData._ADVANTRUE_.GetAdvantureData(i + 1, heroes[i].nLevel), i + 1);
+            PressLater(MainScreen.self.m_AdvantureWnd.m_AllGoBtn);
             PressLater(Find<AlertYesNo>().m_OK);
-            Assert.True(m_Client.RunUntil(() => slot.m_EndMark.activeSelf, 10), "sped up");
-            PressLater(slot.m_GoOrGetBtn.gameObject);
-            Assert.True(m_Client.RunUntil(() => slot.m_AdvantureDBData == null, 10), "claimed");
-            Assert.False(GData.PlayerParams.m_HeroDatas[hero.lUniqID].IsAdvanture());
-            Assert.True(GData.PlayerParams.m_HeroDatas[hero.lUniqID].lExp > exp);
+            Assert.True(m_Client.RunUntil(() => slots.All(slot => slot.m_AdvantureDBData != null), 10), "both sent");
+            Assert.Equal(2, Player().Adventures.Count);
+            foreach (AdvantureObj slot in slots)
+            {
+                PressLater(slot.m_AddSpeedBtn);
+                PressLater(Find<AlertYesNo>().m_OK);
+                Assert.True(m_Client.RunUntil(() => slot.m_EndMark.activeSelf, 10), "sped up");
+            }
+            PressLater(MainScreen.self.m_AdvantureWnd.m_AllGetBtn);
+            Assert.True(m_Client.RunUntil(() => slots.All(slot => slot.m_AdvantureDBData == null), 10), "both claimed");
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.False(GData.PlayerParams.m_HeroDatas[heroes[i].lUniqID].IsAdvanture());
+                Assert.True(GData.PlayerParams.m_HeroDatas[heroes[i].lUniqID].lExp > exp[i]);
+            }
         }
     }
 }
