@@ -32,12 +32,12 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_SaveParty:
 				{
-					// The client lists the places as Main1, Main3, Main2, Main4, Sub1, Sub2.
+					// The party of that number; the client lists the places as Main1, Main3, Main2, Main4, Sub1, Sub2,
+					// and reloads all three parties from the reply.
 					C2M_SaveParty req = (C2M_SaveParty)request;
 					long[] ids = req.HeroUniqIDs ?? new long[0];
-					DB_PARTY party = player.Party;
+					DB_PARTY party = player.Parties[req.cPartyNum];
 					party.lAID = player.LoginID;
-					party.cNum = req.cPartyNum;
 					party.lMain1 = ids.Length > 0 ? ids[0] : 0;
 					party.lMain3 = ids.Length > 1 ? ids[1] : 0;
 					party.lMain2 = ids.Length > 2 ? ids[2] : 0;
@@ -45,7 +45,7 @@ namespace GameServerStandIn
 					party.lSub1 = ids.Length > 4 ? ids[4] : 0;
 					party.lSub2 = ids.Length > 5 ? ids[5] : 0;
 					M2C_SaveParty reply = new M2C_SaveParty();
-					reply.LogParty = new DB_PARTY[] { party };
+					reply.LogParty = player.Parties;
 					reply.cType = req.cType;
 					return reply;
 				}

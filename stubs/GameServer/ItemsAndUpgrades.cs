@@ -90,7 +90,7 @@ namespace GameServerStandIn
 						player.Techs.Clear();
 					}
 					reply.accResData = HeroesAndStages.AccResData(player);
-					reply.parties = new DB_PARTY[] { player.Party };
+					reply.parties = player.Parties;
 					return reply;
 				}
 			case ProtocolID.C2M_GetExplodeData:

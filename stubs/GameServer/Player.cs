@@ -51,7 +51,10 @@ namespace GameServerStandIn
 		public DB_EQUIP_BUFF_DATA BuffReplaced;
 		public List<DB_HERO_DATA> Heroes = new List<DB_HERO_DATA>();
 		public List<DB_ITEM_DATA> Items = new List<DB_ITEM_DATA>();
-		public DB_PARTY Party = new DB_PARTY();
+		// The three parties, by their number (cNum 0 to 2); the first is the one that the server's own
+		// battles take (the arena's defence, the guild's and the survival's).
+		public DB_PARTY[] Parties = { new DB_PARTY(), new DB_PARTY { cNum = 1 }, new DB_PARTY { cNum = 2 } };
+		public DB_PARTY Party { get { return Parties[0]; } }
 		// The heroes of the stage battle made last, that a skip of it plays out.
 		public CHeroData[] StageHeroes;
 		// The adventures under way, each with its finish time, the event codes used and the return events claimed (AdventuresAndPrincess).
@@ -109,7 +112,7 @@ namespace GameServerStandIn
 			data.HeroDats = Heroes.ToArray();
 			data.ItemDatas = Items.ToArray();
 			data.HeroFeelings = Feelings.ToArray();
-			data.Party = Heroes.Count > 0 ? new DB_PARTY[] { Party } : new DB_PARTY[0];
+			data.Party = Heroes.Count > 0 ? Parties : new DB_PARTY[0];
 			data.uHeroPicIDs = ShopsMailFriends.HeroPics(this);
 			data.FriendDatas = ShopsMailFriends.FriendDatas(this);
 			data.FBShareDatas = Share == null ? new DB_FBShare_DATA[0] : new DB_FBShare_DATA[] { Share };
@@ -133,8 +136,8 @@ namespace GameServerStandIn
 			hero.cParty = 1;
 			HeroesAndStages.DefaultGear(hero);
 			Heroes.Add(hero);
-			Party.lAID = LoginID;
-			Party.cNum = 0;	// the client numbers its three parties 0 to 2 and opens party 0
+			foreach (DB_PARTY party in Parties)
+				party.lAID = LoginID;
 		}
 	}
 
