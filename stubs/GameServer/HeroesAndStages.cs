@@ -378,6 +378,9 @@ namespace GameServerStandIn
 			// the PvP or PvE shop or a guild survival chest, with what it gave.
 			if (player != null && (request.ID == ProtocolID.C2M_BuyShopItem && Array.IndexOf(s_StaminaDrinks, ((C2M_BuyShopItem)request).uShopID) >= 0 || request.ID == ProtocolID.C2M_BuyPvPArticle || request.ID == ProtocolID.C2M_BuyPvEArticle || request.ID == ProtocolID.C2M_PvEGetChest))
 				yield return Answer(new C2M_ReloadItemData(), player);
+			// After a revive, the points (its reply carries none, and the prompt offers the next by them).
+			if (player != null && request.ID == ProtocolID.C2M_BattleRebirth)
+				yield return PointsData(player);
 			if (player == null || (request.ID != ProtocolID.C2M_LoadMainWndData && request.ID != ProtocolID.C2M_CreateRole))
 				yield break;
 			M2C_GetShopProduct products = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
