@@ -68,6 +68,9 @@ namespace GameServerStandIn
 				}
 				switch (request.ID)
 				{
+				case ProtocolID.C2M_GetPvPAndPvEData:
+					// The login's: the player's own arena data, and its survival run's (none before it is first opened).
+					return new M2C_GetPvPAndPvEData { playerPvPData = PvPData(player, false), myPvEData = player.Survival != null ? player.Survival.Data : new PVE_DATA { laid = player.LoginID } };
 				case ProtocolID.C2M_GetPvPBattleData:
 					{
 						M2C_GetPvPBattleData reply = new M2C_GetPvPBattleData();
