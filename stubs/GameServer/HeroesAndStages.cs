@@ -18,7 +18,7 @@ namespace GameServerStandIn
 		static readonly Random s_Random = new Random();
 
 		// The reply, or null when the request is not one of these.
-		public static ProtocolBase Answer(ProtocolBase request, Player player)
+		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players = null)
 		{
 			if (player == null)
 				return null;
@@ -61,6 +61,7 @@ namespace GameServerStandIn
 					reply.accResData = AccResData(player);
 					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null);
 					player.StageHeroes = reply.RightHeros;
+					player.StageHelper = req.FriendInviteID;
 					return reply;
 				}
 			case ProtocolID.C2M_BattleRebirth:
@@ -85,7 +86,7 @@ namespace GameServerStandIn
 					C2M_AutoBattle req = (C2M_AutoBattle)request;
 					if (!Maps(player).ContainsKey(req.uMapID))
 						return new M2C_BattleError { cResult = (byte)M2C_BattleError.BATTLE_ERROR_TYPE.F_DATA_ERROR };
-					return Answer(new C2M_VerifyBattle { uMapID = req.uMapID, nSeed = req.nSeed, bWin = StageWon(req.nSeed, req.uMapID, player.StageHeroes ?? PartyHeroes(player, null)) }, player);
+					return Answer(new C2M_VerifyBattle { uMapID = req.uMapID, nSeed = req.nSeed, bWin = StageWon(req.nSeed, req.uMapID, player.StageHeroes ?? PartyHeroes(player, null)) }, player, players);
 				}
 			case ProtocolID.C2M_VerifyBattle:
 				{
@@ -142,6 +143,11 @@ namespace GameServerStandIn
 						maps.TryGetValue(req.uMapID, out map);
 						reply.AddDBMapData = map ?? new DB_MAP_DATA();
 					}
+					// Another player's hero that helped gives both the link points its row offered.
+					Player helper = players != null && req.bWin ? players.Find(player.StageHelper) : null;
+					if (helper != null && helper != player)
+						reply.nAddLink = ShopsMailFriends.HelperLink(player, helper);
+					player.StageHelper = 0;
 					reply.AccResData = AccResData(player);
 					reply.PointsData = PointsData(player);
 					reply.uAddendumBossID = req.bWin ? GuildsAndEvents.AddendumBoss(req.uMapID) : 0;

@@ -55,6 +55,8 @@ namespace GameServerStandIn
 		// battles take (the arena's defence, the guild's and the survival's).
 		public DB_PARTY[] Parties = { new DB_PARTY(), new DB_PARTY { cNum = 1 }, new DB_PARTY { cNum = 2 } };
 		public DB_PARTY Party { get { return Parties[0]; } }
+		// The login id of the other player whose hero helps in the stage battle made last (0 for none).
+		public long StageHelper;
 		// The heroes of the stage battle made last, that a skip of it plays out.
 		public CHeroData[] StageHeroes;
 		// The adventures under way, each with its finish time, the event codes used and the return events claimed (AdventuresAndPrincess).

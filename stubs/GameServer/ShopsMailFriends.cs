@@ -635,6 +635,18 @@ namespace GameServerStandIn
 			return reply;
 		}
 
+		// A stage won with another player's hero as its helper gives the player the link points that the
+		// helper's row offered (DB_FRIEND_DATA.GetLinkNum; no feel is kept between players here) and the
+		// helper's link box as many, of which the helper is told.
+		public static int HelperLink(Player player, Player helper)
+		{
+			int link = DB_FRIEND_DATA.GetLinkNum(0);
+			player.Link += link;
+			helper.LinkBox += link;
+			Push(helper, HeroesAndStages.AccResData(helper));
+			return link;
+		}
+
 		// Other players with a role that are not on the player's friend list, as the client lists
 		// candidates (RANDOM), at most ten.
 		static List<CLIENT_FRIEND_DATA> Strangers(Player player, PlayerStore players)
