@@ -140,11 +140,14 @@ namespace GameServerStandIn
 					Run run = RunOf(player, players);
 					MemberObj member = Array.Find(GuildsAndEvents.GuildMembers(player, players), m => m.lAid == req.lInviteID && m.lAid != player.LoginID);
 					_HERODATA_ hero = member != null ? _GAMEDATA_<uint, _HERODATA_>.GetData(member.mainHeroDBData.uXID) : null;
+					int commission = hero != null ? hero.GetCommission(member.mainHeroDBData) : 0;
 					M2C_PvEEmploymentFriend reply = new M2C_PvEEmploymentFriend();
-					reply.iResult = hero == null || run.Hired != null || player.Money < hero.GetCommission(member.mainHeroDBData) ? 1 : 0;
+					reply.iResult = hero == null || run.Hired != null || player.Money < commission ? 1 : 0;
 					if (reply.iResult == 0)
 					{
-						player.Money -= hero.GetCommission(member.mainHeroDBData);
+						// The hirer's money goes to the member, whose commission it is.
+						player.Money -= commission;
+						GuildsAndEvents.AddCommission(players.Find(member.lAid), commission);
 						run.Hired = PvPAndRankings.Copy(member.mainHeroDBData);
 						run.Hired.iPvE_HP = -1;
 						run.Data.cFriendHeroData = run.Hired.ToString();

@@ -1196,6 +1196,13 @@ namespace GameServerStandIn
 			return members.ToArray();
 		}
 
+		// The money paid to hire a member's main hero, the member's commission until it is taken.
+		public static void AddCommission(Player member, int money)
+		{
+			lock (s_Guilds)
+				Of(member).Commission += money;
+		}
+
 		// The members of the player's guild (the player among them), none without a guild.
 		public static MemberObj[] GuildMembers(Player player, PlayerStore players)
 		{
