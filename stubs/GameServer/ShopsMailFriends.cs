@@ -21,6 +21,8 @@ namespace GameServerStandIn
 			public byte DrawType;
 			public int OnePrice;
 			public int TenPrice;
+			// Its title: the string of what it gives.
+			public uint Title;
 			public uint[] Heroes;
 			public uint[] Items;
 		}
@@ -30,8 +32,8 @@ namespace GameServerStandIn
 		// fed or sold); the item pool gives items of the item table. Draws are not limited (-1).
 		static readonly Pool[] s_Pools =
 		{
-			new Pool { ID = 1, DrawType = 0, OnePrice = 100, TenPrice = 500, Heroes = new uint[] { 1003, 2150, 1001, 1002 } },
-			new Pool { ID = 2, DrawType = 13, OnePrice = 50, TenPrice = 250, Items = new uint[] { 6001, 6002, 1014 } },
+			new Pool { ID = 1, DrawType = 0, OnePrice = 100, TenPrice = 500, Title = 118, Heroes = new uint[] { 1003, 2150, 1001, 1002 } },
+			new Pool { ID = 2, DrawType = 13, OnePrice = 50, TenPrice = 250, Title = 1317, Items = new uint[] { 6001, 6002, 1014 } },
 		};
 		static ref long s_NextUniqID { get { return ref PlayerStore.Kept("ShopsMailFriends.NextUniqID", () => new Held<long> { Value = DateTime.Now.Ticks }).Value; } }
 
@@ -158,6 +160,9 @@ namespace GameServerStandIn
 					reply.ProductType = ((C2M_GetShopProduct)request).ProductType;
 					// The shops' lists, each of the goods priced in its currency (the product type's number).
 					DB_SHOP_ITEM_DATA[] goods = Array.FindAll(s_Goods, g => g.cShopProductCurrency == reply.ProductType);
+					// Each article's text is the comment of what it gives: an item's, a charm shop hero's special item's.
+					foreach (DB_SHOP_ITEM_DATA article in Array.FindAll(goods, g => g.cShopProductType == 1 || g.cShopProductType == 2))
+						article.pShopProductContent = HeroesAndStages.Row(article.cShopProductType == 1 ? "item.xml" : "specialitem.xml", article.uShopItemID).GetAttribute("comment");
 					if (reply.ProductType == 1)
 						reply.pointProducts = goods;
 					else if (reply.ProductType == 2)
@@ -882,7 +887,7 @@ namespace GameServerStandIn
 			schedule.drawType = pool.DrawType;
 			schedule.lStartTime = DateTime.Now.Ticks - TimeSpan.TicksPerDay;
 			schedule.lEndTime = DateTime.Now.Ticks + TimeSpan.TicksPerDay;
-			schedule.title = string.Empty;
+			schedule.title = HeroesAndStages.Row("string.xml", pool.Title).GetAttribute("text");
 			schedule.tendrawText = string.Empty;
 			schedule.bannerPicId = -1;
 			schedule.titlePicId = -1;
