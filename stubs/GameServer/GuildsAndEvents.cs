@@ -1222,7 +1222,7 @@ namespace GameServerStandIn
 			member.pName = player.Name;
 			member.nLevel = player.Level;
 			member.lJoinTime = membership.JoinTime;
-			member.lLoginTime = DateTime.Now.Ticks;
+			member.lLoginTime = player.LoginTime;
 			member.cMoneyTreeCount = (byte)membership.MoneyTreePlays;
 			member.nContribution = membership.Contribution;
 			member.iGuildBattleCount = membership.Battles;
