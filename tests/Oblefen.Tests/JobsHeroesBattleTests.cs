@@ -510,7 +510,7 @@ namespace Oblefen.Tests
 
 		// Job 7: the hero window's team button opens the party editor; a second hero is put in, the
 		// two trade places (one dropped on the other), one is taken out; leaving the editor saves the
-		// party on the server, and the editor opened again shows it.
+		// party on the server, and the editor opened again shows it; a second party is kept beside it.
 		[Fact]
 		public void PartyEditorPutsSwapsAndTakesOutHeroes()
 		{
@@ -542,7 +542,13 @@ namespace Oblefen.Tests
 			places = OpenPartyEditor();
 			Assert.Equal(second.lUniqID, places[0].GetHeroUID());
 			Assert.Equal(0, places[1].GetHeroUID());
+			// Party 2 takes the main hero; each save's reply reloads the client's three parties, and both stay as saved.
+			FlipParty(GeneralWnd<PartyWnd>.m_Self.m_ChangeSelectPartyBtnRight, "Party 2");
+			PickForPlace(GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs[0], mainID);
+			FlipParty(GeneralWnd<PartyWnd>.m_Self.m_ChangeSelectPartyBtnLeft, "Party 1");
+			Assert.Equal(second.lUniqID, GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs[0].GetHeroUID());
 			GeneralWnd<PartyWnd>.DestroyWnd();
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_Party[1].lMain1 == mainID && GData.PlayerParams.m_Party[0].lMain1 == second.lUniqID, 10), "both parties kept");
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
 		}
@@ -592,6 +598,14 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party editor");
 			m_Client.RunFor(0.5);
 			return GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs;
+		}
+
+		// The editor's arrow pressed, until the other party's page has come in under its title.
+		void FlipParty(GameObject arrow, string title)
+		{
+			m_Client.Press(arrow);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self.m_SelectPartyTitle.text == title, 10), title);
+			m_Client.RunFor(0.5);
 		}
 
 		// A place tapped opens the hero list, where the hero is tapped.
@@ -698,7 +712,7 @@ namespace Oblefen.Tests
 
 		// A lost stage (a level 1 party against Old Forest 2's level 30 waves): the defeat's prompt names
 		// the Revive Stone held, its OK takes the stone on the server and the party fights on from the
-		// command count sent (BattleWnd.RebirthAct).
+		// command count sent (BattleWnd.RebirthAct); the next defeat is revived for points.
 		[Fact]
 		public void LostStageIsRevivedWithAReviveStone()
 		{
@@ -719,6 +733,15 @@ namespace Oblefen.Tests
 			Assert.Null(player.Items.Find(i => i.uXID == 1014));
 			Assert.Null(GData.PlayerParams.FindItem(1014));
 			Assert.Equal(points, player.FreePoints);
+			// Lost again with no stone: the revive's price in points, all the player has, is taken, and the
+			// points sent after it reach the top bar (the next defeat offers no revive then).
+			player.FreePoints = GData.PlayerParams.m_SelfData.nFreePoints = GameServerStandIn.HeroesAndStages.SpecialPrice(9005);
+			m_Client.Press(battle.m_StartBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 90), "revive offered for points");
+			m_Client.WaitForTheClickThrottle();
+			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
+			Assert.True(m_Client.RunUntil(() => player.FreePoints == 0 && MainScreen.self.m_Point.text == "0", 10), "points shown");
+			player.FreePoints = GData.PlayerParams.m_SelfData.nFreePoints = points;
 			// Quit as the battle menu does (BattleMenu.QuitBattle).
 			battle.CloseBattle(true);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "quit");
