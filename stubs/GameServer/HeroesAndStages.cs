@@ -59,9 +59,10 @@ namespace GameServerStandIn
 					// The stage's stamina is spent when the battle is made (the client has checked it).
 					SpendAP(player, Int(Row("map.xml", req.uMapID), "cost_ap"));
 					reply.accResData = AccResData(player);
-					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null);
-					player.StageHeroes = reply.RightHeros;
 					player.StageHelper = req.FriendInviteID;
+					Player helper = players != null ? players.Find(req.FriendInviteID) : null;
+					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null, req.cPartyNum, helper != player ? helper : null);
+					player.StageHeroes = reply.RightHeros;
 					return reply;
 				}
 			case ProtocolID.C2M_BattleRebirth:
@@ -462,17 +463,18 @@ namespace GameServerStandIn
 			}
 		}
 
-		// The heroes of the party (or of the given members, in the party's order) at their places.
-		static CHeroData[] PartyHeroes(Player player, long[] members)
+		// The heroes of the party of that number (or of the given members, in the party's order) at their
+		// places; the place the client marks -1 is the helper's, another player's first hero, as its row offered it.
+		static CHeroData[] PartyHeroes(Player player, long[] members, byte partyNum = 0, Player helper = null)
 		{
-			DB_PARTY party = player.Party;
+			DB_PARTY party = player.Parties[partyNum];
 			long[] ids = members ?? new long[] { party.lMain1, party.lMain3, party.lMain2, party.lMain4, party.lSub1, party.lSub2 };
 			byte[] places = { 1, 3, 2, 4, 5, 6 };	// CTeamPos Main_1, Main_3, Main_2, Main_4, Sub_1, Sub_2
 			List<CHeroData> heroes = new List<CHeroData>();
 			for (int i = 0; i < ids.Length && i < places.Length; i++)
 			{
-				DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == ids[i]);
-				if (hero == null || ids[i] <= 0)
+				DB_HERO_DATA hero = ids[i] == -1 && helper != null ? helper.Heroes[0] : player.Heroes.Find(h => h.lUniqID == ids[i]);
+				if (hero == null || ids[i] == 0)
 					continue;
 				CHeroData data = new CHeroData();
 				data.uXid = hero.uXID;
