@@ -528,9 +528,25 @@ namespace Oblefen.Tests
 			m_Client.Press(MainScreen.self.m_FriendWnd.m_SearchFriendBtn);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a candidate");
 
-			MainScreen.self.OpenInviteFriendBattleWnd(0);
+			// Taken as the helper of a stage (Windy Hills 1), its hero (raised to level 30) fights in it and the
+			// win gives the link points its row offers: the report shows them, the player has them and the
+			// helper's link box as many.
+			stranger.Heroes[0].nLevel = 30;
+			MainScreen.self.OpenInviteFriendBattleWnd(101);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a helper");
-			GeneralWnd<InviteFriendBattleWnd>.DestroyWnd();
+			int link = GData.PlayerParams.m_SelfData.nLink, offered = int.Parse(GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList[stranger.LoginID].m_FP.text);
+			m_Client.Press(GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList[stranger.LoginID].m_InviteBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null, 10), "party");
+			m_Client.RunFor(0.5);
+			m_Client.Press(GeneralWnd<PartyWnd>.m_Self.m_GoBattleBtn);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
+			BattleWnd battle = MainScreen.self.m_BattleWnd;
+			m_Client.Press(battle.m_StartBtn);
+			Assert.True(m_Client.RunUntil(() => battle.m_BattleReportWnd != null, 90), "report");
+			Assert.Equal(offered.ToString(), battle.m_BattleReportWnd.m_PlayerLink.text);
+			Assert.Equal(link + offered, GData.PlayerParams.m_SelfData.nLink);
+			Assert.Equal(offered, stranger.LinkBox);
+			Assert.True(m_Client.TapTheReportUntil(battle, () => MainScreen.self.m_BattleWnd == null, 90), "battle closed");
 			MainScreen.self.OpenMainWnd();
 			m_Client.RunFor(0.5);
 		}
