@@ -464,7 +464,8 @@ namespace GameServerStandIn
 		}
 
 		// The heroes of the party of that number (or of the given members, in the party's order) at their
-		// places; the place the client marks -1 is the helper's, another player's first hero, as its row offered it.
+		// places; the first place the client marks -1 is the helper's, another player's first hero as its row
+		// offered it (before the arena's guide the client marks a second place too, PartyObj.SetData).
 		static CHeroData[] PartyHeroes(Player player, long[] members, byte partyNum = 0, Player helper = null)
 		{
 			DB_PARTY party = player.Parties[partyNum];
@@ -473,7 +474,7 @@ namespace GameServerStandIn
 			List<CHeroData> heroes = new List<CHeroData>();
 			for (int i = 0; i < ids.Length && i < places.Length; i++)
 			{
-				DB_HERO_DATA hero = ids[i] == -1 && helper != null ? helper.Heroes[0] : player.Heroes.Find(h => h.lUniqID == ids[i]);
+				DB_HERO_DATA hero = ids[i] == -1 && helper != null && Array.IndexOf(ids, -1L) == i ? helper.Heroes[0] : player.Heroes.Find(h => h.lUniqID == ids[i]);
 				if (hero == null || ids[i] == 0)
 					continue;
 				CHeroData data = new CHeroData();
