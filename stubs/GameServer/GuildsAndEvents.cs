@@ -1196,6 +1196,13 @@ namespace GameServerStandIn
 			return members.ToArray();
 		}
 
+		// The money paid to hire a member's main hero, the member's commission until it is taken.
+		public static void AddCommission(Player member, int money)
+		{
+			lock (s_Guilds)
+				Of(member).Commission += money;
+		}
+
 		// The members of the player's guild (the player among them), none without a guild.
 		public static MemberObj[] GuildMembers(Player player, PlayerStore players)
 		{
@@ -1215,7 +1222,7 @@ namespace GameServerStandIn
 			member.pName = player.Name;
 			member.nLevel = player.Level;
 			member.lJoinTime = membership.JoinTime;
-			member.lLoginTime = DateTime.Now.Ticks;
+			member.lLoginTime = player.LoginTime;
 			member.cMoneyTreeCount = (byte)membership.MoneyTreePlays;
 			member.nContribution = membership.Contribution;
 			member.iGuildBattleCount = membership.Battles;

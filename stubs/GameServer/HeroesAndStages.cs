@@ -18,7 +18,7 @@ namespace GameServerStandIn
 		static readonly Random s_Random = new Random();
 
 		// The reply, or null when the request is not one of these.
-		public static ProtocolBase Answer(ProtocolBase request, Player player)
+		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players = null)
 		{
 			if (player == null)
 				return null;
@@ -32,12 +32,12 @@ namespace GameServerStandIn
 				}
 			case ProtocolID.C2M_SaveParty:
 				{
-					// The client lists the places as Main1, Main3, Main2, Main4, Sub1, Sub2.
+					// The party of that number; the client lists the places as Main1, Main3, Main2, Main4, Sub1, Sub2,
+					// and reloads all three parties from the reply.
 					C2M_SaveParty req = (C2M_SaveParty)request;
 					long[] ids = req.HeroUniqIDs ?? new long[0];
-					DB_PARTY party = player.Party;
+					DB_PARTY party = player.Parties[req.cPartyNum];
 					party.lAID = player.LoginID;
-					party.cNum = req.cPartyNum;
 					party.lMain1 = ids.Length > 0 ? ids[0] : 0;
 					party.lMain3 = ids.Length > 1 ? ids[1] : 0;
 					party.lMain2 = ids.Length > 2 ? ids[2] : 0;
@@ -45,7 +45,7 @@ namespace GameServerStandIn
 					party.lSub1 = ids.Length > 4 ? ids[4] : 0;
 					party.lSub2 = ids.Length > 5 ? ids[5] : 0;
 					M2C_SaveParty reply = new M2C_SaveParty();
-					reply.LogParty = new DB_PARTY[] { party };
+					reply.LogParty = player.Parties;
 					reply.cType = req.cType;
 					return reply;
 				}
@@ -59,7 +59,9 @@ namespace GameServerStandIn
 					// The stage's stamina is spent when the battle is made (the client has checked it).
 					SpendAP(player, Int(Row("map.xml", req.uMapID), "cost_ap"));
 					reply.accResData = AccResData(player);
-					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null);
+					player.StageHelper = req.FriendInviteID;
+					Player helper = players != null ? players.Find(req.FriendInviteID) : null;
+					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null, req.cPartyNum, helper != player ? helper : null);
 					player.StageHeroes = reply.RightHeros;
 					return reply;
 				}
@@ -85,7 +87,7 @@ namespace GameServerStandIn
 					C2M_AutoBattle req = (C2M_AutoBattle)request;
 					if (!Maps(player).ContainsKey(req.uMapID))
 						return new M2C_BattleError { cResult = (byte)M2C_BattleError.BATTLE_ERROR_TYPE.F_DATA_ERROR };
-					return Answer(new C2M_VerifyBattle { uMapID = req.uMapID, nSeed = req.nSeed, bWin = StageWon(req.nSeed, req.uMapID, player.StageHeroes ?? PartyHeroes(player, null)) }, player);
+					return Answer(new C2M_VerifyBattle { uMapID = req.uMapID, nSeed = req.nSeed, bWin = StageWon(req.nSeed, req.uMapID, player.StageHeroes ?? PartyHeroes(player, null)) }, player, players);
 				}
 			case ProtocolID.C2M_VerifyBattle:
 				{
@@ -142,6 +144,11 @@ namespace GameServerStandIn
 						maps.TryGetValue(req.uMapID, out map);
 						reply.AddDBMapData = map ?? new DB_MAP_DATA();
 					}
+					// Another player's hero that helped gives both the link points its row offered.
+					Player helper = players != null && req.bWin ? players.Find(player.StageHelper) : null;
+					if (helper != null && helper != player)
+						reply.nAddLink = ShopsMailFriends.HelperLink(player, helper);
+					player.StageHelper = 0;
 					reply.AccResData = AccResData(player);
 					reply.PointsData = PointsData(player);
 					reply.uAddendumBossID = req.bWin ? GuildsAndEvents.AddendumBoss(req.uMapID) : 0;
@@ -378,6 +385,9 @@ namespace GameServerStandIn
 			// the PvP or PvE shop or a guild survival chest, with what it gave.
 			if (player != null && (request.ID == ProtocolID.C2M_BuyShopItem && Array.IndexOf(s_StaminaDrinks, ((C2M_BuyShopItem)request).uShopID) >= 0 || request.ID == ProtocolID.C2M_BuyPvPArticle || request.ID == ProtocolID.C2M_BuyPvEArticle || request.ID == ProtocolID.C2M_PvEGetChest))
 				yield return Answer(new C2M_ReloadItemData(), player);
+			// After a revive, the points (its reply carries none, and the prompt offers the next by them).
+			if (player != null && request.ID == ProtocolID.C2M_BattleRebirth)
+				yield return PointsData(player);
 			if (player == null || (request.ID != ProtocolID.C2M_LoadMainWndData && request.ID != ProtocolID.C2M_CreateRole))
 				yield break;
 			M2C_GetShopProduct products = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
@@ -453,17 +463,19 @@ namespace GameServerStandIn
 			}
 		}
 
-		// The heroes of the party (or of the given members, in the party's order) at their places.
-		static CHeroData[] PartyHeroes(Player player, long[] members)
+		// The heroes of the party of that number (or of the given members, in the party's order) at their
+		// places; the first place the client marks -1 is the helper's, another player's first hero as its row
+		// offered it (before the arena's guide the client marks a second place too, PartyObj.SetData).
+		static CHeroData[] PartyHeroes(Player player, long[] members, byte partyNum = 0, Player helper = null)
 		{
-			DB_PARTY party = player.Party;
+			DB_PARTY party = player.Parties[partyNum];
 			long[] ids = members ?? new long[] { party.lMain1, party.lMain3, party.lMain2, party.lMain4, party.lSub1, party.lSub2 };
 			byte[] places = { 1, 3, 2, 4, 5, 6 };	// CTeamPos Main_1, Main_3, Main_2, Main_4, Sub_1, Sub_2
 			List<CHeroData> heroes = new List<CHeroData>();
 			for (int i = 0; i < ids.Length && i < places.Length; i++)
 			{
-				DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == ids[i]);
-				if (hero == null || ids[i] <= 0)
+				DB_HERO_DATA hero = ids[i] == -1 && helper != null && Array.IndexOf(ids, -1L) == i ? helper.Heroes[0] : player.Heroes.Find(h => h.lUniqID == ids[i]);
+				if (hero == null || ids[i] == 0)
 					continue;
 				CHeroData data = new CHeroData();
 				data.uXid = hero.uXID;
