@@ -95,7 +95,7 @@ public class BattleUnitUI : MonoBehaviour
 	public void DropUnitUI(GameObject go, GameObject dragged)
 	{
 		if (NewHandWnd.m_Self != null && 
-			NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 4 &&
+			NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 4 &&
 			NewHandWnd.m_Self.m_uPlayIndex == 33)
 		{
 			return;
@@ -130,7 +130,7 @@ public class BattleUnitUI : MonoBehaviour
 	public void OnDragEvt(GameObject go, Vector2 v2)
 	{
 		if (NewHandWnd.m_Self != null && 
-			NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 4 &&
+			NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 4 &&
 			NewHandWnd.m_Self.m_uPlayIndex == 33)
 		{
 			return;

@@ -610,7 +610,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
         foreach (var s in m_SnakeClickBoxes)
         {
             //如果在引導頁，就要保留該關卡
-            if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 46)
+            if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 46)
             {
                 s.gameObject.SetActive(false);
             }

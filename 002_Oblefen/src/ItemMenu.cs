@@ -819,11 +819,11 @@ public class ItemMenu : GeneralWnd<ItemMenu>
 			{
 				continue;
 			}
-			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 38 && item.m_ItemDBData.uXID == _NEWHAND_.RankUpPresentItemID)
+			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 38 && item.m_ItemDBData.uXID == _NEWHAND_.RankUpPresentItemID)
 			{
 				NewHandWnd.AddTouchBox(item.transform, new Vector3(-75f, 75f, -100f), new Vector3(150f, 150f, 1f));
 			}
-			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 13 && item.m_ItemDBData.uXID == _NEWHAND_.EquipUpgradePresentItemID)
+			if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 13 && item.m_ItemDBData.uXID == _NEWHAND_.EquipUpgradePresentItemID)
 			{
 				NewHandWnd.AddTouchBox(item.transform, new Vector3(-75f, 75f, -100f), new Vector3(150f, 150f, 1f));
 			}

@@ -591,13 +591,13 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 					// point respectively.
 					if(NewHandWnd.m_Self != null )
 					{
-						if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 43 && 
+						if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 43 && 
 						   tempMapPointObj2.m_MapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.VERSUS)
 						{
 							NewHandWnd.AddTouchBox(tempMapPointObj2.transform, 
 							                       new Vector3(-90, 60, -100) , new Vector3(180, 150, 1));
 						}
-						else if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 55 && 
+						else if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 55 && 
 						        tempMapPointObj2.m_MapPointData.cMapType == _MAPPOINTDATA_.MAP_TYPE.IMMEDIATE)
 						{
 							NewHandWnd.AddTouchBox(tempMapPointObj2.transform, 
@@ -918,7 +918,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 
 		if(NewHandWnd.m_Self != null)
 		{
-			if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 43 && mapPoint.m_MapPointData.cMapType != _MAPPOINTDATA_.MAP_TYPE.VERSUS)
+			if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 43 && mapPoint.m_MapPointData.cMapType != _MAPPOINTDATA_.MAP_TYPE.VERSUS)
 				return;
 		}
 
@@ -940,7 +940,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		
 		if(NewHandWnd.m_Self != null)
 		{
-			if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 43 && mapPoint.m_MapPointData.cMapType != _MAPPOINTDATA_.MAP_TYPE.VERSUS)
+			if(NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 43 && mapPoint.m_MapPointData.cMapType != _MAPPOINTDATA_.MAP_TYPE.VERSUS)
 				return;
 		}
 

@@ -154,7 +154,7 @@ public class MenuBtn01 : MonoBehaviour
 
                     // While tutorial group 40 is playing, a touch box is added over this button so
                     // the tutorial can point at it.
-                    if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40)
+                    if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40)
                         NewHandWnd.AddTouchBox(transform, new Vector3(-315, 75, -1), new Vector3(630, 140, 1));
                 }
                 break;
@@ -172,7 +172,7 @@ public class MenuBtn01 : MonoBehaviour
                     m_CounterSprite.LoadAndSetIconExbyAtlas("btn_unread", "ui01");
                     m_CounterLabel.text = Count.ToString();
 
-                    if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40)
+                    if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40)
                         NewHandWnd.AddTouchBox(transform, new Vector3(-315, 75, -1), new Vector3(630, 140, 1));
                 }
                 break;
@@ -190,7 +190,7 @@ public class MenuBtn01 : MonoBehaviour
                     m_CounterSprite.LoadAndSetIconExbyAtlas("btn_unread", "ui01");
                     m_CounterLabel.text = Count.ToString();
 
-                    if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40)
+                    if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40)
                         NewHandWnd.AddTouchBox(transform, new Vector3(-315, 75, -1), new Vector3(630, 140, 1));
                 }
                 break;

@@ -84,7 +84,7 @@ public class PartyHeroObj : MonoBehaviour
         // While a tutorial is running, the hold-for-tip wait runs only in tutorial group 43; in
         // every other group the coroutine skips straight to the tap handling below.
         if(NewHandWnd.m_Self == null
-            || NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 43)
+            || NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 43)
         {
             while (m_bPressState)
             {

@@ -1347,7 +1347,7 @@ public class QuestWnd : GeneralWnd<QuestWnd>
                         m_QuestObjList.Add(Quest.uQuestID, QuestObj.Create(m_Grid.transform, new Vector3(0, 0, 0), Quest, ShowQuestTip));
 
                         // 뉴비 뉴비 용 테이블 설정
-                        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40 && Quest.cStep == 1)
+                        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40 && Quest.cStep == 1)
                             NewHandWnd.AddTouchBox(m_QuestObjList[Quest.uQuestID].m_Base.transform, new Vector3(-160, 95, -16), new Vector3(320, 187, 1));
 
                         m_QuestObjList[Quest.uQuestID].gameObject.SetActive(true);

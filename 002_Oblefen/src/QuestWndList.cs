@@ -174,7 +174,7 @@ public class QuestWndList : MonoBehaviour
     {
         // While the tutorial is in step group 40, a click is ignored if this category has nothing
         // completed, so the player cannot drift away from the guided step.
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.DAILY) == 0)
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.DAILY) == 0)
         {
             return;
         }
@@ -183,7 +183,7 @@ public class QuestWndList : MonoBehaviour
     //活动
     public void OpenActivityQuestList(GameObject go)
     {
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.ACTIVITY) == 0)
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.ACTIVITY) == 0)
         {
             return;
         }
@@ -192,7 +192,7 @@ public class QuestWndList : MonoBehaviour
     //主线
     public void OpenMainQuestList(GameObject go)
     {
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.QUEST_MAIN) == 0)
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.QUEST_MAIN) == 0)
         {
             return;
         }
@@ -201,7 +201,7 @@ public class QuestWndList : MonoBehaviour
     //支线
     public void OpenSubQuestList(GameObject go)
     {
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.QUEST_SUB) == 0)
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.QUEST_SUB) == 0)
         {
             return;
         }
@@ -210,7 +210,7 @@ public class QuestWndList : MonoBehaviour
     //成就
     public void OpenAchievementWnd(GameObject go)
     {
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.ACHIEVEMENT) == 0)
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.ACHIEVEMENT) == 0)
         {
             return;
         }
@@ -219,7 +219,7 @@ public class QuestWndList : MonoBehaviour
     //回归
     public void OpenBackEventList(GameObject go)
     {
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.BKEVENT) == 0)
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40 && GetQuestStepCompleteNum(SubsetType.BKEVENT) == 0)
         {
             return;
         }
@@ -235,7 +235,7 @@ public class QuestWndList : MonoBehaviour
         {
             return;
         }
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 40 && type.m_CounterLabel.text == string.Empty )
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 40 && type.m_CounterLabel.text == string.Empty )
         {
             return;
         }

@@ -131,7 +131,7 @@ public class SkillAssignWnd : GeneralWnd<SkillAssignWnd>
 
         // During tutorial group 53 the damage skill is always preselected, whatever bType asks
         // for.
-        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 53)
+        if (NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 53)
             ChooseSkill(m_SkillObjList[(byte)SkillObj.Skill.SKILL_DMG_UP]);
         else
             ChooseSkill(m_SkillObjList[bType]);

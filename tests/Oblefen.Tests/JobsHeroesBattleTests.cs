@@ -461,7 +461,8 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
-		// Job 6: items changed on the server are reloaded (C2M_ReloadItemData) before the item menu opens.
+		// Job 6: items changed on the server are reloaded (C2M_ReloadItemData) before the item menu opens,
+		// and the menu lays out its items with a guide up whose last line shows (the workshop's, group 17).
 		[Fact]
 		public void ItemMenuOpensWithTheServersItems()
 		{
@@ -471,14 +472,28 @@ namespace Oblefen.Tests
 			potion.uXID = 6001;
 			potion.uNum = 3;
 			ServerPlayer().Items.Add(potion);
+			GiveItem(6002);
 			GData.PlayerParams.m_ReloadItem = true;
+			NewHandWnd.ShowNewHand(17);
+			try
+			{
+				Assert.True(m_Client.RunUntil(() => NewHandWnd.m_Self.CanNext() && UIEventListener.Get(NewHandWnd.m_Self.m_NextBtn).onClick != null, 10), "guide's first line");
+				m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
+				Assert.True(m_Client.RunUntil(() => NewHandWnd.m_Self.m_uPlayIndex > NewHandWnd.m_Self.m_uPlayIndexMax, 10), "guide's last line");
+				MainScreen.self.OpenItemMenuWnd();
 
-			MainScreen.self.OpenItemMenuWnd();
-
-			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self != null, 10), "item menu");
-			Assert.Equal(3u, GData.PlayerParams.m_ItemDatas[potion.lUniqID].uNum);
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+				Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self != null, 10), "item menu");
+				Assert.Equal(3u, GData.PlayerParams.m_ItemDatas[potion.lUniqID].uNum);
+				m_Client.RunFor(0.5);
+				m_Client.Press(GeneralWnd<ItemMenu>.m_Self.m_SortObj[0]);
+				Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self.GetComponentsInChildren<ItemObj_v2>().Count(i => i.enabled) > 1, 10), "items laid out");
+			}
+			finally
+			{
+				UnityEngine.Object.DestroyImmediate(NewHandWnd.m_Self.gameObject);
+				MainScreen.self.OpenMainWnd();
+				m_Client.RunFor(0.5);
+			}
 		}
 
 		// Job 6: the combine window's recipe (two potions into a rank stone, consume type 1, which its

@@ -524,7 +524,7 @@ namespace Oblefen.Tasks
                     GeneralWnd<PvPWnd>.m_Self.SetDefenders(data.playerPvPData, buffs, data.lChangeBuffTime);
                     // While guide group 0x2b is playing, the edit window opens even when a valid
                     // team exists, so the guide can continue there.
-                    if ((NewHandWnd.m_Self != null) && (NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndex].uGroup == 0x2bL))
+                    if ((NewHandWnd.m_Self != null) && (NewHandWnd.m_Self.m_Group[NewHandWnd.m_Self.m_uPlayIndexMax].uGroup == 0x2bL))
                     {
                         GeneralWnd<PvPWnd>.m_Self.GoPvPEditWnd(true);
                     }
