@@ -612,6 +612,7 @@ namespace Oblefen.Tests
             BattleReportWnd report = Fight();
             Assert.Equal("100", report.m_PlayerMoney.text);
             Assert.Equal("10", report.m_PlayerExp.text);
+            Assert.Equal(GData.PlayerParams.m_SelfData.nMoney.ToString(), MainScreen.self.m_Money.text);
         }
 
         // Job 14: joining a guild clears its quest; claimed, it gives its money and an achievement

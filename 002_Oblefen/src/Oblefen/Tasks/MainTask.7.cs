@@ -481,6 +481,7 @@ namespace Oblefen.Tasks
 			GData.PlayerParams.SetAccResData(recv.AccResData);
 			GData.PlayerParams.UpdateGuildInfo(recv.guildInfo);
 			GData.PlayerParams.UpdateGuildMyInfo(recv.guildMyInfo);
+			ReFreshUIData();
 			// The report shows what the mission gave as it shows a stage's (its verify reply's gains).
 			ShowReport(BattleReportWnd.Create(BattleTransform, ReportPos, new M2C_VerifyBattle { bWin = recv.bWin, nAddMoney = recv.nAddMoney, nAddPlayerExp = recv.nAddPlayerExp,
 				nAddMeltingPotExp = recv.nAddMeltingPotExp, uExtraItem = recv.uExtraItem, AddRewardItems = recv.AddRewardItems, AddHeros = recv.AddHeros, AccResData = recv.AccResData, PointsData = recv.PointsData }));
