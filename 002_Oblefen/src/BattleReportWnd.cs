@@ -364,11 +364,6 @@ public class BattleReportWnd : GeneralWnd<BattleReportWnd>
       AlertWnd.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1500f), _STRINGDATA_.GetString(9351U), null, false);
       return;
     }
-    // The friend picker that the reply fills (MainTask.M2C_BossFightForFriendHelpFunc), over the report.
-    GeneralWnd<BossFriendWnd>.Create("BossFriendWnd", "ResGUI/BossFightWnd/");
-    GeneralWnd<BossFriendWnd>.m_Self.transform.parent = this.transform;
-    GeneralWnd<BossFriendWnd>.m_Self.transform.localPosition = new Vector3(0f, 0f, -500f);
-    GeneralWnd<BossFriendWnd>.m_Self.gameObject.SetActive(true);
     NetworkTask.PostPacket(new C2M_BossFightForFriendHelp());
   }
 

@@ -744,7 +744,7 @@ namespace Oblefen.Tests
             // As its map point asks (MapWnd2.DoClickEvent; the map's points wait for the magic wall's guide).
             NetworkTask.PostPacket(new C2M_GetBossFightData());
             Assert.True(m_Client.RunUntil(() => Find<BossFightObj>() != null, 10), "raid boss");
-            Assert.Equal("400/400", Find<BossFightObj>().m_HPText.text);
+            Assert.Equal("50000/50000", Find<BossFightObj>().m_HPText.text);
 
             // A fight quit from its battle menu (BattleMenu.QuitBattle) is reported lost, with no blow dealt.
             NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
@@ -760,11 +760,19 @@ namespace Oblefen.Tests
             NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
             BattleReportWnd report = Fight();
             Assert.True(report.BossInjure > 0);
-            Assert.Equal(400 - report.BossInjure, report.BossHP);
+            Assert.Equal(50000 - report.BossInjure, report.BossHP);
             Assert.Equal(report.BossInjure / 10, GData.PlayerParams.m_DBBossFightData.iPoint);
-            // The report's call to friends opens the friend picker that the server's answer fills.
+            // The boss stands, so the report offers help; its call to friends opens the friend picker
+            // with the server's answer, and once the boss has had its friends' help (asked from
+            // elsewhere), the answer opens no picker and says so.
+            Assert.True(m_Client.RunUntil(() => report.m_FriendHelpBtn.activeSelf, 10), "help offered");
             PressLater(report.m_FriendHelpBtn);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<BossFriendWnd>.m_Self != null, 10), "friend picker");
+            GeneralWnd<BossFriendWnd>.DestroyWnd();
+            GameServerStandIn.GuildsAndEvents.EventRewards(new C2M_BossFightSendFriendHelp { FriendData = new[] { new CLIENT_FRIEND_DATA() } }, Player(), m_Client.Server.Players);
+            PressLater(report.m_FriendHelpBtn);
+            Assert.True(m_Client.RunUntil(() => Find<AlertWnd>() != null && Find<AlertWnd>().m_Text.text == TELRELIN.GameData._STRINGDATA_.GetString(9351), 10), "help refused");
+            Assert.True(GeneralWnd<BossFriendWnd>.m_Self == null, "no picker");
             NetworkTask.PostPacket(new C2M_GetBossReport());
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BossReportData.Length == 2, 10), "boss report");
             Assert.Equal("Shopper:" + report.BossInjure + ",", GData.PlayerParams.m_BossReportData[1].pInjureData);

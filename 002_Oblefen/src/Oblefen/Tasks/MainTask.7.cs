@@ -540,8 +540,17 @@ namespace Oblefen.Tasks
 		{
 			M2C_BossFightForFriendHelp recv = new M2C_BossFightForFriendHelp();
 			recv.Unpack(protocol.Data);
-			if (recv.cResult == (byte)M2C_BossFightForFriendHelp.RESULT.SUCCESS && GeneralWnd<BossFriendWnd>.m_Self != null)
+			if (recv.cResult == (byte)M2C_BossFightForFriendHelp.RESULT.ISSUPPORT)
 			{
+				SendNote(9351);
+			}
+			else if (recv.cResult == (byte)M2C_BossFightForFriendHelp.RESULT.SUCCESS && MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_BattleReportWnd != null)
+			{
+				// The friend picker, over the report whose friend button asked for it.
+				GeneralWnd<BossFriendWnd>.Create("BossFriendWnd", "ResGUI/BossFightWnd/");
+				GeneralWnd<BossFriendWnd>.m_Self.transform.parent = MainScreen.self.m_BattleWnd.m_BattleReportWnd.transform;
+				GeneralWnd<BossFriendWnd>.m_Self.transform.localPosition = new Vector3(0f, 0f, -500f);
+				GeneralWnd<BossFriendWnd>.m_Self.gameObject.SetActive(true);
 				GeneralWnd<BossFriendWnd>.m_Self.Init(recv.FriendData);
 			}
 		}
