@@ -76,6 +76,13 @@ public static class TouchScreen
 		{
 			return false;
 		}
+		// A finger can't press what its window has disabled (UIButton.isEnabled, a collider turned off).
+		Collider collider = go.GetComponent<Collider>();
+		UIButton button = go.GetComponent<UIButton>();
+		if ((collider != null && !collider.enabled) || (button != null && !button.isEnabled))
+		{
+			return true;
+		}
 		UIEventListener listener = go.GetComponent<UIEventListener>();
 		// A touch goes down and up before it counts as a click, as NGUI tells the listener.
 		if (listener != null && listener.onPress != null)

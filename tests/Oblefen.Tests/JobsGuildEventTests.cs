@@ -628,6 +628,11 @@ namespace Oblefen.Tests
             MainScreen.self.m_QuestWndList.OpenMainQuestList(null);
             Assert.True(m_Client.RunUntil(() => Find<QuestObj>("00-CanComplete2") != null, 10), "cleared quest");
             int money = Player().Money;
+            // The claim with no quest chosen is disabled: a finger's press does nothing.
+            m_Client.WaitForTheClickThrottle();
+            Assert.True(TouchScreen.Click("QuestWnd(Clone)/m_GetRewardBtn"));
+            m_Client.RunFor(0.5);
+            Assert.Equal(money, GData.PlayerParams.m_SelfData.nMoney);
             PressLater(Find<QuestObj>("00-CanComplete2").m_Base.m_ClickQuestBtn);
             PressLater(MainScreen.self.m_QuestWndList.m_QuestWnd.m_GetRewardBtn.gameObject);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nAchievement == 1, 10), "achievement point");
