@@ -442,7 +442,7 @@ namespace GameServerStandIn
 			}
 		}
 
-		static Dictionary<uint, DB_MAP_DATA> Maps(Player player)
+		internal static Dictionary<uint, DB_MAP_DATA> Maps(Player player)
 		{
 			lock (s_Maps)
 			{

@@ -115,6 +115,7 @@ namespace GameServerStandIn
 			data.FBShareDatas = Share == null ? new DB_FBShare_DATA[0] : new DB_FBShare_DATA[] { Share };
 			data.AchievementDatas = Achievements.ToArray();
 			data.AdvantureDatas = AdventuresAndPrincess.Sent(this);
+			data.MapDatas = new List<DB_MAP_DATA>(HeroesAndStages.Maps(this).Values).ToArray();
 			return data;
 		}
 
