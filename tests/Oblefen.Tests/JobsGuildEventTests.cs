@@ -452,6 +452,7 @@ namespace Oblefen.Tests
             BattleReportWnd report = Fight();
             Assert.Equal("100", report.m_PlayerMoney.text);
             Assert.Equal("10", report.m_PlayerExp.text);
+            Assert.Equal(GData.PlayerParams.m_SelfData.nMoney.ToString(), MainScreen.self.m_Money.text);
         }
 
         // Job 14: joining a guild clears its quest; claimed, it gives its money and an achievement
@@ -467,6 +468,11 @@ namespace Oblefen.Tests
             MainScreen.self.m_QuestWndList.OpenMainQuestList(null);
             Assert.True(m_Client.RunUntil(() => Find<QuestObj>("00-CanComplete2") != null, 10), "cleared quest");
             int money = Player().Money;
+            // The claim with no quest chosen is disabled: a finger's press does nothing.
+            m_Client.WaitForTheClickThrottle();
+            Assert.True(TouchScreen.Click("QuestWnd(Clone)/m_GetRewardBtn"));
+            m_Client.RunFor(0.5);
+            Assert.Equal(money, GData.PlayerParams.m_SelfData.nMoney);
             PressLater(Find<QuestObj>("00-CanComplete2").m_Base.m_ClickQuestBtn);
             PressLater(MainScreen.self.m_QuestWndList.m_QuestWnd.m_GetRewardBtn.gameObject);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nAchievement == 1, 10), "achievement point");
@@ -751,7 +757,7 @@ namespace Oblefen.Tests
             // As its map point asks (MapWnd2.DoClickEvent; the map's points wait for the magic wall's guide).
             NetworkTask.PostPacket(new C2M_GetBossFightData());
             Assert.True(m_Client.RunUntil(() => Find<BossFightObj>() != null, 10), "raid boss");
-            Assert.Equal("400/400", Find<BossFightObj>().m_HPText.text);
+            Assert.Equal("50000/50000", Find<BossFightObj>().m_HPText.text);
 
             // A fight quit from its battle menu (BattleMenu.QuitBattle) is reported lost, with no blow dealt.
             NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
@@ -767,11 +773,19 @@ namespace Oblefen.Tests
             NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
             BattleReportWnd report = Fight();
             Assert.True(report.BossInjure > 0);
-            Assert.Equal(400 - report.BossInjure, report.BossHP);
+            Assert.Equal(50000 - report.BossInjure, report.BossHP);
             Assert.Equal(report.BossInjure / 10, GData.PlayerParams.m_DBBossFightData.iPoint);
-            // The report's call to friends opens the friend picker that the server's answer fills.
+            // The boss stands, so the report offers help; its call to friends opens the friend picker
+            // with the server's answer, and once the boss has had its friends' help (asked from
+            // elsewhere), the answer opens no picker and says so.
+            Assert.True(m_Client.RunUntil(() => report.m_FriendHelpBtn.activeSelf, 10), "help offered");
             PressLater(report.m_FriendHelpBtn);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<BossFriendWnd>.m_Self != null, 10), "friend picker");
+            GeneralWnd<BossFriendWnd>.DestroyWnd();
+            GameServerStandIn.GuildsAndEvents.EventRewards(new C2M_BossFightSendFriendHelp { FriendData = new[] { new CLIENT_FRIEND_DATA() } }, Player(), m_Client.Server.Players);
+            PressLater(report.m_FriendHelpBtn);
+            Assert.True(m_Client.RunUntil(() => Find<AlertWnd>() != null && Find<AlertWnd>().m_Text.text == TELRELIN.GameData._STRINGDATA_.GetString(9351), 10), "help refused");
+            Assert.True(GeneralWnd<BossFriendWnd>.m_Self == null, "no picker");
             NetworkTask.PostPacket(new C2M_GetBossReport());
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_BossReportData.Length == 2, 10), "boss report");
             Assert.Equal("Shopper:" + report.BossInjure + ",", GData.PlayerParams.m_BossReportData[1].pInjureData);
