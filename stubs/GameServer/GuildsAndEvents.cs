@@ -1628,44 +1628,20 @@ namespace GameServerStandIn
 			return item;
 		}
 
-		// The setting pack's tables, by name, then by row id.
-		static readonly Dictionary<string, Dictionary<uint, XmlElement>> s_Tables = new Dictionary<string, Dictionary<uint, XmlElement>>();
-
+		// The setting pack's tables (HeroesAndStages), by name without .xml, then by row id.
 		static XmlElement Row(string table, uint id)
 		{
-			XmlElement row;
-			return Table(table).TryGetValue(id, out row) ? row : null;
+			return HeroesAndStages.Row(table + ".xml", id);
 		}
 
 		static Dictionary<uint, XmlElement> Table(string table)
 		{
-			lock (s_Tables)
-			{
-				Dictionary<uint, XmlElement> rows;
-				if (s_Tables.TryGetValue(table, out rows))
-					return rows;
-				s_Tables[table] = rows = new Dictionary<uint, XmlElement>();
-				string root = Program.FindRoot();
-				string[] files = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), table + ".xml", SearchOption.AllDirectories);
-				if (files.Length > 0)
-				{
-					XmlDocument doc = new XmlDocument();
-					doc.Load(files[0]);
-					foreach (XmlElement row in doc.GetElementsByTagName("row"))
-					{
-						uint id;
-						if (uint.TryParse(row.GetAttribute("id"), out id))
-							rows[id] = row;
-					}
-				}
-				return rows;
-			}
+			return HeroesAndStages.Table(table + ".xml");
 		}
 
 		static int Int(XmlElement row, string name)
 		{
-			int value;
-			return int.TryParse(row.GetAttribute(name), out value) ? value : 0;
+			return HeroesAndStages.Int(row, name);
 		}
 	}
 }

@@ -27,11 +27,10 @@ namespace GameServerStandIn
 			{
 				if (_EXPDATA_.g_HeroExp != null)
 					return;
-				string root = Program.FindRoot();
-				string[] heroes = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), "hero.xml", SearchOption.AllDirectories);
-				if (heroes.Length == 0)
+				string heroes = Program.DataFile("hero.xml");
+				if (heroes == null)
 					return;
-				string folder = Path.GetDirectoryName(heroes[0]);
+				string folder = Path.GetDirectoryName(heroes);
 				_GAMEDATA_.LoadDataFromXML(name => File.Exists(Path.Combine(folder, name + ".xml")) ? new XmlTextReader(Path.Combine(folder, name + ".xml")) : null);
 			}
 		}

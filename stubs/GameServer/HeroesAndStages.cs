@@ -286,12 +286,11 @@ namespace GameServerStandIn
 				if (s_Tables.TryGetValue(name, out rows))
 					return rows;
 				rows = s_Tables[name] = new Dictionary<uint, XmlElement>();
-				string root = Program.FindRoot();
-				string[] files = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), name, SearchOption.AllDirectories);
-				if (files.Length == 0)
+				string file = Program.DataFile(name);
+				if (file == null)
 					return rows;
 				XmlDocument doc = new XmlDocument();
-				doc.Load(files[0]);
+				doc.Load(file);
 				foreach (XmlElement row in doc.GetElementsByTagName("row"))
 				{
 					uint id;

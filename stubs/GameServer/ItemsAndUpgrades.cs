@@ -272,13 +272,13 @@ namespace GameServerStandIn
 		{
 			lock (s_ExplodeLock)
 			{
-				foreach (string name in s_ExplodeLoaded || Program.FindRoot() == null ? new string[0] : new[] { "explode.xml", "drawequipbuff.xml" })
+				foreach (string name in s_ExplodeLoaded ? new string[0] : new[] { "explode.xml", "drawequipbuff.xml" })
 				{
-					string[] files = System.IO.Directory.GetFiles(System.IO.Path.Combine(Program.FindRoot(), "002_Oblefen", "Data"), name, System.IO.SearchOption.AllDirectories);
-					if (files.Length > 0 && name == "explode.xml")
-						_EXPLODEDATA_.Load(_GAMEDATA_.LoadData(new System.Xml.XmlTextReader(files[0])));
-					else if (files.Length > 0)
-						_DRAWEQUIPBUFF_.Load(_GAMEDATA_.LoadData(new System.Xml.XmlTextReader(files[0])));
+					string file = Program.DataFile(name);
+					if (file != null && name == "explode.xml")
+						_EXPLODEDATA_.Load(_GAMEDATA_.LoadData(new System.Xml.XmlTextReader(file)));
+					else if (file != null)
+						_DRAWEQUIPBUFF_.Load(_GAMEDATA_.LoadData(new System.Xml.XmlTextReader(file)));
 				}
 				s_ExplodeLoaded = true;
 			}

@@ -63,5 +63,13 @@ namespace GameServerStandIn
 			}
 			return null;
 		}
+
+		// The first file of that name in the setting pack (002_Oblefen/Data and the folders below it), or null.
+		public static string DataFile(string name)
+		{
+			string root = FindRoot();
+			string[] files = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), name, SearchOption.AllDirectories);
+			return files.Length > 0 ? files[0] : null;
+		}
 	}
 }
