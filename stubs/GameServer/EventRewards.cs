@@ -146,12 +146,12 @@ namespace GameServerStandIn
 						// A reward of the wall's total damage, once each.
 						uint id = ((C2M_GetHitWallAccItem)request).ItemID;
 						DB_HITWALL_DATA wall = Wall(player);
-						XmlElement row = HeroesAndStages.Row("specialitem.xml", id);
+						_SPECIALITEMDATA_ row = Box(id);
 						uint bit = id >= WALL_DAMAGE_BONUS && id - WALL_DAMAGE_BONUS < 32 ? 1u << (int)(id - WALL_DAMAGE_BONUS) : 0;
 						M2C_GetHitWallAccItem reply = new M2C_GetHitWallAccItem { itemID = id, aHitWallData = wall };
 						if (row == null || bit == 0)
 							reply.cResult = (byte)M2C_GetHitWallAccItem.RESULT.DATA_ERROR;
-						else if (wall.iTotalHarm < HeroesAndStages.Int(row, "name"))
+						else if (wall.iTotalHarm < Reach(row))
 							reply.cResult = (byte)M2C_GetHitWallAccItem.RESULT.NOPOINT;
 						else if ((wall.uGetRewardflag & bit) != 0)
 							reply.cResult = (byte)M2C_GetHitWallAccItem.RESULT.ISGET;
@@ -310,13 +310,28 @@ namespace GameServerStandIn
 			return true;
 		}
 
+		// A reward box, a row of specialitem.xml as the library reads it (null when there is none).
+		public static _SPECIALITEMDATA_ Box(uint id)
+		{
+			HeroesAndItems.LoadTables();
+			return _SPECIALITEMDATA_.GetData(id);
+		}
+
+		// The number a box's name holds: the rank it reaches down to, or the damage, points or stars it
+		// asks (0 when it holds none).
+		public static int Reach(_SPECIALITEMDATA_ box)
+		{
+			int reach;
+			return int.TryParse(box.pName, out reach) ? reach : 0;
+		}
+
 		// Puts a reward box's items (specialitem.xml's item1, item2, ...) in the bag; the box's id.
 		public static uint GiveBox(Player player, uint id)
 		{
-			XmlElement row = HeroesAndStages.Row("specialitem.xml", id);
-			for (int k = 1; row != null && row.HasAttribute("item" + k); k++)
-				if (HeroesAndStages.Int(row, "item" + k) != 0)
-					HeroesAndStages.GiveItem(player, (uint)HeroesAndStages.Int(row, "item" + k), 1);
+			_SPECIALITEMDATA_ box = Box(id);
+			foreach (int item in box == null ? new int[0] : box.nItem)
+				if (item != 0)
+					HeroesAndStages.GiveItem(player, (uint)item, 1);
 			return id;
 		}
 
@@ -324,8 +339,8 @@ namespace GameServerStandIn
 		// rank it reaches down to) reaches it; 0 when the rank is 0 (not ranked) or none does.
 		public static int RankBox(uint first, int rank)
 		{
-			for (uint id = first; rank > 0 && HeroesAndStages.Row("specialitem.xml", id) != null; id++)
-				if (HeroesAndStages.Int(HeroesAndStages.Row("specialitem.xml", id), "name") >= rank)
+			for (uint id = first; rank > 0 && Box(id) != null; id++)
+				if (Reach(Box(id)) >= rank)
 					return (int)id;
 			return 0;
 		}

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using TELRELIN.Battle;
 using TELRELIN.GameData;
 using TELRELIN.Network;
@@ -195,7 +194,7 @@ namespace GameServerStandIn
 						// once a day: the items its row holds.
 						C2M_GetImmediateDailyRankData req = (C2M_GetImmediateDailyRankData)request;
 						M2C_GetImmediateDailyRankData reply = new M2C_GetImmediateDailyRankData();
-						XmlElement gift = HeroesAndStages.Row("specialitem.xml", req.uSPItemID);
+						_SPECIALITEMDATA_ gift = GuildsAndEvents.Box(req.uSPItemID);
 						if (player.ImmediateGiftTime > DateTime.Now.Ticks)
 							reply.cResult = (byte)M2C_GetImmediateDailyRankData.RESULT.NOTTIME;
 						else if (gift == null || req.uSPItemID != 97000000 + CalculationsData.CheckImmediateRank(player.ImmediatePoint))

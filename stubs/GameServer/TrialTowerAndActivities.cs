@@ -99,7 +99,7 @@ namespace GameServerStandIn
 						M2C_GetActivityAccItem reply = new M2C_GetActivityAccItem { act_id = req.act_id };
 						XmlElement tiers = ActivityRow(req.act_id, TELRELIN.GameData._ACTIVITYDATA_.Type.INTEGRAL_BONUS);
 						int tier = req.want_id + 1;
-						XmlElement reward = tiers == null ? null : HeroesAndStages.Row("specialitem.xml", (uint)Int(tiers, "bonus" + tier));
+						TELRELIN.GameData._SPECIALITEMDATA_ reward = tiers == null ? null : Box((uint)Int(tiers, "bonus" + tier));
 						DB_ACTIVITY_DATA mine = Play(player).Activities.ContainsKey(req.act_id) ? Activity(player, req.act_id) : null;
 						if (reward == null || req.want_id < 0)
 							reply.bResult = 2;
@@ -200,14 +200,14 @@ namespace GameServerStandIn
 		{
 			tower = Tower(player, spMapID);
 			XmlElement range = Table("challenge").Values.FirstOrDefault(r => Int(r, "sp_mapid") == spMapID && Int(r, "type") == (everyone ? 9 : 6));
-			XmlElement reward = HeroesAndStages.Row("specialitem.xml", itemID);
+			TELRELIN.GameData._SPECIALITEMDATA_ reward = Box(itemID);
 			if (range == null || reward == null || itemID < Int(range, "outpost1") || itemID > Int(range, "outpost2"))
 				return (byte)M2C_GetChallengeAccItem.RESULT.DATA_ERROR;
 			uint bit = 1u << (int)(itemID - Int(range, "outpost1"));
 			int stars = everyone ? s_Events.Values.Sum(p => Stars(p, spMapID)) : Stars(Play(player), spMapID);
 			if (((everyone ? tower.uAllStarGetflag : tower.uGetflag) & bit) != 0)
 				return (byte)M2C_GetChallengeAccItem.RESULT.ISGET;
-			if (stars < Int(reward, "name"))
+			if (stars < Reach(reward))
 				return (byte)M2C_GetChallengeAccItem.RESULT.NOPOINT;
 			if (everyone)
 				tower.uAllStarGetflag |= bit;
