@@ -39,17 +39,10 @@ namespace GameServerStandIn
 			public int Seed;
 			public int Round;
 			public readonly List<Side> Sides = new List<Side>();
-			public Fight Fight;
+			// The fight as the first side's client plays it, the first side's own team on the right.
+			public PvPAndRankings.PvPBattle Fight;
 
 			public Side Other(Side side) { return Sides[0] == side ? Sides[1] : Sides[0]; }
-		}
-
-		// The room's fight as its first side's client plays it, the first side's own team on the right.
-		class Fight : BattleCalc
-		{
-			public bool? FirstWon;
-			public override void BattleWin() { base.BattleWin(); FirstWon = true; }
-			public override void BattleLose() { base.BattleLose(); FirstWon = false; }
 		}
 
 		static List<Room> s_Rooms { get { return PlayerStore.Kept("BattleRooms.Rooms", () => new List<Room>()); } }
@@ -248,7 +241,7 @@ namespace GameServerStandIn
 			HeroesAndItems.LoadTables();
 			TELRELIN.Network.Protocols.GameClient.GameServer.TechBonus bonus = TELRELIN.GameData._WORKSHOPDATA_.GetTechBonus(new uint[0]);
 			Func<Side, bool, CHero[]> heroes = (side, left) => Battle(room, side).cPlayerHeros.Select((h, place) => new CHero(h, bonus, place, BattleCalc.TeamIndex(left))).ToArray();
-			room.Fight = new Fight();
+			room.Fight = new PvPAndRankings.PvPBattle();
 			room.Fight.StartImmediateBattle(room.Seed, heroes(room.Sides[0], false), heroes(room.Sides[1], true), true, (BattleCalc.ImmediateRoomType)room.Type);
 		}
 
@@ -262,12 +255,12 @@ namespace GameServerStandIn
 				TeamCmd command = new TeamCmd((BattleCmd)c.cBCmd, c.cActTeam, (TELRELIN.GameData.CTeamPos)c.cActTeamPos, c.cTargetTeam, (TELRELIN.GameData.CTeamPos)c.cTargetTeamPos, c.bubbleIndex);
 				if (command.BCmd != BattleCmd.HERO_ATK)
 					room.Fight.TeamAction(command);
-				for (int i = 0; command.BCmd == BattleCmd.HERO_ATK && room.Fight.bActive && room.Fight.cActTeam == command.cActTeam && i < 100; i++)
-					room.Fight.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, command.cActTeam, room.Fight.SearchToAct(command.cActTeam)));
+				else
+					room.Fight.Attack(100, command.cActTeam);
 			}
-			if (room.Fight.FirstWon == null)
+			if (room.Fight.Won == null)
 				return false;
-			Side winner = room.Fight.FirstWon.Value ? room.Sides[0] : room.Sides[1];
+			Side winner = room.Fight.Won.Value ? room.Sides[0] : room.Sides[1];
 			foreach (Side each in room.Sides)
 			{
 				PvPAndRankings.ImmediateResult(each.Player, each == winner);

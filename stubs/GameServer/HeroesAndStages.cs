@@ -425,9 +425,8 @@ namespace GameServerStandIn
 			CHero[] party = Array.ConvertAll(heroes, h => new CHero(h, BattleCalc.TeamIndex(false)));
 			if (!battle.StartNewMapBattle(seed, mapID, party, 0f, new byte[0]))
 				return false;
-			for (int step = 0; battle.bActive && step < 100000; step++)
-				battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, battle.cActTeam, battle.SearchToAct(battle.cActTeam)));
-			return battle.Won;
+			battle.Attack(100000);
+			return battle.Won == true;
 		}
 
 		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).

@@ -442,10 +442,25 @@ namespace GameServerStandIn
 			return rows;
 		}
 
+		// A fight of the library's battle calculation played out by the server: Won is true once the right team
+		// has won, false once it has lost.
 		internal class PvPBattle : BattleCalc
 		{
-			public bool Won;
+			public bool? Won;
 			public override void BattleWin() { base.BattleWin(); Won = true; }
+			public override void BattleLose() { base.BattleLose(); Won = false; }
+
+			// The acting team's hero attacks on each pass, at most passes times, while the battle goes on (and, where
+			// a team is given, while that team acts); a battle still on past round lastRound ends as lost.
+			public void Attack(int passes, byte? team = null, int lastRound = int.MaxValue)
+			{
+				for (int step = 0; bActive && (team == null || cActTeam == team) && step < passes; step++)
+				{
+					TeamAction(new TeamCmd(BattleCmd.HERO_ATK, cActTeam, SearchToAct(cActTeam)));
+					if (bActive && m_nRound > lastRound)
+						WaveEnd(true);
+				}
+			}
 		}
 
 		// The fight as the client replays it (MainTask.M2C_StartPvPBattle, BattleWnd.OpenPvPBattle and
@@ -460,13 +475,8 @@ namespace GameServerStandIn
 				buffs[i] = new List<uint>();
 			if (battle.StartNewPvPBattle(fight.nSeed, Heroes(fight.cPlayerHeros, false), Heroes(fight.cDefenderHeros, true), buffs) != 0)
 				return null;
-			for (int step = 0; battle.bActive && step < 100000; step++)
-			{
-				battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, battle.cActTeam, battle.SearchToAct(battle.cActTeam)));
-				if (battle.m_nRound > 100)
-					battle.WaveEnd(true);
-			}
-			return battle.Won;
+			battle.Attack(100000, null, 100);
+			return battle.Won == true;
 		}
 
 		static CHero[] Heroes(DB_HERO_DATA[] heroes, bool left)
