@@ -1355,20 +1355,7 @@ namespace GameServerStandIn
 		// A signed team as the battle calculation places it (PvPAndRankings), its four places in the order signed.
 		static DB_HERO_DATA[] CasinoTeam(DB_CASINO_DATA signed)
 		{
-			DB_HERO_DATA[] team = { signed.cHeroData_UF, signed.cHeroData_DF, signed.cHeroData_UB, signed.cHeroData_DB };
-			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
-			List<DB_HERO_DATA> heroes = new List<DB_HERO_DATA>();
-			for (int i = 0; i < team.Length; i++)
-			{
-				if (team[i] == null || team[i].lUniqID == 0)
-					continue;
-				team[i].Pack();
-				DB_HERO_DATA copy = new DB_HERO_DATA();
-				copy.Unpack(team[i].Data);
-				copy.uFlag |= places[i];
-				heroes.Add(copy);
-			}
-			return heroes.ToArray();
+			return PvPAndRankings.Placed(new DB_HERO_DATA[] { signed.cHeroData_UF, signed.cHeroData_DF, signed.cHeroData_UB, signed.cHeroData_DB });
 		}
 
 		// The arena's round fought: the champion's bettors share the coins of the bets by their shares, the

@@ -358,15 +358,22 @@ namespace GameServerStandIn
 		// hero alone when the party is empty.
 		static DB_HERO_DATA[] PartyTeam(Player player)
 		{
-			DB_HERO_DATA[] copies = PartyCopies(player);
+			return Placed(PartyCopies(player));
+		}
+
+		// Copies of the heroes at the defence places 1 to 4 in their order, each flagged with its place; an
+		// empty place (none, or a hero with no unique id) is left out.
+		public static DB_HERO_DATA[] Placed(DB_HERO_DATA[] heroes)
+		{
 			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
 			List<DB_HERO_DATA> team = new List<DB_HERO_DATA>();
-			for (int i = 0; i < copies.Length; i++)
+			for (int i = 0; i < heroes.Length; i++)
 			{
-				if (copies[i].lUniqID == 0)
+				if (heroes[i] == null || heroes[i].lUniqID == 0)
 					continue;
-				copies[i].uFlag |= places[i];
-				team.Add(copies[i]);
+				DB_HERO_DATA copy = Copy(heroes[i]);
+				copy.uFlag |= places[i];
+				team.Add(copy);
 			}
 			return team.ToArray();
 		}
