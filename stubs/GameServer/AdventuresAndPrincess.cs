@@ -55,16 +55,15 @@ namespace GameServerStandIn
 						// or the gems, the finish's refusal for too few gems (NOPOINT).
 						byte index = ((C2M_UsePointFinishAdvanture)request).cIndexs;
 						DB_ADVANTURE_DATA running = player.Adventures.Find(a => a.cAdvantureIndex == index);
-						DB_ITEM_DATA item = player.Items.Find(i => i.uXID == SPEED_UP_ITEM && i.uNum > 0);
 						int price = HeroesAndStages.SpecialPrice(6002);
 						if (running == null)
 							return new M2C_FinishAdvanture { GetAndSetResult = M2C_FinishAdvanture.RESULT.DATA_ERROR };
-						if (item == null && player.FreePoints < price)
-							return new M2C_FinishAdvanture { GetAndSetResult = M2C_FinishAdvanture.RESULT.NOPOINT };
-						if (item != null && --item.uNum == 0)
-							player.Items.Remove(item);
-						else if (item == null)
+						if (HeroesAndItems.TakeItems(player, new uint[] { SPEED_UP_ITEM }, new int[] { 1 }) == null)
+						{
+							if (player.FreePoints < price)
+								return new M2C_FinishAdvanture { GetAndSetResult = M2C_FinishAdvanture.RESULT.NOPOINT };
 							player.FreePoints -= price;
+						}
 						running.lFinishTime = Math.Min(running.lFinishTime, DateTime.Now.Ticks);
 						return new M2C_AdvantureAddSpeed { UpdateData = Sent(running), accResData = HeroesAndStages.AccResData(player), pointsData = HeroesAndStages.PointsData(player) };
 					}
@@ -77,15 +76,12 @@ namespace GameServerStandIn
 						M2C_GivePresentToHero reply = new M2C_GivePresentToHero { result = 2 };
 						HeroesAndItems.LoadTables();
 						DB_HERO_FEELING feeling = HeroesAndItems.Feeling(player, req.uPicXID);
-						DB_ITEM_DATA gift = player.Items.Find(i => i.uXID == req.lGiftXID);
 						_ITEMDATA_ data = _GAMEDATA_<uint, _ITEMDATA_>.GetData(req.lGiftXID);
 						if (feeling == null)
 							return reply;
 						reply.result = 3;
-						if (gift == null || data == null || data.iGoodPoint <= 0 || req.iGiftNum <= 0 || gift.uNum < req.iGiftNum)
+						if (data == null || data.iGoodPoint <= 0 || req.iGiftNum <= 0 || HeroesAndItems.TakeItems(player, new uint[] { req.lGiftXID }, new int[] { req.iGiftNum }) == null)
 							return reply;
-						if ((gift.uNum -= (uint)req.iGiftNum) == 0)
-							player.Items.Remove(gift);
 						_HEROGROUPDATA_ group = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(req.uPicXID);
 						reply.iLovePoint = data.iGoodPoint * req.iGiftNum * (group != null && Array.IndexOf(group.uLikeGift, data.id) >= 0 ? 2 : 1);
 						reply.iNumerical = data.iNumerical * req.iGiftNum;

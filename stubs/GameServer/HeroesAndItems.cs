@@ -503,20 +503,21 @@ namespace GameServerStandIn
 			return (byte)C2M_RankUp.RankUpType.Success;
 		}
 
-		// Takes nums[i] of each item ids[i] (id 0 takes nothing) and returns the changed items (a used-up
-		// one with count 0), or null, taking nothing, when the player has too few.
-		public static List<DB_ITEM_DATA> TakeItems(Player player, uint[] ids, int[] nums)
+		// Takes nums[i] of each item ids[i] (id 0 takes nothing), only from the stack of that unique id where
+		// one is given (each skill ball carries its own buff), and returns the changed items (a used-up one with
+		// count 0), or null, taking nothing, when the player has too few.
+		public static List<DB_ITEM_DATA> TakeItems(Player player, uint[] ids, int[] nums, long uniqueID = 0)
 		{
 			for (int i = 0; i < ids.Length; i++)
 			{
-				if (ids[i] != 0 && Count(player, ids[i]) < nums[i])
+				if (ids[i] != 0 && Count(player, ids[i], uniqueID) < nums[i])
 					return null;
 			}
 			List<DB_ITEM_DATA> changed = new List<DB_ITEM_DATA>();
 			for (int i = 0; i < ids.Length; i++)
 			{
 				int left = ids[i] == 0 ? 0 : nums[i];
-				foreach (DB_ITEM_DATA item in player.Items.FindAll(it => it.uXID == ids[i]))
+				foreach (DB_ITEM_DATA item in player.Items.FindAll(it => Of(it, ids[i], uniqueID)))
 				{
 					if (left <= 0)
 						break;
@@ -530,15 +531,20 @@ namespace GameServerStandIn
 			return changed;
 		}
 
-		static int Count(Player player, uint id)
+		static int Count(Player player, uint id, long uniqueID)
 		{
 			int count = 0;
 			foreach (DB_ITEM_DATA item in player.Items)
 			{
-				if (item.uXID == id)
+				if (Of(item, id, uniqueID))
 					count += (int)item.uNum;
 			}
 			return count;
+		}
+
+		static bool Of(DB_ITEM_DATA item, uint id, long uniqueID)
+		{
+			return item.uXID == id && (uniqueID == 0 || item.lUniqID == uniqueID);
 		}
 	}
 }

@@ -344,8 +344,7 @@ namespace GameServerStandIn
 				reply.result = 2;	// note 1249, the materials missing
 			else if ((reply.result = Pay(player, ball.aBuffdata.cGroup, req.cWayToDraw)) == 0)
 			{
-				if (--ball.uNum == 0)
-					player.Items.Remove(ball);
+				HeroesAndItems.TakeItems(player, new uint[] { ball.uXID }, new int[] { 1 }, ball.lUniqID);
 				SetBuff(hero, req.cType, ball.aBuffdata);
 				player.BuffReplaced = null;
 			}
