@@ -17,8 +17,6 @@ namespace GameServerStandIn
 		// The characters of a transfer code (MenuInfo.CloseAndSendMail shows its 16 in four groups of four) and the days it holds.
 		const string CODE_CHARACTERS = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
 		const int CODE_LENGTH = 16, CODE_DAYS = 7;
-		// SelfData's flag of the first charge's bonus taken (FirstChargeBonusWnd.ResetBonus).
-		const long FIRST_CHARGE_TAKEN = 0x4000000000000000L;
 
 		// The reply, or null when the request is not one of these (a quit battle has none: the client closes it itself).
 		public static ProtocolBase MenusAndCharges(ProtocolBase request, Player player, PlayerStore players, List<DB_Announces_DATA> announces)
@@ -123,7 +121,7 @@ namespace GameServerStandIn
 					{
 						// The bonus of a first charge, not earned: no charge is ever on record (the store stand-in
 						// confirms no purchase, so SelfData's nTotalPoints stays 0).
-						bool taken = (player.Flag & FIRST_CHARGE_TAKEN) != 0;
+						bool taken = (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.FIRST_CHARGE_BONUS) != 0;
 						return new M2C_GetFirstChargeBonus { cResult = (byte)(taken ? C2M_GetFirstChargeBonus.RESULT_TYPE.F_ALREADY_RECEIVED : C2M_GetFirstChargeBonus.RESULT_TYPE.F_NO_CHARGE_RECORD) };
 					}
 				case ProtocolID.C2M_GetAccChargeGift:
