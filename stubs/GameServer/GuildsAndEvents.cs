@@ -1362,20 +1362,7 @@ namespace GameServerStandIn
 		// A signed team as the battle calculation places it (PvPAndRankings), its four places in the order signed.
 		static DB_HERO_DATA[] CasinoTeam(DB_CASINO_DATA signed)
 		{
-			DB_HERO_DATA[] team = { signed.cHeroData_UF, signed.cHeroData_DF, signed.cHeroData_UB, signed.cHeroData_DB };
-			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
-			List<DB_HERO_DATA> heroes = new List<DB_HERO_DATA>();
-			for (int i = 0; i < team.Length; i++)
-			{
-				if (team[i] == null || team[i].lUniqID == 0)
-					continue;
-				team[i].Pack();
-				DB_HERO_DATA copy = new DB_HERO_DATA();
-				copy.Unpack(team[i].Data);
-				copy.uFlag |= places[i];
-				heroes.Add(copy);
-			}
-			return heroes.ToArray();
+			return PvPAndRankings.Placed(new DB_HERO_DATA[] { signed.cHeroData_UF, signed.cHeroData_DF, signed.cHeroData_UB, signed.cHeroData_DB });
 		}
 
 		// The arena's round fought: the champion's bettors share the coins of the bets by their shares, the
@@ -1635,44 +1622,20 @@ namespace GameServerStandIn
 			return item;
 		}
 
-		// The setting pack's tables, by name, then by row id.
-		static readonly Dictionary<string, Dictionary<uint, XmlElement>> s_Tables = new Dictionary<string, Dictionary<uint, XmlElement>>();
-
+		// The setting pack's tables (HeroesAndStages), by name without .xml, then by row id.
 		static XmlElement Row(string table, uint id)
 		{
-			XmlElement row;
-			return Table(table).TryGetValue(id, out row) ? row : null;
+			return HeroesAndStages.Row(table + ".xml", id);
 		}
 
 		static Dictionary<uint, XmlElement> Table(string table)
 		{
-			lock (s_Tables)
-			{
-				Dictionary<uint, XmlElement> rows;
-				if (s_Tables.TryGetValue(table, out rows))
-					return rows;
-				s_Tables[table] = rows = new Dictionary<uint, XmlElement>();
-				string root = Program.FindRoot();
-				string[] files = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), table + ".xml", SearchOption.AllDirectories);
-				if (files.Length > 0)
-				{
-					XmlDocument doc = new XmlDocument();
-					doc.Load(files[0]);
-					foreach (XmlElement row in doc.GetElementsByTagName("row"))
-					{
-						uint id;
-						if (uint.TryParse(row.GetAttribute("id"), out id))
-							rows[id] = row;
-					}
-				}
-				return rows;
-			}
+			return HeroesAndStages.Table(table + ".xml");
 		}
 
 		static int Int(XmlElement row, string name)
 		{
-			int value;
-			return int.TryParse(row.GetAttribute(name), out value) ? value : 0;
+			return HeroesAndStages.Int(row, name);
 		}
 	}
 }

@@ -293,12 +293,11 @@ namespace GameServerStandIn
 				if (s_Tables.TryGetValue(name, out rows))
 					return rows;
 				rows = s_Tables[name] = new Dictionary<uint, XmlElement>();
-				string root = Program.FindRoot();
-				string[] files = root == null ? new string[0] : Directory.GetFiles(Path.Combine(root, "002_Oblefen", "Data"), name, SearchOption.AllDirectories);
-				if (files.Length == 0)
+				string file = Program.DataFile(name);
+				if (file == null)
 					return rows;
 				XmlDocument doc = new XmlDocument();
-				doc.Load(files[0]);
+				doc.Load(file);
 				foreach (XmlElement row in doc.GetElementsByTagName("row"))
 				{
 					uint id;
@@ -436,9 +435,8 @@ namespace GameServerStandIn
 			CHero[] party = Array.ConvertAll(heroes, h => new CHero(h, BattleCalc.TeamIndex(false)));
 			if (!battle.StartNewMapBattle(seed, mapID, party, 0f, new byte[0]))
 				return false;
-			for (int step = 0; battle.bActive && step < 100000; step++)
-				battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, battle.cActTeam, battle.SearchToAct(battle.cActTeam)));
-			return battle.Won;
+			battle.Attack(100000);
+			return battle.Won == true;
 		}
 
 		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).

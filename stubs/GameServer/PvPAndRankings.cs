@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using TELRELIN.Battle;
 using TELRELIN.GameData;
 using TELRELIN.Network;
@@ -198,7 +197,7 @@ namespace GameServerStandIn
 						// once a day: the items its row holds.
 						C2M_GetImmediateDailyRankData req = (C2M_GetImmediateDailyRankData)request;
 						M2C_GetImmediateDailyRankData reply = new M2C_GetImmediateDailyRankData();
-						XmlElement gift = HeroesAndStages.Row("specialitem.xml", req.uSPItemID);
+						_SPECIALITEMDATA_ gift = GuildsAndEvents.Box(req.uSPItemID);
 						if (player.ImmediateGiftTime > DateTime.Now.Ticks)
 							reply.cResult = (byte)M2C_GetImmediateDailyRankData.RESULT.NOTTIME;
 						else if (gift == null || req.uSPItemID != 97000000 + CalculationsData.CheckImmediateRank(player.ImmediatePoint))
@@ -362,15 +361,22 @@ namespace GameServerStandIn
 		// hero alone when the party is empty.
 		static DB_HERO_DATA[] PartyTeam(Player player)
 		{
-			DB_HERO_DATA[] copies = PartyCopies(player);
+			return Placed(PartyCopies(player));
+		}
+
+		// Copies of the heroes at the defence places 1 to 4 in their order, each flagged with its place; an
+		// empty place (none, or a hero with no unique id) is left out.
+		public static DB_HERO_DATA[] Placed(DB_HERO_DATA[] heroes)
+		{
 			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
 			List<DB_HERO_DATA> team = new List<DB_HERO_DATA>();
-			for (int i = 0; i < copies.Length; i++)
+			for (int i = 0; i < heroes.Length; i++)
 			{
-				if (copies[i].lUniqID == 0)
+				if (heroes[i] == null || heroes[i].lUniqID == 0)
 					continue;
-				copies[i].uFlag |= places[i];
-				team.Add(copies[i]);
+				DB_HERO_DATA copy = Copy(heroes[i]);
+				copy.uFlag |= places[i];
+				team.Add(copy);
 			}
 			return team.ToArray();
 		}
@@ -446,10 +452,25 @@ namespace GameServerStandIn
 			return rows;
 		}
 
+		// A fight of the library's battle calculation played out by the server: Won is true once the right team
+		// has won, false once it has lost.
 		internal class PvPBattle : BattleCalc
 		{
-			public bool Won;
+			public bool? Won;
 			public override void BattleWin() { base.BattleWin(); Won = true; }
+			public override void BattleLose() { base.BattleLose(); Won = false; }
+
+			// The acting team's hero attacks on each pass, at most passes times, while the battle goes on (and, where
+			// a team is given, while that team acts); a battle still on past round lastRound ends as lost.
+			public void Attack(int passes, byte? team = null, int lastRound = int.MaxValue)
+			{
+				for (int step = 0; bActive && (team == null || cActTeam == team) && step < passes; step++)
+				{
+					TeamAction(new TeamCmd(BattleCmd.HERO_ATK, cActTeam, SearchToAct(cActTeam)));
+					if (bActive && m_nRound > lastRound)
+						WaveEnd(true);
+				}
+			}
 		}
 
 		// The fight as the client replays it (MainTask.M2C_StartPvPBattle, BattleWnd.OpenPvPBattle and
@@ -464,13 +485,8 @@ namespace GameServerStandIn
 				buffs[i] = new List<uint>();
 			if (battle.StartNewPvPBattle(fight.nSeed, Heroes(fight.cPlayerHeros, false), Heroes(fight.cDefenderHeros, true), buffs) != 0)
 				return null;
-			for (int step = 0; battle.bActive && step < 100000; step++)
-			{
-				battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, battle.cActTeam, battle.SearchToAct(battle.cActTeam)));
-				if (battle.m_nRound > 100)
-					battle.WaveEnd(true);
-			}
-			return battle.Won;
+			battle.Attack(100000, null, 100);
+			return battle.Won == true;
 		}
 
 		static CHero[] Heroes(DB_HERO_DATA[] heroes, bool left)
