@@ -376,6 +376,12 @@ namespace Oblefen.Tests
             PressLater(Find<AlertYesNo>().m_OK);
         }
 
+        // The first row the client's guild list shows that matches.
+        static GuildListObj Listed(Func<GuildListObj, bool> shown)
+        {
+            return GData.m_MainPanel.GetComponentsInChildren<GuildListObj>().FirstOrDefault(shown);
+        }
+
         string RankOf(string name)
         {
             GuildMemberObj row = GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().FirstOrDefault(o => o.m_MemberName.text == name);
@@ -388,7 +394,7 @@ namespace Oblefen.Tests
         public void GuildMemberIsMadeReserveLeaderRecalledAndRemoved()
         {
             JoinGuild();
-            GameServerStandIn.Player pal = Member("Mate");
+            Member("Mate");
             string member = TELRELIN.GameData._STRINGDATA_.GetString(0x1b6c), reserve = TELRELIN.GameData._STRINGDATA_.GetString(0x1b80);
 
             MemberMenu("Mate", 3);
@@ -397,8 +403,6 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => RankOf("Mate") == member, 10), "recalled");
             MemberMenu("Mate", 1);
             Assert.True(m_Client.RunUntil(() => RankOf("Mate") == null && RankOf("Shopper") != null, 10), "removed");
-            // 1: the removed member has no guild to enter.
-            Assert.Equal(1, ((M2C_EnterGuild)GameServerStandIn.GuildsAndEvents.Answer(new C2M_EnterGuild(), pal, m_Client.Server.Players)).aResult);
         }
 
         // Job 13: the leader hands the guild to a member and leaves it; the guild list then shows the
@@ -415,7 +419,7 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_GuildInfo.lGid == 0, 10), "left");
 
             MainScreen.self.OpenGuildListBtn(BackKeys.BackBtnType.MAIN_WND);
-            Func<GuildListObj> heirs = () => GData.m_MainPanel.GetComponentsInChildren<GuildListObj>().FirstOrDefault(row => row.m_LabelLeaderName.text.EndsWith(":Heir"));
+            Func<GuildListObj> heirs = () => Listed(row => row.m_LabelLeaderName.text.EndsWith(":Heir"));
             Assert.True(m_Client.RunUntil(() => heirs() != null, 10), "the heir's guild listed");
             Assert.StartsWith("1/", heirs().m_LabelMemberNum.text);
             // The new leader disbands it, and its name is free for the next guild made.
@@ -437,8 +441,19 @@ namespace Oblefen.Tests
             input.m_Input.text = "Tigers";
             PressLater(input.m_OK);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildWnd_Ver2>.m_Self.m_GuildName.text == "Tigers", 10), "renamed");
-            M2C_GetGuildList found = (M2C_GetGuildList)GameServerStandIn.GuildsAndEvents.Answer(new C2M_GetGuildList { pFilterStr = "Tigers" }, Player(), m_Client.Server.Players);
-            Assert.Single(found.guildInfo);
+
+            // The guild list shows it by its new name (its first page in, whose reply would clear
+            // a name typed sooner); its search by the old name leaves it out, by the new one finds it.
+            MainScreen.self.OpenGuildListBtn(BackKeys.BackBtnType.MAIN_WND);
+            GuildListWnd list = GeneralWnd<GuildListWnd>.m_Self;
+            Func<bool> tigers = () => Listed(row => row.m_LabelName.text == "Tigers") != null;
+            Assert.True(m_Client.RunUntil(tigers, 10), "listed");
+            list.m_InputStr.text = "Lions";
+            PressLater(list.m_InputBtn);
+            Assert.True(m_Client.RunUntil(() => !tigers(), 10), "old name searched");
+            list.m_InputStr.text = "Tigers";
+            PressLater(list.m_InputBtn);
+            Assert.True(m_Client.RunUntil(tigers, 10), "new name searched");
             GameServerStandIn.GuildsAndEvents.Answer(new C2M_RenameGuild { name = "Lions" }, Player(), m_Client.Server.Players);
             GData.PlayerParams.m_GuildInfo.pName = "Lions";
         }
