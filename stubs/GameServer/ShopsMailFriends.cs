@@ -162,7 +162,7 @@ namespace GameServerStandIn
 					DB_SHOP_ITEM_DATA[] goods = Array.FindAll(s_Goods, g => g.cShopProductCurrency == reply.ProductType);
 					// Each article's text is the comment of what it gives: an item's, a charm shop hero's special item's.
 					foreach (DB_SHOP_ITEM_DATA article in Array.FindAll(goods, g => g.cShopProductType == 1 || g.cShopProductType == 2))
-						article.pShopProductContent = HeroesAndStages.Row(article.cShopProductType == 1 ? "item.xml" : "specialitem.xml", article.uShopItemID).GetAttribute("comment");
+						article.pShopProductContent = article.cShopProductType == 1 ? HeroesAndStages.Row("item.xml", article.uShopItemID).GetAttribute("comment") : GuildsAndEvents.Box(article.uShopItemID).pComment;
 					if (reply.ProductType == 1)
 						reply.pointProducts = goods;
 					else if (reply.ProductType == 2)
@@ -400,7 +400,7 @@ namespace GameServerStandIn
 							player.Items.Remove(tickets);
 						for (int i = 0; i < req.iTimes; i++)
 						{
-							uint item = Cell("specialitem.xml", DailyGiftTable, "item" + ++player.DailyGiftCount);
+							uint item = BoxItem(DailyGiftTable, ++player.DailyGiftCount);
 							GiveItem(player, item, 1);
 							reply.pComment += (i > 0 ? "\n" : string.Empty) + HeroesAndStages.Row("item.xml", item).GetAttribute("name") + " x1";
 						}
@@ -746,8 +746,8 @@ namespace GameServerStandIn
 			player.DailyGiftCount = (byte)(last.Year == today.Year && last.Month == today.Month ? player.DailyGiftCount + 1 : 1);
 			player.WeeklyGiftCount = (byte)(last >= today.AddDays(-(((int)today.DayOfWeek + 6) % 7)) ? Math.Min(7, player.WeeklyGiftCount + 1) : 1);
 			player.DailyGiftTime = DateTime.Now.Ticks;
-			GiveItem(player, Cell("specialitem.xml", DailyGiftTable, "item" + player.DailyGiftCount), 1);
-			GiveItem(player, Cell("specialitem.xml", 80000004, "item" + player.WeeklyGiftCount), 1);
+			GiveItem(player, BoxItem(DailyGiftTable, player.DailyGiftCount), 1);
+			GiveItem(player, BoxItem(80000004, player.WeeklyGiftCount), 1);
 			return true;
 		}
 
@@ -774,7 +774,7 @@ namespace GameServerStandIn
 				player.Charm -= cost;
 			M2C_UseItem use = new M2C_UseItem();
 			if (goods.cShopProductType == 2)
-				use.UpdateHeroDatas = new DB_HERO_DATA[] { GiveHero(player, Cell("specialitem.xml", goods.uShopItemID, "item1")) };
+				use.UpdateHeroDatas = new DB_HERO_DATA[] { GiveHero(player, BoxItem(goods.uShopItemID, 1)) };
 			else
 			{
 				GiveItem(player, goods.uShopItemID, Math.Max(1u, request.uCount));
@@ -877,6 +877,13 @@ namespace GameServerStandIn
 		static uint Cell(string table, uint id, string column)
 		{
 			return (uint)HeroesAndStages.Int(HeroesAndStages.Row(table, id), column);
+		}
+
+		// The item a box of specialitem.xml holds in its place k (its item k; 0 when there is no such box).
+		static uint BoxItem(uint id, int k)
+		{
+			TELRELIN.GameData._SPECIALITEMDATA_ box = GuildsAndEvents.Box(id);
+			return box == null ? 0 : (uint)box.nItem[k - 1];
 		}
 
 		static DRAWCARD_DATA_EX PoolData(Pool pool)
