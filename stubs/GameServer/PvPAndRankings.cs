@@ -167,6 +167,10 @@ namespace GameServerStandIn
 						reply.iActID = reply.aImmediateScheduleData.iPicID;
 						reply.aImmediateData = ImmediateData(player);
 						reply.iMyRank = ImmediatePlace(player, players);
+						// Once the fights are over, the record screen, with the place whose reward is still to take.
+						if (DateTime.Now.Ticks >= reply.aImmediateScheduleData.lCleartime)
+							reply.cResult = (byte)M2C_GetImmediateData.RESULT.CLEAR_TIME;
+						reply.aImmediateData.iPlace = player.ImmediatePlaceTaken ? 0 : reply.iMyRank;
 						return reply;
 					}
 				case ProtocolID.C2M_GetImmediatePlaceReward:

@@ -569,8 +569,8 @@ namespace Oblefen.Tests
         // that the party window kept) is entered by another player, whose link to the battle server
         // ends that side's rounds; its stronger hero wins, the client's report shows the loss, and
         // the window then shows the points and the place the fight brought (one win and one loss
-        // before it). The day's rank gift is taken, and the quests' gift, the fight being the day's
-        // third.
+        // before it). The day's rank gift is taken, and the quests' gift from its window, the fight
+        // being the day's third; once the fights are over, the record screen gives the place's reward.
         [Fact]
         public void QuickBattleRoomIsFoughtAndItsPointsPlaceAndGiftsTaken()
         {
@@ -625,8 +625,12 @@ namespace Oblefen.Tests
                 PressLater(wnd.m_GetRankGiftBtn);
                 Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "rank gift");
                 Assert.True(GData.PlayerParams.m_ImmediateData.lGetGiftTime > GData.PlayerParams.GetServerTimeTicks(), "the next gift waits");
+                PressLater(wnd.m_OpenQuestGetWndBtn);
+                Assert.True(m_Client.RunUntil(() => wnd.m_QuestGetWnd.activeSelf, 10), "quests' gift window");
+                Assert.Equal("Quick Battle Quest Gift", wnd.m_QuestRewardTitle.text);
                 PressLater(wnd.m_GetQuestRewardBtn);
                 Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6002) == stones + 1 && GData.PlayerParams.m_ImmediateData.cQuestGetFlag == 1, 10), "quests' gift");
+                TakeRankReward(new C2M_GetImmediateData(), () => GeneralWnd<ImmediateWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<ImmediateWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 1014);
             }
             finally
             {

@@ -934,13 +934,14 @@ namespace Oblefen.Tasks
 		#region Immediate battle
 		public void M2C_GetImmediateDataFunc(M2C_GetImmediateData recv)
 		{
-			if (recv.cResult != (byte)M2C_GetImmediateData.RESULT.SUCCESS)
+			// After the fights (CLEAR_TIME) the window opens on its record screen (ImmediateWnd.Init type 3).
+			if (recv.cResult != (byte)M2C_GetImmediateData.RESULT.SUCCESS && recv.cResult != (byte)M2C_GetImmediateData.RESULT.CLEAR_TIME)
 			{
 				return;
 			}
 			GData.PlayerParams.m_ImmediateData = recv.aImmediateData;
 			GData.PlayerParams.m_ImmediateSchedule = recv.aImmediateScheduleData;
-			MainScreen.self.OpenImmediateWnd(0, recv.cChampionData, recv.cChampionTalk, recv.lEndTime, recv.iMyRank, recv.iActID);
+			MainScreen.self.OpenImmediateWnd(recv.cResult, recv.cChampionData, recv.cChampionTalk, recv.lEndTime, recv.iMyRank, recv.iActID);
 		}
 
 		public void M2C_GetImmediateDailyRankDataFunc(M2C_GetImmediateDailyRankData recv)
