@@ -565,14 +565,6 @@ namespace Oblefen.Tests
             Assert.Equal(2, GData.PlayerParams.m_MyPvEBattleData.iResetCount);
         }
 
-        // A player of the server's besides the client's, with a role.
-        GameServerStandIn.Player Other(string account, string name)
-        {
-            GameServerStandIn.Player other = m_Client.Server.Players.Login(account);
-            other.CreateRole(name, 2, 1001, m_Client.Server.Players.NextID());
-            return other;
-        }
-
         // The party window with the team it was given, its first place filled.
         static bool PartyShown()
         {
@@ -589,7 +581,7 @@ namespace Oblefen.Tests
         [Fact]
         public void QuickBattleRoomIsFoughtAndItsPointsPlaceAndGiftsTaken()
         {
-            GameServerStandIn.Player rival = Other("jobs-quick-rival", "Quick");
+            GameServerStandIn.Player rival = m_Client.OtherPlayer("jobs-quick-rival", "Quick");
             rival.Heroes[0].nLevel = 99;
             Player().ImmediatePoint = 120;
             Player().ImmediateFights = 2;
@@ -662,7 +654,7 @@ namespace Oblefen.Tests
         [Fact]
         public void PvPWinReportsTheRankReachedItsRewardIsClaimedItsFightReplaysAndFightsAreBought()
         {
-            GameServerStandIn.Player rival = Other("jobs-pvp-rival", "Duel");
+            GameServerStandIn.Player rival = m_Client.OtherPlayer("jobs-pvp-rival", "Duel");
             DB_HERO_DATA mine = GData.PlayerParams.m_HeroDatas[Player().Heroes[0].lUniqID];
             // The defence team set and the day's first four fights fought, as the arena's windows send
             // them, against the player placed below; then the other player, stronger, beats the

@@ -68,6 +68,15 @@ namespace Oblefen.Tests
 			return TitleTask.m_TitleWnd;
 		}
 
+		// A player of the server's besides the client's, with a role.
+		public GameServerStandIn.Player OtherPlayer(string account, string name)
+		{
+			GameServerStandIn.Player other = Server.Players.Login(account);
+			if (other.Name.Length == 0)
+				other.CreateRole(name, 2, 1001, Server.Players.NextID());
+			return other;
+		}
+
 		// Frames in real time until the condition holds; false when the time runs out.
 		public bool RunUntil(Func<bool> done, double seconds)
 		{
@@ -355,7 +364,7 @@ namespace Oblefen.Tests
 		[Fact]
 		public void MailIsBadgedReadAndDeleted()
 		{
-			GameServerStandIn.Player pal = OtherPlayer("jobs-mailer", "Mailer");
+			GameServerStandIn.Player pal = m_Client.OtherPlayer("jobs-mailer", "Mailer");
 			GameServerStandIn.ShopsMailFriends.Answer(new C2M_SendMail { lFAid = GData.PlayerParams.m_SelfData.login_id, pTitle = "Bye", pContent = "delete me" }, pal, m_Client.Server.Players);
 			MainScreen.self.OpenMainWnd();
 			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
@@ -480,7 +489,7 @@ namespace Oblefen.Tests
 		[Fact]
 		public void FriendGiftsFillTheLinkBoxThatGoesToTheGiftBox()
 		{
-			GameServerStandIn.Player me = ServerPlayer(), pal = OtherPlayer("jobs-gifts", "Giver");
+			GameServerStandIn.Player me = ServerPlayer(), pal = m_Client.OtherPlayer("jobs-gifts", "Giver");
 			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AddNewFriend { lInviteID = pal.LoginID }, me, m_Client.Server.Players);
 			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AgreeFriend { lInviteID = me.LoginID }, pal, m_Client.Server.Players);
 			GameServerStandIn.HeroesAndStages.GiveItem(me, 2001, 1);
@@ -527,7 +536,7 @@ namespace Oblefen.Tests
 		[Fact]
 		public void OtherPlayersAreOfferedInTheSearchAndAsHelpers()
 		{
-			GameServerStandIn.Player stranger = OtherPlayer("jobs-stranger", "Stranger");
+			GameServerStandIn.Player stranger = m_Client.OtherPlayer("jobs-stranger", "Stranger");
 			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
 			m_Client.WaitForTheClickThrottle();
 			m_Client.Press(MainScreen.self.m_FriendWnd.m_SearchFriendBtn);
@@ -581,14 +590,6 @@ namespace Oblefen.Tests
 			GData.PlayerParams.m_FbshareData = new TELRELIN.Network.Protocols.GameClient.GameServer.DB_FBShare_DATA[0];
 			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_LoadMainWndData());
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_FbshareData.Length == 1, 10), "record at login");
-		}
-
-		GameServerStandIn.Player OtherPlayer(string account, string name)
-		{
-			GameServerStandIn.Player other = m_Client.Server.Players.Login(account);
-			if (other.Name.Length == 0)
-				other.CreateRole(name, 2, 1001, m_Client.Server.Players.NextID());
-			return other;
 		}
 
 		CLIENT_FRIEND_DATA Friend(GameServerStandIn.Player other)
