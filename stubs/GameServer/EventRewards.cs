@@ -339,8 +339,9 @@ namespace GameServerStandIn
 		// rank it reaches down to) reaches it; 0 when the rank is 0 (not ranked) or none does.
 		public static int RankBox(uint first, int rank)
 		{
-			for (uint id = first; rank > 0 && Box(id) != null; id++)
-				if (Reach(Box(id)) >= rank)
+			_SPECIALITEMDATA_ box;
+			for (uint id = first; rank > 0 && (box = Box(id)) != null; id++)
+				if (Reach(box) >= rank)
 					return (int)id;
 			return 0;
 		}

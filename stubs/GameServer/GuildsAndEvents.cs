@@ -1362,7 +1362,8 @@ namespace GameServerStandIn
 		// A signed team as the battle calculation places it (PvPAndRankings), its four places in the order signed.
 		static DB_HERO_DATA[] CasinoTeam(DB_CASINO_DATA signed)
 		{
-			return PvPAndRankings.Placed(new DB_HERO_DATA[] { signed.cHeroData_UF, signed.cHeroData_DF, signed.cHeroData_UB, signed.cHeroData_DB });
+			DB_HERO_DATA[] team = { signed.cHeroData_UF, signed.cHeroData_DF, signed.cHeroData_UB, signed.cHeroData_DB };
+			return PvPAndRankings.Placed(Array.ConvertAll(team, hero => hero != null ? PvPAndRankings.Copy(hero) : null));
 		}
 
 		// The arena's round fought: the champion's bettors share the coins of the bets by their shares, the

@@ -368,8 +368,8 @@ namespace GameServerStandIn
 			return Placed(PartyCopies(player));
 		}
 
-		// Copies of the heroes at the defence places 1 to 4 in their order, each flagged with its place; an
-		// empty place (none, or a hero with no unique id) is left out.
+		// The heroes given (copies, that can change without changing the player's) at the defence places 1 to 4
+		// in their order, each flagged with its place; an empty place (none, or a hero with no unique id) is left out.
 		public static DB_HERO_DATA[] Placed(DB_HERO_DATA[] heroes)
 		{
 			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
@@ -378,9 +378,8 @@ namespace GameServerStandIn
 			{
 				if (heroes[i] == null || heroes[i].lUniqID == 0)
 					continue;
-				DB_HERO_DATA copy = Copy(heroes[i]);
-				copy.uFlag |= places[i];
-				team.Add(copy);
+				heroes[i].uFlag |= places[i];
+				team.Add(heroes[i]);
 			}
 			return team.ToArray();
 		}
