@@ -4,6 +4,7 @@
 // of the rank the player holds, each reward as the setting pack's tables name it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TELRELIN.Battle;
 using TELRELIN.GameData;
 using TELRELIN.Network;
@@ -347,7 +348,7 @@ namespace GameServerStandIn
 		}
 
 		// The place of a score among the others' (1 for the best), 0 when the player has none.
-		static int Place(long score, IEnumerable<long> scores)
+		public static int Place(long score, IEnumerable<long> scores)
 		{
 			if (score <= 0)
 				return 0;
@@ -356,6 +357,60 @@ namespace GameServerStandIn
 				if (other > score)
 					place++;
 			return place;
+		}
+
+		// An event's score as its ranking (C2M_GetRanking's type) and its rank rewards reckon it: an activity's
+		// total points (of the activity given), the point rally's points, the raid boss's points, the magic wall's
+		// total damage; null for a player who has not come to it.
+		static Func<EventPlay, long?> Score(C2M_GetRanking.RankingType type, uint actID = 0)
+		{
+			switch (type)
+			{
+			case C2M_GetRanking.RankingType.ACTIVITY_POINT:
+				return p => p.Activities.ContainsKey(actID) ? p.Activities[actID].totalpoints : (long?)null;
+			case C2M_GetRanking.RankingType.POINT_COLLECTION:
+				return p => p.Points != null ? p.Points.iPoint : (long?)null;
+			case C2M_GetRanking.RankingType.BOSS_FIGHT:
+				return p => p.Boss != null ? p.Boss.iPoint : (long?)null;
+			case C2M_GetRanking.RankingType.HITWALL:
+				return p => p.Wall != null ? p.Wall.iTotalHarm : (long?)null;
+			}
+			return null;
+		}
+
+		// A player's score in the event that a ranking names (Score), null when it has none.
+		public static long? EventScore(C2M_GetRanking.RankingType type, uint actID, Player player)
+		{
+			lock (s_Guilds)
+			{
+				EventPlay play;
+				return s_Events.TryGetValue(player.LoginID, out play) ? Score(type, actID)(play) : null;
+			}
+		}
+
+		// The guilds as a ranking lists them: every guild by the tech points its members put in its workshop (the
+		// board's GUILD_INVESTMENT), or the guilds whose members scored on the raid boss by their boss points, placed
+		// as BossRanks places them (BOSS_FIGHT's guild list); equal scores share a place. The player's guild's place,
+		// 0 when it is not among them.
+		public static RANKING_DATA[] GuildRanking(bool boss, Player player, PlayerStore players, out int myRank)
+		{
+			lock (s_Guilds)
+			{
+				Dictionary<Guild, long> scores = boss ? BossGuildPoints() : s_Guilds.ToDictionary(g => g, g => (long)g.Techs.Values.Sum());
+				List<Guild> ranked = scores.Keys.Where(g => !boss || scores[g] > 0).OrderByDescending(g => scores[g]).ToList();
+				RANKING_DATA[] rows = ranked.Select(guild => new RANKING_DATA
+				{
+					lRankerID = guild.Gid,
+					iRankingInt = 1 + ranked.Count(g => scores[g] > scores[guild]),
+					sNameString = guild.Name,
+					sLevelString = Level(guild).ToString(),
+					sConditionValueString = scores[guild].ToString(),
+					BossFightGuildData = Info(guild, player, players),
+				}).ToArray();
+				RANKING_DATA mine = Array.Find(rows, r => r.BossFightGuildData.bMember);
+				myRank = mine != null ? mine.iRankingInt : 0;
+				return rows;
+			}
 		}
 
 		// The player's place by a score of an event (null for those who have not come to it).
@@ -372,16 +427,10 @@ namespace GameServerStandIn
 		// over, the rank rewards the data holds for them, until taken (the flags hold the reward's box).
 		static int BossRanks(EventPlay play, Guild mine, M2C_GetBasicEventData events)
 		{
-			Dictionary<Guild, long> guilds = new Dictionary<Guild, long>();
-			foreach (KeyValuePair<long, EventPlay> other in s_Events)
-			{
-				Guild guild = s_Guilds.Find(g => g.Members.Contains(other.Key));
-				if (other.Value.Boss != null && guild != null)
-					guilds[guild] = (guilds.ContainsKey(guild) ? guilds[guild] : 0) + other.Value.Boss.iPoint;
-			}
+			Dictionary<Guild, long> guilds = BossGuildPoints();
 			if (play.Boss == null)
 				return 0;
-			int rank = Rank(play, p => p.Boss != null ? p.Boss.iPoint : (long?)null);
+			int rank = Rank(play, Score(C2M_GetRanking.RankingType.BOSS_FIGHT));
 			int guildRank = mine != null && guilds.ContainsKey(mine) ? Place(guilds[mine], guilds.Values) : 0;
 			bool over = DateTime.Now.Ticks >= events.aBossSchdule.lCleartime;
 			play.Boss.iGetRankflag = over && !play.BossRankTaken ? RankBox(BOSS_RANK_BONUS, rank) : 0;
@@ -390,10 +439,23 @@ namespace GameServerStandIn
 			return rank;
 		}
 
+		// The guilds' boss points: their members' who have come to the raid boss, together.
+		static Dictionary<Guild, long> BossGuildPoints()
+		{
+			Dictionary<Guild, long> guilds = new Dictionary<Guild, long>();
+			foreach (KeyValuePair<long, EventPlay> other in s_Events)
+			{
+				Guild guild = s_Guilds.Find(g => g.Members.Contains(other.Key));
+				if (other.Value.Boss != null && guild != null)
+					guilds[guild] = (guilds.ContainsKey(guild) ? guilds[guild] : 0) + other.Value.Boss.iPoint;
+			}
+			return guilds;
+		}
+
 		// The player's rank by the wall's total damage, and its rank reward once the fight is over, until taken.
 		static int WallRank(EventPlay play, M2C_GetBasicEventData events)
 		{
-			int rank = Rank(play, p => p.Wall != null ? p.Wall.iTotalHarm : (long?)null);
+			int rank = Rank(play, Score(C2M_GetRanking.RankingType.HITWALL));
 			if (play.Wall != null)
 				play.Wall.iGetRankflag = DateTime.Now.Ticks >= events.aHitWallSchdule.lCleartime && !play.WallRankTaken ? RankBox(WALL_RANK_BONUS, rank) : 0;
 			return rank;
@@ -403,7 +465,7 @@ namespace GameServerStandIn
 		// given for, until taken.
 		static int RallyRank(EventPlay play, M2C_GetBasicEventData events)
 		{
-			int rank = Rank(play, p => p.Points != null ? p.Points.iPoint : (long?)null);
+			int rank = Rank(play, Score(C2M_GetRanking.RankingType.POINT_COLLECTION));
 			if (play.Points != null)
 				play.Points.iPlace = DateTime.Now.Ticks >= events.aPointCollectionSchdule.lClearTime && !play.RallyRankTaken ? rank : 0;
 			return rank;

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using TELRELIN.Battle;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -61,7 +62,10 @@ namespace GameServerStandIn
 					reply.accResData = AccResData(player);
 					player.StageHelper = req.FriendInviteID;
 					Player helper = players != null ? players.Find(req.FriendInviteID) : null;
-					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null, req.cPartyNum, helper != player ? helper : null);
+					DB_HERO_DATA support = req.bCooperationHero ? CooperationHero(player, req.uMapID) : helper != null && helper != player ? helper.Heroes[0] : null;
+					if (req.bCooperationHero && support != null)
+						GameServer.Log("map", player.Name + " takes stage " + req.uMapID + "'s support hero " + support.uXID + " at Lv." + support.nLevel);
+					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null, req.cPartyNum, support);
 					player.StageHeroes = reply.RightHeros;
 					return reply;
 				}
@@ -461,10 +465,21 @@ namespace GameServerStandIn
 			}
 		}
 
+		// The stage's support hero as InviteFriendBattleWnd offers it: the map row's cooperation_hero at its
+		// cooperation_herolv, made as the client makes it (none when the row names none).
+		static DB_HERO_DATA CooperationHero(Player player, uint mapID)
+		{
+			HeroesAndItems.LoadTables();
+			_MAPDATA_ map = _GAMEDATA_<uint, _MAPDATA_>.GetData(mapID);
+			_HERODATA_ hero = map != null && map.uCooperationHeroLv != 0 ? _GAMEDATA_<uint, _HERODATA_>.GetData(map.uCooperationHero) : null;
+			return hero != null ? CalculationsData.HeroTurntoDBHero(hero, player.LoginID, map.uCooperationHeroLv) : null;
+		}
+
 		// The heroes of the party of that number (or of the given members, in the party's order) at their
-		// places; the first place the client marks -1 is the helper's, another player's first hero as its row
-		// offered it (before the arena's guide the client marks a second place too, PartyObj.SetData).
-		static CHeroData[] PartyHeroes(Player player, long[] members, byte partyNum = 0, Player helper = null)
+		// places; the first place the client marks -1 is the helper's: the stage's support hero, or another
+		// player's first hero as its row offered it (before the arena's guide the client marks a second place
+		// too, PartyObj.SetData).
+		static CHeroData[] PartyHeroes(Player player, long[] members, byte partyNum = 0, DB_HERO_DATA helper = null)
 		{
 			DB_PARTY party = player.Parties[partyNum];
 			long[] ids = members ?? new long[] { party.lMain1, party.lMain3, party.lMain2, party.lMain4, party.lSub1, party.lSub2 };
@@ -472,7 +487,7 @@ namespace GameServerStandIn
 			List<CHeroData> heroes = new List<CHeroData>();
 			for (int i = 0; i < ids.Length && i < places.Length; i++)
 			{
-				DB_HERO_DATA hero = ids[i] == -1 && helper != null && Array.IndexOf(ids, -1L) == i ? helper.Heroes[0] : player.Heroes.Find(h => h.lUniqID == ids[i]);
+				DB_HERO_DATA hero = ids[i] == -1 && helper != null && Array.IndexOf(ids, -1L) == i ? helper : player.Heroes.Find(h => h.lUniqID == ids[i]);
 				if (hero == null || ids[i] == 0)
 					continue;
 				CHeroData data = new CHeroData();

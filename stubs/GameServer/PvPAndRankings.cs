@@ -148,14 +148,25 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_GetRanking:
 					{
+						// The ranking board's (players by level or arena place, guilds by investment) and each event
+						// window's (the activity map's of its activity), the raid boss's with its guilds'; the
+						// champion's talk is its message. No window asks for the types 5 and 6.
 						C2M_GetRanking req = (C2M_GetRanking)request;
-						if (req.eType != (byte)C2M_GetRanking.RankingType.PLAYER_RANK && req.eType != (byte)C2M_GetRanking.RankingType.PLAYER_PVP)
+						C2M_GetRanking.RankingType type = (C2M_GetRanking.RankingType)req.eType;
+						if (type == C2M_GetRanking.RankingType.BOSS_FIGHT_GUILD || type == C2M_GetRanking.RankingType.BOSS_FIGHT_PLAYER || type >= C2M_GetRanking.RankingType.NULL)
 							return null;
 						M2C_GetRanking reply = new M2C_GetRanking();
 						reply.eType = req.eType;
-						reply.cRankingDatas = Ranking(req.eType == (byte)C2M_GetRanking.RankingType.PLAYER_PVP, players);
-						RANKING_DATA mine = Array.Find(reply.cRankingDatas, r => r.lPlayerID == player.LoginID);
-						reply.iMyRank = mine != null ? mine.iRankingInt : 0;
+						if (type == C2M_GetRanking.RankingType.GUILD_INVESTMENT)
+						{
+							reply.cRankingDatas = GuildsAndEvents.GuildRanking(false, player, players, out reply.iMyGuildRank);
+							return reply;
+						}
+						reply.cRankingDatas = Ranking(type, req.uActID, players);
+						reply.iMyRank = MyRank(reply.cRankingDatas, player);
+						reply.sChampionTalk = reply.cRankingDatas.Length > 0 ? players.Find(reply.cRankingDatas[0].lPlayerID).Message : string.Empty;
+						if (type == C2M_GetRanking.RankingType.BOSS_FIGHT)
+							reply.cRankingGuildData = GuildsAndEvents.GuildRanking(true, player, players, out reply.iMyGuildRank);
 						return reply;
 					}
 				case ProtocolID.C2M_GetImmediateData:
@@ -258,12 +269,17 @@ namespace GameServerStandIn
 			return data;
 		}
 
-		// The player's place among those who fought (none before a fight).
+		// The player's place among those who fought (none before a fight), as the quick battle's ranking shows it.
 		static int ImmediatePlace(Player player, PlayerStore players)
 		{
-			List<Player> fought = players.All().FindAll(p => p.ImmediateFights > 0);
-			fought.Sort((a, b) => b.ImmediatePoint.CompareTo(a.ImmediatePoint));
-			return fought.IndexOf(player) + 1;
+			return MyRank(Ranking(C2M_GetRanking.RankingType.IMMEDIATE_FIGHT, 0, players), player);
+		}
+
+		// The player's place in a ranking's rows, 0 when it has none.
+		static int MyRank(RANKING_DATA[] rows, Player player)
+		{
+			RANKING_DATA mine = Array.Find(rows, r => r.lPlayerID == player.LoginID);
+			return mine != null ? mine.iRankingInt : 0;
 		}
 
 		// An immediate battle's end, as the battle server played it: its points and record.
@@ -429,14 +445,21 @@ namespace GameServerStandIn
 			return others.Select(p => PvPData(p, true)).ToArray();
 		}
 
-		// The players the server holds with a role, by level (and exp) or by their arena place.
-		static RANKING_DATA[] Ranking(bool pvp, PlayerStore players)
+		// The players the server holds with a role, by level (and exp), by their arena place, or by their score in
+		// an event (those with one above 0: the quick battle's points, or GuildsAndEvents.EventScore), placed
+		// as the events' rank rewards place them (GuildsAndEvents.Place); each row shows the score, the quick
+		// battle's its wins (the column ImmediateWnd names).
+		static RANKING_DATA[] Ranking(C2M_GetRanking.RankingType type, uint actID, PlayerStore players)
 		{
-			List<Player> ranked = players.All().FindAll(p => p.Heroes.Count > 0);
+			bool pvp = type == C2M_GetRanking.RankingType.PLAYER_PVP, level = type == C2M_GetRanking.RankingType.PLAYER_RANK;
+			Func<Player, long?> score = p => type == C2M_GetRanking.RankingType.IMMEDIATE_FIGHT ? (p.ImmediateFights > 0 ? p.ImmediatePoint : (long?)null) : GuildsAndEvents.EventScore(type, actID, p);
+			List<Player> ranked = players.All().FindAll(p => p.Heroes.Count > 0 && (pvp || level || score(p) > 0));
 			if (pvp)
 				ranked.Sort((a, b) => s_Ladder.IndexOf(a.LoginID).CompareTo(s_Ladder.IndexOf(b.LoginID)));
-			else
+			else if (level)
 				ranked.Sort((a, b) => b.Level != a.Level ? b.Level.CompareTo(a.Level) : b.Exp.CompareTo(a.Exp));
+			else
+				ranked = ranked.OrderByDescending(p => score(p)).ToList();
 			RANKING_DATA[] rows = new RANKING_DATA[ranked.Count];
 			for (int i = 0; i < rows.Length; i++)
 			{
@@ -445,11 +468,11 @@ namespace GameServerStandIn
 				rows[i] = new RANKING_DATA();
 				rows[i].lRankerID = p.LoginID;
 				rows[i].lPlayerID = p.LoginID;
-				rows[i].iRankingInt = i + 1;
+				rows[i].iRankingInt = pvp || level ? i + 1 : GuildsAndEvents.Place(score(p).Value, ranked.Select(o => score(o).Value));
 				rows[i].sNameString = p.Name;
 				rows[i].sLevelString = p.Level.ToString();
 				rows[i].uMainHeroID = p.Heroes[0].uXID;
-				rows[i].sConditionValueString = pvp ? arena.iPvPPoint.ToString() : p.Exp.ToString();
+				rows[i].sConditionValueString = pvp ? arena.iPvPPoint.ToString() : level ? p.Exp.ToString() : type == C2M_GetRanking.RankingType.IMMEDIATE_FIGHT ? p.ImmediateWins.ToString() : score(p).ToString();
 				rows[i].uPvPTeamHeroID = pvp ? arena.cHeroDatas.Select(h => h.uXID).ToArray() : new uint[0];
 			}
 			return rows;

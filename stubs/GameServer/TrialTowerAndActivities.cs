@@ -70,7 +70,7 @@ namespace GameServerStandIn
 							return reply;
 						}
 						reply.cMyAcrivityData = Activity(player, req.uActivityID);
-						reply.nRank = Rank(Play(player), p => p.Activities.ContainsKey(req.uActivityID) ? p.Activities[req.uActivityID].totalpoints : (long?)null);
+						reply.nRank = Rank(Play(player), Score(C2M_GetRanking.RankingType.ACTIVITY_POINT, req.uActivityID));
 						return reply;
 					}
 				case ProtocolID.C2M_GetActivityPointBox:
