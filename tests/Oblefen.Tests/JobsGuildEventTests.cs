@@ -388,6 +388,37 @@ namespace Oblefen.Tests
             return row == null ? null : row.m_GuildRankTitle.text;
         }
 
+        // Job 15's ranking board: the sort list's guild tab lists the server's guilds by the tech points
+        // put in their workshops, each with its points, and names the place of the player's guild.
+        [Fact]
+        public void RankingBoardsGuildTabRanksTheGuildsByTheirInvestment()
+        {
+            JoinGuild();
+            // Another player's guild with 10 points put in a tech (as GuildWorkShopWnd sends them), and a
+            // third player: the arena's board, which the tab is chosen from, shows a top three.
+            GameServerStandIn.Player rival = m_Client.OtherPlayer("jobs-guild-rank-rival", "Ranker");
+            m_Client.OtherPlayer("jobs-guild-rank-third", "Third");
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_CreateGuild { pName = "Falcons" }, rival, m_Client.Server.Players);
+            GameServerStandIn.HeroesAndStages.GiveItem(rival, 251, 10);
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_GuildTechResearch { uTechID = 1501, nItemCount = 10 }, rival, m_Client.Server.Players);
+
+            // The arena's board button (PvPWnd.OpenRankingBoard), then the guild tab.
+            MainScreen.self.OpenRankingBoardWnd(3, string.Empty);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<RankingBoardWnd>.m_Self != null && GeneralWnd<RankingBoardWnd>.m_Self.m_RankingBoardTypeWnd.activeSelf, 10), "ranking board");
+            RankingBoardWnd wnd = GeneralWnd<RankingBoardWnd>.m_Self;
+            PressLater(wnd.m_TypeChangeBtn);
+            PressLater(wnd.m_SortByGuild);
+            Assert.True(m_Client.RunUntil(() => wnd.GetComponentsInChildren<GuildRankObj>().Length >= 2, 10), "guild rows");
+            GuildRankObj[] rows = wnd.GetComponentsInChildren<GuildRankObj>().OrderBy(r => int.Parse(r.m_RankingLabel.text)).ToArray();
+            Assert.Equal(new[] { "Falcons", "1", "10" }, new[] { rows[0].m_LabelName.text, rows[0].m_RankingLabel.text, rows[0].m_RankPoint.text });
+            GuildRankObj mine = rows.First(r => r.m_LabelName.text == GData.PlayerParams.m_GuildInfo.pName);
+            Assert.Equal("2", mine.m_RankingLabel.text);
+            Assert.Equal(GData.PlayerParams.m_GuildInfo.pName + ": 2", wnd.m_MyRankLabel.text);
+            GeneralWnd<RankingBoardWnd>.DestroyWnd();
+            MainScreen.self.OpenMainWnd();
+            m_Client.RunFor(0.5);
+        }
+
         // Job 13: a member is listed by name; the leader's member menu makes it the reserve leader,
         // recalls it, and removes it from the guild.
         [Fact]

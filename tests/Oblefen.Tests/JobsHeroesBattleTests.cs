@@ -716,6 +716,34 @@ namespace Oblefen.Tests
 			m_Client.RunFor(0.5);
 		}
 
+		// Job 8: the stage's support hero (its map row's cooperation_hero, at cooperation_herolv), chosen
+		// among the helpers, stands in the battle beside the party and attacks from its place.
+		[Fact]
+		public void StagesSupportHeroFightsInItsBattle()
+		{
+			ServerPlayer().Heroes.ForEach(h => h.nLevel = 1);
+			// Windy Hills 1's helpers, as its stage's press opens them (MapWnd2.OpenInviteFriendWnd).
+			MainScreen.self.OpenInviteFriendBattleWnd(201);
+			Func<InviteFriendObj> offered = () => GeneralWnd<InviteFriendBattleWnd>.m_Self == null ? null : GeneralWnd<InviteFriendBattleWnd>.m_Self.GetComponentsInChildren<InviteFriendObj>().FirstOrDefault(f => f.m_IsCooperationHero);
+			Assert.True(m_Client.RunUntil(() => offered() != null, 10), "support hero offered");
+			m_Client.Press(offered().m_InviteBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party");
+			m_Client.Press(GeneralWnd<PartyWnd>.m_Self.m_GoBattleBtn);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
+			BattleWnd battle = MainScreen.self.m_BattleWnd;
+			_MAPDATA_ row = _GAMEDATA_<uint, _MAPDATA_>.GetData(201);
+			BattleUnitUI support = battle.m_BattleUnitUIs.Values.FirstOrDefault(u => u.m_NameText.text == _GAMEDATA_<uint, _HERODATA_>.GetData(row.uCooperationHero).pName);
+			Assert.NotNull(support);
+			Assert.Equal("Lv." + row.uCooperationHeroLv, support.m_Level.text);
+			m_Client.Press(battle.m_StartBtn);
+			Assert.True(m_Client.RunUntil(() => battle.m_BattleAction.m_TeamCmd.Any(c => c.BCmd == TELRELIN.Battle.BattleCmd.HERO_ATK && c.cActTeam == TELRELIN.Battle.BattleCalc.TeamIndex(false) && c.ActTeamPos == support.m_TeamPos), 60), "the support hero attacks");
+			// Quit as the battle menu does (BattleMenu.QuitBattle).
+			battle.CloseBattle(true);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "quit");
+			MainScreen.self.OpenMainWnd();
+			m_Client.RunFor(0.5);
+		}
+
 		// A stage's battle as the party window asks for it (C2M_CreateBattle), at its start.
 		BattleWnd OpenBattle(uint mapID)
 		{
