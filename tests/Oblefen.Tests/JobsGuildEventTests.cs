@@ -6,20 +6,18 @@ using TELRELIN.NetworkTasks;
 using TELRELIN.Tasks;
 using TELRELIN.Tasks.Base;
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 namespace Oblefen.Tests
 {
     // Jobs 13 to 17: a window's reply comes in through the network task as the program joins it,
-    // goes through MainTask's (or C2BTask's) handler, and lands in GData.PlayerParams and the window.
+    // goes through MainTask's handler, and lands in GData.PlayerParams and the window.
     [Collection("GData")]
     public class JobsGuildEventTests
     {
-        private static NetworkTask LoggedInClient(bool mainScreen = true)
+        private static NetworkTask LoggedInClient()
         {
             PlayerLoopStandIn.Reset();
             GData.taskScheduler = new TaskScheduler(null);
@@ -34,7 +32,7 @@ namespace Oblefen.Tests
             GData.wwwResLoader = root.AddComponent<WWWResLoader>();
             GData.PlayerParams = new PlayerParams();
             // The main panel that MainTask puts the main screen on.
-            GData.m_MainPanel = mainScreen ? new GameObject("Panel").AddComponent<UIPanel>() : null;
+            GData.m_MainPanel = new GameObject("Panel").AddComponent<UIPanel>();
             NetworkTask network = new NetworkTask(10);
             GData.AddTask(network);
             GData.AddTask(new MainTask(50, false));
@@ -92,108 +90,11 @@ namespace Oblefen.Tests
             PlayerLoopStandIn.Reset();
         }
 
-        // Frames of the network tasks until the condition holds (10 s at most).
-        private static bool Run(System.Func<bool> done)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!done() && watch.ElapsedMilliseconds < 10000)
-            {
-                GData.taskScheduler.Update();
-                Thread.Sleep(5);
-            }
-            return done();
-        }
-
         private static GameServerStandIn.Player Role(GameServerStandIn.GameServer server, string name, uint hero)
         {
             GameServerStandIn.Player player = server.Players.Login(name);
             player.CreateRole(name, 1, hero, server.Players.NextID());
             return player;
-        }
-
-        // The second player's link to the battle server, keeping what comes back.
-        internal class Link : TELRELIN.Network.TcpClientTask
-        {
-            public readonly System.Collections.Generic.List<ProtocolBase> Got = new System.Collections.Generic.List<ProtocolBase>();
-            public Link(ushort port) : base("127.0.0.1", port) { StartConnect(); }
-            public override void DeliveryPacket(ProtocolBase protocolBase) { Got.Add(protocolBase); }
-
-            public T Find<T>() where T : ProtocolBase, new()
-            {
-                T message = new T();
-                ProtocolBase got = Got.Find(p => p.ID == message.ID);
-                if (got == null)
-                    return null;
-                message.Unpack(got.Data);
-                return message;
-            }
-        }
-
-        // The real-time battle: the battle server's address comes from the map server and C2BTask
-        // connects to it; it joins the room that a second player made, and both sides are matched,
-        // each with its own side first.
-        [Fact]
-        public void BattleServerRoomIsMadeJoinedAndMatched()
-        {
-            NetworkTask network = LoggedInClient(false);
-            ImmediateWnd wnd = GeneralWnd<ImmediateWnd>.Create("ImmediateWnd", "ResGUI/ImmediateBattleWnd/");
-            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
-            server.Start(TestSupport.FreePort(3));
-            Link other = new Link((ushort)server.BattlePort);
-            try
-            {
-                GameServerStandIn.Player mine = Role(server, "Aria", 1003), maker = Role(server, "Bryn", 1001);
-                GData.PlayerParams.m_SelfData.login_id = mine.LoginID;
-                Assert.True(Run(() => { other.Update(); return other.CheckConnecting(); }), "second link");
-                other.PostPacket(new C2B_CreateBattleRoom { lAID = maker.LoginID, lHeroID = new long[] { maker.Heroes[0].lUniqID, 0, 0, 0 } });
-                Assert.True(Run(() => { other.Update(); return other.Find<B2C_CreateBattleRoom>() != null; }), "room made");
-
-                GData.AddTask(new C2BTask(50));
-                Receive(network, new M2C_BServer_Login { pbattleIP = "127.0.0.1", wbattlePort = (ushort)server.BattlePort });
-                C2BTask c2b = (C2BTask)GData.GetTask(TaskType.C2BTask);
-                Assert.True(Run(() => c2b.m_C2BNetworkTask.CheckConnecting()), "connected");
-                c2b.C2B_EnterBattleRoomFunc(new long[] { mine.Heroes[0].lUniqID, 0, 0, 0 }, other.Find<B2C_CreateBattleRoom>().lRoomID);
-
-                Assert.True(Run(() => wnd.m_BattleState == ImmediateWnd.BattleState.SEARCHROOM), "room joined");
-                Assert.True(Run(() => { other.Update(); return other.Find<B2C_Immediate_matchResult>() != null; }), "matched");
-                B2C_Immediate_matchResult match = other.Find<B2C_Immediate_matchResult>();
-                Assert.Equal("Bryn", match.pBattle.pName);
-                Assert.Equal("Aria", match.pMatchBattle.pName);
-                Assert.True(match.bFirst);
-            }
-            finally
-            {
-                other.CloseConnect();
-                server.Stop();
-                GData.taskScheduler.ReleaseAllTask();
-                PlayerLoopStandIn.Reset();
-            }
-        }
-
-        // PvP: the defence team set as the editor sends it brings the other players to challenge;
-        // a fight against one is decided and its PvP battle opened.
-        [Fact]
-        public void PvPTeamBringsDefendersAndAFightOpensItsBattle()
-        {
-            NetworkTask network = LoggedInClient();
-            PvPWnd wnd = Open<PvPWnd>("PvPWnd", "ResGUI/MapWnd/");
-            GameServerStandIn.GameServer server = new GameServerStandIn.GameServer();
-            GameServerStandIn.HeroesAndItems.LoadTables();
-            GameServerStandIn.Player mine = Role(server, "Aria", 1003);
-            Role(server, "Bryn", 1001);
-            DB_HERO_DATA hero = mine.Heroes[0];
-            hero.uFlag |= DB_HERO_DATA.FLAG_PVP_DEFENDER_1;
-            GData.PlayerParams.m_MyPvPBattleData.cHeroDatas = new DB_HERO_DATA[] { hero };
-            // The client's leader, whom the battle's loading window shows.
-            GData.PlayerParams.m_HeroDatas[hero.lUniqID] = hero;
-            MainScreen.self.m_lLeaderUniqID = hero.lUniqID;
-
-            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_SetPvPTeam { playerPvPData = GData.PlayerParams.m_MyPvPBattleData }, mine, server.Players));
-            Assert.Equal("Bryn", wnd.m_DefendersNameLabel[0].text);
-
-            Receive(network, GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { login_id = mine.LoginID, playerHeroData = new DB_HERO_DATA[] { hero }, defenderPvPData = wnd.m_NowDefenders[0] }, mine, server.Players));
-            Assert.True(Run(() => { PlayerLoopStandIn.RunFrame(0.1f); return MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_StageType == BattleWnd.STAGETYPE.PVP_STAGE; }), "PvP battle");
-            PlayerLoopStandIn.Reset();
         }
 
         // Rankings: the board lists the players the server holds, the player's own place among them.
@@ -247,6 +148,42 @@ namespace Oblefen.Tests
             return m_Client.Server.Players.Find(GData.PlayerParams.m_SelfData.login_id);
         }
 
+        // Another player's link to the battle server, keeping what comes back.
+        internal class Link : TELRELIN.Network.TcpClientTask
+        {
+            public readonly System.Collections.Generic.List<ProtocolBase> Got = new System.Collections.Generic.List<ProtocolBase>();
+            public Link(ushort port) : base("127.0.0.1", port) { StartConnect(); }
+            public override void DeliveryPacket(ProtocolBase protocolBase) { Got.Add(protocolBase); }
+
+            public T Find<T>() where T : ProtocolBase, new()
+            {
+                T message = new T();
+                ProtocolBase got = Got.Find(p => p.ID == message.ID);
+                if (got == null)
+                    return null;
+                message.Unpack(got.Data);
+                return message;
+            }
+        }
+
+        // The ids of the player's first count heroes; where it has fewer, heroes of level 1 are added on
+        // the server (as a draw gives them) and the client loads them.
+        long[] HeroIDs(int count)
+        {
+            if (Player().Heroes.Count < count)
+            {
+                while (Player().Heroes.Count < count)
+                {
+                    DB_HERO_DATA hero = new DB_HERO_DATA { lUniqID = m_Client.Server.Players.NextID(), lAccID = Player().LoginID, uXID = 1001, nLevel = 1 };
+                    GameServerStandIn.HeroesAndStages.DefaultGear(hero);
+                    Player().Heroes.Add(hero);
+                }
+                NetworkTask.PostPacket(new C2M_LoadMainWndData());
+                Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count >= count, 10), "heroes");
+            }
+            return GData.PlayerParams.m_HeroDatas.Keys.Take(count).ToArray();
+        }
+
         static T Find<T>(string name = null) where T : Component
         {
             return GData.m_MainPanel.GetComponentsInChildren<T>().FirstOrDefault(c => name == null || c.name == name);
@@ -257,7 +194,7 @@ namespace Oblefen.Tests
         void PressLater(GameObject go)
         {
             m_Client.WaitForTheClickThrottle();
-            m_Client.Press(go);
+            m_Client.PressWhenSet(go);
         }
 
         // Types a guild's name in the create window and confirms it.
@@ -267,7 +204,7 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => Find<InputWnd>() != null, 10), "name window");
             Find<InputWnd>().m_Input.text = name;
             PressLater(Find<InputWnd>().m_OK);
-            m_Client.RunFor(1);
+            Assert.True(m_Client.Answered(), "name answered");
         }
 
         // The player's guild, made once (the first test to need it makes it): an empty name is
@@ -366,9 +303,8 @@ namespace Oblefen.Tests
         void MemberMenu(string name, int button)
         {
             MainScreen.self.OpenGuildMember();
-            Assert.True(m_Client.RunUntil(() => Find<GuildMemberObj>() != null && GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().Any(o => o.m_MemberName.text == name), 10), "member " + name);
-            m_Client.WaitForTheClickThrottle();
-            GameObject row = GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().First(o => o.m_MemberName.text == name).gameObject;
+            GameObject row = null;
+            Assert.True(m_Client.RunUntil(() => (row = GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().Where(o => o.m_MemberName.text == name).Select(o => o.gameObject).FirstOrDefault()) != null && row.GetComponent<UIEventListener>() != null && row.GetComponent<UIEventListener>().onPress != null, 10), "member " + name);
             row.GetComponent<UIEventListener>().onPress(row, true);
             row.GetComponent<UIEventListener>().onPress(row, false);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<SocialMenuWnd>.m_Self != null, 10), "member menu");
@@ -483,11 +419,11 @@ namespace Oblefen.Tests
             MainScreen.self.m_QuestWndList.OpenMainQuestList(null);
             Assert.True(m_Client.RunUntil(() => Find<QuestObj>("00-CanComplete2") != null, 10), "cleared quest");
             int money = Player().Money;
-            // The claim with no quest chosen is disabled: a finger's press does nothing.
-            m_Client.WaitForTheClickThrottle();
-            Assert.True(TouchScreen.Click("QuestWnd(Clone)/m_GetRewardBtn"));
-            m_Client.RunFor(0.5);
-            Assert.Equal(money, GData.PlayerParams.m_SelfData.nMoney);
+            // With no quest chosen the claim is disabled: a finger's press sends nothing (no reply is waited for).
+            Assert.True(m_Client.RunUntil(() => NetworkTask.m_Connecting == null, 10), "no request out");
+            Assert.False(MainScreen.self.m_QuestWndList.m_QuestWnd.m_GetRewardBtn.isEnabled);
+            TouchScreen.Click("QuestWnd(Clone)/m_GetRewardBtn");
+            Assert.Null(NetworkTask.m_Connecting);
             PressLater(Find<QuestObj>("00-CanComplete2").m_Base.m_ClickQuestBtn);
             PressLater(MainScreen.self.m_QuestWndList.m_QuestWnd.m_GetRewardBtn.gameObject);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nAchievement == 1, 10), "achievement point");
@@ -572,6 +508,18 @@ namespace Oblefen.Tests
             return party != null && party.m_PartyObj != null && party.m_PartyObj.m_PartyHeroObjs[0].m_HeroDBData != null;
         }
 
+        // The quick battle's window, opened at its map point, and the team window of its room buttons,
+        // with the player's first hero as the team the party window kept.
+        ImmediateWnd OpenQuickBattleTeam()
+        {
+            PlayerPrefs.SetString(SVR_DEFINE.PPKEYS_IMMEDIATE_HERO + "0", Player().Heroes[0].lUniqID.ToString());
+            PressMapPoint(4);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<ImmediateWnd>.m_Self != null && GeneralWnd<ImmediateWnd>.m_Self.gameObject.activeInHierarchy, 10), "quick battle");
+            PressLater(GeneralWnd<ImmediateWnd>.m_Self.m_CreateBtn);
+            Assert.True(m_Client.RunUntil(() => PartyShown(), 10), "team");
+            return GeneralWnd<ImmediateWnd>.m_Self;
+        }
+
         // Job 15: the quick battle's map point opens its window; a room made there (with the team
         // that the party window kept) is entered by another player, whose link to the battle server
         // ends that side's rounds; its stronger hero wins, the client's report shows the loss, and
@@ -586,15 +534,10 @@ namespace Oblefen.Tests
             Player().ImmediatePoint = 120;
             Player().ImmediateFights = 2;
             Player().ImmediateWins = 1;
-            PlayerPrefs.SetString(SVR_DEFINE.PPKEYS_IMMEDIATE_HERO + "0", Player().Heroes[0].lUniqID.ToString());
-            JobsGuildEventTests.Link other = new JobsGuildEventTests.Link((ushort)m_Client.Server.BattlePort);
+            Link other = new Link((ushort)m_Client.Server.BattlePort);
             try
             {
-                PressMapPoint(4);
-                Assert.True(m_Client.RunUntil(() => GeneralWnd<ImmediateWnd>.m_Self != null && GeneralWnd<ImmediateWnd>.m_Self.gameObject.activeInHierarchy, 10), "quick battle");
-                ImmediateWnd wnd = GeneralWnd<ImmediateWnd>.m_Self;
-                PressLater(wnd.m_CreateBtn);
-                Assert.True(m_Client.RunUntil(() => PartyShown(), 10), "team");
+                ImmediateWnd wnd = OpenQuickBattleTeam();
                 PressLater(Find<AlertPartyWnd>().m_ImmediateCreateBtn);
                 PressLater(wnd.m_CreateRoomBtn);
                 Assert.True(m_Client.RunUntil(() => wnd.m_BattleState == ImmediateWnd.BattleState.CREATEROOM, 10), "room made");
@@ -646,34 +589,64 @@ namespace Oblefen.Tests
             }
         }
 
-        // Job 15, PvP: the arena's window opens at its map point; the day's last fight, with the
-        // attack team that the party window kept, beats the player placed just above, whose place
-        // the report and the window then show; the ladder's reward is claimed into the PvP points,
-        // the fight replays from the review list to the same report, more fights are bought with
-        // gems, and the PvP points buy an article.
+        // Job 15: a room that another player made on the battle server is entered by its number in the
+        // quick battle's window; matched, the client's battle keeps its own side and names the other
+        // player as the enemy (the other player, never ready, fights no round).
+        [Fact]
+        public void QuickBattleRoomOfAnotherIsEnteredByItsNumber()
+        {
+            GameServerStandIn.Player maker = m_Client.OtherPlayer("jobs-room-maker", "Bryn");
+            Link other = new Link((ushort)m_Client.Server.BattlePort);
+            try
+            {
+                Assert.True(m_Client.RunUntil(() => { other.Update(); return other.CheckConnecting(); }, 10), "second link");
+                other.PostPacket(new C2B_CreateBattleRoom { lAID = maker.LoginID, lHeroID = new long[] { maker.Heroes[0].lUniqID, 0, 0, 0 } });
+                Assert.True(m_Client.RunUntil(() => { other.Update(); return other.Find<B2C_CreateBattleRoom>() != null; }, 10), "room made");
+                ImmediateWnd wnd = OpenQuickBattleTeam();
+                PressLater(Find<AlertPartyWnd>().m_ImmediateEnterBtn);
+                wnd.m_Input.text = other.Find<B2C_CreateBattleRoom>().lRoomID.ToString();
+                PressLater(wnd.m_SendSearchBtn);
+                Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_ImmediateNameLeft.text != string.Empty, 20), "matched");
+                Assert.Equal(string.Format(TELRELIN.GameData._STRINGDATA_.GetString(10460), "Bryn"), MainScreen.self.m_BattleWnd.m_ImmediateNameLeft.text);
+                // Closed as the battle menu's quit closes it (the menu itself reads the stage's map row, and
+                // an immediate battle has none).
+                MainScreen.self.m_BattleWnd.CloseBattle(true);
+                Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "closed");
+            }
+            finally
+            {
+                other.CloseConnect();
+            }
+        }
+
+        // Job 15, PvP: the arena's first visit opens its defence editor, whose team brings the other
+        // players to challenge; the day's last fight, with the attack team that the party window
+        // kept, beats the player placed just above, whose place the report and the window then show;
+        // the ladder's reward is claimed into the PvP points, the fight replays from the review list
+        // to the same report, more fights are bought with gems, and the PvP points buy an article.
         [Fact]
         public void PvPWinReportsTheRankReachedItsRewardIsClaimedItsFightReplaysAndFightsAreBought()
         {
             GameServerStandIn.Player rival = m_Client.OtherPlayer("jobs-pvp-rival", "Duel");
-            DB_HERO_DATA mine = GData.PlayerParams.m_HeroDatas[Player().Heroes[0].lUniqID];
-            // The defence team set and the day's first four fights fought, as the arena's windows send
-            // them, against the player placed below; then the other player, stronger, beats the
-            // player and takes the place.
-            DB_HERO_DATA defence = GameServerStandIn.PvPAndRankings.Copy(Player().Heroes[0]);
-            defence.uFlag |= DB_HERO_DATA.FLAG_PVP_DEFENDER_1;
-            GameServerStandIn.PvPAndRankings.Answer(new C2M_SetPvPTeam { playerPvPData = new PVP_BATTLE_DATA { cHeroDatas = new[] { defence } } }, Player(), m_Client.Server.Players);
+            long mine = Player().Heroes[0].lUniqID;
+            int level = Player().Heroes[0].nLevel;
+            PressMapPoint(3);
+            Assert.True(m_Client.RunUntil(() => Find<AlertPartyWnd>() != null && Find<AlertPartyWnd>().m_PartyObj != null, 10), "defence editor");
+            m_Client.PickForPlace(Find<AlertPartyWnd>().m_PartyObj, Find<AlertPartyWnd>().m_PartyObj.m_PartyHeroObjs[0], mine);
+            PressLater(MainScreen.self.m_BackKeys.m_BackBtn.gameObject);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<PvPWnd>.m_Self.m_DefendersNameLabel[0].text != string.Empty, 10), "defenders");
+            // The day's first four fights fought, as the arena's windows send them, against the player
+            // placed below; then the other player, its hero raised, beats the player and takes the place.
             for (int i = 0; i < 4; i++)
                 GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { playerHeroData = new[] { GameServerStandIn.PvPAndRankings.Copy(Player().Heroes[0]) }, defenderPvPData = new PVP_BATTLE_DATA { laid = rival.LoginID } }, Player(), m_Client.Server.Players);
-            DB_HERO_DATA strong = GameServerStandIn.PvPAndRankings.Copy(rival.Heroes[0]);
-            strong.nLevel = 99;
-            GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { playerHeroData = new[] { strong }, defenderPvPData = new PVP_BATTLE_DATA { laid = Player().LoginID } }, rival, m_Client.Server.Players);
-            PlayerPrefs.SetString("PvPAct1", mine.lUniqID.ToString());
-            // The attack team's hero, as the client sends it, strong enough to win.
-            int level = mine.nLevel;
-            mine.nLevel = 99;
+            rival.Heroes[0].nLevel = 99;
+            GameServerStandIn.PvPAndRankings.Answer(new C2M_StartPvPBattle { playerHeroData = new[] { GameServerStandIn.PvPAndRankings.Copy(rival.Heroes[0]) }, defenderPvPData = new PVP_BATTLE_DATA { laid = Player().LoginID } }, rival, m_Client.Server.Players);
+            PlayerPrefs.SetString("PvPAct1", mine.ToString());
             Player().FreePoints = GData.PlayerParams.m_SelfData.nFreePoints = 100;
             try
             {
+                // The attack team's hero, raised on the server as the client then loads it, strong enough to win.
+                Assert.True(HeroLevel(mine, 99), "hero raised");
                 PressMapPoint(3);
                 Assert.True(m_Client.RunUntil(() => GeneralWnd<PvPWnd>.m_Self != null && GeneralWnd<PvPWnd>.m_Self.m_NowDefenders.Length > 0 && GData.PlayerParams.m_MyPvPBattleData.iRank > 1, 10), "arena");
                 PvPWnd wnd = GeneralWnd<PvPWnd>.m_Self;
@@ -705,6 +678,7 @@ namespace Oblefen.Tests
                 Assert.True(m_Client.TapTheReportUntil(MainScreen.self.m_BattleWnd, () => MainScreen.self.m_BattleWnd == null && GeneralWnd<PvPWnd>.m_Self != null, 30), "back from the replay");
 
                 wnd = GeneralWnd<PvPWnd>.m_Self;
+                Assert.True(m_Client.RunUntil(() => wnd.m_SurplusCountLabel.text == left + 0, 10), "no fights left");
                 int price = (int)GData.PlayerParams.GetSpecialProduct(9202).uShopProductPrice;
                 PressLater(wnd.m_BattleStart[0]);
                 PressLater(Find<AlertYesNo>().m_OK);
@@ -725,8 +699,17 @@ namespace Oblefen.Tests
             }
             finally
             {
-                mine.nLevel = level;
+                HeroLevel(mine, level);
             }
+        }
+
+        // A hero's level set on the server and loaded by the client; false when the client has not
+        // loaded it in time.
+        bool HeroLevel(long hero, int level)
+        {
+            Player().Heroes.Find(h => h.lUniqID == hero).nLevel = level;
+            NetworkTask.PostPacket(new C2M_LoadMainWndData());
+            return m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero].nLevel == level && NetworkTask.m_Connecting == null, 10);
         }
 
         // The battle that the server made, from its start button to its report.
@@ -845,22 +828,27 @@ namespace Oblefen.Tests
             TakeRankReward(new C2M_GetHitWallData(), () => GeneralWnd<HitWallWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<HitWallWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 1014);
         }
 
-        // Job 16: the point collection's window shows three defenders for the four places (as the
-        // party window sets them), however few the other players (here none: the player's own
-        // party); the first, fought and beaten, gives the reward its panel showed, and twice the
-        // points reach the rally's first target (point_collection.xml) and take its reward; the
-        // fight over, the place takes its own.
+        // Job 16: the point collection's window shows three defenders for the four places that its
+        // party window fills, however few the other players (here none: the player's own party); the
+        // first, fought and beaten, gives the reward its panel showed, and twice the points reach the
+        // rally's first target (point_collection.xml) and take its reward; the fight over, the place
+        // takes its own.
         [Fact]
         public void PointCollectionShowsThreeDefenders()
         {
+            long[] heroes = HeroIDs(4);
             // As its map point asks (MapWnd2.DoClickEvent).
             NetworkTask.PostPacket(new C2M_GetPointCollection());
             Assert.True(m_Client.RunUntil(() => GeneralWnd<PointCollectionWnd>.m_Self != null, 10), "point collection");
-            long hero = Player().Heroes[0].lUniqID;
+            PressLater(GeneralWnd<PointCollectionWnd>.m_Self.m_BattleHeroEditBtn);
+            Assert.True(m_Client.RunUntil(() => Find<AlertPartyWnd>() != null && Find<AlertPartyWnd>().m_PartyObj != null, 10), "party window");
+            for (int i = 0; i < 4; i++)
+                m_Client.PickForPlace(Find<AlertPartyWnd>().m_PartyObj, Find<AlertPartyWnd>().m_PartyObj.m_PartyHeroObjs[i], heroes[i]);
+            PressLater(MainScreen.self.m_BackKeys.m_BackBtn.gameObject);
+            Assert.True(m_Client.RunUntil(() => Find<AlertPartyWnd>() == null, 10), "team kept");
             for (int i = 0; i < 2; i++)
             {
                 PointCollectionWnd rally = GeneralWnd<PointCollectionWnd>.m_Self;
-                rally.m_BattleHeroUID = new long[] { hero, hero, hero, hero };
                 PressLater(rally.m_GetDefBtn);
                 Assert.True(m_Client.RunUntil(() => rally.m_DefNameLabel[2].text == "Shopper" && rally.m_DefPointLabel[0].text != string.Empty, 10), "defenders");
                 string shown = rally.m_DefPointLabel[0].text;
@@ -969,8 +957,7 @@ namespace Oblefen.Tests
         [Fact]
         public void CasinoRoundIsFoughtForABetAndPaysItsCoins()
         {
-            GameServerStandIn.Player rival = m_Client.Server.Players.Login("rival");
-            rival.CreateRole("Rival", 1, 1003, m_Client.Server.Players.NextID());
+            GameServerStandIn.Player rival = m_Client.OtherPlayer("rival", "Rival");
             foreach (GameServerStandIn.Player p in new[] { rival, Player() })
                 GameServerStandIn.GuildsAndEvents.Answer(new C2M_SignCasinoKnockout { SignBattleTeam = new long[] { p.Heroes[0].lUniqID, 0, 0, 0 } }, p, m_Client.Server.Players);
             Player().Money = 1000;
@@ -1019,7 +1006,6 @@ namespace Oblefen.Tests
         {
             MainScreen.self.OpenChangeMainHeroWnd();
             Assert.True(m_Client.RunUntil(() => MainScreen.self.m_ChangeMainHeroWnd != null, 10), "window");
-            m_Client.RunFor(1);
             MainScreen.self.m_ChangeMainHeroWnd.m_Input.text = "Hello";
             MainScreen.self.m_ChangeMainHeroWnd.m_Input.Submit();
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.pMessage == "Hello", 10), "message");
@@ -1057,48 +1043,60 @@ namespace Oblefen.Tests
             Assert.Equal(money + 500, GData.PlayerParams.m_SelfData.nMoney);
         }
 
-        // The adventure: once the workshop's research of its second slot is done, two heroes are sent
-        // at once with the window's send-all, each finished at once for the speed-up's price, and both
-        // claimed together, each with the exp of its adventure.
+        // The adventure: the workshop's research of its second slot (its button shown while the next
+        // level's row stands) makes the adventure window's count "0/2"; a hero and a place chosen in
+        // each slot's window, both heroes are sent at once with the window's send-all ("2/2"), each
+        // finished at once for the speed-up's price, and both claimed together, each with the exp of
+        // its adventure.
         [Fact]
         public void TwoAdventuresAreSentAtOnceSpedUpAndClaimed()
         {
             // The speed-ups' price in points (the class's other tests spend theirs), the research's money.
             Player().FreePoints = 100;
             Player().Money = 1000;
-            NetworkTask.PostPacket(new C2M_TechResearch { uTechID = 701 });
-            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetAdvantureLimit() == 2, 10), "second slot");
-            if (Player().Heroes.Count < 2)
-            {
-                DB_HERO_DATA second = new DB_HERO_DATA { lUniqID = m_Client.Server.Players.NextID(), lAccID = Player().LoginID, uXID = 1001, nLevel = 1 };
-                GameServerStandIn.HeroesAndStages.DefaultGear(second);
-                Player().Heroes.Add(second);
-                NetworkTask.PostPacket(new C2M_LoadMainWndData());
-                Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.ContainsKey(second.lUniqID), 10), "second hero");
-            }
+            long[] heroes = HeroIDs(2);
+            MainScreen.self.OpenWorkShopWnd();
+            Func<WorkshopObj> caravan = () => GeneralWnd<WorkShopWnd>.m_Self == null ? null : GeneralWnd<WorkShopWnd>.m_Self.m_DragMenuBtns.Find(o => o.m_NAME.text == "Caravan");
+            Assert.True(m_Client.RunUntil(() => caravan() != null, 10), "workshop");
+            PressLater(caravan().gameObject);
+            GameObject research = GeneralWnd<WorkShopWnd>.m_Self.m_WorkShopMenu.m_LevelUpBtn;
+            Assert.True(m_Client.RunUntil(() => research.activeInHierarchy, 10), "research button");
+            PressLater(research);
+            Assert.True(m_Client.RunUntil(() => caravan().m_Level.text == "1", 10), "researched");
+
             MainScreen.self.OpenAdvantureWnd();
-            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_AdvantureWnd != null && MainScreen.self.m_AdvantureWnd.AdvantureList.Count == 2, 10), "two slots");
-            AdvantureObj[] slots = MainScreen.self.m_AdvantureWnd.AdvantureList.Values.ToArray();
-            DB_HERO_DATA[] heroes = GData.PlayerParams.m_HeroDatas.Values.Take(2).ToArray();
-            long[] exp = heroes.Select(hero => hero.lExp).ToArray();
+            Func<AdvantureWnd> wnd = () => MainScreen.self.m_AdvantureWnd;
+            Assert.True(m_Client.RunUntil(() => wnd() != null && wnd().m_AdvantureNum.text == "0/2", 10), "two slots");
+            AdvantureObj[] slots = wnd().AdvantureList.Values.ToArray();
+            long[] exp = heroes.Select(id => GData.PlayerParams.m_HeroDatas[id].lExp).ToArray();
             for (int i = 0; i < 2; i++)
-                slots[i].SetData(heroes[i], TELRELIN.GameData._ADVANTRUE_.GetAdvantureData(i + 1, heroes[i].nLevel), i + 1);
-            PressLater(MainScreen.self.m_AdvantureWnd.m_AllGoBtn);
+            {
+                PressLater(slots[i].m_AdvantureSetArea);
+                Assert.True(m_Client.RunUntil(() => GeneralWnd<AdvantureSetWnd>.m_Self != null, 10), "slot's window");
+                AdvantureSetWnd set = GeneralWnd<AdvantureSetWnd>.m_Self;
+                PressLater(set.m_HeroSelect);
+                HeroBall_Ver2 ball = null;
+                Assert.True(m_Client.RunUntil(() => set.m_HeroSelectWnd != null && (ball = set.m_HeroSelectWnd.m_HeroBallObjList.Find(b => b.m_HeroDBData.lUniqID == heroes[i])) != null, 10), "hero list");
+                m_Client.Touch(ball.m_HeroClickObj.gameObject);
+                PressLater(set.m_MapObjGrid.GetComponentsInChildren<SelectStageObj>()[i].gameObject);
+                PressLater(set.m_OKBtn);
+                Assert.True(m_Client.RunUntil(() => GeneralWnd<AdvantureSetWnd>.m_Self == null, 10), "slot set");
+            }
+            PressLater(wnd().m_AllGoBtn);
             PressLater(Find<AlertYesNo>().m_OK);
-            Assert.True(m_Client.RunUntil(() => slots.All(slot => slot.m_AdvantureDBData != null), 10), "both sent");
-            Assert.Equal(2, Player().Adventures.Count);
+            Assert.True(m_Client.RunUntil(() => wnd().m_AdvantureNum.text == "2/2", 10), "both sent");
             foreach (AdvantureObj slot in slots)
             {
                 PressLater(slot.m_AddSpeedBtn);
                 PressLater(Find<AlertYesNo>().m_OK);
                 Assert.True(m_Client.RunUntil(() => slot.m_EndMark.activeSelf, 10), "sped up");
             }
-            PressLater(MainScreen.self.m_AdvantureWnd.m_AllGetBtn);
-            Assert.True(m_Client.RunUntil(() => slots.All(slot => slot.m_AdvantureDBData == null), 10), "both claimed");
+            PressLater(wnd().m_AllGetBtn);
+            Assert.True(m_Client.RunUntil(() => wnd().m_AdvantureNum.text == "0/2", 10), "both claimed");
             for (int i = 0; i < 2; i++)
             {
-                Assert.False(GData.PlayerParams.m_HeroDatas[heroes[i].lUniqID].IsAdvanture());
-                Assert.True(GData.PlayerParams.m_HeroDatas[heroes[i].lUniqID].lExp > exp[i]);
+                Assert.False(GData.PlayerParams.m_HeroDatas[heroes[i]].IsAdvanture());
+                Assert.True(GData.PlayerParams.m_HeroDatas[heroes[i]].lExp > exp[i]);
             }
         }
     }

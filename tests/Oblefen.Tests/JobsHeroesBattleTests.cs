@@ -29,8 +29,7 @@ namespace Oblefen.Tests
 				player.Flag |= flag;
 			NetworkTask.PostPacket(new C2M_ModifyFlag());
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.lFlag == player.Flag, 10), "guide done");
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		public void Dispose()
@@ -45,18 +44,6 @@ namespace Oblefen.Tests
 		GameServerStandIn.Player ServerPlayer()
 		{
 			return m_Client.Server.Players.Find(GData.PlayerParams.m_SelfData.login_id);
-		}
-
-		// A touch as NGUI gives it to a listener: down, up, then the click.
-		void Touch(GameObject go)
-		{
-			UIEventListener listener = go.GetComponent<UIEventListener>();
-			if (listener != null && listener.onPress != null)
-			{
-				listener.onPress(go, true);
-				listener.onPress(go, false);
-			}
-			m_Client.Press(go);
 		}
 
 		static GameObject Child(Transform parent)
@@ -75,23 +62,19 @@ namespace Oblefen.Tests
 			int level = hero.nLevel;
 			m_Client.Press(MainScreen.self.m_MenuBtn[2].gameObject);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.Count == GData.PlayerParams.m_HeroDatas.Count, 10), "hero list");
-			m_Client.RunFor(0.5);
 
-			m_Client.Press(MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.First(b => b.m_HeroDBData.lUniqID == id).m_HeroClickObj.gameObject);
+			m_Client.PressWhenSet(MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.First(b => b.m_HeroDBData.lUniqID == id).m_HeroClickObj.gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroMenuWnd>.m_Self != null, 10), "hero menu");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<HeroMenuWnd>.m_Self.m_Btns[0].gameObject);
+			m_Client.PressWhenSet(GeneralWnd<HeroMenuWnd>.m_Self.m_Btns[0].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroLevelUpWnd>.m_Self != null, 10), "level-up window");
-			m_Client.RunFor(0.5);
 
 			// One level (the window keeps the mode last chosen).
-			m_Client.Press(GeneralWnd<HeroLevelUpWnd>.m_Self.m_LevelUpTypeBtn);
-			m_Client.Press(GeneralWnd<HeroLevelUpWnd>.m_Self.m_AlertWnd.m_OK);
+			m_Client.PressWhenSet(GeneralWnd<HeroLevelUpWnd>.m_Self.m_LevelUpTypeBtn);
+			m_Client.PressWhenSet(GeneralWnd<HeroLevelUpWnd>.m_Self.m_AlertWnd.m_OK);
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].nLevel == level + 1, 10), "hero raised");
 			Assert.Equal(level + 1, hero.nLevel);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroLevelUpWnd>.m_Self.m_Level_L.text == (level + 1).ToString(), 10), "window shows the new level");
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 5: with a guide up, the hero list puts the main hero first, ranked up by the guide to
@@ -115,8 +98,7 @@ namespace Oblefen.Tests
 			{
 				main.uXID = xid;
 				UnityEngine.Object.DestroyImmediate(NewHandWnd.m_Self.gameObject);
-				MainScreen.self.OpenMainWnd();
-				m_Client.RunFor(0.5);
+				m_Client.OpenMainWnd();
 			}
 		}
 
@@ -147,8 +129,7 @@ namespace Oblefen.Tests
 		void PressYes()
 		{
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 10), "confirmation");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
+			m_Client.PressWhenSet(GeneralWnd<AlertYesNo>.m_Self.m_OK);
 		}
 
 		// Job 5: the level-up window's top mode spends the melting pot up to the level its rank allows
@@ -162,9 +143,8 @@ namespace Oblefen.Tests
 			int pot = player.MeltingPotExp;
 			MainScreen.self.OpenHeroLevelUpWnd(hero);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroLevelUpWnd>.m_Self != null && GeneralWnd<HeroLevelUpWnd>.m_Self.gameObject.activeInHierarchy, 10), "level-up window");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<HeroLevelUpWnd>.m_Self.m_MaxLevelUpTypeBtn);
-			m_Client.Press(GeneralWnd<HeroLevelUpWnd>.m_Self.m_AlertWnd.m_OK);
+			m_Client.PressWhenSet(GeneralWnd<HeroLevelUpWnd>.m_Self.m_MaxLevelUpTypeBtn);
+			m_Client.PressWhenSet(GeneralWnd<HeroLevelUpWnd>.m_Self.m_AlertWnd.m_OK);
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].nLevel == 25, 10), "raised to the cap");
 			Assert.Equal(pot - _EXPDATA_.g_HeroExp.GetExp(25), GData.PlayerParams.m_SelfData.nMeltingPotExp);
 			Assert.Equal(25, player.Heroes.Find(h => h.lUniqID == hero.lUniqID).nLevel);
@@ -173,14 +153,12 @@ namespace Oblefen.Tests
 			player.Money = C2M_RankUp.COST_MONEY;
 			MainScreen.self.OpenHeroRankUpWnd(GData.PlayerParams.m_HeroDatas[hero.lUniqID]);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroRankUpWnd>.m_Self != null && GeneralWnd<HeroRankUpWnd>.m_Self.gameObject.activeInHierarchy, 10), "rank-up window");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<HeroRankUpWnd>.m_Self.m_MoneyRankUpBtn.gameObject);
+			m_Client.PressWhenSet(GeneralWnd<HeroRankUpWnd>.m_Self.m_MoneyRankUpBtn.gameObject);
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uXID == 1101, 10), "ranked up");
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(6002));
 			Assert.Equal(0, player.Money);
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 5: a rank 10 hero's awakening window refuses while its items are short and sends nothing;
@@ -194,23 +172,20 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6002) == 0, 10), "no stone left by an earlier test");
 			MainScreen.self.OpenHeroRankUpAwakeningWnd(hero);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroRankUpAwakeningWnd>.m_Self != null && GeneralWnd<HeroRankUpAwakeningWnd>.m_Self.gameObject.activeInHierarchy, 10), "awakening window");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<HeroRankUpAwakeningWnd>.m_Self.m_AwakeningAccept);
-			m_Client.RunFor(0.5);
+			m_Client.PressWhenSet(GeneralWnd<HeroRankUpAwakeningWnd>.m_Self.m_AwakeningAccept);
+			Assert.True(GeneralWnd<AlertWnd>.m_Self != null && GeneralWnd<AlertWnd>.m_Self.m_Text.text == _STRINGDATA_.GetString(1509), "items short");
 			Assert.True(GeneralWnd<AlertYesNo>.m_Self == null, "no confirmation while the stone is short");
 
 			GiveItem(6002);
 			ServerPlayer().Money = GData.PlayerParams.m_SelfData.nMoney = GameServerStandIn.HeroesAndStages.SpecialPrice(9012);
 			MainScreen.self.OpenHeroRankUpAwakeningWnd(GData.PlayerParams.m_HeroDatas[hero.lUniqID]);
-			m_Client.RunFor(0.5);
 			m_Client.Press(GeneralWnd<HeroRankUpAwakeningWnd>.m_Self.m_AwakeningAccept);
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uXID == 1104, 10), "awakened");
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(6002));
 			Assert.Equal(0, ServerPlayer().Money);
 			Assert.True(m_Client.RunUntil(() => HeroAwakeAnimWnd.m_Self == null && MainScreen.self.gameObject.activeSelf, 15), "animation played to its end");
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 6: the change window lists the bag's gear of the hero's colour; the chosen piece goes on
@@ -222,15 +197,13 @@ namespace Oblefen.Tests
 			GiveItem(301);
 			MainScreen.self.OpenEquipChangeWnd(hero, (byte)EquipWnd_Ver2.EquipType.WEAPON);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<EquipChangeWnd_Ver2>.m_Self != null && GeneralWnd<EquipChangeWnd_Ver2>.m_Self.gameObject.activeInHierarchy && GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_EquipAreaGrid.GetComponentsInChildren<ItemObj>().Length == 1, 10), "the bag's blade");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_EquipAreaGrid.GetComponentsInChildren<ItemObj>()[0].m_Bg.gameObject);
-			m_Client.Press(GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_MoneyBtn.gameObject);
+			m_Client.PressWhenSet(GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_EquipAreaGrid.GetComponentsInChildren<ItemObj>()[0].m_Bg.gameObject);
+			m_Client.PressWhenSet(GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_MoneyBtn.gameObject);
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].uWeapon == 2011 && GData.PlayerParams.GetItemNum(305) > 0, 10), "blade on, old sword in the bag");
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(301));
 			Assert.Equal(_EQUIPDATA_.GetData(2011).pName, GeneralWnd<EquipChangeWnd_Ver2>.m_Self.m_HeroEquipName.text);
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 6: the upgrade window's stones, chosen in the item select window (one stone pressed five
@@ -248,12 +221,10 @@ namespace Oblefen.Tests
 			player.Money = 100;
 			MainScreen.self.OpenEquipUpgradeWnd(hero, (byte)EquipWnd_Ver2.EquipType.WEAPON);
 			EquipUpgradeWnd2 wnd = GeneralWnd<EquipUpgradeWnd2>.m_Self;
-			m_Client.RunFor(0.5);
-			m_Client.Press(wnd.m_SelectBtn);
+			m_Client.PressWhenSet(wnd.m_SelectBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemSelectWnd>.m_Self != null && GeneralWnd<ItemSelectWnd>.m_Self.m_Grid.GetComponentsInChildren<ItemObj>().Length == 1, 10), "the stones to choose");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<ItemSelectWnd>.m_Self.m_Grid.GetComponentsInChildren<ItemObj>()[0].m_Bg.gameObject);
-			m_Client.Press(GeneralWnd<ItemSelectWnd>.m_Self.m_BtnConfirm);
+			m_Client.PressWhenSet(GeneralWnd<ItemSelectWnd>.m_Self.m_Grid.GetComponentsInChildren<ItemObj>()[0].m_Bg.gameObject);
+			m_Client.PressWhenSet(GeneralWnd<ItemSelectWnd>.m_Self.m_BtnConfirm);
 			for (int i = 0; i < 5; i++)
 				m_Client.Press(wnd.m_ItemGrid.GetComponentsInChildren<ItemObj>()[0].m_Bg.gameObject);
 			int cost = Convert.ToInt32(2500 * 6 * Math.Pow(2f / 6f, 0.25));
@@ -269,8 +240,7 @@ namespace Oblefen.Tests
 			DB_HERO_DATA upgraded = GData.PlayerParams.m_HeroDatas[hero.lUniqID];
 			Assert.True(upgraded.uWReinATK + upgraded.uWReinDEF + upgraded.uWReinHP + upgraded.uWReinCRIT >= 1, "a point won");
 			Assert.Equal(0, GData.PlayerParams.m_SelfData.nMoney);
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 5: the explode window shows the hero's rewards from the server; exploded for money, the
@@ -285,16 +255,15 @@ namespace Oblefen.Tests
 			uint swords = GData.PlayerParams.GetItemNum(305);
 			MainScreen.self.OpenHeroExplodeWnd(hero);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<ExplodeWnd>.m_Self.m_OddsGetItemIcon[0].gameObject.activeSelf, 10), "the rewards shown");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<ExplodeWnd>.m_Self.m_MoneyExplodeBtn.gameObject);
+			m_Client.PressWhenSet(GeneralWnd<ExplodeWnd>.m_Self.m_MoneyExplodeBtn.gameObject);
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => !GData.PlayerParams.m_HeroDatas.ContainsKey(hero.lUniqID), 10), "hero gone");
 			Assert.Equal(peaches + 1, GData.PlayerParams.GetItemNum(701));
 			Assert.Equal(swords + 1, GData.PlayerParams.GetItemNum(305));
 			Assert.Equal(0, GData.PlayerParams.m_SelfData.nMoney);
-			m_Client.RunFor(3);
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			// The explosion's animation ends with the note of what it gave.
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertWnd>.m_Self != null && GeneralWnd<AlertWnd>.m_Self.m_Text.text.Contains(_ITEMDATA_.GetData(305).pName), 10), "rewards' note");
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 6: the item window sells the whole stack for the item's money price each.
@@ -307,15 +276,13 @@ namespace Oblefen.Tests
 			GiveItem(6001);
 			player.Money = 0;
 			ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(GData.PlayerParams.FindItem(6001));
-			m_Client.RunFor(0.5);
 			uint potions = GData.PlayerParams.GetItemNum(6001);
-			m_Client.Press(GeneralWnd<ItemDataWnd>.m_Self.m_SellBtn);
+			m_Client.PressWhenSet(GeneralWnd<ItemDataWnd>.m_Self.m_SellBtn);
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == 0, 10), "potions sold");
 			Assert.Equal((int)potions * _ITEMDATA_.GetData(6001).nMoneyPrice, GData.PlayerParams.m_SelfData.nMoney);
 			GeneralWnd<ItemDataWnd>.DestroyWnd();
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 6: a choice box (type 20) opens its window of the box's items; the one chosen and
@@ -326,18 +293,16 @@ namespace Oblefen.Tests
 			GiveItem(7001);
 			uint stones = GData.PlayerParams.GetItemNum(6002);
 			ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(GData.PlayerParams.FindItem(7001));
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<ItemDataWnd>.m_Self.m_UseBtn);
+			m_Client.PressWhenSet(GeneralWnd<ItemDataWnd>.m_Self.m_UseBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemAppointWnd>.m_Self != null && GeneralWnd<ItemAppointWnd>.m_Self.m_ItemObjList.Count == 3, 10), "the box's items");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<ItemAppointWnd>.m_Self.m_ItemObjList.Find(o => o.m_ItemID == 6002).m_Bg.gameObject);
-			m_Client.Press(GeneralWnd<ItemAppointWnd>.m_Self.m_ReceiveButton);
+			// Its rows are made again as the bag's reload comes in.
+			m_Client.Press(m_Client.WaitUntilSet(() => GeneralWnd<ItemAppointWnd>.m_Self.m_ItemObjList.Find(o => o.m_ItemID == 6002).m_Bg.gameObject));
+			m_Client.PressWhenSet(GeneralWnd<ItemAppointWnd>.m_Self.m_ReceiveButton);
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6002) == stones + 1, 10), "the stone chosen");
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(7001));
 			GeneralWnd<ItemAppointWnd>.DestroyWnd();
 			GeneralWnd<ItemDataWnd>.DestroyWnd();
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 6: the equipment window's buff draw (group 5, in recycling points) puts a buff on the weapon;
@@ -349,21 +314,20 @@ namespace Oblefen.Tests
 			DB_HERO_DATA hero = NewHero(1001);
 			ServerPlayer().RecyclingPoint = GData.PlayerParams.m_SelfData.nRecyclingPoint = 100 + GameServerStandIn.HeroesAndStages.SpecialPrice(9722);
 			MainScreen.self.OpenEquipWnd(hero);
-			m_Client.RunFor(1);
-			m_Client.Press(GeneralWnd<EquipWnd_Ver2>.m_Self.m_DrawBuffBtn);
+			m_Client.PressWhenSet(GeneralWnd<EquipWnd_Ver2>.m_Self.m_DrawBuffBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<DrawEquipBuffWnd>.m_Self != null && GeneralWnd<DrawEquipBuffWnd>.m_Self.gameObject.activeInHierarchy, 10), "draw window");
-			m_Client.RunFor(1);
 			DB_EQUIP_BUFF_DATA first = null;
 			for (int draw = 0; draw < 2; draw++)
 			{
 				DB_EQUIP_BUFF_DATA before = GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff;
-				m_Client.Press(GeneralWnd<DrawEquipBuffWnd>.m_Self.m_DrawBtns[4]);
+				m_Client.PressWhenSet(GeneralWnd<DrawEquipBuffWnd>.m_Self.m_DrawBtns[4]);
 				PressYes();
 				Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff != before && !GeneralWnd<DrawEquipBuffWnd>.m_Self.m_bAnim, 15), "buff drawn");
 				first = first ?? GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff;
 			}
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_Cancel);
+			// The second asks whether to keep the old buff.
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 10), "keep the old buff?");
+			m_Client.PressWhenSet(GeneralWnd<AlertYesNo>.m_Self.m_Cancel);
 			// The server has taken the answer once it holds no replaced buff: a second draw of the same kind and odds as
 			// the first would otherwise pass the wait before the answer is sent.
 			Assert.True(m_Client.RunUntil(() => ServerPlayer().BuffReplaced == null && GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff.fProb == first.fProb && GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff.cBufftype == first.cBufftype, 10), "old buff kept");
@@ -378,8 +342,7 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(ball) == balls + 1, 10), "skill ball in the bag");
 			Assert.Equal(0, GData.PlayerParams.m_HeroDatas[hero.lUniqID].pWBuff.cBufftype);
 			Assert.Equal(0, GData.PlayerParams.m_SelfData.nRecyclingPoint);
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 6: the workshop's reset, paid in points without a reset scroll, undoes every research.
@@ -394,14 +357,12 @@ namespace Oblefen.Tests
 			int points = player.FreePoints;
 			MainScreen.self.OpenWorkShopWnd();
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<WorkShopWnd>.m_Self != null && GeneralWnd<WorkShopWnd>.m_Self.gameObject.activeInHierarchy, 10), "workshop");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<WorkShopWnd>.m_Self.m_ResetTectPointsBtn);
+			m_Client.PressWhenSet(GeneralWnd<WorkShopWnd>.m_Self.m_ResetTectPointsBtn);
 			PressYes();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_TechDatas.Count == 0, 10), "research undone");
 			Assert.Empty(player.Techs);
 			Assert.Equal(points - GameServerStandIn.HeroesAndStages.SpecialPrice(9004), player.FreePoints);
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 17, the princess: a lesson (training) plays its scene to the result and raises her
@@ -416,8 +377,7 @@ namespace Oblefen.Tests
 			int favorability = GData.PlayerParams.m_HeroFeelings.TryGetValue(pic, out before) ? before.iFavorability : 0;
 			MainScreen.self.OpenPrincessWnd(hero);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<PrincessWnd>.m_Self != null && GeneralWnd<PrincessWnd>.m_Self.gameObject.activeInHierarchy, 10), "princess");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<PrincessWnd>.m_Self.m_GotoBtns[3]);
+			m_Client.PressWhenSet(GeneralWnd<PrincessWnd>.m_Self.m_GotoBtns[3]);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<LikeAbilityWnd>.m_Self != null && GeneralWnd<LikeAbilityWnd>.m_Self.m_ResultBase[0].activeSelf, 10), "training scene played to its result");
 			Assert.Equal(favorability + 10, GData.PlayerParams.m_HeroFeelings[pic].iFavorability);
 			Assert.Equal(player.Interactive, GData.PlayerParams.m_SelfData.iInteractive);
@@ -430,8 +390,7 @@ namespace Oblefen.Tests
 			GeneralWnd<AlertYesNo>.DestroyWnd();
 			player.Interactive = 0;
 			GeneralWnd<PrincessWnd>.DestroyWnd();
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 17, the princess's head: a press held on it while the pointer moves over the hero's touch
@@ -444,7 +403,7 @@ namespace Oblefen.Tests
 			DB_HERO_FEELING feeling;
 			int favorability = GData.PlayerParams.m_HeroFeelings.TryGetValue(pic, out feeling) ? feeling.iFavorability : 0;
 			InteractiveWnd wnd = InteractiveWnd.Create(GData.m_MainPanel.transform, Vector3.zero, hero);
-			m_Client.RunFor(0.5);
+			Assert.True(m_Client.RunUntil(() => UIEventListener.Get(wnd.m_TouchHeadBtn).onPress != null, 10), "head's listener");
 			UIEventListener.Get(wnd.m_TouchHeadBtn).onPress(wnd.m_TouchHeadBtn, true);
 			// To and fro each frame over the middle of the touch area "0 300 240 200" (from the screen's centre).
 			Assert.True(m_Client.RunUntil(delegate
@@ -457,8 +416,7 @@ namespace Oblefen.Tests
 			Input.mousePosition = Vector3.zero;
 			ServerPlayer().Interactive = 0;
 			GeneralWnd<InteractiveWnd>.DestroyWnd();
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 6: items changed on the server are reloaded (C2M_ReloadItemData) before the item menu opens,
@@ -484,15 +442,13 @@ namespace Oblefen.Tests
 
 				Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self != null, 10), "item menu");
 				Assert.Equal(3u, GData.PlayerParams.m_ItemDatas[potion.lUniqID].uNum);
-				m_Client.RunFor(0.5);
-				m_Client.Press(GeneralWnd<ItemMenu>.m_Self.m_SortObj[0]);
+				m_Client.PressWhenSet(GeneralWnd<ItemMenu>.m_Self.m_SortObj[0]);
 				Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemMenu>.m_Self.GetComponentsInChildren<ItemObj_v2>().Count(i => i.enabled) > 1, 10), "items laid out");
 			}
 			finally
 			{
 				UnityEngine.Object.DestroyImmediate(NewHandWnd.m_Self.gameObject);
-				MainScreen.self.OpenMainWnd();
-				m_Client.RunFor(0.5);
+				m_Client.OpenMainWnd();
 			}
 		}
 
@@ -509,18 +465,14 @@ namespace Oblefen.Tests
 			uint stones = GData.PlayerParams.GetItemNum(6002);
 			MainScreen.self.CreateAndOpenCombineWnd(null);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<CombineWnd>.m_Self != null && GeneralWnd<CombineWnd>.m_Self.gameObject.activeInHierarchy, 10), "combine window");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<CombineWnd>.m_Self.m_ItemBtns[0]);
+			m_Client.PressWhenSet(GeneralWnd<CombineWnd>.m_Self.m_ItemBtns[0]);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<CombineWnd>.m_Self.GetComponentsInChildren<CombineItemViewObj>().Length == 1, 10), "the recipe");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<CombineWnd>.m_Self.GetComponentsInChildren<CombineItemViewObj>()[0].m_Bg.gameObject);
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<CombineWnd>.m_Self.m_CombineOne);
+			m_Client.PressWhenSet(GeneralWnd<CombineWnd>.m_Self.GetComponentsInChildren<CombineItemViewObj>()[0].m_Bg.gameObject);
+			m_Client.PressWhenSet(GeneralWnd<CombineWnd>.m_Self.m_CombineOne);
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6002) == stones + 1, 10), "a rank stone");
 			Assert.Equal(potions - 2, GData.PlayerParams.GetItemNum(6001));
 			Assert.Equal(0, player.Money);
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 7: the hero window's team button opens the party editor; a second hero is put in, the
@@ -544,15 +496,15 @@ namespace Oblefen.Tests
 			PickForPlace(places[1], second.lUniqID);
 			Assert.Equal(second.lUniqID, places[1].GetHeroUID());
 			UIEventListener.Get(places[1].m_EventBtn).onDrop(places[1].m_EventBtn, places[0].m_EventBtn);
-			m_Client.RunFor(0.5);
-			Assert.Equal(second.lUniqID, places[0].GetHeroUID());
-			Assert.Equal(mainID, places[1].GetHeroUID());
+			Assert.True(m_Client.RunUntil(() => places[0].GetHeroUID() == second.lUniqID && places[1].GetHeroUID() == mainID, 10), "traded places");
 			PickForPlace(places[1], mainID);
 			Assert.Equal(0, places[1].GetHeroUID());
 
 			m_Client.Press(MainScreen.self.m_BackKeys.m_BackBtn.gameObject);
-			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self == null && player.Party.lMain1 == second.lUniqID, 10), "party saved");
-			Assert.DoesNotContain(mainID, new[] { player.Party.lMain2, player.Party.lMain3, player.Party.lMain4, player.Party.lSub1, player.Party.lSub2 });
+			// The save's reply reloads the client's parties.
+			DB_PARTY saved = null;
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self == null && NetworkTask.m_Connecting == null && (saved = GData.PlayerParams.m_Party[0]).lMain1 == second.lUniqID, 10), "party saved");
+			Assert.DoesNotContain(mainID, new[] { saved.lMain2, saved.lMain3, saved.lMain4, saved.lSub1, saved.lSub2 });
 
 			places = OpenPartyEditor();
 			Assert.Equal(second.lUniqID, places[0].GetHeroUID());
@@ -564,8 +516,7 @@ namespace Oblefen.Tests
 			Assert.Equal(second.lUniqID, GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs[0].GetHeroUID());
 			GeneralWnd<PartyWnd>.DestroyWnd();
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_Party[1].lMain1 == mainID && GData.PlayerParams.m_Party[0].lMain1 == second.lUniqID, 10), "both parties kept");
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 7: the party guide (group 8) shows at the editor's opening until it has ended once; it
@@ -576,7 +527,7 @@ namespace Oblefen.Tests
 			GData.PlayerParams.m_SelfData.lFlag &= ~(long)PlayerDBData.NEW_HAND_FLAG.SECOND_TEAM_EDIT;
 			PartyHeroObj[] places = OpenPartyEditor();
 			Assert.True(NewHandWnd.m_Self != null && NewHandWnd.m_Self.m_Group.Values[0].uGroup == 8, "group 8");
-			Touch(places[1].m_EventBtn);
+			m_Client.Touch(places[1].m_EventBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_HeroSelectWnd != null, 10), "hero list");
 			TextWriter output = Console.Out;
 			StringWriter seen = new StringWriter();
@@ -597,8 +548,7 @@ namespace Oblefen.Tests
 			OpenPartyEditor();
 			Assert.True(NewHandWnd.m_Self == null, "group 8 shown once");
 			GeneralWnd<PartyWnd>.DestroyWnd();
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// The guide's next button, pressed once the step shown has played (NewHandWnd.CanNext), and
@@ -607,7 +557,7 @@ namespace Oblefen.Tests
 		{
 			Assert.True(m_Client.RunUntil(() => NewHandWnd.m_Self.CanNext(), 10), "guide step played");
 			uint step = NewHandWnd.m_Self.m_uPlayIndex;
-			m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
+			m_Client.PressWhenSet(NewHandWnd.m_Self.m_NextBtn);
 			Assert.True(m_Client.RunUntil(() => NewHandWnd.m_Self == null || NewHandWnd.m_Self.m_uPlayIndex != step, 10), "next guide step");
 		}
 
@@ -615,10 +565,8 @@ namespace Oblefen.Tests
 		{
 			MainScreen.self.OpenHeroWnd();
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.gameObject.activeInHierarchy, 10), "hero window");
-			m_Client.RunFor(0.5);
-			m_Client.Press(MainScreen.self.m_HeroWnd.m_EditTeamBtn.gameObject);
+			m_Client.PressWhenSet(MainScreen.self.m_HeroWnd.m_EditTeamBtn.gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party editor");
-			m_Client.RunFor(0.5);
 			return GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs;
 		}
 
@@ -627,18 +575,12 @@ namespace Oblefen.Tests
 		{
 			m_Client.Press(arrow);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self.m_SelectPartyTitle.text == title, 10), title);
-			m_Client.RunFor(0.5);
 		}
 
-		// A place tapped opens the hero list, where the hero is tapped.
+		// A place of the party editor's picked in its hero list.
 		void PickForPlace(PartyHeroObj place, long heroID)
 		{
-			Touch(place.m_EventBtn);
-			PartyObj party = GeneralWnd<PartyWnd>.m_Self.m_PartyObj;
-			Assert.True(m_Client.RunUntil(() => party.m_HeroSelectWnd != null && party.m_HeroSelectWnd.m_HeroBallObjList.Exists(b => b.m_HeroDBData.lUniqID == heroID), 10), "hero list");
-			m_Client.RunFor(0.2);
-			Touch(party.m_HeroSelectWnd.m_HeroBallObjList.Find(b => b.m_HeroDBData.lUniqID == heroID).m_HeroClickObj.gameObject);
-			m_Client.RunFor(0.5);
+			m_Client.PickForPlace(GeneralWnd<PartyWnd>.m_Self.m_PartyObj, place, heroID);
 		}
 
 		// The guide's hand-on: a group whose end starts a group of one step leaves that step on the
@@ -648,11 +590,9 @@ namespace Oblefen.Tests
 		{
 			GData.PlayerParams.m_SelfData.lFlag &= ~(long)PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS;
 			NewHandWnd.ShowNewHand(24, () => NewHandWnd.ShowNewHand(2));
-			m_Client.RunFor(0.2);
-			m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
-			m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
-			m_Client.RunFor(0.2);
-			Assert.True(NewHandWnd.m_Self != null, "the one-step group is shown");
+			NextGuideStep();
+			NextGuideStep();
+			Assert.True(m_Client.RunUntil(() => NewHandWnd.m_Self != null && NewHandWnd.m_Self.CanNext(), 10), "the one-step group is shown");
 			Assert.Equal(2u, NewHandWnd.m_Self.m_Group.Values[0].uGroup);
 			Assert.Equal(NewHandWnd.m_Self.m_Group.Values[0].pComment, NewHandWnd.m_Self.m_TalkPlayer.m_Comment.text);
 			m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
@@ -674,15 +614,15 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<MapWnd2>.m_Self != null && Child(GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.transform).GetComponent<MapPointObj>() != null, 10), "map points");
 			m_Client.WaitForTheClickThrottle();
 			MapPointObj point = GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.GetComponentsInChildren<MapPointObj>().First();
-			Touch(point.gameObject);
+			m_Client.Touch(point.gameObject);
 			Assert.True(m_Client.RunUntil(() => Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform) != null, 10), "areas");
-			m_Client.RunFor(1.5);
-			Touch(Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform));
+			m_Client.WaitForTheClickThrottle();
+			m_Client.Touch(Child(GeneralWnd<MapWnd2>.m_Self.m_MapAreaGrid.transform));
 			Assert.True(m_Client.RunUntil(() => Child(GeneralWnd<MapWnd2>.m_Self.m_MapGrid.transform) != null, 10), "stages");
-			m_Client.RunFor(1.5);
+			m_Client.WaitForTheClickThrottle();
 			MapObj stage = Child(GeneralWnd<MapWnd2>.m_Self.m_MapGrid.transform).GetComponent<MapObj>();
 			uint mapID = stage.m_uMapID;
-			Touch(stage.gameObject);
+			m_Client.Touch(stage.gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<InviteFriendBattleWnd>.m_Self != null && GeneralWnd<InviteFriendBattleWnd>.m_Self.GetComponentsInChildren<InviteFriendObj>().Length > 0, 10), "support heroes");
 			m_Client.Press(GeneralWnd<InviteFriendBattleWnd>.m_Self.GetComponentsInChildren<InviteFriendObj>()[0].m_InviteBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party");
@@ -712,8 +652,7 @@ namespace Oblefen.Tests
 					battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				return MainScreen.self.m_BattleWnd == null && GeneralWnd<MapWnd2>.m_Self != null && MapWnd2.m_NowPage == 3;
 			}, 30), "back on the map's stages");
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// A stage's battle as the party window asks for it (C2M_CreateBattle), at its start.
@@ -728,13 +667,13 @@ namespace Oblefen.Tests
 		void CloseBattle(BattleWnd battle)
 		{
 			Assert.True(m_Client.TapTheReportUntil(battle, () => MainScreen.self.m_BattleWnd == null, 90), "battle closed");
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// A lost stage (a level 1 party against Old Forest 2's level 30 waves): the defeat's prompt names
 		// the Revive Stone held, its OK takes the stone on the server and the party fights on from the
-		// command count sent (BattleWnd.RebirthAct); the next defeat is revived for points.
+		// command count sent (BattleWnd.RebirthAct); the next defeat is revived for points, and the one
+		// after it, the points spent, offers no revive and ends the battle with its report.
 		[Fact]
 		public void LostStageIsRevivedWithAReviveStone()
 		{
@@ -748,27 +687,25 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 90), "revive prompt");
 			Assert.Contains("Revive Stone", GeneralWnd<AlertYesNo>.m_Self.m_Text.text);
 			int commands = battle.m_BattleAction.m_TeamCmd.Count;
-			m_Client.WaitForTheClickThrottle();
-			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
+			m_Client.PressWhenSet(GeneralWnd<AlertYesNo>.m_Self.m_OK);
 			Assert.True(m_Client.RunUntil(() => battle.m_BattleAction.m_ReBirth.ContainsKey(commands), 10), "revived");
 			Assert.False(battle.m_bLose);
 			Assert.Null(player.Items.Find(i => i.uXID == 1014));
 			Assert.Null(GData.PlayerParams.FindItem(1014));
 			Assert.Equal(points, player.FreePoints);
 			// Lost again with no stone: the revive's price in points, all the player has, is taken, and the
-			// points sent after it reach the top bar (the next defeat offers no revive then).
+			// points sent after it reach the top bar, so that the next defeat offers no revive.
 			player.FreePoints = GData.PlayerParams.m_SelfData.nFreePoints = GameServerStandIn.HeroesAndStages.SpecialPrice(9005);
 			m_Client.Press(battle.m_StartBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 90), "revive offered for points");
-			m_Client.WaitForTheClickThrottle();
-			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
-			Assert.True(m_Client.RunUntil(() => player.FreePoints == 0 && MainScreen.self.m_Point.text == "0", 10), "points shown");
+			m_Client.PressWhenSet(GeneralWnd<AlertYesNo>.m_Self.m_OK);
+			Assert.True(m_Client.RunUntil(() => player.FreePoints == 0 && MainScreen.self.m_Point.text == "0" && GeneralWnd<AlertYesNo>.m_Self == null, 10), "points shown");
+			m_Client.Press(battle.m_StartBtn);
+			bool offered = false;
+			Assert.True(m_Client.RunUntil(() => (offered |= GeneralWnd<AlertYesNo>.m_Self != null) || battle.m_BattleReportWnd != null, 90), "lost");
+			Assert.False(offered, "a revive offered with the points spent");
 			player.FreePoints = GData.PlayerParams.m_SelfData.nFreePoints = points;
-			// Quit as the battle menu does (BattleMenu.QuitBattle).
-			battle.CloseBattle(true);
-			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "quit");
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			CloseBattle(battle);
 		}
 
 		// A cleared stage skipped: the server plays its battle out and the verification's report shows the win.
@@ -803,8 +740,7 @@ namespace Oblefen.Tests
 			m_Client.Press(RecoverApWnd.m_Self.m_BuyBtns[1]);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 10), "prompt");
 			Assert.Contains("Stamina Drink 50", GeneralWnd<AlertYesNo>.m_Self.m_Text.text);
-			m_Client.WaitForTheClickThrottle();
-			m_Client.Press(GeneralWnd<AlertYesNo>.m_Self.m_OK);
+			m_Client.PressWhenSet(GeneralWnd<AlertYesNo>.m_Self.m_OK);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_AP.text.StartsWith("20[-]"), 10), "stamina refilled");
 			Assert.Equal(points - 50, player.FreePoints);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_Point.text == player.FreePoints.ToString(), 10), "points spent");

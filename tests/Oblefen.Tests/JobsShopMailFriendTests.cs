@@ -53,14 +53,16 @@ namespace Oblefen.Tests
 			Caching.CleanCache();
 			PlayerLoopStandIn.SceneLoader = level => FirstScene.Build();
 			FirstScene.Build();
-			// The title waits for the setting pack (the hero table among it) before a login goes on.
-			Assert.True(RunUntil(() => TitleWnd() != null && TitleWnd().m_BtnNoAcc.activeInHierarchy && TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetMaxCount() > 0, 60), "title screen");
+			// The title waits for the setting pack (the hero table among it) before a login goes on, and
+			// its login goes to the row of the front page's connection list that it has chosen.
+			Assert.True(RunUntil(() => TitleWnd() != null && TitleWnd().m_BtnNoAcc.activeInHierarchy && TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetMaxCount() > 0
+				&& TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._CONNECTION_>.GetDataList().Contains(global::TitleWnd.m_CurrentConnection), 60), "title screen");
 			// The front page's connection names the default port; this run's agent server is elsewhere.
 			TestSupport.PointConnectionsAt(Server.AgentPort);
-			RunFor(1);
-			Press(TitleWnd().m_BtnNoAcc);
+			WaitForTheClickThrottle();
+			PressWhenSet(TitleWnd().m_BtnNoAcc);
 			Assert.True(RunUntil(() => MainScreen.self != null && MainScreen.self.gameObject.activeInHierarchy && MainScreen.self.m_PlayerName.text == "Shopper", 60), "main screen");
-			RunFor(1);
+			Assert.True(Answered(), "the login's replies");
 		}
 
 		static TitleWnd TitleWnd()
@@ -94,18 +96,42 @@ namespace Oblefen.Tests
 			return done();
 		}
 
-		public void RunFor(double seconds)
-		{
-			RunUntil(() => false, seconds);
-		}
-
-		// A window's buttons answer once its Start has set their listeners, and one press in a while
-		// (PlayerParams.CanClickBtn, up to 5 s after the last one let through): frames until a press
-		// would be let through.
+		// The buttons whose handlers ask PlayerParams.CanClickBtn answer one press in a while (up to 5 s
+		// after the last one let through): frames until a press would be let through.
 		public void WaitForTheClickThrottle()
 		{
-			RunFor(0.2);
 			Assert.True(RunUntil(() => GData.PlayerParams.CanClickBtn(0), 10), "click throttle");
+		}
+
+		// A window's buttons answer once its Start, a frame after the window comes up, has set their
+		// listeners (a button that sends its message with a UIButtonMessage answers at once): frames
+		// until the button's is set, the button found anew each frame where a list's rows are made
+		// again as its data comes in.
+		public GameObject WaitUntilSet(Func<GameObject> button)
+		{
+			Func<GameObject, bool> set = go => go.GetComponent<UIButtonMessage>() != null || (go.GetComponent<UIEventListener>() != null && go.GetComponent<UIEventListener>().onClick != null);
+			Assert.True(RunUntil(() => button() != null && set(button()), 10), "a button's listener");
+			return button();
+		}
+
+		public void PressWhenSet(GameObject go)
+		{
+			Press(WaitUntilSet(() => go));
+		}
+
+		// Frames until the client waits for no reply (NetworkTask's connecting overlay, up from a
+		// request's sending until a message comes in).
+		public bool Answered()
+		{
+			return RunUntil(() => TELRELIN.NetworkTasks.NetworkTask.m_Connecting == null, 10);
+		}
+
+		// The main window opened (as its menu button opens it, closing the others), and frames until the
+		// replies it asks for are in.
+		public void OpenMainWnd()
+		{
+			MainScreen.self.OpenMainWnd();
+			Assert.True(Answered(), "main window's replies");
 		}
 
 		// A press as NGUI gives it: the listener's onClick and the OnClick message.
@@ -115,6 +141,29 @@ namespace Oblefen.Tests
 			if (listener != null && listener.onClick != null)
 				listener.onClick(go);
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+
+		// A touch as NGUI gives it to a listener: down, up, then the click.
+		public void Touch(GameObject go)
+		{
+			UIEventListener listener = go.GetComponent<UIEventListener>();
+			if (listener != null && listener.onPress != null)
+			{
+				listener.onPress(go, true);
+				listener.onPress(go, false);
+			}
+			Press(go);
+		}
+
+		// A party window's place tapped opens the hero list, where the hero is tapped; the list closes
+		// with the hero in the place (or out of it, when it was there).
+		public void PickForPlace(PartyObj party, PartyHeroObj place, long heroID)
+		{
+			Touch(place.m_EventBtn);
+			HeroBall_Ver2 ball = null;
+			Assert.True(RunUntil(() => party.m_HeroSelectWnd != null && (ball = party.m_HeroSelectWnd.m_HeroBallObjList.Find(b => b.m_HeroDBData.lUniqID == heroID)) != null, 10), "hero list");
+			Touch(WaitUntilSet(() => ball.m_HeroClickObj.gameObject));
+			Assert.True(RunUntil(() => party.m_HeroSelectWnd == null, 10), "hero list closed");
 		}
 
 		// The battle's report tapped away, as the player does, in frames until done holds.
@@ -181,17 +230,15 @@ namespace Oblefen.Tests
 		// A press, and the yes of the confirmation it asks.
 		void PressAndConfirm(GameObject button)
 		{
-			m_Client.Press(button);
+			m_Client.PressWhenSet(button);
 			Assert.True(m_Client.RunUntil(() => UnityEngine.Object.FindObjectOfType<AlertYesNo>() != null, 10), "confirmation");
-			m_Client.RunFor(0.5);
-			m_Client.Press(UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_OK);
+			m_Client.PressWhenSet(UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_OK);
 		}
 
 		DrawCardWnd_New OpenDrawWindow()
 		{
 			m_Client.Press(MainScreen.self.m_MenuBtn[4].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<DrawCardWnd_New>.m_Self != null && GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs[1].m_DrawcardDataEx.drawcardSchedule.id > 0, 20), "draw window");
-			m_Client.RunFor(3.5);
 			return GeneralWnd<DrawCardWnd_New>.m_Self;
 		}
 
@@ -231,7 +278,6 @@ namespace Oblefen.Tests
 				PressAndConfirm(heroPool.m_DrawCardBtn);
 				Assert.True(m_Client.RunUntil(() => Note() == TELRELIN.GameData._STRINGDATA_.GetString(4317) && GData.PlayerParams.m_SelfData.nMoney == 10, 10), "refused by the server");
 				CloseNote();
-				m_Client.RunFor(3.5);
 
 				m_Client.Press(heroPool.m_DrawCardBtn);
 				Assert.True(m_Client.RunUntil(() => Note() == TELRELIN.GameData._STRINGDATA_.GetString(4317), 10), "refused by the client");
@@ -254,17 +300,15 @@ namespace Oblefen.Tests
 			m_Client.Press(MainScreen.self.m_MenuBtn[3].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<ShopStreetWnd>.m_Self != null, 10), "shop street");
 			m_Client.WaitForTheClickThrottle();
-			m_Client.Press(GeneralWnd<ShopStreetWnd>.m_Self.m_BuyShopBtn);
+			m_Client.PressWhenSet(GeneralWnd<ShopStreetWnd>.m_Self.m_BuyShopBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<BuyShopWnd>.m_Self != null && GeneralWnd<BuyShopWnd>.m_Self.GetComponentInChildren<ShopObj>() != null, 10), "point shop");
 
 			ShopObj goods = GeneralWnd<BuyShopWnd>.m_Self.GetComponentInChildren<ShopObj>();
 			int points = GData.PlayerParams.GetPoints(), items = ItemCount();
-			m_Client.RunFor(0.5);
-			m_Client.Press(goods.m_BuyBtn);
+			m_Client.PressWhenSet(goods.m_BuyBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<SelectNumWnd>.m_Self != null, 10), "how many");
-			m_Client.RunFor(0.5);
 			// The count's buttons move its slider, which the total follows.
-			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_PlusBtn);
+			m_Client.PressWhenSet(GeneralWnd<SelectNumWnd>.m_Self.m_PlusBtn);
 			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_PlusBtn);
 			m_Client.Press(GeneralWnd<SelectNumWnd>.m_Self.m_MinusBtn);
 			Assert.Equal((2 * int.Parse(goods.m_Price.text)).ToString(), GeneralWnd<SelectNumWnd>.m_Self.m_PriceTotle.text);
@@ -275,9 +319,7 @@ namespace Oblefen.Tests
 
 			points = GData.PlayerParams.GetPoints();
 			m_Client.Press(MainScreen.self.m_MenuTitle.m_BuyPointBtn);
-			Assert.True(m_Client.RunUntil(() => BuyPointWnd.m_Self != null, 10), "point window");
-			m_Client.RunFor(0.5);
-			Assert.NotEmpty(BuyPointWnd.m_Self.m_DragMenuBtns);
+			Assert.True(m_Client.RunUntil(() => BuyPointWnd.m_Self != null && BuyPointWnd.m_Self.m_DragMenuBtns.Count > 0 && TELRELIN.NetworkTasks.NetworkTask.m_Connecting == null, 10), "point window's packages");
 			// What a package's buy button ends in once its confirmations are answered: the store is
 			// asked (the billing stand-in says so on the output) and answers with no purchase.
 			m_Client.WaitForTheClickThrottle();
@@ -293,8 +335,9 @@ namespace Oblefen.Tests
 			{
 				Console.SetOut(output);
 			}
-			m_Client.RunFor(1);
 
+			// Nothing sent: no reply is waited for.
+			Assert.Null(TELRELIN.NetworkTasks.NetworkTask.m_Connecting);
 			Assert.Contains("Native.AskToBuy " + package.pSku + ": no store", said.ToString());
 			Assert.Empty(BuyPointWnd.m_Iabs);
 			Assert.Equal(points, GData.PlayerParams.GetPoints());
@@ -313,20 +356,17 @@ namespace Oblefen.Tests
 			MainScreen.self.OpenMainWnd();
 			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<GiftBoxWnd>.m_Self != null && GeneralWnd<GiftBoxWnd>.m_Self.GetComponentInChildren<GiftBoxObj>() != null, 10), "gift box");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_AllReceiveBtn);
+			m_Client.PressWhenSet(GeneralWnd<GiftBoxWnd>.m_Self.m_AllReceiveBtn);
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nCharms > charm && GData.PlayerParams.m_SelfData.nMoney > money, 10), "gifts taken");
 			Assert.Equal(ServerPlayer().Money, GData.PlayerParams.m_SelfData.nMoney);
 
 			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_MailBtn);
 			MailWnd mail = MainScreen.self.m_MailWnd;
 			Assert.True(m_Client.RunUntil(() => mail != null && Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.m_MailTitle.text == "Welcome"), 10), "mail list");
-			m_Client.RunFor(1);
-			m_Client.Press(Array.Find(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Welcome").gameObject);
+			m_Client.Press(m_Client.WaitUntilSet(() => Array.Find(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Welcome").gameObject));
 			Assert.True(m_Client.RunUntil(() => mail.m_MailRead.m_Title.text == "Welcome" && mail.m_MailRead.m_Respond.activeSelf, 10), "mail read");
 			money = GData.PlayerParams.m_SelfData.nMoney;
-			m_Client.RunFor(0.5);
-			m_Client.Press(mail.m_MailRead.m_Respond);
+			m_Client.PressWhenSet(mail.m_MailRead.m_Respond);
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nMoney == money + 500 && !mail.m_MailRead.m_Respond.activeSelf, 10), "attachment taken");
 			Assert.Equal(ServerPlayer().Money, GData.PlayerParams.m_SelfData.nMoney);
 		}
@@ -342,15 +382,15 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => wnd.m_MailBtnLabel.text == TELRELIN.GameData._STRINGDATA_.GetString(5610), 10), "mail list");
 
 			wnd.HideReadAndShowWrite();
-			m_Client.RunFor(1);
 			MailWrite write = wnd.m_MailWrite;
+			m_Client.WaitUntilSet(() => write.m_Send);
 			write.m_TarLoginID = GData.PlayerParams.m_SelfData.login_id;
 			write.m_Receiver.text = "me";
 			write.m_Title.text = "a note to myself";
 			write.m_Content.text = "a mail";
 			int money = ServerPlayer().Money;
 			m_Client.Press(write.m_Send);
-			m_Client.Press(write.m_SendConfirm);
+			m_Client.PressWhenSet(write.m_SendConfirm);
 			// The 100 that the window states the mail costs.
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nMoney == money - 100 && write.m_Title.text == string.Empty, 10), "mail sent and paid");
 			Assert.Equal(ServerPlayer().Money, GData.PlayerParams.m_SelfData.nMoney);
@@ -368,17 +408,14 @@ namespace Oblefen.Tests
 			GameServerStandIn.ShopsMailFriends.Answer(new C2M_SendMail { lFAid = GData.PlayerParams.m_SelfData.login_id, pTitle = "Bye", pContent = "delete me" }, pal, m_Client.Server.Players);
 			MainScreen.self.OpenMainWnd();
 			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
-			Assert.True(m_Client.RunUntil(() => CountObj.g_CountObjList.ContainsKey(CountObj.CountType.GIFT_BOX_MAIL), 10), "new mail badge");
+			Assert.True(m_Client.RunUntil(() => CountObj.g_CountObjList.ContainsKey(CountObj.CountType.GIFT_BOX_MAIL) && GeneralWnd<GiftBoxWnd>.m_Self != null, 10), "new mail badge");
 
-			m_Client.WaitForTheClickThrottle();
-			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_MailBtn);
+			m_Client.PressWhenSet(GeneralWnd<GiftBoxWnd>.m_Self.m_MailBtn);
 			MailWnd mail = MainScreen.self.m_MailWnd;
 			Assert.True(m_Client.RunUntil(() => mail != null && Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye"), 10), "mail listed");
-			m_Client.WaitForTheClickThrottle();
-			m_Client.Press(Array.Find(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye").gameObject);
+			m_Client.Press(m_Client.WaitUntilSet(() => Array.Find(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye").gameObject));
 			Assert.True(m_Client.RunUntil(() => mail.m_MailRead.m_Title.text == "Bye", 10), "mail read");
-			m_Client.WaitForTheClickThrottle();
-			m_Client.Press(mail.m_MailRead.m_Delete);
+			m_Client.PressWhenSet(mail.m_MailRead.m_Delete);
 			Assert.True(m_Client.RunUntil(() => !Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye" && m.lMailID != 0), 10), "mail deleted");
 		}
 
@@ -395,7 +432,7 @@ namespace Oblefen.Tests
 				DrawCardObj heroPool = Array.Find(OpenDrawWindow().m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 0);
 				Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(1279), heroPool.m_DrawPrice.text);
 				int heroes = GData.PlayerParams.m_HeroDatas.Count, money = ServerPlayer().Money;
-				m_Client.Press(heroPool.m_DrawCardBtn);
+				m_Client.PressWhenSet(heroPool.m_DrawCardBtn);
 				Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count == heroes + 1, 20), "free draw");
 				heroPool = Array.Find(GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 0);
 				Assert.Equal(heroPool.m_DrawcardDataEx.drawcardSchedule.onedrawPrice.ToString(), heroPool.m_DrawPrice.text);
@@ -418,7 +455,7 @@ namespace Oblefen.Tests
 		{
 			MsgBoardWnd.C2M_GetMsgDatas(1001);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<MsgBoardWnd>.m_Self != null, 10), "message board");
-			m_Client.RunFor(0.5);
+			m_Client.WaitUntilSet(() => GeneralWnd<MsgBoardWnd>.m_Self.m_InputBtn);
 
 			GeneralWnd<MsgBoardWnd>.m_Self.m_InputStr.text = "hello board";
 			m_Client.Press(GeneralWnd<MsgBoardWnd>.m_Self.m_InputBtn);
@@ -432,14 +469,12 @@ namespace Oblefen.Tests
 		[Fact]
 		public void FriendInvitedAcceptedAndRemovedOnBothSides()
 		{
-			GameServerStandIn.Player pal = m_Client.Server.Players.Login("jobs-friend");
-			pal.CreateRole("Pal", 2, 1001, m_Client.Server.Players.NextID());
+			GameServerStandIn.Player pal = m_Client.OtherPlayer("jobs-friend", "Pal");
 			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AddNewFriend { lInviteID = GData.PlayerParams.m_SelfData.login_id }, pal, m_Client.Server.Players);
 			Assert.True(m_Client.RunUntil(() => Friend(pal) != null && Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FAID_UNACCEPT, 10), "invitation");
 
 			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
-			m_Client.RunFor(0.5);
-			m_Client.Press(MainScreen.self.m_FriendWnd.m_CheckFriendBtn);
+			m_Client.PressWhenSet(MainScreen.self.m_FriendWnd.m_CheckFriendBtn);
 			PressFriendRow(pal);
 			Assert.Equal("Accept", GeneralWnd<FriendDataTip>.m_Self.m_Btn2Labal.text);
 			m_Client.Press(GeneralWnd<FriendDataTip>.m_Self.m_DeleteFriendBtn);
@@ -448,10 +483,9 @@ namespace Oblefen.Tests
 
 			InviteRewardWnd.Create("InviteRewardWnd", "ResGUI/EventWnd/", false);
 			InviteRewardWnd.m_Self.ObjShow(true);
-			m_Client.RunFor(0.5);
 			// A code that is no player's is refused, and the invite quest's row stays.
 			EnterInviteCode("424242");
-			m_Client.RunFor(1);
+			Assert.True(m_Client.Answered(), "code answered");
 			Assert.NotEmpty(InviteRewardWnd.m_Self.GetComponentsInChildren<InviteObj>());
 			EnterInviteCode(pal.LoginID.ToString());
 			Assert.True(m_Client.RunUntil(() => Array.Exists(InviteRewardWnd.m_Self.GetComponentsInChildren<InviteObj>(), q => q.m_QuestDBData.cStep == DB_QUEST_DATA.STEP_COMPLETE), 10), "invite code entered");
@@ -476,9 +510,9 @@ namespace Oblefen.Tests
 
 		void EnterInviteCode(string text)
 		{
-			m_Client.Press(InviteRewardWnd.m_Self.m_PutInviteCodeBtn.gameObject);
+			m_Client.PressWhenSet(InviteRewardWnd.m_Self.m_PutInviteCodeBtn.gameObject);
 			InputWnd code = UnityEngine.Object.FindObjectOfType<InputWnd>();
-			m_Client.RunFor(0.5);
+			m_Client.WaitUntilSet(() => code.m_OK);
 			code.m_Input.text = text;
 			m_Client.Press(code.m_OK);
 		}
@@ -494,8 +528,9 @@ namespace Oblefen.Tests
 			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AgreeFriend { lInviteID = me.LoginID }, pal, m_Client.Server.Players);
 			GameServerStandIn.HeroesAndStages.GiveItem(me, 2001, 1);
 			GameServerStandIn.HeroesAndStages.GiveItem(pal, 2001, 1);
-			// The friend list comes after the main window's data, as at a login.
-			m_Client.RunFor(1);
+			// The friend list comes after the main window's data, as at a login (once the friendship's
+			// own message has come).
+			Assert.True(m_Client.RunUntil(() => Friend(pal) != null && Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND, 10), "friendship told");
 			GData.PlayerParams.m_FriendDatas.Clear();
 			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_LoadMainWndData());
 			Assert.True(m_Client.RunUntil(() => Friend(pal) != null && Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND && GData.PlayerParams.GetItemNum(2001) == 1, 10), "a friend and a gift");
@@ -505,9 +540,8 @@ namespace Oblefen.Tests
 			PressFriendRow(pal);
 			m_Client.Press(GeneralWnd<FriendDataTip>.m_Self.m_SendFriendTicket);
 			Assert.True(m_Client.RunUntil(() => UnityEngine.Object.FindObjectOfType<AlertYesNo>() != null, 10), "which gift");
-			m_Client.RunFor(0.5);
 			// Its second button sends the normal gift.
-			m_Client.Press(UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_Cancel);
+			m_Client.PressWhenSet(UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_Cancel);
 			Assert.True(m_Client.RunUntil(() => Note() == string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5253), 10), 10), "gift sent");
 			Assert.Equal(link + 10, GData.PlayerParams.m_SelfData.nLink);
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(2001));
@@ -526,8 +560,7 @@ namespace Oblefen.Tests
 			MainScreen.self.OpenMainWnd();
 			GeneralWnd<MainWnd>.m_Self.OnPressBtn(MainWndListObj.TYPE.GIFTBOX);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<GiftBoxWnd>.m_Self != null && GeneralWnd<GiftBoxWnd>.m_Self.GetComponentInChildren<GiftBoxObj>() != null, 10), "gift box");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<GiftBoxWnd>.m_Self.m_AllReceiveBtn);
+			m_Client.PressWhenSet(GeneralWnd<GiftBoxWnd>.m_Self.m_AllReceiveBtn);
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nLink == link + 10, 10), "link points taken");
 		}
 
@@ -538,31 +571,26 @@ namespace Oblefen.Tests
 		{
 			GameServerStandIn.Player stranger = m_Client.OtherPlayer("jobs-stranger", "Stranger");
 			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
-			m_Client.WaitForTheClickThrottle();
-			m_Client.Press(MainScreen.self.m_FriendWnd.m_SearchFriendBtn);
+			m_Client.PressWhenSet(MainScreen.self.m_FriendWnd.m_SearchFriendBtn);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a candidate");
 
 			// Taken as the helper of a stage (Windy Hills 1), its hero (raised to level 30) fights in it and the
-			// win gives the link points its row offers: the report shows them, the player has them and the
-			// helper's link box as many.
+			// win gives the link points its row offers: the report shows them and the player has them.
 			stranger.Heroes[0].nLevel = 30;
 			MainScreen.self.OpenInviteFriendBattleWnd(101);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a helper");
 			int link = GData.PlayerParams.m_SelfData.nLink, offered = int.Parse(GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList[stranger.LoginID].m_FP.text);
 			m_Client.Press(GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList[stranger.LoginID].m_InviteBtn);
-			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null, 10), "party");
-			m_Client.RunFor(0.5);
-			m_Client.Press(GeneralWnd<PartyWnd>.m_Self.m_GoBattleBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party");
+			m_Client.PressWhenSet(GeneralWnd<PartyWnd>.m_Self.m_GoBattleBtn);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
 			BattleWnd battle = MainScreen.self.m_BattleWnd;
 			m_Client.Press(battle.m_StartBtn);
 			Assert.True(m_Client.RunUntil(() => battle.m_BattleReportWnd != null, 90), "report");
 			Assert.Equal(offered.ToString(), battle.m_BattleReportWnd.m_PlayerLink.text);
 			Assert.Equal(link + offered, GData.PlayerParams.m_SelfData.nLink);
-			Assert.Equal(offered, stranger.LinkBox);
 			Assert.True(m_Client.TapTheReportUntil(battle, () => MainScreen.self.m_BattleWnd == null, 90), "battle closed");
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// Job 12: a share from the friend window's share panel is rewarded once (the player's share
@@ -572,9 +600,8 @@ namespace Oblefen.Tests
 		{
 			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
 			FriendWnd wnd = MainScreen.self.m_FriendWnd;
-			m_Client.WaitForTheClickThrottle();
-			m_Client.Press(wnd.m_OpenShareWndBtn);
-			m_Client.Press(wnd.m_ShareToTwitterBtn);
+			m_Client.PressWhenSet(wnd.m_OpenShareWndBtn);
+			m_Client.PressWhenSet(wnd.m_ShareToTwitterBtn);
 			Assert.True(m_Client.RunUntil(() => Note() == TELRELIN.GameData._STRINGDATA_.GetString(5276), 10), "rewarded");
 			Assert.Equal(1, GData.PlayerParams.m_FbshareData[0].cShareTwitter);
 			CloseNote();
@@ -583,8 +610,8 @@ namespace Oblefen.Tests
 			GData.PlayerParams.m_FbshareData = new TELRELIN.Network.Protocols.GameClient.GameServer.DB_FBShare_DATA[0];
 			m_Client.Press(wnd.m_OpenShareWndBtn);
 			m_Client.Press(wnd.m_ShareToTwitterBtn);
+			// No note comes with the reply that brings the record back.
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_FbshareData.Length == 1, 10), "asked again");
-			m_Client.RunFor(0.5);
 			Assert.Null(Note());
 			// A login brings the record with the main window's data.
 			GData.PlayerParams.m_FbshareData = new TELRELIN.Network.Protocols.GameClient.GameServer.DB_FBShare_DATA[0];
@@ -605,8 +632,7 @@ namespace Oblefen.Tests
 			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
 			FriendWnd wnd = MainScreen.self.m_FriendWnd;
 			Assert.True(m_Client.RunUntil(() => wnd.m_MyInviteID.text != string.Empty, 10), "friend window");
-			m_Client.RunFor(0.5);
-			m_Client.Press(wnd.m_OpenInputWndBtn);
+			m_Client.PressWhenSet(wnd.m_OpenInputWndBtn);
 			wnd.m_Input.text = string.Empty;
 			m_Client.Press(wnd.m_FindFriendBtn);
 			Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5240), Note());

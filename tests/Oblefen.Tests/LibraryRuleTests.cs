@@ -137,6 +137,15 @@ namespace Oblefen.Tests
             Assert.Equal(new[] { "top" }, _ADVANTRUE_.GetAdvantureDatas(9101, 31).Select(a => a.pName));
             Assert.Null(_ADVANTRUE_.GetAdvantureData(9199, 1));
             Assert.Null(_ADVANTRUE_.GetAdvantureDatas(9199, 1));
+            RemoveAdventureGroups(9101, 9102);
+        }
+
+        // The groups that a test's rows made stay in AdvantureGroupList, which no load clears; the
+        // started client's adventure window would list them beside the shipped ones.
+        static void RemoveAdventureGroups(params int[] groups)
+        {
+            foreach (int group in groups)
+                _ADVANTRUE_.AdvantureGroupList.Remove(group);
         }
 
         [Fact]
@@ -178,6 +187,7 @@ namespace Oblefen.Tests
             finally
             {
                 _GAMEDATA_.m_bNeedToExit = before;
+                RemoveAdventureGroups(9111, 9112);
             }
         }
 
