@@ -351,8 +351,7 @@ namespace Oblefen.Tests
             Assert.Equal("2", mine.m_RankingLabel.text);
             Assert.Equal(GData.PlayerParams.m_GuildInfo.pName + ": 2", wnd.m_MyRankLabel.text);
             GeneralWnd<RankingBoardWnd>.DestroyWnd();
-            MainScreen.self.OpenMainWnd();
-            m_Client.RunFor(0.5);
+            m_Client.OpenMainWnd();
         }
 
         // Job 13: a member is listed by name; the leader's member menu makes it the reserve leader,

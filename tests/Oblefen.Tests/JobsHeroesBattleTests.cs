@@ -679,8 +679,7 @@ namespace Oblefen.Tests
 			// Quit as the battle menu does (BattleMenu.QuitBattle).
 			battle.CloseBattle(true);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "quit");
-			MainScreen.self.OpenMainWnd();
-			m_Client.RunFor(0.5);
+			m_Client.OpenMainWnd();
 		}
 
 		// A stage's battle as the party window asks for it (C2M_CreateBattle), at its start.
