@@ -723,10 +723,8 @@ public class HitWallWnd : GeneralWnd<HitWallWnd>
                 m_RankLabel.text = _STRINGDATA_.GetString(8107);
             }
 
-            // These labels take the opposite fields: the "highest" label gets iTotalHarm and the
-            // "total" label gets iHighestHarm.
-            m_HighestHarmLabel.text = GData.PlayerParams.m_HitWallData.iTotalHarm.ToString();
-            m_TotalHarmLabel.text = GData.PlayerParams.m_HitWallData.iHighestHarm.ToString();
+            m_HighestHarmLabel.text = GData.PlayerParams.m_HitWallData.iHighestHarm.ToString();
+            m_TotalHarmLabel.text = GData.PlayerParams.m_HitWallData.iTotalHarm.ToString();
 
             CountObj.ShowCountObj(CountObj.CountType.MAPPOINT_HITWALL_MENU,m_DBHitWallData.iSkillPoint>0?-2:0);
 

@@ -835,12 +835,22 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => GeneralWnd<HitWallWnd>.m_Self != null, 10), "magic wall");
             Assert.Equal(GData.PlayerParams.m_SelfData.login_id, GData.PlayerParams.m_HitWallData.iAID);
 
-            // Its battle (as AlertPartyWnd asks): the report shows the blows dealt the wall.
-            NetworkTask.PostPacket(new C2M_HitWallCreateBattle { lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L } });
-            Assert.NotEqual("0", Fight().m_HitWallInjureLabel.text);
+            // Its battle (as AlertPartyWnd asks), twice: each report shows the blows dealt the wall,
+            // and the window shows the highest of them and their total.
+            long[] blows = new long[2];
+            for (int i = 0; i < 2; i++)
+            {
+                NetworkTask.PostPacket(new C2M_HitWallCreateBattle { lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L } });
+                blows[i] = long.Parse(Fight().m_HitWallInjureLabel.text);
+                Assert.NotEqual(0, blows[i]);
+                MainScreen.self.m_BattleWnd.CloseBattle(true);
+                Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "battle closed");
+            }
 
             PressMapPoint(22);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<HitWallWnd>.m_Self != null && GeneralWnd<HitWallWnd>.m_Self.gameObject.activeInHierarchy, 10), "magic wall again");
+            Assert.Equal(Math.Max(blows[0], blows[1]).ToString(), GeneralWnd<HitWallWnd>.m_Self.m_HighestHarmLabel.text);
+            Assert.Equal((blows[0] + blows[1]).ToString(), GeneralWnd<HitWallWnd>.m_Self.m_TotalHarmLabel.text);
             PressLater(GeneralWnd<HitWallWnd>.m_Self.m_SkillAssignBtn);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<SkillAssignWnd>.m_Self != null, 10), "skills");
             int skillPoints = GData.PlayerParams.m_HitWallData.iTotalPoint;
