@@ -63,6 +63,17 @@ namespace Oblefen.Tests
 			m_Client.Press(MainScreen.self.m_MenuBtn[2].gameObject);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.Count == GData.PlayerParams.m_HeroDatas.Count, 10), "hero list");
 
+			// Sorted by rank, highest first, as its sort panel chooses; the title names the sort.
+			HeroSelectWnd_Ver2 list = MainScreen.self.m_HeroWnd.m_HeroSelectWnd2;
+			m_Client.PressWhenSet(list.m_SortHeroBtn);
+			m_Client.PressWhenSet(list.m_SortBtn[(int)HeroSelectWnd_Ver2.SortType.RANK]);
+			m_Client.PressWhenSet(list.m_UpOrDownBtn[(int)HeroSelectWnd_Ver2.SortUpDownType.DOWN]);
+			m_Client.PressWhenSet(list.m_SureBtn);
+			Assert.True(m_Client.RunUntil(() => !list.m_SortListObj.activeSelf, 10), "sort panel closed");
+			Assert.Equal("Heroes (by rank, descending)", list.m_TitleLabel.text);
+			int[] ranks = list.m_HeroBallObjList.Select(b => (int)_GAMEDATA_<uint, _HERODATA_>.GetData(b.m_HeroDBData.uXID).cRank).ToArray();
+			Assert.Equal(ranks.OrderByDescending(r => r), ranks);
+
 			m_Client.PressWhenSet(MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.First(b => b.m_HeroDBData.lUniqID == id).m_HeroClickObj.gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroMenuWnd>.m_Self != null, 10), "hero menu");
 			m_Client.PressWhenSet(GeneralWnd<HeroMenuWnd>.m_Self.m_Btns[0].gameObject);
