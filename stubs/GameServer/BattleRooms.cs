@@ -41,6 +41,8 @@ namespace GameServerStandIn
 			public readonly List<Side> Sides = new List<Side>();
 			// The fight as the first side's client plays it, the first side's own team on the right.
 			public PvPAndRankings.PvPBattle Fight;
+			// The fight's own random numbers, kept here between its turns (see SwapRandom).
+			public Random Random;
 
 			public Side Other(Side side) { return Sides[0] == side ? Sides[1] : Sides[0]; }
 		}
@@ -242,7 +244,20 @@ namespace GameServerStandIn
 			TELRELIN.Network.Protocols.GameClient.GameServer.TechBonus bonus = TELRELIN.GameData._WORKSHOPDATA_.GetTechBonus(new uint[0]);
 			Func<Side, bool, CHero[]> heroes = (side, left) => Battle(room, side).cPlayerHeros.Select((h, place) => new CHero(h, bonus, place, BattleCalc.TeamIndex(left))).ToArray();
 			room.Fight = new PvPAndRankings.PvPBattle();
+			SwapRandom(room);
 			room.Fight.StartImmediateBattle(room.Seed, heroes(room.Sides[0], false), heroes(room.Sides[1], true), true, (BattleCalc.ImmediateRoomType)room.Type);
+			SwapRandom(room);
+		}
+
+		// The battle calculation draws its chances from one static generator (BattleCalc.aRandom), which each
+		// fight's start seeds anew. The room's fight has it only while it plays (swapped in and out again), so
+		// that a fight played between its turns (another room's, a stage or a PvP fight that the server checks,
+		// or in the tests the client's own in the same process) neither draws its numbers nor seeds it anew.
+		static void SwapRandom(Room room)
+		{
+			Random other = BattleCalc.aRandom;
+			BattleCalc.aRandom = room.Random;
+			room.Random = other;
 		}
 
 		// The commands as the first side's client runs them (BattleWnd's immediate pass): the attack
@@ -250,6 +265,7 @@ namespace GameServerStandIn
 		// the room closes and the players keep its result.
 		static bool Play(Room room, TeamCmdVerify[] commands)
 		{
+			SwapRandom(room);
 			foreach (TeamCmdVerify c in commands)
 			{
 				TeamCmd command = new TeamCmd((BattleCmd)c.cBCmd, c.cActTeam, (TELRELIN.GameData.CTeamPos)c.cActTeamPos, c.cTargetTeam, (TELRELIN.GameData.CTeamPos)c.cTargetTeamPos, c.bubbleIndex);
@@ -258,6 +274,7 @@ namespace GameServerStandIn
 				else
 					room.Fight.Attack(100, command.cActTeam);
 			}
+			SwapRandom(room);
 			if (room.Fight.Won == null)
 				return false;
 			Side winner = room.Fight.Won.Value ? room.Sides[0] : room.Sides[1];
