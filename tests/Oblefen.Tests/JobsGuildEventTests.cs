@@ -621,7 +621,9 @@ namespace Oblefen.Tests
 
         // Job 15: a room that another player made on the battle server is entered by its number in the
         // quick battle's window; matched, the client's battle keeps its own side and names the other
-        // player as the enemy (the other player, never ready, fights no round).
+        // player as the enemy, and its menu opens on the room's map. The room's maker acts first; the
+        // client's hero (Corin, whose attribute beats the maker's Aren) wins the fight as both sides
+        // play it, the report shows the win, and the window then shows the points and the place it brought.
         [Fact]
         public void QuickBattleRoomOfAnotherIsEnteredByItsNumber()
         {
@@ -633,15 +635,40 @@ namespace Oblefen.Tests
                 other.PostPacket(new C2B_CreateBattleRoom { lAID = maker.LoginID, lHeroID = new long[] { maker.Heroes[0].lUniqID, 0, 0, 0 } });
                 Assert.True(m_Client.RunUntil(() => { other.Update(); return other.Find<B2C_CreateBattleRoom>() != null; }, 10), "room made");
                 ImmediateWnd wnd = OpenQuickBattleTeam();
+                int points = int.Parse(wnd.m_PointLabel.text);
                 PressLater(Find<AlertPartyWnd>().m_ImmediateEnterBtn);
                 wnd.m_Input.text = other.Find<B2C_CreateBattleRoom>().lRoomID.ToString();
                 PressLater(wnd.m_SendSearchBtn);
                 Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.m_ImmediateNameLeft.text != string.Empty, 20), "matched");
-                Assert.Equal(string.Format(TELRELIN.GameData._STRINGDATA_.GetString(10460), "Bryn"), MainScreen.self.m_BattleWnd.m_ImmediateNameLeft.text);
-                // Closed as the battle menu's quit closes it (the menu itself reads the stage's map row, and
-                // an immediate battle has none).
-                MainScreen.self.m_BattleWnd.CloseBattle(true);
-                Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "closed");
+                BattleWnd battle = MainScreen.self.m_BattleWnd;
+                Assert.Equal(string.Format(TELRELIN.GameData._STRINGDATA_.GetString(10460), "Bryn"), battle.m_ImmediateNameLeft.text);
+
+                // The menu names the map of the room's kind (a free battle) and its area.
+                PressLater(battle.m_MenuBtn);
+                Assert.True(m_Client.RunUntil(() => battle.m_BattleMenu != null && battle.m_BattleMenu.gameObject.activeSelf, 10), "menu");
+                Assert.Equal("Free battle", battle.m_BattleMenu.m_AreaName.text);
+                Assert.Equal("Quick Battle", battle.m_BattleMenu.m_AreaCh.text);
+                PressLater(MainScreen.self.m_BackKeys.m_BackBtn.gameObject);
+                Assert.True(m_Client.RunUntil(() => !battle.m_BattleMenu.gameObject.activeSelf, 10), "menu closed");
+
+                // The maker, ready once matched, ends its own rounds, the odd ones.
+                B2C_Immediate_matchResult match = null;
+                Assert.True(m_Client.RunUntil(() => { other.Update(); return (match = other.Find<B2C_Immediate_matchResult>()) != null; }, 10), "the maker matched");
+                other.PostPacket(new C2B_Immediate_Ready { lThreadKey = match.aThreadKey });
+                int ended = 0;
+                Assert.True(m_Client.RunUntil(() =>
+                {
+                    other.Update();
+                    if ((other.Got.Count(m => m.ID == ProtocolID.B2C_Immediate_GoRound) + 1) / 2 > ended)
+                    {
+                        other.PostPacket(new C2B_RoundSwitchCheck { lThreadKey = match.aThreadKey });
+                        ended++;
+                    }
+                    return battle.m_BattleReportWnd != null;
+                }, 90), "report");
+                Assert.Equal("text_win01", battle.m_BattleReportWnd.m_SpriteText01.spriteName);
+                Assert.True(m_Client.TapTheReportUntil(battle, () => GeneralWnd<ImmediateWnd>.m_Self != null && GeneralWnd<ImmediateWnd>.m_Self.m_PointLabel.text == (points + 100).ToString(), 30), "points");
+                Assert.Equal(string.Format(TELRELIN.GameData._STRINGDATA_.GetString(10160), 1), GeneralWnd<ImmediateWnd>.m_Self.m_RankLabel.text);
             }
             finally
             {
