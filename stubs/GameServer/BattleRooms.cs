@@ -40,7 +40,7 @@ namespace GameServerStandIn
 			public int Round;
 			public readonly List<Side> Sides = new List<Side>();
 			// The fight as the first side's client plays it, the first side's own team on the right.
-			public PvPAndRankings.PvPBattle Fight;
+			public ServerBattle Fight;
 			// The fight's own random numbers, kept here between its turns (see SwapRandom).
 			public Random Random;
 
@@ -240,10 +240,8 @@ namespace GameServerStandIn
 		// The fight starts as the first side's client starts it (C2BTask's match, BattleWnd.OpenImmediateBattle).
 		static void Start(Room room)
 		{
-			HeroesAndItems.LoadTables();
-			TELRELIN.Network.Protocols.GameClient.GameServer.TechBonus bonus = TELRELIN.GameData._WORKSHOPDATA_.GetTechBonus(new uint[0]);
-			Func<Side, bool, CHero[]> heroes = (side, left) => Battle(room, side).cPlayerHeros.Select((h, place) => new CHero(h, bonus, place, BattleCalc.TeamIndex(left))).ToArray();
-			room.Fight = new PvPAndRankings.PvPBattle();
+			Func<Side, bool, CHero[]> heroes = (side, left) => ServerBattle.Team(Battle(room, side).cPlayerHeros.Select((h, place) => ServerBattle.Carried(h, new uint[0], place, true)), left);
+			room.Fight = new ServerBattle();
 			SwapRandom(room);
 			room.Fight.StartImmediateBattle(room.Seed, heroes(room.Sides[0], false), heroes(room.Sides[1], true), true, (BattleCalc.ImmediateRoomType)room.Type);
 			SwapRandom(room);

@@ -9,7 +9,6 @@ using TELRELIN.Battle;
 using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
-using System.Xml;
 
 namespace GameServerStandIn
 {
@@ -25,14 +24,13 @@ namespace GameServerStandIn
 		const uint BOSS_RANK_BONUS = 95001001, BOSS_GUILD_RANK_BONUS = 95002001, WALL_DAMAGE_BONUS = 96000001, WALL_RANK_BONUS = 96001001;
 		// The wall's skills (SkillAssignWnd.KIND_OF_SKILL), each at level 0 at first.
 		const int WALL_SKILLS = 9;
-		// The point rally's reward rows in point_collection.xml (_POINTCOLLECTIONDATA_.Type).
-		const int RALLY_RANK_ROW = 1, RALLY_POINT_ROW = 2;
 
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase EventRewards(ProtocolBase request, Player player, PlayerStore players)
 		{
 			if (player == null)
 				return null;
+			HeroesAndItems.LoadTables();
 			lock (s_Guilds)
 			{
 				switch (request.ID)
@@ -244,10 +242,11 @@ namespace GameServerStandIn
 						M2C_GetBasicEventData events = BasicEventData(player);
 						int want = ((C2M_GetPointCollectionAccItem)request).want_id;
 						DB_POINT_COLLECTION_DATA points = Points(player);
-						XmlElement row = RallyRow(events, RALLY_POINT_ROW);
-						int target = HeroesAndStages.Int(row, "target" + (want + 1)), bonus = HeroesAndStages.Int(row, "bonus" + (want + 1));
+						_POINTCOLLECTIONDATA_ row = RallyRow(events, _POINTCOLLECTIONDATA_.Type.INTEGRAL_BONUS);
+						bool known = row != null && want >= 0 && want < row.iTargets.Length;
+						int target = known ? row.iTargets[want] : 0, bonus = known ? row.iBonus[want] : 0;
 						M2C_GetPointCollectionAccItem reply = new M2C_GetPointCollectionAccItem { cPointCollectionData = points };
-						if (want < 0 || want >= 60 || target <= 0 || bonus <= 0 || points.iPoint < target || (points.uGetFlag & (1L << want)) != 0)
+						if (target <= 0 || bonus <= 0 || points.iPoint < target || (points.uGetFlag & (1L << want)) != 0)
 							reply.bResult = 1;
 						else
 						{
@@ -264,12 +263,12 @@ namespace GameServerStandIn
 						M2C_GetBasicEventData events = BasicEventData(player);
 						DB_POINT_COLLECTION_DATA points = Points(player);
 						RallyRank(play, events);
-						XmlElement row = RallyRow(events, RALLY_RANK_ROW);
+						_POINTCOLLECTIONDATA_ row = RallyRow(events, _POINTCOLLECTIONDATA_.Type.RANKING_BONUS);
 						M2C_GetPointCollectionRankReward reply = new M2C_GetPointCollectionRankReward { cPointCollectionData = points };
 						int bonus = 0;
-						for (int i = 1; points.iPlace != 0 && bonus == 0 && HeroesAndStages.Int(row, "target" + i) != 0; i++)
-							if (HeroesAndStages.Int(row, "target" + i) >= points.iPlace)
-								bonus = HeroesAndStages.Int(row, "bonus" + i);
+						for (int i = 0; row != null && points.iPlace != 0 && bonus == 0 && i < row.iTargets.Length && row.iTargets[i] != 0; i++)
+							if (row.iTargets[i] >= points.iPlace)
+								bonus = row.iBonus[i];
 						if (DateTime.Now.Ticks < events.aPointCollectionSchdule.lClearTime || bonus == 0)
 							reply.bResult = 1;
 						else
@@ -472,10 +471,10 @@ namespace GameServerStandIn
 		}
 
 		// The rally's reward row of a type (point_collection.xml, of the schedule's activity).
-		static XmlElement RallyRow(M2C_GetBasicEventData events, int type)
+		static _POINTCOLLECTIONDATA_ RallyRow(M2C_GetBasicEventData events, _POINTCOLLECTIONDATA_.Type type)
 		{
-			foreach (XmlElement row in HeroesAndStages.Table("point_collection.xml").Values)
-				if (HeroesAndStages.Int(row, "act_id") == events.aPointCollectionSchdule.iID && HeroesAndStages.Int(row, "type") == type)
+			foreach (_POINTCOLLECTIONDATA_ row in _POINTCOLLECTIONDATA_.GetDataList())
+				if (row.uActID == events.aPointCollectionSchdule.iID && row.eType == type)
 					return row;
 			return null;
 		}

@@ -317,12 +317,9 @@ namespace GameServerStandIn
 			ProtocolBase answered = HeroesAndItems.Answer(request, player) ?? ItemsAndUpgrades.Answer(request, player) ?? HeroesAndStages.Answer(request, player, Players) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players) ?? GuildsAndEvents.TowerAnswer(request, player) ?? PvPAndRankings.Answer(request, player, Players)
 				?? GuildsAndEvents.EventRewards(request, player, Players) ?? AdventuresAndPrincess.Answer(request, player)
 				?? GuildSurvival.Answer(request, player, Players) ?? GuildsAndEvents.MenusAndCharges(request, player, Players, Announces);
-			if (answered != null)
-				return answered;
-			ProtocolBase generic = Replies.For(request, player);
-			if (generic == null)
+			if (answered == null)
 				Log("server", "no reply for " + request.GetType().Name);
-			return generic;
+			return answered;
 		}
 
 		// Hands on the map server's address with the login id and the check word for C2M_MapLogin.

@@ -7,7 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml;
+using System.Linq;
 using TELRELIN.Battle;
 using TELRELIN.GameData;
 using TELRELIN.Network;
@@ -104,6 +104,7 @@ namespace GameServerStandIn
 		{
 			if (player == null)
 				return null;
+			HeroesAndItems.LoadTables();
 			lock (s_Guilds)
 			{
 				Guild mine = s_Guilds.Find(g => g.Members.Contains(player.LoginID));
@@ -436,16 +437,14 @@ namespace GameServerStandIn
 						// A member puts tech points into one of the guild's techs.
 						C2M_GuildTechResearch req = (C2M_GuildTechResearch)request;
 						M2C_GuildTechResearch reply = (M2C_GuildTechResearch)Replies.Create(typeof(M2C_GuildTechResearch), player);
-						DB_ITEM_DATA points = player.Items.Find(i => i.uXID == TECH_POINT_ITEM);
 						if (mine == null)
 							reply.result = 1;
-						else if (Row("workshop", req.uTechID) == null || req.nItemCount <= 0)
+						else if (_WORKSHOPDATA_.GetData(req.uTechID) == null || req.nItemCount <= 0)
 							reply.result = 2;
-						else if (points == null || points.uNum < req.nItemCount)
+						else if (HeroesAndItems.TakeItems(player, new uint[] { TECH_POINT_ITEM }, new int[] { req.nItemCount }) == null)
 							reply.result = 7;
 						else
 						{
-							points.uNum -= (uint)req.nItemCount;
 							int invested;
 							mine.Techs.TryGetValue(req.uTechID, out invested);
 							mine.Techs[req.uTechID] = invested + req.nItemCount;
@@ -466,7 +465,7 @@ namespace GameServerStandIn
 						Membership membership = mine != null ? Of(player) : null;
 						if (mine == null)
 							reply.iResult = 2;
-						else if (Row("map", req.uMapID) == null)
+						else if (_MAPDATA_.GetData(req.uMapID) == null)
 							reply.iResult = 5;
 						else if (membership.Battles >= 3)
 							reply.iResult = 4;
@@ -494,15 +493,15 @@ namespace GameServerStandIn
 						}
 						Membership membership = Of(player);
 						membership.Battles++;
-						XmlElement map = Row("map", membership.MissionMap);
+						_MAPDATA_ map = _MAPDATA_.GetData(membership.MissionMap);
 						if (req.bWin && map != null)
 						{
 							int head = (int)((membership.MissionMap - 3001001) % 24 / 3);
 							mine.Missions[head] = Math.Min(100, mine.Missions[head] + 10);
 							membership.Contribution += 10;
 							Progress(player, GUILD_MISSION_TIME, 0, 1);
-							reply.nAddMoney = Int(map, "money");
-							reply.nAddPlayerExp = Int(map, "player_exp");
+							reply.nAddMoney = map.nMoney;
+							reply.nAddPlayerExp = map.nPlayerExp;
 							player.Money += reply.nAddMoney;
 							player.Exp += reply.nAddPlayerExp;
 						}
@@ -530,7 +529,7 @@ namespace GameServerStandIn
 						foreach (uint id in req.uQuestIDs ?? new uint[0])
 						{
 							DB_QUEST_DATA quest;
-							XmlElement row = Row("quest", id);
+							_QUESTDATA_ row = _QUESTDATA_.GetData(id);
 							if (row == null || !quests.TryGetValue(id, out quest))
 								reply.GetAndSetResult = M2C_FinishQuest.RESULT.DATA_ERROR;
 							else if (quest.cStep == DB_QUEST_DATA.STEP_FINISH)
@@ -540,10 +539,10 @@ namespace GameServerStandIn
 							else
 							{
 								quest.cStep = DB_QUEST_DATA.STEP_FINISH;
-								player.Exp += Int(row, "exp");
-								player.FreePoints += Int(row, "point");
-								player.Achievement += Int(row, "achievement");
-								rewards += Reward(player, players, row);
+								player.Exp += (int)row.uExp;
+								player.FreePoints += (int)row.uPoint;
+								player.Achievement += (int)row.uAchievement;
+								rewards += Reward(player, players, (int)row.uMoney, row.uItems);
 								continue;
 							}
 							return reply;
@@ -560,17 +559,17 @@ namespace GameServerStandIn
 						// An achievement is bought once with the achievement points the quests gave.
 						C2M_FinishAchievement req = (C2M_FinishAchievement)request;
 						M2C_FinishAchievement reply = (M2C_FinishAchievement)Replies.Create(typeof(M2C_FinishAchievement), player);
-						XmlElement row = Row("achievement", req.XID);
+						_ACHIEVEMENT_ row = _ACHIEVEMENT_.GetData(req.XID);
 						if (row == null)
 							reply.cResult = (byte)M2C_FinishAchievement.RESULT.DATA_ERROR;
 						else if (player.Achievements.Exists(a => a.XID == req.XID))
 							reply.cResult = (byte)M2C_FinishAchievement.RESULT.HAS_FINISH;
-						else if (player.Achievement < Int(row, "cost"))
+						else if (player.Achievement < row.uCost)
 							reply.cResult = (byte)M2C_FinishAchievement.RESULT.NO_ACHIEVEMENT_POINT;
 						else
 						{
-							player.Achievement -= Int(row, "cost");
-							Reward(player, players, row);
+							player.Achievement -= (int)row.uCost;
+							Reward(player, players, row.nGetMoney, row.uItems);
 							reply.AchievementData = new DB_ACHIEVEMENT_DATA { XID = req.XID, lAID = player.LoginID, lFinish = DateTime.Now.Ticks };
 							player.Achievements.Add(reply.AchievementData);
 							reply.cResult = (byte)M2C_FinishAchievement.RESULT.OK;
@@ -585,10 +584,10 @@ namespace GameServerStandIn
 						// which stays open for the schedule's survival hours; the guild's bosses are shown too.
 						M2C_GetBossFightData reply = (M2C_GetBossFightData)Replies.Create(typeof(M2C_GetBossFightData), player);
 						EventPlay play = Play(player);
-						XmlElement row = Row("bossfight", BOSS_ID);
+						_BOSSFIGHTDATA_ row = _BOSSFIGHTDATA_.GetData(BOSS_ID);
 						M2C_GetBasicEventData events = BasicEventData(player);
 						if (play.Boss == null && row != null)
-							play.Boss = new DB_BOSSFIGHT_DATA { iAID = player.LoginID, lguildID = mine != null ? mine.Gid : 0, lApTime = DateTime.Now.Ticks, pPlayerName = player.Name, iBossID = (int)BOSS_ID, iBOssLV = 1, iBossHP = Int(row, "hp"), bISOpen = 1,
+							play.Boss = new DB_BOSSFIGHT_DATA { iAID = player.LoginID, lguildID = mine != null ? mine.Gid : 0, lApTime = DateTime.Now.Ticks, pPlayerName = player.Name, iBossID = (int)BOSS_ID, iBOssLV = 1, iBossHP = row.nHp, bISOpen = 1,
 								lBossSurvivalTime = DateTime.Now.AddHours(events.aBossSchdule.iBossSurvivalTime).Ticks };
 						reply.aBossFightData = play.Boss ?? events.aBossFightData;
 						if (play.Boss != null)
@@ -824,7 +823,7 @@ namespace GameServerStandIn
 						// The challenge lends its heroes of the kinds asked for, at level 80 as the client shows them.
 						C2M_ChallengeCreateBattle req = (C2M_ChallengeCreateBattle)request;
 						M2C_ChallengeCreateBattle reply = (M2C_ChallengeCreateBattle)Replies.Create(typeof(M2C_ChallengeCreateBattle), player);
-						if (Row("challenge_map", req.aChallengeMap.uMapID) == null)
+						if (_CHALLENGEMAPDATA_.GetData(req.aChallengeMap.uMapID) == null)
 						{
 							reply.cResult = 1;
 							return reply;
@@ -837,7 +836,7 @@ namespace GameServerStandIn
 						reply.pBattle.cPlayerHeros = Team(player, null);
 						for (int i = 0; req.lHeroXIDs != null && i < req.lHeroXIDs.Length && i < 4; i++)
 						{
-							if (req.lHeroXIDs[i] == 0 || Row("hero", req.lHeroXIDs[i]) == null)
+							if (req.lHeroXIDs[i] == 0 || _HERODATA_.GetData(req.lHeroXIDs[i]) == null)
 								continue;
 							DB_HERO_DATA lent = new DB_HERO_DATA { lUniqID = req.lHeroXIDs[i], lAccID = player.LoginID, uXID = req.lHeroXIDs[i], nLevel = 80 };
 							HeroesAndStages.DefaultGear(lent);
@@ -870,12 +869,12 @@ namespace GameServerStandIn
 						// Beating the boss that came after a stage gives its reward item.
 						C2M_AddendumBossVerifyBattle req = (C2M_AddendumBossVerifyBattle)request;
 						M2C_AddendumBossVerifyBattle reply = (M2C_AddendumBossVerifyBattle)Replies.Create(typeof(M2C_AddendumBossVerifyBattle), player);
-						XmlElement row = Row("addendum_boss", req.uAddBossID);
+						_ADDENDUMBOSSDATA_ row = _ADDENDUMBOSSDATA_.GetData(req.uAddBossID);
 						reply.bWin = req.bWin;
 						if (row == null)
 							reply.cResult = 1;
-						else if (req.bWin && Row("item", (uint)Int(row, "reward_item")) != null)
-							reply.GetReward = new DB_ITEM_DATA[] { Give(player, players, (uint)Int(row, "reward_item"), 1) };
+						else if (req.bWin && _ITEMDATA_.GetData(row.uRewardID) != null)
+							reply.GetReward = new DB_ITEM_DATA[] { Give(player, players, row.uRewardID, 1) };
 						return reply;
 					}
 				case ProtocolID.C2M_GetCasinoGamblerData:
@@ -1253,8 +1252,8 @@ namespace GameServerStandIn
 			List<DB_TECH_DATA> techs = new List<DB_TECH_DATA>();
 			foreach (KeyValuePair<uint, int> tech in guild.Techs)
 			{
-				XmlElement row = Row("workshop", tech.Key);
-				if (row != null && tech.Value >= Int(row, "need_workshoppoint"))
+				_WORKSHOPDATA_ row = _WORKSHOPDATA_.GetData(tech.Key);
+				if (row != null && tech.Value >= row.uNeedTechPoint)
 					techs.Add(new DB_TECH_DATA { lAccID = player != null ? player.LoginID : 0, uTechID = tech.Key });
 			}
 			return techs.ToArray();
@@ -1266,9 +1265,9 @@ namespace GameServerStandIn
 			float added = 0;
 			foreach (DB_TECH_DATA tech in TechDatas(guild, null))
 			{
-				XmlElement row = Row("workshop", tech.uTechID);
-				if (Int(row, "type") == 15)	// the workshop's GUILD_LEVEL_UP
-					added = Math.Max(added, float.Parse(row.GetAttribute("effect"), System.Globalization.CultureInfo.InvariantCulture));
+				_WORKSHOPDATA_ row = _WORKSHOPDATA_.GetData(tech.uTechID);
+				if (row.cType == 15)	// the workshop's GUILD_LEVEL_UP
+					added = Math.Max(added, row.fEffect);
 			}
 			return (byte)(1 + added);
 		}
@@ -1276,9 +1275,9 @@ namespace GameServerStandIn
 		// The boss that comes after a won stage: the one its map row names (map.xml addendum_boss), or 0.
 		public static uint AddendumBoss(uint mapID)
 		{
-			XmlElement map = Row("map", mapID);
+			_MAPDATA_ map = _MAPDATA_.GetData(mapID);
 			uint boss;
-			return map != null && uint.TryParse(map.GetAttribute("addendum_boss"), out boss) && Row("addendum_boss", boss) != null ? boss : 0;
+			return map != null && uint.TryParse(map.pAddendumBoss, out boss) && _ADDENDUMBOSSDATA_.GetData(boss) != null ? boss : 0;
 		}
 
 		// The day of the two arenas (stage types 1 and 2), each in the state of its round; a round's coins go 70% to
@@ -1499,12 +1498,7 @@ namespace GameServerStandIn
 		// A battle team's heroes as the client builds them, at their places.
 		static CHero[] Heroes(DB_HERO_DATA[] team, uint[] techs)
 		{
-			HeroesAndItems.LoadTables();
-			List<CHero> heroes = new List<CHero>();
-			for (int i = 0; i < team.Length; i++)
-				if (team[i].lUniqID != 0)
-					heroes.Add(new CHero(team[i], _WORKSHOPDATA_.GetTechBonus(techs), i, BattleCalc.TeamIndex(false)));
-			return heroes.ToArray();
+			return ServerBattle.Team(team.Select((h, i) => ServerBattle.Carried(h, techs, i)), false);
 		}
 
 		static void Replay(BattleCalc battle, TeamCmdVerify[] commands)
@@ -1547,14 +1541,14 @@ namespace GameServerStandIn
 			Dictionary<uint, DB_QUEST_DATA> quests;
 			if (!s_Quests.TryGetValue(player.LoginID, out quests))
 				s_Quests[player.LoginID] = quests = new Dictionary<uint, DB_QUEST_DATA>();
-			foreach (KeyValuePair<uint, XmlElement> row in Table("quest"))
+			HeroesAndItems.LoadTables();
+			foreach (_QUESTDATA_ row in _QUESTDATA_.GetDataList())
 			{
 				DB_QUEST_DATA before;
-				uint pre = (uint)Int(row.Value, "prequest");
-				if (quests.ContainsKey(row.Key) || Int(row.Value, "open") == 0 || Int(row.Value, "prelevel") > player.Level
-					|| (pre != 0 && !(quests.TryGetValue(pre, out before) && before.cStep == DB_QUEST_DATA.STEP_FINISH)))
+				if (quests.ContainsKey(row.id) || row.cOpen == 0 || row.iPreLevel > player.Level
+					|| (row.uPreQuest != 0 && !(quests.TryGetValue(row.uPreQuest, out before) && before.cStep == DB_QUEST_DATA.STEP_FINISH)))
 					continue;
-				quests[row.Key] = new DB_QUEST_DATA { lID = row.Key, lAID = player.LoginID, uQuestID = row.Key, cStep = DB_QUEST_DATA.STEP_ACCEPT, lAccept = DateTime.Now.Ticks };
+				quests[row.id] = new DB_QUEST_DATA { lID = row.id, lAID = player.LoginID, uQuestID = row.id, cStep = DB_QUEST_DATA.STEP_ACCEPT, lAccept = DateTime.Now.Ticks };
 			}
 			return quests;
 		}
@@ -1571,13 +1565,14 @@ namespace GameServerStandIn
 		{
 			foreach (DB_QUEST_DATA quest in new List<DB_QUEST_DATA>(Quests(player).Values))
 			{
-				XmlElement row = Row("quest", quest.uQuestID);
+				_QUESTDATA_ row = _QUESTDATA_.GetData(quest.uQuestID);
 				if (quest.cStep != DB_QUEST_DATA.STEP_ACCEPT || row == null)
 					continue;
 				bool done = true;
 				for (int k = 1; k <= 3; k++)
 				{
-					int type = Int(row, "fintype" + k), needed = Int(row, "fincnt" + k), tar = Int(row, "fintar" + k);
+					int type = k == 1 ? row.cFinType1 : k == 2 ? row.cFinType2 : row.cFinType3;
+					uint needed = k == 1 ? row.uFinCnt1 : k == 2 ? row.uFinCnt2 : row.uFinCnt3, tar = k == 1 ? row.uFinTar1 : k == 2 ? row.uFinTar2 : row.uFinTar3;
 					uint had = k == 1 ? quest.uFinCnt1 : k == 2 ? quest.uFinCnt2 : quest.uFinCnt3;
 					if (type == 0)
 						continue;
@@ -1591,24 +1586,23 @@ namespace GameServerStandIn
 				quest.cStep = DB_QUEST_DATA.STEP_COMPLETE;
 				quest.lFinish = DateTime.Now.Ticks;
 				int points;
-				if (Int(row, "type") == QUEST_ACTIVITY && int.TryParse(row.GetAttribute("comment"), out points))
+				if (row.cType == QUEST_ACTIVITY && int.TryParse(row.pComment, out points))
 					Progress(player, ACTIVITY_POINT, 0, points);
 			}
 		}
 
 		// Gives a quest's or an achievement's money and items; tells what it gave, a line each.
-		static string Reward(Player player, PlayerStore players, XmlElement row)
+		static string Reward(Player player, PlayerStore players, int money, uint[] items)
 		{
-			int money = Int(row, "money");
 			player.Money += money;
 			string told = money != 0 ? "\n" + money + " money" : string.Empty;
-			for (int k = 1; k <= 3; k++)
+			foreach (uint id in items)
 			{
-				XmlElement item = Row("item", (uint)Int(row, "item" + k));
+				_ITEMDATA_ item = _ITEMDATA_.GetData(id);
 				if (item == null)
 					continue;
-				Give(player, players, (uint)Int(row, "item" + k), 1);
-				told += "\n" + item.GetAttribute("name") + " x1";
+				Give(player, players, id, 1);
+				told += "\n" + item.pName + " x1";
 			}
 			return told;
 		}
@@ -1621,22 +1615,6 @@ namespace GameServerStandIn
 				player.Items.Add(item = new DB_ITEM_DATA { lUniqID = players.NextID(), lAccID = player.LoginID, uXID = xid });
 			item.uNum += count;
 			return item;
-		}
-
-		// The setting pack's tables (HeroesAndStages), by name without .xml, then by row id.
-		static XmlElement Row(string table, uint id)
-		{
-			return HeroesAndStages.Row(table + ".xml", id);
-		}
-
-		static Dictionary<uint, XmlElement> Table(string table)
-		{
-			return HeroesAndStages.Table(table + ".xml");
-		}
-
-		static int Int(XmlElement row, string name)
-		{
-			return HeroesAndStages.Int(row, name);
 		}
 	}
 }

@@ -3,8 +3,6 @@
 // and cleared maps, with the rewards, stamina and levels of the setting pack's map and exp tables.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
 using TELRELIN.Battle;
 using TELRELIN.GameData;
 using TELRELIN.Network;
@@ -19,10 +17,11 @@ namespace GameServerStandIn
 		static readonly Random s_Random = new Random();
 
 		// The reply, or null when the request is not one of these.
-		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players = null)
+		public static ProtocolBase Answer(ProtocolBase request, Player player, PlayerStore players)
 		{
 			if (player == null)
 				return null;
+			HeroesAndItems.LoadTables();
 			switch (request.ID)
 			{
 			case ProtocolID.C2M_ReloadItemData:
@@ -58,7 +57,8 @@ namespace GameServerStandIn
 					reply.nSeed = s_Random.Next(1, int.MaxValue);
 					reply.lBattleStartTime = DateTime.Now.Ticks;
 					// The stage's stamina is spent when the battle is made (the client has checked it).
-					SpendAP(player, Int(Row("map.xml", req.uMapID), "cost_ap"));
+					_MAPDATA_ stage = _MAPDATA_.GetData(req.uMapID);
+					SpendAP(player, stage != null ? stage.nCostAP : 0);
 					reply.accResData = AccResData(player);
 					player.StageHelper = req.FriendInviteID;
 					Player helper = players != null ? players.Find(req.FriendInviteID) : null;
@@ -102,31 +102,30 @@ namespace GameServerStandIn
 					Dictionary<uint, DB_MAP_DATA> maps = Maps(player);
 					DB_MAP_DATA map;
 					reply.bFirstWin = req.bWin && !maps.ContainsKey(req.uMapID);
-					XmlElement row = Row("map.xml", req.uMapID);
+					_MAPDATA_ row = _MAPDATA_.GetData(req.uMapID);
 					if (req.bWin && row != null)
 					{
 						// The map row's rewards, its first-win values on the first win, and its gifts then.
-						string first = reply.bFirstWin ? "first_" : string.Empty;
-						reply.nAddPlayerExp = Int(row, "player_exp");
-						reply.nAddMoney = Int(row, first + "money");
-						reply.nAddMeltingPotExp = Int(row, first + "meltingpot_exp");
+						reply.nAddPlayerExp = row.nPlayerExp;
+						reply.nAddMoney = reply.bFirstWin ? row.nFirstMoney : row.nMoney;
+						reply.nAddMeltingPotExp = reply.bFirstWin ? row.nFirstMeltingPotExp : row.nMeltingPotExp;
 						int level = player.Level;
 						Reward(player, reply.nAddPlayerExp, reply.nAddMoney, reply.nAddMeltingPotExp);
 						if (reply.bFirstWin)
 						{
-							player.FreePoints += Int(row, "first_point");
+							player.FreePoints += row.nFirstFreePoint;
 							List<DB_ITEM_DATA> gifts = new List<DB_ITEM_DATA>();
-							foreach (string gift in new string[] { "gift_item1", "gift_item2", "gift_item3" })
+							foreach (uint gift in new uint[] { row.uGiftItem1, row.uGiftItem2, row.uGiftItem3 })
 							{
-								if (Int(row, gift) > 0)
-									gifts.Add(GiveItem(player, (uint)Int(row, gift), 1));
+								if (gift > 0)
+									gifts.Add(GiveItem(player, gift, 1));
 							}
 							reply.FirstKillRewardItems = gifts.ToArray();
 							reply.AddRewardItems = gifts.ToArray();
 						}
 						// The rank-up lesson's gift (MainWnd starts the lesson from level 5), given as the player reaches it.
 						if (level < 5 && player.Level >= 5 && (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) == 0)
-							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { GiveItem(player, TELRELIN.GameData._NEWHAND_.RankUpPresentItemID, 1) }.ToArray();
+							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { GiveItem(player, _NEWHAND_.RankUpPresentItemID, 1) }.ToArray();
 						DB_ITEM_DATA stones = UpgradeGift(player, level);
 						if (stones != null)
 							reply.AddRewardItems = new List<DB_ITEM_DATA>(reply.AddRewardItems) { stones }.ToArray();
@@ -167,17 +166,16 @@ namespace GameServerStandIn
 					if (Array.IndexOf(s_StaminaDrinks, req.uShopID) < 0)
 						return null;
 					M2C_BuyShopItem reply = new M2C_BuyShopItem();
-					DB_ITEM_DATA drink = player.Items.Find(i => i.uXID == req.uShopID);
-					if (drink == null && player.FreePoints < SpecialProductPrice)
+					if (HeroesAndItems.TakeItems(player, new uint[] { req.uShopID }, new int[] { 1 }) == null)
 					{
-						reply.cResult = (byte)M2C_BuyShopItem.Result.POINT_NOT_ENOUGH;
-						return reply;
-					}
-					if (drink == null)
+						if (player.FreePoints < SpecialProductPrice)
+						{
+							reply.cResult = (byte)M2C_BuyShopItem.Result.POINT_NOT_ENOUGH;
+							return reply;
+						}
 						player.FreePoints -= SpecialProductPrice;
-					else if (--drink.uNum == 0)
-						player.Items.Remove(drink);
-					SpendAP(player, -Int(Row("item.xml", req.uShopID), "sp_val"));
+					}
+					SpendAP(player, -_ITEMDATA_.GetData(req.uShopID).nSPVal);
 					return reply;
 				}
 			case ProtocolID.C2M_Raids:
@@ -187,9 +185,9 @@ namespace GameServerStandIn
 					C2M_Raids req = (C2M_Raids)request;
 					M2C_Raids reply = new M2C_Raids();
 					reply.uMapID = req.mapID;
-					XmlElement row = Row("map.xml", req.mapID);
+					_MAPDATA_ row = _MAPDATA_.GetData(req.mapID);
 					DB_ITEM_DATA ticket = player.Items.Find(i => i.uXID == RaidTicket);
-					int cost = Int(row, "cost_ap");
+					int cost = row != null ? row.nCostAP : 0;
 					int count = Math.Min(req.count, ticket == null ? 0 : (int)ticket.uNum);
 					if (cost > 0)
 						count = Math.Min(count, AP(player) / cost);
@@ -199,17 +197,17 @@ namespace GameServerStandIn
 						return reply;
 					}
 					SpendAP(player, cost * count);
-					ticket.uNum -= (uint)count;
-					if (ticket.uNum == 0)
-						player.Items.Remove(ticket);
+					List<DB_ITEM_DATA> items = HeroesAndItems.TakeItems(player, new uint[] { RaidTicket }, new int[] { count });
 					reply.raidsCount = count;
-					reply.nAddPlayerExp = Int(row, "player_exp") * count;
-					reply.nAddMoney = Int(row, "money") * count;
-					reply.nAddMeltingPotExp = Int(row, "meltingpot_exp") * count;
+					reply.nAddPlayerExp = row.nPlayerExp * count;
+					reply.nAddMoney = row.nMoney * count;
+					reply.nAddMeltingPotExp = row.nMeltingPotExp * count;
 					int level = player.Level;
 					Reward(player, reply.nAddPlayerExp, reply.nAddMoney, reply.nAddMeltingPotExp);
 					DB_ITEM_DATA stones = UpgradeGift(player, level);
-					reply.addRewardItems = stones == null ? new DB_ITEM_DATA[] { ticket } : new DB_ITEM_DATA[] { ticket, stones };
+					if (stones != null)
+						items.Add(stones);
+					reply.addRewardItems = items.ToArray();
 					reply.accResData = AccResData(player);
 					return reply;
 				}
@@ -240,25 +238,22 @@ namespace GameServerStandIn
 			player.LastAPTime = ap.lLastAPTime;
 		}
 
-		// Rewards to the player; the exp raises the level as exp.xml's player column (exp0, the total
-		// from level 1) reaches it.
+		// Rewards to the player; the exp raises the level as the exp table's player column (exp0, the
+		// total from level 1) reaches it.
 		static void Reward(Player player, int exp, int money, int meltingPotExp)
 		{
 			player.Exp += exp;
 			player.Money += money;
 			player.MeltingPotExp += meltingPotExp;
-			foreach (XmlElement level in Table("exp.xml", "level").Values)
-			{
-				if (Int(level, "exp0") <= player.Exp && Int(level, "level") > player.Level)
-					player.Level = Int(level, "level");
-			}
+			while (player.Level < _EXPDATA_.g_PlayerExp.GetMaxLevel() && _EXPDATA_.g_PlayerExp.GetExp(player.Level + 1) <= player.Exp)
+				player.Level++;
 		}
 
 		// The equipment lesson's gifts of reinforcement stones (MainWnd starts the lesson from level 25),
 		// given as the player reaches it; a stack of them already held is returned as it is, none added.
 		static DB_ITEM_DATA UpgradeGift(Player player, int levelBefore)
 		{
-			uint gift = TELRELIN.GameData._NEWHAND_.EquipUpgradePresentItemID;
+			uint gift = _NEWHAND_.EquipUpgradePresentItemID;
 			if (levelBefore >= 25 || player.Level < 25 || (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.FIRST_EQUIP) != 0)
 				return null;
 			return player.Items.Find(i => i.uXID == gift) ?? GiveItem(player, gift, 3);
@@ -284,45 +279,6 @@ namespace GameServerStandIn
 			item.uXID = xid;
 			player.Items.Add(item);
 			return item;
-		}
-
-		static readonly Dictionary<string, Dictionary<uint, XmlElement>> s_Tables = new Dictionary<string, Dictionary<uint, XmlElement>>();
-
-		// The setting pack's table of that file name, its rows by their key column.
-		public static Dictionary<uint, XmlElement> Table(string name, string key = "id")
-		{
-			lock (s_Tables)
-			{
-				Dictionary<uint, XmlElement> rows;
-				if (s_Tables.TryGetValue(name, out rows))
-					return rows;
-				rows = s_Tables[name] = new Dictionary<uint, XmlElement>();
-				string file = Program.DataFile(name);
-				if (file == null)
-					return rows;
-				XmlDocument doc = new XmlDocument();
-				doc.Load(file);
-				foreach (XmlElement row in doc.GetElementsByTagName("row"))
-				{
-					uint id;
-					if (uint.TryParse(row.GetAttribute(key), out id))
-						rows[id] = row;
-				}
-				return rows;
-			}
-		}
-
-		public static XmlElement Row(string table, uint id)
-		{
-			XmlElement row;
-			return Table(table).TryGetValue(id, out row) ? row : null;
-		}
-
-		// A number column of a row (0 when the row or the column is missing).
-		public static int Int(XmlElement row, string column)
-		{
-			int value;
-			return row != null && int.TryParse(row.GetAttribute(column), out value) ? value : 0;
 		}
 
 		// The products that the client finds by id (GetSpecialProduct), each as ShopsMailFriends.Goods(id, currency, effect
@@ -387,7 +343,7 @@ namespace GameServerStandIn
 			// After a stamina drink, the player's items (the drink held one fewer); after an article of
 			// the PvP or PvE shop or a guild survival chest, with what it gave.
 			if (player != null && (request.ID == ProtocolID.C2M_BuyShopItem && Array.IndexOf(s_StaminaDrinks, ((C2M_BuyShopItem)request).uShopID) >= 0 || request.ID == ProtocolID.C2M_BuyPvPArticle || request.ID == ProtocolID.C2M_BuyPvEArticle || request.ID == ProtocolID.C2M_PvEGetChest))
-				yield return Answer(new C2M_ReloadItemData(), player);
+				yield return Answer(new C2M_ReloadItemData(), player, null);
 			// After a revive, the points (its reply carries none, and the prompt offers the next by them).
 			if (player != null && request.ID == ProtocolID.C2M_BattleRebirth)
 				yield return PointsData(player);
@@ -403,6 +359,7 @@ namespace GameServerStandIn
 		public static DB_SHOP_ITEM_DATA[] SpecialProducts(Player player)
 		{
 			List<DB_SHOP_ITEM_DATA> special = new List<DB_SHOP_ITEM_DATA>();
+			HeroesAndItems.LoadTables();
 			foreach (DB_SHOP_ITEM_DATA product in s_SpecialProducts)
 			{
 				DB_SHOP_ITEM_DATA item = (DB_SHOP_ITEM_DATA)Replies.Create(typeof(DB_SHOP_ITEM_DATA), player);
@@ -411,7 +368,8 @@ namespace GameServerStandIn
 				item.uShopItemID = product.uShopItemID;
 				item.cShopProductType = product.cShopProductType;
 				// Its name as the item table calls what it gives, for the prompts that name it.
-				item.pShopProductName = product.cShopProductType == 1 && Row("item.xml", product.uShopItemID) != null ? Row("item.xml", product.uShopItemID).GetAttribute("name") : product.pShopProductName;
+				_ITEMDATA_ given = product.cShopProductType == 1 ? _ITEMDATA_.GetData(product.uShopItemID) : null;
+				item.pShopProductName = given != null ? given.pName : product.pShopProductName;
 				item.uShopProductLimit = 10;
 				item.cShopProductCurrency = product.cShopProductCurrency;
 				special.Add(item);
@@ -432,12 +390,10 @@ namespace GameServerStandIn
 		// against the map's waves, the acting team's hero attacking on each pass until the battle ends.
 		static bool StageWon(int seed, uint mapID, CHeroData[] heroes)
 		{
-			HeroesAndItems.LoadTables();
 			BattleCalc.isBossFight = false;
 			BattleCalc.ReSetSpecialSkill();
-			PvPAndRankings.PvPBattle battle = new PvPAndRankings.PvPBattle();
-			CHero[] party = Array.ConvertAll(heroes, h => new CHero(h, BattleCalc.TeamIndex(false)));
-			if (!battle.StartNewMapBattle(seed, mapID, party, 0f, new byte[0]))
+			ServerBattle battle = new ServerBattle();
+			if (!battle.StartNewMapBattle(seed, mapID, ServerBattle.Team(heroes, false), 0f, new byte[0]))
 				return false;
 			battle.Attack(100000);
 			return battle.Won == true;
@@ -446,11 +402,12 @@ namespace GameServerStandIn
 		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).
 		public static void DefaultGear(DB_HERO_DATA hero)
 		{
-			XmlElement row = Row("hero.xml", hero.uXID);
+			HeroesAndItems.LoadTables();
+			_HERODATA_ row = _HERODATA_.GetData(hero.uXID);
 			if (row != null)
 			{
-				hero.uWeapon = (uint)Int(row, "weapon");
-				hero.uArmor = (uint)Int(row, "armor");
+				hero.uWeapon = row.uWeapon;
+				hero.uArmor = row.uArmor;
 			}
 		}
 

@@ -486,7 +486,7 @@ namespace GameServerStandIn
 		{
 			DB_ITEM_DATA item = player.Items.Find(i => i.lUniqID == uid);
 			_ITEMDATA_ data = item == null ? null : _ITEMDATA_.GetData(item.uXID);
-			if (data == null || num <= 0 || !usable(data) || HeroesAndItems.TakeItems(player, new uint[] { item.uXID }, new int[] { num }) == null)
+			if (data == null || num <= 0 || !usable(data) || HeroesAndItems.TakeItems(player, new uint[] { item.uXID }, new int[] { num }, uid) == null)
 				return null;
 			return data;
 		}

@@ -23,6 +23,7 @@ namespace GameServerStandIn
 		{
 			if (player == null)
 				return null;
+			HeroesAndItems.LoadTables();
 			lock (s_Guilds)
 			{
 				switch (request.ID)
@@ -51,7 +52,7 @@ namespace GameServerStandIn
 						C2M_CheckBossOpen req = (C2M_CheckBossOpen)request;
 						DB_BOSSFIGHT_DATA boss = Play(player).Boss;
 						M2C_CheckBossOpen reply = new M2C_CheckBossOpen();
-						if (HeroesAndStages.Row("map.xml", req.uMapID) == null)
+						if (_MAPDATA_.GetData(req.uMapID) == null)
 							reply.cResult = (byte)M2C_CheckBossOpen.RESULT.ERROR;
 						else if (boss == null || boss.bISFinish != 0 || boss.iBossHP <= 0 || DateTime.Now.Ticks >= boss.lBossSurvivalTime)
 							reply.cResult = (byte)M2C_CheckBossOpen.RESULT.CLOSE;

@@ -388,13 +388,12 @@ namespace GameServerStandIn
 		// in their order, each flagged with its place; an empty place (none, or a hero with no unique id) is left out.
 		public static DB_HERO_DATA[] Placed(DB_HERO_DATA[] heroes)
 		{
-			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
 			List<DB_HERO_DATA> team = new List<DB_HERO_DATA>();
 			for (int i = 0; i < heroes.Length; i++)
 			{
 				if (heroes[i] == null || heroes[i].lUniqID == 0)
 					continue;
-				heroes[i].uFlag |= places[i];
+				heroes[i].uFlag |= s_Places[i];
 				team.Add(heroes[i]);
 			}
 			return team.ToArray();
@@ -478,56 +477,28 @@ namespace GameServerStandIn
 			return rows;
 		}
 
-		// A fight of the library's battle calculation played out by the server: Won is true once the right team
-		// has won, false once it has lost.
-		internal class PvPBattle : BattleCalc
-		{
-			public bool? Won;
-			public override void BattleWin() { base.BattleWin(); Won = true; }
-			public override void BattleLose() { base.BattleLose(); Won = false; }
-
-			// The acting team's hero attacks on each pass, at most passes times, while the battle goes on (and, where
-			// a team is given, while that team acts); a battle still on past round lastRound ends as lost.
-			public void Attack(int passes, byte? team = null, int lastRound = int.MaxValue)
-			{
-				for (int step = 0; bActive && (team == null || cActTeam == team) && step < passes; step++)
-				{
-					TeamAction(new TeamCmd(BattleCmd.HERO_ATK, cActTeam, SearchToAct(cActTeam)));
-					if (bActive && m_nRound > lastRound)
-						WaveEnd(true);
-				}
-			}
-		}
-
 		// The fight as the client replays it (MainTask.M2C_StartPvPBattle, BattleWnd.OpenPvPBattle and
 		// its AutoProcess): the heroes at their flagged places, both sides attacking by turns from the
 		// seed, the attackers losing past round 100; null when the fight cannot start.
 		public static bool? AttackerWins(PVP_CREATE_BATTLE fight)
 		{
-			HeroesAndItems.LoadTables();
-			PvPBattle battle = new PvPBattle();
+			ServerBattle battle = new ServerBattle();
 			Dictionary<byte, List<uint>> buffs = new Dictionary<byte, List<uint>>();
 			for (byte i = 0; i < 7; i++)
 				buffs[i] = new List<uint>();
-			if (battle.StartNewPvPBattle(fight.nSeed, Heroes(fight.cPlayerHeros, false), Heroes(fight.cDefenderHeros, true), buffs) != 0)
+			if (battle.StartNewPvPBattle(fight.nSeed, Team(fight.cPlayerHeros, false), Team(fight.cDefenderHeros, true), buffs) != 0)
 				return null;
 			battle.Attack(100000, null, 100);
 			return battle.Won == true;
 		}
 
-		static CHero[] Heroes(DB_HERO_DATA[] heroes, bool left)
+		// Each hero at the place of its flag, as MainTask.M2C_StartPvPBattle reads it.
+		static CHero[] Team(DB_HERO_DATA[] heroes, bool left)
 		{
-			byte team = BattleCalc.TeamIndex(left);
-			TechBonus bonus = _WORKSHOPDATA_.GetTechBonus(new uint[0]);
-			return heroes.Select(h => new CHero(new CHero(h, bonus, Place(h.uFlag), team).GetCHeroData, team)).ToArray();
+			return ServerBattle.Team(heroes.Select(h => ServerBattle.Carried(h, new uint[0], Math.Max(0, Array.FindIndex(s_Places, p => (h.uFlag & p) != 0)))), left);
 		}
 
-		// The place of a hero's flag, as MainTask.M2C_StartPvPBattle reads it.
-		static int Place(uint flag)
-		{
-			uint[] places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
-			int place = Array.FindIndex(places, p => (flag & p) != 0);
-			return place < 0 ? 0 : place;
-		}
+		// The flags of the defence places 1 to 4.
+		static readonly uint[] s_Places = { DB_HERO_DATA.FLAG_PVP_DEFENDER_1, DB_HERO_DATA.FLAG_PVP_DEFENDER_2, DB_HERO_DATA.FLAG_PVP_DEFENDER_3, DB_HERO_DATA.FLAG_PVP_DEFENDER_4 };
 	}
 }

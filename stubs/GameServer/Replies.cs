@@ -1,6 +1,6 @@
-// Stands in for the game's server: finds the library's message class of each protocol ID and of
-// each reply name, and fills a reply so that it packs (empty texts and lists, success results, the
-// player's own data where the reply carries it).
+// Stands in for the game's server: finds the library's message class of each protocol ID, and fills
+// a reply so that it packs (empty texts and lists, success results, the player's own data where the
+// reply carries it).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,13 +12,6 @@ namespace GameServerStandIn
 	public static class Replies
 	{
 		static readonly Dictionary<ProtocolID, Type> s_ById = new Dictionary<ProtocolID, Type>();
-		static readonly Dictionary<string, Type> s_ByName = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
-		// Requests whose reply is named otherwise, as the client's handlers take them.
-		static readonly Dictionary<string, string> s_Renamed = new Dictionary<string, string>
-		{
-			{ "C2M_LevelUpHero", "M2C_UpdataLevelUp" },
-			{ "C2M_AddNewFriendByBattle", "M2C_AddNewFriend" },
-		};
 
 		static Replies()
 		{
@@ -48,8 +41,6 @@ namespace GameServerStandIn
 				Type known;
 				if (!s_ById.TryGetValue(protocol.ID, out known) || (known.Name != protocol.ID.ToString() && type.Name == protocol.ID.ToString()))
 					s_ById[protocol.ID] = type;
-				if (!s_ByName.ContainsKey(type.Name) || type.Name == protocol.ID.ToString())
-					s_ByName[type.Name] = type;
 			}
 		}
 
@@ -62,22 +53,6 @@ namespace GameServerStandIn
 			ProtocolBase protocol = (ProtocolBase)Activator.CreateInstance(type);
 			protocol.Unpack(data);
 			return protocol;
-		}
-
-		// C2M_X is answered with M2C_X (or M2C_XResult), C2A_X with A2C_X and C2B_X with B2C_X,
-		// where that class is.
-		public static ProtocolBase For(ProtocolBase request, Player player)
-		{
-			string name = request.GetType().Name;
-			if (name.Length < 5 || !name.StartsWith("C2"))
-				return null;
-			string reply;
-			if (!s_Renamed.TryGetValue(name, out reply))
-				reply = name.Substring(2, 1) + "2C" + name.Substring(3);
-			Type type;
-			if (!s_ByName.TryGetValue(reply, out type) && !s_ByName.TryGetValue(reply + "Result", out type))
-				return null;
-			return Create(type, player);
 		}
 
 		public static ProtocolBase Create(Type type, Player player)

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Threading;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -101,6 +102,7 @@ namespace GameServerStandIn
 		{
 			if (player == null)
 				return null;
+			HeroesAndItems.LoadTables();
 			switch (request.ID)
 			{
 			case ProtocolID.C2M_GetDrawcardSchedule:
@@ -162,7 +164,7 @@ namespace GameServerStandIn
 					DB_SHOP_ITEM_DATA[] goods = Array.FindAll(s_Goods, g => g.cShopProductCurrency == reply.ProductType);
 					// Each article's text is the comment of what it gives: an item's, a charm shop hero's special item's.
 					foreach (DB_SHOP_ITEM_DATA article in Array.FindAll(goods, g => g.cShopProductType == 1 || g.cShopProductType == 2))
-						article.pShopProductContent = article.cShopProductType == 1 ? HeroesAndStages.Row("item.xml", article.uShopItemID).GetAttribute("comment") : GuildsAndEvents.Box(article.uShopItemID).pComment;
+						article.pShopProductContent = article.cShopProductType == 1 ? _ITEMDATA_.GetData(article.uShopItemID).pComment : GuildsAndEvents.Box(article.uShopItemID).pComment;
 					if (reply.ProductType == 1)
 						reply.pointProducts = goods;
 					else if (reply.ProductType == 2)
@@ -386,23 +388,19 @@ namespace GameServerStandIn
 					// gift is given, and told.
 					C2M_GetPreviousDailyGift req = (C2M_GetPreviousDailyGift)request;
 					M2C_GetPreviousDailyGift reply = new M2C_GetPreviousDailyGift();
-					DB_ITEM_DATA tickets = player.Items.Find(i => i.uXID == SignTicket);
 					if (req.uDailyGiftSPID != DailyGiftTable)
 						reply.cResult = (byte)M2C_GetPreviousDailyGift.RESULT.BOOK_OUT_OF_DATE;
 					else if (req.iTimes <= 0 || player.DailyGiftCount + req.iTimes > DateTime.Today.Day)
 						reply.cResult = (byte)M2C_GetPreviousDailyGift.RESULT.TIMES_OUT_OF_RANGE;
-					else if (tickets == null || tickets.uNum < req.iTimes)
+					else if (HeroesAndItems.TakeItems(player, new uint[] { SignTicket }, new int[] { req.iTimes }) == null)
 						reply.cResult = (byte)M2C_GetPreviousDailyGift.RESULT.TICKET_NOT_ENOUGH;
 					else
 					{
-						tickets.uNum -= (uint)req.iTimes;
-						if (tickets.uNum == 0)
-							player.Items.Remove(tickets);
 						for (int i = 0; i < req.iTimes; i++)
 						{
 							uint item = BoxItem(DailyGiftTable, ++player.DailyGiftCount);
 							GiveItem(player, item, 1);
-							reply.pComment += (i > 0 ? "\n" : string.Empty) + HeroesAndStages.Row("item.xml", item).GetAttribute("name") + " x1";
+							reply.pComment += (i > 0 ? "\n" : string.Empty) + _ITEMDATA_.GetData(item).pName + " x1";
 						}
 					}
 					reply.selfData = player.SelfData();
@@ -628,7 +626,7 @@ namespace GameServerStandIn
 					reply.cResult = (byte)(xid == BigFriendGift ? M2C_FriendTicket.RESULT.NO_BIG_TICKET : M2C_FriendTicket.RESULT.NO_TICKET);
 				else
 				{
-					int link = (int)Cell("item.xml", xid, "numerical");
+					int link = _ITEMDATA_.GetData(xid).iNumerical;
 					player.Link += link;
 					other.LinkBox += link;
 					Push(other, HeroesAndStages.AccResData(other));
@@ -864,19 +862,15 @@ namespace GameServerStandIn
 		public static uint[] HeroPics(Player player)
 		{
 			List<uint> pics = new List<uint>();
+			HeroesAndItems.LoadTables();
 			foreach (DB_HERO_DATA hero in player.Heroes)
 			{
-				uint pic = Cell("hero.xml", hero.uXID, "pic_id");
+				_HERODATA_ data = _HERODATA_.GetData(hero.uXID);
+				uint pic = data != null ? data.uPicid : 0;
 				if (!pics.Contains(pic))
 					pics.Add(pic);
 			}
 			return pics.ToArray();
-		}
-
-		// A number in a row of a table of the setting pack (0 where there is none).
-		static uint Cell(string table, uint id, string column)
-		{
-			return (uint)HeroesAndStages.Int(HeroesAndStages.Row(table, id), column);
 		}
 
 		// The item a box of specialitem.xml holds in its place k (its item k; 0 when there is no such box).
@@ -894,7 +888,7 @@ namespace GameServerStandIn
 			schedule.drawType = pool.DrawType;
 			schedule.lStartTime = DateTime.Now.Ticks - TimeSpan.TicksPerDay;
 			schedule.lEndTime = DateTime.Now.Ticks + TimeSpan.TicksPerDay;
-			schedule.title = HeroesAndStages.Row("string.xml", pool.Title).GetAttribute("text");
+			schedule.title = _STRINGDATA_.GetString(pool.Title);
 			schedule.tendrawText = string.Empty;
 			schedule.bannerPicId = -1;
 			schedule.titlePicId = -1;

@@ -3,8 +3,8 @@
 // kept with each player's events (GuildsAndEvents' EventPlay).
 using System;
 using System.Linq;
-using System.Xml;
 using TELRELIN.Battle;
+using TELRELIN.GameData;
 using TELRELIN.Network;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
@@ -17,6 +17,7 @@ namespace GameServerStandIn
 		{
 			if (player == null)
 				return null;
+			HeroesAndItems.LoadTables();
 			lock (s_Guilds)
 			{
 				switch (request.ID)
@@ -79,14 +80,14 @@ namespace GameServerStandIn
 						C2M_GetActivityPointBox req = (C2M_GetActivityPointBox)request;
 						M2C_GetActivityPointBox reply = new M2C_GetActivityPointBox();
 						reply.act_id = req.act_id;
-						XmlElement box = ActivityRow(req.act_id, TELRELIN.GameData._ACTIVITYDATA_.Type.POINT_BONUS);
+						_ACTIVITYDATA_ box = ActivityRow(req.act_id, _ACTIVITYDATA_.Type.POINT_BONUS);
 						EventPlay play = Play(player);
 						DateTime taken;
 						if (box == null || (play.ActivityBoxes.TryGetValue(req.act_id, out taken) && taken == DateTime.Today))
 							return reply;
 						play.ActivityBoxes[req.act_id] = DateTime.Today;
 						DB_ACTIVITY_DATA mine = reply.cActivityData = Activity(player, req.act_id);
-						reply.iGetPoint = Int(box, "target1");
+						reply.iGetPoint = box.iTargets[0];
 						mine.points += reply.iGetPoint;
 						mine.totalpoints += reply.iGetPoint;
 						return reply;
@@ -97,9 +98,8 @@ namespace GameServerStandIn
 						// tier in the record's flag): the items of its special item, one each.
 						C2M_GetActivityAccItem req = (C2M_GetActivityAccItem)request;
 						M2C_GetActivityAccItem reply = new M2C_GetActivityAccItem { act_id = req.act_id };
-						XmlElement tiers = ActivityRow(req.act_id, TELRELIN.GameData._ACTIVITYDATA_.Type.INTEGRAL_BONUS);
-						int tier = req.want_id + 1;
-						TELRELIN.GameData._SPECIALITEMDATA_ reward = tiers == null ? null : Box((uint)Int(tiers, "bonus" + tier));
+						_ACTIVITYDATA_ tiers = ActivityRow(req.act_id, _ACTIVITYDATA_.Type.INTEGRAL_BONUS);
+						_SPECIALITEMDATA_ reward = tiers == null || req.want_id < 0 || req.want_id >= tiers.iBonus.Length ? null : Box((uint)tiers.iBonus[req.want_id]);
 						DB_ACTIVITY_DATA mine = Play(player).Activities.ContainsKey(req.act_id) ? Activity(player, req.act_id) : null;
 						if (reward == null || req.want_id < 0)
 							reply.bResult = 2;
@@ -107,12 +107,12 @@ namespace GameServerStandIn
 							reply.bResult = 3;
 						else if ((mine.flag & (1L << req.want_id)) != 0)
 							reply.bResult = 4;
-						else if (mine.points < Int(tiers, "target" + tier))
+						else if (mine.points < tiers.iTargets[req.want_id])
 							reply.bResult = 1;
 						else
 						{
 							mine.flag |= 1L << req.want_id;
-							reply.itemID = GiveBox(player, (uint)Int(tiers, "bonus" + tier));
+							reply.itemID = GiveBox(player, (uint)tiers.iBonus[req.want_id]);
 							reply.cActivityData = mine;
 							reply.aAllItems = player.Items.ToArray();
 						}
@@ -139,15 +139,16 @@ namespace GameServerStandIn
 		// week with no end.
 		static DB_SPMAP_DATA[] SpecialAreas()
 		{
-			return Table("area").Values.Where(r => Int(r, "type") == (int)TELRELIN.GameData._AREADATA_.Type.EVENT)
-				.Select(r => new DB_SPMAP_DATA { uID = (uint)Int(r, "id"), uMapID = (uint)Int(r, "id"), uFlag = 0x7F, lCloseTime = TimeSpan.TicksPerDay, pDesc = r.GetAttribute("comment") }).ToArray();
+			return _AREADATA_.GetDataList().Where(r => r.type == _AREADATA_.Type.EVENT)
+				.Select(r => new DB_SPMAP_DATA { uID = r.id, uMapID = r.id, uFlag = 0x7F, lCloseTime = TimeSpan.TicksPerDay, pDesc = r.pComment }).ToArray();
 		}
 
 		// The activities of acitivity.xml, each open (cSwitch 1) with its pictures by its id, as the map's
 		// CAMPAIGN point and ActivityMapWnd find them.
 		static DB_ACTIVITYSWITCH_DATA[] ActivitySwitches()
 		{
-			return Table("acitivity").Values.Select(r => (uint)Int(r, "act_id")).Distinct()
+			HeroesAndItems.LoadTables();
+			return _ACTIVITYDATA_.GetDataList().Select(r => r.uActID).Distinct()
 				.Select(id => new DB_ACTIVITYSWITCH_DATA { act_id = id, cSwitch = 1, pic_id = (int)id, big_pic_id = (int)id }).ToArray();
 		}
 
@@ -158,9 +159,9 @@ namespace GameServerStandIn
 		}
 
 		// The row of an activity of that type.
-		static XmlElement ActivityRow(uint actID, TELRELIN.GameData._ACTIVITYDATA_.Type type)
+		static _ACTIVITYDATA_ ActivityRow(uint actID, _ACTIVITYDATA_.Type type)
 		{
-			return Table("acitivity").Values.FirstOrDefault(r => Int(r, "act_id") == actID && Int(r, "type") == (int)type);
+			return _ACTIVITYDATA_.GetDataList().FirstOrDefault(r => r.uActID == actID && r.eType == type);
 		}
 
 		// The player's record of an activity: its points, all it gathered and the tiers it took.
@@ -199,11 +200,11 @@ namespace GameServerStandIn
 		static byte TakeStarReward(Player player, uint spMapID, uint itemID, bool everyone, out DB_CHALLENGE_DATA tower)
 		{
 			tower = Tower(player, spMapID);
-			XmlElement range = Table("challenge").Values.FirstOrDefault(r => Int(r, "sp_mapid") == spMapID && Int(r, "type") == (everyone ? 9 : 6));
-			TELRELIN.GameData._SPECIALITEMDATA_ reward = Box(itemID);
-			if (range == null || reward == null || itemID < Int(range, "outpost1") || itemID > Int(range, "outpost2"))
+			_CHALLENGEDATA_ range = _CHALLENGEDATA_.GetDataList().FirstOrDefault(r => r.uSPMapID == spMapID && r.cType == (everyone ? 9 : 6));
+			_SPECIALITEMDATA_ reward = Box(itemID);
+			if (range == null || reward == null || itemID < range.uOutpost[0] || itemID > range.uOutpost[1])
 				return (byte)M2C_GetChallengeAccItem.RESULT.DATA_ERROR;
-			uint bit = 1u << (int)(itemID - Int(range, "outpost1"));
+			uint bit = 1u << (int)(itemID - range.uOutpost[0]);
 			int stars = everyone ? s_Events.Values.Sum(p => Stars(p, spMapID)) : Stars(Play(player), spMapID);
 			if (((everyone ? tower.uAllStarGetflag : tower.uGetflag) & bit) != 0)
 				return (byte)M2C_GetChallengeAccItem.RESULT.ISGET;
