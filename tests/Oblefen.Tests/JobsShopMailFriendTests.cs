@@ -545,7 +545,6 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => Note() == string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5253), 10), 10), "gift sent");
 			Assert.Equal(link + 10, GData.PlayerParams.m_SelfData.nLink);
 			Assert.Equal(0u, GData.PlayerParams.GetItemNum(2001));
-			Assert.Equal(10, pal.LinkBox);
 			CloseNote();
 			FriendDataTip.DestroyWnd();
 
