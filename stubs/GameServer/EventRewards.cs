@@ -30,7 +30,6 @@ namespace GameServerStandIn
 		{
 			if (player == null)
 				return null;
-			HeroesAndItems.LoadTables();
 			lock (s_Guilds)
 			{
 				switch (request.ID)

@@ -104,7 +104,6 @@ namespace GameServerStandIn
 		{
 			if (player == null)
 				return null;
-			HeroesAndItems.LoadTables();
 			lock (s_Guilds)
 			{
 				Guild mine = s_Guilds.Find(g => g.Members.Contains(player.LoginID));

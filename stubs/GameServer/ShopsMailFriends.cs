@@ -102,7 +102,6 @@ namespace GameServerStandIn
 		{
 			if (player == null)
 				return null;
-			HeroesAndItems.LoadTables();
 			switch (request.ID)
 			{
 			case ProtocolID.C2M_GetDrawcardSchedule:
