@@ -1,8 +1,8 @@
 // Stands in for the game's server: the replies of the hero requests (level-up from the melting
-// pot by the exp table, feeding and selling heroes, rank-up and awakening), the equipment and item
-// requests (changing gear, melting items, combining, workshop research) and the princess's (her
-// lessons and the interactions bought for them), worked out from the player's heroes and items by
-// the setting pack's tables, as the client's windows preview them.
+// pot by the exp table, feeding and selling heroes, rank-up and awakening, a hero's lock and awakened
+// pictures), the equipment and item requests (changing gear, melting items, combining, workshop
+// research) and the princess's (her lessons and the interactions bought for them), worked out from
+// the player's heroes and items by the setting pack's tables, as the client's windows preview them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,7 +48,8 @@ namespace GameServerStandIn
 		// The requests answered here; the tables are loaded only for them, long after a client in this
 		// process has loaded its own.
 		static readonly ProtocolID[] s_Requests = { ProtocolID.C2M_LevelUpHero, ProtocolID.C2M_EatHero, ProtocolID.C2M_FireHero, ProtocolID.C2M_RankUp, ProtocolID.C2M_AwakeningRankUp,
-			ProtocolID.C2M_EquipItem, ProtocolID.C2M_ItemMeltingPot, ProtocolID.C2M_CombineItem, ProtocolID.C2M_TechResearch, ProtocolID.C2M_PrincessMaker, ProtocolID.C2M_BuyInteractiveTimes, ProtocolID.C2M_UseItem };
+			ProtocolID.C2M_EquipItem, ProtocolID.C2M_ItemMeltingPot, ProtocolID.C2M_CombineItem, ProtocolID.C2M_TechResearch, ProtocolID.C2M_PrincessMaker, ProtocolID.C2M_BuyInteractiveTimes, ProtocolID.C2M_UseItem,
+			ProtocolID.C2M_LockHero, ProtocolID.C2M_AwakeSetHero, ProtocolID.C2M_AwakeSDSetHero };
 
 		// The reply, or null when the request is not one of these.
 		public static ProtocolBase Answer(ProtocolBase request, Player player)
@@ -86,6 +87,25 @@ namespace GameServerStandIn
 					reply.accResData = HeroesAndStages.AccResData(player);
 					reply.pointsData = HeroesAndStages.PointsData(player);
 					return reply;
+				}
+			case ProtocolID.C2M_LockHero:
+				{
+					// The hero detail window's lock and awakened pictures, sent as it closes: kept on the player's hero.
+					C2M_LockHero req = (C2M_LockHero)request;
+					DB_HERO_DATA[] heroes = SetHeroFlag(player, req.lUniqID, DB_HERO_DATA.FLAG_LOCK, req.bLock);
+					return new M2C_LockHeroResult { HeroDatas = heroes, GetAndSetResult = heroes.Length > 0 ? M2C_LockHeroResult.RESULT.OK : M2C_LockHeroResult.RESULT.NO_HERO };
+				}
+			case ProtocolID.C2M_AwakeSetHero:
+				{
+					C2M_AwakeSetHero req = (C2M_AwakeSetHero)request;
+					DB_HERO_DATA[] heroes = SetHeroFlag(player, req.lUniqID, DB_HERO_DATA.FLAG_AWAKE_SET, req.bAwakeSet);
+					return new M2C_AwakeSetHeroResult { HeroDatas = heroes, cResult = (byte)(heroes.Length > 0 ? M2C_AwakeSetHeroResult.RESULT.OK : M2C_AwakeSetHeroResult.RESULT.NO_HERO) };
+				}
+			case ProtocolID.C2M_AwakeSDSetHero:
+				{
+					C2M_AwakeSDSetHero req = (C2M_AwakeSDSetHero)request;
+					DB_HERO_DATA[] heroes = SetHeroFlag(player, req.lUniqID, DB_HERO_DATA.FLAG_AWAKE_SD_SET, req.bAwakeSDSet);
+					return new M2C_AwakeSDSetHeroResult { HeroDatas = heroes, cResult = (byte)(heroes.Length > 0 ? M2C_AwakeSDSetHeroResult.RESULT.OK : M2C_AwakeSDSetHeroResult.RESULT.NO_HERO) };
 				}
 			case ProtocolID.C2M_FireHero:
 				{
@@ -469,6 +489,16 @@ namespace GameServerStandIn
 		}
 
 		// The player's heroes of these ids, or null when one is not the player's.
+		// Sets or clears a flag of the player's hero of that id: the hero changed, or none when the player has no such hero.
+		static DB_HERO_DATA[] SetHeroFlag(Player player, long id, uint flag, bool set)
+		{
+			DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == id);
+			if (hero == null)
+				return new DB_HERO_DATA[0];
+			hero.uFlag = set ? hero.uFlag | flag : hero.uFlag & ~flag;
+			return new DB_HERO_DATA[] { hero };
+		}
+
 		static List<DB_HERO_DATA> FindHeroes(Player player, long[] ids)
 		{
 			List<DB_HERO_DATA> heroes = new List<DB_HERO_DATA>();
