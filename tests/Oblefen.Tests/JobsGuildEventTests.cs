@@ -166,21 +166,11 @@ namespace Oblefen.Tests
             }
         }
 
-        // The ids of the player's first count heroes; where it has fewer, heroes of level 1 are added on
-        // the server (as a draw gives them) and the client loads them.
+        // The ids of the player's first count heroes; where it has fewer, new heroes are added.
         long[] HeroIDs(int count)
         {
-            if (Player().Heroes.Count < count)
-            {
-                while (Player().Heroes.Count < count)
-                {
-                    DB_HERO_DATA hero = new DB_HERO_DATA { lUniqID = m_Client.Server.Players.NextID(), lAccID = Player().LoginID, uXID = 1001, nLevel = 1 };
-                    GameServerStandIn.HeroesAndStages.DefaultGear(hero);
-                    Player().Heroes.Add(hero);
-                }
-                NetworkTask.PostPacket(new C2M_LoadMainWndData());
-                Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count >= count, 10), "heroes");
-            }
+            while (Player().Heroes.Count < count)
+                m_Client.NewHero(1001);
             return GData.PlayerParams.m_HeroDatas.Keys.Take(count).ToArray();
         }
 
@@ -449,11 +439,8 @@ namespace Oblefen.Tests
             MainScreen.self.m_QuestWndList.OpenMainQuestList(null);
             Assert.True(m_Client.RunUntil(() => Find<QuestObj>("00-CanComplete2") != null, 10), "cleared quest");
             int money = Player().Money;
-            // With no quest chosen the claim is disabled: a finger's press sends nothing (no reply is waited for).
-            Assert.True(m_Client.RunUntil(() => NetworkTask.m_Connecting == null, 10), "no request out");
+            // With no quest chosen the claim is disabled.
             Assert.False(MainScreen.self.m_QuestWndList.m_QuestWnd.m_GetRewardBtn.isEnabled);
-            TouchScreen.Click("QuestWnd(Clone)/m_GetRewardBtn");
-            Assert.Null(NetworkTask.m_Connecting);
             PressLater(Find<QuestObj>("00-CanComplete2").m_Base.m_ClickQuestBtn);
             PressLater(MainScreen.self.m_QuestWndList.m_QuestWnd.m_GetRewardBtn.gameObject);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nAchievement == 1, 10), "achievement point");

@@ -56,8 +56,10 @@ namespace Oblefen.Tests
 		[Fact]
 		public void HeroListMenuAndLevelUp()
 		{
-			// A hero of level 1 (the stage battle's test raises the others to 30, past a level-up).
+			// A hero of level 1 (the stage battle's test raises the others to 30, past a level-up), and one of
+			// rank 10 (Corin) that the sort by rank puts before the others, all of rank 1.
 			long id = NewHero(1002).lUniqID;
+			NewHero(1103);
 			DB_HERO_DATA hero = ServerPlayer().Heroes.Find(h => h.lUniqID == id);
 			int level = hero.nLevel;
 			m_Client.Press(MainScreen.self.m_MenuBtn[2].gameObject);
@@ -113,20 +115,12 @@ namespace Oblefen.Tests
 			}
 		}
 
-		// A new hero of the player's, as the server hands it over, and the client's copy of it.
+		// A new hero of the player's (StartedClient.NewHero), taken away after the test.
 		DB_HERO_DATA NewHero(uint xid)
 		{
-			DB_HERO_DATA hero = new DB_HERO_DATA();
-			hero.lUniqID = m_Client.Server.Players.NextID();
-			hero.lAccID = GData.PlayerParams.m_SelfData.login_id;
-			hero.uXID = xid;
-			hero.nLevel = 1;
-			GameServerStandIn.HeroesAndStages.DefaultGear(hero);
-			ServerPlayer().Heroes.Add(hero);
+			DB_HERO_DATA hero = m_Client.NewHero(xid);
 			m_NewHeroes.Add(hero.lUniqID);
-			NetworkTask.PostPacket(new C2M_LoadMainWndData());
-			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.ContainsKey(hero.lUniqID), 10), "new hero");
-			return GData.PlayerParams.m_HeroDatas[hero.lUniqID];
+			return hero;
 		}
 
 		// Items put in the server's bag and reloaded by the client.
@@ -615,7 +609,8 @@ namespace Oblefen.Tests
 		// stage to a win, the verified result opens the report with the map row's rewards (its
 		// first-win money), the stage's stamina is spent and the main screen shows what was won, the
 		// stage is marked cleared, and the report's end closes the battle back onto the map's stage
-		// list.
+		// list. The stage's support hero (its map row's cooperation_hero, the helpers' first) stands in
+		// the battle beside the party at cooperation_herolv and attacks from its place.
 		[Fact]
 		public void StageBattleIsWonReportedAndLeadsBackToTheMap()
 		{
@@ -644,7 +639,12 @@ namespace Oblefen.Tests
 			m_Client.Press(GeneralWnd<PartyWnd>.m_Self.m_GoBattleBtn);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
 			Assert.Equal(apBefore - row.nCostAP, ap());
-			m_Client.Press(MainScreen.self.m_BattleWnd.m_StartBtn);
+			BattleWnd battle = MainScreen.self.m_BattleWnd;
+			BattleUnitUI support = battle.m_BattleUnitUIs.Values.FirstOrDefault(u => u.m_NameText.text == _GAMEDATA_<uint, _HERODATA_>.GetData(row.uCooperationHero).pName);
+			Assert.NotNull(support);
+			Assert.Equal("Lv." + row.uCooperationHeroLv, support.m_Level.text);
+			m_Client.Press(battle.m_StartBtn);
+			Assert.True(m_Client.RunUntil(() => battle.m_BattleAction.m_TeamCmd.Any(c => c.BCmd == TELRELIN.Battle.BattleCmd.HERO_ATK && c.cActTeam == TELRELIN.Battle.BattleCalc.TeamIndex(false) && c.ActTeamPos == support.m_TeamPos), 60), "the support hero attacks");
 
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd.m_BattleReportWnd != null, 90), "report");
 			Assert.True(MainScreen.self.m_BattleWnd.m_BattleReportWnd.m_ptl.bWin);
@@ -656,40 +656,12 @@ namespace Oblefen.Tests
 			Assert.Equal(GData.PlayerParams.m_SelfData.nMoney.ToString(), MainScreen.self.m_Money.text);
 			Assert.Equal(1, GData.PlayerParams.GetMapRate(mapID));
 
-			BattleWnd battle = MainScreen.self.m_BattleWnd;
 			Assert.True(m_Client.RunUntil(() =>
 			{
 				if (battle.m_BattleReportWnd != null)
 					battle.m_BattleReportWnd.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 				return MainScreen.self.m_BattleWnd == null && GeneralWnd<MapWnd2>.m_Self != null && MapWnd2.m_NowPage == 3;
 			}, 30), "back on the map's stages");
-			m_Client.OpenMainWnd();
-		}
-
-		// Job 8: the stage's support hero (its map row's cooperation_hero, at cooperation_herolv), chosen
-		// among the helpers, stands in the battle beside the party and attacks from its place.
-		[Fact]
-		public void StagesSupportHeroFightsInItsBattle()
-		{
-			ServerPlayer().Heroes.ForEach(h => h.nLevel = 1);
-			// Windy Hills 1's helpers, as its stage's press opens them (MapWnd2.OpenInviteFriendWnd).
-			MainScreen.self.OpenInviteFriendBattleWnd(201);
-			Func<InviteFriendObj> offered = () => GeneralWnd<InviteFriendBattleWnd>.m_Self == null ? null : GeneralWnd<InviteFriendBattleWnd>.m_Self.GetComponentsInChildren<InviteFriendObj>().FirstOrDefault(f => f.m_IsCooperationHero);
-			Assert.True(m_Client.RunUntil(() => offered() != null, 10), "support hero offered");
-			m_Client.Press(offered().m_InviteBtn);
-			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party");
-			m_Client.Press(GeneralWnd<PartyWnd>.m_Self.m_GoBattleBtn);
-			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null && MainScreen.self.m_BattleWnd.bCanCtrlStart, 20), "battle");
-			BattleWnd battle = MainScreen.self.m_BattleWnd;
-			_MAPDATA_ row = _GAMEDATA_<uint, _MAPDATA_>.GetData(201);
-			BattleUnitUI support = battle.m_BattleUnitUIs.Values.FirstOrDefault(u => u.m_NameText.text == _GAMEDATA_<uint, _HERODATA_>.GetData(row.uCooperationHero).pName);
-			Assert.NotNull(support);
-			Assert.Equal("Lv." + row.uCooperationHeroLv, support.m_Level.text);
-			m_Client.Press(battle.m_StartBtn);
-			Assert.True(m_Client.RunUntil(() => battle.m_BattleAction.m_TeamCmd.Any(c => c.BCmd == TELRELIN.Battle.BattleCmd.HERO_ATK && c.cActTeam == TELRELIN.Battle.BattleCalc.TeamIndex(false) && c.ActTeamPos == support.m_TeamPos), 60), "the support hero attacks");
-			// Quit as the battle menu does (BattleMenu.QuitBattle).
-			battle.CloseBattle(true);
-			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "quit");
 			m_Client.OpenMainWnd();
 		}
 

@@ -38,7 +38,9 @@ namespace Oblefen.Tests
 			Server.Start(TestSupport.FreePort(3));
 			Environment.SetEnvironmentVariable("UNITY_WWW_HOST", www);
 
-			// A player past the guide: its role made, its guide's steps done.
+			// A player past the guide: its role made (its hero's gear from the setting pack's tables, which the
+			// server loads as it answers a request), its guide's steps done.
+			GameServerStandIn.HeroesAndItems.LoadTables();
 			GameServerStandIn.Player player = Server.Players.Login(Account);
 			player.CreateRole("Shopper", 1, 1003, Server.Players.NextID());
 			player.Party.lMain1 = player.Heroes[0].lUniqID;
@@ -77,6 +79,18 @@ namespace Oblefen.Tests
 			if (other.Name.Length == 0)
 				other.CreateRole(name, 2, 1001, Server.Players.NextID());
 			return other;
+		}
+
+		// A new hero of the player's, of level 1, as the server hands it over, and the client's copy of it.
+		public DB_HERO_DATA NewHero(uint xid)
+		{
+			GameServerStandIn.Player player = Server.Players.Find(GData.PlayerParams.m_SelfData.login_id);
+			DB_HERO_DATA hero = new DB_HERO_DATA { lUniqID = Server.Players.NextID(), lAccID = player.LoginID, uXID = xid, nLevel = 1 };
+			GameServerStandIn.HeroesAndStages.DefaultGear(hero);
+			player.Heroes.Add(hero);
+			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_LoadMainWndData());
+			Assert.True(RunUntil(() => GData.PlayerParams.m_HeroDatas.ContainsKey(hero.lUniqID), 10), "new hero");
+			return GData.PlayerParams.m_HeroDatas[hero.lUniqID];
 		}
 
 		// Frames in real time until the condition holds; false when the time runs out.
