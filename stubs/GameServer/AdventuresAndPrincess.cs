@@ -74,7 +74,6 @@ namespace GameServerStandIn
 						// A to E) by the item's numerical value.
 						C2M_GivePresentToHero req = (C2M_GivePresentToHero)request;
 						M2C_GivePresentToHero reply = new M2C_GivePresentToHero { result = 2 };
-						HeroesAndItems.LoadTables();
 						DB_HERO_FEELING feeling = HeroesAndItems.Feeling(player, req.uPicXID);
 						_ITEMDATA_ data = _GAMEDATA_<uint, _ITEMDATA_>.GetData(req.lGiftXID);
 						if (feeling == null)
@@ -106,7 +105,6 @@ namespace GameServerStandIn
 						// and items.
 						C2M_ClearFavorabilityQuest req = (C2M_ClearFavorabilityQuest)request;
 						M2C_ClearFavorabilityQuest reply = new M2C_ClearFavorabilityQuest { result = 2 };
-						HeroesAndItems.LoadTables();
 						DB_HERO_FEELING feeling = HeroesAndItems.Feeling(player, req.uPicXID);
 						_HEROGROUPDATA_ group = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(req.uPicXID);
 						_QUESTDATA_ quest = _GAMEDATA_<uint, _QUESTDATA_>.GetData(req.uQuestID);
@@ -136,7 +134,6 @@ namespace GameServerStandIn
 						// title it wears is taken off.
 						C2M_ChangeSpecialName req = (C2M_ChangeSpecialName)request;
 						M2C_ChangeSpecialName reply = new M2C_ChangeSpecialName { result = 1 };
-						HeroesAndItems.LoadTables();
 						DB_HERO_DATA hero = player.Heroes.Find(h => h.lUniqID == req.lHeroID);
 						_HERODATA_ data = hero == null ? null : _HERODATA_.GetData(hero.uXID);
 						_SPECIALNAMEDATA_ title = _GAMEDATA_<uint, _SPECIALNAMEDATA_>.GetData(req.uSPNameXID);
@@ -253,7 +250,6 @@ namespace GameServerStandIn
 			int money = 0, points = 0;
 			List<DB_HERO_DATA> heroes = new List<DB_HERO_DATA>();
 			List<DB_ADVANTURE_DATA> started = new List<DB_ADVANTURE_DATA>();
-			HeroesAndItems.LoadTables();
 			int count = req.cIndexs == null ? 0 : req.cIndexs.Length;
 			for (int i = 0; i < count && reply.cResult == 0; i++)
 			{
@@ -313,7 +309,6 @@ namespace GameServerStandIn
 				reply.GetAndSetResult = M2C_FinishAdvanture.RESULT.UNFINISH;
 				return reply;
 			}
-			HeroesAndItems.LoadTables();
 			List<DB_HERO_DATA> heroes = new List<DB_HERO_DATA>();
 			List<uint> items = new List<uint>();
 			long total = 0;

@@ -250,7 +250,7 @@ namespace GameServerStandIn
 		// The battle calculation draws its chances from one static generator (BattleCalc.aRandom), which each
 		// fight's start seeds anew. The room's fight has it only while it plays (swapped in and out again), so
 		// that a fight played between its turns (another room's, a stage or a PvP fight that the server checks,
-		// or in the tests the client's own in the same process) neither draws its numbers nor seeds it anew.
+		// or the client's own where the client runs in the same process) neither draws its numbers nor seeds it anew.
 		static void SwapRandom(Room room)
 		{
 			Random other = BattleCalc.aRandom;

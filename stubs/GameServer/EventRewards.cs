@@ -312,7 +312,6 @@ namespace GameServerStandIn
 		// A reward box, a row of specialitem.xml as the library reads it (null when there is none).
 		public static _SPECIALITEMDATA_ Box(uint id)
 		{
-			HeroesAndItems.LoadTables();
 			return _SPECIALITEMDATA_.GetData(id);
 		}
 

@@ -178,6 +178,8 @@ namespace GameServerStandIn
 		ProtocolBase Answer(TcpEndPoint endpoint, ProtocolBase request)
 		{
 			Player player = endpoint.PrivateObject as Player;
+			// The setting pack's tables, which the answers read through the library.
+			HeroesAndItems.LoadTables();
 			switch (request.ID)
 			{
 			case ProtocolID.C2A_BSGameLogin:
@@ -314,8 +316,6 @@ namespace GameServerStandIn
 			// The battle server's requests: a room's messages go to both its players.
 			if (request.GetType().Name.StartsWith("C2B_"))
 				return BattleRooms.Answer(endpoint, request, Players);
-			// The setting pack's tables, which the answers read through the library.
-			HeroesAndItems.LoadTables();
 			ProtocolBase answered = HeroesAndItems.Answer(request, player) ?? ItemsAndUpgrades.Answer(request, player) ?? HeroesAndStages.Answer(request, player, Players) ?? ShopsMailFriends.Answer(request, player, Players) ?? GuildsAndEvents.Answer(request, player, Players) ?? GuildsAndEvents.TowerAnswer(request, player) ?? PvPAndRankings.Answer(request, player, Players)
 				?? GuildsAndEvents.EventRewards(request, player, Players) ?? AdventuresAndPrincess.Answer(request, player)
 				?? GuildSurvival.Answer(request, player, Players) ?? GuildsAndEvents.MenusAndCharges(request, player, Players, Announces);

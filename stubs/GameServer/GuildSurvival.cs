@@ -135,7 +135,6 @@ namespace GameServerStandIn
 				{
 					// A guild member's main hero joins the run for its commission in money (the hero table
 					// gives its rank).
-					HeroesAndItems.LoadTables();
 					C2M_PvEEmploymentFriend req = (C2M_PvEEmploymentFriend)request;
 					Run run = RunOf(player, players);
 					MemberObj member = Array.Find(GuildsAndEvents.GuildMembers(player, players), m => m.lAid == req.lInviteID && m.lAid != player.LoginID);

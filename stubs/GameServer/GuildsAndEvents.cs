@@ -1097,12 +1097,12 @@ namespace GameServerStandIn
 			}
 		}
 
-		// Every event opened a day ago, fights until six days from now and hands its rewards a day more
-		// (OBLEFEN_EVENT_MINUTES=N: the fights end N minutes after the server started, for plays of the rank rewards).
+		// Every event opened a day before the server started, fights until six days after its start and hands its
+		// rewards a day more (OBLEFEN_EVENT_MINUTES=N: the fights end N minutes after the start, for plays of the rank rewards).
 		public static M2C_GetBasicEventData BasicEventData(Player player)
 		{
 			int minutes;
-			DateTime fightEnd = int.TryParse(Environment.GetEnvironmentVariable("OBLEFEN_EVENT_MINUTES"), out minutes) ? s_Started.AddMinutes(minutes) : DateTime.Now.AddDays(6);
+			DateTime fightEnd = int.TryParse(Environment.GetEnvironmentVariable("OBLEFEN_EVENT_MINUTES"), out minutes) ? s_Started.AddMinutes(minutes) : s_Started.AddDays(6);
 			long start = fightEnd.AddDays(-7).Ticks, clear = fightEnd.Ticks, end = fightEnd.AddDays(1).Ticks;
 			M2C_GetBasicEventData data = new M2C_GetBasicEventData();
 			data.aBossSchdule = new DB_BOSSFIGHTSCHEDULE_DATA { iID = 1, iBossID = 1, iPicID = 1, lStartTime = start, lCleartime = clear, lEndTime = end, iBossSurvivalTime = 24 };
@@ -1540,7 +1540,6 @@ namespace GameServerStandIn
 			Dictionary<uint, DB_QUEST_DATA> quests;
 			if (!s_Quests.TryGetValue(player.LoginID, out quests))
 				s_Quests[player.LoginID] = quests = new Dictionary<uint, DB_QUEST_DATA>();
-			HeroesAndItems.LoadTables();
 			foreach (_QUESTDATA_ row in _QUESTDATA_.GetDataList())
 			{
 				DB_QUEST_DATA before;

@@ -45,8 +45,7 @@ namespace GameServerStandIn
 			return exp;
 		}
 
-		// The requests answered here; the tables are loaded only for them, long after a client in this
-		// process has loaded its own.
+		// The requests answered here.
 		static readonly ProtocolID[] s_Requests = { ProtocolID.C2M_LevelUpHero, ProtocolID.C2M_EatHero, ProtocolID.C2M_FireHero, ProtocolID.C2M_RankUp, ProtocolID.C2M_AwakeningRankUp,
 			ProtocolID.C2M_EquipItem, ProtocolID.C2M_ItemMeltingPot, ProtocolID.C2M_CombineItem, ProtocolID.C2M_TechResearch, ProtocolID.C2M_PrincessMaker, ProtocolID.C2M_BuyInteractiveTimes, ProtocolID.C2M_UseItem };
 
@@ -55,7 +54,6 @@ namespace GameServerStandIn
 		{
 			if (player == null || Array.IndexOf(s_Requests, request.ID) < 0)
 				return null;
-			LoadTables();
 			switch (request.ID)
 			{
 			case ProtocolID.C2M_LevelUpHero:

@@ -358,7 +358,6 @@ namespace GameServerStandIn
 		public static DB_SHOP_ITEM_DATA[] SpecialProducts(Player player)
 		{
 			List<DB_SHOP_ITEM_DATA> special = new List<DB_SHOP_ITEM_DATA>();
-			HeroesAndItems.LoadTables();
 			foreach (DB_SHOP_ITEM_DATA product in s_SpecialProducts)
 			{
 				DB_SHOP_ITEM_DATA item = (DB_SHOP_ITEM_DATA)Replies.Create(typeof(DB_SHOP_ITEM_DATA), player);
@@ -401,7 +400,6 @@ namespace GameServerStandIn
 		// The gear each hero comes with, as the setting pack's hero table names it (weapon, armor).
 		public static void DefaultGear(DB_HERO_DATA hero)
 		{
-			HeroesAndItems.LoadTables();
 			_HERODATA_ row = _HERODATA_.GetData(hero.uXID);
 			if (row != null)
 			{
@@ -425,7 +423,6 @@ namespace GameServerStandIn
 		// cooperation_herolv, made as the client makes it (none when the row names none).
 		static DB_HERO_DATA CooperationHero(Player player, uint mapID)
 		{
-			HeroesAndItems.LoadTables();
 			_MAPDATA_ map = _GAMEDATA_<uint, _MAPDATA_>.GetData(mapID);
 			_HERODATA_ hero = map != null && map.uCooperationHeroLv != 0 ? _GAMEDATA_<uint, _HERODATA_>.GetData(map.uCooperationHero) : null;
 			return hero != null ? CalculationsData.HeroTurntoDBHero(hero, player.LoginID, map.uCooperationHeroLv) : null;

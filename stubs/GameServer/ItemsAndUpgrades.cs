@@ -25,7 +25,6 @@ namespace GameServerStandIn
 		{
 			if (player == null || Array.IndexOf(s_Requests, request.ID) < 0)
 				return null;
-			HeroesAndItems.LoadTables();
 			LoadServerTables();
 			switch (request.ID)
 			{

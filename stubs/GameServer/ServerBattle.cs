@@ -32,7 +32,6 @@ namespace GameServerStandIn
 		// it (CHeroData, at its place), none where there is none, on the right side or the left.
 		public static CHero[] Team(IEnumerable<CHeroData> heroes, bool left)
 		{
-			HeroesAndItems.LoadTables();
 			return heroes.Where(h => h != null).Select(h => new CHero(h, TeamIndex(left))).ToArray();
 		}
 

@@ -861,7 +861,6 @@ namespace GameServerStandIn
 		public static uint[] HeroPics(Player player)
 		{
 			List<uint> pics = new List<uint>();
-			HeroesAndItems.LoadTables();
 			foreach (DB_HERO_DATA hero in player.Heroes)
 			{
 				_HERODATA_ data = _HERODATA_.GetData(hero.uXID);

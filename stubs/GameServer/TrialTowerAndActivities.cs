@@ -100,7 +100,7 @@ namespace GameServerStandIn
 						_ACTIVITYDATA_ tiers = ActivityRow(req.act_id, _ACTIVITYDATA_.Type.INTEGRAL_BONUS);
 						_SPECIALITEMDATA_ reward = tiers == null || req.want_id < 0 || req.want_id >= tiers.iBonus.Length ? null : Box((uint)tiers.iBonus[req.want_id]);
 						DB_ACTIVITY_DATA mine = Play(player).Activities.ContainsKey(req.act_id) ? Activity(player, req.act_id) : null;
-						if (reward == null || req.want_id < 0)
+						if (reward == null)
 							reply.bResult = 2;
 						else if (mine == null)
 							reply.bResult = 3;
@@ -146,7 +146,6 @@ namespace GameServerStandIn
 		// CAMPAIGN point and ActivityMapWnd find them.
 		static DB_ACTIVITYSWITCH_DATA[] ActivitySwitches()
 		{
-			HeroesAndItems.LoadTables();
 			return _ACTIVITYDATA_.GetDataList().Select(r => r.uActID).Distinct()
 				.Select(id => new DB_ACTIVITYSWITCH_DATA { act_id = id, cSwitch = 1, pic_id = (int)id, big_pic_id = (int)id }).ToArray();
 		}
