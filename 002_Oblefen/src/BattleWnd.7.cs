@@ -815,6 +815,8 @@ public partial class BattleWnd : MonoBehaviour
         m_BattleAction.bActive = false;
         m_AddendumBossID = addBossID;
         m_StageType = STAGETYPE.ADDENDUM_BOSS;
+        // The stage's report waits hidden through the boss fight, whose result it then shows.
+        m_BattleReportWnd.gameObject.SetActive(false);
 
         // 设置战斗节奏
         byte cSpeed = (byte)PlayerPrefs.GetInt("BattleSpeed", 0);

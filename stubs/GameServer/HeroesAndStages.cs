@@ -146,10 +146,14 @@ namespace GameServerStandIn
 						maps.TryGetValue(req.uMapID, out map);
 						reply.AddDBMapData = map ?? new DB_MAP_DATA();
 					}
-					// Another player's hero that helped gives both the link points its row offered.
+					// Another player's hero that helped gives both the link points its row offered, and the report
+					// offers to befriend that player when not yet on the list.
 					Player helper = players != null && req.bWin ? players.Find(player.StageHelper) : null;
 					if (helper != null && helper != player)
+					{
 						reply.nAddLink = ShopsMailFriends.HelperLink(player, helper);
+						reply.FriendData = ShopsMailFriends.HelperFriend(player, helper);
+					}
 					player.StageHelper = 0;
 					reply.AccResData = AccResData(player);
 					reply.PointsData = PointsData(player);

@@ -649,6 +649,14 @@ namespace GameServerStandIn
 			return link;
 		}
 
+		// The stage's helper as the report offers it for a friend request (RANDOM, as Strangers lists it),
+		// or a blank one when it is already on the player's list.
+		public static CLIENT_FRIEND_DATA HelperFriend(Player player, Player helper)
+		{
+			lock (s_Friends)
+				return Friends(player).ContainsKey(helper) ? new CLIENT_FRIEND_DATA() : FriendData(player, helper, DB_FRIEND_DATA.RANDOM);
+		}
+
 		// Other players with a role that are not on the player's friend list, as the client lists
 		// candidates (RANDOM), at most ten.
 		static List<CLIENT_FRIEND_DATA> Strangers(Player player, PlayerStore players)

@@ -492,7 +492,9 @@ namespace Oblefen.Tasks
 			M2C_AddendumBossVerifyBattle recv = new M2C_AddendumBossVerifyBattle();
 			recv.Unpack(protocol.Data);
 			UpdateItems(recv.GetReward);
-			ShowReport(BattleReportWnd.Create(BattleTransform, ReportPos, recv));
+			// The stage's report, hidden through the boss fight, shows its result and ends the battle.
+			MainScreen.self.m_BattleWnd.m_BattleReportWnd.gameObject.SetActive(true);
+			MainScreen.self.m_BattleWnd.m_BattleReportWnd.Execute(recv);
 		}
 		#endregion
 
