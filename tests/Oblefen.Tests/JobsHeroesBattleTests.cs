@@ -763,6 +763,22 @@ namespace Oblefen.Tests
 			CloseBattle(battle);
 		}
 
+		// Job 16: Wanderer's Camp 2's wandering boss, taken on over the stage's report: the report is hidden
+		// through the boss fight, then shows the boss's reward, and its end closes the battle.
+		[Fact]
+		public void AddendumBossIsFoughtUnderTheStagesReportThatShowsItsReward()
+		{
+			ServerPlayer().Heroes.ForEach(h => h.nLevel = 30);
+			BattleWnd battle = OpenBattle(802);
+			m_Client.Press(battle.m_StartBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AddendumBossWnd>.m_Self != null, 90), "boss offered");
+			BattleReportWnd report = battle.m_BattleReportWnd;
+			m_Client.Press(GeneralWnd<AddendumBossWnd>.m_Self.m_ChallengeBtn);
+			Assert.False(report.gameObject.activeInHierarchy, "the stage's report over the boss fight");
+			Assert.True(m_Client.RunUntil(() => report.m_AddendBossObj.activeInHierarchy, 90), "the boss's reward on the stage's report");
+			CloseBattle(battle);
+		}
+
 		// The main screen's buy AP: with no stamina and no drink held, the AP recovery window's second
 		// drink is named in its prompt, bought with points at its special product's price, and its
 		// stamina (item 102's sp_val, 50) fills the bar on the main screen.
