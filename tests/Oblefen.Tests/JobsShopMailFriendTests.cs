@@ -588,7 +588,11 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => battle.m_BattleReportWnd != null, 90), "report");
 			Assert.Equal(offered.ToString(), battle.m_BattleReportWnd.m_PlayerLink.text);
 			Assert.Equal(link + offered, GData.PlayerParams.m_SelfData.nLink);
-			Assert.True(m_Client.TapTheReportUntil(battle, () => MainScreen.self.m_BattleWnd == null, 90), "battle closed");
+			// The report then offers to befriend the helper's player; declined, the battle closes.
+			Assert.True(m_Client.TapTheReportUntil(battle, () => GeneralWnd<AlertYesNo>.m_Self != null, 90), "befriending offered");
+			Assert.Equal(string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5012), stranger.Name), GeneralWnd<AlertYesNo>.m_Self.m_Text.text);
+			m_Client.PressWhenSet(GeneralWnd<AlertYesNo>.m_Self.m_Cancel);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "battle closed");
 			m_Client.OpenMainWnd();
 		}
 
