@@ -13,7 +13,8 @@
 // empty slots of an array the class sizes itself (new T[4]) hold placeholders too. A line
 // "child.field: ..." is that line for the fields of the child placeholder of that field. A field
 // of an enclosing placeholder's class refers to that placeholder. Its line
-// "framed: field ..." names the fields whose object sits in a frame of its own (named fieldFrame), and a line
+// "framed: field ..." names the fields whose object sits in a frame of its own (named fieldFrame), a line
+// "child.in: field" puts the child's object inside that field's object (a field before it), and a line
 // "adds: Name ..." (or "child.adds: ...") the components that the object carries besides its class,
 // and its line "self: field ..." the fields whose component sits on the object itself, and its line
 // "hidden: field ..." the fields hidden from the Inspector that the prefab still holds, and a line
@@ -203,6 +204,9 @@ namespace UnityEngine
 					frame.m_Transform.m_Children.Add(t);
 					t.m_Parent = frame.m_Transform;
 				}
+				// Fields whose object sits inside another field's object (one made before it), which the code shows and hides: "child.in: field".
+				if (made != null && arrays != null && arrays.TryGetValue(f.Name + ".in", out names))
+					(made is GameObject ? ((GameObject)made).transform : ((Component)made).transform).SetParent(component.transform.Find(names[0]), false);
 			}
 		}
 
