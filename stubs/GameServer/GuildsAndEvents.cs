@@ -541,7 +541,7 @@ namespace GameServerStandIn
 								player.Exp += (int)row.uExp;
 								player.FreePoints += (int)row.uPoint;
 								player.Achievement += (int)row.uAchievement;
-								rewards += Reward(player, players, (int)row.uMoney, row.uItems);
+								rewards += Reward(player, players, (int)row.uMoney, row.uItems) + (row.uPoint != 0 ? "\n" + row.uPoint + " gems" : string.Empty);
 								continue;
 							}
 							return reply;
