@@ -437,16 +437,16 @@ public class HeroWndDetailObj: MonoBehaviour
         uint AREINCRIT = m_HeroDBData.uAReinCRIT;
 
         // Shown stat = level base + special-name bonus + equipment bonus from both pieces and
-        // their reinforcement values. weapon and armor are read without null checks, so both
-        // equipment records must exist.
+        // their reinforcement values (self 0: the call gives the bonus without the base). weapon
+        // and armor are read without null checks, so both equipment records must exist.
         int nhp = newHero.nHPMaxWithLevel + nSpHP + CalculationsData.GetHeroAttributeWithEquip(3, newHero.nHPMaxWithLevel, WREINHP, AREINHP,
-                                                weapon.fHPRate, armor.fHPRate, weapon.nHP, armor.nHP);
+                                                weapon.fHPRate, armor.fHPRate, weapon.nHP, armor.nHP, 0);
         int natk = newHero.nAtkWithLevel + nSpATK + CalculationsData.GetHeroAttributeWithEquip(1, newHero.nAtkWithLevel, WREINATK, AREINATK,
-                                                weapon.fATKRate, armor.fATKRate, weapon.nATK, armor.nATK);
+                                                weapon.fATKRate, armor.fATKRate, weapon.nATK, armor.nATK, 0);
         int ndef = newHero.nDefWithLevel + nSpDEF + CalculationsData.GetHeroAttributeWithEquip(2, newHero.nDefWithLevel, WREINDEF, AREINDEF,
-                                                weapon.fDEFRate, armor.fDEFRate, weapon.nDEF, armor.nDEF);
+                                                weapon.fDEFRate, armor.fDEFRate, weapon.nDEF, armor.nDEF, 0);
         float ncrit = newHero.fCritWithLevel + CalculationsData.GetHeroAttributeWithEquip(newHero.fCritWithLevel, WREINCRIT, AREINCRIT,
-                                                weapon.fCRIT, armor.fCRIT);
+                                                weapon.fCRIT, armor.fCRIT, 0);
 
         m_HeroHP.text = nhp.ToString();
         m_HeroAtk.text = natk.ToString();

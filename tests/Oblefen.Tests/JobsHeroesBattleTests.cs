@@ -74,6 +74,14 @@ namespace Oblefen.Tests
 			int[] ranks = list.m_HeroBallObjList.Select(b => (int)_GAMEDATA_<uint, _HERODATA_>.GetData(b.m_HeroDBData.uXID).cRank).ToArray();
 			Assert.Equal(ranks.OrderByDescending(r => r), ranks);
 
+			// The view button's status view reads the hero's HP as its stats sum it (base and gear, the
+			// base once); its later views lead back to the balls.
+			m_Client.PressWhenSet(list.m_changeBtn);
+			HeroWndDetailObj row = list.GetComponentsInChildren<HeroWndDetailObj>().First(d => d.m_HeroDBData.lUniqID == id);
+			Assert.Equal(new ProtoHero(GData.PlayerParams.m_HeroDatas[id]).nHPMax.ToString(), row.m_HeroHP.text);
+			while (list.m_HeroBallObjList.Count == 0)
+				m_Client.Press(list.m_changeBtn);
+
 			m_Client.PressWhenSet(MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.First(b => b.m_HeroDBData.lUniqID == id).m_HeroClickObj.gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroMenuWnd>.m_Self != null, 10), "hero menu");
 			m_Client.PressWhenSet(GeneralWnd<HeroMenuWnd>.m_Self.m_Btns[0].gameObject);
