@@ -1093,7 +1093,7 @@ public class HeroWndSkillObj : MonoBehaviour
 		}
 		
 		/// <summary>
-		/// The suffix comes from cRankType compared with ARMS_TYPE: normal adds "N" and mercenary
+		/// The suffix comes from cRankType compared with RankType: its own awakening adds "N" and the other's power
 		/// adds "M". For any other value, or with no hero data, it stays "ball_base".
 		/// </summary>
 		string GetBallBaseName()
@@ -1102,7 +1102,7 @@ public class HeroWndSkillObj : MonoBehaviour
 			if (m_HeroData != null) {
 				switch (m_HeroData.cRankType)
 				{
-				case (int)_HERODATA_.RankType.NORMAL:		
+				case (int)_HERODATA_.RankType.NORMAL_AWAKENING:		
 					str += "N";
 					break;
 				case (int)_HERODATA_.RankType.MAGIC_AWAKENING:
