@@ -66,6 +66,7 @@ namespace GameServerStandIn
 						GameServer.Log("map", player.Name + " takes stage " + req.uMapID + "'s support hero " + support.uXID + " at Lv." + support.nLevel);
 					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null, req.cPartyNum, support);
 					player.StageHeroes = reply.RightHeros;
+					player.StageSupport = support != null ? support.uXID : 0;
 					return reply;
 				}
 			case ProtocolID.C2M_BattleRebirth:
@@ -121,6 +122,7 @@ namespace GameServerStandIn
 							}
 							reply.FirstKillRewardItems = gifts.ToArray();
 							reply.AddRewardItems = gifts.ToArray();
+							reply.iActivityPoint = GuildsAndEvents.StagePoints(player, row);
 						}
 						// The rank-up lesson's gift (MainWnd starts the lesson from level 5), given as the player reaches it.
 						if (level < 5 && player.Level >= 5 && (player.Flag & (long)PlayerDBData.NEW_HAND_FLAG.TEACH_HERO_RANK_UP) == 0)

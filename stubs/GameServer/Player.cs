@@ -59,6 +59,8 @@ namespace GameServerStandIn
 		public long StageHelper;
 		// The heroes of the stage battle made last, that a skip of it plays out.
 		public CHeroData[] StageHeroes;
+		// The hero id of the helper's hero in that battle (0 for none).
+		public uint StageSupport;
 		// The adventures under way, each with its finish time, the event codes used and the return events claimed (AdventuresAndPrincess).
 		public List<DB_ADVANTURE_DATA> Adventures = new List<DB_ADVANTURE_DATA>();
 		public List<string> UsedCodes = new List<string>();

@@ -2,6 +2,7 @@
 // them), and the activities of acitivity.xml with their points and rewards (as ActivityMapWnd reads them),
 // kept with each player's events (GuildsAndEvents' EventPlay).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using TELRELIN.Battle;
 using TELRELIN.GameData;
@@ -170,6 +171,26 @@ namespace GameServerStandIn
 			if (!play.Activities.ContainsKey(actID))
 				play.Activities[actID] = new DB_ACTIVITY_DATA { acc_id = player.LoginID };
 			return play.Activities[actID];
+		}
+
+		// A won activity stage's points, on its first win (HeroesAndStages): the map row's, raised by the recommended
+		// heroes of the team and by the helper's hero (CalculationsData.GetActivityPoint), added to the player's
+		// record of the activity; 0 for a stage of no activity.
+		public static int StagePoints(Player player, _MAPDATA_ stage)
+		{
+			if (stage.nActivityNum == 0)
+				return 0;
+			List<uint> team = player.StageHeroes.Select(h => h.uXid).ToList();
+			team.Remove(player.StageSupport);
+			int points = CalculationsData.GetActivityPoint(stage.nActivityNum, team.ToArray(), player.StageSupport, stage.id);
+			lock (s_Guilds)
+			{
+				DB_ACTIVITY_DATA mine = Activity(player, stage.nActivityNum);
+				mine.points += points;
+				mine.totalpoints += points;
+			}
+			GameServer.Log("map", player.Name + " gets " + points + " points of activity " + stage.nActivityNum + " for stage " + stage.id);
+			return points;
 		}
 
 		// The bits of a tower map's nConditionFlag that ChallengeWnd reads: cleared (2^1), and the stars of its

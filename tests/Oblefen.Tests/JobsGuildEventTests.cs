@@ -968,7 +968,7 @@ namespace Oblefen.Tests
         }
 
         // Job 16: the activity's map point opens its map; its box gives the day's points, with which
-        // the first tier of its rewards is taken.
+        // the first tier of its rewards is taken; its stage won gives more.
         [Fact]
         public void ActivityMapsBoxGivesPointsThatTakeItsReward()
         {
@@ -991,6 +991,21 @@ namespace Oblefen.Tests
             PressLater(Find<ActivityBounsItemBoard>().m_GetRewardBtn);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "reward taken");
             Assert.Equal(1L, GData.PlayerParams.m_MyActivityData[1].flag);
+
+            // Its stage (map.xml 901) won the first time with the recommended hero (Corin) adds what GetActivityPoint
+            // gives, more than the stage's own points; the report goes back to the window (BattleWnd.3.cs:171-173).
+            long points = GData.PlayerParams.m_MyActivityData[1].points;
+            int gained = TELRELIN.GameData.CalculationsData.GetActivityPoint(1, new[] { Player().Heroes[0].uXID }, 0, 901);
+            Assert.True(gained > TELRELIN.GameData._MAPDATA_.GetData(901).nActivityPoint, "raised by the recommended hero");
+            // Every guide done, so that none comes up on the way back from the report (MainWnd.IsShowNewHand).
+            foreach (long flag in Enum.GetValues(typeof(PlayerDBData.NEW_HAND_FLAG)))
+                Player().Flag |= flag;
+            GData.PlayerParams.m_SelfData.lFlag = Player().Flag;
+            Assert.True(HeroLevel(Player().Heroes[0].lUniqID, 30), "hero level");
+            NetworkTask.PostPacket(new C2M_CreateBattle { uMapID = 901, lPartyMembers = new[] { Player().Heroes[0].lUniqID } });
+            Fight();
+            Assert.True(m_Client.TapTheReportUntil(MainScreen.self.m_BattleWnd, () => GeneralWnd<ActivityMapWnd>.m_Self != null && GeneralWnd<ActivityMapWnd>.m_Self.m_MyActivityPoint.text == (points + gained).ToString(), 30), "stage points");
+            Assert.Equal(points + gained, GData.PlayerParams.m_MyActivityData[1].totalpoints);
         }
 
         // Job 17: the casino's point opens its two arenas; the peach tree's point opens the tree,
