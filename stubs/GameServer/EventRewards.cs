@@ -20,8 +20,8 @@ namespace GameServerStandIn
 		const uint BOSS_AP_ITEM = 401, WALL_AP_ITEM = 402, RALLY_AP_ITEM = 301;
 		const int BOSS_AP_MINUTES = 90, WALL_AP_MINUTES = 120, RALLY_AP_MINUTES = 120;
 		// The first rows of the rewards in specialitem.xml (CalculationsData.GetBossFightBonusList,
-		// GetHitWallRankingReward, GetHitWallAccumulateReward): each row's name is the rank it reaches down to, or the damage it asks.
-		const uint BOSS_RANK_BONUS = 95001001, BOSS_GUILD_RANK_BONUS = 95002001, WALL_DAMAGE_BONUS = 96000001, WALL_RANK_BONUS = 96001001;
+		// GetHitWallRankingReward, GetHitWallAccumulateReward): each row's name is the rank it reaches down to, or the damage or points it asks.
+		const uint BOSS_POINT_BONUS = 95000001, BOSS_RANK_BONUS = 95001001, BOSS_GUILD_RANK_BONUS = 95002001, WALL_DAMAGE_BONUS = 96000001, WALL_RANK_BONUS = 96001001;
 		// The wall's skills (SkillAssignWnd.KIND_OF_SKILL), each at level 0 at first.
 		const int WALL_SKILLS = 9;
 
@@ -82,6 +82,30 @@ namespace GameServerStandIn
 						if (guild)
 							return new M2C_GetBossFightGuildRankReward { bResult = result, guilditemID = box, aBossData = play.Boss ?? new DB_BOSSFIGHT_DATA(), aAllItems = player.Items.ToArray() };
 						return new M2C_GetBossFightRankReward { bResult = result, personitemID = box, aBossData = play.Boss ?? new DB_BOSSFIGHT_DATA(), aAllItems = player.Items.ToArray() };
+					}
+				case ProtocolID.C2M_GetBossFightAccItem:
+					{
+						// A reward of the boss points gathered, once each: bit (id - the first row's) of uGet_flag marks it taken.
+						uint id = ((C2M_GetBossFightAccItem)request).ItemID;
+						DB_BOSSFIGHT_DATA boss = Play(player).Boss;
+						_SPECIALITEMDATA_ row = Box(id);
+						long bit = id >= BOSS_POINT_BONUS && id - BOSS_POINT_BONUS < 63 ? 1L << (int)(id - BOSS_POINT_BONUS) : 0;
+						M2C_GetBossFightAccItem reply = new M2C_GetBossFightAccItem { itemID = id, DBBossData = boss ?? new DB_BOSSFIGHT_DATA() };
+						if (boss == null)
+							reply.cResult = (byte)M2C_GetBossFightAccItem.RESULT.ACTIVITY_CLOSE;
+						else if (row == null || bit == 0)
+							reply.cResult = (byte)M2C_GetBossFightAccItem.RESULT.DATA_ERROR;
+						else if (boss.iPoint < Reach(row))
+							reply.cResult = (byte)M2C_GetBossFightAccItem.RESULT.NOPOINT;
+						else if ((boss.uGet_flag & bit) != 0)
+							reply.cResult = (byte)M2C_GetBossFightAccItem.RESULT.ISGET;
+						else
+						{
+							GiveBox(player, id);
+							boss.uGet_flag |= bit;
+						}
+						reply.aAllItems = player.Items.ToArray();
+						return reply;
 					}
 				case ProtocolID.C2M_BossFightForHelp:
 					{

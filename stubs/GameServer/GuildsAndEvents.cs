@@ -1,7 +1,7 @@
 // Stands in for the game's server: the guilds the players create (list, create, ask to join and the
 // leader's answer, enter, members, messages, the money tree, the workshop's techs and the missions'
 // battles), the peach tree, the quests that playing clears (their rewards) and the achievements bought with their
-// points, and the event replies that carry what the server keeps: the casino's two arenas'
+// points, the event book's sets claimed, and the event replies that carry what the server keeps: the casino's two arenas'
 // schedules, the challenge map and the princess's action asked for; and the schedules of the boss
 // fight, point collection, hit wall and immediate battle, sent on its own.
 using System;
@@ -574,6 +574,26 @@ namespace GameServerStandIn
 							reply.cResult = (byte)M2C_FinishAchievement.RESULT.OK;
 						}
 						reply.accResData = HeroesAndStages.AccResData(player);
+						reply.UpdateItem = player.Items.ToArray();
+						return reply;
+					}
+				case ProtocolID.C2M_FinishEventBook:
+					{
+						// An event book's set gives its item once, when the player has every hero picture or piece of equipment it lists.
+						_EVENTBOOKDATA_ row = _EVENTBOOKDATA_.GetData(((C2M_FinishEventBook)request).uEventBookID);
+						M2C_FinishEventBook reply = new M2C_FinishEventBook { UpdateEventBookData = new DB_EVENTBOOK_DATA() };
+						if (row == null)
+							reply.cResult = (byte)M2C_FinishEventBook.RESULT.DATA_ERROR;
+						else if (player.EventBooks.Exists(b => b.uXID == row.id))
+							reply.cResult = (byte)M2C_FinishEventBook.RESULT.HAS_FINISH;
+						else if (!row.uIDs.TrueForAll((row.cSetType == _EVENTBOOKDATA_.SET_TYPE.HERO ? ShopsMailFriends.HeroPics(player).ToList() : player.Equips()).Contains))
+							reply.cResult = (byte)M2C_FinishEventBook.RESULT.UNACCOMPLISH;
+						else
+						{
+							reply.UpdateEventBookData = new DB_EVENTBOOK_DATA { lAID = player.LoginID, uXID = row.id, lFinishTime = DateTime.Now.Ticks };
+							player.EventBooks.Add(reply.UpdateEventBookData);
+							HeroesAndStages.GiveItem(player, row.uItem, 1);
+						}
 						reply.UpdateItem = player.Items.ToArray();
 						return reply;
 					}

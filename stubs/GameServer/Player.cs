@@ -1,6 +1,8 @@
 // Stands in for the game's server: the small in-memory player that the stand-in's replies come from.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using TELRELIN.GameData;
 using TELRELIN.Network.Protocols.GameClient.GameServer;
 
 namespace GameServerStandIn
@@ -24,6 +26,8 @@ namespace GameServerStandIn
 		// The achievement points the quests gave, spent on achievements, the achievements had and the casino's coins.
 		public int Achievement;
 		public List<DB_ACHIEVEMENT_DATA> Achievements = new List<DB_ACHIEVEMENT_DATA>();
+		// The event book's sets whose reward was claimed.
+		public List<DB_EVENTBOOK_DATA> EventBooks = new List<DB_EVENTBOOK_DATA>();
 		public int CasinoCoin;
 		// The melting pot's store of experience that hero level-ups draw on.
 		public int MeltingPotExp = 10000;
@@ -119,9 +123,28 @@ namespace GameServerStandIn
 			data.FriendDatas = ShopsMailFriends.FriendDatas(this);
 			data.FBShareDatas = Share == null ? new DB_FBShare_DATA[0] : new DB_FBShare_DATA[] { Share };
 			data.AchievementDatas = Achievements.ToArray();
+			data.EventBookDatas = EventBooks.ToArray();
+			data.LogEquips = Equips().ConvertAll(id => new DB_LOG_EQUIP { lAID = LoginID, uXID = id }).ToArray();
 			data.AdvantureDatas = AdventuresAndPrincess.Sent(this);
 			data.MapDatas = new List<DB_MAP_DATA>(HeroesAndStages.Maps(this).Values).ToArray();
 			return data;
+		}
+
+		// The equipment the player has (the equip table's ids): its heroes' gear and the equipment in its bag, which
+		// the client keeps as its equipment log (the event book's equipment sets).
+		public List<uint> Equips()
+		{
+			HeroesAndItems.LoadTables();
+			List<uint> ids = new List<uint>();
+			foreach (DB_HERO_DATA hero in Heroes)
+				ids.AddRange(new uint[] { hero.uWeapon, hero.uArmor });
+			foreach (DB_ITEM_DATA item in Items)
+			{
+				_ITEMDATA_ row = _ITEMDATA_.GetData(item.uXID);
+				if (row != null && row.cType == (byte)_ITEMDATA_.Type.EQUIP)
+					ids.Add((uint)row.nSPVal);
+			}
+			return ids.FindAll(id => id != 0).Distinct().ToList();
 		}
 
 		// The role's first hero, its main hero; the party stays empty until the guide's first party

@@ -467,7 +467,7 @@ namespace Oblefen.Tests
             Assert.Equal(0, GData.PlayerParams.m_SelfData.nAchievement);
         }
 
-        // The vientiane book's main story lists its chapters (its quests); the event book its sets.
+        // The vientiane book's main story lists its chapters (its quests); the event book its sets, a complete one claimed.
         [Fact]
         public void VientianeBookListsTheMainStorysChaptersAndTheEventBookItsSets()
         {
@@ -484,6 +484,13 @@ namespace Oblefen.Tests
             MainScreen.self.OpenEventBookWnd();
             Assert.True(m_Client.RunUntil(() => Find<EventBookObj>("EventBookObj(Clone)") != null, 10), "event book");
             Assert.Equal(new[] { "Prologue", "First Arms" }, GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().Where(o => o.name == "EventBookObj(Clone)").Select(o => o.m_Title.text).ToArray());
+            // "First Arms" lists the gear every hero starts with: complete, its claim gives its tech point once.
+            EventBookObj arms = GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().First(o => o.m_Title.text == "First Arms");
+            Assert.Equal("2/2", arms.m_AccomplishNum.text);
+            uint had = GData.PlayerParams.GetItemNum(251);
+            PressLater(arms.m_Bg.gameObject);
+            PressLater(MainScreen.self.m_EventBookWnd.m_GetBtn.gameObject);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(251) == had + 1 && arms.bGetReward, 10), "set claimed");
         }
 
         // Job 15's guild survival: its window opens at level 30 on the first wave; a guild member's
@@ -800,8 +807,8 @@ namespace Oblefen.Tests
         // Job 16: the raid boss's map point shows the boss the player meets; its battle takes the
         // blows it dealt (replayed by the server) from the boss's HP, a tenth of them as points, and
         // the boss's reports list it after a fight quit from the battle menu, lost with no blow; AP is
-        // bought with points; once the fight is over, the rank's reward (specialitem.xml 95001001)
-        // comes into the bag.
+        // bought with points; the points reward is claimed; once the fight is over, the rank's reward
+        // (specialitem.xml 95001001) comes into the bag.
         [Fact]
         public void RaidBossTakesTheBlowsDealtSellsAPAndGivesItsRankReward()
         {
@@ -848,6 +855,11 @@ namespace Oblefen.Tests
             PressLater(Find<AlertYesNo>().m_OK);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetPoints() == points - 50, 10), "AP bought");
             Assert.True(GData.PlayerParams.m_DBBossFightData.lApTime <= GData.PlayerParams.GetServerTimeTicks());
+            // The points reward (specialitem.xml 95000001), its points reached, comes into the bag once; its board shows it taken.
+            uint potions = GData.PlayerParams.GetItemNum(6001);
+            PressLater(GeneralWnd<BossFightWnd>.m_Self.m_OpenChangeBonusBtn);
+            PressLater(Find<BossFightBonusItemBoard>().m_GetRewardBtn);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1 && Find<BossFightBonusItemBoard>().bGetType == 2, 10), "points reward");
 
             TakeRankReward(new C2M_GetBossFightData(), () => GeneralWnd<BossFightWnd>.m_Self.m_ClearWnd, () => GeneralWnd<BossFightWnd>.m_Self.m_GetRankBonusBtn, 1014);
         }
