@@ -85,25 +85,11 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_GetBossFightAccItem:
 					{
-						// A reward of the boss points gathered, once each: bit (id - the first row's) of uGet_flag marks it taken.
+						// A reward of the boss points gathered, once each (uGet_flag's bits), while the player has its boss.
 						uint id = ((C2M_GetBossFightAccItem)request).ItemID;
 						DB_BOSSFIGHT_DATA boss = Play(player).Boss;
-						_SPECIALITEMDATA_ row = Box(id);
-						long bit = id >= BOSS_POINT_BONUS && id - BOSS_POINT_BONUS < 63 ? 1L << (int)(id - BOSS_POINT_BONUS) : 0;
 						M2C_GetBossFightAccItem reply = new M2C_GetBossFightAccItem { itemID = id, DBBossData = boss ?? new DB_BOSSFIGHT_DATA() };
-						if (boss == null)
-							reply.cResult = (byte)M2C_GetBossFightAccItem.RESULT.ACTIVITY_CLOSE;
-						else if (row == null || bit == 0)
-							reply.cResult = (byte)M2C_GetBossFightAccItem.RESULT.DATA_ERROR;
-						else if (boss.iPoint < Reach(row))
-							reply.cResult = (byte)M2C_GetBossFightAccItem.RESULT.NOPOINT;
-						else if ((boss.uGet_flag & bit) != 0)
-							reply.cResult = (byte)M2C_GetBossFightAccItem.RESULT.ISGET;
-						else
-						{
-							GiveBox(player, id);
-							boss.uGet_flag |= bit;
-						}
+						reply.cResult = boss == null ? (byte)M2C_GetBossFightAccItem.RESULT.ACTIVITY_CLOSE : AccItem(player, id, BOSS_POINT_BONUS, boss.iPoint, ref boss.uGet_flag);
 						reply.aAllItems = player.Items.ToArray();
 						return reply;
 					}
@@ -165,23 +151,13 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_GetHitWallAccItem:
 					{
-						// A reward of the wall's total damage, once each.
+						// A reward of the wall's total damage, once each (uGetRewardflag's bits).
 						uint id = ((C2M_GetHitWallAccItem)request).ItemID;
 						DB_HITWALL_DATA wall = Wall(player);
-						_SPECIALITEMDATA_ row = Box(id);
-						uint bit = id >= WALL_DAMAGE_BONUS && id - WALL_DAMAGE_BONUS < 32 ? 1u << (int)(id - WALL_DAMAGE_BONUS) : 0;
+						long taken = wall.uGetRewardflag;
 						M2C_GetHitWallAccItem reply = new M2C_GetHitWallAccItem { itemID = id, aHitWallData = wall };
-						if (row == null || bit == 0)
-							reply.cResult = (byte)M2C_GetHitWallAccItem.RESULT.DATA_ERROR;
-						else if (wall.iTotalHarm < Reach(row))
-							reply.cResult = (byte)M2C_GetHitWallAccItem.RESULT.NOPOINT;
-						else if ((wall.uGetRewardflag & bit) != 0)
-							reply.cResult = (byte)M2C_GetHitWallAccItem.RESULT.ISGET;
-						else
-						{
-							GiveBox(player, id);
-							wall.uGetRewardflag |= bit;
-						}
+						reply.cResult = AccItem(player, id, WALL_DAMAGE_BONUS, wall.iTotalHarm, ref taken);
+						wall.uGetRewardflag = (uint)taken;
 						reply.aAllItems = player.Items.ToArray();
 						return reply;
 					}
@@ -306,6 +282,23 @@ namespace GameServerStandIn
 				}
 			}
 			return null;
+		}
+
+		// A reward of a score reached (the raid boss's points, the magic wall's total damage), once each: the bit of its row
+		// (id - the first row's) in the flags marks it taken. The result as both replies count it (SUCCESS when given).
+		static byte AccItem(Player player, uint id, uint first, long score, ref long taken)
+		{
+			_SPECIALITEMDATA_ row = Box(id);
+			long bit = id >= first && id - first < 32 ? 1L << (int)(id - first) : 0;
+			if (row == null || bit == 0)
+				return (byte)M2C_GetHitWallAccItem.RESULT.DATA_ERROR;
+			if (score < Reach(row))
+				return (byte)M2C_GetHitWallAccItem.RESULT.NOPOINT;
+			if ((taken & bit) != 0)
+				return (byte)M2C_GetHitWallAccItem.RESULT.ISGET;
+			GiveBox(player, id);
+			taken |= bit;
+			return (byte)M2C_GetHitWallAccItem.RESULT.SUCCESS;
 		}
 
 		// An event's AP bar filled again (the time it is full is now), paid with the item that the
