@@ -136,7 +136,6 @@ namespace GameServerStandIn
 		// the client keeps as its equipment log (the event book's equipment sets).
 		public List<uint> Equips()
 		{
-			HeroesAndItems.LoadTables();
 			List<uint> ids = new List<uint>();
 			foreach (DB_HERO_DATA hero in Heroes)
 				ids.AddRange(new uint[] { hero.uWeapon, hero.uArmor });

@@ -155,6 +155,10 @@ namespace GameServerStandIn
 					reply.dbDrawcardLimit = limit;
 					return reply;
 				}
+			// The random shop's drop after a battle (asked again from the reload window): the player's random
+			// shop stays closed, as its flags sent with the main screen say, so nothing drops.
+			case ProtocolID.C2M_CheckDropRate:
+				return new M2C_CheckDropRate { cResult = (byte)M2C_CheckDropRate.RESULT.FALL, aDBShopFlag = new DB_SHOP_FLAG { lAccID = player.LoginID } };
 			case ProtocolID.C2M_GetShopProduct:
 				{
 					M2C_GetShopProduct reply = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
