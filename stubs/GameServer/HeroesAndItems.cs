@@ -486,7 +486,6 @@ namespace GameServerStandIn
 			return reply;
 		}
 
-		// The player's heroes of these ids, or null when one is not the player's.
 		// Sets or clears a flag of the player's hero of that id: the hero changed, or none when the player has no such hero.
 		static DB_HERO_DATA[] SetHeroFlag(Player player, long id, uint flag, bool set)
 		{
@@ -497,6 +496,7 @@ namespace GameServerStandIn
 			return new DB_HERO_DATA[] { hero };
 		}
 
+		// The player's heroes of these ids, or null when one is not the player's.
 		static List<DB_HERO_DATA> FindHeroes(Player player, long[] ids)
 		{
 			List<DB_HERO_DATA> heroes = new List<DB_HERO_DATA>();

@@ -622,8 +622,9 @@ namespace Oblefen.Tests
 		[Fact]
 		public void StageBattleIsWonReportedAndLeadsBackToTheMap()
 		{
-			// A hero strong enough for the stage (the server builds the battle's team from it).
-			ServerPlayer().Heroes.ForEach(h => h.nLevel = 30);
+			// Heroes strong enough for the stage (the server builds the battle's team from them), not so strong
+			// that the stage's one foe falls before the support hero's turn.
+			ServerPlayer().Heroes.ForEach(h => h.nLevel = 5);
 			m_Client.Press(MainScreen.self.m_MenuBtn[1].gameObject);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<MapWnd2>.m_Self != null && Child(GeneralWnd<MapWnd2>.m_Self.m_MapPointArea.transform).GetComponent<MapPointObj>() != null, 10), "map points");
 			m_Client.WaitForTheClickThrottle();

@@ -11,6 +11,9 @@ using Xunit.Sdk;
 
 // The tests' own framework: it gives them a data folder of their own before any test runs.
 [assembly: Xunit.TestFramework("Oblefen.Tests.TestDataFolder", "Oblefen.Tests")]
+// The game-data tables are static: the library's tests, which load small tables of their own, run apart
+// from the client's, which read the setting pack's (collections one after another).
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Oblefen.Tests
 {
