@@ -158,7 +158,7 @@ namespace GameServerStandIn
 			// The random shop's drop after a battle (asked again from the reload window): the player's random
 			// shop stays closed, as its flags sent with the main screen say, so nothing drops.
 			case ProtocolID.C2M_CheckDropRate:
-				return new M2C_CheckDropRate { cResult = (byte)M2C_CheckDropRate.RESULT.FALL, aDBShopFlag = new DB_SHOP_FLAG { lAccID = player.LoginID } };
+				return new M2C_CheckDropRate { cResult = (byte)M2C_CheckDropRate.RESULT.FALL, aDBShopFlag = ShopFlag(player) };
 			case ProtocolID.C2M_GetShopProduct:
 				{
 					M2C_GetShopProduct reply = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
@@ -710,10 +710,13 @@ namespace GameServerStandIn
 				yield return new M2C_GetFriendDatas { friendDatas = FriendDatas(player) };
 			if (request.ID != ProtocolID.C2M_GetPvPAndPvEData)
 				yield break;
-			M2C_GetShopFlag flags = new M2C_GetShopFlag();
-			flags.DbShopFlag = new DB_SHOP_FLAG();
-			flags.DbShopFlag.lAccID = player.LoginID;
-			yield return flags;
+			yield return new M2C_GetShopFlag { DbShopFlag = ShopFlag(player) };
+		}
+
+		// The player's shop flags: its random shop closed (no close time yet).
+		static DB_SHOP_FLAG ShopFlag(Player player)
+		{
+			return new DB_SHOP_FLAG { lAccID = player.LoginID };
 		}
 
 		// What the server sends before its reply: after a draw, the player's flags (the free draw

@@ -56,7 +56,7 @@ namespace Oblefen.Tests
 		[Fact]
 		public void HeroListMenuAndLevelUp()
 		{
-			// A hero of level 1 (the stage battle's test raises the others to 30, past a level-up), and one of
+			// A hero of level 1 (the battle tests raise the others, past a level-up), and one of
 			// rank 10 (Corin) that the sort by rank puts before the others, all of rank 1.
 			long id = NewHero(1002).lUniqID;
 			NewHero(1103);
