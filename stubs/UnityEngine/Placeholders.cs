@@ -14,7 +14,7 @@
 // "child.field: ..." is that line for the fields of the child placeholder of that field. A field
 // of an enclosing placeholder's class refers to that placeholder. Its line
 // "framed: field ..." names the fields whose object sits in a frame of its own (named fieldFrame), a line
-// "child.in: field" puts the child's object inside that field's object (a field before it), and a line
+// "child.in: field" puts the child's object inside that field's object, and a line
 // "adds: Name ..." (or "child.adds: ...") the components that the object carries besides its class,
 // and its line "self: field ..." the fields whose component sits on the object itself, and its line
 // "hidden: field ..." the fields hidden from the Inspector that the prefab still holds, and a line
@@ -204,10 +204,15 @@ namespace UnityEngine
 					frame.m_Transform.m_Children.Add(t);
 					t.m_Parent = frame.m_Transform;
 				}
-				// Fields whose object sits inside another field's object (one made before it), which the code shows and hides: "child.in: field".
-				if (made != null && arrays != null && arrays.TryGetValue(f.Name + ".in", out names))
-					(made is GameObject ? ((GameObject)made).transform : ((Component)made).transform).SetParent(component.transform.Find(names[0]), false);
 			}
+			// Fields whose object sits inside another field's object, which the code shows and hides: "child.in: field"
+			// (moved once all are made, in the file's order of lines).
+			if (arrays != null)
+				foreach (KeyValuePair<string, string[]> line in arrays)
+				{
+					Transform from = line.Key.EndsWith(".in") ? component.transform.Find(line.Key.Substring(0, line.Key.Length - 3)) : null, into = from != null ? component.transform.Find(line.Value[0]) : null;
+					if (into != null) from.SetParent(into, false);
+				}
 		}
 
 		// The prefab's lines for the fields of a child placeholder: "child.field: ..." as "field: ...".

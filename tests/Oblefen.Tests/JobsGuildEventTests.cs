@@ -478,6 +478,9 @@ namespace Oblefen.Tests
             PressLater(arms.m_Bg.gameObject);
             PressLater(MainScreen.self.m_EventBookWnd.m_GetBtn.gameObject);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(251) == had + 1 && arms.bGetReward, 10), "set claimed");
+            // The chosen set's panel labels its claim button and stands alone, without the set cards.
+            Assert.Equal("Claim", MainScreen.self.m_EventBookWnd.m_GetBtnName.text);
+            Assert.False(arms.gameObject.activeInHierarchy);
         }
 
         // Job 15's guild survival: its window opens at level 30 on the first wave; a guild member's
@@ -845,6 +848,7 @@ namespace Oblefen.Tests
             // The points reward (specialitem.xml 95000001), its points reached, comes into the bag once; its board shows it taken.
             uint potions = GData.PlayerParams.GetItemNum(6001);
             PressLater(GeneralWnd<BossFightWnd>.m_Self.m_OpenChangeBonusBtn);
+            Assert.Equal("Claim", Find<BossFightBonusItemBoard>().m_GetRewardLabel.text);
             PressLater(Find<BossFightBonusItemBoard>().m_GetRewardBtn);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1 && Find<BossFightBonusItemBoard>().bGetType == 2, 10), "points reward");
 
@@ -962,6 +966,7 @@ namespace Oblefen.Tests
             PressLater(ChallengeWnd.m_Self.m_RewardBtn);
             PressLater(ChallengeWnd.m_Self.m_StarBonusBtn);
             Assert.True(m_Client.RunUntil(() => Find<ChallengeBonusItemBoard>() != null && Find<ChallengeBonusItemBoard>().bGetType == 1, 10), "star rewards");
+            Assert.Equal("Claim", Find<ChallengeBonusItemBoard>().m_GetRewardLabel.text);
             PressLater(Find<ChallengeBonusItemBoard>().m_GetRewardBtn);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "star reward taken");
         }

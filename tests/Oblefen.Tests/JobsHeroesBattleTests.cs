@@ -81,6 +81,7 @@ namespace Oblefen.Tests
 			m_Client.PressWhenSet(list.m_changeBtn);
 			HeroWndDetailObj row = list.GetComponentsInChildren<HeroWndDetailObj>().First(d => d.m_HeroDBData.lUniqID == id);
 			Assert.Equal(new ProtoHero(GData.PlayerParams.m_HeroDatas[id]).nHPMax.ToString(), row.m_HeroHP.text);
+			Assert.Equal("HP", row.m_HeroHPTitle.text);
 			while (list.m_HeroBallObjList.Count == 0)
 				m_Client.Press(list.m_changeBtn);
 
