@@ -699,7 +699,7 @@ namespace GameServerStandIn
 						if (DateTime.Now.Ticks >= events.aHitWallSchdule.lCleartime)
 							reply.cResult = (byte)M2C_GetHitWallData.RESULT.CLEAR_TIME;
 						reply.iActID = events.aHitWallSchdule.iID;
-						reply.lEndTime = events.aHitWallSchdule.lEndTime;
+						reply.lEndTime = events.aHitWallSchdule.lCleartime;	// the fights' end, which the raid boss's window counts to
 						return reply;
 					}
 				case ProtocolID.C2M_HitWallCreateBattle:
@@ -750,7 +750,7 @@ namespace GameServerStandIn
 						reply.iMyRank = RallyRank(Play(player), events);
 						if (DateTime.Now.Ticks >= events.aPointCollectionSchdule.lClearTime)
 							reply.bResult = 2;	// the rally's end screen (PointCollectionWnd.Init type 2)
-						reply.lEndTime = events.aPointCollectionSchdule.lEndTime;
+						reply.lEndTime = events.aPointCollectionSchdule.lClearTime;
 						return reply;
 					}
 				case ProtocolID.C2M_GetPointCollectionDef:

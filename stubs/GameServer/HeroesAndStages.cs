@@ -171,6 +171,11 @@ namespace GameServerStandIn
 					if (Array.IndexOf(s_StaminaDrinks, req.uShopID) < 0)
 						return null;
 					M2C_BuyShopItem reply = new M2C_BuyShopItem();
+					if (AP(player) >= MaxAP)
+					{
+						reply.cResult = (byte)M2C_BuyShopItem.Result.AP_OVERFLOW;	// full already: nothing taken
+						return reply;
+					}
 					if (HeroesAndItems.TakeItems(player, new uint[] { req.uShopID }, new int[] { 1 }) == null)
 					{
 						if (player.FreePoints < SpecialProductPrice)

@@ -762,7 +762,7 @@ namespace Oblefen.Tests
 
 		// The main screen's buy AP: with no stamina and no drink held, the AP recovery window's second
 		// drink is named in its prompt, bought with points at its special product's price, and its
-		// stamina (item 102's sp_val, 50) fills the bar on the main screen.
+		// stamina (item 102's sp_val, 50) fills the bar on the main screen; bought again at full stamina, nothing is taken.
 		[Fact]
 		public void RecoverApWindowBuysADrinkThatRefillsStamina()
 		{
@@ -779,6 +779,12 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_AP.text.StartsWith("20[-]"), 10), "stamina refilled");
 			Assert.Equal(points - 50, player.FreePoints);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_Point.text == player.FreePoints.ToString(), 10), "points spent");
+			// At full stamina the next one is refused (AP_OVERFLOW): nothing taken.
+			m_Client.Press(RecoverApWnd.m_Self.m_BuyBtns[1]);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<AlertYesNo>.m_Self != null, 10), "prompt at full stamina");
+			m_Client.PressWhenSet(GeneralWnd<AlertYesNo>.m_Self.m_OK);
+			Assert.True(m_Client.Answered(), "refused");
+			Assert.Equal(points - 50, player.FreePoints);
 			BackKeys.self.PlayBack(null);
 			player.LastAPTime = GData.PlayerParams.m_SelfData.lLastAPTime = DateTime.Now.Ticks - TimeSpan.TicksPerDay;
 		}
