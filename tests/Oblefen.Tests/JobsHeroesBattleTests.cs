@@ -81,6 +81,12 @@ namespace Oblefen.Tests
 			m_Client.PressWhenSet(list.m_changeBtn);
 			HeroWndDetailObj row = list.GetComponentsInChildren<HeroWndDetailObj>().First(d => d.m_HeroDBData.lUniqID == id);
 			Assert.Equal(new ProtoHero(GData.PlayerParams.m_HeroDatas[id]).nHPMax.ToString(), row.m_HeroHP.text);
+			// The skill views fill the tile with the hero's front and rear skills: the rear active one's
+			// damage, then, a frame later, the rear passive one's target.
+			m_Client.PressWhenSet(list.m_changeBtn);
+			Assert.Equal("150%", list.GetComponentsInChildren<HeroWndSkillObj>().First(d => d.m_HeroDBData.lUniqID == id).m_BackEffectNum.text);
+			m_Client.PressWhenSet(list.m_changeBtn);
+			Assert.True(m_Client.RunUntil(() => list.GetComponentsInChildren<HeroWndSkillObj>().First(d => d.m_HeroDBData.lUniqID == id).m_BackSkillTarget.text == "self", 10), "passive skills");
 			while (list.m_HeroBallObjList.Count == 0)
 				m_Client.Press(list.m_changeBtn);
 
