@@ -15,7 +15,8 @@ namespace GameServerStandIn
 	public static class ShopsMailFriends
 	{
 		// A draw pool: the kind of draw that the client tells by drawType (CalculationsData.WhatToDraw:
-		// 0 to 12 draw heroes, 13 to 17 items), its prices in money (currency 2) and what it gives.
+		// 0 to 12 draw heroes, 13 to 17 items, 18 to 22 a special pool's box of heroes), its prices in its
+		// currency (SVR_DEFINE.CURRENCY_TYPE: 1 gems, 2 money) and what it gives.
 		class Pool
 		{
 			public long ID;
@@ -26,16 +27,27 @@ namespace GameServerStandIn
 			public uint Title;
 			public uint[] Heroes;
 			public uint[] Items;
+			// A special pool's box: how many of each of its heroes it holds.
+			public int[] Counts;
+			public byte Currency = 2;
 		}
 
 		// The hero pool (drawType 0, the one the client shows from the start) gives the heroes the role
 		// window offers and a recruit that the melting pot can take (no hero of ids 1001 to 1999 can be
-		// fed or sold); the item pool gives items of the item table. Draws are not limited (-1).
+		// fed or sold); the item pool gives items of the item table. Draws are not limited (-1). The
+		// special pool (first, so that the window opens on it) is a box of fourteen heroes, priced in gems
+		// so that a new player's can empty it; each player draws from a box of its own (its counts are
+		// sent by account), and the log of who drew which hero is one for all.
 		static readonly Pool[] s_Pools =
 		{
+			new Pool { ID = 3, DrawType = 18, OnePrice = 3, TenPrice = 25, Currency = 1, Title = 118, Heroes = new uint[] { 1001, 1002, 1101, 1102 }, Counts = new int[] { 4, 4, 3, 3 } },
 			new Pool { ID = 1, DrawType = 0, OnePrice = 100, TenPrice = 500, Title = 118, Heroes = new uint[] { 1003, 2150, 1001, 1002 } },
 			new Pool { ID = 2, DrawType = 13, OnePrice = 50, TenPrice = 250, Title = 1317, Items = new uint[] { 6001, 6002, 1014 } },
 		};
+		// What each player has drawn from the special pool's box, by hero; the last draws from it, newest first.
+		static Dictionary<Player, Dictionary<uint, int>> s_BoxDrawn { get { return PlayerStore.Kept("ShopsMailFriends.BoxDrawn", () => new Dictionary<Player, Dictionary<uint, int>>()); } }
+		static List<DrawCardLog> s_BoxLog { get { return PlayerStore.Kept("ShopsMailFriends.BoxLog", () => new List<DrawCardLog>()); } }
+		const int BoxLogLength = 10;
 		static ref long s_NextUniqID { get { return ref PlayerStore.Kept("ShopsMailFriends.NextUniqID", () => new Held<long> { Value = DateTime.Now.Ticks }).Value; } }
 
 		// A shop's goods: the point shop's (product type 1) priced in points, the charm shop's (2) in
@@ -107,7 +119,7 @@ namespace GameServerStandIn
 			case ProtocolID.C2M_GetDrawcardSchedule:
 				{
 					M2C_GetDrawcardSchedule reply = new M2C_GetDrawcardSchedule();
-					reply.drawcardDatas = Array.ConvertAll(s_Pools, pool => PoolData(pool));
+					reply.drawcardDatas = Array.ConvertAll(s_Pools, pool => PoolData(pool, player));
 					return reply;
 				}
 			case ProtocolID.C2M_DrawCardNew:
@@ -125,14 +137,21 @@ namespace GameServerStandIn
 						price = 0;
 						player.Flag |= (long)PlayerDBData.NEW_HAND_FLAG.FIRST_DRAW_CARD;
 					}
-					// A refusal is answered as the client reads one for either kind (M2C_DrawCard's result).
-					if (pool == null || player.Money < price)
+					// A refusal is answered as the client reads one for either kind (M2C_DrawCard's result); a
+					// special pool's box gives no more than what is left of it.
+					bool gems = pool != null && pool.Currency == 1;
+					bool emptied = pool != null && pool.Counts != null && BoxLeft(pool, player) < (ten ? 10 : 1);
+					if (pool == null || emptied || (gems ? player.FreePoints : player.Money) < price)
 					{
 						M2C_DrawCard refused = new M2C_DrawCard();
-						refused.cResult = (byte)(pool == null ? M2C_DrawCard.RESULT.DATA_ERROR : M2C_DrawCard.RESULT.NO_MONEY);
+						refused.cResult = (byte)(pool == null ? M2C_DrawCard.RESULT.DATA_ERROR : emptied ? M2C_DrawCard.RESULT.DRAW_LIMIT
+							: gems ? M2C_DrawCard.RESULT.NO_POINT : M2C_DrawCard.RESULT.NO_MONEY);
 						return refused;
 					}
-					player.Money -= price;
+					if (gems)
+						player.FreePoints -= price;
+					else
+						player.Money -= price;
 					// What is drawn goes in turn through the pool: heroes by the player's hero count.
 					DB_DRAWCARDLIMIT_DATA limit = new DB_DRAWCARDLIMIT_DATA();
 					limit.scheduleID = pool.ID;
@@ -149,7 +168,7 @@ namespace GameServerStandIn
 					M2C_DrawCard reply = new M2C_DrawCard();
 					reply.dbHeroData = new DB_HERO_DATA[ten ? 10 : 1];
 					for (int i = 0; i < reply.dbHeroData.Length; i++)
-						reply.dbHeroData[i] = GiveHero(player, pool.Heroes[player.Heroes.Count % pool.Heroes.Length]);
+						reply.dbHeroData[i] = GiveHero(player, pool.Counts != null ? FromBox(pool, player) : pool.Heroes[player.Heroes.Count % pool.Heroes.Length]);
 					reply.uHeroPicIDs = HeroPics(player);
 					reply.cResult = (byte)M2C_DrawCard.RESULT.OK;
 					reply.dbDrawcardLimit = limit;
@@ -159,6 +178,15 @@ namespace GameServerStandIn
 			// shop stays closed, as its flags sent with the main screen say, so nothing drops.
 			case ProtocolID.C2M_CheckDropRate:
 				return new M2C_CheckDropRate { cResult = (byte)M2C_CheckDropRate.RESULT.FALL, aDBShopFlag = ShopFlag(player) };
+			// The reset of a special pool: the player's box full again; the log stays.
+			case ProtocolID.C2M_ResetDrawPool:
+				{
+					Pool pool = Array.Find(s_Pools, p => p.DrawType == ((C2M_ResetDrawPool)request).cType && p.Counts != null);
+					if (pool == null)
+						return new M2C_ResetDrawPool();
+					BoxDrawn(player).Clear();
+					return new M2C_ResetDrawPool { dbSpDrawcardData = BoxData(pool, player) };
+				}
 			case ProtocolID.C2M_GetShopProduct:
 				{
 					M2C_GetShopProduct reply = (M2C_GetShopProduct)Replies.Create(typeof(M2C_GetShopProduct), player);
@@ -893,7 +921,72 @@ namespace GameServerStandIn
 			return box == null ? 0 : (uint)box.nItem[k - 1];
 		}
 
-		static DRAWCARD_DATA_EX PoolData(Pool pool)
+		// What the player has drawn from the special pool's box, by hero.
+		static Dictionary<uint, int> BoxDrawn(Player player)
+		{
+			lock (s_BoxDrawn)
+			{
+				Dictionary<uint, int> drawn;
+				if (!s_BoxDrawn.TryGetValue(player, out drawn))
+					s_BoxDrawn[player] = drawn = new Dictionary<uint, int>();
+				return drawn;
+			}
+		}
+
+		// How many heroes are left in the player's box.
+		static int BoxLeft(Pool pool, Player player)
+		{
+			int left = 0;
+			foreach (int count in pool.Counts)
+				left += count;
+			foreach (int count in BoxDrawn(player).Values)
+				left -= count;
+			return left;
+		}
+
+		// Takes a hero from what is left of the player's box, in turn through its heroes, counts it and logs it.
+		static uint FromBox(Pool pool, Player player)
+		{
+			Dictionary<uint, int> drawn = BoxDrawn(player);
+			int taken = 0;
+			foreach (int count in drawn.Values)
+				taken += count;
+			for (int k = 0; ; k++)
+			{
+				int i = (taken + k) % pool.Heroes.Length, had;
+				drawn.TryGetValue(pool.Heroes[i], out had);
+				if (had == pool.Counts[i])
+					continue;
+				drawn[pool.Heroes[i]] = had + 1;
+				lock (s_BoxLog)
+				{
+					s_BoxLog.Insert(0, new DrawCardLog { playerName = player.Name, xid = pool.Heroes[i], type = pool.DrawType });
+					if (s_BoxLog.Count > BoxLogLength)
+						s_BoxLog.RemoveAt(BoxLogLength);
+				}
+				return pool.Heroes[i];
+			}
+		}
+
+		// The player's box as the client reads it: each hero's count (nBaseLastTimes, with its place
+		// in the menu) and how many of it are drawn (nDrawTimes).
+		static DB_SPDRAW_CARD_DATA BoxData(Pool pool, Player player)
+		{
+			Dictionary<uint, int> drawn = BoxDrawn(player);
+			DB_SPDRAW_CARD_DATA data = new DB_SPDRAW_CARD_DATA { lAccID = player.LoginID, scheduleID = pool.ID };
+			data.nBaseLastTimes = new HeroStatus[pool.Heroes.Length];
+			data.nDrawTimes = new HeroStatus[pool.Heroes.Length];
+			for (int i = 0; i < pool.Heroes.Length; i++)
+			{
+				int had;
+				drawn.TryGetValue(pool.Heroes[i], out had);
+				data.nBaseLastTimes[i] = new HeroStatus { uHeroID = pool.Heroes[i], nLastTimes = pool.Counts[i], nIndex = i + 1 };
+				data.nDrawTimes[i] = new HeroStatus { uHeroID = pool.Heroes[i], nLastTimes = had, nIndex = i + 1 };
+			}
+			return data;
+		}
+
+		static DRAWCARD_DATA_EX PoolData(Pool pool, Player player)
 		{
 			DRAWCARD_DATA_EX data = new DRAWCARD_DATA_EX();
 			DB_DRAWCARDSCHEDULE_DATA schedule = data.drawcardSchedule;
@@ -906,12 +999,18 @@ namespace GameServerStandIn
 			schedule.bannerPicId = -1;
 			schedule.titlePicId = -1;
 			schedule.tendrawPicId = -1;
-			schedule.currency = 2;	// money
+			schedule.currency = pool.Currency;
 			schedule.onedrawPrice = pool.OnePrice;
 			schedule.tendrawPrice = pool.TenPrice;
 			schedule.onedrawLimit = -1;
 			schedule.tendrawLimit = -1;
 			data.dbDrawcardLimit.scheduleID = pool.ID;
+			if (pool.Counts != null)
+			{
+				data.dbSpDrawcardData = BoxData(pool, player);
+				lock (s_BoxLog)
+					data.drawcardLog = s_BoxLog.ToArray();
+			}
 			uint[] gives = pool.Items ?? pool.Heroes;
 			data.nProbs = Array.ConvertAll(gives, xid => 100 / gives.Length);
 			if (pool.Items != null)

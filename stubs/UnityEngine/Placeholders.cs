@@ -14,7 +14,8 @@
 // "child.field: ..." is that line for the fields of the child placeholder of that field. A field
 // of an enclosing placeholder's class refers to that placeholder. Its line
 // "framed: field ..." names the fields whose object sits in a frame of its own (named fieldFrame), a line
-// "child.in: field" puts the child's object inside that field's object (a field before it), and a line
+// "child.in: field" puts the child's object inside that field's object (a field before it), a line
+// "child.on: field" puts the child's component on that field's object (the child a GameObject: that object), and a line
 // "adds: Name ..." (or "child.adds: ...") the components that the object carries besides its class,
 // and its line "self: field ..." the fields whose component sits on the object itself, and its line
 // "hidden: field ..." the fields hidden from the Inspector that the prefab still holds, and a line
@@ -183,6 +184,13 @@ namespace UnityEngine
 				if (arrays != null && arrays.TryGetValue("self", out names) && Array.IndexOf(names, f.Name) >= 0 && typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
 				{
 					f.SetValue(component, component.gameObject.GetComponent(ft) ?? component.gameObject.AddComponent(ft));
+					continue;
+				}
+				// Fields whose component sits on another field's object (one made before it), or that are that object: "child.on: field".
+				if (arrays != null && arrays.TryGetValue(f.Name + ".on", out names) && component.transform.Find(names[0]) != null && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
+				{
+					GameObject on = component.transform.Find(names[0]).gameObject;
+					f.SetValue(component, ft == typeof(GameObject) ? (object)on : on.GetComponent(ft) ?? on.AddComponent(ft));
 					continue;
 				}
 				// A component the class makes with new (never on an object) is replaced by the prefab's, as in Unity.

@@ -305,6 +305,63 @@ namespace Oblefen.Tests
 			}
 		}
 
+		// The special pool's menu, from the draw window opened anew from the main window (on that pool), and
+		// the heroes it shows left in the box (each hero's "xN").
+		DrawHeroMenuWnd OpenBoxMenu()
+		{
+			m_Client.OpenMainWnd();
+			DrawCardObj box = OpenDrawWindow().m_DrawCardObjs[1];
+			Assert.Equal(18, box.m_DrawcardDataEx.drawcardSchedule.drawType);
+			m_Client.WaitForTheClickThrottle();
+			m_Client.PressWhenSet(box.m_ShowHeroMenuBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd != null && GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd.m_HeroBallList.Count > 0, 10), "special pool's menu");
+			return GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd;
+		}
+
+		static int LeftInBox(DrawHeroMenuWnd menu)
+		{
+			int left = 0;
+			foreach (HeroMenuBall ball in menu.m_HeroBallList)
+				left += int.Parse(ball.m_LastTime.text.Substring(1));
+			return left;
+		}
+
+		// Job 9: the special pool, where the draw window opens: a draw takes a hero from its box, which its
+		// menu then shows one fewer, the reset button lit; the reset, asked first, puts the box back, and
+		// the menu then shows it full, the reset button grey.
+		[Fact]
+		public void SpecialPoolDrawIsTakenFromTheBoxAndTheResetPutsItBack()
+		{
+			int full = LeftInBox(OpenBoxMenu()), heroes = GData.PlayerParams.m_HeroDatas.Count;
+			try
+			{
+				PressAndConfirm(GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs[1].m_DrawCardBtn);
+				Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count == heroes + 1, 20), "drawn hero");
+				GeneralWnd<DrawCardWnd_New>.m_Self.CloseDrawAnim();
+				DrawHeroMenuWnd menu = OpenBoxMenu();
+				Assert.Equal(full - 1, LeftInBox(menu));
+				Assert.Equal(Color.white, menu.m_ResetBtnPic.color);
+
+				m_Client.PressWhenSet(menu.m_ResetBtn);
+				Assert.True(m_Client.RunUntil(() => UnityEngine.Object.FindObjectOfType<AlertYesNo>() != null, 10), "reset's question");
+				Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(1318), UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_Text.text);
+				m_Client.PressWhenSet(UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_OK);
+				// The answer refreshes the window, which leaves the pool out until it is opened again.
+				Assert.True(m_Client.RunUntil(() => !Array.Exists(GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 18), 10), "reset");
+				menu = OpenBoxMenu();
+				Assert.Equal(full, LeftInBox(menu));
+				Assert.Equal(Color.gray, menu.m_ResetBtnPic.color);
+			}
+			finally
+			{
+				if (DrawCardAnim.self != null)
+					UnityEngine.Object.DestroyImmediate(DrawCardAnim.self.gameObject);
+				GeneralWnd<DrawCardWnd_New>.m_Self.CloseDrawAnim();
+				if (GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd != null)
+					GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd.CloseWnd();
+			}
+		}
+
 		// Job 10: the shop street's point shop opens with the server's goods; buying one charges its
 		// price in points and gives the item; a point purchase goes to the store, which answers unpaid,
 		// so no points are added and nothing is sent.
