@@ -71,13 +71,13 @@ public class UISprite : UIWidget
 		set { mFillAmount = Mathf.Clamp01(value); }
 	}
 
-	// Shows the same picture as the other sprite.
+	// Shows this sprite's picture in the other sprite.
 	public void CopySprite(UISprite other)
 	{
-		mAtlas = other.mAtlas;
-		mSpriteName = other.mSpriteName;
-		atlasName = other.atlasName;
-		atlasPath = other.atlasPath;
+		other.mAtlas = mAtlas;
+		other.mSpriteName = mSpriteName;
+		other.atlasName = atlasName;
+		other.atlasPath = atlasPath;
 	}
 
 	// Drawn in gray (locked, not reached) or in its own colours.

@@ -238,6 +238,9 @@ namespace Oblefen.Tests
             MainScreen.self.OpenGuildMember();
             Assert.True(m_Client.RunUntil(() => Find<GuildMemberObj>() != null, 10), "members");
             Assert.Equal("Shopper", Find<GuildMemberObj>().m_MemberName.text);
+            // A member's row shows no join button, and refers to the window that made it.
+            Assert.False(Find<GuildMemberObj>().m_JoinBtn.activeInHierarchy);
+            Assert.Same(GeneralWnd<GuildMemberWnd>.m_Self, Find<GuildMemberObj>().m_GuildMemberWnd);
 
             MainScreen.self.OpenGuildMessage();
             GeneralWnd<GuildMessageWnd>.m_Self.m_InputStr.text = "hello guild";
@@ -441,7 +444,11 @@ namespace Oblefen.Tests
             int money = Player().Money;
             // With no quest chosen the claim is disabled.
             Assert.False(MainScreen.self.m_QuestWndList.m_QuestWnd.m_GetRewardBtn.isEnabled);
-            PressLater(Find<QuestObj>("00-CanComplete2").m_Base.m_ClickQuestBtn);
+            QuestObj row = Find<QuestObj>("00-CanComplete2");
+            PressLater(row.m_Base.m_ClickQuestBtn);
+            // Its tip shows the row's reward pictures, and the row keeps them.
+            Assert.True(m_Client.RunUntil(() => MainScreen.self.m_QuestWndList.m_QuestWnd.m_QuestTipRewardPic[0].spriteName == "ExpIcon2", 10), "tip's reward picture");
+            Assert.Equal("ExpIcon2", row.m_Base.m_RewardItemPics[0].spriteName);
             PressLater(MainScreen.self.m_QuestWndList.m_QuestWnd.m_GetRewardBtn.gameObject);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nAchievement == 1, 10), "achievement point");
             Assert.Equal(money + 200, GData.PlayerParams.m_SelfData.nMoney);

@@ -403,6 +403,8 @@ namespace Oblefen.Tests
 			write.m_Title.text = "a note to myself";
 			write.m_Content.text = "a mail";
 			int money = ServerPlayer().Money;
+			// The send prompt's parts show only with it.
+			Assert.False(write.m_SendCancel.activeInHierarchy || write.m_WarningMsg1.gameObject.activeInHierarchy);
 			m_Client.Press(write.m_Send);
 			m_Client.PressWhenSet(write.m_SendConfirm);
 			// The 100 that the window states the mail costs.
