@@ -607,6 +607,9 @@ namespace Oblefen.Tests
 			// The report then offers to befriend the helper's player; declined, the battle closes.
 			Assert.True(m_Client.TapTheReportUntil(battle, () => GeneralWnd<AlertYesNo>.m_Self != null, 90), "befriending offered");
 			Assert.Equal(string.Format(TELRELIN.GameData._STRINGDATA_.GetString(5012), stranger.Name), GeneralWnd<AlertYesNo>.m_Self.m_Text.text);
+			// Its card of the player hides the status and the bond with it.
+			InviteFriendObj card = GeneralWnd<AlertYesNo>.m_Self.GetComponentInChildren<InviteFriendObj>();
+			Assert.False(card.m_FriendOrNot.gameObject.activeInHierarchy || card.m_FP.gameObject.activeInHierarchy);
 			m_Client.PressWhenSet(GeneralWnd<AlertYesNo>.m_Self.m_Cancel);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd == null, 10), "battle closed");
 			m_Client.OpenMainWnd();
