@@ -933,14 +933,21 @@ namespace GameServerStandIn
 			}
 		}
 
+		// How many heroes the player has taken from its box.
+		static int BoxTaken(Player player)
+		{
+			int taken = 0;
+			foreach (int count in BoxDrawn(player).Values)
+				taken += count;
+			return taken;
+		}
+
 		// How many heroes are left in the player's box.
 		static int BoxLeft(Pool pool, Player player)
 		{
-			int left = 0;
+			int left = -BoxTaken(player);
 			foreach (int count in pool.Counts)
 				left += count;
-			foreach (int count in BoxDrawn(player).Values)
-				left -= count;
 			return left;
 		}
 
@@ -948,9 +955,7 @@ namespace GameServerStandIn
 		static uint FromBox(Pool pool, Player player)
 		{
 			Dictionary<uint, int> drawn = BoxDrawn(player);
-			int taken = 0;
-			foreach (int count in drawn.Values)
-				taken += count;
+			int taken = BoxTaken(player);
 			for (int k = 0; ; k++)
 			{
 				int i = (taken + k) % pool.Heroes.Length, had;
