@@ -359,6 +359,8 @@ namespace Oblefen.Tests
 				GeneralWnd<DrawCardWnd_New>.m_Self.CloseDrawAnim();
 				if (GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd != null)
 					GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd.CloseWnd();
+				// Back on the main window, so that the next draw test opens the draw window anew.
+				m_Client.OpenMainWnd();
 			}
 		}
 
@@ -518,6 +520,8 @@ namespace Oblefen.Tests
 				if (DrawCardAnim.self != null)
 					UnityEngine.Object.DestroyImmediate(DrawCardAnim.self.gameObject);
 				GeneralWnd<DrawCardWnd_New>.m_Self.CloseDrawAnim();
+				// Back on the main window: the window opened before the free draw was taken shows the hero pool alone.
+				m_Client.OpenMainWnd();
 			}
 		}
 
