@@ -381,6 +381,8 @@ namespace Oblefen.Tests
             Func<GuildListObj> heirs = () => Listed(row => row.m_LabelLeaderName.text.EndsWith(":Heir"));
             Assert.True(m_Client.RunUntil(() => heirs() != null, 10), "the heir's guild listed");
             Assert.StartsWith("1/", heirs().m_LabelMemberNum.text);
+            // The row holds its own parts, not a copy of the list window (its search box).
+            Assert.DoesNotContain(heirs().GetComponentsInChildren<UIInput>(true), input => input.name == "m_InputStr");
             // The new leader disbands it, and its name is free for the next guild made.
             GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), heir, m_Client.Server.Players);
         }
