@@ -335,9 +335,14 @@ namespace Oblefen.Tests
             MainScreen.self.OpenRankingBoardWnd(3, string.Empty);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<RankingBoardWnd>.m_Self != null && GeneralWnd<RankingBoardWnd>.m_Self.m_RankingBoardTypeWnd.activeSelf, 10), "ranking board");
             RankingBoardWnd wnd = GeneralWnd<RankingBoardWnd>.m_Self;
+            // The PvP board's list opened first: its rows are not shown on the guild board.
+            PressLater(wnd.m_OpenPVPRanking);
+            Assert.True(m_Client.RunUntil(() => wnd.GetComponentsInChildren<RankingPVPObj>().Length >= 2, 10), "PvP rows");
+            PressLater(MainScreen.self.m_BackKeys.m_BackBtn.gameObject);
             PressLater(wnd.m_TypeChangeBtn);
             PressLater(wnd.m_SortByGuild);
             Assert.True(m_Client.RunUntil(() => wnd.GetComponentsInChildren<GuildRankObj>().Length >= 2, 10), "guild rows");
+            Assert.Empty(wnd.GetComponentsInChildren<RankingPVPObj>());
             GuildRankObj[] rows = wnd.GetComponentsInChildren<GuildRankObj>().OrderBy(r => int.Parse(r.m_RankingLabel.text)).ToArray();
             Assert.Equal(new[] { "Falcons", "1", "10" }, new[] { rows[0].m_LabelName.text, rows[0].m_RankingLabel.text, rows[0].m_RankPoint.text });
             GuildRankObj mine = rows.First(r => r.m_LabelName.text == GData.PlayerParams.m_GuildInfo.pName);
