@@ -18,7 +18,8 @@
 // "child.on: field" puts the child's component on that field's object (the child a GameObject: that object), and a line
 // "adds: Name ..." (or "child.adds: ...") the components that the object carries besides its class,
 // and its line "self: field ..." the fields whose component sits on the object itself, and its line
-// "hidden: field ..." the fields hidden from the Inspector that the prefab still holds, and a line
+// "hidden: field ..." the fields hidden from the Inspector that the prefab still holds, its line
+// "off: field ..." the fields whose object it keeps switched off (built in Unity 3.5's way), and a line
 // "child.calls: Method" the message that the child's component (an NGUI tween) sends the object
 // when it is done (its eventReceiver and callWhenFinished), or that its button (a UIButtonMessage
 // it adds) sends the object when pressed, a line "child.text: words" the text of the child's label;
@@ -200,6 +201,9 @@ namespace UnityEngine
 				if (owner != null) { f.SetValue(component, owner); continue; }
 				object made = Child(component, f.Name, ft, depth, path, ref count, Nested(arrays, f.Name));
 				if (made != null) f.SetValue(component, made);
+				// Fields whose object the prefab keeps switched off, as one built in Unity 3.5's way, for NGUITools.SetActive to show: "off: field ...".
+				if (made != null && arrays != null && arrays.TryGetValue("off", out names) && Array.IndexOf(names, f.Name) >= 0)
+					(made is GameObject ? (GameObject)made : ((Component)made).gameObject).SetActive(false);
 				// Fields whose object sits in a frame of its own, which the code shows and hides: "framed: field ...".
 				if (made != null && arrays != null && arrays.TryGetValue("framed", out names) && Array.IndexOf(names, f.Name) >= 0)
 				{

@@ -508,6 +508,8 @@ namespace Oblefen.Tests
 
             PressLater(GeneralWnd<PvEWnd>.m_Self.m_EmploymentBtn);
             Assert.True(m_Client.RunUntil(() => Find<PvEGuildObj>() != null && Find<PvEGuildObj>().m_Commission.text != string.Empty, 10), "guild members");
+            // The row shows the ball that it fills with the member's main hero (its face), and no blank one.
+            Assert.NotEmpty(Assert.Single(Find<PvEGuildObj>().GetComponentsInChildren<HeroBall>()).m_Face.spriteName);
             int fee = int.Parse(Find<PvEGuildObj>().m_Commission.text);
             PressLater(Find<PvEGuildObj>().m_InviteBtn);
             PressLater(Find<AlertYesNo>().m_OK);

@@ -582,6 +582,8 @@ namespace Oblefen.Tests
 		{
 			FriendObj row = null;
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.TryGetValue(other.LoginID, out row) && row.enabled, 10), "row of " + other.Name);
+			// The row shows the ball that it fills with the friend's leader (its face), and no blank one.
+			Assert.NotEmpty(Assert.Single(row.GetComponentsInChildren<HeroBall>()).m_Face.spriteName);
 			m_Client.Press(row.m_Btn);
 		}
 
