@@ -756,7 +756,8 @@ namespace GameServerStandIn
 				case ProtocolID.C2M_GetPointCollectionDef:
 					{
 						// Three defenders, as the client shows them: the other players with a party, met
-						// again in turn when fewer (the player's own party when there is none).
+						// again in turn when fewer (the player's own party when there is none), each with its
+						// player's level in iRank, which the row reads after "Lv.".
 						C2M_GetPointCollectionDef req = (C2M_GetPointCollectionDef)request;
 						M2C_GetPointCollectionDef reply = new M2C_GetPointCollectionDef();
 						EventPlay play = Play(player);
@@ -769,7 +770,7 @@ namespace GameServerStandIn
 						{
 							Player other = others[defenders.Count % others.Count];
 							DB_HERO_DATA[] team = PartyTeam(other);
-							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = defenders.Count + 1, iStrength = Strength(team, TechIDs(s_Guilds.Find(g => g.Members.Contains(other.LoginID)), other)),
+							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = other.Level, iStrength = Strength(team, TechIDs(s_Guilds.Find(g => g.Members.Contains(other.LoginID)), other)),
 								cHeroData_UF = team[0], cHeroData_UB = team[1], cHeroData_DF = team[2], cHeroData_DB = team[3] });
 						}
 						play.Defenders = defenders.ConvertAll(d => d.lAID).ToArray();

@@ -905,11 +905,11 @@ namespace Oblefen.Tests
             TakeRankReward(new C2M_GetHitWallData(), () => GeneralWnd<HitWallWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<HitWallWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 1014);
         }
 
-        // Job 16: the point collection's window shows three defenders for the four places that its
-        // party window fills, however few the other players (here none: the player's own party); the
-        // first, fought and beaten, gives the reward its panel showed, and twice the points reach the
-        // rally's first target (point_collection.xml) and take its reward; the fight over, the place
-        // takes its own.
+        // Job 16: the point collection's window shows three defenders, each with its player's level,
+        // for the four places that its party window fills, however few the other players (here none:
+        // the player's own party); the first, fought and beaten, gives the reward its panel showed, and
+        // twice the points reach the rally's first target (point_collection.xml) and take its reward;
+        // the fight over, the place takes its own.
         [Fact]
         public void PointCollectionShowsThreeDefenders()
         {
@@ -928,6 +928,8 @@ namespace Oblefen.Tests
                 PointCollectionWnd rally = GeneralWnd<PointCollectionWnd>.m_Self;
                 PressLater(rally.m_GetDefBtn);
                 Assert.True(m_Client.RunUntil(() => rally.m_DefNameLabel[2].text == "Shopper" && rally.m_DefPointLabel[0].text != string.Empty, 10), "defenders");
+                for (int j = 0; j < 3; j++)
+                    Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(172) + m_Client.Server.Players.FindByName(rally.m_DefNameLabel[j].text).Level, rally.m_DefRankLabel[j].text);
                 string shown = rally.m_DefPointLabel[0].text;
                 PressLater(rally.m_DefBtn[0]);
                 PressLater(rally.m_StartBattleBtn);
