@@ -1253,7 +1253,7 @@ namespace GameServerStandIn
 			return member;
 		}
 
-		static DB_HERO_DATA MainHero(Player player)
+		public static DB_HERO_DATA MainHero(Player player)
 		{
 			return player.Heroes.Find(h => h.IsMainHero()) ?? new DB_HERO_DATA();
 		}

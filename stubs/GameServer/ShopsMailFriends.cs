@@ -226,6 +226,9 @@ namespace GameServerStandIn
 					msg.content = req.content ?? string.Empty;
 					msg.playerID = player.LoginID;
 					msg.playerName = player.Name;
+					// The writer's face: its leader hero's picture (the hero group that the row shows).
+					_HERODATA_ leader = _HERODATA_.GetData(GuildsAndEvents.MainHero(player).uXID);
+					msg.pic = leader != null ? leader.uPicid : 0;
 					msg.logTime = DateTime.Now.Ticks;
 					lock (s_Boards)
 					{

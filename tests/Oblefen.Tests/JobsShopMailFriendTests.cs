@@ -526,7 +526,7 @@ namespace Oblefen.Tests
 		}
 
 		// Job 12: the hero's message board opens with the server's messages; a posted message comes
-		// back from the server and is listed.
+		// back from the server and is listed with its writer's face, the leader hero's picture.
 		[Fact]
 		public void MessageBoardListsAPostedMessage()
 		{
@@ -538,6 +538,9 @@ namespace Oblefen.Tests
 			m_Client.Press(GeneralWnd<MsgBoardWnd>.m_Self.m_InputBtn);
 
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Count == 1, 10), "posted message");
+			DB_HERO_DATA leader = GData.PlayerParams.GetMainHero();
+			foreach (MsgBoardObj row in GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Values)
+				Assert.Equal(TELRELIN.GameData._HERODATA_.GetData(leader.uXID).uPicid.ToString(), row.m_HeroFace.spriteName);
 		}
 
 		// Job 12: another player's invitation reaches the started client on its own; accepted in the
