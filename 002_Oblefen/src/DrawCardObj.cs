@@ -746,7 +746,8 @@ public class DrawCardObj : GeneralWnd<DrawCardObj>
         else
         {
             string type = string.Empty;
-            if (CalculationsData.WhatToDraw(m_DrawcardDataEx.drawcardSchedule.drawType) == 1)
+            if (CalculationsData.WhatToDraw(m_DrawcardDataEx.drawcardSchedule.drawType) == 1 ||
+                    CalculationsData.WhatToDraw(m_DrawcardDataEx.drawcardSchedule.drawType) == 3)
                 type = _STRINGDATA_.GetString(2002);
             else if (CalculationsData.WhatToDraw(m_DrawcardDataEx.drawcardSchedule.drawType) == 2)
                 type = _STRINGDATA_.GetString(2026);

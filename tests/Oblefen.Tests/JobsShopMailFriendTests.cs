@@ -241,12 +241,14 @@ namespace Oblefen.Tests
 				UnityEngine.Object.DestroyImmediate(note.gameObject);
 		}
 
-		// A press, and the yes of the confirmation it asks.
-		void PressAndConfirm(GameObject button)
+		// A press, and the yes of the confirmation it asks; the question it read.
+		string PressAndConfirm(GameObject button)
 		{
 			m_Client.PressWhenSet(button);
 			Assert.True(m_Client.RunUntil(() => UnityEngine.Object.FindObjectOfType<AlertYesNo>() != null, 10), "confirmation");
+			string question = UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_Text.text;
 			m_Client.PressWhenSet(UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_OK);
+			return question;
 		}
 
 		DrawCardWnd_New OpenDrawWindow()
@@ -326,16 +328,18 @@ namespace Oblefen.Tests
 			return left;
 		}
 
-		// Job 9: the special pool, where the draw window opens: a draw takes a hero from its box, which its
-		// menu then shows one fewer, the reset button lit; the reset, asked first, puts the box back, and
-		// the menu then shows it full, the reset button grey.
+		// Job 9: the special pool, where the draw window opens: a draw, asked for with its price, takes a
+		// hero from its box, which its menu then shows one fewer, the reset button lit; the reset, asked
+		// first, puts the box back, and the menu then shows it full, the reset button grey.
 		[Fact]
 		public void SpecialPoolDrawIsTakenFromTheBoxAndTheResetPutsItBack()
 		{
 			int full = LeftInBox(OpenBoxMenu()), heroes = GData.PlayerParams.m_HeroDatas.Count;
 			try
 			{
-				PressAndConfirm(GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs[1].m_DrawCardBtn);
+				DrawCardObj box = GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs[1];
+				// The box's heroes are drawn as the hero pool's are (2002).
+				Assert.Equal(string.Format(TELRELIN.GameData._STRINGDATA_.GetString(2001), box.m_DrawPrice.text, TELRELIN.GameData._STRINGDATA_.GetString(102), TELRELIN.GameData._STRINGDATA_.GetString(2002)), PressAndConfirm(box.m_DrawCardBtn));
 				Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count == heroes + 1, 20), "drawn hero");
 				GeneralWnd<DrawCardWnd_New>.m_Self.CloseDrawAnim();
 				DrawHeroMenuWnd menu = OpenBoxMenu();
