@@ -201,13 +201,13 @@ namespace UnityEngine
 				if (owner != null) { f.SetValue(component, owner); continue; }
 				object made = Child(component, f.Name, ft, depth, path, ref count, Nested(arrays, f.Name));
 				if (made != null) f.SetValue(component, made);
+				Transform t = made == null ? null : made is GameObject ? ((GameObject)made).transform : ((Component)made).transform;
 				// Fields whose object the prefab keeps switched off, as one built in Unity 3.5's way, for NGUITools.SetActive to show: "off: field ...".
-				if (made != null && arrays != null && arrays.TryGetValue("off", out names) && Array.IndexOf(names, f.Name) >= 0)
-					(made is GameObject ? (GameObject)made : ((Component)made).gameObject).SetActive(false);
+				if (t != null && arrays != null && arrays.TryGetValue("off", out names) && Array.IndexOf(names, f.Name) >= 0)
+					t.gameObject.SetActive(false);
 				// Fields whose object sits in a frame of its own, which the code shows and hides: "framed: field ...".
-				if (made != null && arrays != null && arrays.TryGetValue("framed", out names) && Array.IndexOf(names, f.Name) >= 0)
+				if (t != null && arrays != null && arrays.TryGetValue("framed", out names) && Array.IndexOf(names, f.Name) >= 0)
 				{
-					Transform t = made is GameObject ? ((GameObject)made).transform : ((Component)made).transform;
 					GameObject frame = new GameObject(f.Name + "Frame", true);
 					Adds(frame, Nested(arrays, f.Name + "Frame"));
 					component.transform.m_Children.Remove(t);
