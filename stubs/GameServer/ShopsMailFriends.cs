@@ -725,8 +725,8 @@ namespace GameServerStandIn
 
 		// What the server sends on its own after a reply: once the main screen is up (its first
 		// request, which every player's main screen sends), the player's shop flags (its random shop
-		// closed: no close time yet); after a draw or a purchase, the player's money and points; after
-		// the main window's data, the friend list.
+		// closed: no close time yet); after a draw or a purchase, the player's money and points, and
+		// after a draw from a special pool its box; after the main window's data, the friend list.
 		public static IEnumerable<ProtocolBase> After(ProtocolBase request, Player player)
 		{
 			if (player == null)
@@ -736,6 +736,9 @@ namespace GameServerStandIn
 				yield return HeroesAndStages.AccResData(player);
 				yield return HeroesAndStages.PointsData(player);
 			}
+			Pool box = request.ID == ProtocolID.C2M_DrawCardNew ? Array.Find(s_Pools, p => p.DrawType == ((C2M_DrawCardNew)request).cType && p.Counts != null) : null;
+			if (box != null)
+				yield return new M2C_ReloadSpDrawData { dbSpDrawcardData = BoxData(box, player) };
 			// The client keeps no friend list of the main window's data: its list is sent after it.
 			if (request.ID == ProtocolID.C2M_LoadMainWndData)
 				yield return new M2C_GetFriendDatas { friendDatas = FriendDatas(player) };

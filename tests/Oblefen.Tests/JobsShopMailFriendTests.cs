@@ -329,20 +329,25 @@ namespace Oblefen.Tests
 		}
 
 		// Job 9: the special pool, where the draw window opens: a draw, asked for with its price, takes a
-		// hero from its box, which its menu then shows one fewer, the reset button lit; the reset, asked
-		// first, puts the box back, and the menu then shows it full, the reset button grey.
+		// hero from its box, which its menu, opened from the same window, then shows one fewer, the reset
+		// button lit; the reset, asked first, puts the box back, and the open menu then shows it full, the
+		// reset button grey, over the pool with both its buttons.
 		[Fact]
 		public void SpecialPoolDrawIsTakenFromTheBoxAndTheResetPutsItBack()
 		{
 			int full = LeftInBox(OpenBoxMenu()), heroes = GData.PlayerParams.m_HeroDatas.Count;
 			try
 			{
+				m_Client.Press(MainScreen.self.m_BackKeys.m_BackBtn.gameObject);
 				DrawCardObj box = GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs[1];
 				// The box's heroes are drawn as the hero pool's are (2002).
 				Assert.Equal(string.Format(TELRELIN.GameData._STRINGDATA_.GetString(2001), box.m_DrawPrice.text, TELRELIN.GameData._STRINGDATA_.GetString(102), TELRELIN.GameData._STRINGDATA_.GetString(2002)), PressAndConfirm(box.m_DrawCardBtn));
 				Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas.Count == heroes + 1, 20), "drawn hero");
 				GeneralWnd<DrawCardWnd_New>.m_Self.CloseDrawAnim();
-				DrawHeroMenuWnd menu = OpenBoxMenu();
+				m_Client.WaitForTheClickThrottle();
+				m_Client.PressWhenSet(box.m_ShowHeroMenuBtn);
+				Assert.True(m_Client.RunUntil(() => GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd != null && GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd.m_HeroBallList.Count > 0, 10), "special pool's menu");
+				DrawHeroMenuWnd menu = GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd;
 				Assert.Equal(full - 1, LeftInBox(menu));
 				Assert.Equal(Color.white, menu.m_ResetBtnPic.color);
 
@@ -350,11 +355,10 @@ namespace Oblefen.Tests
 				Assert.True(m_Client.RunUntil(() => UnityEngine.Object.FindObjectOfType<AlertYesNo>() != null, 10), "reset's question");
 				Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(1318), UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_Text.text);
 				m_Client.PressWhenSet(UnityEngine.Object.FindObjectOfType<AlertYesNo>().m_OK);
-				// The answer refreshes the window, which leaves the pool out until it is opened again.
-				Assert.True(m_Client.RunUntil(() => !Array.Exists(GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawCardObjs, o => o.m_DrawcardDataEx.drawcardSchedule.drawType == 18), 10), "reset");
-				menu = OpenBoxMenu();
-				Assert.Equal(full, LeftInBox(menu));
-				Assert.Equal(Color.gray, menu.m_ResetBtnPic.color);
+				Assert.True(m_Client.RunUntil(() => GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd != null && LeftInBox(GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd) == full, 10), "reset");
+				Assert.Equal(Color.gray, GeneralWnd<DrawCardWnd_New>.m_Self.m_DrawHeroMenuWnd.m_ResetBtnPic.color);
+				Assert.Equal(18, box.m_DrawcardDataEx.drawcardSchedule.drawType);
+				Assert.True(box.m_DrawCardBtn.activeSelf && box.m_DrawCardTenBtn.activeSelf);
 			}
 			finally
 			{

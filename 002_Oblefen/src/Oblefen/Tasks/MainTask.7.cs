@@ -362,17 +362,33 @@ namespace Oblefen.Tasks
 
 		public void M2C_ReloadSpDrawData(M2C_ReloadSpDrawData recv)
 		{
-			if (GeneralWnd<DrawCardWnd_New>.m_Self != null)
-			{
-				GeneralWnd<DrawCardWnd_New>.m_Self.RefreshData();
-			}
+			ShowSpDrawData(recv.dbSpDrawcardData);
 		}
 
 		public void M2C_ResetDrawPool(M2C_ResetDrawPool recv)
 		{
-			if (GeneralWnd<DrawCardWnd_New>.m_Self != null)
+			ShowSpDrawData(recv.dbSpDrawcardData);
+		}
+
+		// A special pool's new box (after a draw from it, or its reset) is kept on the pool, whose slots
+		// show it again; its open menu is made anew on it, as the menu button makes it.
+		private static void ShowSpDrawData(DB_SPDRAW_CARD_DATA box)
+		{
+			DrawCardWnd_New wnd = GeneralWnd<DrawCardWnd_New>.m_Self;
+			if (wnd == null)
+				return;
+			foreach (DrawCardObj slot in wnd.m_DrawCardObjs)
+				if (slot.m_DrawcardDataEx.drawcardSchedule.id == box.scheduleID)
+				{
+					slot.m_DrawcardDataEx.dbSpDrawcardData = box;
+					slot.SetData(slot.m_DrawcardDataEx);
+				}
+			DRAWCARD_DATA_EX pool = wnd.m_DrawCardObjs[1].m_DrawcardDataEx;
+			if (wnd.m_DrawHeroMenuWnd != null && pool.drawcardSchedule.id == box.scheduleID)
 			{
-				GeneralWnd<DrawCardWnd_New>.m_Self.RefreshData();
+				MainScreen.self.m_BackKeys.PlayBackFunc();
+				wnd.CreateDrawHeroMenuWnd(pool.drawcardSchedule.currency);
+				wnd.m_DrawHeroMenuWnd.CreateHeroBallNew(pool.getHeroList, pool.drawcardSchedule.currency, box, pool.drawcardLog);
 			}
 		}
 		#endregion
