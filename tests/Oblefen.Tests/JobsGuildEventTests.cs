@@ -401,6 +401,7 @@ namespace Oblefen.Tests
             GData.PlayerParams.m_GuildInfo.flag |= GuildInfo.FLAG_MERGE_RENAME;
             MainScreen.self.OpenGuildWnd();
             Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildWnd_Ver2>.m_Self != null && GeneralWnd<GuildWnd_Ver2>.m_Self.m_Rename.activeSelf, 10), "rename button");
+            Assert.True(GeneralWnd<GuildWnd_Ver2>.m_Self.m_InputRenameWnd == null, "no name window before the press");
             PressLater(GeneralWnd<GuildWnd_Ver2>.m_Self.m_Rename);
             InputWnd input = GeneralWnd<GuildWnd_Ver2>.m_Self.m_InputRenameWnd;
             Assert.True(input != null, "name window");
