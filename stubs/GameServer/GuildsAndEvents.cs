@@ -113,9 +113,9 @@ namespace GameServerStandIn
 					{
 						C2M_CreateGuild req = (C2M_CreateGuild)request;
 						M2C_CreateGuild reply = (M2C_CreateGuild)Replies.Create(typeof(M2C_CreateGuild), player);
-						// 3 is the client's success; any other result it shows as a refusal.
+						// 3 is the client's success; its refusals: 1 already in a guild, 4 a taken name, 0 any other.
 						if (mine != null || string.IsNullOrEmpty(req.pName) || s_Guilds.Exists(g => g.Name == req.pName))
-							reply.aResult = 1;
+							reply.aResult = (byte)(mine != null ? 1 : string.IsNullOrEmpty(req.pName) ? 0 : 4);
 						else
 						{
 							mine = new Guild { Gid = players.NextID(), Name = req.pName, Leader = player.LoginID };
@@ -137,14 +137,15 @@ namespace GameServerStandIn
 				case ProtocolID.C2M_GuildAsk:
 					{
 						// A guild that takes all comers takes the player at once (6); the others
-						// keep the asker for the leader to answer (0).
+						// keep the asker for the leader to answer (0). The client's refusals: 1 already in a guild,
+						// 2 asked already, 3 full, 4 not taking askers (a guild that is gone).
 						C2M_GuildAsk req = (C2M_GuildAsk)request;
 						Guild asked = s_Guilds.Find(g => g.Gid == req.lGid);
 						M2C_GuildAsk reply = new M2C_GuildAsk();
 						if (mine != null || asked == null || asked.Askers.Contains(player.LoginID))
-							reply.aResult = (byte)(mine != null ? 2 : asked == null ? 3 : 4);
+							reply.aResult = (byte)(mine != null ? 1 : asked == null ? 4 : 2);
 						else if (asked.Members.Count >= PAGE_SIZE)
-							reply.aResult = 5;
+							reply.aResult = 3;
 						else
 						{
 							if (asked.AutoJoin)

@@ -388,13 +388,19 @@ namespace Oblefen.Tests
             Assert.StartsWith("1/", heirs().m_LabelMemberNum.text);
             // The row holds its own parts, not a copy of the list window (its search box).
             Assert.DoesNotContain(heirs().GetComponentsInChildren<UIInput>(true), input => input.name == "m_InputStr");
-            // Applied to from its popup, the popup closes (its buttons take no press).
+            // Applied to from its popup, the popup closes (its buttons take no press); applied to
+            // again, the refusal reads as a second application.
             PressLater(heirs().m_ApplyBtn.gameObject);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildDetailWnd>.m_Self != null && GeneralWnd<GuildDetailWnd>.m_Self.m_GuildYesBtn.activeInHierarchy, 10), "guild popup");
             PressLater(GeneralWnd<GuildDetailWnd>.m_Self.m_GuildYesBtn);
             Assert.True(m_Client.Answered(), "applied");
             Assert.False(GeneralWnd<GuildDetailWnd>.m_Self.m_GuildYesBtn.activeInHierarchy);
             Assert.False(GeneralWnd<GuildDetailWnd>.m_Self.m_GuildNoBtn.activeInHierarchy);
+            UnityEngine.Object.DestroyImmediate(Find<AlertWnd>().gameObject);
+            PressLater(heirs().m_ApplyBtn.gameObject);
+            PressLater(GeneralWnd<GuildDetailWnd>.m_Self.m_GuildYesBtn);
+            Assert.True(m_Client.Answered(), "applied again");
+            Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(5424), Find<AlertWnd>().m_Text.text);
             // The new leader disbands it, and its name is free for the next guild made.
             GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), heir, m_Client.Server.Players);
         }
