@@ -61,7 +61,7 @@ namespace GameServerStandIn
 					reply.accResData = AccResData(player);
 					player.StageHelper = req.FriendInviteID;
 					Player helper = players != null ? players.Find(req.FriendInviteID) : null;
-					DB_HERO_DATA support = req.bCooperationHero ? CooperationHero(player, req.uMapID) : helper != null && helper != player ? helper.Heroes[0] : null;
+					DB_HERO_DATA support = req.bCooperationHero ? CooperationHero(player, req.uMapID) : helper != null && helper != player ? GuildsAndEvents.MainHero(helper) : null;
 					if (req.bCooperationHero && support != null)
 						GameServer.Log("map", player.Name + " takes stage " + req.uMapID + "'s support hero " + support.uXID + " at Lv." + support.nLevel);
 					reply.RightHeros = PartyHeroes(player, req.lPartyMembers != null && req.lPartyMembers.Length > 0 ? req.lPartyMembers : null, req.cPartyNum, support);
@@ -441,7 +441,7 @@ namespace GameServerStandIn
 
 		// The heroes of the party of that number (or of the given members, in the party's order) at their
 		// places; the first place the client marks -1 is the helper's: the stage's support hero, or another
-		// player's first hero as its row offered it (before the arena's guide the client marks a second place
+		// player's leader as its row offered it (before the arena's guide the client marks a second place
 		// too, PartyObj.SetData).
 		static CHeroData[] PartyHeroes(Player player, long[] members, byte partyNum = 0, DB_HERO_DATA helper = null)
 		{

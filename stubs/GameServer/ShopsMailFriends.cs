@@ -1054,7 +1054,7 @@ namespace GameServerStandIn
 		}
 
 		// The player's friend list as the client takes it: each other player with its state, name,
-		// level and first hero.
+		// level and leader.
 		public static CLIENT_FRIEND_DATA[] FriendDatas(Player player)
 		{
 			List<CLIENT_FRIEND_DATA> list = new List<CLIENT_FRIEND_DATA>();
@@ -1076,8 +1076,7 @@ namespace GameServerStandIn
 			data.pMsg = other.Message;
 			data.nFriendLevel = other.Level;
 			data.lLastLoginTime = other.LoginTime;
-			if (other.Heroes.Count > 0)
-				data.friendDbHeroData = other.Heroes[0];
+			data.friendDbHeroData = GuildsAndEvents.MainHero(other);
 			return data;
 		}
 

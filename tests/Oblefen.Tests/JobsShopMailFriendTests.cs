@@ -655,15 +655,23 @@ namespace Oblefen.Tests
 		public void OtherPlayersAreOfferedInTheSearchAndAsHelpers()
 		{
 			GameServerStandIn.Player stranger = m_Client.OtherPlayer("jobs-stranger", "Stranger");
+			// Its leader is a hero other than its first (Belis), which its rows show.
+			DB_HERO_DATA leader = new DB_HERO_DATA { lUniqID = m_Client.Server.Players.NextID(), lAccID = stranger.LoginID, uXID = 1002, nLevel = 1, uFlag = DB_HERO_DATA.FLAG_MAIN_HERO };
+			GameServerStandIn.HeroesAndStages.DefaultGear(leader);
+			stranger.Heroes[0].uFlag &= ~DB_HERO_DATA.FLAG_MAIN_HERO;
+			stranger.Heroes.Add(leader);
+			string leaderFace = TELRELIN.GameData._HERODATA_.GetData(leader.uXID).uPicid.ToString();
 			MainScreen.self.OpenFindFriendWnd(FriendWnd.WndType.FRIEND_MENU);
 			m_Client.PressWhenSet(MainScreen.self.m_FriendWnd.m_SearchFriendBtn);
 			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_FriendWnd.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a candidate");
+			Assert.Equal(leaderFace, MainScreen.self.m_FriendWnd.m_FriendObjList[stranger.LoginID].m_HeroBall.m_Face.spriteName);
 
-			// Taken as the helper of a stage (Windy Hills 1), its hero (raised to level 30) fights in it and the
+			// Taken as the helper of a stage (Windy Hills 1), its leader (raised to level 30) fights in it and the
 			// win gives the link points its row offers: the report shows them and the player has them.
-			stranger.Heroes[0].nLevel = 30;
+			leader.nLevel = 30;
 			MainScreen.self.OpenInviteFriendBattleWnd(101);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList.ContainsKey(stranger.LoginID), 10), "a helper");
+			Assert.Equal(leaderFace, GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList[stranger.LoginID].m_HeroBall.m_Face.spriteName);
 			int link = GData.PlayerParams.m_SelfData.nLink, offered = int.Parse(GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList[stranger.LoginID].m_FP.text);
 			m_Client.Press(GeneralWnd<InviteFriendBattleWnd>.m_Self.m_FriendObjList[stranger.LoginID].m_InviteBtn);
 			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null, 10), "party");
