@@ -4,6 +4,7 @@
 // the setting pack's tables; and what it sends a player on its own for what another player did.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using TELRELIN.GameData;
@@ -86,6 +87,8 @@ namespace GameServerStandIn
 		// The message board's messages by board type.
 		static Dictionary<long, List<DB_MSG_DATA>> s_Boards { get { return PlayerStore.Kept("ShopsMailFriends.Boards", () => new Dictionary<long, List<DB_MSG_DATA>>()); } }
 		static ref int s_NextMsgID { get { return ref PlayerStore.Kept("ShopsMailFriends.NextMsgID", () => new Held<int> { Value = 1 }).Value; } }
+		// The messages each player liked (by msgID): a like counts once, and the board's likeList shows them liked.
+		static Dictionary<Player, HashSet<int>> s_Liked { get { return PlayerStore.Kept("ShopsMailFriends.Liked", () => new Dictionary<Player, HashSet<int>>()); } }
 		// Each player's received mail, and the money a mail costs its sender, as the
 		// client's mail window states it. A new player finds two mails from the game (cType 1) with
 		// money, points and an item attached.
@@ -243,7 +246,7 @@ namespace GameServerStandIn
 					lock (s_Boards)
 					{
 						DB_MSG_DATA msg = Messages(req.type).Find(m => m.msgID == req.msgID);
-						if (msg != null)
+						if (msg != null && Liked(player).Add(msg.msgID))
 							msg.likes++;
 					}
 					return Board(req.type, player);
@@ -1124,8 +1127,19 @@ namespace GameServerStandIn
 		{
 			M2C_UpdateMsgDatas reply = (M2C_UpdateMsgDatas)Replies.Create(typeof(M2C_UpdateMsgDatas), player);
 			lock (s_Boards)
+			{
 				reply.msgDatas = Messages(type).ToArray();
+				reply.likeList.msgIDs = Liked(player).ToArray();
+			}
 			return reply;
+		}
+
+		static HashSet<int> Liked(Player player)
+		{
+			HashSet<int> liked;
+			if (!s_Liked.TryGetValue(player, out liked))
+				s_Liked[player] = liked = new HashSet<int>();
+			return liked;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -545,6 +546,16 @@ namespace Oblefen.Tests
 			DB_HERO_DATA leader = GData.PlayerParams.GetMainHero();
 			foreach (MsgBoardObj row in GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Values)
 				Assert.Equal(TELRELIN.GameData._HERODATA_.GetData(leader.uXID).uPicid.ToString(), row.m_HeroFace.spriteName);
+
+			// Liked, the row comes back liked with one like; liked again, it still counts one.
+			MsgBoardObj posted = GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Values.Single();
+			m_Client.PressWhenSet(posted.m_LikeBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Values.Single() != posted, 10), "liked");
+			MsgBoardObj liked = GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Values.Single();
+			Assert.Equal("MsgBoard_Liked", liked.m_LikePic.spriteName);
+			m_Client.PressWhenSet(liked.m_LikeBtn);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Values.Single() != liked, 10), "liked again");
+			Assert.Equal("1", GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Values.Single().m_LabelLike.text);
 		}
 
 		// Job 12: another player's invitation reaches the started client on its own; accepted in the
