@@ -926,7 +926,7 @@ namespace GameServerStandIn
 						signed.uMainHeroID = MainHero(player).uXID;
 						signed.sNameString = player.Name;
 						signed.sLevelString = player.Level.ToString();
-						signed.nTeamPower = Array.FindAll(team, h => h.lUniqID != 0).Length;
+						signed.nTeamPower = Strength(team, TechIDs(s_Guilds.Find(g => g.Members.Contains(player.LoginID)), player));
 						if (CasinoFighters(players, req.stageType).Length >= 2)
 							s_Arenas[req.stageType].Status = (byte)DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET;
 						reply.playerGamblerData = signed;

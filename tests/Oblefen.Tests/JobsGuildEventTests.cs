@@ -1070,6 +1070,12 @@ namespace Oblefen.Tests
             CasinoWnd casino = GeneralWnd<CasinoWnd>.m_Self;
             PressLater(casino.m_FirstArenaBtn);
             Assert.True(m_Client.RunUntil(() => casino.m_CompetitionEventArea.activeSelf, 10), "fighters");
+            // The player's bet target shows its team's strength as the rally reckons it (PointCollectionWnd.SetStrength).
+            PressLater(casino.m_BetChangeTypeBtn);
+            Assert.True(m_Client.RunUntil(() => casino.GetComponentsInChildren<BetTargetObj>().Length == 2, 10), "bet targets");
+            TELRELIN.Battle.CHero hero = new TELRELIN.Battle.CHero(GData.PlayerParams.GetHeroDataBylUniqID(Player().Heroes[0].lUniqID), TELRELIN.GameData._WORKSHOPDATA_.GetTechBonus(GData.PlayerParams.m_TechDatas.Values.Select(t => t.uTechID).ToArray()), 0, TELRELIN.Battle.BattleCalc.TeamIndex(false));
+            Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(10341) + TELRELIN.GameData.CalculationsData.GetHeroStrength(hero.nHPMax, hero.nATK, hero.nDEF, hero.nLevel),
+                casino.GetComponentsInChildren<BetTargetObj>().Single(t => t.aTargetData.lAid == Player().LoginID).m_BetTargetPower.text);
             NetworkTask.PostPacket(new C2M_GamblerBetEntrant { lBetid = rival.LoginID, nBetNum = 1, playerGamblerData = casino.m_GamblerDatas[0], casinoTimeData = casino.m_CasinoDatas[0] });
             Assert.True(m_Client.RunUntil(() => casino.m_GamblerDatas[0].lBetid == rival.LoginID, 10), "bet");
             PressMapPoint(24);
