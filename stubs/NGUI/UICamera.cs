@@ -11,6 +11,9 @@ public class UICamera : MonoBehaviour
 
 	public static MouseOrTouch currentTouch;
 
+	// The object that the last press landed on (an input there has the keyboard).
+	public static GameObject selectedObject;
+
 	// The camera of the first UICamera in the scene.
 	public static Camera mainCamera
 	{

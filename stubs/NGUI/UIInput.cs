@@ -11,8 +11,16 @@ public class UIInput : MonoBehaviour
 	public int maxChars = 0;
 	// Sent up the hierarchy when a text is cut to maxChars (empty = no message).
 	public string tipfunctionName = string.Empty;
-	// True while the input has the keyboard.
-	public bool selected;
+	// True while the input has the keyboard: while it is the object last pressed, as in NGUI.
+	public bool selected
+	{
+		get { return UICamera.selectedObject == gameObject; }
+		set
+		{
+			if (value) UICamera.selectedObject = gameObject;
+			else if (UICamera.selectedObject == gameObject) UICamera.selectedObject = null;
+		}
+	}
 
 	[SerializeField] string mText = string.Empty;
 

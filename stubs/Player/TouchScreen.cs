@@ -83,6 +83,8 @@ public static class TouchScreen
 		{
 			return true;
 		}
+		// The press selects what it lands on, as NGUI's does.
+		UICamera.selectedObject = go;
 		UIEventListener listener = go.GetComponent<UIEventListener>();
 		// A touch goes down and up before it counts as a click, as NGUI tells the listener.
 		if (listener != null && listener.onPress != null)
@@ -172,6 +174,7 @@ public static class TouchScreen
 		}
 		input.text = text;
 		input.Submit();
+		input.selected = false;
 		return true;
 	}
 

@@ -229,7 +229,8 @@ namespace Oblefen.Tests
         }
 
         // Job 13: the guild made (after an empty name, refused, as JoinGuild makes it) lists its
-        // founder as its member, takes a message, and its money tree gives the workshop's tech points.
+        // founder as its member, takes a message and its boards' texts, and its money tree gives the
+        // workshop's tech points.
         [Fact]
         public void GuildIsMadeAfterAnEmptyNameAndItsMembersMessagesAndMoneyTreeAnswer()
         {
@@ -250,6 +251,14 @@ namespace Oblefen.Tests
 
             uint points = GData.PlayerParams.GetItemNum(251);
             MainScreen.self.OpenGuildWnd();
+            // The recruit board and the bulletin, each written as the player does: its edit button
+            // pressed, the text typed and returned; the guild's window shows the text sent.
+            GuildWnd_Ver2 guild = GeneralWnd<GuildWnd_Ver2>.m_Self;
+            m_Client.WaitUntilSet(() => guild.m_EditBulletinBtn);
+            Assert.True(TouchScreen.Click("GuildWnd_Ver2(Clone)/m_EditRecruitBtn") && TouchScreen.Input("GuildWnd_Ver2(Clone)/m_EditRecruitBtn", "Lions hunt together"));
+            Assert.True(m_Client.RunUntil(() => guild.m_GuildRecruitLabel.text == "Lions hunt together", 10), "recruit board");
+            Assert.True(TouchScreen.Click("GuildWnd_Ver2(Clone)/m_EditBulletinBtn") && TouchScreen.Input("GuildWnd_Ver2(Clone)/m_EditBulletinBtn", "Meet at nine"));
+            Assert.True(m_Client.RunUntil(() => guild.m_GuildBulletinLabel.text == "Meet at nine", 10), "bulletin");
             PressLater(GeneralWnd<GuildWnd_Ver2>.m_Self.m_GuildMoneyTreeBtn);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildMoneyTreeWnd>.m_Self != null, 10), "money tree");
             GuildMoneyTreeWnd tree = GeneralWnd<GuildMoneyTreeWnd>.m_Self;
