@@ -90,9 +90,9 @@ public class GuildWorkShopMenu : MonoBehaviour {
 
     #region private functions
     /// <summary>
-    /// Shows the highest level researched. If that row is missing, it falls back to level 1 of the
-    /// same hundred-block and marks it unlearned. Example: id 1207 missing gives 1207 / 100 * 100 +
-    /// 1 = 1201.
+    /// Shows the highest level researched. If none is researched or that row is missing, it falls
+    /// back to level 1 of the same tech and marks it unlearned. Example: tech 12 gives 12 * 100 + 1 =
+    /// 1201.
     /// </summary>
     public void UpdateSelf()
     {
@@ -103,7 +103,7 @@ public class GuildWorkShopMenu : MonoBehaviour {
         if (TempworkShopData != null) {
             UpdateData (TempworkShopData,false);
         } else {
-            UpdateData(_GAMEDATA_<uint, _WORKSHOPDATA_>.GetData((uBuyMaxLevelID / (uint)100) * 100 + 1), true);
+            UpdateData(_GAMEDATA_<uint, _WORKSHOPDATA_>.GetData(m_WorkShopData.uTech * 100 + 1), true);
         }
     }
 

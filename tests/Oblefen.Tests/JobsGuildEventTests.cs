@@ -229,8 +229,8 @@ namespace Oblefen.Tests
         }
 
         // Job 13: the guild made (after an empty name, refused, as JoinGuild makes it) lists its
-        // founder as its member, takes a message and its boards' texts, and its money tree gives the
-        // workshop's tech points.
+        // founder as its member, takes a message and its boards' texts, its money tree gives the
+        // workshop's tech points, and a part of a tech's level is put in.
         [Fact]
         public void GuildIsMadeAfterAnEmptyNameAndItsMembersMessagesAndMoneyTreeAnswer()
         {
@@ -272,6 +272,24 @@ namespace Oblefen.Tests
                 ShakeTree(tree);
             }
             Assert.True(m_Client.RunUntil(() => GData.m_MainPanel.GetComponentsInChildren<AlertWnd>().Any(a => a.m_Text.text == TELRELIN.GameData._STRINGDATA_.GetString(5494)), 10), "no shakes left");
+
+            // Half of the Guild Hall's first level put in from the workshop's menu: the open menu stays
+            // on the Guild Hall, with what is put in and its level-up button.
+            MainScreen.self.OpenGuildWnd();
+            PressLater(GeneralWnd<GuildWnd_Ver2>.m_Self.m_GuildWorkShopBtn);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<GuildWorkShopWnd>.m_Self != null && GeneralWnd<GuildWorkShopWnd>.m_Self.m_DragMenuBtns.Count > 0, 10), "workshop");
+            GuildWorkShopWnd shop = GeneralWnd<GuildWorkShopWnd>.m_Self;
+            int invested = GData.PlayerParams.GetInvestedTechItem(1501);
+            PressLater(shop.m_DragMenuBtns.First(o => o.GetWorkShopDataID() == 1501).gameObject);
+            PressLater(shop.m_GuildWorkShopMenu.m_LevelUpBtn);
+            m_Client.WaitUntilSet(() => shop.m_GuildWorkShopItemWnd.m_MinusBtn);
+            while (shop.m_GuildWorkShopItemWnd.m_InvestNumLabel.text != "5")
+                m_Client.Press(shop.m_GuildWorkShopItemWnd.m_MinusBtn);
+            PressLater(shop.m_GuildWorkShopItemWnd.m_ConfirmBtn);
+            PressLater(Find<AlertYesNo>().m_OK);
+            Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetInvestedTechItem(1501) == invested + 5, 10), "invested");
+            Assert.Equal(new[] { TELRELIN.GameData._WORKSHOPDATA_.GetData(1501).pName, (invested + 5) + "/10" }, new[] { shop.m_GuildWorkShopMenu.m_TechName.text, shop.m_GuildWorkShopMenu.m_CostPoint.text });
+            Assert.True(shop.m_GuildWorkShopMenu.m_LevelUpBtn.activeSelf, "level-up button");
         }
 
         // A shake of the money tree, asked once the last one has played and its note is closed, and
