@@ -343,6 +343,9 @@ namespace Oblefen.Tests
             PressLater(wnd.m_SortByGuild);
             Assert.True(m_Client.RunUntil(() => wnd.GetComponentsInChildren<GuildRankObj>().Length >= 2, 10), "guild rows");
             Assert.Empty(wnd.GetComponentsInChildren<RankingPVPObj>());
+            // Nor the other boards' top three, nor the closed sort list.
+            Assert.False(wnd.m_1stName.gameObject.activeInHierarchy);
+            Assert.False(wnd.m_SortByGuild.activeInHierarchy);
             GuildRankObj[] rows = wnd.GetComponentsInChildren<GuildRankObj>().OrderBy(r => int.Parse(r.m_RankingLabel.text)).ToArray();
             Assert.Equal(new[] { "Falcons", "1", "10" }, new[] { rows[0].m_LabelName.text, rows[0].m_RankingLabel.text, rows[0].m_RankPoint.text });
             GuildRankObj mine = rows.First(r => r.m_LabelName.text == GData.PlayerParams.m_GuildInfo.pName);
