@@ -89,7 +89,7 @@ namespace GameServerStandIn
 		static Dictionary<long, Membership> s_Memberships { get { return PlayerStore.Kept("GuildsAndEvents.Memberships", () => new Dictionary<long, Membership>()); } }
 		static readonly Random s_Random = new Random();
 		static Dictionary<long, EventPlay> s_Events { get { return PlayerStore.Kept("GuildsAndEvents.Events", () => new Dictionary<long, EventPlay>()); } }
-		static readonly DateTime s_Started = DateTime.Now;
+		static readonly DateTime s_Started = System.Diagnostics.Process.GetCurrentProcess().StartTime;
 		const uint BOSS_ID = 1, HIT_WALL_MAP = 502, PEACH_ITEM = 701;	// the schedule's boss (bossfight.xml) and the wall's stage (map.xml)
 		// Each player's quests (by login id), by quest id.
 		static Dictionary<long, Dictionary<uint, DB_QUEST_DATA>> s_Quests { get { return PlayerStore.Kept("GuildsAndEvents.Quests", () => new Dictionary<long, Dictionary<uint, DB_QUEST_DATA>>()); } }
