@@ -503,6 +503,12 @@ namespace GameServerStandIn
 			return strength;
 		}
 
+		// A player's team's strength, with its guild's techs.
+		static int Strength(DB_HERO_DATA[] team, Player player)
+		{
+			return Strength(team, TechIDs(s_Guilds.Find(g => g.Members.Contains(player.LoginID)), player));
+		}
+
 		// The wall's skills, each at level 0.
 		static string NoSkills()
 		{

@@ -771,7 +771,7 @@ namespace GameServerStandIn
 						{
 							Player other = others[defenders.Count % others.Count];
 							DB_HERO_DATA[] team = PartyTeam(other);
-							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = other.Level, iStrength = Strength(team, TechIDs(s_Guilds.Find(g => g.Members.Contains(other.LoginID)), other)),
+							defenders.Add(new DB_POINT_COLLECTION_HERO { lAID = other.LoginID, sName = other.Name, iRank = other.Level, iStrength = Strength(team, other),
 								cHeroData_UF = team[0], cHeroData_UB = team[1], cHeroData_DF = team[2], cHeroData_DB = team[3] });
 						}
 						play.Defenders = defenders.ConvertAll(d => d.lAID).ToArray();
@@ -796,7 +796,7 @@ namespace GameServerStandIn
 						}
 						play.Defender = req.selete_id;
 						DB_HERO_DATA[] theirs = PartyTeam(defender);
-						play.DefenderStrength = Strength(theirs, TechIDs(s_Guilds.Find(g => g.Members.Contains(defender.LoginID)), defender));
+						play.DefenderStrength = Strength(theirs, defender);
 						DB_HERO_DATA[] mineTeam = Team(player, play.Attackers);
 						reply.selete_id = req.selete_id;
 						reply.nSeed = s_Random.Next(1, int.MaxValue);
@@ -927,7 +927,7 @@ namespace GameServerStandIn
 						signed.uMainHeroID = MainHero(player).uXID;
 						signed.sNameString = player.Name;
 						signed.sLevelString = player.Level.ToString();
-						signed.nTeamPower = Strength(team, TechIDs(s_Guilds.Find(g => g.Members.Contains(player.LoginID)), player));
+						signed.nTeamPower = Strength(team, player);
 						if (CasinoFighters(players, req.stageType).Length >= 2)
 							s_Arenas[req.stageType].Status = (byte)DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET;
 						reply.playerGamblerData = signed;
