@@ -117,11 +117,17 @@ namespace Oblefen.Tests
 				Assert.NotEqual(string.Empty, TouchScreen.Find("AlertWndNoNetwork(Clone)/m_Text").GetComponent<UILabel>().text);
 				files.Start(host);
 				server.Start(port);
-				// Its retry finds the web again; the lost link's alert that follows logs in anew.
+				// Its retry finds the web again; the lost link's alerts that follow (its retry's and
+				// MainTask's own) are each turned down, as a player does, until one logs in anew.
 				JobsRoleMainScreenTests.Click("AlertWndNoNetwork(Clone)/m_OK");
 				Assert.True(JobsRoleMainScreenTests.RunUntil(() => TouchScreen.Find("CheckConnecting") == null));
-				JobsRoleMainScreenTests.Click("AlertYesNo(Clone)/m_Cancel");
-				Assert.True(JobsRoleMainScreenTests.RunUntil(() => player.Verify != verify && MainTask.m_MainTask != null && MainTask.m_MainTask.bConnected));
+				Func<bool> loggedIn = () => player.Verify != verify && MainTask.m_MainTask != null && MainTask.m_MainTask.bConnected;
+				for (int press = 0; press < 3 && !loggedIn(); press++)
+				{
+					JobsRoleMainScreenTests.Click("AlertYesNo(Clone)/m_Cancel");
+					JobsRoleMainScreenTests.RunUntil(() => loggedIn() || TouchScreen.Find("AlertYesNo(Clone)/m_Cancel") != null);
+				}
+				Assert.True(loggedIn());
 			}
 			finally
 			{
