@@ -947,7 +947,7 @@ namespace GameServerStandIn
 					}
 				case ProtocolID.C2M_GamblerBetEntrant:
 					{
-						// A bet costs BASIC_BET_MONEY (SVR_DEFINE) a share; a player without the money is refused. The
+						// A bet costs BASIC_BET_MONEY (SVR_DEFINE) a share, counted in its fighter's total bet; a player without the money is refused. The
 						// stand-in keeps no clock: the first bet closes the betting and the round is fought.
 						C2M_GamblerBetEntrant req = (C2M_GamblerBetEntrant)request;
 						M2C_GamblerBetEntrant reply = (M2C_GamblerBetEntrant)Replies.Create(typeof(M2C_GamblerBetEntrant), player);
@@ -962,7 +962,7 @@ namespace GameServerStandIn
 							bet.lAid = player.LoginID;
 							bet.lBetid = req.lBetid;
 							bet.nBetPrice += req.nBetNum;
-							bet.nTotalBetPrice += cost;
+							Array.Find(CasinoFighters(players, arena), f => f.lAid == req.lBetid).nTotalBetPrice += cost;
 							Progress(player, CASINO_BET_TIME, 0, 1);
 							CasinoRound(players, arena);
 						}
@@ -1417,7 +1417,7 @@ namespace GameServerStandIn
 					b.cFlag |= DB_CASINO_DATA.BET_WIN;
 					b.nBetReward = pool * day.nBasePersent / 100 * b.nBetPrice / winning;
 				}
-				round.Result.TotalBetPrice += b.nTotalBetPrice;
+				round.Result.TotalBetPrice += b.nBetPrice * 1000;
 			}
 			if (bettors.Count > 0)
 			{

@@ -1127,6 +1127,11 @@ namespace Oblefen.Tests
             casino = GeneralWnd<CasinoWnd>.m_Self;
             PressLater(casino.m_FirstArenaBtn);
             Assert.True(m_Client.RunUntil(() => casino.m_ChampionName.text != string.Empty, 10), "result");
+            // The rival's detail in the bracket reads the money bet on it.
+            PressLater(casino.m_ShowAllReviewBtn);
+            Assert.True(m_Client.Answered(), "bracket");
+            PressLater(casino.m_TopEight.First(t => t.m_CasionData != null && t.m_CasionData.lAid == rival.LoginID).m_TargetDetailBtn);
+            Assert.Equal("1000", GeneralWnd<TopEightReviewWnd>.m_Self.m_BetTotalPrice.text);
             PressLater(casino.m_GetRewardBtn);
             PressLater(Find<AlertYesNo>().m_OK);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nCasinoCoin > 0, 10), "coins");
