@@ -408,6 +408,8 @@ namespace Oblefen.Tests
             GameServerStandIn.Player heir = Member("Heir");
             MemberMenu("Heir", 2);
             Assert.True(m_Client.RunUntil(() => !GData.PlayerParams.m_GuildInfo.bLeader && RankOf("Heir") == TELRELIN.GameData._STRINGDATA_.GetString(0x1b6b), 10), "handed over");
+            // A plain member's window has no button to the applicants, nor its caption.
+            Assert.False(GeneralWnd<GuildMemberWnd>.m_Self.m_LabelChangeWndType.gameObject.activeInHierarchy);
             PressLater(GeneralWnd<GuildMemberWnd>.m_Self.m_DropGuildBtn.gameObject);
             PressLater(Find<AlertYesNo>().m_OK);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_GuildInfo.lGid == 0, 10), "left");
