@@ -326,6 +326,15 @@ namespace GameServerStandIn
 			return true;
 		}
 
+		// Whether an event's fights are over (its schedule's clear time is past); a fight asked for then is refused, as the log says.
+		static bool Ended(Player player, long clearTime, string fight)
+		{
+			if (DateTime.Now.Ticks < clearTime)
+				return false;
+			GameServer.Log("map", player.Name + "'s " + fight + " refused: the event has ended");
+			return true;
+		}
+
 		// A reward box, a row of specialitem.xml as the library reads it (null when there is none).
 		public static _SPECIALITEMDATA_ Box(uint id)
 		{

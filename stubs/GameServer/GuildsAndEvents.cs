@@ -645,6 +645,11 @@ namespace GameServerStandIn
 						C2M_BossCreateBattle req = (C2M_BossCreateBattle)request;
 						M2C_BossCreateBattle reply = (M2C_BossCreateBattle)Replies.Create(typeof(M2C_BossCreateBattle), player);
 						DB_BOSSFIGHT_DATA boss = FindBoss(req.DB_BOSSFIGHT_DATA.iAID);
+						if (Ended(player, BasicEventData(player).aBossSchdule.lCleartime, "boss fight"))
+						{
+							reply.cResult = (byte)M2C_BossCreateBattle.RESULT.NOOPEN;	// "The event has ended." (9043)
+							return reply;
+						}
 						if (boss == null || boss.iBossHP <= 0 || boss.lBossSurvivalTime < DateTime.Now.Ticks)
 						{
 							reply.cResult = 6;	// the client asks for the boss data again
@@ -707,6 +712,11 @@ namespace GameServerStandIn
 					{
 						C2M_HitWallCreateBattle req = (C2M_HitWallCreateBattle)request;
 						M2C_HitWallCreateBattle reply = (M2C_HitWallCreateBattle)Replies.Create(typeof(M2C_HitWallCreateBattle), player);
+						if (Ended(player, BasicEventData(player).aHitWallSchdule.lCleartime, "wall fight"))
+						{
+							reply.cResult = (byte)M2C_HitWallCreateBattle.RESULT.NOOPEN;
+							return reply;
+						}
 						if (!SpendAP(ref Wall(player).lApTime, WALL_AP_MINUTES))
 						{
 							reply.cResult = (byte)M2C_HitWallCreateBattle.RESULT.NOAP;
@@ -782,6 +792,11 @@ namespace GameServerStandIn
 					{
 						C2M_PointCollectionCreateBattle req = (C2M_PointCollectionCreateBattle)request;
 						M2C_PointCollectionCreateBattle reply = new M2C_PointCollectionCreateBattle();
+						if (Ended(player, BasicEventData(player).aPointCollectionSchdule.lClearTime, "rally fight"))
+						{
+							reply.bResult = (byte)C2M_PointCollectionCreateBattle.RESULT_TYPE.ACTIVITY_CLOSE;
+							return reply;
+						}
 						EventPlay play = Play(player);
 						Player defender = req.selete_id >= 0 && req.selete_id < play.Defenders.Length ? players.Find(play.Defenders[req.selete_id]) : null;
 						if (defender == null)

@@ -840,13 +840,22 @@ namespace Oblefen.Tests
         void TakeRankReward(ProtocolBase open, Func<GameObject> endScreen, Func<GameObject> button, uint item)
         {
             uint had = GData.PlayerParams.GetItemNum(item);
-            Environment.SetEnvironmentVariable("OBLEFEN_EVENT_MINUTES", "0");
-            try
+            AfterTheEnd(() =>
             {
                 NetworkTask.PostPacket(open);
                 Assert.True(m_Client.RunUntil(() => endScreen() != null && endScreen().activeInHierarchy, 10), "end screen");
                 PressLater(button());
                 Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(item) == had + 1, 10), "rank reward");
+            });
+        }
+
+        // What the test does once the server's schedules have ended (at its start).
+        void AfterTheEnd(Action act)
+        {
+            Environment.SetEnvironmentVariable("OBLEFEN_EVENT_MINUTES", "0");
+            try
+            {
+                act();
             }
             finally
             {
@@ -912,6 +921,12 @@ namespace Oblefen.Tests
             PressLater(Find<BossFightBonusItemBoard>().m_GetRewardBtn);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1 && Find<BossFightBonusItemBoard>().bGetType == 2, 10), "points reward");
 
+            // A fight asked for from the window left open past the end is refused: "The event has ended." (9043).
+            AfterTheEnd(() =>
+            {
+                NetworkTask.PostPacket(new C2M_BossCreateBattle { uMapID = 501, lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L }, DB_BOSSFIGHT_DATA = GData.PlayerParams.m_DBBossFightData });
+                Assert.True(m_Client.RunUntil(() => Find<AlertWnd>() != null && Find<AlertWnd>().m_Text.text == TELRELIN.GameData._STRINGDATA_.GetString(9043), 10), "event ended");
+            });
             TakeRankReward(new C2M_GetBossFightData(), () => GeneralWnd<BossFightWnd>.m_Self.m_ClearWnd, () => GeneralWnd<BossFightWnd>.m_Self.m_GetRankBonusBtn, 1014);
         }
 
@@ -955,6 +970,12 @@ namespace Oblefen.Tests
             NetworkTask.PostPacket(new C2M_GetHitWallAccItem { ItemID = 96000001 });
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "damage reward");
 
+            // A fight asked for past the end is refused: no battle.
+            AfterTheEnd(() =>
+            {
+                NetworkTask.PostPacket(new C2M_HitWallCreateBattle { lHeroIDs = new[] { Player().Heroes[0].lUniqID, 0L, 0L, 0L } });
+                Assert.False(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null, 5), "no battle after the end");
+            });
             TakeRankReward(new C2M_GetHitWallData(), () => GeneralWnd<HitWallWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<HitWallWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 1014);
         }
 
@@ -997,6 +1018,12 @@ namespace Oblefen.Tests
             PressLater(Find<PointCollectionBonusItemBoard>().m_GetRewardBtn);
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "points reward");
 
+            // A fight asked for (as its start button asks) past the end is refused: no battle.
+            AfterTheEnd(() =>
+            {
+                NetworkTask.PostPacket(new C2M_PointCollectionCreateBattle { selete_id = 0 });
+                Assert.False(m_Client.RunUntil(() => MainScreen.self.m_BattleWnd != null, 5), "no battle after the end");
+            });
             TakeRankReward(new C2M_GetPointCollection(), () => GeneralWnd<PointCollectionWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<PointCollectionWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 6002);
         }
 
