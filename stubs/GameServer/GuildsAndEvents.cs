@@ -968,8 +968,9 @@ namespace GameServerStandIn
 						M2C_GamblerBetEntrant reply = (M2C_GamblerBetEntrant)Replies.Create(typeof(M2C_GamblerBetEntrant), player);
 						int arena = ArenaOf(req.casinoTimeData);
 						DB_CASINO_DATA bet = Play(player).Casino[Math.Max(arena, 0)];
-						int cost = 1000 * req.nBetNum;
-						if (arena < 0 || s_Arenas[arena].Status != (byte)DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET || req.nBetNum <= 0 || !Array.Exists(CasinoFighters(players, arena), f => f.lAid == req.lBetid) || player.Money < cost)
+						int cost = BET_MONEY * req.nBetNum;
+						DB_CASINO_DATA fighter = arena < 0 ? null : Array.Find(CasinoFighters(players, arena), f => f.lAid == req.lBetid);
+						if (arena < 0 || s_Arenas[arena].Status != (byte)DB_CASINO_SCHEDULE_DATA.Status.BET_TARGET || req.nBetNum <= 0 || fighter == null || player.Money < cost)
 							reply.result = (int)M2C_GamblerBetEntrant.Result.ERROR_DATA;
 						else
 						{
@@ -977,7 +978,7 @@ namespace GameServerStandIn
 							bet.lAid = player.LoginID;
 							bet.lBetid = req.lBetid;
 							bet.nBetPrice += req.nBetNum;
-							Array.Find(CasinoFighters(players, arena), f => f.lAid == req.lBetid).nTotalBetPrice += cost;
+							fighter.nTotalBetPrice += cost;
 							Progress(player, CASINO_BET_TIME, 0, 1);
 							CasinoRound(players, arena);
 						}
@@ -1357,8 +1358,9 @@ namespace GameServerStandIn
 		static CasinoArena[] s_Arenas { get { return PlayerStore.Kept("GuildsAndEvents.Arenas", () => new CasinoArena[] { new CasinoArena(), new CasinoArena() }); } }
 		static List<DB_CASINO_HISTORY> s_CasinoHistory { get { return PlayerStore.Kept("GuildsAndEvents.CasinoHistory", () => new List<DB_CASINO_HISTORY>()); } }
 		// The bracket's stages as the client reads a review's cGameTime (CasinoWnd): the first fights of eight
-		// places, the semi-finals, the final; the coins a share bet puts in the round.
-		const int FIRST_FIGHTS = 1 | 2 | 4 | 8, SEMI_FINALS = FIRST_FIGHTS | 16, FINAL = SEMI_FINALS | 32, SHARE_COINS = 100;
+		// places, the semi-finals, the final; the coins a share bet puts in the round, and the money a share costs
+		// (SVR_DEFINE.BASIC_BET_MONEY).
+		const int FIRST_FIGHTS = 1 | 2 | 4 | 8, SEMI_FINALS = FIRST_FIGHTS | 16, FINAL = SEMI_FINALS | 32, SHARE_COINS = 100, BET_MONEY = 1000;
 
 		// The teams drawn into eight places in the order they signed; each fight of a stage fought through the
 		// library's battle calculation when asked, else only drawn (a team without a foe goes on unfought). The
@@ -1432,7 +1434,7 @@ namespace GameServerStandIn
 					b.cFlag |= DB_CASINO_DATA.BET_WIN;
 					b.nBetReward = pool * day.nBasePersent / 100 * b.nBetPrice / winning;
 				}
-				round.Result.TotalBetPrice += b.nBetPrice * 1000;
+				round.Result.TotalBetPrice += b.nBetPrice * BET_MONEY;
 			}
 			if (bettors.Count > 0)
 			{

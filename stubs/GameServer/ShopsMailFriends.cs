@@ -184,7 +184,7 @@ namespace GameServerStandIn
 			// The reset of a special pool: the player's box full again; the log stays.
 			case ProtocolID.C2M_ResetDrawPool:
 				{
-					Pool pool = Array.Find(s_Pools, p => p.DrawType == ((C2M_ResetDrawPool)request).cType && p.Counts != null);
+					Pool pool = BoxPool(((C2M_ResetDrawPool)request).cType);
 					if (pool == null)
 						return new M2C_ResetDrawPool();
 					BoxDrawn(player).Clear();
@@ -739,7 +739,7 @@ namespace GameServerStandIn
 				yield return HeroesAndStages.AccResData(player);
 				yield return HeroesAndStages.PointsData(player);
 			}
-			Pool box = request.ID == ProtocolID.C2M_DrawCardNew ? Array.Find(s_Pools, p => p.DrawType == ((C2M_DrawCardNew)request).cType && p.Counts != null) : null;
+			Pool box = request.ID == ProtocolID.C2M_DrawCardNew ? BoxPool(((C2M_DrawCardNew)request).cType) : null;
 			if (box != null)
 				yield return new M2C_ReloadSpDrawData { dbSpDrawcardData = BoxData(box, player) };
 			// The client keeps no friend list of the main window's data: its list is sent after it.
@@ -980,6 +980,12 @@ namespace GameServerStandIn
 				}
 				return pool.Heroes[i];
 			}
+		}
+
+		// The special pool of that draw type, whose heroes are drawn from a box (null for any other pool).
+		static Pool BoxPool(byte drawType)
+		{
+			return Array.Find(s_Pools, p => p.DrawType == drawType && p.Counts != null);
 		}
 
 		// The player's box as the client reads it: each hero's count (nBaseLastTimes, with its place
