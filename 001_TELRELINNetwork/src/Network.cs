@@ -95,7 +95,14 @@ namespace TELRELIN.Network
                     Logger.Instance.Error(e.ToString());
                     // The accept is re-armed even after a failed EndAccept; otherwise the listener
                     // would stop taking connections.
-                    tcpListener.BeginAcceptTcpClient(new AsyncCallback(DoAcceptTcpClientCallback), this);
+                    try
+                    {
+                        tcpListener.BeginAcceptTcpClient(new AsyncCallback(DoAcceptTcpClientCallback), this);
+                    }
+                    catch (Exception ex)
+                    {
+                        Logger.Instance.Error(ex.ToString());
+                    }
                     return;
                 }
                 // The next accept is re-armed before this client is handled, and its callback
@@ -117,6 +124,7 @@ namespace TELRELIN.Network
                     if (nIPCNT >= MaxClientCountPerIP)
                     {
                         Logger.Instance.Notice("Auth EndPoint Reject IPCNT, " + ((IPEndPoint)tcpClient.Client.RemoteEndPoint).Address.ToString() + ", " + EndPointList.Count);
+                        tcpClient.Close();
                         return;
                     }
 
@@ -127,6 +135,7 @@ namespace TELRELIN.Network
                     if (ID == 0)
                     {
                         Logger.Instance.Notice("Auth EndPoint Reject NonID, " + ((IPEndPoint)tcpClient.Client.RemoteEndPoint).Address.ToString() + ", " + EndPointList.Count);
+                        tcpClient.Close();
                         return;
                     }
 
