@@ -31,8 +31,8 @@ namespace TELRELIN.Network
 		public void Pack(ref BinaryPacker packer)
 		{
 			packer.PackString(DisplayName);
-			// Jobclass is written as 16 bits here but not read back in Unpack, so the two sides do
-			// not mirror each other.
+			// Jobclass is written as 16 bits here and read back as 16 bits in Unpack, so the two
+			// sides mirror each other.
 			packer.PackU64(Exp);
 			packer.PackU64(NextExp);
 			packer.PackU16(Level);
@@ -44,7 +44,7 @@ namespace TELRELIN.Network
 		}
 
 		/// <summary>
-		/// Reads fields in the order Pack writes them, except that Jobclass is skipped.
+		/// Reads fields in the order Pack writes them.
 		/// </summary>
 		public void Unpack(ref BinaryUnpacker Unpacker)
 		{
@@ -52,6 +52,7 @@ namespace TELRELIN.Network
 			Exp = Unpacker.GetU64();
 			NextExp = Unpacker.GetU64();
 			Level = Unpacker.GetU16();
+			Jobclass = (Byte)Unpacker.GetU16();
 			Hp = Unpacker.GetS32();
 			MaxHp = Unpacker.GetS32();
 			Mp = Unpacker.GetS32();
