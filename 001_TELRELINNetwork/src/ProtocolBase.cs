@@ -161,7 +161,7 @@ namespace TELRELIN.Network
 			string ss = "[";
 			foreach (Single value in values)
 			{
-				ss += value.ToString() + ",";
+				ss += value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
 			}
 			return ss + "]";
 		}
@@ -171,7 +171,7 @@ namespace TELRELIN.Network
 			string ss = "[";
 			foreach (Double value in values)
 			{
-				ss += value.ToString() + ",";
+				ss += value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
 			}
 			return ss + "]";
 		}
@@ -230,7 +230,7 @@ namespace TELRELIN.Network
 			{ return true; } // ok
 			int indexComma = p.IndexOf(',');
 			if (indexComma < 1) { return false; } // 失敗
-			if (!System.Single.TryParse(p.Substring(0, indexComma), out value))
+			if (!System.Single.TryParse(p.Substring(0, indexComma), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
 			{ return false; } // 失敗
 			p = p.Substring(indexComma + 1);
 			return true;
@@ -242,7 +242,7 @@ namespace TELRELIN.Network
 			{ return true; } // ok
 			int indexComma = p.IndexOf(',');
 			if (indexComma < 1) { return false; } // 失敗
-			if (!System.Double.TryParse(p.Substring(0, indexComma), out value))
+			if (!System.Double.TryParse(p.Substring(0, indexComma), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
 			{ return false; } // 失敗
 			p = p.Substring(indexComma + 1);
 			return true;
@@ -387,6 +387,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				bool val = false;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseBool(ref p, ref val)) { return false; } // 失敗
 				arr.Add(val);
 			}
@@ -413,6 +414,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				string val = string.Empty;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseString(ref p, ref val)) { return false; } // 失敗
 				arr.Add(val);
 			}
@@ -439,6 +441,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				float val = 0;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseFloat(ref p, ref val)) { return false; } // 失敗
 				arr.Add(val);
 			}
@@ -465,6 +468,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				double val = 0;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseDouble(ref p, ref val)) { return false; } // 失敗
 				arr.Add(val);
 			}
@@ -491,6 +495,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				Int64 val = 0;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseLong(ref p, ref val)) { return false; } // 失敗
 				arr.Add((byte)val);
 			}
@@ -517,6 +522,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				Int64 val = 0;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseLong(ref p, ref val)) { return false; } // 失敗
 				arr.Add((sbyte)val);
 			}
@@ -543,6 +549,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				Int64 val = 0;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseLong(ref p, ref val)) { return false; } // 失敗
 				arr.Add((ushort)val);
 			}
@@ -569,6 +576,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				Int64 val = 0;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseLong(ref p, ref val)) { return false; } // 失敗
 				arr.Add((short)val);
 			}
@@ -595,6 +603,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				Int64 val = 0;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseLong(ref p, ref val)) { return false; } // 失敗
 				arr.Add((uint)val);
 			}
@@ -621,6 +630,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				Int64 val = 0;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseLong(ref p, ref val)) { return false; } // 失敗
 				arr.Add((int)val);
 			}
@@ -648,6 +658,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				ulong val = 0;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseULong(ref p, ref val))
 				{ return false; } // 失敗
 				arr.Add(val);
@@ -675,6 +686,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				Int64 val = 0;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseLong(ref p, ref val)) { return false; } // 失敗
 				arr.Add(val);
 			}
@@ -702,6 +714,7 @@ namespace TELRELIN.Network
 			while (p != string.Empty && p[0] != ']')
 			{
 				T val;
+				if (p[0] == '}') { return false; } // 失敗
 				if (!ParseProtocol<T>(ref p, out val)) { return false; } // 失敗
 				arr.Add(val);
 			}
