@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace TELRELIN.Network
 {
@@ -795,25 +796,25 @@ namespace TELRELIN.Network
 						else
 							str = "{},";
 
-						// Floats use the default ToString rather than hex, so their text form
-						// follows the current culture's number format. ParseFloat has to read it
+						// Floats use the invariant-culture ToString rather than hex, so their text
+						// form never depends on the current culture. ParseFloat has to read it
 						// the same way.
-						str = str + fHeroHpScale.ToString() + ",";
-						str = str + fHeroAtkScale.ToString() + ",";
-						str = str + fHeroDefScale.ToString() + ",";
-						str = str + fApMaxAdd.ToString() + ",";
-						str = str + fXPRewardScale.ToString() + ",";
-						str = str + fMeltingPotMaxAdd.ToString() + ",";
-						str = str + fAdventureSlotAdd.ToString() + ",";
-						str = str + fFriendLimitAdd.ToString() + ",";
-						str = str + fMeltingPotChangeExpAdd.ToString() + ",";
-						str = str + fMainStoryBattleDropItemProbAdd.ToString() + ",";
+						str = str + fHeroHpScale.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fHeroAtkScale.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fHeroDefScale.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fApMaxAdd.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fXPRewardScale.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fMeltingPotMaxAdd.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fAdventureSlotAdd.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fFriendLimitAdd.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fMeltingPotChangeExpAdd.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fMainStoryBattleDropItemProbAdd.ToString(CultureInfo.InvariantCulture) + ",";
 
-						str = str + fHeroSlotAdd.ToString() + ",";
-						str = str + fPackSlotAdd.ToString() + ",";
-						str = str + fCostLimitAdd.ToString() + ",";
-						str = str + fMoneyTreeShakeMoney.ToString() + ",";
-						str = str + fGuildMemberLimit.ToString() + ",";
+						str = str + fHeroSlotAdd.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fPackSlotAdd.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fCostLimitAdd.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fMoneyTreeShakeMoney.ToString(CultureInfo.InvariantCulture) + ",";
+						str = str + fGuildMemberLimit.ToString(CultureInfo.InvariantCulture) + ",";
 
 						return str;
 					}
