@@ -10,7 +10,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
     {
         public Int64 login_id;
         public byte aResult;
-        public M2C_GuildData guildData;
+        public M2C_GuildData guildData = new M2C_GuildData();
 
         public A2M_CreateGuild()
         {
