@@ -23,7 +23,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		public uint uAReinCRIT;
 		public uint uSPNameXID;
 		public byte cTeamPos;
-		public TechBonus aTechBonus;
+		public TechBonus aTechBonus = new TechBonus();
         public DB_EQUIP_BUFF_DATA m_WeaponBuffData = new DB_EQUIP_BUFF_DATA();
         public DB_EQUIP_BUFF_DATA m_ArmorBuffData = new DB_EQUIP_BUFF_DATA();
         public bool bAwakeSet;
