@@ -51,10 +51,10 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer {
     public DB_CASINO_REVIEW[] aSortReview = new DB_CASINO_REVIEW[0];
 
     /// <summary>
-    /// This constructor never sets ID, unlike the parameterless one, so ID keeps its default unless
-    /// it is assigned afterwards. The other fields keep their initialisers.
+    /// This constructor sets ID through the parameterless one. The other fields keep their
+    /// initialisers.
     /// </summary>
-    public DB_CASINO_DATA(long t_login_id, byte t_cStageType, UInt32 t_uMainHeroID, string t_sNameString, string t_sLevelString)
+    public DB_CASINO_DATA(long t_login_id, byte t_cStageType, UInt32 t_uMainHeroID, string t_sNameString, string t_sLevelString) : this()
     {
       this.lAid = t_login_id;
       this.cStageType = t_cStageType;
