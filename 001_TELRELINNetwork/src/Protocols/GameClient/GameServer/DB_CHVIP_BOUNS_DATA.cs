@@ -16,18 +16,18 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
     public int nPointDrawTimes;                //点数转盘次数(为负时表示免费次数)
     public long lFreeGetTime;                  //免费获取时间
     /// <summary>
-    /// Only this constructor sets the message ID.
+    /// This constructor sets the message ID.
     /// </summary>
     public DB_CHVIP_BOUNS_DATA()
     {
       ID = ProtocolID.DB_CHVIP_BOUNS_DATA;
     }
     /// <summary>
-    /// This constructor leaves ID at its default, so DefaultPack with packID true writes that
-    /// default, not DB_CHVIP_BOUNS_DATA.
+    /// This constructor sets ID through the default constructor, so DefaultPack with packID true
+    /// writes DB_CHVIP_BOUNS_DATA.
     /// </summary>
     public DB_CHVIP_BOUNS_DATA( long t_login_id, int t_RevivalTimes, int t_MoneyTreeTimes,
-      long t_ResetTime, int t_PointDrawTimes, long t_FreeGetTime )
+      long t_ResetTime, int t_PointDrawTimes, long t_FreeGetTime ) : this()
     {
       login_id = t_login_id;
       nRevivalTimes = t_RevivalTimes;
