@@ -458,10 +458,11 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		}
 		
 		/// <summary>
-		/// This overload does not chain to the parameterless constructor, so ID is not set to
-		/// SALE_POINT_LIST here and must be assigned before packing with packID true.
+		/// This overload chains to the parameterless constructor, so ID is set to
+		/// SALE_POINT_LIST before the fields are assigned.
 		/// </summary>
 		public SALE_POINT_LIST(long t_login_id, string t_ListNo)
+	 	: this()
 		{
 			laid = t_login_id;
 			pListNo = t_ListNo;
