@@ -8,7 +8,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
     public class M2C_CreateGuild : ProtocolBase
     {
         public byte aResult;
-        public M2C_GuildData guildData;
+        public M2C_GuildData guildData = new M2C_GuildData();
 
         public M2C_CreateGuild()
         {
