@@ -35,10 +35,10 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         /// </summary>
         public byte cResult;
         /// <summary>
-        /// No default is set; both PackProtocolBase and DefaultToString are reached with whatever
-        /// value it holds.
+        /// Starts as an empty record, so a failure reply built without hero data still packs and
+        /// prints; both PackProtocolBase and DefaultToString are reached with whatever value it holds.
         /// </summary>
-        public DB_HERO_DATA HeroDBData;
+        public DB_HERO_DATA HeroDBData = new DB_HERO_DATA();
         public M2C_RemoveAdvanture() : base()
         {
             ID = ProtocolID.M2C_RemoveAdvanture;
@@ -87,8 +87,6 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                 Parent = "{},";
             Parent = Parent + cIndex.ToString("x") + ",";
             Parent = Parent + cResult.ToString("x") + ",";
-            // Throws if HeroDBData is null, for example on a failure reply built without hero
-            // data.
             Parent += "{" + HeroDBData.ToString() + "},";
             return Parent;
         }
