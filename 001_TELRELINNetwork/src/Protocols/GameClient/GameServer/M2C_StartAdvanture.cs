@@ -61,12 +61,12 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         /// <summary>
         /// 活动返回
         /// </summary>
-        public M2C_AccResData accResData;
+        public M2C_AccResData accResData = new M2C_AccResData();
         /// <summary>
-        /// Neither nested message has a default, so DefaultToString throws until both are set or
+        /// Both nested messages start empty, so a reply packs and prints before they are set or
         /// unpacked.
         /// </summary>
-        public M2C_PointsData pointsData;
+        public M2C_PointsData pointsData = new M2C_PointsData();
         public M2C_StartAdvanture() : base()
         {
             ID = ProtocolID.M2C_StartAdvanture;
