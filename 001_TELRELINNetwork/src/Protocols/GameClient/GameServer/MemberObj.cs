@@ -48,6 +48,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		/// </summary>
 		public MemberObj(long aid, long gid, string t_name, byte t_type, long join_time, long login_time)
 		{
+			ID = ProtocolID.MemberObj;
 			lAid = aid;
 			lGid = gid;
 			pName = (t_name != null) ? t_name : string.Empty;
@@ -62,6 +63,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		/// </summary>
 		public MemberObj(MemberObj obj)
 		{
+			ID = ProtocolID.MemberObj;
 			if (obj == null)
 			{
 				return;
@@ -76,7 +78,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			nLevel			= obj.nLevel;					
 			mainHeroDBData	= (obj.mainHeroDBData != null) ? obj.mainHeroDBData : new DB_HERO_DATA();
 			cMoneyTreeCount = obj.cMoneyTreeCount;
+			pMsg			= obj.pMsg;
 			nContribution	= obj.nContribution;
+			nTotalPoint		= obj.nTotalPoint;
 			iCommission		= obj.iCommission;
             iGuildBattleCount = obj.iGuildBattleCount;
 		}
