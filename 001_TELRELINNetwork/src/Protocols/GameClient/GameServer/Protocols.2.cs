@@ -193,7 +193,8 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         /// </summary>
         public M2A_LOG_BUYITEM(LOGCMD_MALL ptl)
         {
-            cServer = ptl.cType;
+            cServer = ptl.cServer;
+            cType = ptl.cType;
             login_id = ptl.login_id;
             pName = ptl.pName;
             uMallID = ptl.uMallID;
