@@ -615,12 +615,12 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         }
 
         /// <summary>
-        /// This constructor does not set ID, unlike the default constructor, so ID keeps its
-        /// default value unless the caller sets it. The item ID array is stored as given, not
-        /// copied.
+        /// This constructor sets ID as the default constructor does. The item ID array is stored
+        /// as given, not copied.
         /// </summary>
         public DB_SHOP_FLAG(long t_lAccID, uint[] t_ItemIDs, long t_GetFlag, int t_BlessingPoint, int t_LuckyPoint)
         {
+            ID = ProtocolID.DB_SHOP_FLAG;
             lAccID = t_lAccID;
             uItemIDs = t_ItemIDs;
             lGetFlag = t_GetFlag;
@@ -739,10 +739,11 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         }
 
         /// <summary>
-        /// As with DB_SHOP_FLAG, this constructor leaves ID unset.
+        /// As with DB_SHOP_FLAG, this constructor sets ID as the default constructor does.
         /// </summary>
         public DB_RANKING_MONEY(long t_lAid, string t_pName, int t_nMoney, long t_lCreateTime)
         {
+            ID = ProtocolID.DB_RANKING_MONEY;
             lAid = t_lAid;
             pName = t_pName;
             nMoney = t_nMoney;
