@@ -621,11 +621,10 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public System.UInt64 EndPointID;
         public long lCreateTime;
         /// <summary>
-        /// Unlike the other messages, dbHeroData has no initial value, so packing or calling
-        /// DefaultToString on a fresh instance passes or dereferences null unless a caller assigns
-        /// it first.
+        /// Like the other messages, dbHeroData starts as an empty record, so a fresh instance can
+        /// be packed or turned into text before a caller assigns it.
         /// </summary>
-        public DB_HERO_DATA dbHeroData;
+        public DB_HERO_DATA dbHeroData = new DB_HERO_DATA();
         public A2M_OpenHeroWnd()
         {
             ID = ProtocolID.A2M_OpenHeroWnd;
@@ -947,11 +946,12 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             ID = ProtocolID.DB_MAIL_DATA;
         }
         /// <summary>
-        /// Copies every field from a DB_MAIL record but does not set ID, unlike the parameterless
-        /// constructor, so a mail built this way keeps whatever ID the base class gives.
+        /// Copies every field from a DB_MAIL record and sets ID as the parameterless constructor
+        /// does.
         /// </summary>
         public DB_MAIL_DATA(DB_MAIL aMail)
         {
+            ID = ProtocolID.DB_MAIL_DATA;
             lID = aMail.lID;
             cType = aMail.cType;
             lRAid = aMail.lRAid;
