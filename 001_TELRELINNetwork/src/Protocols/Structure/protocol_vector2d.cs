@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace TELRELIN.Network.Protocols.Structure
 {
@@ -15,13 +16,13 @@ namespace TELRELIN.Network.Protocols.Structure
             this.ID = ProtocolID.Vector2D;
         }
         
-        public Vector2D(float a, float b)
+        public Vector2D(float a, float b) : this()
         {
             x = a;
             y = b;
         }
 
-        public Vector2D(Vector2D v)
+        public Vector2D(Vector2D v) : this()
         {
             this.x = v.x;
             this.y = v.y;
@@ -30,7 +31,7 @@ namespace TELRELIN.Network.Protocols.Structure
         /// <summary>
         /// Keeps x and z and drops the height y: (1, 2, 3) becomes (1, 3).
         /// </summary>
-        public Vector2D(ProtocolVector3 v)
+        public Vector2D(ProtocolVector3 v) : this()
         {
             x = v.x;
             y = v.z;
@@ -85,10 +86,10 @@ namespace TELRELIN.Network.Protocols.Structure
             else
                 buffer = "{},";
 
-            // Floats use the current culture's ToString. The text form needs a decimal point,
+            // Floats use the invariant culture's ToString. The text form needs a decimal point,
             // because "," separates fields.
-            buffer = buffer + x.ToString() + ",";
-            buffer = buffer + y.ToString() + ",";
+            buffer = buffer + x.ToString(CultureInfo.InvariantCulture) + ",";
+            buffer = buffer + y.ToString(CultureInfo.InvariantCulture) + ",";
             return buffer;
         }
 
@@ -318,7 +319,7 @@ namespace TELRELIN.Network.Protocols.Structure
             this.ID = ProtocolID.Vector2DInt;
         }
 
-        public Vector2DInt(int a, int b)
+        public Vector2DInt(int a, int b) : this()
         {
             x = a;
             y = b;
