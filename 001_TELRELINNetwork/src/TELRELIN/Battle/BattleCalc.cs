@@ -3710,13 +3710,13 @@ namespace TELRELIN.Battle
             {
                 foreach (CHero hero5 in enemyTeam.m_Heros.Values)
                 {
-                    if (hero5 != null)
+                    if ((hero5 != null) && ((ActHero.bUp == hero5.bUp) && (ActHero.bFront == hero5.bFront)))
                     {
-                        if (((ActHero.bUp == hero5.bUp) && (ActHero.bFront == hero5.bFront)) && hero5.AddEnemyPassiveBuff(aBuff))
+                        if (hero5.AddEnemyPassiveBuff(aBuff))
                         {
                             hero5.CalcBuffAttr();
                         }
-                        // Only the first non-null enemy is checked, whether or not it matches.
+                        // Only the first enemy in the same place is buffed.
                         break;
                     }
                 }
@@ -3933,6 +3933,7 @@ namespace TELRELIN.Battle
             }
             this.SetTeamAutoCast(index, true);
             this.SetTeamAutoCast(key, true);
+            this.m_PvPEventBuff = t_CasinoEventBuff;
             this.Init();
             return 0;
         }
