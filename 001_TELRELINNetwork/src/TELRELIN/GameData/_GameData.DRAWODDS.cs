@@ -62,7 +62,7 @@ namespace TELRELIN.GameData
                 return cid;
             }
 
-            int nRandom = Utility.GetRandomInt(0, nTotalCount);
+            int nRandom = Utility.GetRandomInt(0, nTotalCount - 1);
             int nReadIndex = 0;
             for (int i = 0; i < ProbList.Count; i++)
             {
@@ -72,7 +72,7 @@ namespace TELRELIN.GameData
                     continue;
                 }
                 nReadIndex += pDraw.nProb;
-                if (nRandom <= nReadIndex)
+                if (nRandom < nReadIndex)
                 {
                     cid = (uint)i;
                     break;
