@@ -762,11 +762,11 @@ namespace TELRELIN
 
                         public byte cType;
                         /// <summary>
-                        /// This is the only object field in the message with no initial value. It
-                        /// stays null until UnpackMembers or DefaultParse assigns it, and
+                        /// The item starts as a fresh object, so packing or printing an unset reply
+                        /// does not hit a null. UnpackMembers or DefaultParse replace it, and
                         /// PackMembers and DefaultToString use it directly.
                         /// </summary>
-                        public DB_ITEM_DATA itemData;
+                        public DB_ITEM_DATA itemData = new DB_ITEM_DATA();
                         public DB_HERO_DATA HeroDBdata = new DB_HERO_DATA();
                         public M2C_AccResData accResData = new M2C_AccResData();
                     }
