@@ -113,7 +113,7 @@ namespace TELRELIN
 					return index;
 				}
 				
-				int prob = Utility.GetRandomInt(0, nTotal);
+				int prob = Utility.GetRandomInt(0, nTotal - 1);
 				
 				int probIndex = 0;
 				for( int i = 0; i < ProbList.Count; i ++)
@@ -126,9 +126,9 @@ namespace TELRELIN
 					
 					probIndex += theData.nProb;
 					
-					// Strict >: weights 2 and 2 give rolls 0..2 to the first entry and only 3 to
-					// the second, so the split is uneven.
-					if (prob > probIndex)
+					// >=: weights 2 and 2 give rolls 0..1 to the first entry and 2..3 to
+					// the second, so the split is even.
+					if (prob >= probIndex)
 					{
 						continue;
 					}
