@@ -69,7 +69,7 @@ namespace TELRELIN
 					return index;
 				}
 				
-				int prob = Utility.GetRandomInt(0, nTotal);
+				int prob = Utility.GetRandomInt(0, nTotal - 1);
 				
 				int probIndex = 0;
 				for( int i = 0; i < ProbList.Count; i ++)
@@ -82,9 +82,8 @@ namespace TELRELIN
 					
 					probIndex += theData.nProb;
 					
-					// Strict >, so the first entry gets one roll more than its weight and the last
-					// one roll fewer.
-					if (prob > probIndex)
+					// Each entry covers exactly as many rolls as its weight.
+					if (prob >= probIndex)
 					{
 						continue;
 					}
