@@ -71,9 +71,8 @@ namespace TELRELIN
 					return index;
 				}
 				
-				// The value lies in [0, nTotal) if Utility.GetRandomInt excludes the upper bound,
-				// as its use here implies.
-				int prob = Utility.GetRandomInt(0, nTotal);
+				// The value lies in [0, nTotal): Utility.GetRandomInt includes its upper bound.
+				int prob = Utility.GetRandomInt(0, nTotal - 1);
 				
 				int probIndex = 0;
 				for( int i = 0; i < ProbList.Count; i ++)
@@ -86,10 +85,9 @@ namespace TELRELIN
 					
 					probIndex += theData.nProb;
 					
-					// Uses > rather than >=, so with weights 3 and 5 rolls 0..3 pick the first
-					// entry and 4..7 the second: the first gets one extra chance and the last one
-					// fewer.
-					if (prob > probIndex)
+					// Uses >=, so with weights 3 and 5 rolls 0..2 pick the first entry and 3..7
+					// the second: each entry gets exactly as many chances as its weight.
+					if (prob >= probIndex)
 					{
 						continue;
 					}
