@@ -65,6 +65,11 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
             List<DB_QUEST_DATA> questDatas = GData.PlayerParams.m_QuestData.Values.ToList<DB_QUEST_DATA>().FindAll(x => _GAMEDATA_<uint, _QUESTDATA_>.GetData(x.uQuestID).cType == 8 && x.cStep != 3);
             for (int i = 0; i < allQuestNum; ++i)
             {
+                if (i >= questDatas.Count)
+                {
+                    QuestDatas.Add(null);
+                    continue;
+                }
                 questData = _GAMEDATA_<uint, _QUESTDATA_>.GetData(questDatas[i].uQuestID);
                 if (questData != null)
                 {
@@ -116,6 +121,10 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
         int count = 0;
         for (i = 0; i < m_MissonText.Length; i++)
         {
+            if (QuestDatas[i] == null)
+            {
+                continue;
+            }
             questData = _GAMEDATA_<uint, _QUESTDATA_>.GetData(QuestDatas[i].uQuestID);
             // Step 1 shows the done text. Any other step shows current count against the target
             // count.
@@ -199,9 +208,12 @@ public class ActivityWnd : GeneralWnd<ActivityWnd>
                     }
                 }
                 // The gift icon shows the first reward item of the milestone.
-                _ITEMDATA_ itemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(questData.uItems[0]);
-                m_GiftPic[i].LoadAndSetIconExbyItemIcon(itemData.pIcon, itemData.pPath, null, null);
-                m_GiftPic[i].gameObject.transform.localScale = new Vector3(m_GiftPic[i].gameObject.transform.localScale.x * 0.6f, m_GiftPic[i].gameObject.transform.localScale.y * 0.6f, m_GiftPic[i].gameObject.transform.localScale.z);
+                if (questData != null)
+                {
+                    _ITEMDATA_ itemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(questData.uItems[0]);
+                    m_GiftPic[i].LoadAndSetIconExbyItemIcon(itemData.pIcon, itemData.pPath, null, null);
+                    m_GiftPic[i].gameObject.transform.localScale = new Vector3(m_GiftPic[i].gameObject.transform.localScale.x * 0.6f, m_GiftPic[i].gameObject.transform.localScale.y * 0.6f, m_GiftPic[i].gameObject.transform.localScale.z);
+                }
             }
         }
     }
