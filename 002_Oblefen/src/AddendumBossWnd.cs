@@ -26,9 +26,11 @@ public class AddendumBossWnd : GeneralWnd<AddendumBossWnd>
         {
             m_HeroBigPic.LoadAndSetIconExbyCharaPic(GData.PlayerParams.GetCharaPic(addBoss), SetMainHeroPicEx, null);
         }        
-        // Handlers are added with += on every Init, and ObjShow(true) calls Init each time, so
-        // showing the window twice makes one click run the handler twice.
+        // Handlers are removed before being added on every Init, and ObjShow(true) calls Init each time, so
+        // showing the window twice still makes one click run the handler once.
+        UIEventListener.Get(m_FinishBtn).onClick -= CloseWnd;
         UIEventListener.Get(m_FinishBtn).onClick += CloseWnd;
+        UIEventListener.Get(m_ChallengeBtn).onClick -= ChallengeBtn;
         UIEventListener.Get(m_ChallengeBtn).onClick += ChallengeBtn;
     }
     void CloseWnd(GameObject obj)
