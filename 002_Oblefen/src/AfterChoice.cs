@@ -390,6 +390,7 @@ public class AfterChoice : GeneralWnd<AfterChoice>
                 UnityEngine.Object.Destroy(gameObject);
             }
             m_Grid.gameObject.transform.DetachChildren();
+            m_CombineItemObjList.Clear();
         }
 
         if (GeneralWnd<CombineWnd>.m_Self.m_ChoiceItemID == 0)
