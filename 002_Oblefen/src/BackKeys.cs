@@ -637,7 +637,7 @@ public class BackKeys : MonoBehaviour
             case BackKeys.BackBtnType.BOSSFIGHTWND:
                 if(bShow)
                 {
-                    if(GeneralWnd<BossFightWnd>.m_Self != null)
+                    if(GeneralWnd<BossFightWnd>.m_Self == null)
                     {
                         C2M_GetBossFightData sendData = new C2M_GetBossFightData();
                         TELRELIN.NetworkTasks.NetworkTask.PostPacket(sendData);
