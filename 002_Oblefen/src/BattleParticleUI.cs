@@ -61,6 +61,7 @@ public class BattleParticleUI : MonoBehaviour
             aHero2 = new CHero(hData, m_ActPos2, null, BattleCalc.TeamIndex(bLeft));
 
             // now update ui
+            m_HeroObjCase.gameObject.SetActive(true);
             m_HeroObjCase.LoadAndSetIconExbyAtlas(TransData.AttribBallName(aHero.XmlData.cAttrib), "ui_common01", true);
             // The portrait path depends on the awake flag, so the same hero number can show a
             // different face.
@@ -282,7 +283,7 @@ public class BattleParticleUI : MonoBehaviour
 
         m_SkillType.spriteName = string.Empty;
 
-        // The case sprite is switched off here, and SetHero never turns it back on.
+        // The case sprite is switched off here, and SetHero turns it back on.
         m_HeroObjCase.gameObject.SetActive(false);
         m_HeroBg.LoadAndSetIconExbyAtlas("char_border_black", "ui01", true);
 
