@@ -42,6 +42,7 @@ public class BattleUnit : MonoBehaviour
     {
         if (bInit)
             return;
+        bInit = true;
         self = gameObject;
         m_TweenPos = self.AddComponent<TweenPosition>();
         m_TweenPos.enabled = false;
@@ -383,6 +384,8 @@ public class BattleUnit : MonoBehaviour
         if (self == null)
             yield break;
 
+        (bPassive ? m_PendPassBuffIDs : m_PendBuffIDs).Remove(uBuffID);
+
         GameObject buff_obj = null;
         GameObject Other_Buff_obj = null;
 
@@ -469,6 +472,7 @@ public class BattleUnit : MonoBehaviour
             if (t_Data.pEffect != string.Empty)
             {
                 BuffActObj t_Obj = new BuffActObj(uBuffID, t_Data.pEffect, t_Data.cFoot > 0, bPassive, fDelay);
+                (bPassive ? m_PendPassBuffIDs : m_PendBuffIDs).Add(uBuffID);
                 DataLoadManager.AsyncLoadBackSp t_Func = new DataLoadManager.AsyncLoadBackSp(AddBuffEffectBack);
                 GData.dataLoadManager.AsyncLoadObjectSp(t_Obj, t_Obj.pEffect, SKILL_PIC, t_Func);
             }
@@ -491,6 +495,8 @@ public class BattleUnit : MonoBehaviour
     public GameObject m_BuffObj;
     public Dictionary<uint, GameObject> m_BuffObjs = new Dictionary<uint, GameObject>();
     public Dictionary<uint, GameObject> m_PassBuffObjs = new Dictionary<uint, GameObject>();
+    private HashSet<uint> m_PendBuffIDs = new HashSet<uint>();
+    private HashSet<uint> m_PendPassBuffIDs = new HashSet<uint>();
 
     private Dictionary<_BUFFDATA_.BuffType, GameObject> m_BuffPicDic = new Dictionary<_BUFFDATA_.BuffType, GameObject>();
     /// <summary>
@@ -607,10 +613,17 @@ public class BattleUnit : MonoBehaviour
             yield break;
         }
 
+        HashSet<uint> pend = aBuffActObj.bPassive ? m_PendPassBuffIDs : m_PendBuffIDs;
+        if (!pend.Remove(aBuffActObj.uBuffID))
+        {
+            Destroy(res);
+            yield break;
+        }
+
         add_obj = new GameObject("aBuff");
         if (aBuffActObj.bPassive)
         {
-            // Dictionary.Add throws if the same ID was added while this load was pending.
+            // Only the first pending load of an ID reaches this point.
             m_PassBuffObjs.Add(aBuffActObj.uBuffID, add_obj);
         }
         else
