@@ -353,13 +353,14 @@ public partial class BattleWnd : MonoBehaviour
             return;
         }
 
-        // The gate reads m_fNextSkipTime, but the line below sets m_fNextCmdTime.
+        // The gate reads m_fNextSkipTime, which the lines below advance along with m_fNextCmdTime.
         if (this.m_fNextSkipTime > Time.time)
         {
             return;
         }
 
         this.m_fNextCmdTime = Time.time + 5;
+        this.m_fNextSkipTime = Time.time + 5;
 
         if (m_BattleAction == null)
         {
