@@ -116,7 +116,7 @@ public partial class BattleWnd : MonoBehaviour
 
             #region 击克战斗
 
-            if (m_StageType == STAGETYPE.HIT_WALL_STAGE)
+            else if (m_StageType == STAGETYPE.HIT_WALL_STAGE)
             {
                  // Same countdown as the timed online battle, with a fixed 20 turns rather than a
                  // table value.
@@ -419,7 +419,7 @@ public partial class BattleWnd : MonoBehaviour
 
     /// <summary>
     /// Rebuilds the local team's entry in the swap map from the real layout and moves the portraits
-    /// back. The map must already hold the local team, or the indexer throws.
+    /// back. Nothing is done when the map does not hold the local team.
     /// </summary>
     public void ResetUnitUI()
     {
@@ -436,9 +436,9 @@ public partial class BattleWnd : MonoBehaviour
         }
 
 
-        // An empty map means no swap has been queued since it was cleared, so nothing needs
-        // restoring.
-        if (m_SwitchHeroActPos.Count == 0)
+        // A map without the local team means no swap has been queued for it since it was cleared,
+        // so nothing needs restoring.
+        if (!m_SwitchHeroActPos.ContainsKey(BattleCalc.TeamIndex(false)))
         {
             return;
         }
