@@ -568,7 +568,7 @@ public partial class BattleWnd : MonoBehaviour
         byte cIndex = BattleCalc.TeamIndex(false);
         // The position map for our team is built once, on first use, from the team's current hero
         // positions. The key is the acting slot and the value is the real slot. Two slots sharing
-        // one acting slot abort the build with null, and the empty entry already added stays in
+        // one acting slot abort the build with null, and the partly built entry is removed from
         // the map.
         if (!m_SwitchHeroActPos.ContainsKey(cIndex))
         {
@@ -590,6 +590,7 @@ public partial class BattleWnd : MonoBehaviour
                 }
                 if (m_SwitchHeroActPos[cIndex].ContainsKey(aActTeam.m_HeroActPos[aTeamPos]))
                 {
+                    m_SwitchHeroActPos.Remove(cIndex);
                     return null;
                 }
                 m_SwitchHeroActPos[cIndex].Add(aActTeam.m_HeroActPos[aTeamPos], aTeamPos);
