@@ -251,9 +251,9 @@ public class BeforeImmediateFightWnd : GeneralWnd<BeforeImmediateFightWnd>
     public IEnumerator MyNameCallBack()
     {
         yield return new WaitForSeconds(0.2f);
-        // The wait is a single extra 0.5 s, not a loop, so the ready packet can still go out
-        // before the battle window finishes loading.
-        if (MainScreen.self.m_BattleWnd != null && !MainScreen.self.m_BattleWnd.m_loadFinish)
+        // The wait repeats in 0.5 s steps until the battle window finishes loading, so the ready
+        // packet goes out only after that.
+        while (MainScreen.self.m_BattleWnd != null && !MainScreen.self.m_BattleWnd.m_loadFinish)
             yield return new WaitForSeconds(0.5f);
 
         // Tells the server this client is ready, using the instant-match key held in PlayerParams.
