@@ -1465,7 +1465,7 @@ public class BossFightWnd : GeneralWnd<BossFightWnd>
         m_GuildRankWnd.SetActive(true);
 
         m_MyGuildRankLabel.text = string.Format(_STRINGDATA_.GetString(9329), imyGuildRank);
-        if (imyGuildRank == 0)
+        if (imyGuildRank == 0 || imyGuildRank > m_GuildRankingDatas.Count)
             m_GuildPointLabel.text = string.Format(_STRINGDATA_.GetString(9330), 0);
         else
             m_GuildPointLabel.text = string.Format(_STRINGDATA_.GetString(9330), m_GuildRankingDatas[imyGuildRank - 1].sConditionValueString);
