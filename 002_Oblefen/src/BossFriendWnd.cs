@@ -86,13 +86,13 @@ public class BossFriendWnd : GeneralWnd<BossFriendWnd> {
         m_FriendList.Clear();
         m_FriendTempList.Clear();
 
-        // With more than ten friends, ten distinct ones are drawn at random; the loop ends only
-        // because the array has more than ten entries, but it stops only once ten different lFAid
-        // keys are found, so ten distinct accounts must exist.
+        // With more than ten friends, ten distinct ones are drawn at random; the loop stops once
+        // ten different lFAid keys are found, or every distinct account if there are fewer than ten.
         if (m_FriendDatas.Length > 10)
         {
             int pickCount = 0;
-            while (pickCount < 10)
+            int pickTarget = Mathf.Min(10, m_FriendDatas.Select(tar => tar.dbFriendData.lFAid).Distinct().Count());
+            while (pickCount < pickTarget)
             {
                 // The upper bound is passed as Length - 1, which assumes GetRandomInt includes its
                 // upper bound.
