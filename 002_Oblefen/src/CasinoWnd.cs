@@ -195,7 +195,10 @@ public class CasinoWnd : GeneralWnd<CasinoWnd>
         m_CompetitionEventArea.SetActive(true);
         m_ArenaReviewArea.SetActive(false);
 
-        GeneralWnd<TopEightReviewWnd>.m_Self.gameObject.SetActive(false);
+        if (GeneralWnd<TopEightReviewWnd>.m_Self != null)
+        {
+            GeneralWnd<TopEightReviewWnd>.m_Self.gameObject.SetActive(false);
+        }
     }
 
     // Update is called once per frame
