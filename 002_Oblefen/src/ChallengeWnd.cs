@@ -91,15 +91,25 @@ public class ChallengeWnd : GeneralWnd<ChallengeWnd>
 
     void Init()
     {
+        UIEventListener.Get(m_ChallengeBtn).onClick -= OnBattleBtn;
         UIEventListener.Get(m_ChallengeBtn).onClick += OnBattleBtn;
+        UIEventListener.Get(m_MemoryBtn).onClick -= OnMemoryBtn;
         UIEventListener.Get(m_MemoryBtn).onClick += OnMemoryBtn;
+        UIEventListener.Get(m_RuleBtn).onClick -= OnRuleBtn;
         UIEventListener.Get(m_RuleBtn).onClick += OnRuleBtn;
+        UIEventListener.Get(m_MissionBtn).onClick -= OnMissionBtn;
         UIEventListener.Get(m_MissionBtn).onClick += OnMissionBtn;
+        UIEventListener.Get(m_RewardBtn).onClick -= OnBonusBtn;
         UIEventListener.Get(m_RewardBtn).onClick += OnBonusBtn;
+        UIEventListener.Get(m_StarBonusBtn).onClick -= OnOpenStarBonusWnd;
         UIEventListener.Get(m_StarBonusBtn).onClick += OnOpenStarBonusWnd;
+        UIEventListener.Get(m_AllBonusBtn).onClick -= OnOpenAllBonusWnd;
         UIEventListener.Get(m_AllBonusBtn).onClick += OnOpenAllBonusWnd;
+        UIEventListener.Get(m_AllRewardBtn).onClick -= OnOpenRewardWnd;
         UIEventListener.Get(m_AllRewardBtn).onClick += OnOpenRewardWnd;
+        UIEventListener.Get(m_OpeningBtn).onClick -= OpenOpeningTalk;
         UIEventListener.Get(m_OpeningBtn).onClick += OpenOpeningTalk;
+        UIEventListener.Get(m_EndingBtn).onClick -= OpenEndingTalk;
         UIEventListener.Get(m_EndingBtn).onClick += OpenEndingTalk;
 
         m_AccmulatePointDataList.Clear();
@@ -252,14 +262,14 @@ public class ChallengeWnd : GeneralWnd<ChallengeWnd>
     public void OnMissionBtn(M2C_GetChallengeMissionData protocol)
     {
         m_MissionData = protocol;
+        m_AllTotalStar = 0;
         Dictionary<uint, int> MissionData = new Dictionary<uint, int>();
         foreach (ChallengeStarData data in m_MissionData.aChallengeMapResults)
         {
             if (data.uSpMapID != m_NowChallengeMap.uSpMapID) continue;
             MissionData[data.uMapID] = data.iTotalCount;
-            // The total is only ever added to, never reset, so a second mission packet adds its
-            // counts on top of the earlier ones. Only results for the current special map are
-            // counted.
+            // The total is reset for each mission packet and rebuilt from its counts. Only
+            // results for the current special map are counted.
             m_AllTotalStar += data.iTotalCount;
         }
     }
@@ -693,13 +703,15 @@ public class ChallengeWnd : GeneralWnd<ChallengeWnd>
         TweenAlpha.Begin(m_Talk.gameObject, 0.5f, 0);
         yield return new WaitForSeconds(0.5f);
         TELRELIN.GameData._MAINTALKDATA_ talkData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._MAINTALKDATA_>.GetData(m_NowChallengeMap.uTalkID);
+        if (talkData == null) { m_bAnim = false; yield break; }
         Debug.Log(talkData.uHeroID);
         string HeroPic = GData.PlayerParams.GetTalkCharaPic(talkData.uHeroID, talkData.bAwake);
         TELRELIN.GameData._HEROGROUPDATA_ groupData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HEROGROUPDATA_>.GetData(talkData.uHeroID);
+        if (groupData == null) { m_bAnim = false; yield break; }
         m_HeroPic.LoadAndSetIconExbyCharaPic(HeroPic);
         m_HeroPic.pivot = UIWidget.Pivot.TopLeft;
         // Portrait is placed top-left at (40, -580) shifted by the hero group's centre offset. A
-        // talk id or hero id with no data throws here and leaves m_bAnim set.
+        // talk id or hero id with no data ends the animation early and clears m_bAnim.
         m_HeroPic.transform.localPosition = new Vector3(40, -580, 0) + new Vector3(groupData.nCenterX, groupData.nCenterY, m_HeroPic.transform.localPosition.z);
         m_Talk.text = talkData.pTalk;
         TweenPosition.Begin(m_HeroPicObj, 0.5f, new Vector3(-250, m_HeroPicObj.transform.localPosition.y, m_HeroPicObj.transform.localPosition.z));
@@ -900,8 +912,8 @@ public class ChallengeWnd : GeneralWnd<ChallengeWnd>
             {
                 lastMapId3 = m_ChallengeStoryA.uOutpost[i];
                 // When a map is cleared, the next A map becomes the focus target. The i + 1 lookup
-                // has no bounds check, so the last A entry must not be reached while cleared.
-                if (m_ChallengeStoryA.uOutpost[i + 1] != 0)
+                // is skipped at the last A entry.
+                if (i + 1 < m_ChallengeStoryA.uOutpost.Length && m_ChallengeStoryA.uOutpost[i + 1] != 0)
                 {
                     lastMapId = m_ChallengeStoryA.uOutpost[i + 1];
                 }
@@ -965,7 +977,7 @@ public class ChallengeWnd : GeneralWnd<ChallengeWnd>
             if ((mapData.nConditionFlag & conSummon2) != 0)
             {
                 lastMapId3 = m_ChallengeStoryA.uOutpost[i];
-                if (m_ChallengeStoryA.uOutpost[i + 1] != 0)
+                if (i + 1 < m_ChallengeStoryA.uOutpost.Length && m_ChallengeStoryA.uOutpost[i + 1] != 0)
                 {
                     lastMapId = m_ChallengeStoryA.uOutpost[i + 1];
                 }
@@ -1505,8 +1517,8 @@ public class ChallengeWnd : GeneralWnd<ChallengeWnd>
             {
                 gameObject.SetActive(true);
             }
-            // Init runs on every show, so it rebuilds reward lists and maps and adds the click
-            // handlers again each time.
+            // Init runs on every show, so it rebuilds reward lists and maps and re-registers the
+            // click handlers each time.
             Init();
         }
         else
