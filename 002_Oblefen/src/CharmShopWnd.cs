@@ -180,7 +180,7 @@ public class CharmShopWnd : GeneralWnd<CharmShopWnd>
 	/// <summary>
 	/// Rebuilds all character cards from aCharmProductData. The card, panel, start-position and
 	/// data lists are appended in the same order, so one index addresses all four. With no
-	/// character product, indexing element 0 below throws.
+	/// character product, no card or window data is set.
 	/// </summary>
 	public void UpdateList()
 	{
@@ -212,6 +212,7 @@ public class CharmShopWnd : GeneralWnd<CharmShopWnd>
 		m_nindex = 0;
 		
 		// Only the first card gets data now. Other cards are filled when paged to.
+		if (m_CharmCharaObjList.Count == 0) return;
 		m_CharmCharaObjList[m_nindex].SetData(aCharmCharaData[m_nindex]);
 		
 		SetData(aCharmCharaData[m_nindex]);
@@ -258,6 +259,8 @@ public class CharmShopWnd : GeneralWnd<CharmShopWnd>
 		//角色
 		if (m_CharmCharaObjList.Count > 0)
 		{
+			StopAllCoroutines();
+			m_bIsMoving = false;
 			foreach (var n in m_CharmCharaObjList) DestroyImmediate(n.gameObject);
 			m_CharmCharaObjList.Clear();
 			m_CharaPanelList.Clear();
