@@ -149,7 +149,7 @@ public class CombineItemView : GeneralWnd<CombineItemView>
         m_Target = obj;
         GeneralWnd<CombineWnd>.m_Self.m_ChoiceItemID = m_Target.m_ItemDBData.id;
 
-        if (GeneralWnd<CombineItemData>.m_Self == null)
+        if (GeneralWnd<CombineItemData>.m_Self != null)
         {
             GeneralWnd<CombineItemData>.DestroyWnd();
         }
