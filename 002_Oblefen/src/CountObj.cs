@@ -241,8 +241,10 @@ public class CountObj : MonoBehaviour {
 				g_CountObjList.Add ( type, Create (count, MainScreen.self.m_MenuBtn[1].transform, new Vector3(40, 40,-15),false) );
 				break;
 			case	CountType.MAPPOINT_PVP:
-				CountObj TempObj = Create (count, MapWnd2.m_Self.m_MapPointArea, new Vector3(-345, -175,-10),false);
-				g_CountObjList.Add ( type, TempObj );
+				if(MapWnd2.m_Self != null){
+					CountObj TempObj = Create (count, MapWnd2.m_Self.m_MapPointArea, new Vector3(-345, -175,-10),false);
+					g_CountObjList.Add ( type, TempObj );
+				}
 				break;
 			case	CountType.MENU_INFO:
 				g_CountObjList.Add ( type, Create (count, MainScreen.self.m_MenuBtn[5].transform, new Vector3(10, 40,-15),false) );			
@@ -251,10 +253,14 @@ public class CountObj : MonoBehaviour {
 				g_CountObjList.Add ( type, Create (count, MainScreen.self.m_FriendWnd.m_CheckFriendBtn.transform, new Vector3(77, 27,-10),false) );
 				break;
 			case	CountType.PVP_GET_REWARD:
-				g_CountObjList.Add ( type, Create (count, PvPWnd.m_Self.m_GetRewardBtn.transform, new Vector3(80, 50,-10),false,0.9f) );			
+				if(PvPWnd.m_Self != null){
+					g_CountObjList.Add ( type, Create (count, PvPWnd.m_Self.m_GetRewardBtn.transform, new Vector3(80, 50,-10),false,0.9f) );			
+				}
 				break;
 			case	CountType.GUILD_APPLY:
-				g_CountObjList.Add ( type, Create (count, GuildMemberWnd.m_Self.m_ChangeWndTypeBtn.gameObject.transform, new Vector3(45, 45,-9),false,0.9f) );			
+				if(GuildMemberWnd.m_Self != null){
+					g_CountObjList.Add ( type, Create (count, GuildMemberWnd.m_Self.m_ChangeWndTypeBtn.gameObject.transform, new Vector3(45, 45,-9),false,0.9f) );			
+				}
 				break;
 			case    CountType.QUEST_DAILY:
 				// Quest tab badges are made only while the quest list is active; m_QuestBtns
