@@ -80,6 +80,11 @@ public class DailyAPWnd : GeneralWnd<DailyAPWnd>
                 else if (quest.cStep == 1)
                 {
                     m_Items[i].m_Lable.text = questData.pName.ToString();
+                    m_Items[i].m_TakeLable.text = _STRINGDATA_.GetString(7903);
+                    m_Items[i].m_Lable.gameObject.SetActive(true);
+                    m_Items[i].m_Btn.gameObject.SetActive(true);
+                    m_Items[i].m_BtnB.gameObject.SetActive(false);
+                    m_Items[i].m_bGet = false;
                     m_Items[i].m_bTake = false;
                 }
                 else if (quest.cStep == 2)
