@@ -163,9 +163,9 @@ public class DailyGiftWnd : MonoBehaviour
 				{
 					m_ItemObjList[i].GetComponent<DailyGiftItem>().m_ItemPic.LoadAndSetIconExbyItemIcon(data.pIcon, data.pPath, null, null);
 
-					// The check here is i+1 < count, while CreateDailyGiftItem uses index < count.
-					// The two paths mark a different number of claimed days.
-					if(i+1 < GData.PlayerParams.m_SelfData.cDailyGiftCount)
+					// The check here is i < count, matching index < count in CreateDailyGiftItem.
+					// The two paths mark the same number of claimed days.
+					if(i < GData.PlayerParams.m_SelfData.cDailyGiftCount)
 						m_ItemObjList[i].m_LastDay.SetActive(true);
 					else
 						m_ItemObjList[i].m_LastDay.SetActive(false);
