@@ -390,6 +390,7 @@ public class DrawCardWnd : MonoBehaviour
 		m_DrawCardAllContents.transform.localPosition += new Vector3( delta.x, 0, 0 );
 		// Each drag frame restarts the spring-back coroutine by name, so the contents drift back
 		// toward the centre even during a drag.
+		StopCoroutine( "BackToPoint" );
 		StartCoroutine( "BackToPoint" );
 	}
 
@@ -410,6 +411,7 @@ public class DrawCardWnd : MonoBehaviour
 		}
 		else
 		{
+			StopCoroutine( "BackToPoint" );
 			Vector3 v = go.transform.localPosition - m_PressedObjPos;
 			// A release at least 100 units from the press point counts as a swipe. A shorter move
 			// springs back to centre.
