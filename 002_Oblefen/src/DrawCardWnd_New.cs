@@ -253,7 +253,7 @@ public class DrawCardWnd_New : GeneralWnd<DrawCardWnd_New>
             {
                 // Negative banner ids get no entry and are never downloaded.
                 if (data.drawcardSchedule.bannerPicId >= 0)
-                    g_PicURLDic.Add(data.drawcardSchedule.bannerPicId, new Texture2D(1, 1));
+                    g_PicURLDic[data.drawcardSchedule.bannerPicId] = new Texture2D(1, 1);
             }
 
             // The keys are copied first because the loop writes textures back into the same
@@ -306,7 +306,7 @@ public class DrawCardWnd_New : GeneralWnd<DrawCardWnd_New>
     {
         foreach (DrawCardHeroObj HeroObj in m_HeroViewList)
         {
-            HeroObj.m_HeroAni.gameObject.transform.rotation = new Quaternion(0.0f, bleft ? 180.0f : 0.0f, 0.0f, 0.0f);
+            HeroObj.m_HeroAni.gameObject.transform.rotation = Quaternion.Euler(0.0f, bleft ? 180.0f : 0.0f, 0.0f);
             _HERODATA_ hero = _GAMEDATA_<uint, _HERODATA_>.GetData(HeroObj.m_HeroData.uXID);
             HeroObj.m_HeroAni.namePrefix = hero.uPicid + "r-";
             HeroObj.m_HeroPic.MakePixelPerfect();
