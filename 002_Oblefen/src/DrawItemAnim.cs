@@ -216,7 +216,7 @@ public class DrawItemAnim : MonoBehaviour
 		else
 		{
 			m_ItemObjs = new ItemObj[10];
-			for(int i = 0 ; i < m_Items.Length ; ++i)
+			for(int i = 0 ; i < m_Items.Length && i < m_GetItemXid.Count ; ++i)
 			{
 				_ITEMDATA_ itemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(m_GetItemXid[i]);
 				if (itemData == null)
