@@ -15,6 +15,8 @@ public class EffectAttributes : MonoBehaviour
 	public List<UISprite> m_CurrentUISprites = new List<UISprite>();    //备份用来保存现有材质
 	protected List<UIWidget> m_BackupUIWidgets = new List<UIWidget>();  //备份用来保存现在的颜色色调
 	public List<UIWidget> m_CurrentUIWidgets = new List<UIWidget>();  //备份用来保存现在的颜色色调
+	private List<Shader> m_BackupShaders = new List<Shader>();
+	private List<float> m_BackupAlphas = new List<float>();
 
 	protected string m_pShaderName = string.Empty;
 	public string ShaderName
@@ -59,11 +61,13 @@ public class EffectAttributes : MonoBehaviour
 		{
 			m_CurrentUISprites.Add(sp);
 			m_BackupUISprites.Add(sp);
+			m_BackupShaders.Add(sp.atlas != null && sp.atlas.spriteMaterial != null ? sp.atlas.spriteMaterial.shader : null);
 		}
 		foreach (UIWidget sp in gameObject.GetComponentsInChildren<UIWidget>())
 		{
 			m_CurrentUIWidgets.Add(sp);
 			m_BackupUIWidgets.Add(sp);
+			m_BackupAlphas.Add(GetColor(sp).a);
 		}
 	}
 	public void ResetUISprite()
@@ -116,7 +120,7 @@ public class EffectAttributes : MonoBehaviour
 		{
 			Color color = GetColor(sp);
 			// Alpha is relative. For example, a=0.5 on a widget stored at 0.8 gives 0.4.
-			color.a = a * GetColor(m_BackupUIWidgets[i++]).a;
+			color.a = a * m_BackupAlphas[i++];
 			SetColor(sp, color);
 		}
 	}
@@ -199,7 +203,7 @@ public class EffectAttributes : MonoBehaviour
 		int i= 0;
 		foreach (UISprite sp in m_CurrentUISprites)
 		{
-			sp.atlas.spriteMaterial.shader = m_BackupUISprites[i++].atlas.spriteMaterial.shader;
+			sp.atlas.spriteMaterial.shader = m_BackupShaders[i++];
 		}
 	}
 
