@@ -265,6 +265,10 @@ public class EffectBillBoard : MonoBehaviour
             _emisterSpriteFrame = MainFrame;
         }
         else {
+            if (currentFrameCount >= SubFrames.Length) {
+                Destroy(gameObject);
+                return;
+            }
             _emisterSpriteFrame = SubFrames[currentFrameCount];
         }
         
@@ -333,8 +337,8 @@ public class EffectBillBoard : MonoBehaviour
 
             if (_loop)
             {
-                // In the main-frame case, the loop resets once the index reaches count - 1.
-                if(_useMainFrame ? currentFrameCount >= (_mainFrameCount - 1):currentFrameCount >= SubFrames.Length)
+                // In the main-frame case, the loop resets once the index reaches count.
+                if(_useMainFrame ? currentFrameCount >= _mainFrameCount:currentFrameCount >= SubFrames.Length)
                 {
                     currentTime = 0.0f;
                     currentPassedTime = 0.0f;
