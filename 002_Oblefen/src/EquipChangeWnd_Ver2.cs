@@ -775,6 +775,7 @@ public class EquipChangeWnd_Ver2 : GeneralWnd<EquipChangeWnd_Ver2>
     {
         m_bKeepBuff = true;
         ToSendRequest();
+        m_bKeepBuff = false;
     }
 
     /// <summary>
