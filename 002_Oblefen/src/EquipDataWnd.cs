@@ -138,6 +138,29 @@ public class EquipDataWnd : GeneralWnd<EquipDataWnd>
         m_EquipData = _GAMEDATA_<uint, _EQUIPDATA_>.GetData((uint)m_ItemData.nSPVal);
         //设置物品图标
         m_Icon.LoadAndSetIconExbyItemIcon(m_ItemData.pIcon, m_ItemData.pPath);
+        //设置类型
+        switch (m_EquipData.cType)
+        {
+            case (byte)_EQUIPDATA_.Type.WEAPON:
+                m_EquipType.text = _STRINGDATA_.GetString((uint)1241);
+                break;
+            case (byte)_EQUIPDATA_.Type.ARMOR:
+                m_EquipType.text = _STRINGDATA_.GetString((uint)1274);
+                break;
+        }
+        //设置英雄适合类型
+        switch (m_EquipData.cAttrib)
+        {
+            case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_FIRE:
+                m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_R", "ui_common01", true);
+                break;
+            case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WOOD:
+                m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_G", "ui_common01", true);
+                break;
+            case (byte)TELRELIN.EquipAttribType.ATTR_TYPE_WATER:
+                m_HeroEquipType.LoadAndSetIconExbyAtlas("jobicon_B", "ui_common01", true);
+                break;
+        }
         //设置物品名称
         m_ItemName.text = m_ItemData.pName;
         //设置英雄装备加成能力灯光
