@@ -260,8 +260,7 @@ public class EventBookWnd : MonoBehaviour {
     }
 
     /// <summary>
-    /// Empty cards are keyed from 1 each call, so a second call with keys already present makes
-    /// SortedList.Add throw.
+    /// Empty cards are keyed by their running count, so keys stay unique across calls.
     /// </summary>
     void CreateEmptyObj(bool bLeft, int nNum)
     {
@@ -269,11 +268,11 @@ public class EventBookWnd : MonoBehaviour {
         {
             if (bLeft)
             {
-                m_EmptyTypeList.Add(i, EventBookObj.CreateEmpty(m_EventBookObjParent, new Vector3(m_LeftPosX, (m_HeroTypeList.Count + m_EmptyTypeList.Count) * m_PreYRange, -1)));
+                m_EmptyTypeList.Add((uint)(m_EmptyTypeList.Count + 1), EventBookObj.CreateEmpty(m_EventBookObjParent, new Vector3(m_LeftPosX, (m_HeroTypeList.Count + m_EmptyTypeList.Count) * m_PreYRange, -1)));
             }
             else
             {
-                m_EmptyTypeList.Add(i, EventBookObj.CreateEmpty(m_EventBookObjParent, new Vector3(m_RightPosX, (m_EquipTypeList.Count + m_EmptyTypeList.Count) * m_PreYRange + -100, -1)));
+                m_EmptyTypeList.Add((uint)(m_EmptyTypeList.Count + 1), EventBookObj.CreateEmpty(m_EventBookObjParent, new Vector3(m_RightPosX, (m_EquipTypeList.Count + m_EmptyTypeList.Count) * m_PreYRange + -100, -1)));
             }
             
         }
