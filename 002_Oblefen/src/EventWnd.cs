@@ -514,9 +514,13 @@ public class EventWnd : GeneralWnd<EventWnd>
 
     public void NewHandWeeklyGift()
     {
-        // 3 is a carousel slot, not an EVENT_TYPE. It holds WEEKLY_GIFT_WND only when both the
-        // invite and voucher switches are on.
-        m_nSelect = 3;
+        // The carousel slot holding WEEKLY_GIFT_WND depends on which switches are on, so it is
+        // looked up in m_dic.
+        foreach (KeyValuePair<int, EVENT_TYPE> pair in m_dic)
+        {
+            if (pair.Value == EVENT_TYPE.WEEKLY_GIFT_WND)
+                m_nSelect = pair.Key;
+        }
         ChangeChildWnd(m_nSelect);  //选中的图片 而不是子窗口
         ResetTitlePic(m_nSelect);
     }
