@@ -171,6 +171,7 @@ public class ExplodeWnd : GeneralWnd<ExplodeWnd>
 		{
 			m_CertainlyGetItemIcon[3].LoadAndSetIconExbyItemIcon(TempWeaponEquiptData.pIcon, TempWeaponEquiptData.pPath);
 			m_CertainlyGetItemIcon[3].gameObject.SetActive(true);
+			m_CertainlyGetItemBtn[3].gameObject.SetActive(true);
 		}
 		//处理护甲
 		if(TempAromrEquiptData == null)
@@ -182,6 +183,7 @@ public class ExplodeWnd : GeneralWnd<ExplodeWnd>
 		{
 			m_CertainlyGetItemIcon[4].LoadAndSetIconExbyItemIcon(TempAromrEquiptData.pIcon, TempAromrEquiptData.pPath);
 			m_CertainlyGetItemIcon[4].gameObject.SetActive(true);
+			m_CertainlyGetItemBtn[4].gameObject.SetActive(true);
 		}
 	}
 
@@ -228,6 +230,7 @@ public class ExplodeWnd : GeneralWnd<ExplodeWnd>
 			{   
 				m_CertainlyGetItemIcon[i].LoadAndSetIconExbyItemIcon(TempItemData.pIcon, TempItemData.pPath);
 				m_CertainlyGetItemIcon[i].gameObject.SetActive(true);
+				m_CertainlyGetItemBtn[i].gameObject.SetActive(true);
 			}
 		}
 
