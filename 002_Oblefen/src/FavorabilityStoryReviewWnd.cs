@@ -96,7 +96,7 @@ public class FavorabilityStoryReviewWnd : GeneralWnd<FavorabilityStoryReviewWnd>
         // The hero group is looked up by the hero's uPicid, so stories and feelings are shared by
         // every hero with the same picture id.
         _HERODATA_ cHeroData = _GAMEDATA_<UInt32, _HERODATA_>.GetData(m_HeroDBData.uXID);
-        _HEROGROUPDATA_ cHeroGroupData = _GAMEDATA_<UInt32, _HEROGROUPDATA_>.GetData(cHeroData.uPicid);
+        _HEROGROUPDATA_ cHeroGroupData = cHeroData == null ? null : _GAMEDATA_<UInt32, _HEROGROUPDATA_>.GetData(cHeroData.uPicid);
         int iNum = 1;
 
         // If either table lookup returns null the window keeps its previous story list and picture
