@@ -133,7 +133,8 @@ public class GiftRead : MonoBehaviour {
 			{
                 TELRELIN.GameData._ITEMDATA_ _Data = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._ITEMDATA_>.GetData(Convert.ToUInt32(ChildJson.Key));
 				
-				// _Data is used without a null check, so an unknown item id throws here.
+				// An unknown item id has no data row and is skipped.
+				if(_Data == null) continue;
 				if(_Data.uStackNum != 0)
 				{
 					GiftObj pObj = GiftObj.Create(m_Grid.transform, Vector3.zero, true, Convert.ToUInt32(ChildJson.Key), Convert.ToInt32(ChildJson.Value.ToString()), false, 0);
