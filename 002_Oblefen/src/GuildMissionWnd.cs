@@ -459,7 +459,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
                     return;
                 }
                 //設定圖片偏移值與RankIcon
-                m_BattleHeroFace[i].transform.localScale = new Vector3(0, -_HeroGroupSet.nOffsetY - 68, -3);
+                m_BattleHeroFace[i].transform.localPosition = new Vector3(0, -_HeroGroupSet.nOffsetY - 68, -3);
 
                 //設定圖片資料
                 string sdwPicId;
@@ -502,7 +502,7 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
             {
                 _CheckOK = true;
             }
-            _checkList.Add(s.uXID);
+            _checkList.Add(s != null ? s.uXID : 0);
         }
         
         //如果沒有可以出戰者就return
@@ -571,10 +571,10 @@ public class GuildMissionWnd : GeneralWnd<GuildMissionWnd>
             //進入戰鬥
             C2M_GuildCreateBattle _createBattle = new C2M_GuildCreateBattle();
 
-            _createBattle.lHeroIDs[0] = m_BattleHeroDBData[0].lUniqID != 0 ? m_BattleHeroDBData[0].lUniqID : 0;
-            _createBattle.lHeroIDs[1] = m_BattleHeroDBData[1].lUniqID != 0 ? m_BattleHeroDBData[1].lUniqID : 0;
-            _createBattle.lHeroIDs[2] = m_BattleHeroDBData[2].lUniqID != 0 ? m_BattleHeroDBData[2].lUniqID : 0;
-            _createBattle.lHeroIDs[3] = m_BattleHeroDBData[3].lUniqID != 0 ? m_BattleHeroDBData[3].lUniqID : 0;
+            _createBattle.lHeroIDs[0] = m_BattleHeroDBData[0] != null && m_BattleHeroDBData[0].lUniqID != 0 ? m_BattleHeroDBData[0].lUniqID : 0;
+            _createBattle.lHeroIDs[1] = m_BattleHeroDBData[1] != null && m_BattleHeroDBData[1].lUniqID != 0 ? m_BattleHeroDBData[1].lUniqID : 0;
+            _createBattle.lHeroIDs[2] = m_BattleHeroDBData[2] != null && m_BattleHeroDBData[2].lUniqID != 0 ? m_BattleHeroDBData[2].lUniqID : 0;
+            _createBattle.lHeroIDs[3] = m_BattleHeroDBData[3] != null && m_BattleHeroDBData[3].lUniqID != 0 ? m_BattleHeroDBData[3].lUniqID : 0;
 
             _createBattle.uMapID = _mapStatus.id;
 
