@@ -67,8 +67,14 @@ public class GuildMoneyTreeWnd : GeneralWnd<GuildMoneyTreeWnd>
             Input.gyro.enabled = false;
         
         StopAllCoroutines();
-        // Reset also clears m_bPlay, so a window hidden mid-animation can be played again when it
-        // reopens.
+        // A window hidden mid-animation gets its click handler and back keys back, and Reset also
+        // clears m_bPlay, so it can be played again when it reopens.
+        if (m_bPlay)
+        {
+            UIEventListener.Get(gameObject).onClick = PlayAnim;
+            MainScreen.self.m_BackKeys.gameObject.SetActive(true);
+            m_background.SetActive(false);
+        }
         Reset();
     }
 
