@@ -97,8 +97,9 @@ public class HeroAwakeAnimWnd : GeneralWnd<HeroAwakeAnimWnd>
             m_particle01.transform.eulerAngles = Vector3.zero;
             m_particle01.transform.localScale = Vector3.one;
         }
-        // SetActive runs even when the load returned null, so it throws on a null particle.
-        m_particle01.gameObject.SetActive(true);
+        // SetActive runs only when the load returned a particle.
+        if (m_particle01 != null)
+            m_particle01.gameObject.SetActive(true);
         // 暗背景
         m_particle02 = GData.dataLoadManager.LoadParticleObject(particleName2);
         if (m_particle02 != null)
@@ -108,7 +109,8 @@ public class HeroAwakeAnimWnd : GeneralWnd<HeroAwakeAnimWnd>
             m_particle02.transform.eulerAngles = Vector3.zero;
             m_particle02.transform.localScale = Vector3.one;
         }
-        m_particle02.gameObject.SetActive(true);
+        if (m_particle02 != null)
+            m_particle02.gameObject.SetActive(true);
 
         // Each rank type plays three sounds one second apart; other types play none and go
         // straight to the next stage.
@@ -191,7 +193,8 @@ public class HeroAwakeAnimWnd : GeneralWnd<HeroAwakeAnimWnd>
             yield return new WaitForSeconds(1f);
             // Hides the background particle one second after the face is shown, then holds three
             // more seconds.
-            m_particle02.gameObject.SetActive(false);
+            if (m_particle02 != null)
+                m_particle02.gameObject.SetActive(false);
             yield return new WaitForSeconds(3f);
         }
         // MainScreen is restored before the rank-up window gets the new data, and this window
