@@ -554,8 +554,8 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 			int lvMax = protoHero.XmlData.GetLvMax(protoHero.XmlData.cRank, protoHero.XmlData.cRankType, GData.PlayerParams.m_SelfData.nLevel);
 			long num = 0L;
 			long num2 = 0L;
-			// lvMax depends on the player's own level as well as the hero's rank. A hero above
-			// that cap shows MAX.
+			// lvMax depends on the player's own level as well as the hero's rank. A hero at or
+			// above that cap shows MAX.
 			if (m_HeroDBData.nLevel <= lvMax)
 			{
 				// The next level is clamped to lvMax, so at the cap both expressions refer to
@@ -608,10 +608,9 @@ public class HeroDetailWnd : GeneralWnd<HeroDetailWnd>
 				m_HeroGroupBG.atlasName = string.Empty;
 				break;
 			}
-			if (m_HeroDBData.nLevel <= lvMax)
+			if (m_HeroDBData.nLevel < lvMax)
 			{
-				// If nLevel equals lvMax, num2 becomes 0 and the float division gives Infinity or
-				// NaN.
+				// At lvMax num2 would be 0, so that case falls through to MAX below.
 				m_ExpBar.fillAmount = 1f - (float)num / (float)num2;
 				m_ExpNum.text = m_HeroDBData.lExp - _EXPDATA_.g_HeroExp.GetExp(protoHero.nLevel) + "/" + num2;
 			}
