@@ -53,7 +53,7 @@ public class HeroMenuBall : MonoBehaviour
         return tmpClass;
     }
 
-    public static HeroMenuBall CreateLastTime(Transform parentTrans, Vector3 localPos, uint XID, int lastTime,int sort = 0, int PickUp = 0)
+    public static HeroMenuBall CreateLastTime(Transform parentTrans, Vector3 localPos, uint XID, int lastTime,int sort = 0, int PickUp = -1)
     {
         HeroMenuBall tmpClass = GData.dataLoadManager.LoadObject("HeroMenuBall", "ResGUI/HeroWnd/").GetComponent<HeroMenuBall>();
         tmpClass.transform.parent = parentTrans;
