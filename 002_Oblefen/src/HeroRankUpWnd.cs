@@ -114,10 +114,11 @@ public class HeroRankUpWnd : GeneralWnd< HeroRankUpWnd >
     public void SetRankUpHero(DB_HERO_DATA heroDBData)
     {
 
-        // A null hero blanks the panel without clearing m_RankUpHeroDBData, so the last hero stays
+        // A null hero blanks the panel and clears m_RankUpHeroDBData, so no hidden hero stays
         // the target of later requests.
         if (heroDBData == null)
         {
+            m_RankUpHeroDBData = null;
             m_RankUpHeroStand.atlas = null;
             m_HeroJob.atlas = null;
             for (int i = 0; i < m_NeedItemIcon.Length; i++)
