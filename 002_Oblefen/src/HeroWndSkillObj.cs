@@ -229,9 +229,11 @@ public class HeroWndSkillObj : MonoBehaviour
 			if (IsPressLong) return;
 			ClickHeroObj(null);
 		};
-		// Press and drag handlers are added with +=, so each further SetData call registers them
-		// again and one press starts one coroutine per registration.
+		// Press and drag handlers are removed before being added, so further SetData calls keep a
+		// single registration and one press starts one coroutine.
+		UIEventListener.Get(m_HeroClickObj.gameObject).onPress -= OnPressEvt;
 		UIEventListener.Get(m_HeroClickObj.gameObject).onPress += OnPressEvt;
+		UIEventListener.Get(m_HeroClickObj.gameObject).onDrag -= OnDragEvt;
 		UIEventListener.Get(m_HeroClickObj.gameObject).onDrag += OnDragEvt;
 
 		ProtoHero hero = new ProtoHero(m_HeroDBData);
