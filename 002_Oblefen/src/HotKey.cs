@@ -109,24 +109,24 @@ public class HotKey : MonoBehaviour
     }
     /// <summary>
     /// Sets icon, localized caption and click target. The click handler is added only once per
-    /// button object, so a later call with a different type keeps the first target and function
-    /// name, while icon, caption and badge still change.
+    /// button object, and its target and function name are set again on every call.
     /// </summary>
     private void OnUpdateBtn(string BtnPic, uint uTitleID, string pOpenFunc, bool bState, GameObject Obj)
     {
         // Icons are looked up by sprite name in the "main_ui" atlas under "ESTDATA/MAIN/".
         m_BtnPic.SetIconEx(BtnPic, "main_ui", "ESTDATA/MAIN/", false, true);
         m_BtnName.text = GameData._STRINGDATA_.GetString(uTitleID);
-        if (gameObject.GetComponent<UIButtonMessage>() == null)
+        UIButtonMessage Msg = gameObject.GetComponent<UIButtonMessage>();
+        if (Msg == null)
         {
             // NGUI's UIButtonMessage sends functionName to target on click, so each open function
             // must exist on the MainScreen object.
-            UIButtonMessage Msg = gameObject.AddComponent<UIButtonMessage>();
-            Msg.target = Obj;
-            Msg.functionName = pOpenFunc;
-            Msg.trigger = UIButtonMessage.Trigger.OnClick;
-            Msg.includeChildren = false;
+            Msg = gameObject.AddComponent<UIButtonMessage>();
         }
+        Msg.target = Obj;
+        Msg.functionName = pOpenFunc;
+        Msg.trigger = UIButtonMessage.Trigger.OnClick;
+        Msg.includeChildren = false;
         // Every case passes false, so the new badge is always hidden here.
         m_New.SetActive(bState);
     }
