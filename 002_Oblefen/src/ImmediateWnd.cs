@@ -641,7 +641,7 @@ public class ImmediateWnd : GeneralWnd<ImmediateWnd> {
                 // The sprite's name holds the hero group ID, and SetPicActive reads it back once
                 // the icon has loaded.
                 m_BattleHeroFace[z].name = group.id.ToString();
-                m_BattleHeroFace[z].transform.localScale = new Vector3(0, -group.nOffsetY - 68, -3);
+                m_BattleHeroFace[z].transform.localPosition = new Vector3(0, -group.nOffsetY - 68, -3);
                 string iconKey = GData.PlayerParams.GetCharaSDPicID(m_TempHero[z].uXID, m_TempHero[z].IsAwakeSDSet()) + "w-00";
                 string iconPath = GData.PlayerParams.GetCharaPath(m_TempHero[z].uXID, m_TempHero[z].IsAwakeSDSet());
                 m_BattleHeroFace[z].LoadAndSetIconExbyCharaSDPic(iconKey, iconPath, SetPicActive, m_BattleHeroFace[z]);
