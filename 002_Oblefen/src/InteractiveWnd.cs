@@ -91,6 +91,10 @@ public class InteractiveWnd : GeneralWnd<InteractiveWnd>
             m_Momo.SetActive(false);
             m_HandWorkBar.SetActive(false);
         }
+        else
+        {
+            m_Momo.SetActive(true);
+        }
 
         // Saved so the hand can return here after release or success. It is read again on each
         // call, so it holds wherever the hand is at that moment.
@@ -377,7 +381,7 @@ public class InteractiveWnd : GeneralWnd<InteractiveWnd>
             pressPos = Input.mousePosition;
             fNewPosX = pressPos.x * Xrate - 360;
             fNewPosY = pressPos.y * Yrate - 640;
-            m_Hand.transform.position = new Vector3(fNewPosX, fNewPosY, m_Hand.transform.position.z);
+            m_Hand.transform.localPosition = new Vector3(fNewPosX, fNewPosY, m_Hand.transform.localPosition.z);
 
             // Holding still does not count as stroking; the pointer must move more than one unit
             // on either axis since the last frame.
