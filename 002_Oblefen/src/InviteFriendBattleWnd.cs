@@ -296,6 +296,14 @@ public class InviteFriendBattleWnd : GeneralWnd<InviteFriendBattleWnd>
             }
             m_FriendObjList.Clear();
         }
+        foreach (var item in m_SupportHeroList)
+        {
+            if (item != null)
+            {
+                DestroyImmediate(item.gameObject);
+            }
+        }
+        m_SupportHeroList.Clear();
 
         //再添加系统英雄
         if (m_MapID != 0)
@@ -307,7 +315,6 @@ public class InviteFriendBattleWnd : GeneralWnd<InviteFriendBattleWnd>
                 {
                     // Support rows are kept apart from m_FriendObjList, so SetSortList and
                     // SetRotation never rename them; SetCooperationData names each "1".
-                    m_SupportHeroList.Clear();
                     CLIENT_FRIEND_DATA SupportData = new CLIENT_FRIEND_DATA();
 
                     _HERODATA_ data = _GAMEDATA_<uint, _HERODATA_>.GetData(mapData.uCooperationHero);
