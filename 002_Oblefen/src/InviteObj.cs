@@ -132,7 +132,7 @@ public class InviteObj : MonoBehaviour
         }
 
         //Coin ------------------------------------- 奖励
-        if (m_QuestData.uMoney > 0)
+        if (m_QuestData.uMoney > 0 && invalidReward < 3)
         {
             //第4个
             m_Base.m_RewardItems[invalidReward].SetActive(true);
@@ -145,7 +145,7 @@ public class InviteObj : MonoBehaviour
         }
 
         //VIP -------------------------------------- 奖励
-        if (m_QuestData.uLink > 0)
+        if (m_QuestData.uLink > 0 && invalidReward < 3)
         {
             //第5个
             m_Base.m_RewardItems[invalidReward].SetActive(true);
