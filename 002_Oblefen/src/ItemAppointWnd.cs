@@ -150,6 +150,8 @@ public class ItemAppointWnd : GeneralWnd<ItemAppointWnd> {
 
 		_ITEMDATA_ ItemData = _ITEMDATA_.GetData (m_Target.m_ItemID);
 		m_ItemName.text = ItemData.pName;
+		m_LP.SetActive (false);
+		m_Status.SetActive (false);
 		if (!string.IsNullOrEmpty (m_Target.m_SpecComment)) {
 			m_ItemDetail.text = m_Target.m_SpecComment;
 		} else if (CheckGiftType (ItemData.cType)) {
