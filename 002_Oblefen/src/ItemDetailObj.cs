@@ -335,9 +335,7 @@ public class ItemDetailObj : MonoBehaviour {
 
             if (m_ItemData.cType == (byte)_ITEMDATA_.Type.SKILLBALL)
             {
-                string target = string.Empty;
-                _BUFFDATA_ buffData = ToPartBuffData(m_ItemDBData.aBuffdata, out target);
-                m_ItemCommon.text = TransData.GetSkill_BuffTip(buffData, m_ItemDBData.aBuffdata.fProb, target, 0, 0, 0, string.Empty);
+                m_ItemCommon.text = data.pComment;
                 m_LP.SetActive(false);
                 m_Status.SetActive(false);
             }
@@ -463,8 +461,8 @@ public class ItemDetailObj : MonoBehaviour {
                 m_ItemCommon.alpha = 0.5f;
                 m_Item.color = Color.gray;
                 m_NumBg.color = Color.gray;
-                m_ItemRank.alpha = 0.5f;
-                m_Star.color = Color.gray;
+                if (m_ItemRank != null) m_ItemRank.alpha = 0.5f;
+                if (m_Star != null) m_Star.color = Color.gray;
                 m_Bg.color = Color.gray;
                 m_ItemBg.color = Color.gray;
                 m_TitleBg.color = Color.gray;
@@ -476,8 +474,8 @@ public class ItemDetailObj : MonoBehaviour {
                 m_ItemCommon.alpha = 1f;
                 m_Item.color = Color.white;
                 m_NumBg.color = Color.white;
-                m_ItemRank.alpha = 1f;
-                m_Star.color = Color.white;
+                if (m_ItemRank != null) m_ItemRank.alpha = 1f;
+                if (m_Star != null) m_Star.color = Color.white;
                 m_Bg.color = Color.white;
                 m_ItemBg.color = Color.white;
                 m_TitleBg.color = Color.white;
