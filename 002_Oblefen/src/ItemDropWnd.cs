@@ -52,6 +52,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>{
     /// before any dialog is shown.
     /// </summary>
     private uint m_RaidsMapID = 0;
+    private byte m_RaidsCount = 10;
     public List<MapObj> m_DropItemMap = new List<MapObj>();
 
     void Start() {
@@ -318,10 +319,10 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>{
             }
             // Caps the batch by how many clears the stamina affords. apLimit / CostAP is integer
             // division, so 25 stamina at 10 per clear allows 2.
-            if (findItem.uNum > (Utility.ToUInt((float)(apLimit / CostAP))))
+            if (CostAP > 0 && findItem.uNum > (Utility.ToUInt((float)(apLimit / CostAP))))
                 sendNums = (Utility.ToUInt((float)(apLimit / CostAP)) > 10 ? 10 : Utility.ToUInt((float)(apLimit / CostAP)));
-            // The second button's label shows sendNums, but SendRaidsTen always requests a count
-            // of 10.
+            // The second button's label shows sendNums, and SendRaidsTen requests that same count.
+            m_RaidsCount = (byte)sendNums;
             if (sendNums != 1)
                 AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0, 0, -1400), string.Format(_STRINGDATA_.GetString(5041), ItemName, findItem.uNum), SendRaidsOne, SendRaidsTen, string.Format(_STRINGDATA_.GetString(5039), 1), string.Format(_STRINGDATA_.GetString(5039), sendNums));
             else
@@ -356,7 +357,7 @@ public class ItemDropWnd : GeneralWnd<ItemDropWnd>{
             NetworkTask.PostPacket(new C2M_Raids()
             {
                 mapID = m_RaidsMapID,
-                count = 10
+                count = m_RaidsCount
             });
         }
     }
