@@ -42,7 +42,7 @@ public class ItemGiftObj : MonoBehaviour {
         t_ItemNode.m_ItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(cItemData.uXID);
         if (!bSkill)
         {
-            t_ItemNode.m_Like.SetActive(likeItems.Contains(t_ItemNode.m_ItemData.id));
+            t_ItemNode.m_Like.SetActive(likeItems != null && likeItems.Contains(t_ItemNode.m_ItemData.id));
         }
         else
         {
