@@ -27,6 +27,8 @@ public class ItemListWnd : GeneralWnd<ItemListWnd> {
 
     private bool m_bShow;
 
+    private Vector3[] m_IconScale;
+
 	// Use this for initialization
 	void Start () 
     {
@@ -105,6 +107,14 @@ public class ItemListWnd : GeneralWnd<ItemListWnd> {
         {
             m_OddsItemBtn[nIndex].gameObject.SetActive(true);
             m_OddsItemIcon[nIndex].gameObject.SetActive(true);
+            if (m_IconScale == null)
+            {
+                m_IconScale = new Vector3[m_OddsItemIcon.Length];
+                for (int i = 0; i < m_OddsItemIcon.Length; i++)
+                {
+                    m_IconScale[i] = m_OddsItemIcon[i].gameObject.transform.localScale;
+                }
+            }
             // Type 6 items stand for a hero. The icon comes from the first hero of the
             // special-item entry and is drawn at 80% scale.
             if (Dat.cType == 6)
@@ -114,13 +124,14 @@ public class ItemListWnd : GeneralWnd<ItemListWnd> {
                 _HEROGROUPDATA_ GroupDat = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(herodat.uPicid);
                 string file = GData.PlayerParams.GetGroupCharaPic(herodat.id);
                 m_OddsItemIcon[nIndex].LoadAndSetIconExbyMercBall(file, GroupDat.pBallPath);
-                Vector3 defalutScale = m_OddsItemIcon[nIndex].gameObject.transform.localScale;
-                // The scale is multiplied on each call, so filling the same slot again shrinks it
-                // further.
+                Vector3 defalutScale = m_IconScale[nIndex];
+                // The scale is taken from the slot's original scale, so filling the same slot again
+                // gives the same size.
                 m_OddsItemIcon[nIndex].gameObject.transform.localScale = new Vector3(defalutScale.x*0.8f,defalutScale.y*0.8f,defalutScale.z);
             }
             else
             {
+                m_OddsItemIcon[nIndex].gameObject.transform.localScale = m_IconScale[nIndex];
                 m_OddsItemIcon[nIndex].LoadAndSetIconExbyItemIcon(Dat.pIcon,Dat.pPath);
             }
             m_OddsItemLabel[nIndex].text = Dat.pName;
