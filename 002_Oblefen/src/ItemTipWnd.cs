@@ -256,11 +256,13 @@ public class ItemTipWnd : GeneralWnd<ItemTipWnd>
         if (CheckGiftType(itemData.cType))
         {
             m_Comment.text = _STRINGDATA_.GetString(_DBC_STID.COMMENT_4161);
+            m_LP.SetActive(true);
             if (itemData.iGoodPoint != 0)
                 m_LPLabel.text = string.Format(_STRINGDATA_.GetString(_DBC_STID.COMMENT_4162), itemData.iGoodPoint / 10f);
             else
                 m_LP.SetActive(false);
 
+            m_Status.SetActive(true);
             if (itemData.iNumerical != 0)
             {
                 switch (itemData.cType)
