@@ -121,9 +121,11 @@ public class MailShow : MonoBehaviour
         }
         if (m_MailShowBack != null)
         {
-            m_MailShowBack(m_bShow);
-            // The callback is cleared after one call so it never fires for a later slide.
+            MailShowBack t_Back = m_MailShowBack;
+            // The callback is cleared before its one call so it never fires for a later slide,
+            // while a callback it stores for a new slide is kept.
             m_MailShowBack = null;
+            t_Back(m_bShow);
         }
     }
 }
