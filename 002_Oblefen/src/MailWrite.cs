@@ -25,6 +25,9 @@ public class MailWrite : MailShow {
 
 	[HideInInspector]
 	public long         m_TarLoginID = 0;
+
+	private string      m_TarName = null;
+	private long        m_TarNameID = 0;
 	
 	void Start() {
 		UIEventListener.Get(m_Cancel).onClick += BackKeys.self.PlayBack;
@@ -82,7 +85,7 @@ public class MailWrite : MailShow {
 		protocol.pTitle = m_Title.text;
 		protocol.pContent = m_Content.text;
 		// In non-JP builds m_TarLoginID can stay 0 and the receiver name is sent alone.
-		protocol.lFAid = m_TarLoginID;
+		protocol.lFAid = (m_TarLoginID != m_TarNameID || m_Receiver.text == m_TarName) ? m_TarLoginID : 0;
 		TELRELIN.NetworkTasks.NetworkTask.PostPacket(protocol);
 	}
 	
@@ -126,6 +129,8 @@ public class MailWrite : MailShow {
 
 		//收件人ID赋值
 		m_TarLoginID = friendData.dbFriendData.lFAid;
+		m_TarName = friendData.pFriendName;
+		m_TarNameID = m_TarLoginID;
 	}
 
 	/// <summary>
