@@ -68,6 +68,8 @@ public class MapInfoWnd : GeneralWnd<MapInfoWnd>
     /// these slots in order, so a hidden region leaves no gap.
     /// </summary>
     private Vector3[] m_OriginalRegPos = new Vector3[4];
+    private bool m_bRegPosSaved;
+    private Vector3[] m_DropItemIconScale;
 
     public BoxCollider m_BlockBtn;
 
@@ -97,11 +99,14 @@ public class MapInfoWnd : GeneralWnd<MapInfoWnd>
             m_DropItemIcon[x].gameObject.SetActive(false);
         }
 
-        for (int i = 0; i < m_Regions.Length; i++)
+        if (!m_bRegPosSaved)
         {
-            // Re-reads the positions every time. This undoes the y of -105 that SetData may have
-            // written into slot 2 for an earlier stage.
-            m_OriginalRegPos[i] = m_Regions[i].transform.localPosition;
+            for (int i = 0; i < m_Regions.Length; i++)
+            {
+                // Reads the editor positions once, before SetData has moved any region.
+                m_OriginalRegPos[i] = m_Regions[i].transform.localPosition;
+            }
+            m_bRegPosSaved = true;
         }
         m_MapBuff.text = string.Empty;
     }
@@ -137,6 +142,7 @@ public class MapInfoWnd : GeneralWnd<MapInfoWnd>
     public void SetData(List<uint> cItemXIDList, _AREADATA_ areaData, _MAPDATA_ map)
     {
         List<GameObject> regList = new List<GameObject>();
+        Vector3[] regPos = (Vector3[])m_OriginalRegPos.Clone();
         m_StageName.text = map.pName;
 
         //--------------------
@@ -167,7 +173,7 @@ public class MapInfoWnd : GeneralWnd<MapInfoWnd>
             // With no recommended heroes, slot 2 is moved up to a y of -105. This happens after
             // the regions are toggled but before they are placed, so it applies to whichever
             // region lands in slot 2.
-            m_OriginalRegPos[2] = new Vector3(m_OriginalRegPos[2].x, -105, m_OriginalRegPos[2].z);
+            regPos[2] = new Vector3(regPos[2].x, -105, regPos[2].z);
         }
 
         for (int i = 0; i < m_Regions.Length; i++)
@@ -182,7 +188,7 @@ public class MapInfoWnd : GeneralWnd<MapInfoWnd>
         // hidden, regions 0, 2 and 3 take slots 0, 1 and 2.
         for (int i = 0; i < regList.Count; i++)
         {
-            regList[i].transform.localPosition = m_OriginalRegPos[i];
+            regList[i].transform.localPosition = regPos[i];
         }
     }
 
@@ -216,14 +222,14 @@ public class MapInfoWnd : GeneralWnd<MapInfoWnd>
         if (areaData.cRecommendGroup > 0 && areaData.cRecommendGroup <= 5)
         {
             // cRecommendGroup values 1 to 5 map to consecutive string ids starting at 3507. For
-            // example, 3 gives string 3509. Values outside that range leave the label text as it
-            // was.
+            // example, 3 gives string 3509. Values outside that range clear the label text.
             m_RecommendGroupText.text = _STRINGDATA_.GetString(3507u + areaData.cRecommendGroup - 1u);
         }
-        if (m_RecommendGroupText.text == string.Empty)
+        else
         {
-            m_RecommendGroupText.gameObject.SetActive(false);
+            m_RecommendGroupText.text = string.Empty;
         }
+        m_RecommendGroupText.gameObject.SetActive(m_RecommendGroupText.text != string.Empty);
 
         m_RecommendHeros.SetActive(false);
         if (areaData.uRecommendHeros > 0)
@@ -259,11 +265,10 @@ public class MapInfoWnd : GeneralWnd<MapInfoWnd>
                 
             }
         }
-        // Hides only the slots after the filled ones. Slots that were hidden on an earlier call
-        // are never reactivated here.
-        for (int i = HeroCount; i < m_HeroObj.Length; i++)
+        // Shows the filled slots and hides the slots after them.
+        for (int i = 0; i < m_HeroObj.Length; i++)
         {
-            m_HeroObj[i].SetActive(false);
+            m_HeroObj[i].SetActive(i < HeroCount);
         }
 
         // The region is hidden only when there is no hero in the first slot and no group text.
@@ -374,9 +379,9 @@ public class MapInfoWnd : GeneralWnd<MapInfoWnd>
             m_HeroJob[idx].gameObject.transform.localScale = new Vector3(0.375f, 1.5f, 1f);
             idx++;
         }
-        for (int i = idx; i < m_HeroJob.Length; i++)
+        for (int i = 0; i < m_HeroJob.Length; i++)
         {
-            m_HeroJob[i].gameObject.SetActive(false);
+            m_HeroJob[i].gameObject.SetActive(i < idx);
         }
         // Always returns true, so the basic info region is always shown.
         return true;
@@ -385,6 +390,14 @@ public class MapInfoWnd : GeneralWnd<MapInfoWnd>
     public void SetItemData(uint ItemXID, int nIndex)
     {
         _ITEMDATA_ itemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(ItemXID);
+        if (m_DropItemIconScale == null)
+        {
+            m_DropItemIconScale = new Vector3[m_DropItemIcon.Length];
+            for (int s = 0; s < m_DropItemIcon.Length; s++)
+            {
+                m_DropItemIconScale[s] = m_DropItemIcon[s].gameObject.transform.localScale;
+            }
+        }
         if (itemData != null)
         {
             m_DropItemBtn[nIndex].gameObject.SetActive(true);
@@ -399,9 +412,9 @@ public class MapInfoWnd : GeneralWnd<MapInfoWnd>
                 string icon = GData.PlayerParams.GetGroupCharaPic(herodata.id);
                 m_DropItemIcon[nIndex].LoadAndSetIconExbyMercBall(icon, group.pBallPath);
 
-                Vector3 SpriteScale = m_DropItemIcon[nIndex].gameObject.transform.localScale;
-                // Shrinks the current scale by 0.8 rather than setting it, so reusing the same
-                // slot keeps shrinking the icon.
+                Vector3 SpriteScale = m_DropItemIconScale[nIndex];
+                // Sets the slot's original scale times 0.8, so reusing the same slot gives the
+                // same size.
                 m_DropItemIcon[nIndex].gameObject.transform.localScale = new Vector3(SpriteScale.x * 0.8f, SpriteScale.y * 0.8f, SpriteScale.z);
             }
             else
