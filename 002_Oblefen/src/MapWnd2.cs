@@ -142,6 +142,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 	private bool m_bRaids = false;
 	private List<DB_SPMAP_DATA> m_SpArea = new List<DB_SPMAP_DATA>();
 	private uint m_RaidsMapID = 0;
+	private byte m_RaidsCount = 10;
 	
 	[HideInInspector]
 	public static uint m_LastMapID = 0;
@@ -2176,6 +2177,8 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 		if (temp.uNum > Utility.ToUInt((float)(ap / c)))
 			i = Utility.ToUInt((float)(ap / c)) > 10 ? 10 : Utility.ToUInt((float)(ap / c));
 
+		m_RaidsCount = (byte)i;
+
 		// 可以用勇者肉乾橫掃
 		if (i != 1)
 		{
@@ -2220,7 +2223,7 @@ public class MapWnd2 : GeneralWnd<MapWnd2>
 			return;
 		
 		if (m_RaidsMapID != 0)
-			NetworkTask.PostPacket(new C2M_Raids{ mapID = m_RaidsMapID, count = 10 });
+			NetworkTask.PostPacket(new C2M_Raids{ mapID = m_RaidsMapID, count = m_RaidsCount });
 	}
 	
 	public static MapWnd2 Create(Transform Parent, bool bLockPos = false, bool bShowDropItem = false, bool bJump = false)
