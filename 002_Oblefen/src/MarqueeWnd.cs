@@ -103,7 +103,7 @@ public class MarqueeWnd : GeneralWnd<MarqueeWnd>
             {
                 // A finished notice leaves the queue and the next one starts on the following
                 // frame.
-                m_MarqueeData.RemoveAt(0);
+                m_MarqueeData.Remove(m_nowMarquee);
                 m_nowMarquee = null;
                 m_bChangeMarquee = true;
             }
