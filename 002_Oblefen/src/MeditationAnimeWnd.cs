@@ -57,8 +57,7 @@ public class MeditationAnimeWnd : GeneralWnd<MeditationAnimeWnd>
 
 
 	/// <summary>
-	/// Callback defaults to null but GetActionScript calls it without a check, so callers must pass
-	/// one.
+	/// Callback defaults to null; GetActionScript skips it when none is given.
 	/// </summary>
 	public void setData( DB_HERO_DATA dbHeroData , bool Success , System.Action Callback = null)
 	{
@@ -215,12 +214,12 @@ public class MeditationAnimeWnd : GeneralWnd<MeditationAnimeWnd>
 		if (bSuccess)
 		{
 			PlayReportVoice(bSuccess);
-			CallBackFunction();
+			if (CallBackFunction != null) CallBackFunction();
 		}
 		else
 		{
 			PlayReportVoice(bSuccess);
-			CallBackFunction();
+			if (CallBackFunction != null) CallBackFunction();
 		}
 	}
 
