@@ -791,11 +791,13 @@ public class MeltingPotWnd : MonoBehaviour
     public void GetNeedChara(GameObject go)
     {
         // Auto-pick only works on an open pot with an empty selection. It fills m_SelectHero in
-        // place, so that list must be non-null, as Init ensures.
-        if ((!m_bPotOpen) || m_SelectHero.Count != 0)
+        // place, creating the list first if the picker left it null.
+        if ((!m_bPotOpen) || (null != m_SelectHero && m_SelectHero.Count != 0))
         {
             return;
         }
+        if (null == m_SelectHero)
+            m_SelectHero = new List<DB_HERO_DATA>();
         m_SelectHero.Clear();
         int limit = 0;
 
