@@ -133,6 +133,8 @@ public class MsgBoardObj : MonoBehaviour {
 	/// </summary>
 	void LikeMsg(GameObject go)
 	{
+		if(!enabled)
+			return;
 		C2M_MsgLike msg = new C2M_MsgLike ();
 		msg.type = m_DbMsgData.type;
 		msg.msgID = m_DbMsgData.msgID;
