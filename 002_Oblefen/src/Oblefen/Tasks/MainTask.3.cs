@@ -37,7 +37,7 @@ namespace Oblefen.Tasks
                 GeneralWnd<InviteFriendBattleWnd>.m_Self.ObjShow(true);
                 // The stamp is stored only while the invite window is open.
                 InviteFriendBattleWnd.g_stamp = friend.stamp;
-                if ((GeneralWnd<BossFightWnd>.m_Self != null) && (GeneralWnd<AlertPartyWnd>.m_Self.m_PartyObj.m_HeroSelectWnd != null))
+                if ((GeneralWnd<BossFightWnd>.m_Self != null) && (GeneralWnd<AlertPartyWnd>.m_Self != null) && (GeneralWnd<AlertPartyWnd>.m_Self.m_PartyObj.m_HeroSelectWnd != null))
                 {
                     GeneralWnd<AlertPartyWnd>.m_Self.m_PartyObj.m_HeroSelectWnd.gameObject.SetActive(false);
                 }
