@@ -365,9 +365,9 @@ namespace Oblefen.Tasks
             {
                 GeneralWnd<ReloadWnd>.m_Self.CloseResend();
             }
-            // This window's open check relies on m_HeroSelectWnd2 being set whenever m_HeroWnd
-            // exists; the use-item reply checks it for null first.
-            if (MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.gameObject.activeInHierarchy)
+            // This window's open check requires m_HeroSelectWnd2 to be set, as the use-item reply
+            // also checks it for null first.
+            if (MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd2 != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.gameObject.activeInHierarchy)
             {
                 MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.UpdateHeroNum();
                 // Hides the add-hero-slot button once the bought count reaches the limit.
