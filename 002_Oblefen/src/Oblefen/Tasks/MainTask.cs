@@ -490,9 +490,9 @@ namespace Oblefen.Tasks {
 		public void M2C_GuildAsk(TELRELIN.Network.ProtocolBase protocol) {
 			TELRELIN.Network.Protocols.GameClient.GameServer.M2C_GuildAsk recvparam = new TELRELIN.Network.Protocols.GameClient.GameServer.M2C_GuildAsk();
 			recvparam.Unpack(protocol.Data);
-			if (GeneralWnd<GuildListWnd>.m_Self != null) {
-				// The check is on the guild list window, but the call goes through the guild
-				// detail window.
+			if ((GeneralWnd<GuildListWnd>.m_Self != null) && (GeneralWnd<GuildDetailWnd>.m_Self != null)) {
+				// The guild detail window is closed only while both the guild list and the
+				// detail window are open.
 				GeneralWnd<GuildDetailWnd>.m_Self.CloseGuildDetail(null);
 			}
 			if (recvparam.aResult == 0) {
