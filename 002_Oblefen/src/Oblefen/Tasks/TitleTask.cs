@@ -1407,11 +1407,11 @@ namespace Oblefen.Tasks
 			// The MD5 of the downloaded agreement text stands for its version. The terms are shown
 			// again only when this hash differs from the one saved under "ESTSAgreement", and only
 			// in JP builds.
-			string agreement_version = TELRELIN.Utility.GetMD5Hash(WWWResLoader.m_Agreement.text);
+			string agreement_version = WWWResLoader.m_Agreement != null ? TELRELIN.Utility.GetMD5Hash(WWWResLoader.m_Agreement.text) : string.Empty;
 
 			if (GData.CheckCountry_JP() )
 			{
-                if (agreement_version == PlayerPrefs.GetString("ESTSAgreement"))
+                if (WWWResLoader.m_Agreement == null || agreement_version == PlayerPrefs.GetString("ESTSAgreement"))
                 {
                     
                     C2A_RequestConnect(cServerID, pAccount, string.Empty, string.Empty, 0, string.Empty);
