@@ -482,10 +482,10 @@ public class OnlyForBattle : MonoBehaviour {
 
 		float x = 0, y = 0, w = 0, h = 0;
 
-		// Parsing depends on pClickArea being non-empty even when an override was used. When it is
-		// empty, all four values stay 0 and the hole collapses at the origin. A field that fails
+		// Parsing is skipped only when there is no override and pClickArea is empty; all four
+		// values then stay 0 and the hole collapses at the origin. A field that fails
 		// to parse also becomes 0.
-		if (m_NewHandData.pClickArea != string.Empty) {
+		if (!string.IsNullOrEmpty(GMPos) || m_NewHandData.pClickArea != string.Empty) {
 			float.TryParse(BlackFram[0],out x);
 			float.TryParse(BlackFram[1],out y);
 			float.TryParse(BlackFram[2],out w);
