@@ -44,13 +44,13 @@ public class ParticleScaler : MonoBehaviour
                     // re-applied around the previous position.
                     if (pl[i].energy < pl[i].startEnergy)
                     {
-                        // The z factor uses m_LastScale.x, not z, so z is scaled by the x scale.
-                        pl[i].position = m_LastPos + Vector3.Scale((pl[i].position - m_LastPos), new Vector3(m_LastScale.x, m_LastScale.y, m_LastScale.x));
+                        // Each axis is scaled by the matching axis of m_LastScale.
+                        pl[i].position = m_LastPos + Vector3.Scale((pl[i].position - m_LastPos), new Vector3(m_LastScale.x, m_LastScale.y, m_LastScale.z));
                     }
                     // Each particle's offset from the object is then divided by the current scale.
-                    // Example: lossy x scale 2 turns a 4-unit offset into 2; here too z is divided
-                    // by the x scale.
-                    pl[i].position = transform.position + Vector3.Scale((pl[i].position - transform.position), new Vector3(1 / transform.lossyScale.x, 1 / transform.lossyScale.y, 1 / transform.lossyScale.x));
+                    // Example: lossy x scale 2 turns a 4-unit offset into 2; each axis is divided
+                    // by its own scale.
+                    pl[i].position = transform.position + Vector3.Scale((pl[i].position - transform.position), new Vector3(1 / transform.lossyScale.x, 1 / transform.lossyScale.y, 1 / transform.lossyScale.z));
                 }
                 p.particles = pl;
                 m_LastPos = transform.position;
