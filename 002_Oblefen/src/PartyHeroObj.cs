@@ -107,8 +107,10 @@ public class PartyHeroObj : MonoBehaviour
             {
                 if (m_HeroDBData != null)
                     BackKeys.self.PlayBack(null);
-                else if (GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null)
+                else if (GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null)
     				GeneralWnd<PartyWnd>.m_Self.m_PartyObj.OnClickEditObj(Convert.ToByte(gameObject.name));
+                else if (GeneralWnd<AlertPartyWnd>.m_Self != null && GeneralWnd<AlertPartyWnd>.m_Self.m_PartyObj != null)
+                    GeneralWnd<AlertPartyWnd>.m_Self.m_PartyObj.OnClickEditObj(Convert.ToByte(gameObject.name));
             }
             else if (GeneralWnd<PartyWnd>.m_Self != null && GeneralWnd<PartyWnd>.m_Self.m_PartyObj != null)
             {
