@@ -524,10 +524,9 @@ public class PartyObj : MonoBehaviour
             if (tmpHeroDB != null)
             {
                 var tmpData = _HERODATA_.GetData(tmpHeroDB.uXID);
-                // Skipping every slot with the picked hero's UID means the picked hero's own cost
-                // is never added. For example, others costing 10 and 12 give 22, whatever the new
-                // hero costs.
-                if (tmpData != null && tmpHeroDB.lUniqID != heroList[0].lUniqID && m_PartyHeroObjs[i].m_FriendMark.activeInHierarchy == false)
+                // Other slots holding the picked hero are skipped, since it moves to slot
+                // m_cPosNum, where its cost is counted even on the friend mark of an empty slot.
+                if (tmpData != null && (i == m_cPosNum || (tmpHeroDB.lUniqID != heroList[0].lUniqID && m_PartyHeroObjs[i].m_FriendMark.activeInHierarchy == false)))
                 {
                     partyCost += tmpData.uCost;
                 }
