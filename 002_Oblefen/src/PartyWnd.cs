@@ -565,6 +565,9 @@ public class PartyWnd : GeneralWnd<PartyWnd>
     {
         // Friend battles never save the party. Callers read false as meaning nothing was saved.
         if (m_FriendData != null) return false;
+        // Mid-flip, m_cParty already names the next party while m_PartyObj still shows the old one,
+        // which was saved before the page changed.
+        if (bPlay) return true;
 
         List<long> heroUniqIDArray = new List<long>();
         List<uint> heroXIDArray = new List<uint>();
