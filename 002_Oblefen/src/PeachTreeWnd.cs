@@ -678,8 +678,9 @@ public class PeachTreeWnd : GeneralWnd<PeachTreeWnd> {
         }
         m_IdleCover.gameObject.SetActive(false);
 
-        // The reward note fires only for a known item. ReSetData runs as the note's callback,
-        // which clears bAnim and bEventing and resumes the resting animation.
+        // The reward note fires only for a known item. ReSetData runs as the note's callback, or
+        // directly without a known item, which clears bAnim and bEventing and resumes the resting
+        // animation.
         _ITEMDATA_ tItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(uItemID);
 
         if (tItemData != null)
@@ -692,6 +693,10 @@ public class PeachTreeWnd : GeneralWnd<PeachTreeWnd> {
             {
                 (GData.GetTask(TaskType.MainTask) as MainTask).SendNote(string.Format(_STRINGDATA_.GetString(9525), tItemData.pName), ReSetData);
             }
+        }
+        else
+        {
+            ReSetData();
         }
     }
 
