@@ -87,6 +87,7 @@ public class PicPlayer : MonoBehaviour
 		// fade ends.
 		yield return new WaitForSeconds(1.5f);
 		
+		m_Tween.callWhenFinished = null;
 		m_Tween.duration = 1.0f;
 		m_Tween.Play(false);
 		
