@@ -243,12 +243,13 @@ public class PrayerAnimeWnd : GeneralWnd<PrayerAnimeWnd>
 
             yield return new WaitForSeconds(0.3f);
 
-            // AddParticle returns null when loading fails, and the next line reads the result's
-            // transform without a check.
+            // AddParticle returns null when loading fails, in which case the particle step is
+            // skipped.
             GameObject gParticle = AddParticle("6009", m_HeartFrame.gameObject.transform);
             // The target is the current local position, so this only holds the particle in place
             // for 0.4 s and then snaps it back there.
-            StartCoroutine(SetObjWalk<GameObject>(gParticle.gameObject.transform, 0.4f, gParticle.gameObject.transform.localPosition));
+            if (gParticle != null)
+                StartCoroutine(SetObjWalk<GameObject>(gParticle.gameObject.transform, 0.4f, gParticle.gameObject.transform.localPosition));
 
             // 播放心型效果音
             GData.soundManager.PlaySound("battle_buff03", "ResDATA/SOUND", true);
