@@ -417,7 +417,7 @@ public class PvEWnd : GeneralWnd<PvEWnd>
             ProtoHero aHero = new ProtoHero(aData);
 
             m_ShowDefenderHeroFace[party].gameObject.SetActive(true);
-            m_ShowDefenderHeroFace[party].transform.localScale = new Vector3(0, -ThisHeroGroupData.nOffsetY - 68, -3);
+            m_ShowDefenderHeroFace[party].transform.localPosition = new Vector3(0, -ThisHeroGroupData.nOffsetY - 68, -3);
             string aSDSmall = GData.PlayerParams.GetCharaSDPicID(aData.uXID, aData.IsAwakeSDSet()) + "w-00";
             string aSDPath = GData.PlayerParams.GetCharaPath(aData.uXID, aData.IsAwakeSDSet());
             m_ShowDefenderHeroFace[party].LoadAndSetIconExbyCharaSDPic(aSDSmall, aSDPath, false, true);
