@@ -397,8 +397,8 @@ public class QuestWnd : GeneralWnd<QuestWnd>
                 #region 창 열기
                 ItemDropWnd DropWnd = ItemDropWnd.Create(QuestWnd.m_Self.gameObject.transform.parent, vPos);
                 DropWnd.Init();
-                // The drop window always shows uFinTar1, even when SelectID came from slot 2 or 3.
-                DropWnd.SetData(_GAMEDATA_<uint, _ITEMDATA_>.GetData(m_QuestTarget.m_QuestData.uFinTar1));
+                // The drop window shows the first required item the player still lacks.
+                DropWnd.SetData(_GAMEDATA_<uint, _ITEMDATA_>.GetData(SelectID));
                 MainScreen.self.m_BackKeys.AddWnd(BackKeys.BackBtnType.NULL, BackKeys.BackBtnType.ITEM_DROP_WND);
                 #endregion
             }
@@ -676,11 +676,13 @@ public class QuestWnd : GeneralWnd<QuestWnd>
         /// </summary>
         #region Init
         bool m_bInit = false;
+        Vector3 m_TitleBasePos;
         void Init()
         {
             if (!m_bInit)
             {
                 m_bInit = true;
+                m_TitleBasePos = m_TitleSprite.gameObject.transform.localPosition;
             }
 
             if (GData.CheckCountry_JP())
@@ -743,9 +745,9 @@ public class QuestWnd : GeneralWnd<QuestWnd>
 
             // 타이틀 bg
             m_TitleSprite.LoadAndSetIconExbyAtlas(m_WndType + "_Title", "ui22");
-            // This adds to the current position on every Init, so reopening the window shifts the
-            // title again.
-            m_TitleSprite.gameObject.transform.localPosition += TitleSpriteOffset();
+            // The offset is applied to the position saved on the first Init, so reopening the
+            // window keeps the title in place.
+            m_TitleSprite.gameObject.transform.localPosition = m_TitleBasePos + TitleSpriteOffset();
             
             // bg
             m_BG.LoadAndSetIconExbyAtlas(m_WndType + "_BG", "ui22");
