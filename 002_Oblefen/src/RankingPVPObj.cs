@@ -108,11 +108,13 @@ public class RankingPVPObj : MonoBehaviour
         m_GroupData = heroGroupData;
         // 主角SD
         m_PicSprite.transform.localPosition = new Vector3(0f, (float)-(m_GroupData.nOffsetY + 68), -3f);
-        // cHeroData is dereferenced here without a null check, so this path assumes the main hero
-        // id exists in the hero table.
-        string iconname = GData.PlayerParams.GetCharaSDPicID(cHeroData.id) + "w-00";
-        string path = GData.PlayerParams.GetCharaPath(cHeroData.id);
-        m_PicSprite.LoadAndSetIconExbyCharaSDPic(iconname, path, false, true);
+        // The SD picture is only loaded when the main hero id exists in the hero table.
+        if (cHeroData != null)
+        {
+            string iconname = GData.PlayerParams.GetCharaSDPicID(cHeroData.id) + "w-00";
+            string path = GData.PlayerParams.GetCharaPath(cHeroData.id);
+            m_PicSprite.LoadAndSetIconExbyCharaSDPic(iconname, path, false, true);
+        }
 
         // 玩家全球排名
         switch (m_Ranking)
