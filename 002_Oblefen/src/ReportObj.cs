@@ -35,8 +35,9 @@ public class ReportObj : MonoBehaviour {
 
     void Start()
     {
-        // Create also subscribes OpenReportWnd, so the handler can be attached twice and the
-        // window can open twice per click.
+        // Create also subscribes OpenReportWnd, so any earlier subscription is removed first and
+        // the window opens once per click.
+        UIEventListener.Get(m_Self).onClick -= OpenReportWnd;
         UIEventListener.Get(m_Self).onClick += OpenReportWnd; 
     }
 
