@@ -217,7 +217,7 @@ public UILabel		 m_ItemName;						// 道具名稱
 		if(m_ShopData.cShopProductType !=5 &&m_ShopData.cShopProductType !=6)
 		    MainScreen.self.OpenItemTip(Data);
 	}
-	public void CheckEnoughCurrency()
+	public bool CheckEnoughCurrency()
 	{
 		switch(m_CurrencyType)
 		{
@@ -225,14 +225,14 @@ public UILabel		 m_ItemName;						// 道具名稱
 				if(m_ShopData.uShopProductPrice > GData.PlayerParams.GetPoints())
 				{				
 					Oblefen.Tasks.MainTask.m_MainTask.GoToChargePoint();
-					return;
+					return false;
 				}
 				break;
 			case 2:
 				if(m_ShopData.uShopProductPrice > GData.PlayerParams.m_SelfData.nCharms)
 				{
 					MainScreen.SendNote(3601);
-					return;
+					return false;
 				}
 				
 				break;
@@ -240,26 +240,27 @@ public UILabel		 m_ItemName;						// 道具名稱
 				if(m_ShopData.uShopProductPrice > GData.PlayerParams.m_MyPvPBattleData.iPvPPoint)
 				{
 					MainScreen.SendNote(8229);
-					return;
+					return false;
 				}
 				break;
 			case 6:
 				if(m_ShopData.uShopProductPrice > GData.PlayerParams.m_MyPvEBattleData.iPvEPoint)
 				{
 					MainScreen.SendNote(8341);
-					return;
+					return false;
 				}
 				break;
 			case 9:
 				if(m_ShopData.uShopProductPrice > GData.PlayerParams.m_SelfData.nCasinoCoin)
 				{
 					MainScreen.SendNote(10364);
-					return;
+					return false;
 				}
 				break;
 			default:
 					break;
 		}
+		return true;
 	}
 	/// <summary>
 	/// 購買道具
@@ -355,7 +356,8 @@ public UILabel		 m_ItemName;						// 道具名稱
 	/// </summary>
 	void BuyShopItem()
 	{
-		CheckEnoughCurrency();
+		if(!CheckEnoughCurrency())
+			return;
 
 		// 傳送封包購買道具
 		TELRELIN.Network.Protocols.GameClient.GameServer.C2M_BuyShopItem BuyShopPacket =  new TELRELIN.Network.Protocols.GameClient.GameServer.C2M_BuyShopItem();
