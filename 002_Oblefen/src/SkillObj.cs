@@ -41,13 +41,13 @@ public class SkillObj : GeneralWnd<SkillObj>
 
     public static SkillObj Create(Transform parent, byte skill, ClickSkill callback)
     {
-        // The prefab is loaded and then reparented. localPosition is set before parenting, so its
-        // value is kept as the world offset of the new object.
+        // The prefab is loaded and then reparented. localPosition is set after parenting, so its
+        // value is an offset relative to the parent.
         GameObject pGameObject = GData.dataLoadManager.LoadObject("SkillObj", "ResGUI/HitWallWnd/");
         SkillObj pSkill = pGameObject.GetComponent<SkillObj>();
-        pSkill.gameObject.transform.localPosition = new Vector3(0,0,-200);
         if (parent != null)
             pSkill.transform.parent = parent;
+        pSkill.gameObject.transform.localPosition = new Vector3(0,0,-200);
         switch (skill)
         {
             case 1:
@@ -246,10 +246,10 @@ public class SkillObj : GeneralWnd<SkillObj>
                     break;
                     case 5:
                     {
-                        // Level 5 is the top, so the next-level text is not overwritten here. It
-                        // keeps whatever it held before, which stops ChooseSkill's empty check
-                        // from hiding the next-level section.
+                        // Level 5 is the top, so the next-level text is cleared here, which lets
+                        // ChooseSkill's empty check hide the next-level section.
                         m_Comment = string.Format(_STRINGDATA_.GetString(10131), 100);
+                        m_NextLevelComment = string.Empty;
                     }
                     break;
                 }
@@ -293,6 +293,7 @@ public class SkillObj : GeneralWnd<SkillObj>
                     case 5:
                     {
                         m_Comment = string.Format(_STRINGDATA_.GetString(10133), 100);
+                        m_NextLevelComment = string.Empty;
                     }
                     break;
                 }
@@ -336,6 +337,7 @@ public class SkillObj : GeneralWnd<SkillObj>
                     case 5:
                     {
                         m_Comment = string.Format(_STRINGDATA_.GetString(10135), 100);
+                        m_NextLevelComment = string.Empty;
                     }
                     break;
                 }
