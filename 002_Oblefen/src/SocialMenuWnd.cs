@@ -156,8 +156,8 @@ public class SocialMenuWnd : GeneralWnd<SocialMenuWnd>
 			else
 			{
 				skillHp = (spData.iEffectHP == 0) ? 0 : spData.iEffectHP;
-				skillAtk = (spData.iEffectHP == 0) ? 0 : spData.iEffectATK;
-				skillDef = (spData.iEffectHP == 0) ? 0 : spData.iEffectDEF;
+				skillAtk = (spData.iEffectATK == 0) ? 0 : spData.iEffectATK;
+				skillDef = (spData.iEffectDEF == 0) ? 0 : spData.iEffectDEF;
 			}
 			// 装备加成
 			_EQUIPDATA_ weaponData = _GAMEDATA_<uint, _EQUIPDATA_>.GetData(memberObj.mainHeroDBData.uWeapon);
