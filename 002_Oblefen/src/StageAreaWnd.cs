@@ -81,6 +81,8 @@ public class StageAreaWnd : MonoBehaviour {
 
 	bool m_FirstWin = false;
 
+    uint m_RaidsNum = 10;
+
     #region GameFunction
     /// <summary>
     /// Handlers are attached once here. A second Start on the same object would attach them twice.
@@ -208,6 +210,8 @@ public class StageAreaWnd : MonoBehaviour {
             u_SendNum = ((uint)(nAP / nGetAP));
         }
 
+        m_RaidsNum = u_SendNum;
+
         // When only one clear is possible, the second choice is left out.
         if (u_SendNum != 1)
         {
@@ -235,7 +239,7 @@ public class StageAreaWnd : MonoBehaviour {
 
     private void SendRaidsTen() {
         if (GData.PlayerParams.CanClickBtn(1) && m_PointObjs[m_NowHeroIndex].m_MapData.id != 0) {
-            NetworkTask.PostPacket(new C2M_Raids() { mapID = m_PointObjs[m_NowHeroIndex].m_MapData.id, count = 10 });
+            NetworkTask.PostPacket(new C2M_Raids() { mapID = m_PointObjs[m_NowHeroIndex].m_MapData.id, count = (int)m_RaidsNum });
         }
     }
     
@@ -316,6 +320,13 @@ public class StageAreaWnd : MonoBehaviour {
             DestroyObject(obj.gameObject);
         }
         m_PointObjs.Clear();
+
+        foreach (Transform smallParent in m_SmallPointParents) {
+            if (smallParent == null) continue;
+            for (int j = 0; j < smallParent.childCount; j++) {
+                Destroy(smallParent.GetChild(j).gameObject);
+            }
+        }
 
         _AREADATA_ Areadata;
         Areadata = _AREADATA_.GetData(areaID);
