@@ -36,11 +36,12 @@ namespace TELRELIN.Network {
         /// </summary>
         public void CloseConnect() {
             if (m_net != null) {
-                m_net.CloseConnect();
-                m_net.Think();
+                TcpEndPoint net = m_net;
                 // Clearing m_net stops Update from pumping the closed endpoint and makes
                 // CheckConnecting and PostPacket report false until StartConnect runs again.
                 m_net = null;   // 可主动进行连接重连流程
+                net.CloseConnect();
+                net.Think();
             }
         }
 
@@ -95,9 +96,11 @@ namespace TELRELIN.Network {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         public virtual void OnDisconnect(System.Object sender, DisconnectedEventArgs e) {
-            // Every disconnect, including one raised by CloseConnect, starts a new connection,
-            // since no flag here tells a deliberate close apart.
-            StartConnect();
+            // Every disconnect starts a new connection, except one raised by CloseConnect,
+            // which clears m_net before the closing endpoint is pumped.
+            if (m_net != null) {
+                StartConnect();
+            }
         }
 
         /// <summary>
