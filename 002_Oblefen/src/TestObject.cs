@@ -30,7 +30,7 @@ public class TestObject : MonoBehaviour
         public bool isBossfight;
         /// <summary>
         /// Progress moves from nothing to connectingToAcc, then connectingToMap, then ready.
-        /// Nothing here moves a client back to nothing.
+        /// Only a failed account connect moves a client back to nothing.
         /// </summary>
         public enum networkStatus
         {
@@ -196,9 +196,20 @@ public class TestObject : MonoBehaviour
     // call back of connect
     public void OnConnectedToAcc(object sender, ConnectedEventArgs e)
     {
-        // The account connect callback logs in at once and does not check e.result.
+        // The account connect callback logs in once connected. On failure the client gets a fresh
+        // endpoint and goes back to nothing, so a later pick in Update tries again.
         TcpEndPoint endPoint = (TcpEndPoint)sender;
-        SendC2A_Login(endPoint.ID);
+        if (e.result == ConnectedResult.Success)
+        {
+            SendC2A_Login(endPoint.ID);
+        }
+        else
+        {
+            DummyClient dummyClient = m_DummyClientList[endPoint.ID];
+            dummyClient.m_tcpEndPoint = new TcpEndPoint();
+            dummyClient.m_tcpEndPoint.ID = endPoint.ID;
+            dummyClient.m_networkStatus = DummyClient.networkStatus.nothing;
+        }
     }
 
     // call back of disconnect
@@ -245,7 +256,7 @@ public class TestObject : MonoBehaviour
     void SendC2A_Login(ulong nTcpEndPointID)
     {
         TELRELIN.Network.Protocols.GameClient.GameServer.C2A_Login login = new TELRELIN.Network.Protocols.GameClient.GameServer.C2A_Login();
-        login.pAccount = this.m_Prefix + m_testAccounts[nTcpEndPointID];
+        login.pAccount = m_testAccounts[nTcpEndPointID];
         login.uVersion = 54;
         login.pTime = string.Empty;
         login.pTicket = string.Empty;
