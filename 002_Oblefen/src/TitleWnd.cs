@@ -312,7 +312,7 @@ public class TitleWnd : MonoBehaviour {
 				url = GameData._STRINGDATA_.GetString(326);
 			}
 
-			if (GData.GetChannels() == GameMainObject.Channels.SHAREJOY)
+			else if (GData.GetChannels() == GameMainObject.Channels.SHAREJOY)
 			{
 				url = GameData._STRINGDATA_.GetString(320);
 			}
