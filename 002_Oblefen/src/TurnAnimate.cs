@@ -78,12 +78,14 @@ public class TurnAnimate : MonoBehaviour
         {
             NGUITools.SetActive(gameObject, true);
             m_MyObj.SetActive(false);
+            m_EnemyObj.SetActive(true);
             StartCoroutine(EnemyTurn());
         }
         else
         {
             NGUITools.SetActive(gameObject, true);
             m_EnemyObj.SetActive(false);
+            m_MyObj.SetActive(true);
             StartCoroutine(MyTurn());
         }
     }
