@@ -200,6 +200,11 @@ public class WWWResLoader : MonoBehaviour
             yield return m_Connection;
         }
 
+        if (m_Connection == null || m_Connection.error != null)
+        {
+            yield break;
+        }
+
         XmlTextReader reader_remote = new XmlTextReader(new StringReader(m_Connection.text));
 
         _CONNECTION_.Load(_GAMEDATA_.LoadData(reader_remote));
@@ -456,7 +461,7 @@ public class WWWResLoader : MonoBehaviour
             t_herodata = _GAMEDATA_<uint, _HERODATA_>.GetData(mainhero.uXID);
             if (t_herodata != null)
             {
-                notreleaseReslist.Add("GetNoReleaseKey 1 " + "ResDATA/MERC/" + t_herodata.uPicid + "/face");
+                notreleaseReslist.Add("ResDATA/MERC/" + t_herodata.uPicid + "/face");
             }
         }
         foreach (DB_PARTY t_Party in GData.PlayerParams.m_Party)
@@ -1567,6 +1572,11 @@ public class WWWResLoader : MonoBehaviour
         {
             // WWW download and wait
             yield return m_Connection;
+        }
+
+        if (m_Connection == null || m_Connection.error != null)
+        {
+            yield break;
         }
 
         // The text is read after the yield. m_Connection was replaced by the SetWWWURL call just
