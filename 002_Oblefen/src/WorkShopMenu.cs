@@ -123,13 +123,13 @@ public class WorkShopMenu : MonoBehaviour
         m_WorkShopData = workShopData;
         m_bUnlearn = bUnlearn;
         GameData._WORKSHOPDATA_ nextData = GameData._GAMEDATA_<uint, GameData._WORKSHOPDATA_>.GetData(m_WorkShopData.id + 1);
-        // A next level that is not open counts as none: the research button is hidden and only the
-        // current effect is shown.
+        // A next level that is not open counts as none: in the learned view the research button is
+        // hidden and only the current effect is shown.
         if (null != nextData && !nextData.bOpen)
         {
             nextData = null;
         }
-        m_LevelUpBtn.gameObject.SetActive(null != nextData);
+        m_LevelUpBtn.gameObject.SetActive(bUnlearn || null != nextData);
 
         GameData._WORKSHOPDATA_ preWorkShopData = null;
         GameData._WORKSHOPDATA_ preWorkShopData2 = null;
