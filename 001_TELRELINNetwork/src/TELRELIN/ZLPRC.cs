@@ -1076,11 +1076,11 @@ namespace TELRELIN
 
                             result += this.cBufftype.ToString("x") + ",";
                             result += this.cItemType.ToString("x") + ",";
-                            // Floats are written with plain ToString, not hex. This follows the
-                            // current culture's decimal separator, so the text is only read back
-                            // correctly where ParseFloat expects that same format.
-                            result += this.fProb.ToString() + ",";
-                            result += this.fScale.ToString() + ",";
+                            // Floats are written with the invariant culture's ToString, not hex,
+                            // so the decimal point never collides with the "," that ParseFloat
+                            // splits on.
+                            result += this.fProb.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+                            result += this.fScale.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
                             result += this.nDuring.ToString("x") + ",";
                             // The group byte comes last in the text, matching the last field in
                             // the binary form.
