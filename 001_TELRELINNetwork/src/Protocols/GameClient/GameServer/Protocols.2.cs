@@ -679,7 +679,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             else p = "{},";
             // Unlike the integer fields, this uses the default float formatting, not hex.
             // ParseFloat has to accept the same form.
-            p = p + time_scale.ToString() + "," ;
+            p = p + time_scale.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," ;
             return p;
         }
 
