@@ -739,10 +739,10 @@ namespace TELRELIN.Network.Protocols
                     str += bIsBackup.ToString("x") + ",";
                     // The floats use plain ToString, not hex, so ParseFloat has to read decimal
                     // text.
-                    str += fOdds.ToString() + ",";
-                    str += f13to20Odds.ToString() + ",";
-                    str += f21to30Odds.ToString() + ",";
-                    str += f31upOdds.ToString() + ",";
+                    str += fOdds.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+                    str += f13to20Odds.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+                    str += f21to30Odds.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+                    str += f31upOdds.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
                     // The strings are written as they are, so a string that contains a comma would
                     // break DefaultParse.
                     str += spHeroID + ",";
