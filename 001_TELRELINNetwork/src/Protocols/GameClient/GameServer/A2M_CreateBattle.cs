@@ -89,9 +89,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             robj += ArrayToString(cGetWaveDataItems) + ",";
             robj += ArrayToString(heros) + ",";
             robj += "{" + party.ToString() + "},";
-            // The float uses default ToString, not hex, and so depends on the current culture's
-            // decimal separator; ParseFloat must read the same format.
-            robj += fDropRateBonus.ToString() + ",";
+            // The float uses the invariant culture's ToString, not hex; ParseFloat must read the
+            // same format.
+            robj += fDropRateBonus.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
             return robj;
         }
 
