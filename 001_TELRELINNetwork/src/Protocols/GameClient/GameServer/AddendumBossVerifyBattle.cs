@@ -195,9 +195,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             if (s != string.Empty) s = "{" + s + "},"; else s = "{},";
             s += this.uXid.ToString("x") + ",";
             s += this.nDurTime.ToString("x") + ",";
-            // Unlike the integer fields, the float is written in decimal using the current
+            // Unlike the integer fields, the float is written in decimal using the invariant
             // culture's format, which ParseFloat has to accept.
-            s += this.fprob.ToString() + ",";
+            s += this.fprob.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
             return s;
         }
 
