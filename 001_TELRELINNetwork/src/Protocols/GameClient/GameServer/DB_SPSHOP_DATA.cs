@@ -150,7 +150,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 			_str += this.lCloseTime.ToString("x") + ",";
 			// fdropRate is written with the default float ToString, not hex, and ParseFloat reads
 			// that field back.
-			_str += this.fdropRate.ToString()+",";
+			_str += this.fdropRate.ToString(System.Globalization.CultureInfo.InvariantCulture)+",";
 			return _str;
 		}
 		/// <summary>
