@@ -82,7 +82,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer{
 			strData += ArrayToString (cGetWaveDataItems) + ",";
 			// The float is printed with default formatting, not hex, unlike the integer fields,
 			// and ParseFloat must read that form.
-			strData += fDropRateBonus + ",";
+			strData += fDropRateBonus.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
 			return strData;
 		}
 
