@@ -87,8 +87,8 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             robj += "{" + accResData.ToString() + "},";
             robj += "{" + FriendData.ToString() + "},";
             robj += lBattleStartTime.ToString("x") + ",";
-            // Written with default ToString, not hex, so the text depends on the current culture.
-            robj += fDropRateBonus.ToString() + ",";
+            // Written with the invariant culture's ToString, not hex.
+            robj += fDropRateBonus.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
             robj += ArrayToString(uTechDataIDs) + ",";
             robj += ArrayToString(cGetWaveDataItems) + ",";
             return robj;
