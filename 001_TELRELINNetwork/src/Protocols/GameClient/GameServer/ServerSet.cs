@@ -85,7 +85,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 
 			// Integers print in hex, and ParseUInt and ParseLong read them back from this text.
 			str += uType.ToString("x")+",";
-			str += dValue.ToString()+",";
+			str += dValue.ToString(System.Globalization.CultureInfo.InvariantCulture)+",";
 			str += lST.ToString("x")+",";
 			str += lED.ToString("x")+",";
 			str += uArea.ToString("x")+",";
