@@ -17,7 +17,7 @@ namespace TELRELIN.Network.Protocols
             this.ID = ProtocolID.ProtocolVector3;
         }
 
-        public ProtocolVector3(float x, float y, float z)
+        public ProtocolVector3(float x, float y, float z) : this()
         {
             this.x = x;
             this.y = y;
@@ -28,7 +28,7 @@ namespace TELRELIN.Network.Protocols
         /// Places a 2D point on the y = 0 plane, with the 2D y becoming z: (1, 3) becomes (1, 0,
         /// 3).
         /// </summary>
-        public ProtocolVector3(Vector2D p)
+        public ProtocolVector3(Vector2D p) : this()
         {
             x = p.x;
             y = 0;
@@ -86,9 +86,9 @@ namespace TELRELIN.Network.Protocols
             else
                 buffer = "{},";
 
-            buffer = buffer + x.ToString() + ",";
-            buffer = buffer + y.ToString() + ",";
-            buffer = buffer + z.ToString() + ",";
+            buffer = buffer + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+            buffer = buffer + y.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
+            buffer = buffer + z.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
             return buffer;
         }
 
