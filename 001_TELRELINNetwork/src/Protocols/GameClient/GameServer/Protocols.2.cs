@@ -191,7 +191,7 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         /// Copies a mall log into this message field by field. A null platform becomes empty so it
         /// can be packed.
         /// </summary>
-        public M2A_LOG_BUYITEM(LOGCMD_MALL ptl)
+        public M2A_LOG_BUYITEM(LOGCMD_MALL ptl) : this()
         {
             cServer = ptl.cServer;
             cType = ptl.cType;
