@@ -262,10 +262,9 @@ namespace TELRELIN.Network.Protocols
                 }
 
                 /// <summary>
-                /// This constructor does not set ID the way the default constructor does, so ID
-                /// stays whatever the base class starts it as.
+                /// This constructor sets ID through the default constructor.
                 /// </summary>
-                public PEACHTREE_DATA(Int64 t_Aid, Int32 t_WaterCount, Int64 t_WaterTime, UInt32 t_Flag, Int32 t_GetItemCount, Int32 t_TotalWaterCount, Int32 t_NeedWater, Int64 t_ReFreshTime)
+                public PEACHTREE_DATA(Int64 t_Aid, Int32 t_WaterCount, Int64 t_WaterTime, UInt32 t_Flag, Int32 t_GetItemCount, Int32 t_TotalWaterCount, Int32 t_NeedWater, Int64 t_ReFreshTime) : this()
                 {
                     laid = t_Aid;
                     nWaterCount = t_WaterCount;
