@@ -32,10 +32,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public DB_MARQUEE_DATA() { ID = ProtocolID.DB_MARQUEE_DATA; }
 
         /// <summary>
-        /// Does not set ID, unlike the default constructor, so it stays at the base default and
-        /// DefaultPack(true) would write that value.
+        /// Sets ID through the default constructor.
         /// </summary>
-        public DB_MARQUEE_DATA(string content, DB_MARQUEE_DATA.MARQUEE_TYPE type)
+        public DB_MARQUEE_DATA(string content, DB_MARQUEE_DATA.MARQUEE_TYPE type) : this()
         {
             pContent = content;
             cType = (byte)type;
