@@ -26,11 +26,10 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         }
 
         /// <summary>
-        /// This constructor never sets ID, so the object keeps whatever default ID the base class
-        /// gives it. Set ID yourself if this instance is packed with packID true. pRName is not
-        /// copied and stays empty.
+        /// This constructor sets ID through the default constructor. pRName is not copied and
+        /// stays empty.
         /// </summary>
-        public DB_MAIL_TITLE(DB_MAIL_DATA aMailData)
+        public DB_MAIL_TITLE(DB_MAIL_DATA aMailData) : this()
         {
             lID = aMailData.lID;
             cType = aMailData.cType;
@@ -226,10 +225,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         }
 
         /// <summary>
-        /// Like DB_MAIL_TITLE's copy constructor, this one does not set ID and does not fill
-        /// pRName.
+        /// Like DB_MAIL_TITLE's copy constructor, this one sets ID and does not fill pRName.
         /// </summary>
-        public DB_MAIL(DB_MAIL_DATA aMailData)
+        public DB_MAIL(DB_MAIL_DATA aMailData) : this()
         {
             lID = aMailData.lID;
             cType = aMailData.cType;
