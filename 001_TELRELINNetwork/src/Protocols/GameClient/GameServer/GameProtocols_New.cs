@@ -1009,10 +1009,11 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         }
 
         /// <summary>
-        /// This overload sets only the four fields; ID is assigned only in the parameterless
+        /// This overload sets the four fields; ID is assigned through the parameterless
         /// constructor.
         /// </summary>
         public PEACH_TREE_DATA(int t_ScheduleID, uint t_FertilizeTime, uint t_RobberLastTime, uint t_BadGuyLastTime)
+            : this()
         {
             nScheduleID = t_ScheduleID;
             uFertilizeTime = t_FertilizeTime;
@@ -1148,10 +1149,11 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         }
 
         /// <summary>
-        /// This overload leaves uFertilizeTime at 0 and both event flags at false, and does not
-        /// assign ID.
+        /// This overload leaves uFertilizeTime at 0 and both event flags at false, and assigns ID
+        /// through the parameterless constructor.
         /// </summary>
         public PEACH_TREE_CLIENT_DATA(long t_aid, uint t_HarvestTime, uint t_Maturity, uint t_WeaponStock, uint t_SprinklerStock)
+            : this()
         {
             laid = t_aid;
             uHarvestTime = t_HarvestTime;
