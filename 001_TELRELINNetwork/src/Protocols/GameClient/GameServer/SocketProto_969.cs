@@ -800,10 +800,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
 		}
 
 		/// <summary>
-		/// This constructor does not set ID, so ID keeps its default rather than
-		/// ProtocolID.DB_DRAWCARDGIFTTIMES_DATA. With packID set, it would write that default.
+		/// This constructor sets ID to ProtocolID.DB_DRAWCARDGIFTTIMES_DATA through the default one.
 		/// </summary>
-		public DB_DRAWCARDGIFTTIMES_DATA(int t_times, uint t_giftID)
+		public DB_DRAWCARDGIFTTIMES_DATA(int t_times, uint t_giftID) : this()
 		{
 			this.times = t_times;
 			this.giftID = t_giftID;
