@@ -20,10 +20,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             ID = ProtocolID.DrawCardLog;
         }
         /// <summary>
-        /// Sets only the three fields, so a record built this way carries no protocol ID of its own
-        /// when packed with packID true.
+        /// Sets the three fields, and ID through the parameterless constructor.
         /// </summary>
-        public DrawCardLog( string t_playerName, uint t_xid, byte t_type)
+        public DrawCardLog( string t_playerName, uint t_xid, byte t_type) : this()
         {
             playerName = t_playerName;
             xid = t_xid;
