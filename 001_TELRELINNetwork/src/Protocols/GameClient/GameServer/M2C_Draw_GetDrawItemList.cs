@@ -99,10 +99,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         public DrawItemInfo() { ID = ProtocolID.DrawItemInfo; }
 
         /// <summary>
-        /// This overload does not set ID, so a DrawItemInfo built this way keeps the base default
-        /// rather than ProtocolID.DrawItemInfo.
+        /// This overload sets ID to ProtocolID.DrawItemInfo through the default one.
         /// </summary>
-        public DrawItemInfo(uint t_uItemID, int t_nSort)
+        public DrawItemInfo(uint t_uItemID, int t_nSort) : this()
         {
             uItemID = t_uItemID;
             nSort = t_nSort;
