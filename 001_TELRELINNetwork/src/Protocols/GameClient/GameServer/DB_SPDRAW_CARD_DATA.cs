@@ -191,10 +191,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
         }
 
         /// <summary>
-        /// Fills the three values only. Unlike the parameterless constructor, it does not assign
-        /// ID.
+        /// Fills the three values, and ID through the parameterless constructor.
         /// </summary>
-        public HeroStatus(uint t_heroID, int t_lastTimes, int t_Index) : base()
+        public HeroStatus(uint t_heroID, int t_lastTimes, int t_Index) : this()
         {
             uHeroID = t_heroID;
             nLastTimes = t_lastTimes;
