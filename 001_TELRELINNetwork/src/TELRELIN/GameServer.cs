@@ -510,11 +510,9 @@ namespace TELRELIN
 
 
                         /// <summary>
-                        /// This constructor does not set ID, unlike the parameterless one. An
-                        /// instance built this way keeps whatever default ID the base class gives
-                        /// it, and that value is what gets packed when packID is set.
+                        /// This constructor sets ID through the parameterless one.
                         /// </summary>
-                        public DrawCardInfo(UInt32 t_uHeroID, Int32 t_nSort)
+                        public DrawCardInfo(UInt32 t_uHeroID, Int32 t_nSort) : this()
                         {
                             uHeroID = t_uHeroID;
                             nSort = t_nSort;
