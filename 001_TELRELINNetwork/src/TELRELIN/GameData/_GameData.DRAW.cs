@@ -78,9 +78,9 @@ namespace TELRELIN.GameData
                 return nIndex;
             }
 
-            // The draw is compared with <=, so an entry's chance depends on GetRandomInt's bound
-            // handling; the first entry also wins on a roll of 0.
-            int nRandom = Utility.GetRandomInt(0, nTotalCount);
+            // The roll lies in [0, nTotalCount), so each entry wins exactly as many rolls as its
+            // weight.
+            int nRandom = Utility.GetRandomInt(0, nTotalCount - 1);
             int nReadIndex = 0;
             for (int i = 0; i < ProbList.Count; i++)
             {
@@ -93,7 +93,7 @@ namespace TELRELIN.GameData
 
                 nReadIndex += pDraw.nProb;
 
-                if (nRandom <= nReadIndex)
+                if (nRandom < nReadIndex)
                 {
                     nIndex = i;
                     return nIndex;
