@@ -239,7 +239,7 @@ public partial class BattleWnd : MonoBehaviour
             m_SwitchHeroActPos.Add(t_cActTeam, new Dictionary<CTeamPos, CTeamPos>());
 
             // A repeated acting position means the layout cannot be inverted; the method stops and
-            // leaves a half-built map for that team in place.
+            // removes the half-built map for that team.
             foreach (CTeamPos cTeamPos in Enum.GetValues(typeof(CTeamPos)))
             {
                 if(cTeamPos == CTeamPos.None)
@@ -249,6 +249,7 @@ public partial class BattleWnd : MonoBehaviour
 
                 if(m_SwitchHeroActPos[t_cActTeam].ContainsKey(aTeam.m_HeroActPos[cTeamPos]))
                 {
+                    m_SwitchHeroActPos.Remove(t_cActTeam);
                     return;
                 }
 
