@@ -74,7 +74,7 @@ public class EffectAttributes : MonoBehaviour
 	{
 		for(int i = 0 ; i < m_CurrentUISprites.Count ; ++ i)
 		{
-			m_CurrentUISprites[i].atlas.spriteMaterial.shader = m_BackupUISprites[i].atlas.spriteMaterial.shader;
+			m_CurrentUISprites[i].atlas.spriteMaterial.shader = m_BackupShaders[i];
 			m_CurrentUISprites[i].atlas.spriteMaterial.CopyPropertiesFromMaterial(m_BackupUISprites[i].atlas.spriteMaterial);
 		}
 		ShaderName = string.Empty;
