@@ -726,6 +726,8 @@ namespace Oblefen.Tests
                     return battle.m_BattleReportWnd != null;
                 }, 90), "report");
                 Assert.Equal("text_win01", battle.m_BattleReportWnd.m_SpriteText01.spriteName);
+                // The quick battle's own countdown of rounds to its berserk (10172, 10173) stays shown.
+                Assert.StartsWith("Berserk", battle.m_BerserkRound.text);
                 Assert.True(m_Client.TapTheReportUntil(battle, () => GeneralWnd<ImmediateWnd>.m_Self != null && GeneralWnd<ImmediateWnd>.m_Self.m_PointLabel.text == (points + 100).ToString(), 30), "points");
                 Assert.Equal(string.Format(TELRELIN.GameData._STRINGDATA_.GetString(10160), 1), GeneralWnd<ImmediateWnd>.m_Self.m_RankLabel.text);
             }
