@@ -37,10 +37,13 @@ public class TopThreeObj : MonoBehaviour
         m_GroupData = heroGroupData;
         // 主角SD
         m_PicSprite.transform.localPosition = new Vector3(0f, (float)-(m_GroupData.nOffsetY + 68), -3f);
-        // Not guarded against a missing hero, so uHeroID is expected to exist in the hero table.
-        string iconname = GData.PlayerParams.GetCharaSDPicID(cHeroData.id) + "w-00";
-        string path = GData.PlayerParams.GetCharaPath(cHeroData.id);
-        m_PicSprite.LoadAndSetIconExbyCharaSDPic(iconname, path, false, true);
+        // The SD picture is only loaded when uHeroID exists in the hero table.
+        if (cHeroData != null)
+        {
+            string iconname = GData.PlayerParams.GetCharaSDPicID(cHeroData.id) + "w-00";
+            string path = GData.PlayerParams.GetCharaPath(cHeroData.id);
+            m_PicSprite.LoadAndSetIconExbyCharaSDPic(iconname, path, false, true);
+        }
 
         m_NameLabel.text = sName;
         m_LevelLabel.text = sLevel;
