@@ -313,7 +313,7 @@ public  class PvPWnd : GeneralWnd<PvPWnd>
             }
 
             // IIConAPI2の不具合対応
-            m_ShowDefenderHeroFace[PosNum].transform.localScale = new Vector3(0, -_herogroupdata.nOffsetY - 68, -3);
+            m_ShowDefenderHeroFace[PosNum].transform.localPosition = new Vector3(0, -_herogroupdata.nOffsetY - 68, -3);
             string iconPicID = GData.PlayerParams.GetCharaSDPicID(heroData.uXID, heroData.IsAwakeSDSet()) + "w-00";
             string iconPicFilePath = GData.PlayerParams.GetCharaPath(heroData.uXID, heroData.IsAwakeSDSet());
             m_ShowDefenderHeroFace[PosNum].LoadAndSetIconExbyCharaSDPic(iconPicID, iconPicFilePath, false, true);
