@@ -894,9 +894,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
                 _HEROGROUPDATA_ cHeroGroupData = _HEROGROUPDATA_.GetData(cHeroData.uPicid);
                 if (cHeroGroupData == null)
                     return;
-                // localScale here is given the picture's y offset from the group table instead of
-                // a size.
-                m_BattleHeroFace[i].transform.localScale = new Vector3(0, -cHeroGroupData.nOffsetY - 68, -3);
+                m_BattleHeroFace[i].transform.localPosition = new Vector3(0, -cHeroGroupData.nOffsetY - 68, -3);
                 string url = GData.PlayerParams.GetCharaSDPicID(heroData.uXID, heroData.IsAwakeSDSet()) + "w-00";
                 string path = GData.PlayerParams.GetCharaPath(heroData.uXID, heroData.IsAwakeSDSet());
                 m_BattleHeroFace[i].LoadAndSetIconExbyCharaSDPic(url, path);
@@ -1114,7 +1112,7 @@ public class PointCollectionWnd : GeneralWnd<PointCollectionWnd>
                 if (cHeroGroupData == null)
                     continue;
                 m_ShowDefenderLvLabel[j * 4 + i].text = string.Format(_STRINGDATA_.GetString(179), heroData.nLevel.ToString());
-                m_ShowDefenderHeroFace[j * 4 + i].transform.localScale = new Vector3(0, -cHeroGroupData.nOffsetY - 68, -3);
+                m_ShowDefenderHeroFace[j * 4 + i].transform.localPosition = new Vector3(0, -cHeroGroupData.nOffsetY - 68, -3);
                 string url = GData.PlayerParams.GetCharaSDPicID(heroData.uXID, heroData.IsAwakeSDSet()) + "w-00";
                 string path = GData.PlayerParams.GetCharaPath(heroData.uXID, heroData.IsAwakeSDSet());
                 m_ShowDefenderHeroFace[j * 4 + i].LoadAndSetIconExbyCharaSDPic(url, path);
