@@ -628,6 +628,10 @@ namespace Oblefen.Tests
             {
                 ImmediateWnd wnd = OpenQuickBattleTeam();
                 PressLater(Find<AlertPartyWnd>().m_ImmediateCreateBtn);
+                // The team kept shows its hero's face in the first slot at its size, raised by its group's offset.
+                TELRELIN.GameData._HEROGROUPDATA_ group = TELRELIN.GameData._HEROGROUPDATA_.GetData(TELRELIN.GameData._HERODATA_.GetData(Player().Heroes[0].uXID).uPicid);
+                Assert.NotEqual(0f, wnd.m_BattleHeroFace[0].transform.localScale.x);
+                Assert.Equal(-group.nOffsetY - 68, wnd.m_BattleHeroFace[0].transform.localPosition.y);
                 PressLater(wnd.m_CreateRoomBtn);
                 Assert.True(m_Client.RunUntil(() => wnd.m_BattleState == ImmediateWnd.BattleState.CREATEROOM, 10), "room made");
                 long room = long.Parse(wnd.m_RoomID.text.Substring(wnd.m_RoomID.text.LastIndexOf(' ') + 1));
