@@ -699,6 +699,8 @@ namespace Oblefen.Tests
                 Assert.True(m_Client.RunUntil(() => { other.Update(); return other.Find<B2C_CreateBattleRoom>() != null; }, 10), "room made");
                 ImmediateWnd wnd = OpenQuickBattleTeam();
                 int points = int.Parse(wnd.m_PointLabel.text);
+                // The room's team window offers entering a room beside making one.
+                Assert.True(Find<AlertPartyWnd>().m_ImmediateEnterBtn.activeInHierarchy, "enter button shown");
                 PressLater(Find<AlertPartyWnd>().m_ImmediateEnterBtn);
                 wnd.m_Input.text = other.Find<B2C_CreateBattleRoom>().lRoomID.ToString();
                 PressLater(wnd.m_SendSearchBtn);
