@@ -196,11 +196,12 @@ public class MeditationAnimeWnd : GeneralWnd<MeditationAnimeWnd>
 		yield return new WaitForSeconds(0.6f);
 		if (bSuccess)
 		{
-			// AddParticle can return null when loading fails, and the next line would then throw.
+			// AddParticle returns null when loading fails, in which case the particle step is skipped.
 			GameObject gParticle = AddParticle( "6009" , m_ThinkingFrame[2].gameObject.transform.parent , new Vector3( 0 , -250.0f , 0 ) );
 			// Target equals the start position, so this only holds the particle in place for 0.4
 			// seconds.
-			StartCoroutine(SetObjWalk<GameObject>(gParticle.gameObject.transform, 0.4f, gParticle.gameObject.transform.localPosition));
+			if (gParticle != null)
+				StartCoroutine(SetObjWalk<GameObject>(gParticle.gameObject.transform, 0.4f, gParticle.gameObject.transform.localPosition));
 			GData.soundManager.PlaySound("battle_buff03", "ResDATA/SOUND", true);
 		}
 		else
