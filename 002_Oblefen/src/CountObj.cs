@@ -233,9 +233,11 @@ public class CountObj : MonoBehaviour {
 				}
 				break;
 			case	CountType.MAINWND_LIKE:
-				// Shows the player's interactive count instead of count, and needs MainWnd.m_Self
-				// to exist.
-				g_CountObjList.Add ( type, Create (GData.PlayerParams.GetInteractive(), MainWnd.m_Self.m_LikeBtn.transform, new Vector3(25,45, -15),false,0.9f));
+				// Shows the player's interactive count instead of count, and only while MainWnd.m_Self
+				// exists.
+				if(MainWnd.m_Self != null){
+					g_CountObjList.Add ( type, Create (GData.PlayerParams.GetInteractive(), MainWnd.m_Self.m_LikeBtn.transform, new Vector3(25,45, -15),false,0.9f));
+				}
 				break;
 			case	CountType.MENU_MAP:
 				g_CountObjList.Add ( type, Create (count, MainScreen.self.m_MenuBtn[1].transform, new Vector3(40, 40,-15),false) );
