@@ -168,6 +168,13 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_HeroDatas[hero.lUniqID].nLevel == 25, 10), "raised to the cap");
 			Assert.Equal(pot - _EXPDATA_.g_HeroExp.GetExp(25), GData.PlayerParams.m_SelfData.nMeltingPotExp);
 			Assert.Equal(25, player.Heroes.Find(h => h.lUniqID == hero.lUniqID).nLevel);
+			// At the cap, the hero menu's detail shows the exp as MAX, its bar full.
+			MainScreen.self.OpenHeroMenuWnd(GData.PlayerParams.m_HeroDatas[hero.lUniqID]);
+			m_Client.PressWhenSet(GeneralWnd<HeroMenuWnd>.m_Self.m_Btns[4].gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroDetailWnd>.m_Self != null && GeneralWnd<HeroDetailWnd>.m_Self.m_ExpNum.text != string.Empty, 10), "detail window");
+			Assert.Equal("MAX", GeneralWnd<HeroDetailWnd>.m_Self.m_ExpNum.text);
+			Assert.Equal(1f, GeneralWnd<HeroDetailWnd>.m_Self.m_ExpBar.fillAmount);
+			GeneralWnd<HeroDetailWnd>.DestroyWnd();
 
 			GiveItem(6002);
 			player.Money = C2M_RankUp.COST_MONEY;
