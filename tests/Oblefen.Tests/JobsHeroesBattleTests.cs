@@ -546,6 +546,43 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
+		// Job 7: the editor closed by the back key while its page still turns saves the party it
+		// showed, and leaves the next party as it was.
+		[Fact]
+		public void PartyClosedWhileItsPageTurnsKeepsTheNextParty()
+		{
+			DB_HERO_DATA hero = NewHero(1001);
+			PartyHeroObj[] places = OpenPartyEditor();
+			int shown = PartyWnd.m_cParty, after = (shown + 1) % GData.PlayerParams.m_Party.Count;
+			long[] next = Members(GData.PlayerParams.m_Party[after]);
+			int place = Array.FindLastIndex(places, p => p.GetHeroUID() == 0);
+			PickForPlace(places[place], hero.lUniqID);
+			// The back key, pressed once the page's save is answered, while the next page comes in.
+			string title = GeneralWnd<PartyWnd>.m_Self.m_SelectPartyTitle.text;
+			m_Client.Press(GeneralWnd<PartyWnd>.m_Self.m_ChangeSelectPartyBtnRight);
+			Assert.True(m_Client.RunUntil(() => Members(GData.PlayerParams.m_Party[shown]).Contains(hero.lUniqID), 10), "party saved");
+			Assert.Equal(title, GeneralWnd<PartyWnd>.m_Self.m_SelectPartyTitle.text);
+			m_Client.Press(MainScreen.self.m_BackKeys.m_BackBtn.gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self == null, 10), "editor closed");
+			// Frames for a while, in which a save of the next party would have been answered.
+			m_Client.RunUntil(() => !Members(GData.PlayerParams.m_Party[after]).SequenceEqual(next), 2);
+			Assert.Equal(next, Members(GData.PlayerParams.m_Party[after]));
+
+			// The editor, which opens on the party last turned to, back on the one shown, and the hero
+			// taken out again, so that no party keeps it after the test.
+			OpenPartyEditor();
+			FlipParty(GeneralWnd<PartyWnd>.m_Self.m_ChangeSelectPartyBtnLeft, title);
+			PickForPlace(GeneralWnd<PartyWnd>.m_Self.m_PartyObj.m_PartyHeroObjs[place], hero.lUniqID);
+			m_Client.Press(MainScreen.self.m_BackKeys.m_BackBtn.gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<PartyWnd>.m_Self == null && NetworkTask.m_Connecting == null && !Members(GData.PlayerParams.m_Party[shown]).Contains(hero.lUniqID), 10), "hero taken out");
+			m_Client.OpenMainWnd();
+		}
+
+		static long[] Members(DB_PARTY party)
+		{
+			return new[] { party.lMain1, party.lMain2, party.lMain3, party.lMain4, party.lSub1, party.lSub2 };
+		}
+
 		// Job 7: the party guide (group 8) shows at the editor's opening until it has ended once; it
 		// ends with the hero list open, and nothing is thrown.
 		[Fact]
