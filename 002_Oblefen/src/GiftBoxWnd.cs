@@ -251,11 +251,12 @@ public class GiftBoxWnd : GeneralWnd<GiftBoxWnd>
 
             if (TmpWillGetGift.uItemIDs != string.Empty)
             {
-                // uItemIDs is JSON mapping item id to amount; an id with no item data fails here.
+                // uItemIDs is JSON mapping item id to amount; an id with no item data is skipped.
                 JObject TmpItemIDs = JObject.Parse(TmpWillGetGift.uItemIDs);
                 foreach (var item in TmpItemIDs)
                 {
                     _ITEMDATA_ t_ItemData = _GAMEDATA_<uint, _ITEMDATA_>.GetData(Convert.ToUInt32(item.Key));
+                    if (t_ItemData == null) continue;
 
                     // Stackable items merge by id into one entry; others add one entry each, at
                     // most five per gift item.
