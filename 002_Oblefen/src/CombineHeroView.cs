@@ -245,7 +245,7 @@ public class CombineHeroView : GeneralWnd<CombineHeroView>
         {
             GeneralWnd<CombineWnd>.m_Self.m_ChoiceHeroID = m_Target.m_HeroDBData.id;
             
-            if (GeneralWnd<CombineHeroData>.m_Self == null)
+            if (GeneralWnd<CombineHeroData>.m_Self != null)
             {
                 GeneralWnd<CombineHeroData>.DestroyWnd();
             }
