@@ -1243,7 +1243,7 @@ public class CombineWnd : GeneralWnd<CombineWnd> {
         // Only logged heroes open the detail popup. Clicking an unlogged hero does nothing.
         if (GData.PlayerParams.IsLogHeroPicID(m_HeroTarget.m_HeroDBData.id))
         {
-            if (GeneralWnd<CombineHeroData>.m_Self == null)
+            if (GeneralWnd<CombineHeroData>.m_Self != null)
             {
                 GeneralWnd<CombineHeroData>.DestroyWnd();
             }
@@ -1266,7 +1266,7 @@ public class CombineWnd : GeneralWnd<CombineWnd> {
         m_ItemViewObjTarget = obj;
         // Clicking a recipe makes it the chosen item before the detail popup opens.
         m_ChoiceItemID = m_ItemViewObjTarget.m_ItemDBData.id;
-        if (GeneralWnd<CombineItemData>.m_Self == null)
+        if (GeneralWnd<CombineItemData>.m_Self != null)
         {
             GeneralWnd<CombineItemData>.DestroyWnd();
         }
