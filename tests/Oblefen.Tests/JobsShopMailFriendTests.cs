@@ -483,6 +483,40 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => Array.Exists(wnd.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.gameObject.activeSelf && m.m_MailTitle.text == "a note to myself"), 10), "mail listed");
 		}
 
+		// Job 11: a friend picked in the mail window and the receiver then typed over with another
+		// player's name, the mail goes to the player named, not to the friend picked.
+		[Fact]
+		public void MailToAReceiverTypedOverAPickedFriendGoesToTheTypedName()
+		{
+			GameServerStandIn.Player me = ServerPlayer(), pal = m_Client.OtherPlayer("jobs-picked", "Picked"), typed = m_Client.OtherPlayer("jobs-typed", "Typed");
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AddNewFriend { lInviteID = pal.LoginID }, me, m_Client.Server.Players);
+			GameServerStandIn.ShopsMailFriends.Answer(new C2M_AgreeFriend { lInviteID = me.LoginID }, pal, m_Client.Server.Players);
+			Assert.True(m_Client.RunUntil(() => Friend(pal) != null && Friend(pal).dbFriendData.uStatus == DB_FRIEND_DATA.FRIEND, 10), "a friend");
+			me.Money += 100;
+
+			MainScreen.self.OpenMailWnd(null);
+			MailWnd wnd = MainScreen.self.m_MailWnd;
+			Assert.True(m_Client.RunUntil(() => wnd.m_MailBtnLabel.text == TELRELIN.GameData._STRINGDATA_.GetString(5610), 10), "mail list");
+			wnd.HideReadAndShowWrite();
+			MailWrite write = wnd.m_MailWrite;
+			m_Client.PressWhenSet(write.m_ChooseFriendBtn);
+			FriendObj row = null;
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<FriendSelectWnd>.m_Self != null && (row = Array.Find(GeneralWnd<FriendSelectWnd>.m_Self.GetComponentsInChildren<FriendObj>(), f => f.m_FriendData.dbFriendData.lFAid == pal.LoginID)) != null && row.enabled, 10), "the friend offered");
+			m_Client.Press(row.m_Btn);
+			Assert.Equal("Picked", write.m_Receiver.text);
+			write.m_Receiver.text = "Typed";
+			write.m_Title.text = "typed over";
+			write.m_Content.text = "a mail";
+			m_Client.Press(write.m_Send);
+			m_Client.PressWhenSet(write.m_SendConfirm);
+			Assert.True(m_Client.RunUntil(() => write.m_Title.text == string.Empty, 10), "mail sent");
+
+			M2C_LoadMailList typedsMails = (M2C_LoadMailList)GameServerStandIn.ShopsMailFriends.Answer(new C2M_LoadMailList(), typed, m_Client.Server.Players);
+			M2C_LoadMailList palsMails = (M2C_LoadMailList)GameServerStandIn.ShopsMailFriends.Answer(new C2M_LoadMailList(), pal, m_Client.Server.Players);
+			Assert.Contains(typedsMails.DBMailList, m => m.pTitle == "typed over");
+			Assert.DoesNotContain(palsMails.DBMailList, m => m.pTitle == "typed over");
+		}
+
 		// Job 11: a mail from another player makes the gift box's mail badge show; read and
 		// deleted in the mail window, it is gone from the list the window asks for anew.
 		[Fact]
