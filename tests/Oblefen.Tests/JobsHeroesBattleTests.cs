@@ -293,6 +293,26 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
+		// Job 5: the explode window's certain items open their tip; the gift's tip (the Peach) shows its
+		// good points and its stat range, also after the tip of an item that is no gift (the Potion).
+		[Fact]
+		public void ExplodeRewardsTipShowsTheGiftsPointsAfterAnotherItem()
+		{
+			DB_HERO_DATA hero = NewHero(2150);
+			MainScreen.self.OpenHeroExplodeWnd(hero);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ExplodeWnd>.m_Self.m_CertainlyGetItemIcon[1].spriteName == _ITEMDATA_.GetData(701).pIcon, 10), "the rewards shown");
+			m_Client.PressWhenSet(GeneralWnd<ExplodeWnd>.m_Self.m_CertainlyGetItemBtn[0].gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemTipWnd>.m_Self != null && GeneralWnd<ItemTipWnd>.m_Self.m_ItemName.text == _ITEMDATA_.GetData(6001).pName, 10), "the potion's tip");
+			Assert.False(GeneralWnd<ItemTipWnd>.m_Self.m_LP.activeSelf || GeneralWnd<ItemTipWnd>.m_Self.m_Status.activeSelf);
+			m_Client.Press(GeneralWnd<ExplodeWnd>.m_Self.m_CertainlyGetItemBtn[1].gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<ItemTipWnd>.m_Self.m_ItemName.text == _ITEMDATA_.GetData(701).pName, 10), "the peach's tip");
+			Assert.True(GeneralWnd<ItemTipWnd>.m_Self.m_LP.activeSelf, "good points shown");
+			Assert.True(GeneralWnd<ItemTipWnd>.m_Self.m_Status.activeSelf, "stat range shown");
+			Assert.Equal(string.Format(_STRINGDATA_.GetString(_DBC_STID.COMMENT_4163), 4, 6), GeneralWnd<ItemTipWnd>.m_Self.m_StatusLabel.text);
+			GeneralWnd<ItemTipWnd>.DestroyWnd();
+			m_Client.OpenMainWnd();
+		}
+
 		// Job 6: the item window sells the whole stack for the item's money price each.
 		[Fact]
 		public void SellingPaysTheItemsPrice()
