@@ -453,6 +453,29 @@ namespace Oblefen.Tests
 			Assert.Equal(ServerPlayer().Money, GData.PlayerParams.m_SelfData.nMoney);
 		}
 
+		// Job 11: a missed day signed in the daily gift window with a sign ticket is marked claimed,
+		// with the days claimed before it.
+		[Fact]
+		public void DailyGiftWindowMarksADaySignedWithATicket()
+		{
+			int days = ServerPlayer().DailyGiftCount;
+			GameServerStandIn.HeroesAndStages.GiveItem(ServerPlayer(), 253, 1);
+			TELRELIN.NetworkTasks.NetworkTask.PostPacket(new C2M_LoadMainWndData());
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(253) == 1, 10), "sign ticket");
+			MainScreen.self.OpenDailyGiftWnd();
+			DailyGiftWnd wnd = MainScreen.self.m_DailyGiftWnd;
+			Assert.True(m_Client.RunUntil(() => wnd.m_bShow && wnd.m_ItemObjList.Count > days, 10), "daily gift window");
+			m_Client.PressWhenSet(wnd.m_SignOneBtn);
+			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.cDailyGiftCount == days + 1, 10), "signed");
+			Assert.True(Enumerable.Range(0, days + 1).All(i => wnd.m_ItemObjList[i].m_LastDay.activeSelf), "claimed days marked");
+			Assert.False(wnd.m_ItemObjList[days + 1].m_LastDay.activeSelf);
+			// The login's count, which the gift box's case reads, back as it was.
+			ServerPlayer().DailyGiftCount = (byte)days;
+			GData.PlayerParams.m_SelfData.cDailyGiftCount = (byte)days;
+			CloseNote();
+			UnityEngine.Object.DestroyImmediate(wnd.gameObject);
+		}
+
 		// Job 11: a mail written in the mail window (to the player's own id, as the friend picker
 		// sets it) is sent and paid for; the window's list, asked anew, shows it.
 		[Fact]
