@@ -319,8 +319,8 @@ namespace Oblefen.Tests
         }
 
         // The member's row in the member window, touched as a finger does (GuildMemberObj's press),
-        // and the menu button of that index answered yes.
-        void MemberMenu(string name, int button)
+        // opens the member menu.
+        void OpenMemberMenu(string name)
         {
             MainScreen.self.OpenGuildMember();
             GameObject row = null;
@@ -328,6 +328,12 @@ namespace Oblefen.Tests
             row.GetComponent<UIEventListener>().onPress(row, true);
             row.GetComponent<UIEventListener>().onPress(row, false);
             Assert.True(m_Client.RunUntil(() => GeneralWnd<SocialMenuWnd>.m_Self != null, 10), "member menu");
+        }
+
+        // The member's menu, and its button of that index answered yes.
+        void MemberMenu(string name, int button)
+        {
+            OpenMemberMenu(name);
             PressLater(GeneralWnd<SocialMenuWnd>.m_Self.m_Btns[button].gameObject);
             PressLater(Find<AlertYesNo>().m_OK);
         }
@@ -397,6 +403,29 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => RankOf("Mate") == member, 10), "recalled");
             MemberMenu("Mate", 1);
             Assert.True(m_Client.RunUntil(() => RankOf("Mate") == null && RankOf("Shopper") != null, 10), "removed");
+        }
+
+        // Job 13: a member's menu adds its leader hero's title to the attack and defence it shows
+        // (specialname.xml 2 "Apprentice": no HP, 5 attack, 5 defence), beside a member with the
+        // same hero and no title.
+        [Fact]
+        public void MembersMenuAddsTheLeaderHerosTitleToAttackAndDefence()
+        {
+            JoinGuild();
+            GameServerStandIn.Player plain = Member("Plain"), titled = Member("Titled");
+            GameServerStandIn.GuildsAndEvents.MainHero(titled).uSPNameXID = 2;
+            Func<string, string[]> shown = name =>
+            {
+                OpenMemberMenu(name);
+                return new[] { GeneralWnd<SocialMenuWnd>.m_Self.m_Hp.text, GeneralWnd<SocialMenuWnd>.m_Self.m_Atk.text, GeneralWnd<SocialMenuWnd>.m_Self.m_Def.text };
+            };
+            Func<string, int> bonus = text => text.Contains("+") ? int.Parse(text.Substring(text.IndexOf('+') + 1)) : 0;
+            string[] without = shown("Plain"), with = shown("Titled");
+            Assert.Equal(without[0], with[0]);
+            Assert.Equal(bonus(without[1]) + 5, bonus(with[1]));
+            Assert.Equal(bonus(without[2]) + 5, bonus(with[2]));
+            foreach (GameServerStandIn.Player pal in new[] { plain, titled })
+                GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), pal, m_Client.Server.Players);
         }
 
         // Job 13: the leader hands the guild to a member and leaves it; the guild list then shows the
