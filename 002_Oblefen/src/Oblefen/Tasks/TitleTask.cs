@@ -329,7 +329,7 @@ namespace Oblefen.Tasks
 					url = _STRINGDATA_.GetString(326); 
 				}
 
-				if (GData.GetChannels() == GameMainObject.Channels.SHAREJOY)
+				else if (GData.GetChannels() == GameMainObject.Channels.SHAREJOY)
 				{
 					url = _STRINGDATA_.GetString (320); // 社区游戏新地址
 				}
@@ -1107,7 +1107,7 @@ namespace Oblefen.Tasks
 				{
 					url = _STRINGDATA_.GetString(326); 
 				}
-				if (GData.GetChannels() == GameMainObject.Channels.SHAREJOY)
+				else if (GData.GetChannels() == GameMainObject.Channels.SHAREJOY)
 				{
 					url = _STRINGDATA_.GetString (320); // 社区游戏新地址
 				}
