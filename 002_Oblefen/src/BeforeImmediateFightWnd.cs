@@ -127,9 +127,7 @@ public class BeforeImmediateFightWnd : GeneralWnd<BeforeImmediateFightWnd>
             // The sprite's name carries the group id so SetPicActive can parse it back with
             // Convert.ToUInt32, so it must stay a plain number.
             m_MyBattleHeroFace[idx].name = hero.GroupData.id.ToString();
-            // localScale is used here to store a vertical offset, y = -nOffsetY - 68. For example,
-            // nOffsetY 12 gives -80.
-            m_MyBattleHeroFace[idx].transform.localScale = new Vector3(0, -hero.GroupData.nOffsetY - 68, -3);
+            m_MyBattleHeroFace[idx].transform.localPosition = new Vector3(0, -hero.GroupData.nOffsetY - 68, -3);
 
             string iconName = GData.PlayerParams.GetCharaSDPicID(hero.uXID, hero.bAwakeSDSet) + "w-00";
             string iconPath = GData.PlayerParams.GetCharaPath(hero.uXID, hero.bAwakeSDSet);
@@ -161,7 +159,7 @@ public class BeforeImmediateFightWnd : GeneralWnd<BeforeImmediateFightWnd>
             m_EnemyBattleHeroObj[idx].SetActive(true);
 
             m_EnemyBattleHeroFace[idx].name = hero.GroupData.id.ToString();
-            m_EnemyBattleHeroFace[idx].transform.localScale = new Vector3(0, -hero.GroupData.nOffsetY - 68, -3);
+            m_EnemyBattleHeroFace[idx].transform.localPosition = new Vector3(0, -hero.GroupData.nOffsetY - 68, -3);
 
             string iconName = GData.PlayerParams.GetCharaSDPicID(hero.uXID, hero.bAwakeSDSet) + "w-00";
             string iconPath = GData.PlayerParams.GetCharaPath(hero.uXID, hero.bAwakeSDSet);
