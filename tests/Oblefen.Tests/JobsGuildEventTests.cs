@@ -1125,7 +1125,7 @@ namespace Oblefen.Tests
             Assert.Equal(1L, GData.PlayerParams.m_MyActivityData[1].flag);
 
             // Its stage (map.xml 901) won the first time with the recommended hero (Corin) adds what GetActivityPoint
-            // gives, more than the stage's own points; the report goes back to the window (BattleWnd.3.cs:171-173).
+            // gives, more than the stage's own points; the report goes back to the window (BattleWnd.PlayAndVerify.cs:171-173).
             long points = GData.PlayerParams.m_MyActivityData[1].points;
             int gained = TELRELIN.GameData.CalculationsData.GetActivityPoint(1, new[] { Player().Heroes[0].uXID }, 0, 901);
             Assert.True(gained > TELRELIN.GameData._MAPDATA_.GetData(901).nActivityPoint, "raised by the recommended hero");
