@@ -57,10 +57,10 @@ public class EquipDataWnd : GeneralWnd<EquipDataWnd>
         switch (m_EquipData.cType)
         {
             case (byte)_EQUIPDATA_.Type.WEAPON:
-                m_EquipType.text = _STRINGDATA_.GetString((uint)1241);
+                m_EquipType.text = _STRINGDATA_.GetString(1241);
                 break;
             case (byte)_EQUIPDATA_.Type.ARMOR:
-                m_EquipType.text = _STRINGDATA_.GetString((uint)1274);
+                m_EquipType.text = _STRINGDATA_.GetString(1274);
                 break;
         }
 
@@ -142,10 +142,10 @@ public class EquipDataWnd : GeneralWnd<EquipDataWnd>
         switch (m_EquipData.cType)
         {
             case (byte)_EQUIPDATA_.Type.WEAPON:
-                m_EquipType.text = _STRINGDATA_.GetString((uint)1241);
+                m_EquipType.text = _STRINGDATA_.GetString(1241);
                 break;
             case (byte)_EQUIPDATA_.Type.ARMOR:
-                m_EquipType.text = _STRINGDATA_.GetString((uint)1274);
+                m_EquipType.text = _STRINGDATA_.GetString(1274);
                 break;
         }
         //设置英雄适合类型
@@ -288,7 +288,7 @@ public class EquipDataWnd : GeneralWnd<EquipDataWnd>
         // The confirmation text shows the count, the name and the total price, for example 3
         // copies at 50 each show 150; SellItem runs only when the player agrees.
         AlertYesNo.Create(GData.m_MainPanel.transform, new Vector3(0f, 0f, -1300f),
-            string.Format(_STRINGDATA_.GetString((uint)4912),
+            string.Format(_STRINGDATA_.GetString(4912),
                 m_nSellNum,
                 m_ItemData.pName,
                 (m_nSellNum*m_ItemData.nMoneyPrice)),

@@ -329,13 +329,13 @@ namespace TELRELIN.GameData
                 // The scale is shown as a whole percent of its absolute value, so -1.5 shows as
                 // "150%". The bracketed flat add appears only when fAtkAdd is nonzero.
                 string pAtkscale = Utility.ToInt(Math.Abs(CSkillData.SkillData.fAtkScale) * 100) + "%";
-                string pAtkadd = CSkillData.SkillData.fAtkAdd != 0 ? "(" + string.Format(_STRINGDATA_.GetString((uint)4565), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
+                string pAtkadd = CSkillData.SkillData.fAtkAdd != 0 ? "(" + string.Format(_STRINGDATA_.GetString(4565), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
                 strskillTip += string.Format(_STRINGDATA_.GetString(4561), strTarget, pAtkscale, pAtkadd);
             }
             else if (CSkillData.SkillData.cActType == (byte)SkillActType.SKILL_TYPE_FIXEDATK) //固定伤害
             {
                 string strTarget = _STRINGDATA_.GetString((uint)(4411 + CSkillData.SkillData.cTarget));
-                string pAtkadd = CSkillData.SkillData.fAtkAdd != 0 ? "(" + string.Format(_STRINGDATA_.GetString((uint)4566), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
+                string pAtkadd = CSkillData.SkillData.fAtkAdd != 0 ? "(" + string.Format(_STRINGDATA_.GetString(4566), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
                 // Fixed damage shows the final figure nAtk * fAtkScale + fAtkAdd. For example, 800
                 // * 1.5 + 100 shows "1300".
                 String pTotal = (Utility.ToInt(nAtk * CSkillData.SkillData.fAtkScale + CSkillData.SkillData.fAtkAdd)).ToString();
@@ -389,13 +389,13 @@ namespace TELRELIN.GameData
             {
                 string strTarget = _STRINGDATA_.GetString((uint)(4411 + CSkillData.SkillData.cTarget));
                 string pAtkscale = Utility.ToInt(Math.Abs(CSkillData.SkillData.fAtkScale) * 100) + "%";
-                string pAtkadd = CSkillData.SkillData.fAtkAdd != 0 ? "(" + string.Format(_STRINGDATA_.GetString((uint)4565), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
+                string pAtkadd = CSkillData.SkillData.fAtkAdd != 0 ? "(" + string.Format(_STRINGDATA_.GetString(4565), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
                 strskillTip += string.Format(_STRINGDATA_.GetString(4561), strTarget, pAtkscale, pAtkadd);
             }
             else if (CSkillData.SkillData.cActType == (byte)SkillActType.SKILL_TYPE_FIXEDATK) //固定伤害
             {
                 string strTarget = _STRINGDATA_.GetString((uint)(4411 + CSkillData.SkillData.cTarget));
-                string pAtkadd = CSkillData.SkillData.fAtkAdd != 0 ? "(" + string.Format(_STRINGDATA_.GetString((uint)4566), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
+                string pAtkadd = CSkillData.SkillData.fAtkAdd != 0 ? "(" + string.Format(_STRINGDATA_.GetString(4566), CSkillData.SkillData.fAtkAdd) + ")" : string.Empty;
                 String pTotal = (Utility.ToInt(nAtk * CSkillData.SkillData.fAtkScale + CSkillData.SkillData.fAtkAdd)).ToString();
                 strskillTip += string.Format(_STRINGDATA_.GetString(4562), strTarget, pTotal, pAtkadd);
             }
@@ -516,22 +516,22 @@ namespace TELRELIN.GameData
                 string m_strProb = CheckProb(specData.pProbSpec);
 
                 if (target == string.Empty)
-                    strskillTip += string.Format(_STRINGDATA_.GetString((uint)4564), m_strProb, strBuff[0]);
+                    strskillTip += string.Format(_STRINGDATA_.GetString(4564), m_strProb, strBuff[0]);
                 else if (pCountry == "JP" || pCountry == "JPT")
-                    strskillTip += string.Format(_STRINGDATA_.GetString((uint)4563), m_strProb + target, strBuff[0]);
+                    strskillTip += string.Format(_STRINGDATA_.GetString(4563), m_strProb + target, strBuff[0]);
                 else
-                    strskillTip += string.Format(_STRINGDATA_.GetString((uint)4563), target + m_strProb, strBuff[0]);
+                    strskillTip += string.Format(_STRINGDATA_.GetString(4563), target + m_strProb, strBuff[0]);
             }
             else
             {
                 string skillbufftype = _STRINGDATA_.GetString((uint)(20000 + specData.cBuffType));
                 string m_strProb = CheckProb(specData.pProbSpec);
                 if (target == string.Empty)
-                    strskillTip += string.Format(_STRINGDATA_.GetString((uint)4564), m_strProb, skillbufftype);
+                    strskillTip += string.Format(_STRINGDATA_.GetString(4564), m_strProb, skillbufftype);
                 else if (pCountry == "JP" || pCountry == "JPT")
-                    strskillTip += string.Format(_STRINGDATA_.GetString((uint)4563), m_strProb + target, skillbufftype);
+                    strskillTip += string.Format(_STRINGDATA_.GetString(4563), m_strProb + target, skillbufftype);
                 else
-                    strskillTip += string.Format(_STRINGDATA_.GetString((uint)4563), target + m_strProb, skillbufftype);
+                    strskillTip += string.Format(_STRINGDATA_.GetString(4563), target + m_strProb, skillbufftype);
             }
 
             return strskillTip;
@@ -634,22 +634,22 @@ namespace TELRELIN.GameData
                     // probability word goes before the target; every other region puts the target
                     // first.
                     if (target == string.Empty)
-                        sRet += string.Format(_STRINGDATA_.GetString((uint)4564), m_strProb, strBuff[0]);
+                        sRet += string.Format(_STRINGDATA_.GetString(4564), m_strProb, strBuff[0]);
                     else if (pCountry == "JP" || pCountry == "JPT")
-                        sRet += string.Format(_STRINGDATA_.GetString((uint)4563), m_strProb + target, strBuff[0]);
+                        sRet += string.Format(_STRINGDATA_.GetString(4563), m_strProb + target, strBuff[0]);
                     else
-                        sRet += string.Format(_STRINGDATA_.GetString((uint)4563), target + m_strProb, strBuff[0]);
+                        sRet += string.Format(_STRINGDATA_.GetString(4563), target + m_strProb, strBuff[0]);
                 }
                 else
                 {
                     string buffType = _STRINGDATA_.GetString((uint)(20000 + buffData.cBuffType));
                     string bufProb = CheckProb((int)(BuffProb * 100));
                     if (target == string.Empty)
-                        sRet += string.Format(_STRINGDATA_.GetString((uint)4564), bufProb, buffType);
+                        sRet += string.Format(_STRINGDATA_.GetString(4564), bufProb, buffType);
                     else if (pCountry == "JP" || pCountry == "JPT")
-                        sRet += string.Format(_STRINGDATA_.GetString((uint)4563), bufProb + target, buffType);
+                        sRet += string.Format(_STRINGDATA_.GetString(4563), bufProb + target, buffType);
                     else
-                        sRet += string.Format(_STRINGDATA_.GetString((uint)4563), target + bufProb, buffType);
+                        sRet += string.Format(_STRINGDATA_.GetString(4563), target + bufProb, buffType);
                 }
             }
 
@@ -664,11 +664,11 @@ namespace TELRELIN.GameData
                 // The bands are 30 and below, 31 to 60, and 61 to 99. Negative values fall in the
                 // lowest band, and 100 or more give an empty string.
                 if (probability <= 30)
-                    return _STRINGDATA_.GetString((uint)4636);
+                    return _STRINGDATA_.GetString(4636);
                 else if (probability > 30 && probability <= 60)
-                    return _STRINGDATA_.GetString((uint)4637);
+                    return _STRINGDATA_.GetString(4637);
                 else if (probability > 60 && probability <= 99)
-                    return _STRINGDATA_.GetString((uint)4638);
+                    return _STRINGDATA_.GetString(4638);
                 else
                     return string.Empty;
             }
@@ -679,11 +679,11 @@ namespace TELRELIN.GameData
         public static string CheckProb(int prob)
         {
             if (prob <= 30)
-                return _STRINGDATA_.GetString((uint)4636);
+                return _STRINGDATA_.GetString(4636);
             else if (prob > 30 && prob <= 60)
-                return _STRINGDATA_.GetString((uint)4637);
+                return _STRINGDATA_.GetString(4637);
             else if (prob > 60 && prob <= 99)
-                return _STRINGDATA_.GetString((uint)4638);
+                return _STRINGDATA_.GetString(4638);
             else
                 return string.Empty;
         }
