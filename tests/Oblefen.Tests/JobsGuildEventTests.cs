@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Oblefen.Tests
 {
-    // Jobs 13 to 17: a window's reply comes in through the network task as the program joins it,
+    // A window's reply comes in through the network task as the program joins it,
     // goes through MainTask's handler, and lands in GData.PlayerParams and the window.
     [Collection("GData")]
     public class JobsGuildEventTests
@@ -120,7 +120,7 @@ namespace Oblefen.Tests
         }
     }
 
-    // Jobs 13, 14, 16 and 17 from the start (the client and the game server stand-in that
+    // From the start (the client and the game server stand-in that
     // StartedClient starts): a player at level 20 presses each job's buttons; the server's answers
     // come back to the windows.
     [Collection("GData")]
@@ -228,7 +228,7 @@ namespace Oblefen.Tests
             PressLater(Find<MapPointObj>((100000 - id).ToString()).gameObject);
         }
 
-        // Job 13: the guild made (after an empty name, refused, as JoinGuild makes it) lists its
+        // The guild made (after an empty name, refused, as JoinGuild makes it) lists its
         // founder as its member, takes a message and its boards' texts, its money tree gives the
         // workshop's tech points, and a part of a tech's level is put in.
         [Fact]
@@ -350,7 +350,7 @@ namespace Oblefen.Tests
             return row == null ? null : row.m_GuildRankTitle.text;
         }
 
-        // Job 15's ranking board: the sort list's guild tab lists the server's guilds by the tech points
+        // The ranking board: the sort list's guild tab lists the server's guilds by the tech points
         // put in their workshops, each with its points, and names the place of the player's guild.
         [Fact]
         public void RankingBoardsGuildTabRanksTheGuildsByTheirInvestment()
@@ -388,7 +388,7 @@ namespace Oblefen.Tests
             m_Client.OpenMainWnd();
         }
 
-        // Job 13: a member is listed by name; the leader's member menu makes it the reserve leader,
+        // A member is listed by name; the leader's member menu makes it the reserve leader,
         // recalls it, and removes it from the guild.
         [Fact]
         public void GuildMemberIsMadeReserveLeaderRecalledAndRemoved()
@@ -405,7 +405,7 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => RankOf("Mate") == null && RankOf("Shopper") != null, 10), "removed");
         }
 
-        // Job 13: a member's menu adds its leader hero's title to the attack and defence it shows
+        // A member's menu adds its leader hero's title to the attack and defence it shows
         // (specialname.xml 2 "Apprentice": no HP, 5 attack, 5 defence), beside a member with the
         // same hero and no title.
         [Fact]
@@ -428,7 +428,7 @@ namespace Oblefen.Tests
                 GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), pal, m_Client.Server.Players);
         }
 
-        // Job 13: the leader hands the guild to a member and leaves it; the guild list then shows the
+        // The leader hands the guild to a member and leaves it; the guild list then shows the
         // guild led by the new leader, its one member.
         [Fact]
         public void LeaderHandsTheGuildOverAndLeaves()
@@ -466,7 +466,7 @@ namespace Oblefen.Tests
             GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), heir, m_Client.Server.Players);
         }
 
-        // Job 13: a merged guild's leader renames it in the guild window (the rename button shows for
+        // A merged guild's leader renames it in the guild window (the rename button shows for
         // such a guild); the guild list then finds it by its new name.
         [Fact]
         public void MergedGuildIsRenamed()
@@ -499,7 +499,7 @@ namespace Oblefen.Tests
             GData.PlayerParams.m_GuildInfo.pName = "Lions";
         }
 
-        // Job 13: a won mission's report shows the exp and money the mission map gives.
+        // A won mission's report shows the exp and money the mission map gives.
         [Fact]
         public void WonMissionReportShowsItsExpAndMoney()
         {
@@ -511,7 +511,7 @@ namespace Oblefen.Tests
             Assert.Equal(GData.PlayerParams.m_SelfData.nMoney.ToString(), MainScreen.self.m_Money.text);
         }
 
-        // Job 14: joining a guild clears its quest; claimed, it gives its money and an achievement
+        // Joining a guild clears its quest; claimed, it gives its money and an achievement
         // point, which buys an achievement.
         [Fact]
         public void GuildQuestIsClaimedAndItsPointBuysAnAchievement()
@@ -572,7 +572,7 @@ namespace Oblefen.Tests
             Assert.False(arms.gameObject.activeInHierarchy);
         }
 
-        // Job 15's guild survival: its window opens at level 30 on the first wave; a guild member's
+        // The guild survival: its window opens at level 30 on the first wave; a guild member's
         // main hero is hired for the commission its row shows; a won wave leads back to the next
         // one, whose chest gives its items and PvE points, and a reset starts the run again.
         [Fact]
@@ -638,7 +638,7 @@ namespace Oblefen.Tests
             return GeneralWnd<ImmediateWnd>.m_Self;
         }
 
-        // Job 15: the quick battle's map point opens its window; a room made there (with the team
+        // The quick battle's map point opens its window; a room made there (with the team
         // that the party window kept) is entered by another player, whose link to the battle server
         // ends that side's rounds; its stronger hero wins, the client's report shows the loss, and
         // the window then shows the points and the place the fight brought (one win and one loss
@@ -711,7 +711,7 @@ namespace Oblefen.Tests
             }
         }
 
-        // Job 15: a room that another player made on the battle server is entered by its number in the
+        // A room that another player made on the battle server is entered by its number in the
         // quick battle's window; matched, the client's battle keeps its own side and names the other
         // player as the enemy, and its menu opens on the room's map. The room's maker acts first; the
         // client's hero (Corin, whose attribute beats the maker's Aren) wins the fight as both sides
@@ -772,7 +772,7 @@ namespace Oblefen.Tests
             }
         }
 
-        // Job 15, PvP: the arena's first visit opens its defence editor, whose team brings the other
+        // PvP: the arena's first visit opens its defence editor, whose team brings the other
         // players to challenge; the day's last fight, with the attack team that the party window
         // kept, beats the player placed just above, whose place the report and the window then show;
         // the ladder's reward is claimed into the PvP points, the fight replays from the review list
@@ -902,7 +902,7 @@ namespace Oblefen.Tests
             }
         }
 
-        // Job 16: the raid boss's map point shows the boss the player meets; its battle takes the
+        // The raid boss's map point shows the boss the player meets; its battle takes the
         // blows it dealt (replayed by the server) from the boss's HP, a tenth of them as points, and
         // the boss's reports list it after a fight quit from the battle menu, lost with no blow; AP is
         // bought with points; the points reward is claimed; once the fight is over, the rank's reward
@@ -969,7 +969,7 @@ namespace Oblefen.Tests
             TakeRankReward(new C2M_GetBossFightData(), () => GeneralWnd<BossFightWnd>.m_Self.m_ClearWnd, () => GeneralWnd<BossFightWnd>.m_Self.m_GetRankBonusBtn, 1014);
         }
 
-        // Job 16: the magic wall's point opens the wall; its battle's report shows the blows dealt;
+        // The magic wall's point opens the wall; its battle's report shows the blows dealt;
         // the skill point that entering gave raises a skill, the reset gives it back; the total
         // damage takes its reward (specialitem.xml 96000001), and, the fight over, the rank its own.
         [Fact]
@@ -1018,7 +1018,7 @@ namespace Oblefen.Tests
             TakeRankReward(new C2M_GetHitWallData(), () => GeneralWnd<HitWallWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<HitWallWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 1014);
         }
 
-        // Job 16: the point collection's window shows three defenders, each with its player's level,
+        // The point collection's window shows three defenders, each with its player's level,
         // for the four places that its party window fills, however few the other players (here none:
         // the player's own party); the first, fought and beaten, gives the reward its panel showed, and
         // twice the points reach the rally's first target (point_collection.xml) and take its reward;
@@ -1066,7 +1066,7 @@ namespace Oblefen.Tests
             TakeRankReward(new C2M_GetPointCollection(), () => GeneralWnd<PointCollectionWnd>.m_Self.m_ClearMainWnd, () => GeneralWnd<PointCollectionWnd>.m_Self.m_ClearGetRewardSprite.gameObject, 6002);
         }
 
-        // Job 16: the trial tower's first floor, won (as its party window asks, with two lent heroes),
+        // The trial tower's first floor, won (as its party window asks, with two lent heroes),
         // keeps its stars; story B, locked behind it, is bought with points; a star reward gives its item.
         [Fact]
         public void TrialTowerKeepsItsStarsSellsStoryBAndGivesAStarReward()
@@ -1099,7 +1099,7 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(6001) == potions + 1, 10), "star reward taken");
         }
 
-        // Job 16: the activity's map point opens its map; its box gives the day's points, with which
+        // The activity's map point opens its map; its box gives the day's points, with which
         // the first tier of its rewards is taken; its stage won gives more.
         [Fact]
         public void ActivityMapsBoxGivesPointsThatTakeItsReward()
@@ -1140,7 +1140,7 @@ namespace Oblefen.Tests
             Assert.Equal(points + gained, GData.PlayerParams.m_MyActivityData[1].totalpoints);
         }
 
-        // Job 17: the casino's point opens its two arenas; the peach tree's point opens the tree,
+        // The casino's point opens its two arenas; the peach tree's point opens the tree,
         // whose watering the server counts and whose peach goes into the bag.
         [Fact]
         public void CasinoOpensItsArenasAndThePeachTreeIsWatered()
@@ -1166,7 +1166,7 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => GData.PlayerParams.GetItemNum(701) == peaches + 1, 10), "peach");
         }
 
-        // Job 17: two teams signed in the first arena open its bets; the bet fights the round, whose
+        // Two teams signed in the first arena open its bets; the bet fights the round, whose
         // result shows its champion, pays the bettor's coins and goes into the casino's history.
         [Fact]
         public void CasinoRoundIsFoughtForABetAndPaysItsCoins()
@@ -1205,7 +1205,7 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => casino.m_NowHistoryLabel.text.EndsWith("(First stage)"), 10), "history");
         }
 
-        // Job 17: peaches given to the princess raise her favour and the stat of their gift type; the
+        // Peaches given to the princess raise her favour and the stat of their gift type; the
         // favour reached opens her quest, which takes its money and gives its item, and the stat
         // reached puts the title on the hero.
         [Fact]

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Oblefen.Tests
 {
-	// Jobs 5 to 8 from the main screen of a started client (the shared StartedClient: the game
+	// From the main screen of a started client (the shared StartedClient: the game
 	// server stand-in in this process, the title's login pressed): each job's buttons are pressed
 	// and the reply's handler is seen to reach PlayerParams and the window.
 	[Collection("GData")]
@@ -51,7 +51,7 @@ namespace Oblefen.Tests
 			return parent.childCount > 0 ? parent.GetChild(0).gameObject : null;
 		}
 
-		// Job 5: the hero button lists the heroes; a hero's menu opens its level-up window, whose OK
+		// The hero button lists the heroes; a hero's menu opens its level-up window, whose OK
 		// sends the level-up; the reply raises the hero in PlayerParams and in the window.
 		[Fact]
 		public void HeroListMenuAndLevelUp()
@@ -105,7 +105,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 5: with a guide up, the hero list puts the main hero first, ranked up by the guide to
+		// With a guide up, the hero list puts the main hero first, ranked up by the guide to
 		// rank 10 (Corin 1103) as it is, with that rank's effects on its ball.
 		[Fact]
 		public void GuidedHeroListLeadsWithTheRankedUpMainHero()
@@ -152,7 +152,7 @@ namespace Oblefen.Tests
 			m_Client.PressWhenSet(GeneralWnd<AlertYesNo>.m_Self.m_OK);
 		}
 
-		// Job 5: the level-up window's top mode spends the melting pot up to the level its rank allows
+		// The level-up window's top mode spends the melting pot up to the level its rank allows
 		// (25 at rank 1, the exp table's hero column), and the rank-up window's button, confirmed,
 		// takes the Rank Stone and the price and makes the hero its table's rank-up hero.
 		[Fact]
@@ -188,7 +188,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 5: a rank 10 hero's awakening window refuses while its items are short and sends nothing;
+		// A rank 10 hero's awakening window refuses while its items are short and sends nothing;
 		// with the Rank Stone, confirmed, it takes the stone and makes the hero its table's awakened form.
 		[Fact]
 		public void AwakeningTakesTheStoneAndMakesTheAwakenedHero()
@@ -215,7 +215,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 6: the change window lists the bag's gear of the hero's colour; the chosen piece goes on
+		// The change window lists the bag's gear of the hero's colour; the chosen piece goes on
 		// the hero (the window shows it worn) and the piece it replaces comes back into the bag.
 		[Fact]
 		public void GearChangePutsTheItemOnAndTheOldPieceInTheBag()
@@ -233,7 +233,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 6: the upgrade window's stones, chosen in the item select window (one stone pressed five
+		// The upgrade window's stones, chosen in the item select window (one stone pressed five
 		// more times spends six, whose summed odds make one point sure), cost what SmithEquip says: short
 		// of money the server refuses and keeps them; paid, it takes them and raises the gear.
 		[Fact]
@@ -270,7 +270,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 5: the explode window shows the hero's rewards from the server; exploded for money, the
+		// The explode window shows the hero's rewards from the server; exploded for money, the
 		// hero leaves the list and its certain items and its gear come into the bag.
 		[Fact]
 		public void ExplosionTakesTheHeroAndGivesItsRewards()
@@ -293,7 +293,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 5: the explode window's certain items open their tip; the gift's tip (the Peach) shows its
+		// The explode window's certain items open their tip; the gift's tip (the Peach) shows its
 		// good points and its stat range, also after the tip of an item that is no gift (the Potion).
 		[Fact]
 		public void ExplodeRewardsTipShowsTheGiftsPointsAfterAnotherItem()
@@ -313,7 +313,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 6: the item window sells the whole stack for the item's money price each.
+		// The item window sells the whole stack for the item's money price each.
 		[Fact]
 		public void SellingPaysTheItemsPrice()
 		{
@@ -332,7 +332,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 6: a choice box (type 20) opens its window of the box's items; the one chosen and
+		// A choice box (type 20) opens its window of the box's items; the one chosen and
 		// received comes into the bag for the box.
 		[Fact]
 		public void ChoiceBoxGivesTheChosenItem()
@@ -352,7 +352,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 6: the equipment window's buff draw (group 5, in recycling points) puts a buff on the weapon;
+		// The equipment window's buff draw (group 5, in recycling points) puts a buff on the weapon;
 		// a second draw over it, answered "keep old", puts the first back; extracted for special product
 		// 9722's price, it comes into the bag as a skill ball and leaves the weapon bare.
 		[Fact]
@@ -392,7 +392,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 6: the workshop's reset, paid in points without a reset scroll, undoes every research.
+		// The workshop's reset, paid in points without a reset scroll, undoes every research.
 		[Fact]
 		public void WorkshopResetUndoesTheResearch()
 		{
@@ -412,7 +412,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 17, the princess: a lesson (training) plays its scene to the result and raises her
+		// The princess: a lesson (training) plays its scene to the result and raises her
 		// feeling for the hero; with the day's interactions used up the window offers to buy more instead.
 		[Fact]
 		public void PrincessLessonPlaysItsSceneAndRaisesTheFeeling()
@@ -440,7 +440,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 17, the princess's head: a press held on it while the pointer moves over the hero's touch
+		// The princess's head: a press held on it while the pointer moves over the hero's touch
 		// area (herogroup.xml) for a second strokes it, which spends an interaction and raises her favour.
 		[Fact]
 		public void PrincessHeadStrokedRaisesTheFavour()
@@ -466,7 +466,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 6: items changed on the server are reloaded (C2M_ReloadItemData) before the item menu opens,
+		// Items changed on the server are reloaded (C2M_ReloadItemData) before the item menu opens,
 		// and the menu lays out its items with a guide up whose last line shows (the workshop's, group 17).
 		[Fact]
 		public void ItemMenuOpensWithTheServersItems()
@@ -499,7 +499,7 @@ namespace Oblefen.Tests
 			}
 		}
 
-		// Job 6: the combine window's recipe (two potions into a rank stone, consume type 1, which its
+		// The combine window's recipe (two potions into a rank stone, consume type 1, which its
 		// cost label shows as money) takes the potions and the money and gives the stone.
 		[Fact]
 		public void CombineTakesTheRecipesMaterialsAndMoney()
@@ -522,7 +522,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 7: the hero window's team button opens the party editor; a second hero is put in, the
+		// The hero window's team button opens the party editor; a second hero is put in, the
 		// two trade places (one dropped on the other), one is taken out; leaving the editor saves the
 		// party on the server, and the editor opened again shows it; a second party is kept beside it.
 		[Fact]
@@ -566,7 +566,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 7: the editor closed by the back key while its page still turns saves the party it
+		// The editor closed by the back key while its page still turns saves the party it
 		// showed, and leaves the next party as it was.
 		[Fact]
 		public void PartyClosedWhileItsPageTurnsKeepsTheNextParty()
@@ -603,7 +603,7 @@ namespace Oblefen.Tests
 			return new[] { party.lMain1, party.lMain2, party.lMain3, party.lMain4, party.lSub1, party.lSub2 };
 		}
 
-		// Job 7: the party guide (group 8) shows at the editor's opening until it has ended once; it
+		// The party guide (group 8) shows at the editor's opening until it has ended once; it
 		// ends with the hero list open, and nothing is thrown.
 		[Fact]
 		public void PartyGuideShowsOnceAndEndsOverTheHeroList()
@@ -684,7 +684,7 @@ namespace Oblefen.Tests
 			Assert.True(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS));
 		}
 
-		// Job 8: map, area, stage, support hero, party and battle; the battle calculation runs the
+		// Map, area, stage, support hero, party and battle; the battle calculation runs the
 		// stage to a win, the verified result opens the report with the map row's rewards (its
 		// first-win money), the stage's stamina is spent and the main screen shows what was won, the
 		// stage is marked cleared, and the report's end closes the battle back onto the map's stage
@@ -815,7 +815,7 @@ namespace Oblefen.Tests
 			CloseBattle(battle);
 		}
 
-		// Job 16: Wanderer's Camp 2's wandering boss, taken on over the stage's report: the report is hidden
+		// Wanderer's Camp 2's wandering boss, taken on over the stage's report: the report is hidden
 		// through the boss fight, then shows the boss's reward, and its end closes the battle.
 		[Fact]
 		public void AddendumBossIsFoughtUnderTheStagesReportThatShowsItsReward()

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Oblefen.Tests
 {
-    // Jobs 3 and 4: the player's first scene against the game server stand-in (agent, map and file
+    // The player's first scene against the game server stand-in (agent, map and file
     // servers in this process), pressed through the touch screen as the player does.
     [Collection("GData")]
     public class JobsRoleMainScreenTests

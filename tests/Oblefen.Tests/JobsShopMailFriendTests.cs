@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Oblefen.Tests
 {
-	// Jobs 9 to 12 from the start: the game server stand-in (agent, map and file server) runs in this
+	// From the start: the game server stand-in (agent, map and file server) runs in this
 	// process, the first scene is built as the player builds it, the title's one-touch login is
 	// pressed (for a player past the guide) and frames run until the main screen; then each job's
 	// buttons are pressed.
@@ -259,7 +259,7 @@ namespace Oblefen.Tests
 			return GeneralWnd<DrawCardWnd_New>.m_Self;
 		}
 
-		// Job 9: the main screen's draw button opens the draw window with the server's two pools; a
+		// The main screen's draw button opens the draw window with the server's two pools; a
 		// single hero draw adds the hero and shows the draw animation, a ten-draw of the item pool adds
 		// ten items; each is charged, and the money shown follows the server's.
 		[Fact]
@@ -329,7 +329,7 @@ namespace Oblefen.Tests
 			return left;
 		}
 
-		// Job 9: the special pool, where the draw window opens: a draw, asked for with its price, takes a
+		// The special pool, where the draw window opens: a draw, asked for with its price, takes a
 		// hero from its box, which its menu, opened from the same window, then shows one fewer, the reset
 		// button lit; the reset, asked first, puts the box back, and the open menu then shows it full, the
 		// reset button grey, over the pool with both its buttons.
@@ -373,7 +373,7 @@ namespace Oblefen.Tests
 			}
 		}
 
-		// Job 10: the shop street's point shop opens with the server's goods; buying one charges its
+		// The shop street's point shop opens with the server's goods; buying one charges its
 		// price in points and gives the item; a point purchase goes to the store, which answers unpaid,
 		// so no points are added and nothing is sent.
 		[Fact]
@@ -426,7 +426,7 @@ namespace Oblefen.Tests
 			Assert.Equal(ServerPlayer().FreePoints, GData.PlayerParams.GetPoints());
 		}
 
-		// Job 11: the main window's gift box gives its gifts, its mail button opens the mail, and a
+		// The main window's gift box gives its gifts, its mail button opens the mail, and a
 		// mail of the game gives its attachment once; the day's and week's gifts came with the login.
 		[Fact]
 		public void GiftBoxAndMailAttachmentsAreTakenAndTheDaysGiftsCameWithTheLogin()
@@ -453,7 +453,7 @@ namespace Oblefen.Tests
 			Assert.Equal(ServerPlayer().Money, GData.PlayerParams.m_SelfData.nMoney);
 		}
 
-		// Job 11: a missed day signed in the daily gift window with a sign ticket is marked claimed,
+		// A missed day signed in the daily gift window with a sign ticket is marked claimed,
 		// with the days claimed before it.
 		[Fact]
 		public void DailyGiftWindowMarksADaySignedWithATicket()
@@ -476,7 +476,7 @@ namespace Oblefen.Tests
 			UnityEngine.Object.DestroyImmediate(wnd.gameObject);
 		}
 
-		// Job 11: a mail written in the mail window (to the player's own id, as the friend picker
+		// A mail written in the mail window (to the player's own id, as the friend picker
 		// sets it) is sent and paid for; the window's list, asked anew, shows it.
 		[Fact]
 		public void MailWrittenInTheMailWindowIsListed()
@@ -506,7 +506,7 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => Array.Exists(wnd.GetComponentsInChildren<MailObj>(), m => m.lMailID != 0 && m.gameObject.activeSelf && m.m_MailTitle.text == "a note to myself"), 10), "mail listed");
 		}
 
-		// Job 11: a friend picked in the mail window and the receiver then typed over with another
+		// A friend picked in the mail window and the receiver then typed over with another
 		// player's name, the mail goes to the player named, not to the friend picked.
 		[Fact]
 		public void MailToAReceiverTypedOverAPickedFriendGoesToTheTypedName()
@@ -540,7 +540,7 @@ namespace Oblefen.Tests
 			Assert.DoesNotContain(palsMails.DBMailList, m => m.pTitle == "typed over");
 		}
 
-		// Job 11: a mail from another player makes the gift box's mail badge show; read and
+		// A mail from another player makes the gift box's mail badge show; read and
 		// deleted in the mail window, it is gone from the list the window asks for anew.
 		[Fact]
 		public void MailIsBadgedReadAndDeleted()
@@ -560,7 +560,7 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => !Array.Exists(mail.GetComponentsInChildren<MailObj>(), m => m.m_MailTitle.text == "Bye" && m.lMailID != 0), 10), "mail deleted");
 		}
 
-		// Job 9: a new player's free draw is shown free and charged nothing; the window then shows the
+		// A new player's free draw is shown free and charged nothing; the window then shows the
 		// draw's price, and the next draw is charged it.
 		[Fact]
 		public void FreeDrawIsTakenOnceAndThenPriced()
@@ -591,7 +591,7 @@ namespace Oblefen.Tests
 			}
 		}
 
-		// Job 12: the hero's message board opens with the server's messages; a posted message comes
+		// The hero's message board opens with the server's messages; a posted message comes
 		// back from the server and is listed with its writer's face, the leader hero's picture.
 		[Fact]
 		public void MessageBoardListsAPostedMessage()
@@ -619,7 +619,7 @@ namespace Oblefen.Tests
 			Assert.Equal("1", GeneralWnd<MsgBoardWnd>.m_Self.m_ObjList.Values.Single().m_LabelLike.text);
 		}
 
-		// Job 12: another player's invitation reaches the started client on its own; accepted in the
+		// Another player's invitation reaches the started client on its own; accepted in the
 		// friend window, both are friends; the other's invite code is entered; removed, the friend is
 		// gone from both lists.
 		[Fact]
@@ -675,7 +675,7 @@ namespace Oblefen.Tests
 			m_Client.Press(code.m_OK);
 		}
 
-		// Job 12: a gift sent from a friend's card spends the gift and gives the sender and the
+		// A gift sent from a friend's card spends the gift and gives the sender and the
 		// friend's link box its link points; the friend's gift back fills the player's link box, which
 		// the friend window's link button empties into the gift box.
 		[Fact]
@@ -721,7 +721,7 @@ namespace Oblefen.Tests
 			Assert.True(m_Client.RunUntil(() => GData.PlayerParams.m_SelfData.nLink == link + 10, 10), "link points taken");
 		}
 
-		// Job 12: the friend search offers other players as candidates, and the helpers offered before
+		// The friend search offers other players as candidates, and the helpers offered before
 		// a stage are the player's friends and other players.
 		[Fact]
 		public void OtherPlayersAreOfferedInTheSearchAndAsHelpers()
@@ -765,7 +765,7 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
-		// Job 12: a share from the friend window's share panel is rewarded once (the player's share
+		// A share from the friend window's share panel is rewarded once (the player's share
 		// record says so), and refused the second time.
 		[Fact]
 		public void ShareGiftIsGivenOnce()

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Oblefen.Tests
 {
-    // The start (issue 9): the player's first scene, served Data/ by the game server stand-in's
+    // The start: the player's first scene, served Data/ by the game server stand-in's
     // file server, runs through frames to the title screen.
     [Collection("GData")]
     public class StartTests
