@@ -24,12 +24,11 @@ namespace TELRELIN.GameData
             {
                 return;
             }
-            var list = Data_list;
             if (s_IdKeyFunc == null)
             {
                 s_IdKeyFunc = GetIdKey;
             }
-            Load(list, s_IdKeyFunc);
+            Load(Data_list, s_IdKeyFunc);
         }
 
         /// <summary>
