@@ -29,13 +29,13 @@ public class AnnounceWnd : MonoBehaviour
 		uint flag = 0;
 		switch(System.DateTime.Now.DayOfWeek)
 		{
-		    case DayOfWeek.Monday   : { flag = 1; } break;
-		    case DayOfWeek.Tuesday  : { flag = 2; } break;
-		    case DayOfWeek.Wednesday: { flag = 4; } break;
-		    case DayOfWeek.Thursday : { flag = 8; } break;
-		    case DayOfWeek.Friday   : { flag = 16; } break;
-		    case DayOfWeek.Saturday : { flag = 32; } break;
-		    case DayOfWeek.Sunday   : { flag = 64; } break;
+		    case DayOfWeek.Monday   : { flag = DB_Announces_DATA.MONDAY; } break;
+		    case DayOfWeek.Tuesday  : { flag = DB_Announces_DATA.TUESDAY; } break;
+		    case DayOfWeek.Wednesday: { flag = DB_Announces_DATA.WEDNESDAY; } break;
+		    case DayOfWeek.Thursday : { flag = DB_Announces_DATA.THURSDAY; } break;
+		    case DayOfWeek.Friday   : { flag = DB_Announces_DATA.FRIDAY; } break;
+		    case DayOfWeek.Saturday : { flag = DB_Announces_DATA.SATURDAY; } break;
+		    case DayOfWeek.Sunday   : { flag = DB_Announces_DATA.SUNDAY; } break;
 		}
 
 		List<uint> priority = new List<uint>();
@@ -49,7 +49,7 @@ public class AnnounceWnd : MonoBehaviour
 			if (announceData.lEndTime != 0 && announceData.lEndTime < GData.PlayerParams.GetServerTimeTicks())
 			{ continue; }
 			if ((announceData.uFlag & flag) == 0) { continue; }
-			if ((announceData.uFlag & (uint)128) == 0) { continue; }
+			if ((announceData.uFlag & DB_Announces_DATA.TOP) == 0) { continue; }
 
             List<DB_Announces_DATA> list = new List<DB_Announces_DATA>();
             if (!dicPriorityToData.TryGetValue(announceData.uMateriality, out list))

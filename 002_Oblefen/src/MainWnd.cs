@@ -605,13 +605,13 @@ void SetAnn()
 UInt32 nDayOfWeek = 0;
 switch (System.DateTime.Now.DayOfWeek)
 {
-case DayOfWeek.Monday: nDayOfWeek = 1; break; // 당일 공지 사항만 표시 하도록 수정
-case DayOfWeek.Tuesday: nDayOfWeek = 2; break;
-case DayOfWeek.Wednesday: nDayOfWeek = 4; break;
-case DayOfWeek.Thursday: nDayOfWeek = 8; break;
-case DayOfWeek.Friday: nDayOfWeek = 16; break;
-case DayOfWeek.Saturday: nDayOfWeek = 32; break;
-case DayOfWeek.Sunday: nDayOfWeek = 64; break;
+case DayOfWeek.Monday: nDayOfWeek = DB_Announces_DATA.MONDAY; break; // 당일 공지 사항만 표시 하도록 수정
+case DayOfWeek.Tuesday: nDayOfWeek = DB_Announces_DATA.TUESDAY; break;
+case DayOfWeek.Wednesday: nDayOfWeek = DB_Announces_DATA.WEDNESDAY; break;
+case DayOfWeek.Thursday: nDayOfWeek = DB_Announces_DATA.THURSDAY; break;
+case DayOfWeek.Friday: nDayOfWeek = DB_Announces_DATA.FRIDAY; break;
+case DayOfWeek.Saturday: nDayOfWeek = DB_Announces_DATA.SATURDAY; break;
+case DayOfWeek.Sunday: nDayOfWeek = DB_Announces_DATA.SUNDAY; break;
 }
 
 aAnnouncesData.Clear();
@@ -623,7 +623,7 @@ foreach (DB_Announces_DATA Announces in GData.PlayerParams.m_Announces.ToArray()
 if (Announces.lStartTime == 0 || Announces.lStartTime <= GData.PlayerParams.GetServerTimeTicks())
 if (Announces.lEndTime == 0 || Announces.lEndTime >= GData.PlayerParams.GetServerTimeTicks())
 if ((Announces.uFlag & nDayOfWeek) != 0)
-if ((Announces.uFlag & 128) != 0)
+if ((Announces.uFlag & DB_Announces_DATA.TOP) != 0)
 {
 aAnnouncesData.Add(Announces);
 }
