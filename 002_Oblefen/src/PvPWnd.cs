@@ -136,19 +136,19 @@ public  class PvPWnd : GeneralWnd<PvPWnd>
             // The position flags map to editor slots out of bit order: 128 goes to 0, 256 to 2,
             // 512 to 1 and 1024 to 3. OnPvPAtkEdit uses the same 1 and 2 swap when it builds the
             // attack team.
-            if ((heroData.uFlag & 128) != 0)
+            if ((heroData.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_1) != 0)
             {
                 datas[0] = heroData;
             }
-            else if ((heroData.uFlag & 256) != 0)
+            else if ((heroData.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_2) != 0)
             {
                 datas[2] = heroData;
             }
-            else if ((heroData.uFlag & 512) != 0)
+            else if ((heroData.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_3) != 0)
             {
                 datas[1] = heroData;
             }
-            else if ((heroData.uFlag & 1024) != 0)
+            else if ((heroData.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_4) != 0)
             {
                 datas[3] = heroData;
             }
@@ -280,19 +280,19 @@ public  class PvPWnd : GeneralWnd<PvPWnd>
         foreach (var heroData in m_NowDefenders[iTeamNum].cHeroDatas)
         {
             int PosNum = -1;
-            if ((heroData.uFlag & 128) != 0)
+            if ((heroData.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_1) != 0)
             {
                 PosNum = 0;
             }
-            else if ((heroData.uFlag & 256) != 0)
+            else if ((heroData.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_2) != 0)
             {
                 PosNum = 1;
             }
-            else if ((heroData.uFlag & 512) != 0)
+            else if ((heroData.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_3) != 0)
             {
                 PosNum = 2;
             }
-            else if ((heroData.uFlag & 1024) != 0)
+            else if ((heroData.uFlag & DB_HERO_DATA.FLAG_PVP_DEFENDER_4) != 0)
             {
                 PosNum = 3;
             }
