@@ -148,7 +148,7 @@ public class GuildWorkShopMenu : MonoBehaviour {
             break;
         case (byte)_WORKSHOPDATA_.Type.GUILD_MONEYTREE_LV_UP:
             // A fixed base value that depends on the country setting.
-            fEffect += (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP()) ? (int)100000 : (int)20000;
+            fEffect += (GData.CheckCountry_CH() || GData.CheckCountry_TI() || GData.CheckCountry_JP()) ? 100000 : 20000;
             break;
         case (byte)_WORKSHOPDATA_.Type.HERO_SLOT_UP:
             fEffect += (float)(GData.PlayerParams.GetHeroLimit () - GData.PlayerParams.GetTechAdd((byte)_WORKSHOPDATA_.Type.HERO_SLOT_UP));

@@ -71,11 +71,11 @@ public class TopThreeObj : MonoBehaviour
 
         DB_HERO_DATA FakeHeroData = new DB_HERO_DATA();
         FakeHeroData.lUniqID = TELRELIN.Utility.lUnique;
-        FakeHeroData.nLevel = (short)1;
+        FakeHeroData.nLevel = 1;
         FakeHeroData.lAccID = 0;
         FakeHeroData.lExp = 0;
         FakeHeroData.uFlag = 0;
-        FakeHeroData.uXID = (uint)uHeroID;
+        FakeHeroData.uXID = uHeroID;
         FakeHeroData.lDeleteTime = 0;
         FakeHeroData.uGP = 0;
         FakeHeroData.uWeapon = cHeroData.uWeapon;
