@@ -83,6 +83,8 @@ public class StageAreaWnd : MonoBehaviour {
 
     uint m_RaidsNum = 10;
 
+    Vector3[] m_DropItemIconScale;
+
     #region GameFunction
     /// <summary>
     /// Handlers are attached once here. A second Start on the same object would attach them twice.
@@ -597,17 +599,23 @@ public class StageAreaWnd : MonoBehaviour {
         if (itemdata != null) {
             m_DropItemBtn[nIndex].gameObject.SetActive(true);
             m_DropItemIcon[nIndex].gameObject.SetActive(true);
-			// Type 6 items show a hero ball icon for the first hero in the special item, scaled to
-			// 80 percent.
+            if (m_DropItemIconScale == null) {
+                m_DropItemIconScale = new Vector3[m_DropItemIcon.Length];
+                for (int i = 0; i < m_DropItemIcon.Length; i++)
+                    m_DropItemIconScale[i] = m_DropItemIcon[i].gameObject.transform.localScale;
+            }
+			// Type 6 items show a hero ball icon for the first hero in the special item, at 80 percent
+			// of the slot's original scale, so a reused slot keeps its size.
 			if(itemdata.cType == 6) {
 				_SPECIALITEMDATA_ specitem = _SPECIALITEMDATA_.GetData((uint)itemdata.nSPVal);
 				_HERODATA_ herodata = _HERODATA_.GetData((uint)specitem.nItem[0]);
 				_HEROGROUPDATA_ herogroup = _HEROGROUPDATA_.GetData(herodata.uPicid);
                 string id = GData.PlayerParams.GetGroupCharaPic(herodata.id);
 				m_DropItemIcon[nIndex].LoadAndSetIconExbyMercBall(id,herogroup.pBallPath, null, null);
-				Vector3 size = m_DropItemIcon[nIndex].gameObject.transform.localScale;
+				Vector3 size = m_DropItemIconScale[nIndex];
 				m_DropItemIcon[nIndex].gameObject.transform.localScale = new Vector3(size.x * 0.8f,size.y * 0.8f,size.z);
 			} else {
+            m_DropItemIcon[nIndex].gameObject.transform.localScale = m_DropItemIconScale[nIndex];
             m_DropItemIcon[nIndex].LoadAndSetIconExbyItemIcon(itemdata.pIcon, itemdata.pPath, null, null);
 			}
         }
