@@ -66,6 +66,17 @@ namespace Oblefen.Tests
             Assert.Equal(6, ok.Index);
         }
 
+        [Fact]
+        public void StaminaUnderACapOf60CountsOnlyTheIntervalsThatPassed()
+        {
+            // The CH and JP cap is 60 AP, one every 5 minutes (PlayerParams.GetApLimit and GetAP);
+            // ten minutes ago the bar was empty.
+            long now = 636000000000000000L;
+            var ap = new APData { lLastAPTime = now - 10 * 600000000L };
+            Assert.Equal(2, ap.GetAP(now, 60, 5));
+            Assert.Equal(4, ap.GetAPForVIP(now, 60, 5));
+        }
+
         // ---------------------------------------------------------------- game data
 
         [Fact]

@@ -124,7 +124,7 @@ public class APData : ProtocolBase
 		}
 		// Once elapsed time exceeds max full intervals, the result is capped at max. Refill stops
 		// at the cap.
-		if (now-lLastAPTime > max*60*1000*1000*10L*nRemainMin)
+		if (now-lLastAPTime > max*60L*1000*1000*10*nRemainMin)
 		{
 			return max;
 		}
@@ -141,7 +141,7 @@ public class APData : ProtocolBase
 		{
 			return 0;
 		}
-		if (now-lLastAPTime > max*60*1000*1000*10L*nRemainMin/2L)
+		if (now-lLastAPTime > max*60L*1000*1000*10*nRemainMin/2L)
 		{
 			return max;
 		}
@@ -161,11 +161,11 @@ public class APData : ProtocolBase
 		{
 			lLastAPTime = now;
 		}
-		else if (now-lLastAPTime > max*60*1000*1000*10L*nRemainMin)
+		else if (now-lLastAPTime > max*60L*1000*1000*10*nRemainMin)
 		{
 			// Time banked beyond a full bar is discarded first, so adding to an already full bar
 			// starts from exactly max.
-			lLastAPTime = now-max*60*1000*1000*10L*nRemainMin;
+			lLastAPTime = now-max*60L*1000*1000*10*nRemainMin;
 		}
 		lLastAPTime -= add*60L*1000*1000*10*nRemainMin;
 	}
@@ -180,9 +180,9 @@ public class APData : ProtocolBase
 		{
 			lLastAPTime = now;
 		}
-		else if (now-lLastAPTime > max*60*1000*1000*10L*nRemainMin/2L)
+		else if (now-lLastAPTime > max*60L*1000*1000*10*nRemainMin/2L)
 		{
-			lLastAPTime = now-max*60*1000*1000*10L*nRemainMin/2L;
+			lLastAPTime = now-max*60L*1000*1000*10*nRemainMin/2L;
 		}
 		lLastAPTime -= add*60L*1000*1000*10*nRemainMin/2L;
 	}
@@ -194,7 +194,7 @@ public class APData : ProtocolBase
 	{
 		// Returns the seconds until the next point, and 0 once the bar is full. For example, with
 		// nRemainMin = 5 (300 s) and 70 s elapsed, (max*300 - 70) % 300 = 230.
-		if (now-lLastAPTime > max*60*1000*1000*10L*nRemainMin)
+		if (now-lLastAPTime > max*60L*1000*1000*10*nRemainMin)
 		{
 			return 0;
 		}
@@ -217,7 +217,7 @@ public class APData : ProtocolBase
 	/// </summary>
 	public int GetAPRemainForVIP(long now, int max, int nRemainMin)
 	{
-		if (now-lLastAPTime > max*60*1000*1000*10L*nRemainMin/2L)
+		if (now-lLastAPTime > max*60L*1000*1000*10*nRemainMin/2L)
 		{
 			return 0;
 		}
