@@ -206,6 +206,17 @@ namespace Oblefen.Tests
         }
 
         [Fact]
+        public void EquipReplyWithOnlyItsResultSetPacksAndPrints()
+        {
+            var sent = new M2C_EquipItem { cResult = (byte)M2C_EquipItem.Result.ITEM_ERROR };
+            sent.Pack();
+            var got = new M2C_EquipItem();
+            got.Unpack(sent.Data);
+            Assert.Equal(sent.cResult, got.cResult);
+            Assert.True(new M2C_EquipItem().Parse(sent.ToString()));
+        }
+
+        [Fact]
         public void GameDataTableLoadsFromXmlWithDefinesAliasesFlagsAndHexValues()
         {
             Logger.Instance.Initialize(new TestSupport.TestLog());

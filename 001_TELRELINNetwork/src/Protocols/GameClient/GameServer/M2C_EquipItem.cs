@@ -10,12 +10,12 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
     public class M2C_EquipItem : ProtocolBase
     {
         /// <summary>
-        /// All three nested messages are packed inline, and DefaultToString calls ToString on them
-        /// directly, so they must be set before converting to text.
+        /// All three nested messages are packed inline and start empty, so a reply packs and
+        /// prints before they are set or unpacked.
         /// </summary>
-        public M2C_AccResData accResData;                                      // 账户资源信息
-        public M2C_PointsData pointsData;                                      // 扣费
-        public DB_HERO_DATA aHeroDBData;                                        // 英雄的相关信息
+        public M2C_AccResData accResData = new M2C_AccResData();                // 账户资源信息
+        public M2C_PointsData pointsData = new M2C_PointsData();                // 扣费
+        public DB_HERO_DATA aHeroDBData = new DB_HERO_DATA();                   // 英雄的相关信息
         public byte cEquipType;                                                 // 装备类型
         /// <summary>
         /// Holds a Result value in one byte.
