@@ -332,6 +332,13 @@ namespace TELRELIN.Network
 						SetSocketStatus(SOCKSETSTATE.SOCKET_PRECONNECTING);
 					}
 				}
+				else if((DateTime.Now - m_ConnectStartTime).TotalMilliseconds > m_ConnectTimeOutTime){
+					// A connect still unanswered at the timeout is dropped and reported as TimeOut too.
+					m_socket.Close();
+					SetSocketStatus(SOCKSETSTATE.SOCKET_NULL);
+					VC_ConnectResult(ConnectedResult.TimeOut);
+					return false;
+				}
 				break;
 			case SOCKSETSTATE.SOCKET_CONNECT:
 				if(!m_socket.Connected){

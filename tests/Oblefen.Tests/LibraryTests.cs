@@ -373,5 +373,33 @@ namespace Oblefen.Tests
                 listener.Close();
             }
         }
+
+        [Fact]
+        public void ConnectThatIsNeverAnsweredEndsAtItsTimeout()
+        {
+            // A listener that never accepts, its one queue place taken: the next connect gets no answer.
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start(0);
+            int port = ((IPEndPoint)server.LocalEndpoint).Port;
+            var first = new TcpClient();
+            first.Connect(IPAddress.Loopback, port);
+            var client = new TcpEndPoint();
+            var connected = new List<ConnectedResult>();
+            client.Connected += (s, e) => connected.Add(e.result);
+            try
+            {
+                Assert.Equal(NetworkError.Success, client.StartConnect("127.0.0.1", (ushort)port, 500));
+                var watch = Stopwatch.StartNew();
+                while (client.Think() && watch.ElapsedMilliseconds < 5000)
+                    Thread.Sleep(5);
+                Assert.Equal(new[] { ConnectedResult.TimeOut }, connected);
+                Assert.True(watch.ElapsedMilliseconds < 2000);
+            }
+            finally
+            {
+                first.Close();
+                server.Stop();
+            }
+        }
     }
 }
