@@ -574,19 +574,19 @@ namespace TELRELIN.Network
 						str = str + nAchievement.ToString("x") + ",";
 						str = str + nLevel.ToString("x") + ",";
 						str = str + lExp.ToString("x") + ",";
-						// Strings are appended without quoting or escaping. ParseString reads up
-						// to the next comma.
-						str = str + pName + ",";
+						// Strings are appended with "%" and "," written as "%25" and "%2C", as
+						// ParseString reads up to the next comma; DefaultParse turns them back.
+						str = str + pName.Replace("%", "%25").Replace(",", "%2C") + ",";
 						str = str + cSex.ToString("x") + ",";
 						str = str + lFlag.ToString("x") + ",";
-						str = str + pMessage + ",";
+						str = str + pMessage.Replace("%", "%25").Replace(",", "%2C") + ",";
 						str = str + nMeltingPotExp.ToString("x") + ",";
 						str = str + cDailyGiftCount.ToString("x") + ",";
 						str = str + lDailyGiftTime.ToString("x") + ",";
 						str = str + nLinkBox.ToString("x") + ",";
 						str = str + lServerTimeTicks.ToString("x") + ",";
 						str = str + lBirthdayTicks.ToString("x") + ",";
-						str = str + pAccount + ",";
+						str = str + pAccount.Replace("%", "%25").Replace(",", "%2C") + ",";
 						str = str + cWeeklyGiftCount.ToString("x") + ",";
 						str = str + nAccPoints.ToString("x") + ",";
 						str = str + nShoppingPoints.ToString("x") + ",";
@@ -644,12 +644,14 @@ namespace TELRELIN.Network
 							return false;
 						if (!ParseString(ref p, ref pName))
 							return false;
+						pName = pName.Replace("%2C", ",").Replace("%25", "%");
 						if (!ParseByte(ref p, ref cSex))
 							return false;
 						if (!ParseLong(ref p, ref lFlag))
 							return false;
 						if (!ParseString(ref p, ref pMessage))
 							return false;
+						pMessage = pMessage.Replace("%2C", ",").Replace("%25", "%");
 						if (!ParseInt(ref p, ref nMeltingPotExp))
 							return false;
 						if (!ParseByte(ref p, ref cDailyGiftCount))
@@ -664,6 +666,7 @@ namespace TELRELIN.Network
 							return false;
 						if (!ParseString(ref p, ref pAccount))
 							return false;
+						pAccount = pAccount.Replace("%2C", ",").Replace("%25", "%");
 						if (!ParseByte(ref p, ref cWeeklyGiftCount))
 							return false;
 						if (!ParseInt(ref p, ref nAccPoints))

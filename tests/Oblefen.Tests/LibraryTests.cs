@@ -206,6 +206,19 @@ namespace Oblefen.Tests
         }
 
         [Fact]
+        public void TextWithCommasInAGiftOrThePlayersDataParsesBack()
+        {
+            var gift = new DB_GIFTBOX_DATA { pContent = "For you, 100% free", iCharm = 400, uItemIDs = "{\"6002\":1,\"6001\":2}" };
+            var gotGift = new DB_GIFTBOX_DATA();
+            Assert.True(gotGift.Parse(gift.ToString()));
+            Assert.Null(FirstDifference(gift, gotGift, "gift"));
+            var self = new M2C_SelfData { pName = "Aria, Jr.", pMessage = "Hi, all %2C", pAccount = "a,b", nCasinoCoin = 7 };
+            var gotSelf = new M2C_SelfData();
+            Assert.True(gotSelf.Parse(self.ToString()));
+            Assert.Null(FirstDifference(self, gotSelf, "self"));
+        }
+
+        [Fact]
         public void EquipReplyWithOnlyItsResultSetPacksAndPrints()
         {
             var sent = new M2C_EquipItem { cResult = (byte)M2C_EquipItem.Result.ITEM_ERROR };
