@@ -274,6 +274,21 @@ namespace Oblefen.Tests
         }
 
         [Fact]
+        public void AnEscapeBuffLandsOnAFoeWhosePassiveGivesTheSameBuff()
+        {
+            LoadBattleTables(400);
+            TestSupport.LoadTable("<l><buff id=\"50\" name=\"dodge\" bufftype=\"20\" buffdur=\"2\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
+            CHero hero, foe;
+            var battle = StartBattle(out hero, out foe);
+            Assert.True(foe.AddPassiveBuff(new CBuff(50, foe)));
+
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, BattleCalc.TeamIndex(false), CTeamPos.Main_1)));
+            Assert.Equal(5000 - 899, foe.nHP);
+            Assert.True(foe.m_Buffs.ContainsKey(50));
+            Assert.Equal(BattleCalc.TeamIndex(true), battle.cActTeam);
+        }
+
+        [Fact]
         public void SwitchingPositionsSwapsTheTwoHeroesSlotsAndTheQueuedCastFollowsTheRow()
         {
             LoadBattleTables(100);

@@ -1035,13 +1035,19 @@ namespace TELRELIN.Battle
                 // rate table can be added to from active, passive and enemy-passive buffs.
                 if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.ESCAPE)
                 {
-                    m_EscRates.Add(aBuff.uXid, aBuff.BuffAttr.fEscapeRate);
+                    if (!m_EscRates.ContainsKey(aBuff.uXid))
+                    {
+                        m_EscRates.Add(aBuff.uXid, aBuff.BuffAttr.fEscapeRate);
+                    }
                 }
 
                 // 增加躲避機率
                 if (aBuff.BuffData.cBuffType == (byte)_BUFFDATA_.BuffType.DAMAGE_OFFSET)
                 {
-                    m_OffsetRates.Add(aBuff.uXid, aBuff.BuffAttr.fOffsetRate);
+                    if (!m_OffsetRates.ContainsKey(aBuff.uXid))
+                    {
+                        m_OffsetRates.Add(aBuff.uXid, aBuff.BuffAttr.fOffsetRate);
+                    }
                 }
                 return true;
             }
