@@ -191,6 +191,15 @@ namespace Oblefen.Tests
             }
         }
 
+        [Fact]
+        public void ActivityStagePointsWithNoRecommendedHeroRowAreTheMapsOwn()
+        {
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            TestSupport.LoadTable("<l><r id=\"1\" act_id=\"9302\" type=\"3\" bonus1=\"150\"/></l>", t => _ACTIVITYDATA_.Load(t));
+            TestSupport.LoadTable("<l><m id=\"930201\" open=\"1\" activity_point=\"10\"/></l>", t => _MAPDATA_.Load(t));
+            Assert.Equal(10, CalculationsData.GetActivityPoint(9302, new uint[] { 1 }, 0, 930201));
+        }
+
         // ---------------------------------------------------------------- battle
 
         class QuietBattle : BattleCalc

@@ -63,9 +63,9 @@ namespace TELRELIN.GameData
 					num = _mapdata_.nActivityPoint;
 					int num2 = 0;
 					bool flag = false;
-					// Find returns null when the activity has no RECOMMEND_HERO entry, and reading
-					// iBonus then throws before the null check below is reached.
-					List<int> recommendHero = activityDataByType.Find(r => r.eType == _ACTIVITYDATA_.Type.RECOMMEND_HERO).iBonus.ToList<int>();
+					// Find returns null when the activity has no RECOMMEND_HERO entry, and the
+					// points then stay the map's base.
+					List<int> recommendHero = activityDataByType.Find(r => r.eType == _ACTIVITYDATA_.Type.RECOMMEND_HERO)?.iBonus.ToList<int>();
 					if (recommendHero != null)
 					{
 						foreach (uint num4 in hero_xid)
