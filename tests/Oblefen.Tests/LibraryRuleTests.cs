@@ -200,6 +200,16 @@ namespace Oblefen.Tests
             Assert.Equal(10, CalculationsData.GetActivityPoint(9302, new uint[] { 1 }, 0, 930201));
         }
 
+        [Fact]
+        public void RankUpOddsUseTheRatesOfThePaymentChosen()
+        {
+            // Money: 50 at the same rank and 100 a rank up; points: 100 both.
+            Assert.Equal(16, _HERODATA_.RankUpProb(3, 3));
+            Assert.Equal(75, _HERODATA_.RankUpProb(2, 3));
+            Assert.Equal(33, _HERODATA_.RankUpProb(3, 3, true));
+            Assert.Equal(100, _HERODATA_.RankUpProb(2, 3, true));
+        }
+
         // ---------------------------------------------------------------- battle
 
         class QuietBattle : BattleCalc

@@ -241,7 +241,7 @@ namespace TELRELIN.GameData
                 return 0;
             }
             int nProb = 0;
-            if (bPoint)
+            if (!bPoint)
             {
                 // The sum and the division are integer arithmetic, so the quotient is truncated
                 // before the float cast. For example, main 3 and sub 3 give (0 * 100 + 50) / 3 =
