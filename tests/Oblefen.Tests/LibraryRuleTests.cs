@@ -192,6 +192,23 @@ namespace Oblefen.Tests
         }
 
         [Fact]
+        public void ReloadedEventTablesListOnlyTheNewRowsOfAnActivity()
+        {
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            for (int load = 1; load <= 2; load++)
+            {
+                string rows = "<l><r id=\"1\" act_id=\"9301\" type=\"1\" target1=\"" + load + "\" activity_id=\"9301\" sd_pic_id=\"" + load +
+                    "\" sp_mapid=\"9301\" title=\"" + load + "\"/></l>";
+                string[] tables = { "point_collection", "acitivity", "herogroup", "challenge" };
+                _GAMEDATA_.LoadDataFromXML(name => tables.Contains(name) ? new XmlTextReader(new StringReader(rows)) : null);
+            }
+            Assert.Equal(new[] { 2 }, _POINTCOLLECTIONDATA_.GetPointCollectionDataByType(9301).Select(r => r.iTargets[0]));
+            Assert.Equal(new[] { 2 }, _ACTIVITYDATA_.GetActivityDataByType(9301).Select(r => r.iTargets[0]));
+            Assert.Equal(new[] { 2u }, _HEROGROUPDATA_.GetHeroActivity(9301));
+            Assert.Equal(new[] { "2" }, _CHALLENGEDATA_.GetChallengeDataByType(9301).Select(r => r.pTitle));
+        }
+
+        [Fact]
         public void ActivityStagePointsWithNoRecommendedHeroRowAreTheMapsOwn()
         {
             Logger.Instance.Initialize(new TestSupport.TestLog());

@@ -35,6 +35,15 @@ namespace TELRELIN.GameData
 		}
 
 		static Dictionary<uint,List<_ACTIVITYDATA_>> dicActivityData = new Dictionary<uint, List<_ACTIVITYDATA_>>();
+
+		public static void Load(List<System.Collections.Hashtable> Data_list)
+		{
+			if (Data_list == null) return;
+			// Cleared first, so a reload keeps no rows of an earlier table.
+			dicActivityData.Clear();
+			_GAMEDATA_<_ACTIVITYDATA_>.Load(Data_list, string.Empty);
+		}
+
 		/// <summary>
 		/// Returns null, not an empty list, when nothing is registered under the id, and the list
 		/// returned is the shared one.

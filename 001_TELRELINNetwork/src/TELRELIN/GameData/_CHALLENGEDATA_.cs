@@ -58,6 +58,14 @@ namespace TELRELIN.GameData
         /// <summary>按SPMapID分组的挑战数据</summary>
         private static Dictionary<uint, List<_CHALLENGEDATA_>> dicChallengeData = new Dictionary<uint, List<_CHALLENGEDATA_>>();
 
+        public static void Load(List<System.Collections.Hashtable> Data_list)
+        {
+            if (Data_list == null) return;
+            // Cleared first, so a reload keeps no rows of an earlier table.
+            dicChallengeData.Clear();
+            _GAMEDATA_<_CHALLENGEDATA_>.Load(Data_list, string.Empty);
+        }
+
         public uint uID = GetUInt("id");
         public uint uSPMapID = GetUInt("sp_mapid");
         public byte cOpen = GetByte("open");
@@ -68,8 +76,8 @@ namespace TELRELIN.GameData
 
         /// <summary>
         /// Field initializers have already set uSPMapID before this body runs. Every instance is
-        /// appended to the static index, including ones created outside the loader, and the index
-        /// is never cleared.
+        /// appended to the static index, including ones created outside the loader; only Load
+        /// clears the index.
         /// </summary>
         public _CHALLENGEDATA_()
         {

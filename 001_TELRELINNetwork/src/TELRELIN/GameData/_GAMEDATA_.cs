@@ -272,7 +272,7 @@ namespace TELRELIN.GameData
 		public static void LoadDataFromXML(XmlReaderFunc func)
 		{
 			m_LoadingTableName = "herogroup";
-			_GAMEDATA_<_HEROGROUPDATA_>.Load(LoadData(func("herogroup")), string.Empty);
+			_HEROGROUPDATA_.Load(LoadData(func("herogroup")));
 
 			m_LoadingTableName = "hero";
 			_GAMEDATA_<_HERODATA_>.Load(LoadData(func("hero")), string.Empty);
@@ -302,10 +302,10 @@ namespace TELRELIN.GameData
 			_GAMEDATA_<_BOSSSTATUSDATA_>.Load(LoadData(func("boss_status")), string.Empty);
 
 			m_LoadingTableName = "acitivity";
-			_GAMEDATA_<_ACTIVITYDATA_>.Load(LoadData(func("acitivity")), string.Empty);
+			_ACTIVITYDATA_.Load(LoadData(func("acitivity")));
 
 			m_LoadingTableName = "point_collection";
-			_GAMEDATA_<_POINTCOLLECTIONDATA_>.Load(LoadData(func("point_collection")), string.Empty);
+			_POINTCOLLECTIONDATA_.Load(LoadData(func("point_collection")));
 
 			m_LoadingTableName = "bossfight";
 			_GAMEDATA_<_BOSSFIGHTDATA_>.Load(LoadData(func("bossfight")), string.Empty);
@@ -314,7 +314,7 @@ namespace TELRELIN.GameData
 			_GAMEDATA_<_ADDENDUMBOSSDATA_>.Load(LoadData(func("addendum_boss")), string.Empty);
 
 			m_LoadingTableName = "challenge";
-			_GAMEDATA_<_CHALLENGEDATA_>.Load(LoadData(func("challenge")), string.Empty);
+			_CHALLENGEDATA_.Load(LoadData(func("challenge")));
 
 			m_LoadingTableName = "challenge_map";
 			_CHALLENGEMAPDATA_.Load(LoadData(func("challenge_map")));

@@ -79,8 +79,8 @@ namespace TELRELIN.GameData
 
             foreach ( uint aid in uActivityID )
             {
-                // Rows sharing an activity id all append to one list; the index is never cleared,
-                // so rows created again add duplicates.
+                // Rows sharing an activity id all append to one list; Load clears the index
+                // first.
                 if ( dicActivityHeroData.ContainsKey( aid ) )
                     dicActivityHeroData[aid].Add( uSDPicID );
                 else
@@ -91,6 +91,14 @@ namespace TELRELIN.GameData
         /// Maps an activity id to the SD picture ids of the heroes listed under it.
         /// </summary>
         static Dictionary<uint, List<uint>> dicActivityHeroData = new Dictionary<uint, List<uint>>();
+
+        public static void Load( List<System.Collections.Hashtable> Data_list )
+        {
+            if ( Data_list == null ) return;
+            // Cleared first, so a reload keeps no heroes of an earlier table.
+            dicActivityHeroData.Clear();
+            _GAMEDATA_<_HEROGROUPDATA_>.Load( Data_list, string.Empty );
+        }
         /// <summary>
         /// Returns the skill paired with uTarget, matching the '/'-separated hg_group and hg_skill
         /// columns by position; for "3/7" and "10/20", target 7 gives 20. Zero means no match.

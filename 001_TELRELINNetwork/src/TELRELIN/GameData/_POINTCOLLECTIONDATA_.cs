@@ -36,6 +36,15 @@ namespace TELRELIN.GameData
 		}
 
 		static Dictionary<uint,List<_POINTCOLLECTIONDATA_>> dicPointCollectionData = new Dictionary<uint, List<_POINTCOLLECTIONDATA_>>();
+
+		public static void Load(List<System.Collections.Hashtable> Data_list)
+		{
+			if (Data_list == null) return;
+			// Cleared first, so a reload keeps no rows of an earlier table.
+			dicPointCollectionData.Clear();
+			_GAMEDATA_<_POINTCOLLECTIONDATA_>.Load(Data_list, string.Empty);
+		}
+
 		/// <summary>
 		/// Gives null for an unknown id, and the shared list otherwise, so callers must check and
 		/// must not change it.
