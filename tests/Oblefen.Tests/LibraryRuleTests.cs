@@ -202,6 +202,42 @@ namespace Oblefen.Tests
             }
         }
 
+        [Fact]
+        public void ReloadedEventTablesListOnlyTheNewRowsOfAnActivity()
+        {
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            for (int load = 1; load <= 2; load++)
+            {
+                string rows = "<l><r id=\"1\" act_id=\"9301\" type=\"1\" target1=\"" + load + "\" activity_id=\"9301\" sd_pic_id=\"" + load +
+                    "\" sp_mapid=\"9301\" title=\"" + load + "\"/></l>";
+                string[] tables = { "point_collection", "acitivity", "herogroup", "challenge" };
+                _GAMEDATA_.LoadDataFromXML(name => tables.Contains(name) ? new XmlTextReader(new StringReader(rows)) : null);
+            }
+            Assert.Equal(new[] { 2 }, _POINTCOLLECTIONDATA_.GetPointCollectionDataByType(9301).Select(r => r.iTargets[0]));
+            Assert.Equal(new[] { 2 }, _ACTIVITYDATA_.GetActivityDataByType(9301).Select(r => r.iTargets[0]));
+            Assert.Equal(new[] { 2u }, _HEROGROUPDATA_.GetHeroActivity(9301));
+            Assert.Equal(new[] { "2" }, _CHALLENGEDATA_.GetChallengeDataByType(9301).Select(r => r.pTitle));
+        }
+
+        [Fact]
+        public void ActivityStagePointsWithNoRecommendedHeroRowAreTheMapsOwn()
+        {
+            Logger.Instance.Initialize(new TestSupport.TestLog());
+            TestSupport.LoadTable("<l><r id=\"1\" act_id=\"9302\" type=\"3\" bonus1=\"150\"/></l>", t => _ACTIVITYDATA_.Load(t));
+            TestSupport.LoadTable("<l><m id=\"930201\" open=\"1\" activity_point=\"10\"/></l>", t => _MAPDATA_.Load(t));
+            Assert.Equal(10, CalculationsData.GetActivityPoint(9302, new uint[] { 1 }, 0, 930201));
+        }
+
+        [Fact]
+        public void RankUpOddsUseTheRatesOfThePaymentChosen()
+        {
+            // Money: 50 at the same rank and 100 a rank up; points: 100 both.
+            Assert.Equal(16, _HERODATA_.RankUpProb(3, 3));
+            Assert.Equal(75, _HERODATA_.RankUpProb(2, 3));
+            Assert.Equal(33, _HERODATA_.RankUpProb(3, 3, true));
+            Assert.Equal(100, _HERODATA_.RankUpProb(2, 3, true));
+        }
+
         // ---------------------------------------------------------------- battle
 
         class QuietBattle : BattleCalc
@@ -282,6 +318,21 @@ namespace Oblefen.Tests
             Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, right, CTeamPos.Main_1)));
             Assert.Equal(5000 - 899 - 1, foe.nHP);
             Assert.Equal(1, foe.nSP);
+        }
+
+        [Fact]
+        public void AnEscapeBuffLandsOnAFoeWhosePassiveGivesTheSameBuff()
+        {
+            LoadBattleTables(400);
+            TestSupport.LoadTable("<l><buff id=\"50\" name=\"dodge\" bufftype=\"20\" buffdur=\"2\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
+            CHero hero, foe;
+            var battle = StartBattle(out hero, out foe);
+            Assert.True(foe.AddPassiveBuff(new CBuff(50, foe)));
+
+            Assert.True(battle.TeamAction(new TeamCmd(BattleCmd.HERO_ATK, BattleCalc.TeamIndex(false), CTeamPos.Main_1)));
+            Assert.Equal(5000 - 899, foe.nHP);
+            Assert.True(foe.m_Buffs.ContainsKey(50));
+            Assert.Equal(BattleCalc.TeamIndex(true), battle.cActTeam);
         }
 
         [Fact]
