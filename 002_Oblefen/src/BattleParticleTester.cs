@@ -1484,10 +1484,8 @@ public class BattleParticleTester : MonoBehaviour {
 			if (mIsAct) {
 				bool mIsAlreadyStateBuff = false;
 				switch ((_BUFFDATA_.BuffType)mBuff.BuffData.cBuffType) {
-					// A State buff is checked against the Atk type, not State, so a target with
-					// any Atk buff blocks new State buffs.
 					case _BUFFDATA_.BuffType.DIZZY:														//如果是異常狀態，檢查是否重複
-						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.ATK_ADD);
+						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.DIZZY);
 						break;
 					case _BUFFDATA_.BuffType.DEF_ADD:
 						mIsAlreadyStateBuff = TargetHero.HaveBuffType(_BUFFDATA_.BuffType.DEF_ADD);
@@ -1587,9 +1585,9 @@ public class BattleParticleTester : MonoBehaviour {
 		}
 		
 		int mDef = TargetHero.nDEF + TargetHero.m_BuffAttr.nDEFAdd;
-		// A negative total defense becomes 1, not 0, because mParam is used as a divisor below and
+		// A total defense of zero or below becomes 1, because mParam is used as a divisor below and
 		// zero would give NaN.
-		if (mDef < 0) {
+		if (mDef <= 0) {
 			mDef = 1;
 		}
 		// Above 1000 defense the divisor and ratio both switch, so the curve jumps at that point

@@ -273,6 +273,30 @@ namespace Oblefen.Tests
             Assert.Equal(1, foe.nSP);
         }
 
+        // The skill tester (the debug window that GameMainObject opens in place of the title) plays
+        // skills by these rules: a daze lands on a foe with an attack buff and a second daze is
+        // blocked; a hit on a foe of no defence deals its full damage, as the hitter's life steal shows.
+        [Fact]
+        public void SkillTesterDazesOnceAndHitsAFoeOfNoDefenceInFull()
+        {
+            LoadBattleTables(100);
+            TestSupport.LoadTable("<l><buff id=\"50\" name=\"hold\" bufftype=\"4\" buffdur=\"2\" debuff=\"1\"/><buff id=\"51\" name=\"stun\" bufftype=\"4\" buffdur=\"2\" debuff=\"1\"/>" +
+                "<buff id=\"52\" name=\"rage\" bufftype=\"1\" buffdur=\"2\"/><buff id=\"53\" name=\"leech\" bufftype=\"19\" buffscale=\"1\" buffdur=\"2\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
+            CHero hero = new CHero(_HERODATA_.GetData(1), CTeamPos.Main_1, null, BattleCalc.TeamIndex(false));
+            CHero foe = new CHero(_HERODATA_.GetData(2), CTeamPos.Main_1, null, BattleCalc.TeamIndex(true));
+            BattleParticleTester tester = new UnityEngine.GameObject("BattleParticleTester").AddComponent<BattleParticleTester>();
+            tester.SkillBuff(52, 1, hero, foe, 0);
+            tester.SkillBuff(50, 1, hero, foe, 0);
+            tester.SkillBuff(51, 1, hero, foe, 0);
+            Assert.True(foe.m_Buffs.ContainsKey(50), "daze");
+            Assert.False(foe.m_Buffs.ContainsKey(51), "second daze");
+
+            tester.SkillBuff(53, 1, hero, hero, 0);
+            hero.nHP = 1;
+            Assert.True(tester.SkillDmg(hero.NSkill, hero, foe, 0, 0));
+            Assert.Equal(hero.nHPMax, hero.nHP);
+        }
+
         [Fact]
         public void SwitchingPositionsSwapsTheTwoHeroesSlotsAndTheQueuedCastFollowsTheRow()
         {
