@@ -154,7 +154,8 @@ public class BattlePreLoadWnd : MonoBehaviour {
         // The portrait is zero-scaled so it stays hidden while its image loads.
         m_BossPic.transform.localScale = new Vector3(0, 0, 1);
 
-        if (aWaveData.nIsBoss == 0)// 不是Boss
+        // A challenge battle has no boss fight data and fights its boss wave's heroes.
+        if (aWaveData.nIsBoss == 0 || m_ChallngeBattle)// 不是Boss
         {
             _HERODATA_ aHeroData = null;
             // The first main hero with data gives the portrait; if none has data, nothing loads.
@@ -239,7 +240,7 @@ public class BattlePreLoadWnd : MonoBehaviour {
         }
         else if ( aWaveData != null && uWaveIDs != null )
         {
-            if (aWaveData.nIsBoss == 1) // Boss
+            if (aWaveData.nIsBoss == 1 && !m_ChallngeBattle) // Boss
             {
 				_BOSSFIGHTDATA_ aBossData = CalculationsData.GetBossDataByIDLV(m_BossFightData.iBossID, m_BossFightData.iBOssLV);					
                 aHeroGroupData = _GAMEDATA_<uint, _HEROGROUPDATA_>.GetData(aBossData.uPicID);

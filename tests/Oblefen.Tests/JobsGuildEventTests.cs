@@ -1074,8 +1074,12 @@ namespace Oblefen.Tests
             // As its map point asks (MapWnd2.GoFromMapPoint).
             NetworkTask.PostPacket(new C2M_GetChallengeMapData { uMapID = 101 });
             Assert.True(m_Client.RunUntil(() => ChallengeWnd.m_Self != null && ChallengeWnd.m_Self.m_NowChallengeMap.uMapID == 1, 10), "trial tower");
+            // Its last wave marked a boss's: a challenge has no boss fight data, and the battle still opens.
+            uint[] waves = TELRELIN.GameData._CHALLENGEWAVEDATA_.GetMapWaves(1);
+            TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._CHALLENGEWAVEDATA_>.GetData(waves[waves.Length - 1]).nIsBoss = 1;
             NetworkTask.PostPacket(new C2M_ChallengeCreateBattle { lHeroXIDs = new uint[] { 1001, 1002, 0, 0 }, aChallengeMap = ChallengeWnd.m_Self.m_NowChallengeMap });
             Fight();
+            TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._CHALLENGEWAVEDATA_>.GetData(waves[waves.Length - 1]).nIsBoss = 0;
             BattleWnd battle = MainScreen.self.m_BattleWnd;
             Func<ChallengeMapObj> storyB = () => ChallengeWnd.m_Self == null ? null : ChallengeWnd.m_Self.m_StoryBGrid.GetComponentInChildren<ChallengeMapObj>();
             Func<ChallengeMapObj> tower1 = () => ChallengeWnd.m_Self.m_AllStoryGrid.GetComponentInChildren<ChallengeMapObj>();
