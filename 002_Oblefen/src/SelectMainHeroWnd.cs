@@ -58,6 +58,7 @@ public class SelectMainHeroWnd : MonoBehaviour
     private bool m_bInit;
     private bool m_bShow;
     private Vector3 m_PressedObjPos;
+    private Vector3 m_HeroPicScale;
 
 	void Start ()
     {
@@ -102,6 +103,7 @@ public class SelectMainHeroWnd : MonoBehaviour
         {
             // Hero ids in slot order, so the hero whose id is listed first starts in front.
             uint[] iPicXid = {1003,1001,1002};
+            m_HeroPicScale = m_HeroPic.transform.localScale;
 
             UIEventListener.Get(m_DragArea).onDrag = DragContent;
             UIEventListener.Get(m_DragArea).onPress = PressContent;
@@ -427,9 +429,8 @@ public class SelectMainHeroWnd : MonoBehaviour
             string pSDpath = GData.PlayerParams.GetCharaPath(PHero.uXID, PHero.bAwakeSDSet);
             m_HeroPic.SetIconEx(idPicName, pSDpath, "ResDATA/MERC_PIC/" + pSDpath+ "/", true, true);
         
-            // Multiplies the current scale, so every load shrinks the picture by a further 0.8: 1
-            // → 0.8 → 0.64.
-            m_HeroPic.transform.localScale = new Vector3(m_HeroPic.transform.localScale.x*0.8f, m_HeroPic.transform.localScale.y*0.8f, m_HeroPic.transform.localScale.z);
+            // 0.8 of the picture's first scale (kept by Init), so every load shows it at the same size.
+            m_HeroPic.transform.localScale = new Vector3(m_HeroPicScale.x*0.8f, m_HeroPicScale.y*0.8f, m_HeroPicScale.z);
             // The y offset follows the hero's nOffsetY at the same 0.8 factor. Example: nOffsetY
             // 50 gives y = -345 - 40 = -385.
             m_HeroPic.transform.localPosition = new Vector3(-230.5f, -345f + (-PHero.GroupData.nOffsetY * 0.8f), -5f);

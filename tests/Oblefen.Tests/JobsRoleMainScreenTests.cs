@@ -86,6 +86,15 @@ namespace Oblefen.Tests
                 // A new account has no name yet: the first guide plays, its end opens CreateRoleWnd.
                 Click("NewHandWnd(Clone)/m_NextBtn");
                 Assert.NotNull(MainScreen.self.m_CreateRoleWnd);
+                // The arrows turn the three heroes round to the first again, whose picture keeps its size.
+                SelectMainHeroWnd select = MainScreen.self.m_CreateRoleWnd.m_SelectMainHeroWnd;
+                float scale = select.m_HeroPic.transform.localScale.x;
+                for (int i = 0; i < 3; i++)
+                {
+                    Click(select.m_NextHeroBtn);
+                    Assert.True(RunUntil(() => select.m_EnableBtn.enabled));
+                }
+                Assert.Equal(scale, select.m_HeroPic.transform.localScale.x);
 
                 Click("m_SelectBtn");
                 Assert.True(RunUntil(() => TouchScreen.Find("m_Input") != null));
