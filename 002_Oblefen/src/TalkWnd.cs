@@ -1073,9 +1073,9 @@ public class TalkWnd : MonoBehaviour {
 			if(m_TalkData.uNext.Length > 0 && m_TalkData.uNext[0] > 0)
 			{
                 _MAINTALKDATA_ NextDialog = _GAMEDATA_<uint, _MAINTALKDATA_>.GetData(m_TalkData.uNext[0]);
-				if(NextDialog != null && dialog.cBGPic != m_TalkData.cBGPic && NextDialog.cBGPic != _MAINTALKDATA_.MapBGType.NULL)
+				if(NextDialog != null && NextDialog.cBGPic != m_TalkData.cBGPic && NextDialog.cBGPic != _MAINTALKDATA_.MapBGType.NULL)
 				{
-					SetTalkBG(dialog.cBGPic, m_BG);
+					SetTalkBG(NextDialog.cBGPic, m_BG);
 				}
 			}
 
@@ -1104,9 +1104,9 @@ public class TalkWnd : MonoBehaviour {
 			if(m_TalkData.uNext.Length > 0 && m_TalkData.uNext[0] > 0)
 			{
                 _MAINTALKDATA_ NextDialog = _GAMEDATA_<uint, _MAINTALKDATA_>.GetData(m_TalkData.uNext[0]);
-				if(NextDialog != null && dialog.cBGPic != m_TalkData.cBGPic && NextDialog.cBGPic != _MAINTALKDATA_.MapBGType.NULL)
+				if(NextDialog != null && NextDialog.cBGPic != m_TalkData.cBGPic && NextDialog.cBGPic != _MAINTALKDATA_.MapBGType.NULL)
 				{
-					SetTalkBG(dialog.cBGPic, m_BG);
+					SetTalkBG(NextDialog.cBGPic, m_BG);
 				}
 			}
 			

@@ -745,6 +745,33 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
+		// A stage's talk line with the white fade before a line of another background: the next
+		// line's background is put in while the white covers the screen.
+		[Fact]
+		public void WhiteFadeSwapsInTheNextLinesBackground()
+		{
+			_MAINTALKDATA_ line = _GAMEDATA_<uint, _MAINTALKDATA_>.GetData(1), next = _GAMEDATA_<uint, _MAINTALKDATA_>.GetData(2);
+			System.Reflection.FieldInfo nextIDs = typeof(_MAINTALKDATA_).GetField("NextStr", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			line.cEffect = _MAINTALKDATA_.Effect.FULL_WHITE_ALPHA_IN_AND_OUT;
+			nextIDs.SetValue(line, "2");
+			next.cBGPic = _MAINTALKDATA_.MapBGType.SAKURA;
+			try
+			{
+				MainScreen.self.OpenTalkWnd(GData.PlayerParams.GetMainHero().uXID);
+				TalkWnd talk = MainScreen.self.m_TalkWnd;
+				talk.MainTalkPlay(1, null);
+				Assert.True(m_Client.RunUntil(() => talk.m_BG.spriteName == "01", 5), "next line's background under the white");
+				talk.Close();
+			}
+			finally
+			{
+				line.cEffect = _MAINTALKDATA_.Effect.NONE;
+				nextIDs.SetValue(line, string.Empty);
+				next.cBGPic = _MAINTALKDATA_.MapBGType.BLACK;
+				m_Client.OpenMainWnd();
+			}
+		}
+
 		// A stage's battle as the party window asks for it (C2M_CreateBattle), at its start.
 		BattleWnd OpenBattle(uint mapID)
 		{
