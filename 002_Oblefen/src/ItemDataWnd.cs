@@ -343,11 +343,14 @@ public class ItemDataWnd : GeneralWnd<ItemDataWnd>
         }
 
         // Bulk use needs switch flag 5 and VIP 4. This hides it after the layout check above, and
-        // snaps the buttons back to the narrow layout even if the injection button is still shown.
+        // snaps the buttons back to the narrow layout unless the injection button is still shown.
         if (!GData.PlayerParams.CheckSystemSwitchFlag(A2M_SNSwitch.SYSTEM_SWITCH_FLAG.FIVE_STAR_SYSTEM) || GData.PlayerParams.GetVIPLevel() < 4)
         {
-            m_SellBtn.transform.localPosition = new Vector3(200, 0, 0);
-            m_UseBtn.transform.localPosition = new Vector3(0, 0, 0);
+            if (!m_InjectionBtn.activeSelf)
+            {
+                m_SellBtn.transform.localPosition = new Vector3(200, 0, 0);
+                m_UseBtn.transform.localPosition = new Vector3(0, 0, 0);
+            }
             m_AlluseBtn.SetActive(false);
         }
 

@@ -332,6 +332,35 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
+		// A VIP 3 player of CH (the melting pot's level, below bulk use's VIP 4) is offered the injection
+		// of an item with injection exp beside Sell and Use, in the wide layout that leaves it room.
+		[Fact]
+		public void InjectionBelowVip4KeepsTheWideLayout()
+		{
+			GameMainObject.Country country = GData.gameMainObject.m_Country;
+			int points = GData.PlayerParams.m_SelfData.nTotalPoints;
+			int exp = _ITEMDATA_.GetData(2005).iInjectExp;
+			GData.gameMainObject.m_Country = GameMainObject.Country.CH;
+			GData.PlayerParams.m_SelfData.nTotalPoints = (int)_EXPDATA_.g_VIPNeedPoint.GetExp(3);
+			_ITEMDATA_.GetData(2005).iInjectExp = 10;
+			try
+			{
+				GiveItem(2005);
+				ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(GData.PlayerParams.FindItem(2005));
+				Assert.True(GeneralWnd<ItemDataWnd>.m_Self.m_InjectionBtn.activeSelf, "injection offered");
+				Assert.Equal(new Vector3(260, 0, 0), GeneralWnd<ItemDataWnd>.m_Self.m_SellBtn.transform.localPosition);
+				Assert.Equal(new Vector3(-60, 0, 0), GeneralWnd<ItemDataWnd>.m_Self.m_UseBtn.transform.localPosition);
+			}
+			finally
+			{
+				_ITEMDATA_.GetData(2005).iInjectExp = exp;
+				GData.PlayerParams.m_SelfData.nTotalPoints = points;
+				GData.gameMainObject.m_Country = country;
+				GeneralWnd<ItemDataWnd>.DestroyWnd();
+				m_Client.OpenMainWnd();
+			}
+		}
+
 		// A choice box (type 20) opens its window of the box's items; the one chosen and
 		// received comes into the bag for the box.
 		[Fact]
