@@ -590,6 +590,9 @@ public class QuestWndList : MonoBehaviour
                     return false;
                 }).Count;
                 break;
+            case SubsetType.ACHIEVEMENT:
+                count = _GAMEDATA_<uint, _ACHIEVEMENT_>.GetDataList().ToList().FindAll(r => !GData.PlayerParams.m_AchievementData.ContainsKey(r.id) && GData.PlayerParams.m_SelfData.nAchievement >= r.uCost).Count;
+                break;
             case SubsetType.BKEVENT:
                 count = GData.PlayerParams.GetCompleteBKEventCount();
                 break;

@@ -713,6 +713,30 @@ namespace Oblefen.Tests
 			Assert.True(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS));
 		}
 
+		// In the quest guide (group 40) a category opens only when it has a reward waiting; an
+		// achievement the player's points buy is one, and the achievement button bears its counter.
+		[Fact]
+		public void QuestGuideOpensTheAchievementsThePointsBuy()
+		{
+			int points = GData.PlayerParams.m_SelfData.nAchievement;
+			GData.PlayerParams.m_SelfData.nAchievement = 1;
+			try
+			{
+				MainScreen.self.OpenQuestListWnd();
+				Assert.True(m_Client.RunUntil(() => CountObj.g_CountObjList.ContainsKey(CountObj.CountType.QUEST_ACHIEVEMENT), 10), "achievement counter");
+				NewHandWnd.ShowNewHand(40);
+				m_Client.PressWhenSet(MainScreen.self.m_QuestWndList.m_QuestBtns[4]);
+				Assert.True(m_Client.RunUntil(() => MainScreen.self.m_QuestWndList.m_QuestWnd != null && MainScreen.self.m_QuestWndList.m_QuestWnd.m_WndType == QuestWnd.WndType.ACHIEVEMENT, 10), "achievements");
+			}
+			finally
+			{
+				GData.PlayerParams.m_SelfData.nAchievement = points;
+				if (NewHandWnd.m_Self != null)
+					UnityEngine.Object.DestroyImmediate(NewHandWnd.m_Self.gameObject);
+				m_Client.OpenMainWnd();
+			}
+		}
+
 		// Map, area, stage, support hero, party and battle; the battle calculation runs the
 		// stage to a win, the verified result opens the report with the map row's rewards (its
 		// first-win money), the stage's stamina is spent and the main screen shows what was won, the
