@@ -332,6 +332,35 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
+		// A VIP 3 player of CH (the melting pot's level, below bulk use's VIP 4) is offered the injection
+		// of an item with injection exp beside Sell and Use, in the wide layout that leaves it room.
+		[Fact]
+		public void InjectionBelowVip4KeepsTheWideLayout()
+		{
+			GameMainObject.Country country = GData.gameMainObject.m_Country;
+			int points = GData.PlayerParams.m_SelfData.nTotalPoints;
+			int exp = _ITEMDATA_.GetData(2005).iInjectExp;
+			GData.gameMainObject.m_Country = GameMainObject.Country.CH;
+			GData.PlayerParams.m_SelfData.nTotalPoints = (int)_EXPDATA_.g_VIPNeedPoint.GetExp(3);
+			_ITEMDATA_.GetData(2005).iInjectExp = 10;
+			try
+			{
+				GiveItem(2005);
+				ItemDataWnd.Create(MainScreen.self.transform, new Vector3(0f, 0f, -150f)).SetData(GData.PlayerParams.FindItem(2005));
+				Assert.True(GeneralWnd<ItemDataWnd>.m_Self.m_InjectionBtn.activeSelf, "injection offered");
+				Assert.Equal(new Vector3(260, 0, 0), GeneralWnd<ItemDataWnd>.m_Self.m_SellBtn.transform.localPosition);
+				Assert.Equal(new Vector3(-60, 0, 0), GeneralWnd<ItemDataWnd>.m_Self.m_UseBtn.transform.localPosition);
+			}
+			finally
+			{
+				_ITEMDATA_.GetData(2005).iInjectExp = exp;
+				GData.PlayerParams.m_SelfData.nTotalPoints = points;
+				GData.gameMainObject.m_Country = country;
+				GeneralWnd<ItemDataWnd>.DestroyWnd();
+				m_Client.OpenMainWnd();
+			}
+		}
+
 		// A choice box (type 20) opens its window of the box's items; the one chosen and
 		// received comes into the bag for the box.
 		[Fact]
@@ -682,6 +711,30 @@ namespace Oblefen.Tests
 			m_Client.Press(NewHandWnd.m_Self.m_NextBtn);
 			Assert.True(NewHandWnd.m_Self == null);
 			Assert.True(GData.PlayerParams.CheckNewHandFlag(PlayerDBData.NEW_HAND_FLAG.CREATE_ROLE_SUCCESS));
+		}
+
+		// In the quest guide (group 40) a category opens only when it has a reward waiting; an
+		// achievement the player's points buy is one, and the achievement button bears its counter.
+		[Fact]
+		public void QuestGuideOpensTheAchievementsThePointsBuy()
+		{
+			int points = GData.PlayerParams.m_SelfData.nAchievement;
+			GData.PlayerParams.m_SelfData.nAchievement = 1;
+			try
+			{
+				MainScreen.self.OpenQuestListWnd();
+				Assert.True(m_Client.RunUntil(() => CountObj.g_CountObjList.ContainsKey(CountObj.CountType.QUEST_ACHIEVEMENT), 10), "achievement counter");
+				NewHandWnd.ShowNewHand(40);
+				m_Client.PressWhenSet(MainScreen.self.m_QuestWndList.m_QuestBtns[4]);
+				Assert.True(m_Client.RunUntil(() => MainScreen.self.m_QuestWndList.m_QuestWnd != null && MainScreen.self.m_QuestWndList.m_QuestWnd.m_WndType == QuestWnd.WndType.ACHIEVEMENT, 10), "achievements");
+			}
+			finally
+			{
+				GData.PlayerParams.m_SelfData.nAchievement = points;
+				if (NewHandWnd.m_Self != null)
+					UnityEngine.Object.DestroyImmediate(NewHandWnd.m_Self.gameObject);
+				m_Client.OpenMainWnd();
+			}
 		}
 
 		// Map, area, stage, support hero, party and battle; the battle calculation runs the
