@@ -208,8 +208,8 @@ public class RankingBoardWnd : GeneralWnd<RankingBoardWnd> {
     /// </summary>
     private void MoveToTarget(int targetRank)
     {
-        // Seven or fewer rows fit without scrolling.
-        if ( m_RankingObjList.Count <= 7)
+        // Seven or fewer rows fit without scrolling; each rebuild empties the other board's list.
+        if ( m_RankingObjList.Count + m_GuildRankingObjList.Count <= 7)
             return;
         if (nowType == C2M_GetRanking.RankingType.PLAYER_RANK)
         {

@@ -388,6 +388,35 @@ namespace Oblefen.Tests
             m_Client.OpenMainWnd();
         }
 
+        // With more guilds than the board shows at once, its go-to-my-rank button scrolls the guild
+        // board to the player's guild, below eight that put in more.
+        [Fact]
+        public void GuildBoardGoesToThePlayersGuild()
+        {
+            JoinGuild();
+            for (int i = 0; i < 8; i++)
+            {
+                GameServerStandIn.Player rival = m_Client.OtherPlayer("jobs-guild-scroll-" + i, "Scroller" + i);
+                GameServerStandIn.GuildsAndEvents.Answer(new C2M_CreateGuild { pName = "Hawks" + i }, rival, m_Client.Server.Players);
+                GameServerStandIn.HeroesAndStages.GiveItem(rival, 251, 10);
+                GameServerStandIn.GuildsAndEvents.Answer(new C2M_GuildTechResearch { uTechID = 1501, nItemCount = 10 }, rival, m_Client.Server.Players);
+            }
+            MainScreen.self.OpenRankingBoardWnd(3, string.Empty);
+            Assert.True(m_Client.RunUntil(() => GeneralWnd<RankingBoardWnd>.m_Self != null && GeneralWnd<RankingBoardWnd>.m_Self.m_RankingBoardTypeWnd.activeSelf, 10), "ranking board");
+            RankingBoardWnd wnd = GeneralWnd<RankingBoardWnd>.m_Self;
+            PressLater(wnd.m_TypeChangeBtn);
+            PressLater(wnd.m_SortByGuild);
+            GuildRankObj mine = null;
+            Assert.True(m_Client.RunUntil(() => (mine = wnd.GetComponentsInChildren<GuildRankObj>(true).FirstOrDefault(r => r.m_RankingData.sNameString == GData.PlayerParams.m_GuildInfo.pName)) != null, 10), "guild rows");
+            Assert.True(mine.m_RankingData.iRankingInt > 8, "the player's guild below the first eight");
+            PressLater(wnd.m_GoToRankBtn);
+            // Equal points share a place: the board centres the first row of the guild's place.
+            float centre = wnd.m_RankingReset.panel.clipRange.y;
+            Assert.Equal(mine.m_RankingData.iRankingInt, wnd.GetComponentsInChildren<GuildRankObj>(true).First(r => r.m_Center.y == centre).m_RankingData.iRankingInt);
+            GeneralWnd<RankingBoardWnd>.DestroyWnd();
+            m_Client.OpenMainWnd();
+        }
+
         // A member is listed by name; the leader's member menu makes it the reserve leader,
         // recalls it, and removes it from the guild.
         [Fact]
