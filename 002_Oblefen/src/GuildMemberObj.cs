@@ -152,7 +152,8 @@ public class GuildMemberObj : MonoBehaviour
             DateTime time = new DateTime(memberData.lLoginTime);
             span = new DateTime(GData.PlayerParams.GetServerTimeTicks()) - time;
             // The object name is the days since login, zero-padded to four integer digits, so that
-            // name-sorted ordering puts rows in recency order, e.g. 2.5 days gives "0002.5".
+            // name-sorted ordering puts rows in recency order, e.g. 2.5 days gives "0002.5";
+            // GuildMemberWnd.Init2 then renames its rows by rank.
             base.gameObject.name = span.TotalDays.ToString("0000.0000#");
             // Picks the largest whole unit: 26 hours shows as days (1), 90 minutes as hours (1),
             // 45 seconds as seconds.

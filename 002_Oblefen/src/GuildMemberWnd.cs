@@ -133,10 +133,6 @@ public class GuildMemberWnd : GeneralWnd<GuildMemberWnd>
             GameObject obj3 = GData.dataLoadManager.LoadObject("GuildMemberObj", "ResGUI/GuildWnd/");
             GuildMemberObj component = obj3.GetComponent<GuildMemberObj>();
             component.m_GuildMemberWnd = this;
-            // Names are long.MaxValue minus (cType * 10000 + index), so a sorted grid lists higher
-            // ranks first and keeps server order within a rank, e.g. cType 100 at index 3 gives
-            // MaxValue - 1000003.
-            component.name = (0x7fffffffffffffffL - ((members[i].cType * 0x2710) + i)).ToString();
             component.transform.parent = this.m_DragPanelGrid.transform;
             component.transform.localPosition = Vector3.zero;
             NGUITools.SetActive(component.gameObject, true);
@@ -146,6 +142,10 @@ public class GuildMemberWnd : GeneralWnd<GuildMemberWnd>
             component.m_HeroBall.gameObject.AddComponent<UIDragPanelContents>();
             component.m_HeroBall.gameObject.SetActive(true);
             component.UpdateData(members[i]);
+            // Names are long.MaxValue minus (cType * 10000 + index), so a sorted grid lists higher
+            // ranks first and keeps server order within a rank, e.g. cType 100 at index 3 gives
+            // MaxValue - 1000003. Set after UpdateData, which names the row by login recency.
+            component.name = (0x7fffffffffffffffL - ((members[i].cType * 0x2710) + i)).ToString();
             this.m_DragMenuBtns.Add(component);
         }
         this.m_DragPanelGrid.repositionNow = true;

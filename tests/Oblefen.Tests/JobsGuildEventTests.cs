@@ -434,6 +434,19 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => RankOf("Mate") == null && RankOf("Shopper") != null, 10), "removed");
         }
 
+        // The member list puts the leader in its first place, above a member who logged in since.
+        [Fact]
+        public void MemberListPutsTheLeaderFirst()
+        {
+            JoinGuild();
+            GameServerStandIn.Player newer = Member("Newer");
+            MainScreen.self.OpenGuildMember();
+            Func<GuildMemberObj[]> first = () => GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().Where(r => r.transform.localPosition.x == 0 && r.transform.localPosition.y == 0).ToArray();
+            Assert.True(m_Client.RunUntil(() => RankOf("Newer") != null && first().Length == 1, 10), "members laid out");
+            Assert.Equal(GData.PlayerParams.m_SelfData.pName, first()[0].m_MemberName.text);
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), newer, m_Client.Server.Players);
+        }
+
         // A member's menu adds its leader hero's title to the attack and defence it shows
         // (specialname.xml 2 "Apprentice": no HP, 5 attack, 5 defence), beside a member with the
         // same hero and no title.
