@@ -62,11 +62,9 @@ public class EventBookHero : MonoBehaviour {
     void SetPic(uint uPicID)
     {
         TELRELIN.GameData._HEROGROUPDATA_ GroupData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HEROGROUPDATA_>.GetData(uPicID);
-        // This reads GroupData.uHeroXID before the null check below, so a missing group fails here
-        // rather than returning.
-        m_HeroData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(GroupData.uHeroXID);
         if (GroupData == null)
             return;
+        m_HeroData = TELRELIN.GameData._GAMEDATA_<uint, TELRELIN.GameData._HERODATA_>.GetData(GroupData.uHeroXID);
 
         m_GroupData = GroupData;
         m_Pic.gameObject.name = uPicID.ToString();

@@ -614,6 +614,25 @@ namespace Oblefen.Tests
             Assert.False(arms.gameObject.activeInHierarchy);
         }
 
+        // An event book set whose hero list names a picture with no hero group still lists it, with the others.
+        [Fact]
+        public void EventBookSetListsAHeroPictureWithoutAGroup()
+        {
+            MainScreen.self.OpenEventBookWnd();
+            Assert.True(m_Client.RunUntil(() => GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().Any(o => o.m_Title.text == "Prologue"), 10), "event book");
+            EventBookObj prologue = GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().First(o => o.m_Title.text == "Prologue");
+            prologue.m_EventBookData.uIDs.Add(99999);
+            try
+            {
+                PressLater(prologue.m_Bg.gameObject);
+                Assert.True(m_Client.RunUntil(() => MainScreen.self.m_EventBookWnd.m_MainDataGrid.GetComponentsInChildren<EventBookHero>().Length == 4, 10), "four heroes");
+            }
+            finally
+            {
+                prologue.m_EventBookData.uIDs.Remove(99999);
+            }
+        }
+
         // The guild survival: its window opens at level 30 on the first wave; a guild member's
         // main hero is hired for the commission its row shows; a won wave leads back to the next
         // one, whose chest gives its items and PvE points, and a reset starts the run again.
