@@ -156,9 +156,10 @@ public class ActivityMapWnd : GeneralWnd<ActivityMapWnd>
         _ACTIVITYDATA_ activityData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.RANKING_BONUS);
         if (activityData == null) return;
         m_LimitHeroObj.transform.localPosition = new Vector3(0, y, 0);
-        // This relies on an Exchange entry being present in the activity data. Its iBonus holds
-        // hero ids, and zeros are skipped below.
-        List<int> mBonus = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.RECOMMEND_HERO).iBonus.ToList();
+        // The recommended-hero entry's iBonus holds hero ids, and zeros are skipped below; an
+        // activity without that entry leaves mBonus null and hides the block.
+        _ACTIVITYDATA_ recommendData = m_ActivityDataList.Find(r => r.eType == _ACTIVITYDATA_.Type.RECOMMEND_HERO);
+        List<int> mBonus = recommendData != null ? recommendData.iBonus.ToList() : null;
         if (m_ActivityHeroObjList.Count != 0)
         {
             foreach (ActivityHeroObj r in m_ActivityHeroObjList)

@@ -1201,6 +1201,30 @@ namespace Oblefen.Tests
             Assert.Equal(points + gained, GData.PlayerParams.m_MyActivityData[1].totalpoints);
         }
 
+        // The activity's rule button, for an activity whose data names no recommended heroes, shows
+        // the rule without the limited-hero block.
+        [Fact]
+        public void ActivityRuleWithoutRecommendedHeroesShowsTheRule()
+        {
+            if (NewHandWnd.m_Self != null)
+                UnityEngine.Object.DestroyImmediate(NewHandWnd.m_Self.gameObject);
+            System.Collections.Generic.List<TELRELIN.GameData._ACTIVITYDATA_> rows = TELRELIN.GameData._ACTIVITYDATA_.GetActivityDataByType(1);
+            TELRELIN.GameData._ACTIVITYDATA_[] heroes = rows.FindAll(r => r.eType == TELRELIN.GameData._ACTIVITYDATA_.Type.RECOMMEND_HERO).ToArray();
+            rows.RemoveAll(heroes.Contains);
+            try
+            {
+                NetworkTask.PostPacket(new C2M_GetActivityData { uActivityID = 1 });
+                Assert.True(m_Client.RunUntil(() => GeneralWnd<ActivityMapWnd>.m_Self != null, 10), "activity map");
+                PressLater(GeneralWnd<ActivityMapWnd>.m_Self.m_RuleBtn);
+                Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(8920), GeneralWnd<ActivityMapWnd>.m_Self.m_RuleLabel.text);
+                Assert.False(GeneralWnd<ActivityMapWnd>.m_Self.m_LimitHeroObj.activeSelf);
+            }
+            finally
+            {
+                rows.AddRange(heroes);
+            }
+        }
+
         // The casino's point opens its two arenas; the peach tree's point opens the tree,
         // whose watering the server counts and whose peach goes into the bag.
         [Fact]
