@@ -259,7 +259,8 @@ public class MenuBtn01 : MonoBehaviour
     public void CheckServerSet()
     {
         _AREADATA_ area = _GAMEDATA_<uint, _AREADATA_>.GetData(m_ParaUInt);
-        // Only shop and center areas reach the lookups; every other area returns with no info set.
+        // Shop and center areas take the lookups below and return; every other area takes the
+        // per-area loop after them.
         if (area.type == _AREADATA_.Type.SHOP || area.type == _AREADATA_.Type.CENTER)
         {
             if (area.type == _AREADATA_.Type.SHOP)
@@ -317,42 +318,42 @@ public class MenuBtn01 : MonoBehaviour
                 }
                 return;
             }
+        }
 
-            // Both branches above return, so this per-area loop runs for no area type.
-            foreach (ServerSet set in MainScreen.self.m_ServerSet)
+        // An ordinary area shows the open set of its own area.
+        foreach (ServerSet set in MainScreen.self.m_ServerSet)
+        {
+            if (set.uArea == area.id && set.IsOpen(GData.PlayerParams.GetServerTimeTicks()))
             {
-                if (set.uArea == area.id && set.IsOpen(GData.PlayerParams.GetServerTimeTicks()))
+                switch (set.uType)
                 {
-                    switch (set.uType)
-                    {
-                        case (byte)ServerSet.Type.STAGE_MELTINGPOTEXP:
-                            m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_EXP);
-                            break;
-                        case (byte)ServerSet.Type.STAGE_MONEY:
-                            m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_GOLD);
-                            break;
-                        case (byte)ServerSet.Type.CONCERT:
-                            m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_CONCERT);
-                            break;
-                        case (byte)ServerSet.Type.DAMAGE:
-                            m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_DAMAGE);
-                            break;
-                        default:
-                            m_ActiveInfo.text = string.Empty;
-                            break;
-                    }
-
-                    if (set.lED != 0)
-                    {
-                        m_BonusEDTime = set.lED;
-                    }
-                    else
-                    {
-                        m_Timer.text = String.Empty;
-                    }
-
-                    break;
+                    case (byte)ServerSet.Type.STAGE_MELTINGPOTEXP:
+                        m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_EXP);
+                        break;
+                    case (byte)ServerSet.Type.STAGE_MONEY:
+                        m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_GOLD);
+                        break;
+                    case (byte)ServerSet.Type.CONCERT:
+                        m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_CONCERT);
+                        break;
+                    case (byte)ServerSet.Type.DAMAGE:
+                        m_ActiveInfo.text = _STRINGDATA_.GetString(_DBC_STID.MAINTAIN_DAMAGE);
+                        break;
+                    default:
+                        m_ActiveInfo.text = string.Empty;
+                        break;
                 }
+
+                if (set.lED != 0)
+                {
+                    m_BonusEDTime = set.lED;
+                }
+                else
+                {
+                    m_Timer.text = String.Empty;
+                }
+
+                break;
             }
         }
     }

@@ -1225,6 +1225,26 @@ namespace Oblefen.Tests
             }
         }
 
+        // A bonus that the server has open for an ordinary area (Windy Hills, 2) shows on its button
+        // in the map point's area list.
+        [Fact]
+        public void MapAreaButtonShowsItsAreasOpenBonus()
+        {
+            ServerSet[] sets = MainScreen.self.m_ServerSet;
+            // As M2C_LoadServerSet keeps them.
+            MainScreen.self.m_ServerSet = new[] { new ServerSet { uType = (uint)ServerSet.Type.STAGE_MONEY, uArea = 2, lED = DateTime.Now.AddDays(1).Ticks } };
+            try
+            {
+                PressMapPoint(2);
+                Assert.True(m_Client.RunUntil(() => Find<MenuBtn01>("99998") != null, 10), "area list");
+                Assert.StartsWith(TELRELIN.GameData._STRINGDATA_.GetString(_DBC_STID.MAINTAIN_GOLD), Find<MenuBtn01>("99998").m_ActiveInfo.text);
+            }
+            finally
+            {
+                MainScreen.self.m_ServerSet = sets;
+            }
+        }
+
         // The casino's point opens its two arenas; the peach tree's point opens the tree,
         // whose watering the server counts and whose peach goes into the bag.
         [Fact]
