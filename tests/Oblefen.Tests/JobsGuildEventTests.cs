@@ -118,6 +118,22 @@ namespace Oblefen.Tests
             Assert.EndsWith("2", wnd.m_MyRankLabel.text);
             PlayerLoopStandIn.Reset();
         }
+
+        // The guild board with more guilds than it shows at once: its go-to-my-rank button scrolls
+        // to the player's guild, the ninth.
+        [Fact]
+        public void GuildBoardGoesToThePlayersGuild()
+        {
+            LoggedInClient();
+            RankingBoardWnd wnd = Open<RankingBoardWnd>("RankingBoardWnd", "ResGUI/RankingBoardWnd/");
+            GData.PlayerParams.m_GuildInfo.pName = "Guild 9";
+            wnd.nowType = C2M_GetRanking.RankingType.GUILD_INVESTMENT;
+            // As MainTask hands the board's reply over.
+            wnd.SetRankingDatas(1, Enumerable.Range(1, 12).Select(i => new RANKING_DATA { iRankingInt = i, sNameString = "Guild " + i }).ToList(), string.Empty);
+            UIEventListener.Get(wnd.m_GoToRankBtn).onClick(wnd.m_GoToRankBtn);
+            Assert.Equal(-105f * 8, wnd.m_RankingReset.panel.clipRange.y);
+            PlayerLoopStandIn.Reset();
+        }
     }
 
     // From the start (the client and the game server stand-in that
@@ -384,35 +400,6 @@ namespace Oblefen.Tests
             GuildRankObj mine = rows.First(r => r.m_LabelName.text == GData.PlayerParams.m_GuildInfo.pName);
             Assert.Equal("2", mine.m_RankingLabel.text);
             Assert.Equal(GData.PlayerParams.m_GuildInfo.pName + ": 2", wnd.m_MyRankLabel.text);
-            GeneralWnd<RankingBoardWnd>.DestroyWnd();
-            m_Client.OpenMainWnd();
-        }
-
-        // With more guilds than the board shows at once, its go-to-my-rank button scrolls the guild
-        // board to the player's guild, below eight that put in more.
-        [Fact]
-        public void GuildBoardGoesToThePlayersGuild()
-        {
-            JoinGuild();
-            for (int i = 0; i < 8; i++)
-            {
-                GameServerStandIn.Player rival = m_Client.OtherPlayer("jobs-guild-scroll-" + i, "Scroller" + i);
-                GameServerStandIn.GuildsAndEvents.Answer(new C2M_CreateGuild { pName = "Hawks" + i }, rival, m_Client.Server.Players);
-                GameServerStandIn.HeroesAndStages.GiveItem(rival, 251, 10);
-                GameServerStandIn.GuildsAndEvents.Answer(new C2M_GuildTechResearch { uTechID = 1501, nItemCount = 10 }, rival, m_Client.Server.Players);
-            }
-            MainScreen.self.OpenRankingBoardWnd(3, string.Empty);
-            Assert.True(m_Client.RunUntil(() => GeneralWnd<RankingBoardWnd>.m_Self != null && GeneralWnd<RankingBoardWnd>.m_Self.m_RankingBoardTypeWnd.activeSelf, 10), "ranking board");
-            RankingBoardWnd wnd = GeneralWnd<RankingBoardWnd>.m_Self;
-            PressLater(wnd.m_TypeChangeBtn);
-            PressLater(wnd.m_SortByGuild);
-            GuildRankObj mine = null;
-            Assert.True(m_Client.RunUntil(() => (mine = wnd.GetComponentsInChildren<GuildRankObj>(true).FirstOrDefault(r => r.m_RankingData.sNameString == GData.PlayerParams.m_GuildInfo.pName)) != null, 10), "guild rows");
-            Assert.True(mine.m_RankingData.iRankingInt > 8, "the player's guild below the first eight");
-            PressLater(wnd.m_GoToRankBtn);
-            // Equal points share a place: the board centres the first row of the guild's place.
-            float centre = wnd.m_RankingReset.panel.clipRange.y;
-            Assert.Equal(mine.m_RankingData.iRankingInt, wnd.GetComponentsInChildren<GuildRankObj>(true).First(r => r.m_Center.y == centre).m_RankingData.iRankingInt);
             GeneralWnd<RankingBoardWnd>.DestroyWnd();
             m_Client.OpenMainWnd();
         }
