@@ -118,6 +118,22 @@ namespace Oblefen.Tests
             Assert.EndsWith("2", wnd.m_MyRankLabel.text);
             PlayerLoopStandIn.Reset();
         }
+
+        // The guild board with more guilds than it shows at once: its go-to-my-rank button scrolls
+        // to the player's guild, the ninth.
+        [Fact]
+        public void GuildBoardGoesToThePlayersGuild()
+        {
+            LoggedInClient();
+            RankingBoardWnd wnd = Open<RankingBoardWnd>("RankingBoardWnd", "ResGUI/RankingBoardWnd/");
+            GData.PlayerParams.m_GuildInfo.pName = "Guild 9";
+            wnd.nowType = C2M_GetRanking.RankingType.GUILD_INVESTMENT;
+            // As MainTask hands the board's reply over.
+            wnd.SetRankingDatas(1, Enumerable.Range(1, 12).Select(i => new RANKING_DATA { iRankingInt = i, sNameString = "Guild " + i }).ToList(), string.Empty);
+            UIEventListener.Get(wnd.m_GoToRankBtn).onClick(wnd.m_GoToRankBtn);
+            Assert.Equal(-105f * 8, wnd.m_RankingReset.panel.clipRange.y);
+            PlayerLoopStandIn.Reset();
+        }
     }
 
     // From the start (the client and the game server stand-in that
@@ -405,6 +421,19 @@ namespace Oblefen.Tests
             Assert.True(m_Client.RunUntil(() => RankOf("Mate") == null && RankOf("Shopper") != null, 10), "removed");
         }
 
+        // The member list puts the leader in its first place, above a member who logged in since.
+        [Fact]
+        public void MemberListPutsTheLeaderFirst()
+        {
+            JoinGuild();
+            GameServerStandIn.Player newer = Member("Newer");
+            MainScreen.self.OpenGuildMember();
+            Func<GuildMemberObj[]> first = () => GData.m_MainPanel.GetComponentsInChildren<GuildMemberObj>().Where(r => r.transform.localPosition.x == 0 && r.transform.localPosition.y == 0).ToArray();
+            Assert.True(m_Client.RunUntil(() => RankOf("Newer") != null && first().Length == 1, 10), "members laid out");
+            Assert.Equal(GData.PlayerParams.m_SelfData.pName, first()[0].m_MemberName.text);
+            GameServerStandIn.GuildsAndEvents.Answer(new C2M_DropGuild(), newer, m_Client.Server.Players);
+        }
+
         // A member's menu adds its leader hero's title to the attack and defence it shows
         // (specialname.xml 2 "Apprentice": no HP, 5 attack, 5 defence), beside a member with the
         // same hero and no title.
@@ -570,6 +599,25 @@ namespace Oblefen.Tests
             // The chosen set's panel labels its claim button and stands alone, without the set cards.
             Assert.Equal("Claim", MainScreen.self.m_EventBookWnd.m_GetBtnName.text);
             Assert.False(arms.gameObject.activeInHierarchy);
+        }
+
+        // An event book set whose hero list names a picture with no hero group still lists it, with the others.
+        [Fact]
+        public void EventBookSetListsAHeroPictureWithoutAGroup()
+        {
+            MainScreen.self.OpenEventBookWnd();
+            Assert.True(m_Client.RunUntil(() => GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().Any(o => o.m_Title.text == "Prologue"), 10), "event book");
+            EventBookObj prologue = GData.m_MainPanel.GetComponentsInChildren<EventBookObj>().First(o => o.m_Title.text == "Prologue");
+            prologue.m_EventBookData.uIDs.Add(99999);
+            try
+            {
+                PressLater(prologue.m_Bg.gameObject);
+                Assert.True(m_Client.RunUntil(() => MainScreen.self.m_EventBookWnd.m_MainDataGrid.GetComponentsInChildren<EventBookHero>().Length == 4, 10), "four heroes");
+            }
+            finally
+            {
+                prologue.m_EventBookData.uIDs.Remove(99999);
+            }
         }
 
         // The guild survival: its window opens at level 30 on the first wave; a guild member's
@@ -1142,6 +1190,50 @@ namespace Oblefen.Tests
             Fight();
             Assert.True(m_Client.TapTheReportUntil(MainScreen.self.m_BattleWnd, () => GeneralWnd<ActivityMapWnd>.m_Self != null && GeneralWnd<ActivityMapWnd>.m_Self.m_MyActivityPoint.text == (points + gained).ToString(), 30), "stage points");
             Assert.Equal(points + gained, GData.PlayerParams.m_MyActivityData[1].totalpoints);
+        }
+
+        // The activity's rule button, for an activity whose data names no recommended heroes, shows
+        // the rule without the limited-hero block.
+        [Fact]
+        public void ActivityRuleWithoutRecommendedHeroesShowsTheRule()
+        {
+            if (NewHandWnd.m_Self != null)
+                UnityEngine.Object.DestroyImmediate(NewHandWnd.m_Self.gameObject);
+            System.Collections.Generic.List<TELRELIN.GameData._ACTIVITYDATA_> rows = TELRELIN.GameData._ACTIVITYDATA_.GetActivityDataByType(1);
+            TELRELIN.GameData._ACTIVITYDATA_[] heroes = rows.FindAll(r => r.eType == TELRELIN.GameData._ACTIVITYDATA_.Type.RECOMMEND_HERO).ToArray();
+            rows.RemoveAll(heroes.Contains);
+            try
+            {
+                NetworkTask.PostPacket(new C2M_GetActivityData { uActivityID = 1 });
+                Assert.True(m_Client.RunUntil(() => GeneralWnd<ActivityMapWnd>.m_Self != null, 10), "activity map");
+                PressLater(GeneralWnd<ActivityMapWnd>.m_Self.m_RuleBtn);
+                Assert.Equal(TELRELIN.GameData._STRINGDATA_.GetString(8920), GeneralWnd<ActivityMapWnd>.m_Self.m_RuleLabel.text);
+                Assert.False(GeneralWnd<ActivityMapWnd>.m_Self.m_LimitHeroObj.activeSelf);
+            }
+            finally
+            {
+                rows.AddRange(heroes);
+            }
+        }
+
+        // A bonus that the server has open for an ordinary area (Windy Hills, 2) shows on its button
+        // in the map point's area list.
+        [Fact]
+        public void MapAreaButtonShowsItsAreasOpenBonus()
+        {
+            ServerSet[] sets = MainScreen.self.m_ServerSet;
+            // As M2C_LoadServerSet keeps them.
+            MainScreen.self.m_ServerSet = new[] { new ServerSet { uType = (uint)ServerSet.Type.STAGE_MONEY, uArea = 2, lED = DateTime.Now.AddDays(1).Ticks } };
+            try
+            {
+                PressMapPoint(2);
+                Assert.True(m_Client.RunUntil(() => Find<MenuBtn01>("99998") != null, 10), "area list");
+                Assert.StartsWith(TELRELIN.GameData._STRINGDATA_.GetString(_DBC_STID.MAINTAIN_GOLD), Find<MenuBtn01>("99998").m_ActiveInfo.text);
+            }
+            finally
+            {
+                MainScreen.self.m_ServerSet = sets;
+            }
         }
 
         // The casino's point opens its two arenas; the peach tree's point opens the tree,
