@@ -102,8 +102,9 @@ public class EventBookHero : MonoBehaviour {
     }
 
     /// <summary>
-    /// Polls every frame while pressed. After 0.3 seconds it opens details or an alert and stops; a
-    /// release before then counts as a tap and plays the attack.
+    /// Polls every frame while pressed. After 0.3 seconds it opens details or an alert (nothing for
+    /// a picture with no hero group) and stops; a release before then counts as a tap and plays the
+    /// attack.
     /// </summary>
     IEnumerator OpenHeroDetail1()
     {
@@ -121,6 +122,8 @@ public class EventBookHero : MonoBehaviour {
 
             if (Time.time - fStartTime >= 0.3f)
             {
+                if (m_GroupData == null)
+                    yield break;
                 // Details only open for heroes whose picture is logged; the rest get an alert with
                 // the hero name.
                 if (GData.PlayerParams.IsLogHeroPicID(m_GroupData.uSDPicID))

@@ -613,6 +613,23 @@ namespace Oblefen.Tests
             {
                 PressLater(prologue.m_Bg.gameObject);
                 Assert.True(m_Client.RunUntil(() => MainScreen.self.m_EventBookWnd.m_MainDataGrid.GetComponentsInChildren<EventBookHero>().Length == 4, 10), "four heroes");
+                // Its picture held for 0.3 s throws nothing.
+                GameObject pic = MainScreen.self.m_EventBookWnd.m_MainDataGrid.GetComponentsInChildren<EventBookHero>().Single(h => h.m_HeroName.text.Length == 0).m_PicAtkBtn;
+                Assert.True(m_Client.RunUntil(() => UIEventListener.Get(pic).onPress != null, 5), "press listener");
+                System.IO.TextWriter output = Console.Out;
+                System.IO.StringWriter seen = new System.IO.StringWriter();
+                Console.SetOut(seen);
+                try
+                {
+                    UIEventListener.Get(pic).onPress(pic, true);
+                    m_Client.RunUntil(() => false, 0.5);
+                    UIEventListener.Get(pic).onPress(pic, false);
+                }
+                finally
+                {
+                    Console.SetOut(output);
+                }
+                Assert.DoesNotContain("Exception", seen.ToString());
             }
             finally
             {
