@@ -38,10 +38,8 @@ public class HeroLvUpAnimWnd : GeneralWnd<HeroLvUpAnimWnd>
 			{
 				t_animator.enabled = true;
 			}
-		}
-		// A particle that fails to load is skipped.
-		if (m_particle01 != null)
 			m_particle01.gameObject.SetActive(true);
+		}
 
 		GameObject m_particle03 = GData.dataLoadManager.LoadParticleObject("7b");
 		if ((m_particle03))
@@ -57,9 +55,8 @@ public class HeroLvUpAnimWnd : GeneralWnd<HeroLvUpAnimWnd>
 			{
 				m_particle03animator.enabled = true;
 			}
-		}
-		if (m_particle03 != null)
 			m_particle03.gameObject.SetActive(true);
+		}
 	}
 
 	/// <summary>
@@ -151,9 +148,8 @@ public class HeroLvUpAnimWnd : GeneralWnd<HeroLvUpAnimWnd>
 			{
 				t_animator.enabled = true;
 			}
-		}
-		if (m_particle02 != null)
 			m_particle02.gameObject.SetActive(true);
+		}
 
 		// Loops "w-" frames for 0.5 s, then plays "c-" once with the level-up voice, then waits
 		// 2.5 s before handing back.
