@@ -224,6 +224,21 @@ namespace TELRELIN.Network
 			return true;
 		}
 
+		// Free text with "%" and "," written as "%25" and "%2C", so that ParseString, which reads up to
+		// the next comma, gets it whole; ParseEscapedString turns them back.
+		protected static string EscapeString(string value)
+		{
+			return value.Replace("%", "%25").Replace(",", "%2C");
+		}
+
+		protected static bool ParseEscapedString(ref string p, ref string value)
+		{
+			if (!ParseString(ref p, ref value))
+			{ return false; } // 失敗
+			value = value.Replace("%2C", ",").Replace("%25", "%");
+			return true;
+		}
+
 		protected static bool ParseFloat(ref string p, ref float value)
 		{
 			if (p == string.Empty || p[0] == '}')

@@ -574,19 +574,19 @@ namespace TELRELIN.Network
 						str = str + nAchievement.ToString("x") + ",";
 						str = str + nLevel.ToString("x") + ",";
 						str = str + lExp.ToString("x") + ",";
-						// Strings are appended with "%" and "," written as "%25" and "%2C", as
-						// ParseString reads up to the next comma; DefaultParse turns them back.
-						str = str + pName.Replace("%", "%25").Replace(",", "%2C") + ",";
+						// Strings are appended escaped (EscapeString), as ParseString reads up to the
+						// next comma; DefaultParse turns them back.
+						str = str + EscapeString(pName) + ",";
 						str = str + cSex.ToString("x") + ",";
 						str = str + lFlag.ToString("x") + ",";
-						str = str + pMessage.Replace("%", "%25").Replace(",", "%2C") + ",";
+						str = str + EscapeString(pMessage) + ",";
 						str = str + nMeltingPotExp.ToString("x") + ",";
 						str = str + cDailyGiftCount.ToString("x") + ",";
 						str = str + lDailyGiftTime.ToString("x") + ",";
 						str = str + nLinkBox.ToString("x") + ",";
 						str = str + lServerTimeTicks.ToString("x") + ",";
 						str = str + lBirthdayTicks.ToString("x") + ",";
-						str = str + pAccount.Replace("%", "%25").Replace(",", "%2C") + ",";
+						str = str + EscapeString(pAccount) + ",";
 						str = str + cWeeklyGiftCount.ToString("x") + ",";
 						str = str + nAccPoints.ToString("x") + ",";
 						str = str + nShoppingPoints.ToString("x") + ",";
@@ -642,16 +642,14 @@ namespace TELRELIN.Network
 							return false;
 						if (!ParseLong(ref p, ref lExp))
 							return false;
-						if (!ParseString(ref p, ref pName))
+						if (!ParseEscapedString(ref p, ref pName))
 							return false;
-						pName = pName.Replace("%2C", ",").Replace("%25", "%");
 						if (!ParseByte(ref p, ref cSex))
 							return false;
 						if (!ParseLong(ref p, ref lFlag))
 							return false;
-						if (!ParseString(ref p, ref pMessage))
+						if (!ParseEscapedString(ref p, ref pMessage))
 							return false;
-						pMessage = pMessage.Replace("%2C", ",").Replace("%25", "%");
 						if (!ParseInt(ref p, ref nMeltingPotExp))
 							return false;
 						if (!ParseByte(ref p, ref cDailyGiftCount))
@@ -664,9 +662,8 @@ namespace TELRELIN.Network
 							return false;
 						if (!ParseLong(ref p, ref lBirthdayTicks))
 							return false;
-						if (!ParseString(ref p, ref pAccount))
+						if (!ParseEscapedString(ref p, ref pAccount))
 							return false;
-						pAccount = pAccount.Replace("%2C", ",").Replace("%25", "%");
 						if (!ParseByte(ref p, ref cWeeklyGiftCount))
 							return false;
 						if (!ParseInt(ref p, ref nAccPoints))

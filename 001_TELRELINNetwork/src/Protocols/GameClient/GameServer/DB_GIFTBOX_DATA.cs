@@ -114,16 +114,15 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             p += lCTime.ToString("x") + ",";
             p += uPicID.ToString("x") + ",";
             // Free text is written without hexadecimal encoding, unlike the numeric fields around
-            // it; only "%" and "," are written as "%25" and "%2C", as ParseString reads up to the
-            // next comma.
-            p += pContent.Replace("%", "%25").Replace(",", "%2C") + ",";
+            // it, with its "%" and "," escaped (EscapeString).
+            p += ProtocolBase.EscapeString(pContent) + ",";
             p += iFreepoints.ToString("x") + ",";// Attributes
             p += iMoney.ToString("x") + ",";// Material
             p += iLink.ToString("x") + ",";// ProsociaBehavior, Link
             p += iCharm.ToString("x") + ",";// Consume, Charm
             p += uHeroID.ToString("x") + ",";// Treasure, CharID
             p += iHeroLv.ToString("x") + ",";// Treasure, CharLv
-            p += uItemIDs.Replace("%", "%25").Replace(",", "%2C") + ",";// Experience, TrofID
+            p += ProtocolBase.EscapeString(uItemIDs) + ",";// Experience, TrofID
 
 		    return p;
 	    }
@@ -152,11 +151,9 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
             if (!ProtocolBase.ParseUInt(ref p, ref uPicID))
                 return false;        
             // pContent and uItemIDs are the only string fields here. They are parsed with
-            // ParseString in the same positions they were written, and their "%2C" and "%25"
-            // turned back.
-            if (!ProtocolBase.ParseString(ref p, ref pContent))
+            // ParseEscapedString in the same positions they were written.
+            if (!ProtocolBase.ParseEscapedString(ref p, ref pContent))
                 return false;        
-            pContent = pContent.Replace("%2C", ",").Replace("%25", "%");
             if (!ProtocolBase.ParseInt(ref p, ref iFreepoints))// Attributes
                 return false;
             if (!ProtocolBase.ParseInt(ref p, ref iMoney))// Material
@@ -169,9 +166,8 @@ namespace TELRELIN.Network.Protocols.GameClient.GameServer
                 return false;
             if (!ProtocolBase.ParseInt(ref p, ref iHeroLv))// Treasure, CharLv
                 return false;
-            if (!ProtocolBase.ParseString(ref p, ref uItemIDs))// Experience, TrofID
+            if (!ProtocolBase.ParseEscapedString(ref p, ref uItemIDs))// Experience, TrofID
                 return false;
-            uItemIDs = uItemIDs.Replace("%2C", ",").Replace("%25", "%");
 		        
 		    return true;
 	    }
