@@ -348,8 +348,8 @@ public class TalkWnd : MonoBehaviour {
 					m_LeftHero.SetActive(false);
 				}
 			}
-			// The right side is cleared when cPos is RIGHT with ForceOut.ALL, or when ForceOut is
-			// LEFT. This means ForceOut.LEFT clears both portraits.
+			// The right side is cleared when cPos is RIGHT with ForceOut.YES, or when ForceOut is
+			// TOTAL. This means ForceOut.TOTAL clears both portraits.
 			if((m_TalkData.cPos == _MAINTALKDATA_.Pos.RIGHT && m_TalkData.cForceOut == _MAINTALKDATA_.ForceOut.YES) || m_TalkData.cForceOut == _MAINTALKDATA_.ForceOut.TOTAL)
 			{
 				Vector3 vScreentPosition = new Vector3(RIGHT_HERO.x, RIGHT_HERO.y, 0);
