@@ -299,9 +299,17 @@ namespace TELRELIN.Network
 			case SOCKSETSTATE.SOCKET_CREATE:
 				break;
 			case SOCKSETSTATE.SOCKET_PRECONNECTING:{
-					var addrs = Dns.GetHostEntry(m_RemoteConnectingIP).AddressList;
-					// Only the first resolved address is tried on each attempt.
-					var adder = addrs[0];
+					IPAddress adder;
+					try{
+						// Only the first resolved address is tried on each attempt.
+						adder = Dns.GetHostAddresses(m_RemoteConnectingIP)[0];
+					}
+					catch(Exception){
+						//名前解決できない場合 ConnectionResultにFailureを飛ばして終了.
+						SetSocketStatus(SOCKSETSTATE.SOCKET_NULL);
+						VC_ConnectResult(ConnectedResult.Failure);
+						return false;
+					}
 					
 					m_socket			= new TcpClient(adder.AddressFamily);
 					// Status is set before BeginConnect so the next Think polls this attempt

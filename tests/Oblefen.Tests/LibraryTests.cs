@@ -414,5 +414,42 @@ namespace Oblefen.Tests
                 server.Stop();
             }
         }
+
+        [Fact]
+        public void ConnectToAHostNameThatDoesNotResolveEndsAsAFailure()
+        {
+            var client = new TcpEndPoint();
+            var connected = new List<ConnectedResult>();
+            client.Connected += (s, e) => connected.Add(e.result);
+            Assert.Equal(NetworkError.Success, client.StartConnect("nonexistent.invalid", 80, 500));
+            Assert.False(client.Think());
+            Assert.Equal(new[] { ConnectedResult.Failure }, connected);
+        }
+
+        [Fact]
+        public void ConnectToAnAddressWithNoReverseRecordSucceeds()
+        {
+            // 127.0.0.2 is loopback but has no host name in /etc/hosts.
+            var server = new TcpListener(IPAddress.Parse("127.0.0.2"), 0);
+            server.Start();
+            int port = ((IPEndPoint)server.LocalEndpoint).Port;
+            var client = new TcpEndPoint();
+            var connected = new List<ConnectedResult>();
+            client.Connected += (s, e) => connected.Add(e.result);
+            try
+            {
+                Assert.Equal(NetworkError.Success, client.StartConnect("127.0.0.2", (ushort)port, 5000));
+                var watch = Stopwatch.StartNew();
+                while (connected.Count == 0 && client.Think() && watch.ElapsedMilliseconds < 5000)
+                    Thread.Sleep(5);
+                Assert.Equal(new[] { ConnectedResult.Success }, connected);
+            }
+            finally
+            {
+                client.Disconnect();
+                client.Think();
+                server.Stop();
+            }
+        }
     }
 }
