@@ -171,9 +171,15 @@ namespace TELRELIN.Network
 
 		//不足パケットの読み込み処理.
 		private bool ReadPacketSize(NetworkStream refstream){
-			// Continues a partial 3-byte header from readpacketbufferpos; unlike the idle read,
-			// exceptions here are not caught.
-			var retpos = refstream.Read(readpacketsizebuffer, readpacketbufferpos, 3-readpacketbufferpos);
+			// Continues a partial 3-byte header from readpacketbufferpos.
+			var retpos = 0;
+			try{
+				retpos = refstream.Read(readpacketsizebuffer, readpacketbufferpos, 3-readpacketbufferpos);
+			}
+			catch(Exception e){
+				SocketExceptionError(e);
+				return false;
+			}
 			if(retpos == 0){
 				//エラーの場合は切断.
 				SetSocketStatus(SOCKSETSTATE.SOCKET_CLOSING);
@@ -196,7 +202,14 @@ namespace TELRELIN.Network
 		//読み込み処理.
 		private bool ReadPacketReading(NetworkStream refstream){
 			// Reads only the bytes still missing from the current frame into the same buffer.
-			var retpos = refstream.Read(readpacketbuffer, readpacketbufferpos, readpacketsize-readpacketbufferpos);
+			var retpos = 0;
+			try{
+				retpos = refstream.Read(readpacketbuffer, readpacketbufferpos, readpacketsize-readpacketbufferpos);
+			}
+			catch(Exception e){
+				SocketExceptionError(e);
+				return false;
+			}
 			if(retpos == 0){
 				//エラーの場合は切断.
 				SetSocketStatus(SOCKSETSTATE.SOCKET_CLOSING);
