@@ -171,9 +171,15 @@ namespace TELRELIN.Network
 
 		//不足パケットの読み込み処理.
 		private bool ReadPacketSize(NetworkStream refstream){
-			// Continues a partial 3-byte header from readpacketbufferpos; unlike the idle read,
-			// exceptions here are not caught.
-			var retpos = refstream.Read(readpacketsizebuffer, readpacketbufferpos, 3-readpacketbufferpos);
+			// Continues a partial 3-byte header from readpacketbufferpos.
+			var retpos = 0;
+			try{
+				retpos = refstream.Read(readpacketsizebuffer, readpacketbufferpos, 3-readpacketbufferpos);
+			}
+			catch(Exception e){
+				SocketExceptionError(e);
+				return false;
+			}
 			if(retpos == 0){
 				//エラーの場合は切断.
 				SetSocketStatus(SOCKSETSTATE.SOCKET_CLOSING);
@@ -196,7 +202,14 @@ namespace TELRELIN.Network
 		//読み込み処理.
 		private bool ReadPacketReading(NetworkStream refstream){
 			// Reads only the bytes still missing from the current frame into the same buffer.
-			var retpos = refstream.Read(readpacketbuffer, readpacketbufferpos, readpacketsize-readpacketbufferpos);
+			var retpos = 0;
+			try{
+				retpos = refstream.Read(readpacketbuffer, readpacketbufferpos, readpacketsize-readpacketbufferpos);
+			}
+			catch(Exception e){
+				SocketExceptionError(e);
+				return false;
+			}
 			if(retpos == 0){
 				//エラーの場合は切断.
 				SetSocketStatus(SOCKSETSTATE.SOCKET_CLOSING);
@@ -299,9 +312,17 @@ namespace TELRELIN.Network
 			case SOCKSETSTATE.SOCKET_CREATE:
 				break;
 			case SOCKSETSTATE.SOCKET_PRECONNECTING:{
-					var addrs = Dns.GetHostEntry(m_RemoteConnectingIP).AddressList;
-					// Only the first resolved address is tried on each attempt.
-					var adder = addrs[0];
+					IPAddress adder;
+					try{
+						// Only the first resolved address is tried on each attempt.
+						adder = Dns.GetHostAddresses(m_RemoteConnectingIP)[0];
+					}
+					catch(Exception){
+						//名前解決できない場合 ConnectionResultにFailureを飛ばして終了.
+						SetSocketStatus(SOCKSETSTATE.SOCKET_NULL);
+						VC_ConnectResult(ConnectedResult.Failure);
+						return false;
+					}
 					
 					m_socket			= new TcpClient(adder.AddressFamily);
 					// Status is set before BeginConnect so the next Think polls this attempt
