@@ -413,6 +413,7 @@ public class MainScreen : MonoBehaviour
 
         //斷掉一定要做的聯動
         StopAllCoroutines();
+        m_bAnime = false;
 
         //血戰且自attack start
         if (m_BattleWnd != null)
@@ -3374,6 +3375,7 @@ public class MainScreen : MonoBehaviour
                 // and the final loop, the callback and the parent deactivation do not run.
                 if (trans[i] == null)
                 {
+                    m_bAnime = false;
                     yield break;
                 }
 

@@ -1,7 +1,7 @@
 // Stands in for the Unity engine: the device (screen, input, system information, the clipboard,
 // the Android bridge and the immediate-mode GUI). There is no touch screen or sensor here: the
 // members keep their state, and input reads as idle but for the pointer, which the player
-// stand-in moves.
+// stand-in moves, and a key that a test presses for one frame.
 using System;
 using System.Collections.Generic;
 
@@ -68,7 +68,9 @@ namespace UnityEngine
 
 		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
 		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		// The key pressed down in the next frame; PlayerLoopStandIn.RunFrame lets it go at the frame's end.
+		public static KeyCode? keyDown;
+		public static bool GetKeyDown(KeyCode key) { return keyDown == key; }
 		public static bool GetMouseButton(int button) { return false; }
 	}
 

@@ -80,6 +80,7 @@ namespace UnityEngine
 			Resume(Coroutine.Wait.Frame);
 			CallAll("LateUpdate");
 			Resume(Coroutine.Wait.EndOfFrame);
+			Input.keyDown = null;
 			RunDestroys();
 			if (s_LevelToLoad >= 0) LoadLevel();
 		}

@@ -105,6 +105,26 @@ namespace Oblefen.Tests
 			m_Client.OpenMainWnd();
 		}
 
+		// The back button pressed while a hero's menu slides away to its level-up window closes the
+		// menu; the back key then takes the hero list back to the main screen.
+		[Fact]
+		public void BackWhileTheHeroMenuSlidesLeavesTheBackKey()
+		{
+			long id = GData.PlayerParams.GetMainHero().lUniqID;
+			m_Client.Press(MainScreen.self.m_MenuBtn[2].gameObject);
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd != null && MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.Count > 0, 10), "hero list");
+			m_Client.PressWhenSet(MainScreen.self.m_HeroWnd.m_HeroSelectWnd2.m_HeroBallObjList.First(b => b.m_HeroDBData.lUniqID == id).m_HeroClickObj.gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroMenuWnd>.m_Self != null, 10), "hero menu");
+			m_Client.PressWhenSet(GeneralWnd<HeroMenuWnd>.m_Self.m_Btns[0].gameObject);
+			m_Client.Press(MainScreen.self.m_BackKeys.m_BackBtn.gameObject);
+			Assert.True(m_Client.RunUntil(() => GeneralWnd<HeroMenuWnd>.m_Self == null, 10), "hero menu closed");
+			// The slide's time gone by.
+			m_Client.RunUntil(() => false, 0.5);
+			Input.keyDown = KeyCode.Escape;
+			Assert.True(m_Client.RunUntil(() => MainScreen.self.m_HeroWnd == null, 10), "back key");
+			m_Client.OpenMainWnd();
+		}
+
 		// With a guide up, the hero list puts the main hero first, ranked up by the guide to
 		// rank 10 (Corin 1103) as it is, with that rank's effects on its ball.
 		[Fact]

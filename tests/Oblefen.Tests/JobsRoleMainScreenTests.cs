@@ -241,6 +241,15 @@ namespace Oblefen.Tests
                     Assert.True(RunUntil(() => MainScreen.self.m_LeaderFace.spriteName == "11001"));
                     Assert.True(second.IsMainHero());
                     Assert.Same(GData.PlayerParams.GetMainHero(), GData.PlayerParams.m_HeroDatas[second.lUniqID]);
+
+                    // MapBtn pressed while the main window's menu still slides in: the back key then
+                    // takes the map back to the main window.
+                    Click("MapBtn");
+                    Click("MainBtn");
+                    Click("MapBtn");
+                    Assert.True(RunUntil(() => GeneralWnd<MapWnd2>.m_Self != null && GeneralWnd<MainWnd>.m_Self == null));
+                    Input.keyDown = KeyCode.Escape;
+                    Assert.True(RunUntil(() => GeneralWnd<MainWnd>.m_Self != null));
                 }
                 finally
                 {
