@@ -1003,7 +1003,7 @@ public class BattleParticleTester : MonoBehaviour {
 		
 		if (m_Teams.ContainsKey(t_cTargetTeam)) {
 			foreach (CHero mHero in m_CTeams[t_cTargetTeam].m_Heros.Values) {
-				if (IsSweep(t_ActPos, mHero.m_ActPos) == false) {
+				if (mHero == null || IsSweep(t_ActPos, mHero.m_ActPos) == false) {
 					continue;
 				}
 				

@@ -344,6 +344,30 @@ namespace Oblefen.Tests
             Assert.Equal(hero.nHPMax, hero.nHP);
         }
 
+        // The skill tester with only the first slot of its left team filled: that hero's friendly
+        // sweep skill passes the empty slots by and buffs both heroes of its row.
+        [Fact]
+        public void SkillTesterSweepsItsOwnRowPastAnEmptySlot()
+        {
+            LoadBattleTables(100);
+            TestSupport.LoadTable("<l><buff id=\"52\" name=\"rage\" bufftype=\"1\" buffdur=\"2\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
+            TestSupport.LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/>" +
+                "<skill id=\"200\" name=\"rally\" type=\"1\" target=\"5\" acttype=\"0\" buff1=\"52\" bprob1=\"1\"/></l>", t => _GAMEDATA_<_SKILLDATA_>.Load(t));
+            BattleParticleTester tester = new UnityEngine.GameObject("BattleParticleTester").AddComponent<BattleParticleTester>();
+            tester.m_TeamObj = new UnityEngine.GameObject("TeamObj");
+            tester.m_ParticleUI = Enumerable.Range(0, 4).Select(i => new UnityEngine.GameObject("Slot" + i).AddComponent<BattleParticleUI>()).ToArray();
+            tester.m_SkillBtns = Enumerable.Range(0, 4).Select(i => new UnityEngine.GameObject("Skill" + i)).ToArray();
+            tester.m_AtkBtns = new UnityEngine.GameObject[0];
+            tester.m_InputAndDeleteBtns = new UnityEngine.GameObject[0];
+            UnityEngine.PlayerLoopStandIn.RunFrame(0.02f);
+            BattleParticleUI slot = tester.m_ParticleUI[0];
+            slot.aHero = new CHero(_HERODATA_.GetData(1), slot.m_ActPos, null, BattleCalc.TeamIndex(slot.bLeft));
+            slot.aHero2 = new CHero(_HERODATA_.GetData(1), slot.m_ActPos2, null, BattleCalc.TeamIndex(slot.bLeft));
+
+            UIEventListener.Get(tester.m_SkillBtns[0]).onClick(tester.m_SkillBtns[0]);
+            Assert.True(slot.aHero.m_Buffs.ContainsKey(52) && slot.aHero2.m_Buffs.ContainsKey(52));
+        }
+
         [Fact]
         public void AnEscapeBuffLandsOnAFoeWhosePassiveGivesTheSameBuff()
         {
