@@ -1066,7 +1066,7 @@ public class BattleParticleTester : MonoBehaviour {
 		
 		if (m_Teams.ContainsKey(t_cTargetTeam)) {
 			foreach (CHero mHero in m_CTeams[t_cTargetTeam].m_Heros.Values) {
-				if (IsThrough(t_ActPos, mHero.m_ActPos) == false) {
+				if (mHero == null || IsThrough(t_ActPos, mHero.m_ActPos) == false) {
 					continue;
 				}
 

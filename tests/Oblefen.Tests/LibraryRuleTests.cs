@@ -345,14 +345,17 @@ namespace Oblefen.Tests
         }
 
         // The skill tester with only the first slot of its left team filled: that hero's friendly
-        // sweep skill passes the empty slots by and buffs both heroes of its row.
-        [Fact]
-        public void SkillTesterSweepsItsOwnRowPastAnEmptySlot()
+        // sweep skill passes the empty slots by and buffs both heroes of its row; a friendly through
+        // skill passes them by too.
+        [Theory]
+        [InlineData(5)]
+        [InlineData(7)]
+        public void SkillTesterSweepsItsOwnRowPastAnEmptySlot(int target)
         {
             LoadBattleTables(100);
             TestSupport.LoadTable("<l><buff id=\"52\" name=\"rage\" bufftype=\"1\" buffdur=\"2\"/></l>", t => _GAMEDATA_<_BUFFDATA_>.Load(t));
             TestSupport.LoadTable("<l><skill id=\"100\" name=\"hit\" type=\"0\" target=\"2\" acttype=\"1\" atkscale=\"1\"/>" +
-                "<skill id=\"200\" name=\"rally\" type=\"1\" target=\"5\" acttype=\"0\" buff1=\"52\" bprob1=\"1\"/></l>", t => _GAMEDATA_<_SKILLDATA_>.Load(t));
+                "<skill id=\"200\" name=\"rally\" type=\"1\" target=\"" + target + "\" acttype=\"0\" buff1=\"52\" bprob1=\"1\"/></l>", t => _GAMEDATA_<_SKILLDATA_>.Load(t));
             BattleParticleTester tester = new UnityEngine.GameObject("BattleParticleTester").AddComponent<BattleParticleTester>();
             tester.m_TeamObj = new UnityEngine.GameObject("TeamObj");
             tester.m_ParticleUI = Enumerable.Range(0, 4).Select(i => new UnityEngine.GameObject("Slot" + i).AddComponent<BattleParticleUI>()).ToArray();
@@ -365,7 +368,7 @@ namespace Oblefen.Tests
             slot.aHero2 = new CHero(_HERODATA_.GetData(1), slot.m_ActPos2, null, BattleCalc.TeamIndex(slot.bLeft));
 
             UIEventListener.Get(tester.m_SkillBtns[0]).onClick(tester.m_SkillBtns[0]);
-            Assert.True(slot.aHero.m_Buffs.ContainsKey(52) && slot.aHero2.m_Buffs.ContainsKey(52));
+            Assert.Equal(new[] { true, target == 5 }, new[] { slot.aHero.m_Buffs.ContainsKey(52), slot.aHero2.m_Buffs.ContainsKey(52) });
         }
 
         [Fact]
